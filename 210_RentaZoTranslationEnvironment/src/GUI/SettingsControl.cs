@@ -75,6 +75,8 @@ namespace RentaZo.TranslationEnvironment.GUI
                 // restore it.
                 if (!value)
                 {
+                    if (this.hOff != -1) return;
+
                     this.origPanelTop = this.panelRight.Top;
 
                     this.btnExport.Visible = this.btnImport.Visible = false;
@@ -89,9 +91,9 @@ namespace RentaZo.TranslationEnvironment.GUI
                 }
                 else
                 {
-                    // hOff stays -1 until the buttons have been hidden once, so turning the
-                    // feature on from the start changes nothing here. Hiding twice in a row shifts
-                    // the panels again and overwrites the saved top.
+                    // hOff is -1 while the buttons are shown, so turning the feature on while
+                    // they are shown changes nothing here, and hiding twice in a row shifts the
+                    // panels only once.
                     if (this.hOff != -1)
                     {
                         this.btnExport.Visible = this.btnImport.Visible = true;
@@ -100,6 +102,8 @@ namespace RentaZo.TranslationEnvironment.GUI
 
                         this.panelLeft.Height -= this.hOff;
                         this.panelRight.Height -= this.hOff;
+
+                        this.hOff = -1;
                     }
                 }
             }
@@ -546,10 +550,9 @@ namespace RentaZo.TranslationEnvironment.GUI
 
                         btnChildDel.Enabled = true;
                         btnChildChange.Enabled = true;
-                        // Reaching the limit disables Add; a limit of 0 never matches a non-empty
-                        // list, so it stays unlimited. Add is not re-enabled here for groups below
-                        // the limit.
-                        if (lst.List.Count == maxChildElement) btnChildAdd.Enabled = false;
+                        // Reaching the limit disables Add; a limit of 0 means unlimited. Add is
+                        // enabled again for groups below the limit.
+                        btnChildAdd.Enabled = maxChildElement == 0 || lst.List.Count < maxChildElement;
                     }
                     else
                     {
@@ -586,10 +589,9 @@ namespace RentaZo.TranslationEnvironment.GUI
         {
             if (this.mainList.FindName(this.txtMain.Text) == -1 && this.txtMain.Text != "" && this.txtMain.Text != null)
             {
-                // A limit of 0 means unlimited. The check uses <=, so when Count equals the limit
-                // this branch still adds one more; the Add button is disabled at the limit to keep
-                // users from reaching that case.
-                if ((maxMainElement != 0 && mainList.List.Count <= maxMainElement) || maxMainElement == 0)
+                // A limit of 0 means unlimited. Otherwise a group is added only while Count is
+                // below the limit; the Add button is also disabled at the limit.
+                if ((maxMainElement != 0 && mainList.List.Count < maxMainElement) || maxMainElement == 0)
                 {
                     ListContainer lst = new ListContainer();
 
@@ -668,7 +670,7 @@ namespace RentaZo.TranslationEnvironment.GUI
                     {
                         // Same rule as for groups: 0 means unlimited, and the Add button is
                         // disabled once Count equals the limit.
-                        if ((maxChildElement != 0 && lst.List.Count <= maxChildElement) || maxChildElement == 0)
+                        if ((maxChildElement != 0 && lst.List.Count < maxChildElement) || maxChildElement == 0)
                         {
                             lst.Add(this.txtChild.Text);
                             mainList.List[listIndex] = lst;
@@ -960,7 +962,7 @@ namespace RentaZo.TranslationEnvironment.GUI
 
         private void btnExport_Click(object sender, EventArgs e)
         {
-            SRXExportSettingsForm expPrefsDialog = new SRXExportSettingsForm();
+            using (SRXExportSettingsForm expPrefsDialog = new SRXExportSettingsForm())
             // Detailed export wins when the dialog reports both options; cancelling raises
             // nothing.
             if (expPrefsDialog.ShowDialog() == DialogResult.OK)
@@ -1193,13 +1195,14 @@ namespace RentaZo.TranslationEnvironment.GUI
         private void txtMain_TextChanged(object sender, EventArgs e)
         {
             // A Multiline box receives Enter as "\r\n"; this cuts out those two characters so
-            // names stay single-line. It assumes "\n" always follows "\r": for "ab\r\ncd" x is
-            // "ab", y is "cd" and the text becomes "abcd".
+            // names stay single-line. A "\r" without a following "\n" is cut alone: for
+            // "ab\r\ncd" x is "ab", y is "cd" and the text becomes "abcd".
             int crLfPos = this.txtMain.Text.IndexOf("\r");
             if (crLfPos >= 0)
             {
+                int crLfLen = this.txtMain.Text.IndexOf("\r\n") == crLfPos ? 2 : 1;
                 string x = this.txtMain.Text.Substring(0, crLfPos);
-                string y = this.txtMain.Text.Substring(crLfPos + 2, this.txtMain.Text.Length - (crLfPos + 2));
+                string y = this.txtMain.Text.Substring(crLfPos + crLfLen);
                 this.txtMain.Text = x + y;
                 // Rewriting Text can move focus events, so the next Leave on either box is told to
                 // skip its apply-changes prompt once. The flag is shared by both text boxes.
@@ -1214,8 +1217,9 @@ namespace RentaZo.TranslationEnvironment.GUI
             int crLfPos = this.txtChild.Text.IndexOf("\r");
             if (crLfPos >= 0)
             {
+                int crLfLen = this.txtChild.Text.IndexOf("\r\n") == crLfPos ? 2 : 1;
                 string x = this.txtChild.Text.Substring(0, crLfPos);
-                string y = this.txtChild.Text.Substring(crLfPos + 2, this.txtChild.Text.Length - (crLfPos + 2));
+                string y = this.txtChild.Text.Substring(crLfPos + crLfLen);
                 this.txtChild.Text = x + y;
                 // Shares the one-shot flag with the main box; whichever Leave runs first consumes
                 // it.

@@ -1106,16 +1106,17 @@ namespace RentaZo.TranslationEnvironment.GUI
         }
 
         /// <summary>
-        /// Pressing Enter in the multiline box inserts a line break. Here the "\r" and the
-        /// character after it are cut out, so "ab\r\ncd" (ix = 2) becomes "ab" + "cd" = "abcd".
+        /// Pressing Enter in the multiline box inserts a line break. Here the "\r\n" pair, or a
+        /// "\r" alone, is cut out, so "ab\r\ncd" (ix = 2) becomes "ab" + "cd" = "abcd".
         /// </summary>
         private void txtMain_TextChanged(object sender, EventArgs e)
         {
             int ix = this.txtMain.Text.IndexOf("\r");
             if (ix >= 0)
             {
+                int len = this.txtMain.Text.IndexOf("\r\n") == ix ? 2 : 1;
                 string a = this.txtMain.Text.Substring(0, ix );
-                string b = this.txtMain.Text.Substring(ix+2, this.txtMain.Text.Length - (ix+2));
+                string b = this.txtMain.Text.Substring(ix+len);
                 
                 this.txtMain.Text = a+b;
                 // The Enter key has already triggered an add, so the next Leave event is skipped
