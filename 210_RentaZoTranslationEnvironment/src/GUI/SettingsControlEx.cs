@@ -634,7 +634,7 @@ namespace RentaZo.TranslationEnvironment.GUI
         {
             if(mainList1.FindName(txtMain.Text)==-1 && txtMain.Text!="" && txtMain.Text!=null)
             {
-                if((maxMainElement!=0 && mainList1.List.Count<=maxMainElement) || maxMainElement==0)
+                if((maxMainElement!=0 && mainList1.List.Count<maxMainElement) || maxMainElement==0)
                 {
                     ListContainer temp1=new ListContainer();
                     temp1.Name=txtMain.Text;
@@ -938,8 +938,11 @@ namespace RentaZo.TranslationEnvironment.GUI
                 else
                 {
                     this.dataGrid.CurrentRowIndex = 0;
-                    btnDel.Enabled = false;
-                    btnChange.Enabled = false;
+                    if(sources.List.Count == 0)
+                    {
+                        btnDel.Enabled = false;
+                        btnChange.Enabled = false;
+                    }
                 }
 
                 // Refreshes the text boxes so they show the pair that is now current.
@@ -1094,15 +1097,17 @@ namespace RentaZo.TranslationEnvironment.GUI
             }
         }
         /// <summary>
-        /// Every key press in this box is marked as handled.
+        /// The Enter key press in this box is marked as handled.
         /// </summary>
         private void txtSource_KeyDown(object sender, KeyEventArgs e)
         {
-            e.Handled = true;
+            if(e.KeyCode == Keys.Return)
+                e.Handled = true;
         }
         private void txtDest_KeyDown(object sender, KeyEventArgs e)
         {
-            e.Handled = true;
+            if(e.KeyCode == Keys.Return)
+                e.Handled = true;
         }
 
         /// <summary>
