@@ -957,24 +957,23 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 
 		private void txtSource_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			// Handled alone does not set SuppressKeyPress, so the KeyPress that inserts a typed
-			// character still follows.
-			e.Handled = true;
+			// Keys are left unhandled so these text boxes process them themselves.
+			e.Handled = false;
 		}
 
 		private void txtDest_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{	
-			e.Handled = true;
+			e.Handled = false;
 		}
 
 		private void txtOffset_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			e.Handled = true;
+			e.Handled = false;
 		}
 
 		private void txtScale_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{	
-			e.Handled = true;
+			e.Handled = false;
 		}
 
 		#endregion

@@ -928,7 +928,8 @@ namespace RentaZo.TranslationEnvironment.GUI.VeldeViklation
 				// This indexer throws if rowIndex is past the end of metricConverterList. It
 				// relies on the grid rows and metricConverterList staying in the same order with
 				// the same count.
-				sourceList[rowIndex] = rowElements[0].ToString();
+				sourceList.RemoveAt(rowIndex);
+				sourceList.Add(rowElements[0].ToString());
 				destList[rowIndex] = rowElements[1].ToString();
 			}
 			
@@ -972,9 +973,8 @@ namespace RentaZo.TranslationEnvironment.GUI.VeldeViklation
 			}
 
 			// For an add, the new source was appended last, so it is compared against every
-			// existing source. For a change, the edited value replaced the row in place and the
-			// last element is compared instead, so the edited row is checked only when it is the
-			// last one.
+			// existing source. For a change, the edited row's old source was removed and the
+			// edited value appended last, so it is compared against every other row.
 			int duplVal = this.duplicateItem(sourceList);
 			if(duplVal != -1)
 			{
@@ -1029,23 +1029,23 @@ namespace RentaZo.TranslationEnvironment.GUI.VeldeViklation
     }
     private void txtSource_KeyDown(object sender, KeyEventArgs e)
     {
-      // Marking every key as handled blocks KeyDown-level processing in these text boxes.
-      e.Handled=true;
+      // Keys are left unhandled so these text boxes process them themselves.
+      e.Handled=false;
     }
 
     private void txtDest_KeyDown(object sender, KeyEventArgs e)
     {
-      e.Handled=true;
+      e.Handled=false;
     }
 
     private void txtOffset_KeyDown(object sender, KeyEventArgs e)
     {
-      e.Handled=true;
+      e.Handled=false;
     }
 
     private void txtScale_KeyDown(object sender, KeyEventArgs e)
     {
-      e.Handled=true;
+      e.Handled=false;
     }
 
     private void lblOffset_Click(object sender, EventArgs e)
