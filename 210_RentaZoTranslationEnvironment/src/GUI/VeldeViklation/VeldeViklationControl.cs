@@ -403,7 +403,7 @@ namespace RentaZo.TranslationEnvironment.GUI.VeldeViklation
             catch (ArgumentException)
             {
                 string text = String.Format(RentaZoResourceManager.Instance.GetString("TranslationEnvironment.InvalidRegularExpression.Text"),
-                localVeldeViklationHandler.StringBeingValidated);
+                anVeldeVikHandler.StringBeingValidated);
                 string caption = AppDefines.AppName;
                 MessageBox.Show(ParentForm, text, caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -413,6 +413,7 @@ namespace RentaZo.TranslationEnvironment.GUI.VeldeViklation
             // The control must be inside a form here.
             dialog.TopMost = base.ParentForm.TopMost;
             dialog.ShowDialog();
+            dialog.Dispose();
         }
 
         /// <summary>
