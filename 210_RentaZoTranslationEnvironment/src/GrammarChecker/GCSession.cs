@@ -40,9 +40,8 @@ namespace RentaZo.TranslationEnvironment.GrammarChecker
 
 		public IEnumerator<GCSession> GetEnumerator()
 		{
-			// Returns null, not an empty enumerator, while Sessions is unset, so set Sessions
-			// before enumerating.
-			return sessionList == null ? null : sessionList.GetEnumerator();
+			// Returns an empty enumerator while Sessions is unset.
+			return (sessionList ?? new List<GCSession>()).GetEnumerator();
 		}
 
 		#endregion
