@@ -878,7 +878,7 @@ namespace RentaZo.TranslationEnvironment.LQA
 					}
 				}
 			}
-			sevPen = sevPen.OrderBy((SeverityWithPenalty s) => s.SeverityIdx).ToList();
+			sevPen.Sort((SeverityWithPenalty a, SeverityWithPenalty b) => a.SeverityIdx.CompareTo(b.SeverityIdx));
 		}
 
 		private void setColumnsToAutoSortMode()
@@ -1268,14 +1268,22 @@ namespace RentaZo.TranslationEnvironment.LQA
 
 		/// <summary>
 		/// Keeps QAtoLQAMapping indices in line with the category and subcategory lists after
-		/// removal. Each vanished category lowers by one the category index of the mappings above
-		/// it. Example: removing category 1 turns index 3 into 2. Mappings whose category index is
-		/// in the vanished set are then dropped.
+		/// removal. Mappings whose category index is in the vanished set are dropped first. Each
+		/// vanished category then lowers by one the category index of the mappings above it.
+		/// Example: removing category 1 turns index 3 into 2.
 		/// </summary>
 		private void commonOtherDelete(Dictionary<string, List<string>> removedCategorySubcategoryIndeces, Dictionary<int, List<int>> vanishingCategorySubcategory)
 		{
 			List<int> list = new List<int>(vanishingCategorySubcategory.Keys.ToList());
 			list.Sort();
+			// Runs from the end so that RemoveAt does not shift entries still to be checked.
+			for (int num2 = containerControl.BackgroundModel.QAtoLQAMapping.Count - 1; num2 >= 0; num2--)
+			{
+				if (list.Contains(containerControl.BackgroundModel.QAtoLQAMapping[num2].CategoryIdx))
+				{
+					containerControl.BackgroundModel.QAtoLQAMapping.RemoveAt(num2);
+				}
+			}
 			foreach (KeyValuePair<int, List<int>> item in vanishingCategorySubcategory)
 			{
 				for (int num = 0; num < containerControl.BackgroundModel.QAtoLQAMapping.Count; num++)
@@ -1286,22 +1294,20 @@ namespace RentaZo.TranslationEnvironment.LQA
 					}
 				}
 			}
-			// Runs from the end so that RemoveAt does not shift entries still to be checked.
-			for (int num2 = containerControl.BackgroundModel.QAtoLQAMapping.Count - 1; num2 >= 0; num2--)
-			{
-				if (list.Contains(containerControl.BackgroundModel.QAtoLQAMapping[num2].CategoryIdx))
-				{
-					containerControl.BackgroundModel.QAtoLQAMapping.RemoveAt(num2);
-				}
-			}
 			foreach (KeyValuePair<string, List<string>> removedCategorySubcategoryIndece in removedCategorySubcategoryIndeces)
 			{
+				int catIdx = containerControl.BackgroundModel.CategoryNames.FindIndex((string u) => u == removedCategorySubcategoryIndece.Key);
+				if (list.Contains(catIdx))
+				{
+					continue;
+				}
+				int shiftedCatIdx = catIdx - list.Count((int k) => k < catIdx);
 				foreach (string item2 in removedCategorySubcategoryIndece.Value)
 				{
 					for (int num3 = 0; num3 < containerControl.BackgroundModel.QAtoLQAMapping.Count; num3++)
 					{
 						int subCatIdx = containerControl.BackgroundModel.CategorySubcategories[removedCategorySubcategoryIndece.Key].FindIndex((string u) => u == item2);
-						if (containerControl.BackgroundModel.QAtoLQAMapping[num3].SubcategoryIdx > subCatIdx)
+						if (containerControl.BackgroundModel.QAtoLQAMapping[num3].CategoryIdx == shiftedCatIdx && containerControl.BackgroundModel.QAtoLQAMapping[num3].SubcategoryIdx > subCatIdx)
 						{
 							containerControl.BackgroundModel.QAtoLQAMapping[num3].SubcategoryIdx = containerControl.BackgroundModel.QAtoLQAMapping[num3].SubcategoryIdx - 1;
 						}
@@ -2069,7 +2075,7 @@ namespace RentaZo.TranslationEnvironment.LQA
 						setErrorOnDGVRow(inconsistentUseOfSubcategoriesErrorDescriptor, Color.PaleVioletRed, j);
 						flag2 = true;
 					}
-					else if (!newModel.AddModelEnrty(catSubcatPPOnlyData[j].Category, catSubcatPPOnlyData[j].Subcategory, catSubcatPPOnlyData[j].Comment, j, int.Parse(catSubcatPPOnlyData[j].PenaltyPoints)))
+					else if (!newModel.AddModelEnrty(catSubcatPPOnlyData[j].Category, catSubcatPPOnlyData[j].Subcategory, catSubcatPPOnlyData[j].Comment, -1, int.Parse(catSubcatPPOnlyData[j].PenaltyPoints)))
 					{
 						string p2 = RentaZoResourceManager.Instance.GetString("LQAModelEditor.CannotSaveErrorText");
 						setErrorOnDGVRow(p2, Color.PaleVioletRed, j);
@@ -2190,7 +2196,6 @@ namespace RentaZo.TranslationEnvironment.LQA
 									else
 									{
 										setErrorOnDGVRow("", Color.White, m);
-										flag5 = false;
 									}
 								}
 							}
@@ -2448,8 +2453,11 @@ namespace RentaZo.TranslationEnvironment.LQA
 			{
 				e.CellStyle.BackColor = Color.White;
 				TextBox textBox = e.Control as TextBox;
+				textBox.GotFocus -= tb_FocusColor;
 				textBox.GotFocus += tb_FocusColor;
+				textBox.LostFocus -= tb_FocusColor;
 				textBox.LostFocus += tb_FocusColor;
+				textBox.TextChanged -= LQAModelEditorControl_TextChanged;
 				textBox.TextChanged += LQAModelEditorControl_TextChanged;
 			}
 			if (mode == LQAMode.PenaltyPointsAndSeverityLevels)
@@ -2557,7 +2565,7 @@ namespace RentaZo.TranslationEnvironment.LQA
 			}
 			else if (mode == LQAMode.OnlyPenaltyPoints)
 			{
-				if (e.RowIndex != dgvCategories.NewRowIndex && e.RowIndex == 2 && (catSubcatPPOnlyData[e.RowIndex].Category == null || catSubcatPPOnlyData[e.RowIndex].Category == "" || catSubcatPPOnlyData[e.RowIndex].PenaltyPoints == null))
+				if (e.RowIndex != dgvCategories.NewRowIndex && e.RowIndex < catSubcatPPOnlyData.Count && (catSubcatPPOnlyData[e.RowIndex].Category == null || catSubcatPPOnlyData[e.RowIndex].Category == "" || catSubcatPPOnlyData[e.RowIndex].PenaltyPoints == null))
 				{
 					string p2 = RentaZoResourceManager.Instance.GetString("LQAModelEditorControl.CatPPMissing");
 					setErrorOnDGVRow(p2, Color.PaleVioletRed, e.RowIndex);
