@@ -1609,9 +1609,9 @@ namespace RentaZo.TranslationEnvironment.LQA
 					{
 						string category2 = item2.Category;
 						string subcategory3 = item2.Subcategory;
-						// When any pair information is present, each row's category/subcategory
-						// key must exist in it.
-						string text = ((displayInfo.CatSubcatInformation.Count > 0) ? displayInfo.CatSubcatInformation[category2 + "￼" + subcategory3].ErrorCategoryComment : "");
+						// A row whose category/subcategory key is not in the pair information gets
+						// an empty comment.
+						string text = (displayInfo.CatSubcatInformation.ContainsKey(category2 + "￼" + subcategory3) ? displayInfo.CatSubcatInformation[category2 + "￼" + subcategory3].ErrorCategoryComment : "");
 						List<SeverityWithPenalty> list3 = new List<SeverityWithPenalty>();
 						// One entry per severity name. Levels found in the row keep their point
 						// and the new level gets 0. Example: (0,3), (1,-1) plus a third name gives

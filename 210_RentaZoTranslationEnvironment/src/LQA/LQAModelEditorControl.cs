@@ -1359,6 +1359,14 @@ namespace RentaZo.TranslationEnvironment.LQA.Legacy
         {
             List<int> allIndeces = new List<int>(vanishingCategorySubcategory.Keys.ToList<int>());
             allIndeces.Sort();
+            //cat without subcat
+            for (int i = containerControl.BackgroundModel.QAtoLQAMapping.Count - 1; i >= 0; i--)
+            {
+                if (allIndeces.Contains(containerControl.BackgroundModel.QAtoLQAMapping[i].CategoryIdx))
+                {
+                    containerControl.BackgroundModel.QAtoLQAMapping.RemoveAt(i);
+                }
+            }
             foreach (KeyValuePair<int, List<int>> pair in vanishingCategorySubcategory)
             {
                 for (int i = 0; i < containerControl.BackgroundModel.QAtoLQAMapping.Count; i++)
@@ -1370,25 +1378,23 @@ namespace RentaZo.TranslationEnvironment.LQA.Legacy
                     }
                 }
             }
-            //cat without subcat
-            for (int i = containerControl.BackgroundModel.QAtoLQAMapping.Count - 1; i >= 0; i--)
-            {
-                if (allIndeces.Contains(containerControl.BackgroundModel.QAtoLQAMapping[i].CategoryIdx))
-                {
-                    containerControl.BackgroundModel.QAtoLQAMapping.RemoveAt(i);
-                }
-            }
 
             int h, pp;
             foreach (KeyValuePair<string, List<string>> pair in removedCategorySubcategoryIndeces)
             {
+                int catPos = containerControl.BackgroundModel.CategoryNames.FindIndex(
+                                                                    delegate(string u) { return u == pair.Key; });
+                if (allIndeces.Contains(catPos))
+                    continue;
+                int shiftedCatIdx = catPos - allIndeces.Count(k => k < catPos);
                 foreach (string subCatName in pair.Value)
                 {
                     for (h = 0; h < containerControl.BackgroundModel.QAtoLQAMapping.Count; h++)
                     {
                         pp = containerControl.BackgroundModel.CategorySubcategories[pair.Key].FindIndex(
                                                                             delegate(string u) { return u == subCatName; });
-                        if (containerControl.BackgroundModel.QAtoLQAMapping[h].SubcategoryIdx > pp)
+                        if (containerControl.BackgroundModel.QAtoLQAMapping[h].CategoryIdx == shiftedCatIdx &&
+                            containerControl.BackgroundModel.QAtoLQAMapping[h].SubcategoryIdx > pp)
                         {
                             containerControl.BackgroundModel.QAtoLQAMapping[h].SubcategoryIdx =
                                     containerControl.BackgroundModel.QAtoLQAMapping[h].SubcategoryIdx - 1;
@@ -1749,10 +1755,9 @@ namespace RentaZo.TranslationEnvironment.LQA.Legacy
                     {
                         string cat = tRow.Category;
                         string sub = tRow.Subcategory;
-                        // The comment is looked up by key whenever displayInfo holds any category
-                        // information. At that point every row's category/subcategory key must be
-                        // present.
-                        string comment = (displayInfo.CatSubcatInformation.Count > 0)?
+                        // The comment is taken from displayInfo when it holds the row's
+                        // category/subcategory key; a row without one gets an empty comment.
+                        string comment = (displayInfo.CatSubcatInformation.ContainsKey(cat + "￼" + sub))?
                                             displayInfo.CatSubcatInformation[cat + "￼" + sub].ErrorCategoryComment:"";
                         List<SeverityWithPenalty> sevLevPen = new List<SeverityWithPenalty>();
                         Predicate<SeverityWithPenalty> pred = null;
@@ -2282,7 +2287,7 @@ namespace RentaZo.TranslationEnvironment.LQA.Legacy
                                 }
                             }
                             if (!newModel.AddModelEnrty(this.catSubcatPPOnlyData[i].Category, this.catSubcatPPOnlyData[i].Subcategory,
-                                                          this.catSubcatPPOnlyData[i].Comment, i,
+                                                          this.catSubcatPPOnlyData[i].Comment, -1,
                                                                 int.Parse(this.catSubcatPPOnlyData[i].PenaltyPoints)))
                             {
                                 string errMessage = RentaZoResourceManager.Instance.GetString("LQAModelEditor.CannotSaveErrorText");
@@ -2424,7 +2429,6 @@ namespace RentaZo.TranslationEnvironment.LQA.Legacy
                                             else
                                             {
                                                 setErrorOnDGVRow("", Color.White, i);
-                                                allValsValid = false;
                                             }
                                         }
                                     }
@@ -2699,6 +2703,9 @@ namespace RentaZo.TranslationEnvironment.LQA.Legacy
             {
                 e.CellStyle.BackColor = Color.White;
                 TextBox tb = e.Control as TextBox;
+                tb.GotFocus -= new EventHandler(tb_FocusColor);
+                tb.LostFocus -= new EventHandler(tb_FocusColor);
+                tb.TextChanged -= new EventHandler(LQAModelEditorControl_TextChanged);
                 tb.GotFocus += new EventHandler(tb_FocusColor);
                 tb.LostFocus += new EventHandler(tb_FocusColor);
                 tb.TextChanged += new EventHandler(LQAModelEditorControl_TextChanged);
@@ -2839,7 +2846,7 @@ namespace RentaZo.TranslationEnvironment.LQA.Legacy
             }
             else if (this.mode == LQAMode.OnlyPenaltyPoints)
             {
-                if (e.RowIndex != this.dgvCategories.NewRowIndex && e.RowIndex ==2 && 
+                if (e.RowIndex != this.dgvCategories.NewRowIndex && e.RowIndex < this.catSubcatPPOnlyData.Count && 
                    (this.catSubcatPPOnlyData[e.RowIndex].Category == null ||
                             this.catSubcatPPOnlyData[e.RowIndex].Category == "" ||
                                 this.catSubcatPPOnlyData[e.RowIndex].PenaltyPoints==null))
