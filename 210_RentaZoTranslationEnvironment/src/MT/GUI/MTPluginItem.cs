@@ -169,6 +169,7 @@ namespace RentaZo.TranslationEnvironment.MT.GUI {
 		}
 
 		void setEnabled(bool enabled) {
+			this.pluginEnabled = enabled;
 			// The event is raised before the look changes, even when the state has not changed.
 			this.PluginEnabledChanged?.Invoke(this.Plugin, this.pluginSettings, enabled);
 
@@ -256,7 +257,7 @@ namespace RentaZo.TranslationEnvironment.MT.GUI {
 
 			Graphics g = e.Graphics;
 
-			Pen p = new Pen(Color.LightGray);
+			Pen p = Pens.LightGray;
 
 			// The line is drawn at Height - 1 so it stays inside the client area.
 			g.DrawLine(p, new Point(0, this.Height - 1), new Point(this.Width, this.Height - 1));
