@@ -37,6 +37,7 @@ namespace RentaZo.TranslationEnvironment.MT.GUI
       set
       {
         this.lockedByPM = value;
+        bool wasChecked = this.cbUsePMSettings.Checked;
         if (this.lockedByPM)
         {
           this.cbUsePMSettings.Checked = true;
@@ -46,7 +47,10 @@ namespace RentaZo.TranslationEnvironment.MT.GUI
         this.lbLocked.Visible = this.lockedByPM;
         // Setting Checked to its current value raises no CheckedChanged, so the handler is called
         // directly. This keeps the panels in step and raises the resync request when checked.
-        this.cbUsePMSettings_CheckedChanged(null, null);
+        if (this.cbUsePMSettings.Checked == wasChecked)
+        {
+          this.cbUsePMSettings_CheckedChanged(null, null);
+        }
       }
     }
 
@@ -163,12 +167,18 @@ namespace RentaZo.TranslationEnvironment.MT.GUI
     private MTSettingsDataWithResourceRef getDataByTargetLanguage(Language targetLanguage)
     {
       MTSettingsManager mtsm = new MTSettingsManager();
-      mtsm.OpenAllResources(this.mtResourceRegistry, targetLanguage.LangCode);
-      // Data is read before Dispose. A null result means that language has no settings; callers
-      // depend on this.
-      var mtSettingsData = mtsm.Data;
-      mtsm.Dispose();
-      return mtSettingsData;
+      try
+      {
+        mtsm.OpenAllResources(this.mtResourceRegistry, targetLanguage.LangCode);
+        // Data is read before Dispose. A null result means that language has no settings; callers
+        // depend on this.
+        var mtSettingsData = mtsm.Data;
+        return mtSettingsData;
+      }
+      finally
+      {
+        mtsm.Dispose();
+      }
     }
 
     private MTSettingsDataWithResourceRef[] getMTResourcesByTargetLanguages(Language[] targetLanguages)
