@@ -41,7 +41,13 @@ namespace RentaZo.TranslationEnvironment.MT.GUI.MultiLanguageMTSelector
 
         public void Clear()
         {
+            var removedControls = new Control[tlpMTElements.Controls.Count];
+            tlpMTElements.Controls.CopyTo(removedControls, 0);
             tlpMTElements.Controls.Clear();
+            foreach (Control removedControl in removedControls)
+            {
+                removedControl.Dispose();
+            }
             tlpMTElements.RowStyles.Clear();
             // Switching AutoScroll off and on again resets the scrolling state once the panel is
             // empty.
