@@ -191,16 +191,14 @@ namespace RentaZo.TranslationEnvironment.MT.Handlers
 			{
 				return false;
 			}
+			// The cache holds only if every entry is 30 seconds old or less. If any entry is
+			// older, false is returned before any hit is sent.
+			if (cachedHits.Any(h => (DateTime.Now - h.Created).TotalSeconds > 30))
+			{
+				return false;
+			}
 			foreach (var hit in cachedHits)
 			{
-				// The cache holds only if every entry is 30 seconds old or less. If any entry is
-				// older, false is returned, but hits sent before that stale entry have already
-				// gone out.
-				if ((DateTime.Now - hit.Created).TotalSeconds > 30)
-				{
-					return false;
-				}
-
 				// Cached hits are reported with confidence 0.
 				TranslationResult found = new TranslationResult();
 				found.Confidence = 0;
@@ -780,6 +778,12 @@ namespace RentaZo.TranslationEnvironment.MT.Handlers
 			if (EditboxOptions.Instance.DisabledHitTypesList.Contains(HitOrderEnumEx.MTPrecomputed))
 			{
 				// could disabled by user while running
+				MTLookupSessionCollection cancelledSessions = ((WaitCallbackLookupParams)param).MTLookupSessionCollection;
+				LookupEnded?.Invoke(cancelledSessions.LookupSessionId);
+				lock (asyncLookupLock)
+				{
+					asyncLookups.Remove(cancelledSessions);
+				}
 				return;
 			}
 
@@ -792,6 +796,10 @@ namespace RentaZo.TranslationEnvironment.MT.Handlers
 			if (currentHandler == null)
 			{
 				LookupEnded?.Invoke(lookupOptions.LookupSessionId);
+				lock (asyncLookupLock)
+				{
+					asyncLookups.Remove(sessions);
+				}
 				return;
 			}
 
@@ -810,6 +818,7 @@ namespace RentaZo.TranslationEnvironment.MT.Handlers
 				// session's wrapper must set it, or this wait never returns. WaitHandle.WaitAll
 				// accepts at most 64 handles.
 				WaitHandle.WaitAll(selector.ToArray());
+				selector.ForEach(h => h.Dispose());
 			}
 			finally
 			{
