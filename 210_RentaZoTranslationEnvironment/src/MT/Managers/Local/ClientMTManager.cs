@@ -27,7 +27,10 @@ namespace RentaZo.TranslationEnvironment.MT.Managers.Local {
 
 			MTLookupSession session = param as MTLookupSession;
 			MTLookupOptions mtLookupOptions = session.MTLookupOptions;
-			if (!checkSetup()) return;
+			if (!checkSetup()) {
+				session.FinishedWaitHandle.Set();
+				return;
+			}
 			mtLookupOptions.LookupUseCase = MTLookupOptionsCommon.MTLookupUseCase.InteractiveLookup;
 			try {
 				Exception[] exception;
