@@ -41,6 +41,10 @@ namespace RentaZo.TranslationEnvironment.MT.Managers.MTSettings
 		/// </summary>
 		protected override void onResourceDataUpdated(string objectId, int index, MTSettingsData data)
 		{
+			if (_data == null)
+			{
+				return;
+			}
 			_data.MTSettingsData = data;
 			MTSettingsDataChanged?.Invoke(_data);
 		}
