@@ -80,7 +80,7 @@ namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell
         /// <returns>The numbers of words in the list.</returns>
         [DllImport("x64-libhunspell.dll", CallingConvention = CallingConvention.Cdecl)]
         [SecuritySafeCritical]
-        private static extern int Hunspell_analyze(IntPtr hunspellSession, [MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "RentaZo.TranslationEnvironment.SpellCheck.Hunspell.MarshalPtr")] string word, IntPtr slst);
+        private static extern int Hunspell_analyze(IntPtr hunspellSession, IntPtr slst, [MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "RentaZo.TranslationEnvironment.SpellCheck.Hunspell.MarshalPtr")] string word);
 
         /// <summary>
         /// Releases the resources reserved for the list created by either
@@ -173,8 +173,8 @@ namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell
         /// <returns>the number of suggestions in slst</returns>
         protected override int relay_hunspell_stem(IntPtr hunspellSession, string word, IntPtr slst)
         {
-            // The native Hunspell_stem takes slst before word, unlike the relay signature and
-            // Hunspell_analyze, so the arguments are swapped here on purpose. Keep this order if
+            // The native Hunspell_stem takes slst before word, like Hunspell_analyze but unlike the
+            // relay signature, so the arguments are swapped here on purpose. Keep this order if
             // either signature changes.
             return Hunspell_stem(hunspellSession, slst, word);
         }
@@ -188,9 +188,9 @@ namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell
         /// <returns>the number of suggestions in slst</returns>
         protected override int relay_hunspell_analyze(IntPtr hunspellSession, string word, IntPtr slst)
         {
-            // Hunspell_analyze takes word before slst, which matches the relay order. The
+            // Hunspell_analyze takes slst before word, so the arguments are swapped here. The
             // resulting list is read the same way as a suggestion list.
-            return Hunspell_analyze(hunspellSession, word, slst);
+            return Hunspell_analyze(hunspellSession, slst, word);
         }
 
         /// <summary>
