@@ -46,5 +46,34 @@ namespace RentaZo.Tests
             }
             Directory.Delete(dir, true);
         }
+
+        // The editor's properties and import go through BeginImport, which gives up the editor's view of the termbase; when
+        // the import cannot start because a lookup holds the termbase, the editor still shows its entries.
+        [Fact]
+        public void FailedBeginImport_LeavesTheEditorShowingItsEntries()
+        {
+            ProgramStart.Resources();
+            string dir = Path.Combine(Path.GetTempPath(), "tbde-" + Guid.NewGuid().ToString("N"));
+            var info = new TBGlobalInfo(ResourceType.Local, "DE", dir, null, "", "", "", "anna", "", "", false, false, false, false);
+            info.Languages.AddRange(new[] { "eng", "ger" });
+            var entry = new TBEntry { Modifier = "anna" };
+            foreach (var (lang, text) in new[] { ("eng", "wind turbine"), ("ger", "Windrad") })
+            {
+                var item = new TBItem(lang);
+                item.Terms.Add(new TBTerm(text));
+                entry.Languages.Add(item);
+            }
+            using (TermBase tb = TermBase.Create(info, null, null))
+            {
+                var editor = new LocalTBDirectEditHandler(tb, tb.Info.Guid, false, "anna", false, false);
+                editor.AddItem(entry);
+                QuerySession lookup = tb.GetQuerySession(false);
+                Assert.Throws<RentaZo.Termbase.Common.TBExclusionException>(() => editor.BeginImport(out ITBImportHandler handler));
+                lookup.TryDispose();
+                Assert.Equal(1, editor.ItemCount);
+                editor.Dispose();
+            }
+            Directory.Delete(dir, true);
+        }
     }
 }
