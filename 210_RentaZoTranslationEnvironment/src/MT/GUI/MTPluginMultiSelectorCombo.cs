@@ -29,6 +29,9 @@ namespace RentaZo.TranslationEnvironment.MT.GUI
 
 		bool isDropdownClosed = true;
 
+		// Set when a mouse press on this control deactivated and closed the drop-down form.
+		bool closedByOwnMouseDown;
+
 		public bool IsMultiselect;
 
 		#region Provided members
@@ -62,7 +65,9 @@ namespace RentaZo.TranslationEnvironment.MT.GUI
 		protected override void OnClick(EventArgs e)
 		{
 			// A click toggles the form. The summary text is refreshed after either branch.
-			if (isDropdownClosed)
+			if (closedByOwnMouseDown)
+				closedByOwnMouseDown = false;
+			else if (isDropdownClosed)
 				DoDropDown();
 			else
 				dropdown.CloseDropdown();
@@ -351,6 +356,9 @@ namespace RentaZo.TranslationEnvironment.MT.GUI
 			protected override void OnDeactivate(EventArgs e)
 			{
 				base.OnDeactivate(e);
+				if ((Control.MouseButtons & System.Windows.Forms.MouseButtons.Left) != 0
+					&& ccbParent.RectangleToScreen(ccbParent.ClientRectangle).Contains(Control.MousePosition))
+					ccbParent.closedByOwnMouseDown = true;
 				CloseDropdown();
 			}
 
