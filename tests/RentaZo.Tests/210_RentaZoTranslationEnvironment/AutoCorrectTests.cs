@@ -1,5 +1,8 @@
+using System;
+using System.IO;
 using RentaZo.Languages;
 using RentaZo.TranslationEnvironment.AutoCorrect;
+using RentaZo.TranslationEnvironment.AutoCorrect.CustomizeSmartQuotes.Models;
 using Xunit;
 
 namespace RentaZo.Tests
@@ -33,6 +36,33 @@ namespace RentaZo.Tests
             finally
             {
                 if (set) NoWindow.Clear();
+            }
+        }
+
+        // The smart quote dialog loads the user's smart quote file when it opens and writes it back when it closes (its
+        // view model's library, as here; the dialog is WPF): what the file holds that this version does not read (a newer
+        // version's settings) stays in it, beside the user's own quotes.
+        [Fact]
+        public void SmartQuoteFileKeepsWhatThisVersionDoesNotRead()
+        {
+            ProgramStart.Resources();
+            string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "RentaZo", "AutoCorrect", "CustomSmartQuote.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            string users = File.Exists(file) ? File.ReadAllText(file) : null;
+            try
+            {
+                File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<SmartQuoteLibrary><Items><Item><LangCode>deu</LangCode>" +
+                    "<DoubleQuote><Opening>\u00bb</Opening><Closing>\u00ab</Closing></DoubleQuote></Item></Items><Newer>kept</Newer></SmartQuoteLibrary>");
+                var library = new SmartQuoteLibrary();
+                library.Load(false);
+                library.Save();
+                string saved = File.ReadAllText(file);
+                Assert.Contains("<Opening>\u00bb</Opening>", saved);
+                Assert.Contains("<Newer>kept</Newer>", saved);
+            }
+            finally
+            {
+                if (users == null) File.Delete(file); else File.WriteAllText(file, users);
             }
         }
     }
