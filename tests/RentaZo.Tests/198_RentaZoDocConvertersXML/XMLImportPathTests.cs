@@ -51,5 +51,33 @@ namespace RentaZo.Tests
                 }
             }
         });
+
+        // A TTML paragraph timed in frames (24 a second) gets the subtitle preview's id with its times in hundredths:
+        // frame 12 is half a second, frame 6 a quarter.
+        [Fact]
+        public void GivesTtmlFrameTimesInHundredths() => ProgramStart.InNewProgram(() =>
+        {
+            string text = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<tt xmlns=\"http://www.w3.org/ns/ttml\"><body><div>\n"
+                + "<p begin=\"00:00:01:12\" end=\"00:00:02:06\">Hello</p>\n</div></body></tt>\n";
+            using (ImportTask task = ImportJob.Run(H3Filters.Write("subs.xml", text), out List<TranslationRowImpl> rows))
+            {
+                Assert.Equal(new[] { "Hello" }, H3Filters.Sources(rows));
+                Assert.Contains("rentaZoSubtitlePlugin|00:00:01.50|00:00:02.25", task.ExternalPreviewInfo.PreviewIdsByStructuralLabels.Values);
+            }
+        });
+
+        // An inline tag's attribute value that ends with an ampersand keeps it: the export (the sources as their
+        // translations) writes the link back with it, escaped.
+        [Fact]
+        public void KeepsTrailingAmpersandInTagAttribute() => ProgramStart.InNewProgram(() =>
+        {
+            string text = "<html><head><meta charset=\"utf-8\"></head><body>\n<p>See <a href=\"page?x=1&\">this</a> page</p>\n</body></html>\n";
+            using (ImportTask task = ImportJob.Run(H3Filters.Write("page.html", text), out List<TranslationRowImpl> rows))
+            {
+                string outPath = Path.Combine(Path.GetDirectoryName(task.ImportOptions.OriginalPath), "out_page.html");
+                ExportJob.Run(task, rows.Select(r => new TranslationRowImpl(r.Source, r.Source, r.Meta, new RowDecorationImpl())).ToList(), outPath, "page.html");
+                Assert.Contains("<p>See <a href=\"page?x=1&amp;\">this</a> page</p>", File.ReadAllText(outPath));
+            }
+        });
     }
 }
