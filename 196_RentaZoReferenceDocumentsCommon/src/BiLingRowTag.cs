@@ -30,9 +30,9 @@ namespace RentaZo.ReferenceDocuments.Common
 		{
 			get
 			{
-				// Gives first..last inclusive, e.g. 2 and 4 give 2,3,4. With both -1 it gives just
-				// -1. If last is below first the count is negative and Range throws.
-				return Enumerable.Range(FirstStructuralTagLabel, LastStructuralTagLabel - FirstStructuralTagLabel + 1);
+				// Gives first..last inclusive, e.g. 2 and 4 give 2,3,4. With both -1 it gives an
+				// empty sequence. If last is below first the count is negative and Range throws.
+				return FirstStructuralTagLabel == -1 ? Enumerable.Empty<int>() : Enumerable.Range(FirstStructuralTagLabel, LastStructuralTagLabel - FirstStructuralTagLabel + 1);
 			}
 		}
 
