@@ -79,7 +79,7 @@ namespace RentaZo.DocConverters.XLIFF
         }
         /// <summary>
         /// Converts the murkup tag (now composite) into a list of ExITags.
-        /// <bpt>/<ept> and <it> become <pt> tags, other tags keep their names.
+        /// <bpt>/<ept> become <pt> tags, other tags (<it> among them) keep their names.
         /// Plain <sub> elements are added as isolated mmq-sub tags.
         /// </summary>
         public List<ExITag> GetITagListForm(String currentTransUnitID, List<string> progressbarMessages)

@@ -42,8 +42,8 @@ namespace RentaZo.TranslationEnvironment.SRX
 
             int fromBackwards1 = 0; int fromBackwards2 = 0;
            
-            // One parenthesis on each side of the separator is dropped, so "(a)#!#(b)" gives "(a"
-            // and "b)".
+            // The parentheses that wrap the separator are dropped, so "(a)(#!#)(b)" gives "(a)"
+            // and "(b)".
             if (i - 2 >= 0 && s[i - 2] == '(') 
                 fromBackwards1 = 1;
             if (i + 2 < s.Length && s[i + 2] == ')') 
