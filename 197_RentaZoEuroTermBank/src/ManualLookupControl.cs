@@ -262,20 +262,31 @@ namespace RentaZo.EuroTermBank
             return null;
         }
 
-        private void doSearch(string searchtext, string srcLang, string trgLang, string subject)
+        // Sends the search; on an error it is reported, the control shows it, and false is returned.
+        private bool search(string searchtext, string srcLang, string trgLang, string subject, out string result)
         {
-            List<Entry> list = new List<Entry>();
-            string result;
-            List<ResultItem> list2;
             try
             {
                 result = service.search(Settings.UserName, Settings.PasswordHash, searchtext, true, searchInMeaning: false, searchInDefinition: false, searchInExact: true, srcLang, subject, "", "", trgLang, 0, rankOnly: false);
+                return true;
             }
             catch (Exception arg)
             {
                 TBAddinException ex = new TBAddinException(RentaZoResourceManager.Instance.GetTrickyString("EuroTermBank.ManualLookup.ErrorOccured", null), "Unexpected error occurred.", arg);
                 ExceptionHandler.Instance.ProcessException(ex, true);
                 signalHTMLControl(ManualLookupState.MSG_ERROR);
+                result = null;
+                return false;
+            }
+        }
+
+        private void doSearch(string searchtext, string srcLang, string trgLang, string subject)
+        {
+            List<Entry> list = new List<Entry>();
+            string result;
+            List<ResultItem> list2;
+            if (!search(searchtext, srcLang, trgLang, subject, out result))
+            {
                 return;
             }
             // An empty answer can mean an expired login. A login is attempted, and processing
@@ -289,15 +300,8 @@ namespace RentaZo.EuroTermBank
                     signalHTMLControl(ManualLookupState.MSG_LOGINUNSUCC);
                     return;
                 }
-                try
+                if (!search(searchtext, srcLang, trgLang, subject, out result))
                 {
-                    result = service.search(Settings.UserName, Settings.PasswordHash, searchtext, true, searchInMeaning: false, searchInDefinition: false, searchInExact: true, srcLang, subject, "", "", trgLang, 0, rankOnly: false);
-                }
-                catch (Exception arg4)
-                {
-                    TBAddinException ex5 = new TBAddinException(RentaZoResourceManager.Instance.GetTrickyString("EuroTermBank.ManualLookup.ErrorOccured", null), "Unexpected error occurred.", arg4);
-                    ExceptionHandler.Instance.ProcessException(ex5, true);
-                    signalHTMLControl(ManualLookupState.MSG_ERROR);
                     return;
                 }
             }

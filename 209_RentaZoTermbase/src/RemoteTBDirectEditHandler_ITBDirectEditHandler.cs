@@ -409,12 +409,7 @@ namespace RentaZo.Termbase
             {
                 try
                 {
-                    BeginDirectEditResult sessionData = serverTBEditManager.BeginDirectEdit(tbGuid);
-                    InitSession(sessionData.EditSessionId);
-                    this.sortDimension = sessionData.InitialSortDimension;
-                    this.sortOrder = sessionData.InitialSortOrder;
-                    invalidateAllCaches();
-                    invalidateGlobalInfo();
+                    reopenEditSession();
                 }
                 catch (Exception)
                 {
@@ -436,17 +431,7 @@ namespace RentaZo.Termbase
             {
                 h.Dispose();
                 handler = null;
-                // Opens a fresh edit session; the review flag is not reread, so IsReviewable keeps
-                // the value from the constructor.
-                BeginDirectEditResult sessionData = serverTBEditManager.BeginDirectEdit(tbGuid);
-                InitSession(sessionData.EditSessionId);
-                this.sortDimension = sessionData.InitialSortDimension;
-                this.sortOrder = sessionData.InitialSortOrder;
-
-                // Rows, the count and the global info all belong to the old session, so they are
-                // dropped.
-                invalidateAllCaches();
-                invalidateGlobalInfo();
+                reopenEditSession();
                 return true;
             }
             catch (Exception e)
@@ -454,6 +439,21 @@ namespace RentaZo.Termbase
                 WrapAndProcess(e);
                 return false;
             }
+        }
+
+        private void reopenEditSession()
+        {
+            // Opens a fresh edit session; the review flag is not reread, so IsReviewable keeps
+            // the value from the constructor.
+            BeginDirectEditResult sessionData = serverTBEditManager.BeginDirectEdit(tbGuid);
+            InitSession(sessionData.EditSessionId);
+            this.sortDimension = sessionData.InitialSortDimension;
+            this.sortOrder = sessionData.InitialSortOrder;
+
+            // Rows, the count and the global info all belong to the old session, so they are
+            // dropped.
+            invalidateAllCaches();
+            invalidateGlobalInfo();
         }
 
         public bool ReacquireViewSession()

@@ -150,8 +150,9 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		{
 			// Older clients may leave the custom code settings out (null); the permission checks
 			// below enumerate them, so they get empty defaults first.
-			if ((newData.Data as ProjectTemplateData).AutomatedActions.CustomCodeExecutionSettings == null)
-				(newData.Data as ProjectTemplateData).AutomatedActions.CustomCodeExecutionSettings = new Bridarix.Utils.SerializableDictionary<int, System.Collections.Generic.List<CustomCodeExecutionSettings>> { { 0, new System.Collections.Generic.List<CustomCodeExecutionSettings>() }, { 1, new System.Collections.Generic.List<CustomCodeExecutionSettings>() } };
+			var data = newData.Data as ProjectTemplateData;
+			if (data.AutomatedActions.CustomCodeExecutionSettings == null)
+				data.AutomatedActions.CustomCodeExecutionSettings = TemplateAutomatedActions.EmptyCustomCodeExecutionSettings();
 			// On creation a non-administrator may not include any custom code, whether as an
 			// action or as execution settings.
 			if (oldData == null) // create
@@ -303,7 +304,6 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 			// Fills collections that older clients leave out (null) with empty defaults, so later
 			// checks and serialization can enumerate them. This runs only after every check has
 			// passed.
-			var data = newData.Data as ProjectTemplateData;
 			if (data.OnlineProjectSettings.WorkflowSettings.ChangeTrackingSettings == null)
 				data.OnlineProjectSettings.WorkflowSettings.ChangeTrackingSettings = new TemplateChangeTrackingProjectSettings(ChangeTrackingDocumentSettings.Default);
 			if (data.ProjectLightResorces.IgnoreLists == null)

@@ -133,6 +133,9 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
             // The "as" cast yields null for other settings types, and the null check below turns
             // that into false.
             ServerQAReportExportSettings originalSettings = originalData as ServerQAReportExportSettings;
+            // Settings read from older data may hold no address list; it counts as empty.
+            List<string> addresses = AdditionalAddresses ?? new List<string>();
+            List<string> originalAddresses = originalSettings?.AdditionalAddresses ?? new List<string>();
 
             // Addresses compare as equal when the counts match and each address appears in the
             // other list. Order is ignored and the check is case-sensitive. For example, {a, a, b}
@@ -146,8 +149,8 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
                 SendReportToReviewer1Users == originalSettings.SendReportToReviewer1Users &&
                 SendReportToReviewer2Users == originalSettings.SendReportToReviewer2Users &&
                 SendReportToProjectManagers == originalSettings.SendReportToProjectManagers &&
-                ((AdditionalAddresses ?? new List<string>()).Count == (originalSettings.AdditionalAddresses ?? new List<string>()).Count &&
-                    (AdditionalAddresses ?? new List<string>()).All(a => (originalSettings.AdditionalAddresses ?? new List<string>()).Contains(a))) &&
+                (addresses.Count == originalAddresses.Count &&
+                    addresses.All(a => originalAddresses.Contains(a))) &&
                 SendSeparateReportsPerTranslator == originalSettings.SendSeparateReportsPerTranslator &&
                 SaveReportsOnServer == originalSettings.SaveReportsOnServer &&
                 SaveSeparateReportsPerTranslator == originalSettings.SaveSeparateReportsPerTranslator;

@@ -39,12 +39,20 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
         {
             if (this.customCodeExecutionSettings == null)
             {
-                this.customCodeExecutionSettings = new SerializableDictionary<int, List<CustomCodeExecutionSettings>>
-                {
-                    { (int)CustomCodeExecutionTriggers.BeforeImport, new List<CustomCodeExecutionSettings>() },
-                    { (int)CustomCodeExecutionTriggers.AfterExport, new List<CustomCodeExecutionSettings>() },
-                };
+                this.customCodeExecutionSettings = EmptyCustomCodeExecutionSettings();
             }
+        }
+
+        /// <summary>
+        /// Empty custom code lists for the before- and after-translation triggers.
+        /// </summary>
+        internal static SerializableDictionary<int, List<CustomCodeExecutionSettings>> EmptyCustomCodeExecutionSettings()
+        {
+            return new SerializableDictionary<int, List<CustomCodeExecutionSettings>>
+            {
+                { (int)CustomCodeExecutionTriggers.BeforeImport, new List<CustomCodeExecutionSettings>() },
+                { (int)CustomCodeExecutionTriggers.AfterExport, new List<CustomCodeExecutionSettings>() },
+            };
         }
 
         /// <summary>
@@ -241,11 +249,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
             this.actions = new SerializableDictionary<int, List<AutomatedActionInfo>>();
             // Custom code settings always start with empty lists for the before- and
             // after-translation triggers.
-            this.customCodeExecutionSettings = new SerializableDictionary<int, List<CustomCodeExecutionSettings>> 
-            {
-                { (int)CustomCodeExecutionTriggers.BeforeImport, new List<CustomCodeExecutionSettings>() },
-                { (int)CustomCodeExecutionTriggers.AfterExport, new List<CustomCodeExecutionSettings>() },
-            };
+            this.customCodeExecutionSettings = EmptyCustomCodeExecutionSettings();
         }
     }
 }

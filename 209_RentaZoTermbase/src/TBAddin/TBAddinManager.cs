@@ -296,8 +296,6 @@ namespace RentaZo.Termbase.TBAddin {
             List<CreatedEngine> retVal;
             if (!activeEngines.TryGetValue(lp, out retVal)) {
                 retVal = new List<CreatedEngine>();
-                src = lp.Source.LangCode;
-                trg = lp.Target.LangCode;
                 foreach (TBAddinInfo info in this.directors) {
                     src = lp.Source.LangCode;
                     trg = lp.Target.LangCode;

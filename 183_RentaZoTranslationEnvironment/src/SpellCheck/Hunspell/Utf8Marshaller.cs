@@ -35,39 +35,12 @@ namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell
                 strPtr = Marshal.ReadIntPtr(listAddress, i * IntPtr.Size);
 
                 // A null element becomes a null entry in the list.
-                string decodedValue = DecodeNative(m, strPtr, encoding ?? Encoding);
+                string decodedValue = m.NativeToManaged(strPtr, encoding ?? Encoding);
 
                 values.Add(decodedValue);
             }
 
             return values;
-        }
-
-        // Decodes one native zero-terminated string with the given dictionary encoding name.
-        private static string DecodeNative(MarshalPtr m, IntPtr ptr, string encoding)
-        {
-            if (ptr == IntPtr.Zero)
-                return null;
-
-            byte[] data = new byte[m.GetNativeDataSize(ptr)];
-            Marshal.Copy(ptr, data, 0, data.Length);
-
-            System.Text.Encoding e = System.Text.Encoding.Default;
-            try
-            {
-                string s = encoding;
-                if (s.ToLower(CultureInfo.InvariantCulture).StartsWith("iso") == true && s[3] != '-')
-                {
-                    s = s.Insert(3, "-");
-                }
-
-                e = System.Text.Encoding.GetEncoding(s);
-            }
-            catch (Exception)
-            {
-            }
-
-            return e.GetString(data);
         }
 
         #region IDisposable Members
@@ -211,6 +184,14 @@ namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell
         /// <returns>Data object in PC</returns>
         public object MarshalNativeToManaged(IntPtr pNativeData)
         {
+            return NativeToManaged(pNativeData, Utf8Marshaller.Encoding);
+        }
+
+        /// <summary>
+        /// Decodes one native zero-terminated string with the given dictionary encoding name.
+        /// </summary>
+        internal string NativeToManaged(IntPtr pNativeData, string encoding)
+        {
             if (pNativeData == IntPtr.Zero)
             {
                 return null;
@@ -228,7 +209,7 @@ namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell
             {
                 // lets try to find from the encoding inside
                 // if proper ISO8859 string detected, make sure it has the required '-' between ISO and the encoding id
-                string s = Utf8Marshaller.Encoding;
+                string s = encoding;
                 if (s.ToLower(CultureInfo.InvariantCulture).StartsWith("iso") == true && s[3] != '-')
                 {
                     s = s.Insert(3, "-");

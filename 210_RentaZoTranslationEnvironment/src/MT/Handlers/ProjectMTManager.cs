@@ -779,11 +779,7 @@ namespace RentaZo.TranslationEnvironment.MT.Handlers
 			{
 				// could disabled by user while running
 				MTLookupSessionCollection cancelledSessions = ((WaitCallbackLookupParams)param).MTLookupSessionCollection;
-				LookupEnded?.Invoke(cancelledSessions.LookupSessionId);
-				lock (asyncLookupLock)
-				{
-					asyncLookups.Remove(cancelledSessions);
-				}
+				endLookup(cancelledSessions.LookupSessionId, cancelledSessions);
 				return;
 			}
 
@@ -795,11 +791,7 @@ namespace RentaZo.TranslationEnvironment.MT.Handlers
 			// ended, so indicators close.
 			if (currentHandler == null)
 			{
-				LookupEnded?.Invoke(lookupOptions.LookupSessionId);
-				lock (asyncLookupLock)
-				{
-					asyncLookups.Remove(sessions);
-				}
+				endLookup(lookupOptions.LookupSessionId, sessions);
 				return;
 			}
 
@@ -823,12 +815,17 @@ namespace RentaZo.TranslationEnvironment.MT.Handlers
 			finally
 			{
 				// Finishes for this session already sent...
-				LookupEnded?.Invoke(sessions.LookupSessionId);
-				// Only delist after LookupEnded; prevents other session to finish early.
-				lock (asyncLookupLock)
-				{
-					asyncLookups.Remove(sessions);
-				}
+				endLookup(sessions.LookupSessionId, sessions);
+			}
+		}
+
+		private void endLookup(int lookupSessionId, MTLookupSessionCollection sessions)
+		{
+			LookupEnded?.Invoke(lookupSessionId);
+			// Only delist after LookupEnded; prevents other session to finish early.
+			lock (asyncLookupLock)
+			{
+				asyncLookups.Remove(sessions);
 			}
 		}
 		#endregion
