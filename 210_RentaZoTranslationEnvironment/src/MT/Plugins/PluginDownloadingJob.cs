@@ -28,6 +28,7 @@ namespace RentaZo.TranslationEnvironment.MT.Plugins {
 			JobInfo.CurrentGlobalProgress = 1;
 
 			JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("PluginDownloading.LoadingPlugin"));
+			using (pluginStream)
 			using (MemoryStream ms = new MemoryStream()) {
 				pluginStream.CopyTo(ms);
 				Result = ms.ToArray();
