@@ -40,6 +40,7 @@ namespace RentaZo.TranslationEnvironment.QA
         protected override void onAllResourcesClosed()
         {
             this.config = null;
+            whenQAConfigNotAvailable();
         }
 
 
