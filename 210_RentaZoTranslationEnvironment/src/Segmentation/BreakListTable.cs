@@ -123,8 +123,10 @@ namespace RentaZo.TranslationEnvironment.Segmentation
             foreach (LanguageGroup l in langGroups)
                 if (l.Languages.Contains(langCode))
                 {
-                    // An empty listNames skips this loop, so the group ID is returned without any
+                    // The count is compared before the loop, so an empty listNames cannot skip the
                     // comparison.
+                    if (listNames.Count != l.Lists.Count) // The language group allows a different set of lists
+                        return LangGroupNames.None;
                     foreach (string list in listNames) // All lists used in the current rules
                     {
                         // The count check guards against a subset passing. The containment check
