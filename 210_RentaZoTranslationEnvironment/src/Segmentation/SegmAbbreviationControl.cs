@@ -48,12 +48,12 @@ namespace RentaZo.TranslationEnvironment.Segmentation
                     return wordInBox; 
                 }
 
-                // Entries not found in the last assigned list get indices counting up from the
-                // box's entry count, in order of appearance. A repeated new entry is kept once.
+                // Entries not found in the last assigned list get indices counting up from one past
+                // the highest assigned index, in order of appearance. A repeated new entry is kept once.
                 // Example: assigned [Dr, Mr, Mrs] has indices 0, 1, 2. For the box "Mrs Dr Prof"
                 // the counter starts at 3, so Mrs=2, Dr=0, Prof=3, and the result is [Dr, Mrs,
                 // Prof].
-                int counter = wordInBox.Count;
+                int counter = originalAbbrList.Count == 0 ? 0 : originalAbbrList.Values.Max(a => a.Index) + 1;
                 AbbrItem item;
 
                 foreach (string word in wordInBox)
