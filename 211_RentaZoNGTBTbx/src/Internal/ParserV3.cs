@@ -179,14 +179,16 @@ namespace RentaZo.NGTB.Tbx.Internal
             var empty = Reader.IsEmptyElement;
 
             // Step past the <conceptEntry>/<termEntry> start tag; an empty element has
-            // nothing inside to read.
-            Reader.Read();
+            // nothing inside to read, and is stepped past only once its entry is built.
             if (empty)
             {
                 // An empty entry still yields an Entry, with no languages, built using the default
                 // author.
-                return entry.ToEntry(Options.DefaultAuthor);
+                var emptyEntry = entry.ToEntry(Options.DefaultAuthor);
+                Reader.Read();
+                return emptyEntry;
             }
+            Reader.Read();
 
             // Every branch consumes whole child elements, so the first EndElement reached here is
             // the entry's own closing tag.
@@ -238,8 +240,9 @@ namespace RentaZo.NGTB.Tbx.Internal
                 }
             }
 
+            var result = entry.ToEntry(Options.DefaultAuthor);
             Reader.Read(); // step past </conceptEntry>
-            return entry.ToEntry(Options.DefaultAuthor);
+            return result;
         }
 
         private void ReadEntryXref(EntryBuilder entry)
