@@ -42,9 +42,11 @@ namespace RentaZo.NGTB.Tbx.Internal
 
                 // This is a flat scan of every element in the document, so specs are picked up at
                 // any depth. Each handler consumes its element, and the following Read then moves
-                // on.
-                while (reader.Read())
+                // on unless the handler has already advanced the reader.
+                var skipRead = false;
+                while (skipRead || reader.Read())
                 {
+                    skipRead = false;
                     if (reader.NodeType != XmlNodeType.Element)
                     {
                         continue;
@@ -53,10 +55,10 @@ namespace RentaZo.NGTB.Tbx.Internal
                     switch (reader.LocalName)
                     {
                         case "langCode":
-                            // ReadElementText leaves the reader on the node after the element, and
-                            // the outer Read then steps once more; an immediately adjacent element
-                            // could therefore be passed over.
+                            // ReadElementText leaves the reader on the node after the element, so
+                            // the outer Read is skipped for that node.
                             var code = reader.ReadElementText();
+                            skipRead = true;
                             if (!string.IsNullOrEmpty(code))
                             {
                                 langCodes.Add(LanguageCodes.ToThreeLetter(code));
@@ -200,8 +202,10 @@ namespace RentaZo.NGTB.Tbx.Internal
 
             using (var mini = XmlReader.Create(new StringReader(trimmed), miniSettings))
             {
-                while (mini.Read())
+                var skipRead = false;
+                while (skipRead || mini.Read())
                 {
+                    skipRead = false;
                     if (mini.NodeType != XmlNodeType.Element)
                     {
                         continue;
@@ -214,14 +218,17 @@ namespace RentaZo.NGTB.Tbx.Internal
                             // Any text other than a boolean, "yes" for example, counts as not
                             // required.
                             required = bool.TryParse(text, out var parsed) && parsed;
+                            skipRead = true;
                             break;
 
                         case "defaultvalue":
                             defaultValue = mini.ReadElementContentAsString();
+                            skipRead = true;
                             break;
 
                         case "description":
                             description = mini.ReadElementContentAsString();
+                            skipRead = true;
                             break;
                     }
                 }
