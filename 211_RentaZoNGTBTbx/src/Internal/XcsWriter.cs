@@ -168,9 +168,9 @@ internal static class XcsWriter
         {
             body.Add(new System.Xml.Linq.XElement("description", def.Description));
         }
-        // The x_mq block goes out as an XML comment, not as an element. A description that
-        // contains "--" or ends with "-" would make WriteComment throw.
-        writer.WriteComment("\n" + body.ToString() + "\n");
+        // The x_mq block goes out as an XML comment, not as an element. A comment cannot hold
+        // "--", so the second hyphen of each pair is written as the character reference &#45;.
+        writer.WriteComment("\n" + body.ToString().Replace("--", "-&#45;") + "\n");
     }
 
     /// <summary>
