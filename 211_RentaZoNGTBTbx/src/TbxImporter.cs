@@ -134,7 +134,7 @@ public static class TbxImporter
 
         // Added is counted against the existing list before merging; under Replace it still counts
         // only names new to the target.
-        var added = incoming.IsDefaultOrEmpty ? 0 : incoming.Count(d => !existingByKey.ContainsKey((d.Name, (int)d.Scope)));
+        var added = incoming.IsDefaultOrEmpty ? 0 : incoming.Select(d => (d.Name, (int)d.Scope)).Distinct().Count(k => !existingByKey.ContainsKey(k));
 
         List<MetaDefinition> merged;
         if (policy == MetaDefinitionMergePolicy.Replace)
