@@ -25,16 +25,16 @@ namespace RentaZo.RalvolorTMPlugin
         }
         /// <summary>
         /// Returns true only when the service reports error_code "0". Network or parse failures
-        /// propagate as exceptions. The user name and client id are appended without escaping.
+        /// propagate as exceptions. The user name and client id are escaped before being appended.
         /// </summary>
         public static bool LoginCore(string userName,string clientId)
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(RalvolorTMSettings.Instance.ServiceUrl + "clientIdVerify?");
             sb.Append("user_name=");
-            sb.Append(userName);
+            sb.Append(Uri.EscapeDataString(userName ?? string.Empty));
             sb.Append("&client_id=");
-            sb.Append(clientId);
+            sb.Append(Uri.EscapeDataString(clientId ?? string.Empty));
             sb.Append("&de=rentaZo");
             string result=null;
             HttpWebRequest request=(HttpWebRequest)WebRequest.Create(sb.ToString());
@@ -87,9 +87,9 @@ namespace RentaZo.RalvolorTMPlugin
             sb.Append("&gls_num=");
             sb.Append(RalvolorTMSettings.Instance.GlsNum);
             sb.Append("&client_id=");
-            sb.Append(RalvolorTMSettings.Instance.ClientID);
+            sb.Append(Uri.EscapeDataString(RalvolorTMSettings.Instance.ClientID ?? string.Empty));
             sb.Append("&user_name=");
-            sb.Append(RalvolorTMSettings.Instance.UserName);
+            sb.Append(Uri.EscapeDataString(RalvolorTMSettings.Instance.UserName ?? string.Empty));
             sb.Append("&fuzzy_threshold=");
             sb.Append((((double)RalvolorTMSettings.Instance.Fuzzy) / 100).ToString(System.Globalization.CultureInfo.InvariantCulture));
             sb.Append("&tu_num=");

@@ -105,5 +105,20 @@ namespace RentaZo.Tests
                 }
             });
         }
+
+        // A client id holding a character that a URL reserves ('#') reaches the service as it is stored.
+        [Fact]
+        public void ClientIdWithReservedCharacterIsSentWhole()
+        {
+            PluginHost.InNewProgram(() =>
+            {
+                using (var ralvolor = new RalvolorService.StandInServer(new Dictionary<string, string> { ["ann"] = "c#1" }, new Dictionary<string, string> { ["Good morning"] = "早上好" }))
+                {
+                    Settings("", "ann", "http://127.0.0.1:1/api", "", ralvolor.Url, "c#1");
+                    using (PluginHost.Start())
+                        Assert.Equal("早上好", TMPluginManager.Instance.Lookup(EnZh, PluginHost.Segment("Good morning"), null, null, 60).Single(h => h.PluginID == "RalvolorTM").TargetSegment.FinalPlainText);
+                }
+            });
+        }
     }
 }
