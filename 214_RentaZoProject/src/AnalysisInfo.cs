@@ -196,8 +196,7 @@ namespace RentaZo.Project
 		public string Name;
 
 		/// <summary>
-		/// Not serialized, so after deserialization this field is null, and Step with a slice id or
-		/// Add would fail on it.
+		/// Not serialized, so after deserialization this field is recreated empty.
 		/// </summary>
 		[NonSerialized]
 		[XmlIgnore]
@@ -356,6 +355,12 @@ namespace RentaZo.Project
 			foreach( KeyValuePair<SliceIdentifier, AnalysisInfo> p in a.SliceResults )
 				result.SliceResults[p.Key] = result.SliceResults[p.Key].Add( p.Value );
 			return result;
+		}
+
+		[OnDeserialized()]
+		private void OnDeserializedSliceResults( StreamingContext sc ) {
+			if( SliceResults == null )
+				SliceResults = new AutoValueDictionary<SliceIdentifier, AnalysisInfo>();
 		}
 
 	}
