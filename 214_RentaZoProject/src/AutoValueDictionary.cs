@@ -105,7 +105,7 @@ namespace RentaZo.Project
             // For reference types the default is null, so a new instance is built; for value types
             // the default value is stored as it is.
             TValue item = ((default(TValue) == null) ? new TValue() : default(TValue));
-            this.data.Add(index, item);
+            this.data[index] = item;
             return item;
         }
 
@@ -113,8 +113,8 @@ namespace RentaZo.Project
         {
             TValue value;
             this.data.TryGetValue(index, out value);
-            // A key that holds null is treated like a missing key, but Add then throws because the
-            // key already exists.
+            // A key that holds null is treated like a missing key, and its null is replaced by a
+            // new item.
             if(value == null)
             {
                 return addValue(index);
