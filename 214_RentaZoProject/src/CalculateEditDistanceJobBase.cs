@@ -154,7 +154,7 @@ namespace RentaZo.Project
                                     path: item.DocumentInfo.SourceFilePath,
                                     charCount: wordCounts.CharCount,
                                     asianCharCount: wordCounts.AsianCharCount,
-                                    numberOfTags: item.TargetSegment.FinalView.NumberOfTags);
+                                    numberOfTags: item.TargetSegment != null ? item.TargetSegment.FinalView.NumberOfTags : 0);
                     }
                     else if (item.TargetSegment != null && !FormattedString.Equals(item.TargetSegment.FinalText, null) && !item.TargetSegment.FinalView.IsEmpty)
                     {
