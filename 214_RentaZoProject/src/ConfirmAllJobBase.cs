@@ -155,8 +155,8 @@ namespace RentaZo.Project
 					}
 
 					// Only items with an acceptable status and non-empty target text are
-					// confirmed. Everything else is skipped silently, and emptySegments is never
-					// incremented.
+					// confirmed. Empty targets are counted in emptySegments, and everything else
+					// is skipped silently.
 					if (TranslationStatusIsOk(scopeItem.Decoration) && !scopeItem.TargetSegment.FinalView.IsEmpty)
 					{
 						if (ItemSourceEqualTargetForConfirm(scopeItem))
@@ -212,6 +212,10 @@ namespace RentaZo.Project
 						{
 							ApplyBatch();
 						}
+					}
+					else if (scopeItem.TargetSegment.FinalView.IsEmpty)
+					{
+						emptySegments++;
 					}
 				}
 
@@ -282,7 +286,7 @@ namespace RentaZo.Project
 				return;
 			}
 			
-			JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Translation.NumOfConfirmedSegments") + updatedSegments.ToString() + "\r\n" + RentaZoResourceManager.Instance.GetString("Translation.NumOfEmptySegments") + emptySegments.ToString());
+			JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Translation.NumOfConfirmedSegments") + result.FullRowCount.ToString() + "\r\n" + RentaZoResourceManager.Instance.GetString("Translation.NumOfEmptySegments") + emptySegments.ToString());
 		}
 
 		/// <summary>
