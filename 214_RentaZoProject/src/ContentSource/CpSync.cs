@@ -139,9 +139,11 @@ namespace RentaZo.Project.ContentSource {
             
             foreach (var contentId in contentIds) {
                 if (progressContext.IsCancelled) {
-                    // On cancel the method returns null rather than a partial map, so Process
-                    // would then fail when it looks up contents in the map.
-                    return null;
+                    // On cancel the contents not yet downloaded are dropped from the actions and
+                    // the partial map is returned; they stay in the not-downloaded lists.
+                    actions.NewContent = actions.NewContent.Where(c => !notDownloadedImportableDocuments.Contains(c.ContentId)).ToArray();
+                    actions.ChangedContent = actions.ChangedContent.Where(c => !notDownloadedReimportableDocuments.Contains(c.ContentId)).ToArray();
+                    break;
                 }
 
                 // Content ids longer than 200 characters are dropped before any service call, and
