@@ -48,15 +48,18 @@ namespace RentaZo.Project.ContentSource
 		/// <summary>
 		/// The order matters. Uploads must finish before sendContentToSource, which relies on the
 		/// FileGuids of uploaded files. The temp folder is removed last, after every step that
-		/// reads from it. If a step throws, removeTempFolder is not reached.
+		/// reads from it. If a step throws, removeTempFolder is still reached.
 		/// </summary>
 		public override void DoJob() {
-            this.calculatePostTransAnalysis();
-            this.exportDocuments();
-            this.uploadExportedDocuments();
-            this.sendContentToSource();
-            this.sendNotification();
-            this.removeTempFolder();
+            try {
+                this.calculatePostTransAnalysis();
+                this.exportDocuments();
+                this.uploadExportedDocuments();
+                this.sendContentToSource();
+                this.sendNotification();
+            } finally {
+                this.removeTempFolder();
+            }
         }
 
         /// <summary>
@@ -136,6 +139,10 @@ namespace RentaZo.Project.ContentSource
                 if (!Success)
                     return; // Upload was cancelled by the user probably
                 this.uploadedFileGuids.Add(fileGuid);
+                foreach (var item in this.exportItems) {
+                    if (item.Path == filePath)
+                        item.FileGuid = fileGuid;
+                }
             } catch (Exception ex) {
                 // Only the deleted-connection error, matched by its exact message text, becomes a
                 // user error; any other exception is swallowed, and the item then falls back to
