@@ -24,7 +24,7 @@ namespace RentaZo.Project.ContentSource
 		public VersionedDocLangWithGuidInfo(string contentId, string version, string targetLangCode, Guid docGuid):
 		 base(contentId, version, targetLangCode)
 		{
-			// DocumentGuid is included in GetHashCode but not in the Equals that is inherited.
+			// DocumentGuid is included in both GetHashCode and Equals.
 			DocumentGuid = docGuid;
 		}
 
@@ -55,22 +55,22 @@ namespace RentaZo.Project.ContentSource
 				return false;
 			}
 
-			return a.Equals(b);
+			return a.Equals((object)b);
 		}
 
 		public override bool Equals(object obj)
 		{
 			// An object that is only the base type gives null after the cast and so is unequal.
-			// The Equals(VersionedDocLangInfo) it calls still skips DocumentGuid.
-			return Equals(obj as VersionedDocLangWithGuidInfo);
+			// DocumentGuid is compared in addition to the inherited Equals(VersionedDocLangInfo).
+			VersionedDocLangWithGuidInfo other = obj as VersionedDocLangWithGuidInfo;
+			return (object)other != null && Equals((VersionedDocLangInfo)other) && DocumentGuid == other.DocumentGuid;
 		}
 
 		#endregion
 
 		public override int GetHashCode()
 		{
-			// Two instances that differ only by DocumentGuid are Equal but hash differently, which
-			// breaks hash lookups for them.
+			// Two instances that differ only by DocumentGuid are not Equal and may hash differently.
 			return ContentId.GetHashCode() ^ Version.GetHashCode() ^ TargetLangCode.GetHashCode() ^ DocumentGuid.GetHashCode();
 		}
 
