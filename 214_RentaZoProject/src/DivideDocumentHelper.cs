@@ -139,9 +139,8 @@ namespace RentaZo.Project
                     }
                     
                     // The running total is always measured in words, whatever divideBy is. Because
-                    // chunkEndsAt is 1-based here, the total also counts the row after the chunk,
-                    // and on the last row it is one past the array, so the helper returns -1.
-                    if (rowsInDocument.NumOfWords(0, chunkEndsAt) > result.Count * rangeCount)
+                    // chunkEndsAt is 1-based here, 1 is taken from it before the total is counted.
+                    if (rowsInDocument.NumOfWords(0, chunkEndsAt - 1) > result.Count * rangeCount)
                     {
                         shouldUseForceToPackChunk = true;
                     }
@@ -166,7 +165,7 @@ namespace RentaZo.Project
         }
 
         /// <summary>
-        /// Halves the range with the most unlocked segments by row count and renumbers every range
+        /// Halves the range of more than one row with the most unlocked segments by row count and renumbers every range
         /// from 1. When several ranges tie, the first of them is chosen.
         /// </summary>
         private static List<DividedDocumentDetailedRangeInfo> splitLargestRange(RentaZo.Networking.Common.ServerProject.RowStatistics[] rowsInDocument, List<DividedDocumentDetailedRangeInfo> ranges, CalculationBase divideBy)
@@ -174,6 +173,7 @@ namespace RentaZo.Project
             DividedDocumentDetailedRangeInfo largestRange = null;
             foreach (DividedDocumentDetailedRangeInfo r in ranges)
             {
+                if (r.RowCount < 2) continue;
                 if (largestRange == null) largestRange = r;
                 if (largestRange.SegmentCountUnlocked < r.SegmentCountUnlocked) largestRange = r;
             }
@@ -181,7 +181,7 @@ namespace RentaZo.Project
             int iFirstFrom = largestRange.RangeIndex;
             int iFirstSegmentFrom = largestRange.StartingSegment;
             // Rounds down, so a range of 5 rows starting at 10 becomes 10 - 11 and 12 - 14. A
-            // range of 1 row gives an empty first half, 10 - 9.
+            // range of 1 row is never chosen.
             int iFirstSegmentTo = (largestRange.StartingSegment) + (largestRange.RowCount / 2) - 1;
             DividedDocumentDetailedRangeInfo first = new DividedDocumentDetailedRangeInfo(iFirstFrom, iFirstSegmentFrom, iFirstSegmentTo, rowsInDocument.NumOfRowsNoLocked(iFirstSegmentFrom - 1, iFirstSegmentTo - 1), rowsInDocument.NumOfCharacters(iFirstSegmentFrom - 1, iFirstSegmentTo - 1), rowsInDocument.NumOfWords(iFirstSegmentFrom - 1, iFirstSegmentTo - 1));
             if (divideBy == CalculationBase.Word)
@@ -250,11 +250,10 @@ namespace RentaZo.Project
         public static List<DividedDocumentDetailedRangeInfo> SplitRange(RentaZo.Networking.Common.ServerProject.RowStatistics[] rowsInDocument, DividedDocumentDetailedRangeInfo range, int numOfRanges, CalculationBase divideBy)
         {
             // The target count is capped by the unlocked segments in the range, so each new range
-            // can get at least one. A range with no unlocked segments makes numOfRanges 0, and the
-            // division below then throws.
+            // can get at least one. A range with no unlocked segments is kept whole as one range.
             if (numOfRanges > range.SegmentCountUnlocked)
             {
-                numOfRanges = range.SegmentCountUnlocked;
+                numOfRanges = Math.Max(range.SegmentCountUnlocked, 1);
             }
             //first we compute how many words should we have per chunk, and as we approach this number, we pack our chunk, 
             //and create a new one.
