@@ -97,7 +97,8 @@ namespace RentaZo.Project
             // The name must match the embedded resource's manifest name exactly. If it does not,
             // GetManifestResourceStream returns null and XmlReader.Create throws
             // ArgumentNullException.
-            XmlReader r = XmlReader.Create(thisIsMe.GetManifestResourceStream("RentaZo.Project.ProjectOperations.StatisticsTransformations.EditDistanceProjectHTML.xslt"));
+            using Stream xsltStream = thisIsMe.GetManifestResourceStream("RentaZo.Project.ProjectOperations.StatisticsTransformations.EditDistanceProjectHTML.xslt");
+            using XmlReader r = XmlReader.Create(xsltStream);
             t.Load(r);
             XsltArgumentList xsltargs = new XsltArgumentList();
 
@@ -123,7 +124,8 @@ namespace RentaZo.Project
             XDocument resultDoc = result.WriteToXml();
             XslCompiledTransform t = new XslCompiledTransform();
             System.Reflection.Assembly thisIsMe = System.Reflection.Assembly.GetExecutingAssembly();
-            XmlReader r = XmlReader.Create(thisIsMe.GetManifestResourceStream("RentaZo.Project.ProjectOperations.StatisticsTransformations.EditDistanceProjectHTML.xslt"));
+            using Stream xsltStream = thisIsMe.GetManifestResourceStream("RentaZo.Project.ProjectOperations.StatisticsTransformations.EditDistanceProjectHTML.xslt");
+            using XmlReader r = XmlReader.Create(xsltStream);
             t.Load(r);
             XsltArgumentList xsltargs = new XsltArgumentList();
 
