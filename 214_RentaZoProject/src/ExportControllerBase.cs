@@ -440,7 +440,7 @@ namespace RentaZo.Project
             foreach (ReadOnlyDocumentCore doc in docs)
             {
                 createMinorVersion(doc.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.BilingualExport, "",
-                    MinorVersionDetailsHelper.BilingualExportTwoColRtf(docs.Length > 0, options.BilingOptions.TwoColumnRtf, targetPath)), progress);
+                    MinorVersionDetailsHelper.BilingualExportTwoColRtf(docs.Length > 1, options.BilingOptions.TwoColumnRtf, targetPath)), progress);
             }
             TwoColumnRTFExporter exp = new(progress,
                 projectSourceLang,
