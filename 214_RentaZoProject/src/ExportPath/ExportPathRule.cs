@@ -63,10 +63,10 @@ namespace RentaZo.Project.ExportPath
 			for (int i = 0; i < tokens.Count; i++)
 			{
 				ExportRuleToken token = tokens[i];
-				if (newExportFilePath.IndexOf(token.ToString()) > -1)
+				if (newExportFilePath.IndexOf(token.ToString(), StringComparison.OrdinalIgnoreCase) > -1)
 				{
 					string evaluation = token.Evaluate(originalFilePathAbs, exportFilePathAbs, selectedFolder, projectInfo, documentLanguagePair);
-					newExportFilePath = newExportFilePath.Replace(token.ToString(), evaluation);
+					newExportFilePath = Regex.Replace(newExportFilePath, Regex.Escape(token.ToString()), m => evaluation, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 				}
 			}
 			// With checkValidity off, any resulting text counts as success.
