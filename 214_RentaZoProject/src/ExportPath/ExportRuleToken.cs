@@ -33,9 +33,10 @@ namespace RentaZo.Project.ExportPath
 					string rp = string.Empty;
 					// Example: selectedFolder "C:\in" and file "C:\in\x\y\f.txt" give "x\y". A
 					// file directly in the folder, or one outside it, gives ".". The prefix test
-					// is case sensitive.
-					if (originalFilePathAbs.StartsWith(selectedFolder))
-						rp = System.IO.Path.GetDirectoryName(originalFilePathAbs.Substring(selectedFolder.Length));
+					// ignores case and matches whole folder names only.
+					string baseFolder = selectedFolder.TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
+					if (originalFilePathAbs.StartsWith(baseFolder, StringComparison.OrdinalIgnoreCase))
+						rp = System.IO.Path.GetDirectoryName(originalFilePathAbs.Substring(baseFolder.Length));
 					rp = rp.Trim('\\');
 					if (rp == string.Empty)
 						rp = ".";
