@@ -53,7 +53,8 @@ namespace RentaZo.Project.HandoffDelivery
                     var serializer = new XmlSerializer(typeof(HandoffPackageInfo));
                     // The descriptor must be read before other entries, because the .mqres
                     // handling reads PackageInfo.
-                    result.PackageInfo = (HandoffPackageInfo)serializer.Deserialize(source.GetZipEntryStream(infoEntry.Name));
+                    using (var infoStream = source.GetZipEntryStream(infoEntry.Name))
+                        result.PackageInfo = (HandoffPackageInfo)serializer.Deserialize(infoStream);
                     result.PackageFilePath = fileName;
 
                     var zipFiles = source.GetEntries(e => e != null).Select(e => e.Name);
