@@ -40,7 +40,8 @@ namespace RentaZo.Project.HandoffDelivery.ResourceImporters
 		public TResult DeserializeFromXmlEntry<TResult>(string entryName)
 		{
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(TResult));
-			return (TResult)xmlSerializer.Deserialize(GetEntryStream(entryName));
+			using Stream entryStream = GetEntryStream(entryName);
+			return (TResult)xmlSerializer.Deserialize(entryStream);
 		}
 
 		public IEnumerable<ZipEntry> GetEntries(Func<ZipEntry, bool> filter)
@@ -102,15 +103,23 @@ namespace RentaZo.Project.HandoffDelivery.ResourceImporters
 		public FileStream ExtractDataIntoFile(string dataPath, string outputFilePath)
 		{
 			var fileStream = new System.IO.FileStream(outputFilePath, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
-			var buffer = new byte[262144];
-			int read;
-			var resStream = GetDataStream(dataPath);
-			while ((read = resStream.Read(buffer, 0, buffer.Length)) > 0)
+			try
 			{
-				fileStream.Write(buffer, 0, read);
+				var buffer = new byte[262144];
+				int read;
+				using var resStream = GetDataStream(dataPath);
+				while ((read = resStream.Read(buffer, 0, buffer.Length)) > 0)
+				{
+					fileStream.Write(buffer, 0, read);
+				}
+				fileStream.Seek(0, SeekOrigin.Begin);
+				return fileStream;
 			}
-			fileStream.Seek(0, SeekOrigin.Begin);
-			return fileStream;
+			catch
+			{
+				fileStream.Dispose();
+				throw;
+			}
 		}
 
 		public void ExtractDocuments(string liveDocsName, string targetDir)
