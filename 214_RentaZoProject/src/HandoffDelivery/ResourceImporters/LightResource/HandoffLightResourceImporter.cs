@@ -29,7 +29,7 @@ public class HandoffLightResourceImporter
         if (!LightResourceSource.TryGetLightResourceTypeName(mqresPath, out var resourceTypeName))
             return;
 
-        var mqresStream = LightResourceSource.GetLightResourceMqresStream(mqresPath);
+        using var mqresStream = LightResourceSource.GetLightResourceMqresStream(mqresPath);
         var mqresHeader = LightResourceFunctions.GetImportFileHeader(resourceTypeName, mqresStream);
         var packageLightResourceInfo = PackageLightResourceInfoFactory.Create(packageInfo, resourceTypeName, mqresHeader);
         var importHandlerContext = new LightResourceImportHandlerContext
