@@ -80,6 +80,7 @@ namespace RentaZo.Project.HandoffDelivery.ResourceImporters.LightResource.Import
                 using var lightResourceMqresStreamMemoryCopy = new MemoryStream();
 
                 lightResourceMqresStream.CopyTo(lightResourceMqresStreamMemoryCopy);
+                lightResourceMqresStreamMemoryCopy.Position = 0;
                 
                 this.context.LightResourceFunctions.Import(
                     this.context.ResourceTypeName,
