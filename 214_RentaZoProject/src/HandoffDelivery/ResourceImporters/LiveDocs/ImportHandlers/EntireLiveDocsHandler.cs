@@ -54,7 +54,24 @@ internal class EntireLiveDocsHandler : ILiveDocsImportHandler, ISupportImportInt
 
     LiveDocsImportResult ImportIntoExistingLiveDocs(CorpusInfo corpusInfo)
     {
-        ImportLiveDocsContent(corpusInfo, false);
+        var wasReadOnly = corpusInfo.ReadOnly;
+        if (wasReadOnly)
+        {
+            corpusInfo.ReadOnly = false;
+            Context.LiveDocsFunctions.UpdateLocalLiveDocs(corpusInfo);
+        }
+        try
+        {
+            ImportLiveDocsContent(corpusInfo, false);
+        }
+        finally
+        {
+            if (wasReadOnly)
+            {
+                corpusInfo.ReadOnly = true;
+                Context.LiveDocsFunctions.UpdateLocalLiveDocs(corpusInfo);
+            }
+        }
         return LiveDocsImportResult.CreateForExistingOrRemoteResource(corpusInfo);
     }
 
