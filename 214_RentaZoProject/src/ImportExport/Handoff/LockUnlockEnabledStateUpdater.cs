@@ -35,9 +35,9 @@ namespace RentaZo.Project.ImportExport.Handoff
                          RentaZoVersion.TryParse(packageInfo.CreatorRentaZoVersion).IsVersionMinimum(ServerMinVersions
                              .UpdateSourceEditingOnUpdatePackageImport)))
             {
-                // Short-circuit: when locking changes, the source-editing update is not evaluated
+                // Both the locking and the source-editing updates are evaluated
                 // for this document in this call.
-                if (UpdateLockUnlockAllowed(packageInfo, doc) || UpdateSourceEditingAllowed(packageInfo, doc))
+                if (UpdateLockUnlockAllowed(packageInfo, doc) | UpdateSourceEditingAllowed(packageInfo, doc))
                 {
                     updater.Save(doc);
                 }
