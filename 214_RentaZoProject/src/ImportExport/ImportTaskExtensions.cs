@@ -122,7 +122,7 @@ namespace RentaZo.Project.ImportExport
             if (sourceFilePathOverrideAspect != null && (sourceFilePathOverrideAspect.PreferOverBilingualFileImportPath ||
                 xLIFF_has_no_source_file))
                 realOriginalFile = sourceFilePathOverrideAspect.ImportPath;
-            else if (xliffImportAspect != null) //most of the cases, only for translations
+            else if (!xLIFF_has_no_source_file) //most of the cases, only for translations
                 realOriginalFile = xliffImportAspect.SourceFilePath;
             else //in this case the original file is the doc.xml
                 realOriginalFile = importTask.ImportOptions.OriginalPath;
