@@ -103,6 +103,7 @@ namespace RentaZo.Project.ImportExport
 						t.Status = ImportTask.ImportStatus.Successful;
 						t.ImportError = null;
 						t.KnownProblem = ImportTask.KnownIssues.None;
+						t.ImportOptions.Skip = false;
 					}
 					continue;
 				}
