@@ -136,7 +136,7 @@ namespace RentaZo.Project.ImportExport
 
                 // This is reached when the parent is not cached yet or has no composite config; a
                 // null result is cached as well.
-                var fromTemplate = getImportSettingsFromTemplate(filePath);
+                var fromTemplate = getImportSettingsFromTemplate(filePath, true);
                 cachedImportSettings.Add(Path.Combine(parentPath, filePath), fromTemplate);
                 return fromTemplate;
             }
