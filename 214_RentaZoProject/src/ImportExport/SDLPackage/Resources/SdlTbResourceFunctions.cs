@@ -412,6 +412,10 @@ namespace RentaZo.Project.ImportExport.SDLPackage.Resources
                         }
                     }
                 }
+                if (JobInfo.IsCancelled)
+                {
+                    return;
+                }
                 session.Commit();
             }
             finally
