@@ -250,6 +250,10 @@ namespace RentaZo.Project.ImportExport.SDLPackage.Resources
                         }
                     }
                 }
+                if (JobInfo.IsCancelled)
+                {
+                    return;
+                }
                 buildSession.Commit();
             }
             finally
