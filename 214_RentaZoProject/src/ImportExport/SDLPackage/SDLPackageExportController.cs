@@ -251,7 +251,7 @@ namespace RentaZo.Project.ImportExport.SDLPackage
                                             fileVersion.SetAttribute("SettingsBundleGuid", Guid.NewGuid().ToString());
                                             fileVersion.SetAttribute("Size", new FileInfo(combineWithinFolder(tempFolder, fileVersion.GetAttribute("PhysicalPath"))).Length.ToString());
                                             fileVersion.SetAttribute("CreatedAt", useTime.ToUniversalTime().ToString("yyyy-MM-ddTHH':'mm':'ss.fffffffZ", CultureInfo.InvariantCulture));
-                                            fileVersion.SetAttribute("FileTimeStamp", new FileInfo(combineWithinFolder(tempFolder, fileVersion.GetAttribute("PhysicalPath"))).LastWriteTime.ToString("yyyy-MM-ddTHH':'mm':'ss.fffffffZ", CultureInfo.InvariantCulture));
+                                            fileVersion.SetAttribute("FileTimeStamp", new FileInfo(combineWithinFolder(tempFolder, fileVersion.GetAttribute("PhysicalPath"))).LastWriteTimeUtc.ToString("yyyy-MM-ddTHH':'mm':'ss.fffffffZ", CultureInfo.InvariantCulture));
                                             fileVersion.SetAttribute("CreatedBy", Environment.UserName);
                                         }
                                         else
@@ -476,7 +476,10 @@ namespace RentaZo.Project.ImportExport.SDLPackage
             IDocumentConverter converter = DocumentConverterFactory.GetConverterByFilterName("RentaZo.DocConverters.SDLXLIFF.SDLXLIFFConverter", converterPool);
 
             var el = converter.GetDefaultConfiguration(null, null);
-            el.LoadDataContent(new FileStream(Path.Combine(skeletonDir, "doc.config"), FileMode.Open));
+            using (var configStream = new FileStream(Path.Combine(skeletonDir, "doc.config"), FileMode.Open))
+            {
+                el.LoadDataContent(configStream);
+            }
 
             exportMapping = (el as ISDLXLiffConverterConfig).GetExportStateMapping().ToList();
         }
