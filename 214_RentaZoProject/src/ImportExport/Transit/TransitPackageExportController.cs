@@ -62,8 +62,9 @@ namespace RentaZo.Project.ImportExport.Transit
                         foreach (TransitPRJ.PRJItem item in prj["Files"].Items)
                         {
                             // Field 7 of a Files item is the document path. An item with fewer
-                            // fields throws an IndexOutOfRangeException, which is not caught here.
-                            if (item.Value.Split('|')[7] == docPath)
+                            // fields is skipped.
+                            string[] fields = item.Value.Split('|');
+                            if (fields.Length > 7 && fields[7] == docPath)
                             {
                                 return true;
                             }
@@ -178,6 +179,14 @@ namespace RentaZo.Project.ImportExport.Transit
                         }
                     }
                 }
+            }
+            catch
+            {
+                if (File.Exists(tempPath))
+                {
+                    File.Delete(tempPath);
+                }
+                throw;
             }
             finally
             {
