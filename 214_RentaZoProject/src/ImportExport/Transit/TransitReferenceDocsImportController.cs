@@ -99,6 +99,9 @@ namespace RentaZo.Project.ImportExport.Transit
 			Dictionary<string, ISegmentMatcher> segmentMatchers = new Dictionary<string, ISegmentMatcher>();
 			// The target side is not segmented again, so each imported row stays one TM entry.
 			segmentMatchers.Add(langPair.Target.LangCode, new NonSegmentingSegmentationHandler());
+			int disposedCount = 0;
+			try
+			{
 			foreach (ImportTask importTask2 in imports)
 			{
 				if (this.JobInfo.IsCancelled)
@@ -166,8 +169,8 @@ namespace RentaZo.Project.ImportExport.Transit
 									source = (string.IsNullOrEmpty(rows[i].CreatedBy) ? defaultTMEntryValues.UserName : rows[i].CreatedBy);
 									// Documents whose name starts with "_AEXTR" get no
 									// surrounding-segment context and an empty document name. This
-									// prefix check ignores case, but the Document assignment below
-									// matches case-sensitively.
+									// prefix check ignores case, as does the Document assignment
+									// below.
 									if (!docName.StartsWith("_AEXTR", StringComparison.OrdinalIgnoreCase) && i > 0)
 									{
 										prevSrc = rows[i - 1].TranslationRow.Source;
@@ -185,7 +188,7 @@ namespace RentaZo.Project.ImportExport.Transit
 								}
 								yield return new TMEntry(rows[i].TranslationRow.Source, rows[i].TranslationRow.Target, false, false, Roles.None, entryModifiedDate.ToUniversalTime(), target, entryCreateDate.ToUniversalTime(), source, defaultTMEntryValues.Subject, defaultTMEntryValues.Domain, defaultTMEntryValues.ClientID, defaultTMEntryValues.ProjectID, null, prevSrc, nextSrc, null, defaultTMEntryValues.CustomFieldValues)
 								{
-									Document = (docName.StartsWith("_AEXTR") ? "" : docName)
+									Document = (docName.StartsWith("_AEXTR", StringComparison.OrdinalIgnoreCase) ? "" : docName)
 								};
 							}
 						}
@@ -196,7 +199,16 @@ namespace RentaZo.Project.ImportExport.Transit
 					JobInfo globalJobInfo = this.JobInfo;
 					int currentGlobalProgress = globalJobInfo.CurrentGlobalProgress;
 					globalJobInfo.CurrentGlobalProgress = currentGlobalProgress + 1;
+					disposedCount++;
 					importTask2.Dispose();
+				}
+			}
+			}
+			finally
+			{
+				for (int k = disposedCount; k < imports.Count; k++)
+				{
+					imports[k].Dispose();
 				}
 			}
 			yield break;
