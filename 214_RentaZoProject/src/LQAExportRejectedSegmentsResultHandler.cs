@@ -261,9 +261,11 @@ namespace RentaZo.Project
 		{
 			var xslt = new XslCompiledTransform();
 			var executingAssembly = Assembly.GetExecutingAssembly();
-			var reader = System.Xml.XmlReader.Create(executingAssembly.GetManifestResourceStream(xsltName));
-
-			xslt.Load(reader);
+			using (var resourceStream = executingAssembly.GetManifestResourceStream(xsltName))
+			using (var reader = System.Xml.XmlReader.Create(resourceStream))
+			{
+				xslt.Load(reader);
+			}
 
 			XPathDocument xdoc = new XPathDocument(sourceStream);
 
