@@ -95,8 +95,8 @@ namespace RentaZo.Project
             this.docindex = -1;
             JobInfo.Description = RentaZoResourceManager.Instance.GetString("Project.Statistics");
             // Project totals start at zero and are raised per document in onDocumentStart and
-            // onDocumentEnd. This dereferences project, so a null project throws here.
-            lqaCountInfos = new LQACountInfos(new List<LQACountInfoPerDocument>(), new LQAStatisticsForProject(project.Name, 0, 0, 0, 0));
+            // onDocumentEnd. A null project gives a null project name here.
+            lqaCountInfos = new LQACountInfos(new List<LQACountInfoPerDocument>(), new LQAStatisticsForProject(project?.Name, 0, 0, 0, 0));
             this.options = options;
             this.creationSource = creationSource;
 		}
