@@ -77,7 +77,7 @@ namespace RentaZo.Project.LanguageTerminal
 			entry.DateTime = DateTime.Now;
 			entry.IsUnicodeText = true;
 
-			using (FileStream fs = new FileStream(sourceFile, FileMode.Open))
+			using (FileStream fs = new FileStream(sourceFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 			{
 				byte[] buffer = new byte[fs.Length];
 				fs.Read(buffer, 0, buffer.Length);
