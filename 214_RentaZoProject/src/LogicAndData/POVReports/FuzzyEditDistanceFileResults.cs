@@ -532,6 +532,10 @@ namespace RentaZo.Project.LogicAndData.POVReports
             {
                 updateStatistics(Rate101Stats, nrOfWords);
             }
+            else if (matchRate > 100)
+            {
+                updateStatistics(RateNoInsStats, nrOfWords);
+            }
             else if (matchRate == 100)
             {
                 updateStatistics(Rate100Stats, nrOfWords);
@@ -663,6 +667,11 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 AvgFuzzyDistanceCustomMinors = this.AvgFuzzyDistanceCustomMinors
             };
             fdist.Add(this);
+            fdist.characterTotals = new List<long>(characterTotals);
+            fdist.asianCharacterTotals = new List<long>(asianCharacterTotals);
+            fdist.tagTotals = new List<long>(tagTotals);
+            fdist.segmentTotals = new List<long>(segmentTotals);
+            fdist.wordTotals = new List<long>(wordTotals);
             return fdist;
         }
     }
