@@ -285,9 +285,12 @@ public class AnalysisReportsHandler
     {
         XslCompiledTransform xslt = new XslCompiledTransform();
         Assembly assembly = Assembly.GetExecutingAssembly();
-        XmlReader reader = XmlReader.Create(assembly.GetManifestResourceStream(
-            "RentaZo.Project.Reports.ReportTransformations.AnalysisReportHTML.xslt"));
-        xslt.Load(reader);
+        using (Stream xsltStream = assembly.GetManifestResourceStream(
+            "RentaZo.Project.Reports.ReportTransformations.AnalysisReportHTML.xslt"))
+        using (XmlReader reader = XmlReader.Create(xsltStream))
+        {
+            xslt.Load(reader);
+        }
 
         XPathDocument sourceXD = new XPathDocument(sourceXMLStream);
         XsltArgumentList args = prepareArgs();
