@@ -343,8 +343,8 @@ namespace RentaZo.Project.POVReports
         {
             projectDetailBuilder.Append("role: {" + System.Environment.NewLine);
             projectDetailBuilder.Append(string.Format("value: \"{0}\",", SegmentToHTMLRenderer.WebEncodeString(role.Value)));
-            projectDetailBuilder.Append(string.Format("label: \"{0}\",", SegmentToHTMLRenderer.WebEncodeString(role.Label)));
-            projectDetailBuilder.Append(string.Format("filterLabel: \"{0}\"", SegmentToHTMLRenderer.WebEncodeString(role.FilterLabel)));
+            projectDetailBuilder.Append(string.Format("label: \"{0}\",", role.Label));
+            projectDetailBuilder.Append(string.Format("filterLabel: \"{0}\"", role.FilterLabel));
             projectDetailBuilder.Append("},");
         }
 
@@ -440,7 +440,7 @@ namespace RentaZo.Project.POVReports
         private static void buildOwner(BridarixStringBuilder reviewBuilder, Role role, Person owner)
         {
             reviewBuilder.Append("{" + System.Environment.NewLine);
-            reviewBuilder.Append(string.Format("roleLabel: \"{0}\"," + System.Environment.NewLine, SegmentToHTMLRenderer.WebEncodeString(role.Label)));
+            reviewBuilder.Append(string.Format("roleLabel: \"{0}\"," + System.Environment.NewLine, role.Label));
             reviewBuilder.Append(string.Format("userId: {0}," + System.Environment.NewLine, owner.UserId));
             reviewBuilder.Append(string.Format("fullName: \"{0}\"," + System.Environment.NewLine, SegmentToHTMLRenderer.WebEncodeString(owner.FullName)));
             reviewBuilder.Append(string.Format("userName: \"{0}\"" + System.Environment.NewLine, SegmentToHTMLRenderer.WebEncodeString(owner.UserName)));
