@@ -82,11 +82,10 @@ namespace RentaZo.Project.POVReports
 
                     // Common row ID's are meant to continue in single rows,
                     // so there is no need to try to continue checking after our current ending positions.
-                    if (rowIndicesNotShared_docA.Count == 0) { ix_docA++; }
-                    // A cursor is advanced only when nothing was collected on its side. This lets
-                    // a side that skipped rows stay on its shared row until the other side catches
-                    // up.
-                    if (rowIndicesNotShared_docB.Count == 0) { ix_docB++; }
+                    if (ix_docA < docA.Count) { ix_docA++; }
+                    // Each cursor is advanced past its shared row, unless it has already reached
+                    // the end of its document.
+                    if (ix_docB < docB.Count) { ix_docB++; }
                 }
                 // The lists are reused across iterations and must be empty before the next
                 // collection.
