@@ -603,8 +603,8 @@ namespace RentaZo.Project.POVReports {
 		public void AddStat(Guid docGuid, string docname, string lang, bool changed, int abs_ed, double norm_ed, int words, int match_rate, byte match_type, string targetLabel, string sourceLabel, string path) {
 			if (!Stats.ContainsKey(docGuid)) {
 				Stats.Add(docGuid, new EditDistanceFileResults() { DocumentGuid = docGuid, FileName = docname, Language = lang, UserName1 = "", UserName2 = "", Version1 = targetLabel, Version2 = sourceLabel, DocumentFilePath = path });
-				// A document is listed under a language only once per dictionary. If it appears in
-				// both Stats and FuzzyStats, it can be listed twice under that language.
+				// A document is listed under a language only once, even if it appears in
+				// both Stats and FuzzyStats.
 				updateDocumentsPerLanguages(docGuid, lang);
 			}
 			Stats[docGuid].AddResultValue(changed, abs_ed, norm_ed, words, match_rate, match_type);
@@ -699,7 +699,9 @@ namespace RentaZo.Project.POVReports {
 			if (!DocumentsPerLanguages.ContainsKey(lang)) {
 				DocumentsPerLanguages.Add(lang, new List<Guid>());
 			}
-			DocumentsPerLanguages[lang].Add(documentGuid);
+			if (!DocumentsPerLanguages[lang].Contains(documentGuid)) {
+				DocumentsPerLanguages[lang].Add(documentGuid);
+			}
 		}
 	}
 
