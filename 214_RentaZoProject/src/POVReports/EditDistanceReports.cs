@@ -70,8 +70,8 @@ namespace RentaZo.Project.POVReports
 		[OnDeserialized]
 		private void OnDeserialized(StreamingContext context)
 		{
-			// A cached report holds the generic EditDistance type written by OnSerializing; this
-			// restores the mode-specific type.
+			// A cached report holds the old LevenshteinEditDistance type written by OnSerializing (or the
+			// generic EditDistance type); this restores the mode-specific type.
 			this.UpdateReportTypeBasedOnDistanceMeasurementMode();
 		}
 
@@ -88,11 +88,11 @@ namespace RentaZo.Project.POVReports
 		[OnSerializing]
 		private void OnSerializing(StreamingContext context)
 		{
-			// Both mode-specific types are written as the generic EditDistance type; this changes
+			// Both mode-specific types are written as the old LevenshteinEditDistance type; this changes
 			// live state until OnSerialized restores it.
 			if (this.info.ReportType == ReportType.LevenshteinEditDistance || this.info.ReportType == ReportType.FuzzyEditDistance)
 			{
-				this.info.ReportType = ReportType.EditDistance;
+				this.info.ReportType = ReportType.LevenshteinEditDistance;
 			}
 		}
 
@@ -106,9 +106,9 @@ namespace RentaZo.Project.POVReports
 
 		private void UpdateReportTypeBasedOnDistanceMeasurementMode()
 		{
-			// Only the generic type is remapped, so a report already holding a specific type keeps
-			// it.
-			if (this.info.ReportType == ReportType.EditDistance)
+			// The generic type and the written LevenshteinEditDistance type are remapped, so a report
+			// holding FuzzyEditDistance keeps it.
+			if (this.info.ReportType == ReportType.EditDistance || this.info.ReportType == ReportType.LevenshteinEditDistance)
 			{
 				this.info.ReportType = this.settings.DistanceMeasurement == EditDistanceReportSettings.EditDistanceMode.Character ? ReportType.LevenshteinEditDistance : ReportType.FuzzyEditDistance;
 			}
