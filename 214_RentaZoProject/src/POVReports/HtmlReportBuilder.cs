@@ -1570,9 +1570,9 @@ namespace RentaZo.Project.POVReports
         }
       }
 
-      // The row label passed here is the group key. It is the last value written to the
+      // The row label passed here is the computed group name. It is the last value written to the
       // usrOrDocName variable before the snippet renders.
-      snippetVars = FillSnippetVarsForGroupRow(group.Key, shortHand, snippetVars);
+      snippetVars = FillSnippetVarsForGroupRow(groupName, shortHand, snippetVars);
       return GetSnippet("pov_reports_reviewerchange_group_row");
     }
 
