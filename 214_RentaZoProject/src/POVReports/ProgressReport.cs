@@ -363,6 +363,10 @@ namespace RentaZo.Project.POVReports
         // The reflected name has to follow any rename of the field.
         typeof(ProgressReportItem).GetField("Reviewer1Confirmed").SetValue(this, new ReportItem());
       }
+      if (this.MTTranslated == null)
+      {
+        typeof(ProgressReportItem).GetField("MTTranslated").SetValue(this, new ReportItem());
+      }
     }
 
   }
