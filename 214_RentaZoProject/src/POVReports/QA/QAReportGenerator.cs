@@ -104,7 +104,7 @@ namespace RentaZo.Project.POVReports.QA
             // suffix; the list is sorted by its quoted display text.
             List<string> documents = data.GetDocumentsForTranslator(
                     config.SeparateReportsPerTranslator ? tName : null)
-                .Select(e => string.Format("\"{0}\"", e.DisplayName 
+                .Select(e => string.Format("\"{0}\"", JSEscape(e.DisplayName) 
                         + (docsWithErrors.Contains(e.DocumentId) ? "" : (" - " + noIssuesFoundLocalized))))
                 .OrderBy(o => o).ToList();
 
@@ -413,6 +413,11 @@ namespace RentaZo.Project.POVReports.QA
                 {
                     encoded += JSEscape(c);
                 }
+            }
+            if (info != null && info.IsSourceSideRelated == isSourceSegment && info.SegmentHash == segment.GetHashCode()
+                && info.StartPosition.Value < esc.Length && info.StartPosition.Value + info.Length == esc.Length)
+            {
+                encoded = encoded + "</span>";
             }
             return encoded;
         }
