@@ -737,9 +737,9 @@ namespace RentaZo.Project.POVReports
             writer.Write(separator);
             writer.Write(HeaderReviewer2);
             writer.Write(separator);
-            // There are eleven number blocks but twelve categories are written below. The first
+            // There are twelve number blocks, one for each category written below. The first
             // header row labels twelve groups.
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < 12; i++)
             {
                 writeNumbersHeader(writer, 2, null);
             }
