@@ -338,8 +338,8 @@ namespace RentaZo.Project.POVReports
         {
             get
             {
-                // Unlike SetFileNameForNewInfo, there is no case for LqaErrorList or
-                // AnalysisWithMT here, so those types throw.
+                // LqaErrorList and AnalysisWithMT have no localized label here, so their enum
+                // names are shown.
                 switch (this.ReportType)
                 {
                     case ReportType.Progress:
@@ -361,6 +361,9 @@ namespace RentaZo.Project.POVReports
                         return RentaZoResourceManager.Instance.GetString("Project.Reports.ReportInfo.LqaStatistics");
                     case ReportType.LqaStatisticsOverview:
                         return RentaZoResourceManager.Instance.GetString("Project.Reports.ReportInfo.LqaStatisticsOverview");
+                    case ReportType.LqaErrorList:
+                    case ReportType.AnalysisWithMT:
+                        return this.ReportType.ToString();
                     default:
                         throw new ArgumentOutOfRangeException();
                 }
