@@ -58,13 +58,13 @@ namespace RentaZo.Project.POVReports
         List<ReviewerChangeReportItem> createReportSummaryByDocument()
         {
             // The first row seen for a document is cloned, so summing later rows into it leaves
-            // the report's own rows untouched. TOTAL rows that carry DocumentInfo are summed too.
+            // the report's own rows untouched. TOTAL rows are skipped.
             var byDoc = new Dictionary<Guid, ReviewerChangeReportItem>();
             foreach (var resultGroup in ResultGroups.Values)
             {
                 foreach (var item in resultGroup)
                 {
-                    if (item.DocumentInfo != null)
+                    if (item.DocumentInfo != null && item.EditorName != ReviewerChangeReportItem.TOTAL)
                     {
                         var docGuid = item.DocumentInfo.DocumentGuid;
                         if (byDoc.ContainsKey(docGuid))
@@ -140,7 +140,7 @@ namespace RentaZo.Project.POVReports
                         if (!creationSettings.IsReportGroupedByDocuments)
                             continue; //I will keep the total row only if I create report grouped by document.
                     }
-                    if (isUserInScope(item, creationSettings))
+                    if (userName == ReviewerChangeReportItem.TOTAL || isUserInScope(item, creationSettings))
                         usersToKeep.Add(userName);
                 }
                 
