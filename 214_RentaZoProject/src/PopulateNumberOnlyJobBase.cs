@@ -127,7 +127,9 @@ namespace RentaZo.Project
                 INumberRecognizer recog = numberRecognizerFactory.CreateForLookup(false);
                       
                 numberHits = recog.Lookup(source, sourceNumberSettings, targetNumberSettings);
-                NumberHitSorter.SortHitsByStartPosAsc(numberHits.ToArray());
+                NumberHit[] sortedNumberHits = numberHits.ToArray();
+                NumberHitSorter.SortHitsByStartPosAsc(sortedNumberHits);
+                numberHits = sortedNumberHits.ToList();
                 urlHits = URLRecognizer.Lookup(source, false);                
                 nonTransHits = this.doNonTranslationLookup(source);
             }
