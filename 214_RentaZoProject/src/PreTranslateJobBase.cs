@@ -886,6 +886,7 @@ namespace RentaZo.Project
                 }
 
                 isAmbiguous = !hasOnlyUnambiguous100_101Matches(tempHits);
+                bool isAmbiguous2 = isAmbiguous;
 
                 // A join is only considered when it beats the unjoined row. A three-row join also
                 // needs an improvement of at least MinMatchImprovement, and a two-row rate below
@@ -939,9 +940,8 @@ namespace RentaZo.Project
                             }
                         }
                     }
-                    // Here tempHits is the three-row result if that lookup ran, otherwise the
-                    // two-row result.
-                    isAmbiguous = !hasOnlyUnambiguous100_101Matches(tempHits);
+                    // The fallback uses the ambiguity of the two-row result.
+                    isAmbiguous = isAmbiguous2;
                     // When the three-row join was not applied, fall back to joining two rows. If
                     // that also fails, bestHit is cleared and the row gets nothing.
                     if (bestHit != hit3) // fallback to join only the second segment
