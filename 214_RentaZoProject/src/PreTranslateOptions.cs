@@ -187,14 +187,17 @@ namespace RentaZo.Project
 
         public List<AIQEProviders> GetSelectedAIQEForTargetLanguage(string targetLanguage)
         {
-            // Any failure, including no list, no entry for the target language or a null provider
-            // list dereference, yields a list holding only None, so callers always get at least
+            // Any failure, including no list, no entry for the target language or a null or empty
+            // provider list, yields a list holding only None, so callers always get at least
             // one element.
             try
             {
-                return (SelectedLanguageAIQEPairs?.First(
+                var providers = (SelectedLanguageAIQEPairs?.First(
                     s => s.TargetLangCode.Equals(targetLanguage)
                 )).AIQEProviderList;
+                return providers != null && providers.Count > 0
+                    ? providers
+                    : new List<AIQEProviders> { Common.AIQEProviders.None };
             }
             catch (Exception)
             {
