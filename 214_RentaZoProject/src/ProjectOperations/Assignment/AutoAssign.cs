@@ -336,7 +336,7 @@ namespace RentaZo.Project.ProjectOperations.Assignment
                 if (assignableMembers.AssignmentMode == AutoAssignmentModes.DistributeEvenly)
                 {
                     // this is an important action, so use mode specific telemetry logging
-                    telemetryLogger.TrackEvent(new Telemetry.DistributeEvenlyAssignmentEvent());
+                    telemetryLogger?.TrackEvent(new Telemetry.DistributeEvenlyAssignmentEvent());
                 }
 
             }
