@@ -129,16 +129,18 @@ namespace RentaZo.Project.ProjectOperations.Assignment
         private DateTime getDateTimeFromHourOffset(int hoursLeftToday, DateTime dateTime, int firstWorkingHour, int hoursFromNow)
         {
             // Hours that fit in the rest of today are added directly from the rounded start.
+            if (!isWeekDay(dateTime.DayOfWeek))
+                hoursLeftToday = 0;
             if (hoursLeftToday >= hoursFromNow)
             {
                 return dateTime.AddHours(hoursFromNow);
             }
             int hoursLeftFromToday = hoursFromNow - hoursLeftToday;
             // For example, 10 hours left over gives 2 days with a remainder of 2, so the result is
-            // 11:00 on the second working day. An exact multiple of 8 keeps the start's time of
-            // day on the last day.
+            // 11:00 on the second working day. An exact multiple of 8 ends at the close of the
+            // last day.
             int daysFromNow = (int)Math.Ceiling(hoursLeftFromToday / 8d); // count 8 hours per day
-            int remainingHours = hoursLeftFromToday % 8; // remaining hours after the last day
+            int remainingHours = (hoursLeftFromToday - 1) % 8 + 1; // remaining hours after the last day
 
             // go to the next working day
             dateTime = getDatetimeFromWorkdaysOffset(dateTime, daysFromNow);
