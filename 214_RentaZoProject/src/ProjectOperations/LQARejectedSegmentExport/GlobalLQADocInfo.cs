@@ -376,7 +376,7 @@ namespace RentaZo.Project.ProjectOperations.LQARejectedSegmentExport
 
         }
 
-        private void saveSummary(XmlTextWriter xmlWriter, Guid actGuid, string modelName, bool multipleDocs, string docNames)
+        private void saveSummary(XmlTextWriter xmlWriter, Guid actGuid, string modelName, bool multipleDocs, string docNames, LQACountInfoPerDocument summary = null)
         {
             xmlWriter.WriteStartElement("SummaryInfo");
             xmlWriter.WriteStartElement("LQAModelName");
@@ -404,7 +404,7 @@ namespace RentaZo.Project.ProjectOperations.LQARejectedSegmentExport
             }
             xmlWriter.WriteEndElement();
 
-            Summaries[actGuid].Save(xmlWriter, false, null);
+            (summary ?? Summaries[actGuid]).Save(xmlWriter, false, null);
             xmlWriter.WriteEndElement();
         }
 
@@ -464,8 +464,11 @@ namespace RentaZo.Project.ProjectOperations.LQARejectedSegmentExport
                                     // The model GUID and name come from the document's file-level
                                     // statistics, so every exported document needs an entry there,
                                     // or this lookup throws.
+                                    var docStatistics = fileLevelLQAStatistics[docInfo.DocGuid];
+                                    docStatistics.CalculatePenaltyPoints(new Dictionary<string, int>());
+                                    docStatistics.CalculatePassFailCriteria();
                                     saveSummary(xmlWriter, fileLevelLQAStatistics[docInfo.DocGuid].ModelGuid,
-                                                    fileLevelLQAStatistics[docInfo.DocGuid].LQAModelName, false, fileLevelLQAStatistics[docInfo.DocGuid].FileName);
+                                                    fileLevelLQAStatistics[docInfo.DocGuid].LQAModelName, false, fileLevelLQAStatistics[docInfo.DocGuid].FileName, docStatistics);
 
                                     xmlWriter.WriteEndElement();
                                     xmlWriter.WriteEndElement();
@@ -628,7 +631,7 @@ namespace RentaZo.Project.ProjectOperations.LQARejectedSegmentExport
             List<string> workSheetNamesNonClashing = new List<string>();
             Dictionary<int, string> currDictOriginalNames = new Dictionary<int, string>();
             HashSet<int> uniqeIndexes = new HashSet<int>();
-            HashSet<string> uniqueNames = new HashSet<string>();
+            HashSet<string> uniqueNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             //Find those indexes where the name is clashing
             for (int i = 0; i < originalNames.Count; i++)
             {
@@ -756,7 +759,7 @@ namespace RentaZo.Project.ProjectOperations.LQARejectedSegmentExport
             }
 
             // Add label about incorrect calculation
-            workSheet.Cells[workSheet.Cells.LastCell.Row + 2, 0].Value = RentaZoResourceManager.Instance.GetString("Project.LQAStatistics.LabelIncorrectCalculationNote");
+            workSheet.Cells[workSheet.Cells.LastCell == null ? 0 : workSheet.Cells.LastCell.Row + 2, 0].Value = RentaZoResourceManager.Instance.GetString("Project.LQAStatistics.LabelIncorrectCalculationNote");
         }
 
         private void saveTheEmptyDocuments(Workbook wb)
