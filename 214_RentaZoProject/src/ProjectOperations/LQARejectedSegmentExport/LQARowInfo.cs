@@ -251,9 +251,8 @@ namespace RentaZo.Project.ProjectOperations.LQARejectedSegmentExport
                 {
                     var lqaError = lqaErrors[i];
                     var errorRange = lqaError.Range;
-                    // Indexed through the full LqaErrors list, not the filtered one, so it matches
-                    // only while no error was dropped.
-                    var errorSegment = LqaErrors[i].OriginalText;
+                    // Indexed through the filtered list, so it matches the current error.
+                    var errorSegment = lqaErrors[i].OriginalText;
                     // Overlapping errors (start before the last end) copy no gap text, and their
                     // originals simply follow on.
                     if (errorRange.Start > index)
@@ -282,21 +281,24 @@ namespace RentaZo.Project.ProjectOperations.LQARejectedSegmentExport
         /// <summary>
         /// Builds the revised target for one error: the original target with only that error's
         /// range replaced by its corrected text. Returns the new range for highlighting, or the
-        /// unchanged segment with no ranges if the index is out of range.
+        /// unchanged segment with no ranges if the error has no range in the rebuilt target.
         /// </summary>
         private Tuple<Segment, List<IntRange>> generateRevisedTargetSegment(Tuple<Segment, List<IntRange>> originalTargetSegmentAndLqaRanges, int index)
         {
             var (originalSegment, lqaRanges) = originalTargetSegmentAndLqaRanges;
-            if (index > lqaRanges.Count - 1)
+            // The ranges cover only the errors kept by generateOriginalTargetSegment.
+            var lqaError = LqaErrors[index];
+            index = LqaErrors.Take(index).Count(x => x.Range.Start <= TargetSegment.Text.Length);
+            if (lqaError.Range.Start > TargetSegment.Text.Length || index > lqaRanges.Count - 1)
             {
                 return new Tuple<Segment, List<IntRange>>(originalSegment, new List<IntRange>());
             }
             var correctedRange = lqaRanges[index];
             var builder = new SegmentBuilder();
             builder.AppendSegment(originalSegment.Subsegment(0, correctedRange.Start));
-            builder.AppendSegment(LqaErrors[index].CorrectedText);
+            builder.AppendSegment(lqaError.CorrectedText);
             builder.AppendSegment(originalSegment.Subsegment(correctedRange.End));
-            var correctedRanges = IntRange.CreateFromStartLength(correctedRange.Start, LqaErrors[index].CorrectedText.Length);
+            var correctedRanges = IntRange.CreateFromStartLength(correctedRange.Start, lqaError.CorrectedText.Length);
             return new Tuple<Segment, List<IntRange>>(builder.ToSegment(), new List<IntRange> { correctedRanges });
         }
 
