@@ -77,5 +77,19 @@ namespace RentaZo.Tests
                 ProjectRegisty.Remove(block);
             }
         }
+
+        // The pass/fail check that the rejected segments export runs on a document's counts after their calculation
+        // (GlobalLQADocInfo.UpdatePassFailStatus) calculates the subtotals again: each error is counted once.
+        [Fact]
+        public void A_pass_fail_check_after_the_calculation_counts_each_error_once()
+        {
+            var model = new LQAModel("Review model", Guid.NewGuid(), true, true, new[] { "Minor", "Major" }, false);
+            Assert.True(model.AddModelEnrty("Accuracy", "Mistranslation", "", 0, 1));
+            var counts = new LQACountInfoPerDocument(Guid.NewGuid(), "ger", "doc.md", "doc.md", new List<string> { "0_0" }, model);
+            counts.IncreaseCountInfo("0_0", 0);
+            counts.Calculate();
+            counts.CalculatePassFailCriteria(new List<string>());
+            Assert.Equal(new[] { 1, 0 }, counts.StatisticsData.SubTotals[0]);
+        }
     }
 }

@@ -803,9 +803,10 @@ namespace RentaZo.Project.ProjectOperations.LQAStatistics.LQAStatisticsResult
 		internal static void CalculateSubtotals(LQAModel model, LqaStatisticsData lqaStatisticsData)
 		{
 			var statisticsCountContainer = lqaStatisticsData.StatisticsCountContainer;
-			// Cleared first because keys are added with Add below; a second run would otherwise
-			// throw on duplicate keys.
+			// Cleared first because keys are added with Add below and subtotals are summed; a
+			// second run would otherwise throw on duplicate keys or count the errors twice.
 			lqaStatisticsData.PenPoints.Clear();
+			lqaStatisticsData.SubTotals.Clear();
 			// Calculate Subtotals.
 			foreach (var item in statisticsCountContainer)
 			{
@@ -848,7 +849,7 @@ namespace RentaZo.Project.ProjectOperations.LQAStatistics.LQAStatisticsResult
 							for (int i = 0; i < tmpWithPen.Count; i++)
 							{
 								var severityIdxStep = model.UseSeverityLevels ? tmpWithPen[i].SeverityIdx : 0;
-								penulties[severityIdxStep] = tmpWithPen[i].PenaltyPoint;
+								penulties[severityIdxStep] = tmpWithPen[i].PenaltyPoint > -1 ? tmpWithPen[i].PenaltyPoint : 0;
 							}
 
 							int penPoints = 0;
