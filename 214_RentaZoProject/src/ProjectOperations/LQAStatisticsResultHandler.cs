@@ -180,7 +180,8 @@ namespace RentaZo.Project.ProjectOperations
 		{
 			var transformer = new XslCompiledTransform();
 			var execAssembly = Assembly.GetExecutingAssembly();
-			var xsltReader = XmlReader.Create(execAssembly.GetManifestResourceStream(xsltName));
+			using var xsltStream = execAssembly.GetManifestResourceStream(xsltName);
+			using var xsltReader = XmlReader.Create(xsltStream);
 			transformer.Load(xsltReader);
 
 			var xmlFile = new XPathDocument(sourceStream);
