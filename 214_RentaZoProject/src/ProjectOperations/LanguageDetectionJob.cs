@@ -163,7 +163,10 @@ namespace RentaZo.Project.ProjectOperations
                                  it.FilterName != "RentaZo.DocConverters.MuLiDelimited.MuLiDelimitedConverter" && it.FilterName != "RentaZo.DocConverters.MuLiXML.MuLiXMLConverter")
                     .ToArray();
 
+            importTasks.Except(scriptTasks).ToArray().Dispose();
+
             int count = 0;
+            int next = 0;
 
             var segmenters = new Dictionary<string, ISegmentMatcher>();
             // A single non-segmenting handler under the dummy target code "eng" keeps each row
@@ -172,6 +175,7 @@ namespace RentaZo.Project.ProjectOperations
 
             foreach (var scriptTask in scriptTasks)
             {
+                next++;
                 ImportWorker worker = new ImportWorker(segmenters, new[] { scriptTask });
                 worker.DoImport(this.JobInfo, true);
 
@@ -181,6 +185,7 @@ namespace RentaZo.Project.ProjectOperations
                 {
                     if (base.JobInfo.IsCancelled)
                     {
+                        scriptTasks.Skip(next).ToArray().Dispose();
                         return;
                     }
 
@@ -221,6 +226,8 @@ namespace RentaZo.Project.ProjectOperations
                 if (this.MaxFilesToExamine != -1 && ++count >= this.MaxFilesToExamine)
                     break;
             }
+
+            scriptTasks.Skip(next).ToArray().Dispose();
 
             if (this.LangCodesOfFiles != null)
                 this.MostProbableLanguageCode = this.getMostProbableLang(this.LangCodesOfFiles.Values);
