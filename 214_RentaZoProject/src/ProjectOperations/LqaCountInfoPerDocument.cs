@@ -860,7 +860,7 @@ namespace RentaZo.Project.ProjectOperations
                             // column is merged over the subcategory rows. Offset -1 pulls the
                             // subtotal row into the merge. Example: 3 subcategories means a start
                             // at one row higher and a height of 3 − (−1) = 4 rows.
-                            if (idx > 5 && currWorksheet.Cells[idx - 1 + startingIndex, 0].StringValue == model.CategoryNames[catIdx])
+                            if (!mergeFinished && idx > 5 && currWorksheet.Cells[idx - 1 + startingIndex, 0].StringValue == model.CategoryNames[catIdx])
                             {
                                 int offset = 0;
                                 if (model.CategorySubcategories[model.CategoryNames[catIdx]].Count > 1)
