@@ -93,8 +93,11 @@ namespace RentaZo.Project.ProjectOperations.TrackedChangesAnalysis
             finally
             {
                 // EndBatchLookup runs even on failure. If initializeLookupLogic threw, lookupLogic
-                // is still null here and this call throws from the finally block.
-                lookupLogic.EndBatchLookup();
+                // is still null here and the call is skipped.
+                if (lookupLogic != null)
+                {
+                    lookupLogic.EndBatchLookup();
+                }
             }
         }
 
