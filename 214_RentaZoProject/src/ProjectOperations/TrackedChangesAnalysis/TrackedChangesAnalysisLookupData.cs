@@ -20,9 +20,9 @@ namespace RentaZo.Project.ProjectOperations.TrackedChangesAnalysis
             // With a batch size of 0 or less, Ready is true after every row, so each row is looked
             // up on its own.
             this.batchSize = AppConfigData.BatchSize;
-            this.batchLookupItems = new List<BatchLookupBestItem>(this.batchSize);
-            this.rowIndexArrayIndexMapping = new Dictionary<int, int>(this.batchSize);
-            this.rowIndices = new List<int>(this.batchSize);
+            this.batchLookupItems = new List<BatchLookupBestItem>(System.Math.Max(0, this.batchSize));
+            this.rowIndexArrayIndexMapping = new Dictionary<int, int>(System.Math.Max(0, this.batchSize));
+            this.rowIndices = new List<int>(System.Math.Max(0, this.batchSize));
         }
 
         public BatchLookupBestItem[] BatchLookupItems
