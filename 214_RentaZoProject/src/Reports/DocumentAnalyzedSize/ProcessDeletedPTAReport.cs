@@ -39,10 +39,10 @@ namespace RentaZo.Project.Reports.DocumentAnalyzedSize
 
 		public IEnumerable<IHasDocumentAnalyzedSize> UpdateAffectedDocuments(IEnumerable<IHasDocumentAnalyzedSize> projectDocs)
 		{
-			// Lazy selection: it is enumerated for Any, for the Guids and again in the loop, each
-			// time against the current ReportID.
+			// Materialized selection: it is taken once against the ReportID before the update, and
+			// reused for Any, for the Guids and in the loop.
 			IEnumerable<IHasDocumentAnalyzedSize> affected =
-				getDocumentsBasedOnReportDeletedReports(projectDocs, deletedReports);
+				getDocumentsBasedOnReportDeletedReports(projectDocs, deletedReports).ToList();
 
 			if (!affected.Any())
 			{
