@@ -211,8 +211,7 @@ namespace RentaZo.Project.Reports.QA
 				{
 					if (i == info.StartPosition.Value)
 						escapedString += "<span class=\"highlight\">";
-					// A range ending at the last character never gets its closing span, because
-					// the loop stops first.
+					// A range ending at the last character gets its closing span after the loop.
 					if (i == info.StartPosition.Value + info.Length)
 						escapedString += "</span>";
 				}
@@ -247,6 +246,9 @@ namespace RentaZo.Project.Reports.QA
 					escapedString += JSEscape(character);
 				}
 			}
+			if (info != null && info.IsSourceSideRelated == source && info.SegmentHash == segment.GetHashCode()
+				&& info.StartPosition.Value < esc.Length && info.StartPosition.Value + info.Length == esc.Length)
+				escapedString += "</span>";
 			return escapedString;
 		}
 
