@@ -38,9 +38,9 @@ namespace RentaZo.Project
 		public void StartIfPermitted(string jobStoragePath = "")
 		{
 			// Without a job storage path, diagnostics are gathered only if the tool runs.
-			if (string.IsNullOrEmpty(jobStoragePath) && DiagnosticPermitted())
+			if (string.IsNullOrEmpty(jobStoragePath))
 			{
-				this.permitted = true;
+				this.permitted = DiagnosticPermitted();
 				this.builder = new StringBuilder();
 				return;
 			}
