@@ -1581,8 +1581,10 @@ using ExceptionHandlerHelper = Bridarix.Utils.Application.ErrorHandling.Exceptio
 
             #region Document Infos
 
-            ret.DocumentInfos = new StatisticsResult.DocumentInfo[docCountInfos.Length];
-            for (int i = 0; i < docCountInfos.Length; i++)
+            // Only documents that finished are listed; after a cancel the remaining slots are empty.
+            int processedDocCount = docCountInfos.TakeWhile(x => x != null).Count();
+            ret.DocumentInfos = new StatisticsResult.DocumentInfo[processedDocCount];
+            for (int i = 0; i < processedDocCount; i++)
             {
                 CountInfo ci = docCountInfos[i];
                 StatisticsResult.DocumentInfo sdi = new StatisticsResult.DocumentInfo();
