@@ -148,7 +148,7 @@ namespace RentaZo.Project
 						// so the two lists are read as parallel by position.
 						for (int i = 0; i < statInfo.PostTranslationCounts.Count; i++)
 						{
-							StatisticsResult.DocumentInfo docInfo = statInfo.DocumentInfos[i];
+							StatisticsResult.DocumentInfo docInfo = _rawStatInfo.DocumentInfos[i];
 							if (multiLangDocsPaired[key].Contains(docInfo.DocGuid))
 							{
 								foreach (var postTransDocInfo in statInfo.PostTranslationCounts[i].ByDocument)
