@@ -40,6 +40,8 @@ namespace RentaZo.Project.Telemetry
             { nameof(TranslatorConfirmedRows), TranslatorConfirmedRows.ToString() },
             { nameof(Reviewer1ConfirmedRows), Reviewer1ConfirmedRows.ToString() },
             { nameof(Reviewer2ConfirmedRows), Reviewer2ConfirmedRows.ToString() },
+            { nameof(RepetitionRows), RepetitionRows.ToString() },
+            { nameof(NonRepetitionRows), NonRepetitionRows.ToString() },
             { nameof(PreTranslatedRows), PreTranslatedRows.ToString() },
             { nameof(DifferentLanguageMinSegmentLength), DifferentLanguageMinSegmentLength.ToString() },
         };
