@@ -488,7 +488,7 @@ namespace RentaZo.Project
             if (object.Equals(segment, sourceSegment))
             {
                 // the tag is on the same segment, we can do a simple search
-                return Array.IndexOf(segment.ITags, t);
+                return Array.FindIndex(segment.ITags, x => object.ReferenceEquals(x, t));
             }
             // if it's not in the same segment, we need to do a little more work
             var sourceList = new List<InlineTag>();
@@ -514,7 +514,8 @@ namespace RentaZo.Project
 
             // The n-th matching tag in the target is paired with the n-th matching tag in the
             // source; extra target tags are clamped to the last source candidate.
-            return Array.IndexOf(sourceSegment.ITags, sourceList[Math.Min(targetList.IndexOf(t), sourceList.Count - 1)]);
+            var sourceTag = sourceList[Math.Min(Math.Max(targetList.FindIndex(x => object.ReferenceEquals(x, t)), 0), sourceList.Count - 1)];
+            return Array.FindIndex(sourceSegment.ITags, x => object.ReferenceEquals(x, sourceTag));
         }
 
         /// <summary>
@@ -586,7 +587,7 @@ namespace RentaZo.Project
                                 default:
                                     {
                                         if (c < 32)     // control characters must be escaped as character references
-                                            s.Append(setStringForDirectRTFStream(@"&#" + ((int)c).ToString(System.Globalization.NumberFormatInfo.InvariantInfo), docTargetLang));
+                                            s.Append(setStringForDirectRTFStream(@"&#" + ((int)c).ToString(System.Globalization.NumberFormatInfo.InvariantInfo) + ";", docTargetLang));
                                         else
                                             s.Append(setStringForDirectRTFStream(c.ToString(), docTargetLang));
                                         break;

@@ -44,5 +44,38 @@ namespace RentaZo.Tests
             Assert.Contains("MQ950310", rtf);
             Assert.EndsWith("}" + Environment.NewLine, rtf);
         }
+
+        // Source "<b>a</b> <b>b</b>", target with the same tags in another order.
+        private static string ExportTagged(bool fullText)
+        {
+            if (RentaZo.Languages.LangResMgr.Instance == null) new RentaZo.Languages.LangResMgr(false);
+            Segment Tagged(string x, string y)
+            {
+                var sb = new SegmentBuilder();
+                foreach (var t in new[] { x, y })
+                {
+                    sb.AppendInlineTag(new InlineTag(InlineTagTypes.Open, "b", new AttrValPair("v", "a\tb")));
+                    sb.AppendString(t);
+                    sb.AppendInlineTag(new InlineTag(InlineTagTypes.Close, "b"));
+                }
+                return sb.ToSegment();
+            }
+            var rows = new List<TranslationRowImpl> { new TranslationRowImpl(Tagged("a", "b"), Tagged("B", "A"), new RowMeta(Guid.NewGuid(), null, null, null, null), new RowDecorationImpl()) };
+            var info = new DocumentInfo(new DocumentStaticInfo(Guid.NewGuid(), "ger", 0, null, Guid.Empty, Guid.Empty, null, null, false, Guid.Empty, Guid.Empty, null, null, Bridarix.Utils.TimeStamp.MinValue),
+                new DocumentDynamicInfo("tags.docx"), new SegmentCounts(), new DocumentComments(), null, null);
+            var doc = new ReadOnlyDocumentCore(new TranslationDocumentCore(info, rows, null), null,
+                new TagDefinition(new List<TagDefinitionElement>(), true, false, false), null, null, null);
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "tags.rtf");
+            new TwoColumnRTFExporter(new EmptyProgressContext(), "eng", new[] { doc }, new TwoColumnRTFExportOptions { ExportITagsFullText = fullText }, path, new RentaZoVersion(9, 5, 3)).Execute();
+            return File.ReadAllText(path);
+        }
+
+        [Fact]
+        public void Inline_tags_are_numbered_by_their_own_position_and_control_characters_in_attributes_are_complete_references()
+        {
+            string rtf = ExportTagged(false);
+            Assert.Equal(2, rtf.Split(new[] { @"\{3]" }, StringSplitOptions.None).Length - 1); // the second opening b tag, in the source and the target
+            Assert.Contains("a&#9;b", ExportTagged(true));
+        }
     }
 }
