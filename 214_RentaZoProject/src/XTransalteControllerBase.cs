@@ -120,7 +120,7 @@ namespace RentaZo.Project
 
                     masterIdx += newRowCount;
                     sourceIdx += oldRowCount;
-                    this.JobInfo.CurrentProgress += oldRowCount;
+                    this.JobInfo.CurrentProgress += newRowCount;
                     ++diffIdx;
                 }
                 // Cancellation is only checked once per diff range, so a long unchanged stretch
