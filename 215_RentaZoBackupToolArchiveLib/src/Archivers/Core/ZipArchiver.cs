@@ -100,7 +100,7 @@ internal class ZipArchiver : Archiver
             {
                 Filename = filePath,
                 Duration = stopwatch.Elapsed,
-                Filesize = new FileInfo(filePath).Length
+                Filesize = FileSystem.FileInfo.New(filePath).Length
             }
         );
     }
