@@ -34,7 +34,7 @@ namespace RentaZo.Backup.Tool.ArchiveLib.Archivers.Services
             : base(archiverFactory, fileSystem, cancellationToken)
         {
             // Rejects values outside the allowed range before the PLINQ calls use them.
-            ArgumentValidator.Instance.AssertOutOfRange(maxDegreeOfParallelism, nameof(maxDegreeOfParallelism), min: 0);
+            ArgumentValidator.Instance.AssertOutOfRange(maxDegreeOfParallelism, nameof(maxDegreeOfParallelism), min: 1);
             this.maxDegreeOfParallelism = maxDegreeOfParallelism;
         }
 
