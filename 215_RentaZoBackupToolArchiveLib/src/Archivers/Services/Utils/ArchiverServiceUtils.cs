@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using ICSharpCode.SharpZipLib.Zip;
 using RentaZo.Backup.Tool.ArchiveLib.Models;
 using RentaZo.Backup.Tool.ArchiveLib.Models.ArchiveRequest;
@@ -6,6 +7,8 @@ namespace RentaZo.Backup.Tool.ArchiveLib.Archivers.Services.Utils
 {
     internal static class ArchiverServiceUtils
     {
+        private static readonly ConditionalWeakTable<CompressionSettings, object> ConvertedSettings =
+            new ConditionalWeakTable<CompressionSettings, object>();
         /// <summary>
         /// For non-zip types the zip stream keeps its default level. Instead, Level is overwritten
         /// on the shared settings object with the LZ4 enum value.
@@ -18,10 +21,16 @@ namespace RentaZo.Backup.Tool.ArchiveLib.Archivers.Services.Utils
             }
             else
             {
-                // Mutates the caller's settings. In parallel mode every archive thread runs this
-                // on the same instance, so the value that is converted may already be a converted
-                // one.
-                compressionSettings.Level = (int)ConvertToLz4Level(compressionSettings.Level);
+                // Mutates the caller's settings once per instance. In parallel mode every archive
+                // thread runs this on the same instance, so later calls keep the converted value.
+                lock (ConvertedSettings)
+                {
+                    if (!ConvertedSettings.TryGetValue(compressionSettings, out _))
+                    {
+                        compressionSettings.Level = (int)ConvertToLz4Level(compressionSettings.Level);
+                        ConvertedSettings.Add(compressionSettings, new object());
+                    }
+                }
             }
         }
 
