@@ -65,6 +65,20 @@ namespace RentaZo.Tests
             Assert.False(Directory.Exists(P("restored", "sub")));
         }
 
+        // A request saved as JSON keeps its single-file (sequential) destination when loaded.
+        [Fact]
+        public void SavedSingleFileRequestStillWritesOneFile()
+        {
+            var fs = new System.IO.Abstractions.FileSystem();
+            new ArchiveRequest
+            {
+                Source = new Source { Archives = new List<Archive> { new Archive { Source = P("src") } } },
+                Destination = new Destination { File = P("out", "all.zip"), IncludeManifest = false }
+            }.ToJsonFile(P("job.json"), fs);
+            new ArchiveManager().Archive(ArchiveRequest.FromJsonFile(P("job.json"), fs));
+            Assert.True(File.Exists(P("out", "all.zip")));
+        }
+
         [Fact]
         public void RelativeRestoreDestinationIsRejected()
         {

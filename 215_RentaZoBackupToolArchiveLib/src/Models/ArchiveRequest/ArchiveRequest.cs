@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO.Abstractions;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using RentaZo.Backup.Tool.ArchiveLib.Models.Constants;
 using RentaZo.Backup.Tool.ArchiveLib.Utils;
 using RentaZo.Utils.ArgumentValidator;
@@ -91,10 +92,16 @@ namespace RentaZo.Backup.Tool.ArchiveLib.Models.ArchiveRequest
         /// Sets the path of the destination with and sets output mode to parallel.
         /// </summary>
         /// <value>The path</value>
+        [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
         public string Directory
         {
-            // Write-only. Setting it chooses one archive per source under this directory. If both
+            // Reads back the path only in parallel mode, so JSON keeps the mode. Setting it chooses
+            // one archive per source under this directory. If both
             // Directory and File are set, the one set last decides the mode.
+            get
+            {
+                return OutputType == ArchiveMode.Parallel ? Path : null;
+            }
             set
             {
                 Path = value;
@@ -106,10 +113,16 @@ namespace RentaZo.Backup.Tool.ArchiveLib.Models.ArchiveRequest
         /// Sets the path of the destination with and sets output mode to sequential.
         /// </summary>
         /// <value>The file</value>
+        [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
         public string File
         {
-            // Write-only. Setting it chooses one combined archive at this file path, written in
+            // Reads back the path only in sequential mode, so JSON keeps the mode. Setting it chooses
+            // one combined archive at this file path, written in
             // sequential mode.
+            get
+            {
+                return OutputType == ArchiveMode.Sequential ? Path : null;
+            }
             set
             {
                 Path = value;
