@@ -40,7 +40,7 @@ internal class SourceSizeEstimator : IOperation<UnarchiveContext>
                         // are counted.
                         if (ruleResolver.ShouldUnarchive(entryFileName))
                         {
-                            archive.SourceSize += entry.Size;
+                            archive.SourceSize += GetEntrySize(entry, zipStream);
                             archive.SourceFileNumber++;
                         }
                     }
@@ -62,7 +62,7 @@ internal class SourceSizeEstimator : IOperation<UnarchiveContext>
                     var entryName = ZipEntry.CleanName(entry.Name);
                     if (ruleResolver.ShouldUnarchive(entryName, out var archive))
                     {
-                        archive.SourceSize += entry.Size;
+                        archive.SourceSize += GetEntrySize(entry, zipStream);
                         archive.SourceFileNumber++;
                     }
                 }
@@ -73,5 +73,23 @@ internal class SourceSizeEstimator : IOperation<UnarchiveContext>
                 // Any mode other than Parallel or Sequential stops the pipeline here.
                 throw new ArgumentOutOfRangeException("SourceType is not a handled value.");
         }
+    }
+
+    private static long GetEntrySize(ZipEntry entry, ZipInputStream zipStream)
+    {
+        if (entry.Size >= 0)
+        {
+            return entry.Size;
+        }
+
+        var buffer = new byte[81920];
+        long total = 0;
+        int read;
+        while ((read = zipStream.Read(buffer, 0, buffer.Length)) > 0)
+        {
+            total += read;
+        }
+
+        return total;
     }
 }
