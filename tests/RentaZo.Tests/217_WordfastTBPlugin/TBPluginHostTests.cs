@@ -62,5 +62,27 @@ namespace RentaZo.Tests
                 }
             });
         }
+
+        // A glossary line with an empty term is passed over, and the lookup still places the other terms.
+        [Fact]
+        public void EmptyGlossaryTermIsPassedOver()
+        {
+            PluginHost.InNewProgram(() =>
+            {
+                using (var relay = new WordfastRelayServer.StandInServer(new Dictionary<string, string> { ["ann"] = "" }, new Dictionary<string, string>(),
+                    new Dictionary<string, string> { [""] = "leer", ["car"] = "Auto" }))
+                {
+                    PluginHost.Settings("WordfastSettings.xml", PluginHost.Wordfast(relay.Url, "ann"));
+                    using (PluginHost.Start())
+                    {
+                        var lookup = System.Threading.Tasks.Task.Run(() => Lookup("The car", new List<Exception>()));
+                        for (int i = 0; i < 600 && !lookup.Wait(100); i++)
+                            System.Windows.Forms.Application.DoEvents(); // the window's thread goes on handling its messages while the lookup runs
+                        Assert.True(lookup.IsCompleted, "the lookup does not end");
+                        Assert.Equal("Auto", Assert.Single(lookup.Result).TargetTerm.FinalPlainText);
+                    }
+                }
+            });
+        }
     }
 }

@@ -55,6 +55,8 @@ namespace RentaZo.WordfastTBPlugin {
 				string words = wordfastSession.LookupTB(segment.PlainText);
 				List<TBLookupHit> response = WordfastSession.ParseResult (words, parseTBLookupLine, new List<InlineTag>(segment.ITags));
 				foreach (var glossaryEntry in response) {
+					if (glossaryEntry.SourceTerm.PlainText.Length == 0)
+						continue;
 					bool notFound = false;
 					int lastPos = 0; // used to avoid endless loop
 					int foundPos = 0;
