@@ -436,10 +436,9 @@ namespace RentaZo.DocConverters.SRT
                 case "font":
                     if (et.Type == ExITagType.Open)
                     {
-                        string cl = et.Attributes[0].Value; 
-                        // This indexes attribute 0. A font begin tag without a color attribute
-                        // would have an empty list here.
-                        itpi.HTMLValue = "<font color=\"" + System.Net.WebUtility.HtmlEncode(exAttrs[0].Value) + "\">";
+                        // A font begin tag without a color attribute has an empty list here.
+                        if (exAttrs.Count > 0) { itpi.HTMLValue = "<font color=\"" + System.Net.WebUtility.HtmlEncode(exAttrs[0].Value) + "\">"; }
+                        else { itpi.HTMLValue = "<font>"; }
                     }
                     else { itpi.HTMLValue = "</font>"; }
                     break;
@@ -645,11 +644,11 @@ namespace RentaZo.DocConverters.SRT
                 var rowsStr = string.Join(", ", rowsWithLengthOverLimit.Take(limit));
                 if (rowsWithLengthOverLimit.Count > limit)
                 {
-                    progressListener.LogWarningLocalized(ExceptionMessageSources.UndefinedSource, "SRTConverter.RowsWithLengthOverLimit.Long", exportConfig.LineLengthLimit, rowsStr, rowsWithLengthOverLimit.Count - 50);
+                    progressListener?.LogWarningLocalized(ExceptionMessageSources.UndefinedSource, "SRTConverter.RowsWithLengthOverLimit.Long", exportConfig.LineLengthLimit, rowsStr, rowsWithLengthOverLimit.Count - 50);
                 }
                 else
                 {
-                    progressListener.LogWarningLocalized(ExceptionMessageSources.UndefinedSource, "SRTConverter.RowsWithLengthOverLimit.Short", exportConfig.LineLengthLimit, rowsStr);
+                    progressListener?.LogWarningLocalized(ExceptionMessageSources.UndefinedSource, "SRTConverter.RowsWithLengthOverLimit.Short", exportConfig.LineLengthLimit, rowsStr);
                 }
             }
         }

@@ -21,6 +21,14 @@ namespace RentaZo.Tests
             }
         });
 
+        // A font tag without a color attribute becomes an inline tag like any other font tag.
+        [Fact]
+        public void ImportsFontTagWithoutColor() => ProgramStart.InNewProgram(() =>
+        {
+            using (ImportJob.Run(H3Filters.Write("doc.srt", "1\n00:00:01,000 --> 00:00:02,000\n<font>Hello</font> world\n"), out List<TranslationRowImpl> rows))
+                Assert.Equal(new[] { "Hello world" }, H3Filters.Sources(rows));
+        });
+
         // A carriage return alone inside a subtitle is the filter's own error.
         [Fact]
         public void RefusesLoneCarriageReturn() => ProgramStart.InNewProgram(() =>
