@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using ProtoBuf;
 
 namespace RentaZo.DocConverters.OpenXML.Common
@@ -18,9 +19,8 @@ namespace RentaZo.DocConverters.OpenXML.Common
 			object obj = CharacterClassifier.syncRoot;
 			lock (obj)
 			{
-				// The east Asian table is assigned after the complex-script table, so once it is
-				// non-null the complex-script table is set as well; the high-ANSI table is built
-				// later, so readers rely on finishing under the lock.
+				// The east Asian table is assigned last, after the complex-script and high-ANSI
+				// tables are fully built, so once it is non-null every table is ready.
 				if (CharacterClassifier.EastAsianIndicatorTable != null)
 				{
 					return;
@@ -29,9 +29,10 @@ namespace RentaZo.DocConverters.OpenXML.Common
 				{
 					CharacterClassifier.ComplexScriptIndicatorTable = Serializer.Deserialize<bool[]>(manifestResourceStream);
 				}
+				bool[] eastAsianTable;
 				using (Stream manifestResourceStream2 = Assembly.GetExecutingAssembly().GetManifestResourceStream("RentaZo.DocConverters.OpenXML.Common.ea.bin"))
 				{
-					CharacterClassifier.EastAsianIndicatorTable = Serializer.Deserialize<bool[]>(manifestResourceStream2);
+					eastAsianTable = Serializer.Deserialize<bool[]>(manifestResourceStream2);
 				}
 				// One flag per UTF-16 code unit; codes under 128 stay false since they count as
 				// ASCII.
@@ -41,8 +42,9 @@ namespace RentaZo.DocConverters.OpenXML.Common
 					// A character above 127 counts as high-ANSI only when it is neither
 					// complex-script nor east Asian, so the three classes never overlap in that
 					// range.
-					CharacterClassifier.HighAnsiiIndicationTable[i] = (!CharacterClassifier.ComplexScriptIndicatorTable[i] && !CharacterClassifier.EastAsianIndicatorTable[i]);
+					CharacterClassifier.HighAnsiiIndicationTable[i] = (!CharacterClassifier.ComplexScriptIndicatorTable[i] && !eastAsianTable[i]);
 				}
+				Volatile.Write(ref CharacterClassifier.EastAsianIndicatorTable, eastAsianTable);
 			}
 		}
 
