@@ -2285,7 +2285,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
             }
 
             cont_found = true;
-            for (int i = idx + 1; i < cleaned.Count - 2; i++)
+            for (int i = idx + 1; i < cleaned.Count - 1; i++)
             {
                 if (!(cleaned[i] is TransUnitText))
                 {
@@ -2652,9 +2652,10 @@ namespace RentaZo.DocConverters.OpenXML.Common
             string tagName = TransUnitElement.GetInlineName(orig.Name);
 
             // When rejecting, the text of an insertion is skipped when its opening tag is reached.
-            // When accepting, any deletion tag skips the text. Only the latest tag decides.
-            if ((orig.MoveToAttribute("tagtype") && orig.Value == "o" && rejectTrackChanges && tagName == "mmq-ins") ||
-                (!rejectTrackChanges && tagName == "mmq-del"))
+            // When accepting, the text of a deletion is skipped when its opening tag is reached.
+            // Only the latest tag decides.
+            if (orig.MoveToAttribute("tagtype") && orig.Value == "o" &&
+                ((rejectTrackChanges && tagName == "mmq-ins") || (!rejectTrackChanges && tagName == "mmq-del")))
             {
                 return true;
             }
