@@ -62,9 +62,8 @@ namespace RentaZo.DocConverters.OpenXML.Common {
 
                 framework.WriteSubstitutionElement(transUnitElementContainer, null);
 
-                // The && lets through a root with several children whose first child is text. An
-                // empty root fails later, when Childs[0] is indexed.
-                if (root.Childs.Count != 1 && !(root.Childs[0] is TransUnitText))
+                // The root must have exactly one child, and that child must be text.
+                if (root.Childs.Count != 1 || !(root.Childs[0] is TransUnitText))
                 {
                     throw new ApplicationException("Math text containing childs");
                 }
