@@ -253,8 +253,8 @@ namespace RentaZo.DocConverters.OpenXML.Common
                 //the current shape on the layout file or null
                 Shape actShapeOnLayout = null;
                 // The layout lookup uses the slide placeholder's idx. A type-only placeholder has
-                // a null idx here, and ContainsKey then throws ArgumentNullException.
-                if (layoutSlides[actLayout].Shapes.ContainsKey(actPlaceholderIdx)) {
+                // a null idx here, and then no layout shape is matched.
+                if (actPlaceholderIdx != null && layoutSlides[actLayout].Shapes.ContainsKey(actPlaceholderIdx)) {
                     actShapeOnLayout = layoutSlides[actLayout].Shapes[actPlaceholderIdx];
                 }
 
