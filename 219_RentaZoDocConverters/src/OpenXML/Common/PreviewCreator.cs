@@ -237,8 +237,8 @@ namespace RentaZo.DocConverters.OpenXML.Common
     {
       Dictionary<string, List<string>> transUnitLabels = tulpm.TransUnitLabels;
       ExSegmentCollection segmentCollection = new ExSegmentCollection();
-      // Divides by zero when fewer than three progress steps remain.
-      int num1 = transUnitLabels.Keys.Count / ((this.progressListener.MaxProgress - this.progressListener.CurrentProgress) / 3);
+      // The divisor is at least one, also when fewer than three progress steps remain.
+      int num1 = transUnitLabels.Keys.Count / Math.Max(1, (this.progressListener.MaxProgress - this.progressListener.CurrentProgress) / 3);
       int num2 = 0;
       foreach (string key in transUnitLabels.Keys)
       {
