@@ -399,9 +399,8 @@ namespace RentaZo.DocConverters.OpenXML.Common.Legacy
 
                         if (!badstruct)
                         {
-                            if (id >= list.Count - 2 || !(list[id + 2] is TransUnitElement) || ((TransUnitElement)list[id + 2]).LocalName != "fld")
                             {
-                                if (id >= list.Count - 2)
+                                if (id >= list.Count - 2 || !(list[id + 2] is TransUnitElement) || ((TransUnitElement)list[id + 2]).LocalName != "fld")
                                 {
                                     badstruct = true;
                                 }
@@ -984,7 +983,7 @@ namespace RentaZo.DocConverters.OpenXML.Common.Legacy
                 result.Append('/');
             }
             result.Append('>');
-            if (isclose || isSimpleToken )
+            if (isempty || isclose || isSimpleToken )
             {
                 return result.ToString();
             }
@@ -992,7 +991,7 @@ namespace RentaZo.DocConverters.OpenXML.Common.Legacy
             {
                 result.Append(child.GetXmlValue(changeNamespaceSeparator));
             }
-            result.Append("</" + name+ ">");
+            result.Append("</" + nametowrite+ ">");
             return result.ToString();
         }
 
