@@ -179,11 +179,11 @@ namespace RentaZo.Common
 					{
 						if ((bool) snippetVars[m.Groups[2].Value])
 						{
-                            value = RentaZoResourceManager.Instance.GetTrickyString("HtmlSnippetBuilder.Boolean.True").EscapeHtml();
+                            value = RentaZoResourceManager.Instance.GetTrickyString("HtmlSnippetBuilder.Boolean.True");
 						}
 						else
 						{
-                            value = RentaZoResourceManager.Instance.GetTrickyString("HtmlSnippetBuilder.Boolean.False").EscapeHtml();
+                            value = RentaZoResourceManager.Instance.GetTrickyString("HtmlSnippetBuilder.Boolean.False");
 						}
 					}
                     else if (snippetVars[m.Groups[2].Value] is TextAndStyle)
@@ -216,8 +216,7 @@ namespace RentaZo.Common
                     {
                         if (snippetVars.ContainsKey(m.Groups[2].Value + "Id"))
                         {
-                            // Boolean labels come back already escaped and are escaped a second
-                            // time here, so an '&' in a label shows as "&amp;amp;".
+                            // Boolean labels come back unescaped and are escaped once here.
                             value = "<span id='" + snippetVars[m.Groups[2].Value + "Id"] + "'>" + value.EscapeHtml() + "</span>";
                         }
                         else
