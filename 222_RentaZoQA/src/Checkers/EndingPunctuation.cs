@@ -296,7 +296,7 @@ namespace RentaZo.QA.Checkers
             fullWidthPunctuationMap.Add('：', ':');
             fullWidthPunctuationMap.Add('［', '[');
             fullWidthPunctuationMap.Add('］', ']');
-            fullWidthPunctuationMap.Add('｛', '}');
+            fullWidthPunctuationMap.Add('｛', '{');
             fullWidthPunctuationMap.Add('｝', '}');
             fullWidthPunctuationMap.Add('｟', '(');
             fullWidthPunctuationMap.Add('｠', ')');
