@@ -122,9 +122,9 @@ namespace RentaZo.QA.Checkers
 					curRange = null;
 				}
 			}
-			// A run reaching the end of the text is added without the real-whitespace requirement
+			// A run reaching the end of the text is added with the same real-whitespace requirement
 			// applied above.
-			if (curRange != null && curRange.Length >= 2)
+			if (!allowFirst && curRange != null && curRange.Length >= 2)
 			{
 				rv.Add(curRange);
 			}
