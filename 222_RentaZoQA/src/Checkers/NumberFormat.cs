@@ -530,7 +530,7 @@ namespace RentaZo.QA.Checkers
 
                 if (sourceTargetNumberTypeMismatch)
                 {
-                    Segment newFormattedSegment = setFormatting(targetHit.GetText2, targetHit.StartPosInSegment);
+                    Segment newFormattedSegment = setFormatting(numberHit.GetText2, targetHit.StartPosInSegment);
                     ewr.Add(67, 3,
                         new string[] { numberHit.GetText1.FinalView.PlainText, targetHit.GetText1.FinalView.PlainText },
                         true, targetHit.StartPosInSegment, targetHit.LengthInSegment, targetSegment.GetHashCode(), false, newFormattedSegment, true, false);
@@ -656,8 +656,8 @@ namespace RentaZo.QA.Checkers
             targetJustDigits.Sort((x, y) => y.StartPosInSegment.CompareTo(x.StartPosInSegment));
 
             // Remaining just-numbers are paired by position. The s-th one from the start of the
-            // source pairs with the element at foundIndexForTarget. That index also increments
-            // after a removal, so every other target is skipped; pairs are reported as changed
+            // source pairs with the element at foundIndexForTarget. That index stays in place
+            // after a removal, so the next target moves into it; pairs are reported as changed
             // (62), and unpaired sources as missing (63).
             int foundIndexForTarget = 0;
             for (int s = sourceJustDigits.Count - 1; s >= 0; s--)
@@ -688,8 +688,10 @@ namespace RentaZo.QA.Checkers
                 {
                     targetJustDigits.RemoveAt(foundIndexForTarget);
                 }
-
-                foundIndexForTarget++;
+                else
+                {
+                    foundIndexForTarget++;
+                }
             }
 
             //all left non-formatted numbers in the targetJustDigits are missing from the source, thus let an error be reported.
@@ -781,10 +783,13 @@ namespace RentaZo.QA.Checkers
 
                     ewr.Add(65, 4, new string[] { numberText },
                         true, matchingtargetHit.StartPosInSegment, matchingtargetHit.LengthInSegment, targetSegment.GetHashCode(), false, formattedSegment, true, false);
-                    // Skips ahead by the length of the rebuilt number rather than the hit length.
-                    // Other full-width digits of the same hit can be reached again and reported a
-                    // second time when the hit is longer than its rebuilt text.
-                    jump = newTargetHit.Length;
+                    // Skips ahead to the first character past the end of the hit, so each hit is
+                    // reported once.
+                    CharIndex hitEnd = matchingtargetHit.StartPosInSegment + matchingtargetHit.LengthInSegment;
+                    while (i + jump < targetFmt.Length && targetSegment.FinalPos2ChangeTrackedPos(i + jump) < hitEnd)
+                    {
+                        jump++;
+                    }
 
                 }
 
