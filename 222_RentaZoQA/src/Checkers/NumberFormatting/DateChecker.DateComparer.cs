@@ -17,11 +17,20 @@ namespace RentaZo.QA.Checkers.NumberFormatting
             {
                 throw new ArgumentException("The provided NumberHits must be a Date type.");
             }
-            List<int> firstNumbers = DateHitExtractor.GetNumbersFromDate(first);
-            List<int> secondNumbers = DateHitExtractor.GetNumbersFromDate(second);
-            // The counts must match, and each list must contain every number of the other, so
+            List<int> firstNumbers, secondNumbers;
+            try
+            {
+                firstNumbers = DateHitExtractor.GetNumbersFromDate(first);
+                secondNumbers = DateHitExtractor.GetNumbersFromDate(second);
+            }
+            catch (ArgumentException)
+            {
+                // A date that cannot be split into numeric parts is compared by its text.
+                return first.NumberStructure.NumberBody.StoredText == second.NumberStructure.NumberBody.StoredText;
+            }
+            // The counts must match, and each list must contain each number as often as the other, so
             // order is ignored. For example, 3, 4, 2020 equals 4, 3, 2020.
-            return ((firstNumbers.Count<int>() == secondNumbers.Count<int>()) && ((!firstNumbers.Except<int>(secondNumbers).Any<int>() && !secondNumbers.Except<int>(firstNumbers).Any<int>())));
+            return ((firstNumbers.Count<int>() == secondNumbers.Count<int>()) && firstNumbers.OrderBy<int, int>(n => n).SequenceEqual<int>(secondNumbers.OrderBy<int, int>(n => n)));
         }
     }
 }
