@@ -39,12 +39,12 @@ namespace RentaZo.QA.Checkers.NumberFormatting
                 errors.Add(new DateError(DateErrorType.DateRemoved, sDateHit, null));
                 // The numeric parts of a removed date are taken out of the target's plain numbers,
                 // so a date written as separate numbers is not reported as missing numbers.
-                this.RemoveDatePartsFromTarget(DateHitExtractor.GetNumbersFromDate(sDateHit), hits);
+                this.RemoveDatePartsFromTarget(GetDatePartsOrEmpty(sDateHit), hits);
             }
             foreach (NumberHit tDateHit in tDateHits)
             {
                 errors.Add(new DateError(DateErrorType.DateAdded, null, tDateHit));
-                this.RemoveDatePartsFromSource(DateHitExtractor.GetNumbersFromDate(tDateHit), hits);
+                this.RemoveDatePartsFromSource(GetDatePartsOrEmpty(tDateHit), hits);
             }
             hits.RemoveSourceHitsFromFormattedNumbersAndJustDigits(sDateHits);
             hits.RemoveTargetHitsFromFormattedNumbersAndJustDigits(tDateHits);
@@ -113,5 +113,18 @@ namespace RentaZo.QA.Checkers.NumberFormatting
 
         private static bool HitIsDate(NumberHit hit) => 
             (hit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Date);
+
+        private static List<int> GetDatePartsOrEmpty(NumberHit hit)
+        {
+            try
+            {
+                return DateHitExtractor.GetNumbersFromDate(hit);
+            }
+            catch (Exception)
+            {
+                // A date that cannot be split into numeric parts leaves the plain numbers as they are.
+                return new List<int>();
+            }
+        }
     }
 }
