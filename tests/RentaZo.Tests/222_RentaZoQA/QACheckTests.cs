@@ -69,6 +69,25 @@ namespace RentaZo.Tests
             return found;
         }
 
+        // One checker on one pair under the given settings.
+        private static List<SegmentCheckInfo> Run(Func<ProblemNameRegistry, QACheckerBase> checker, QAConfigurations config, string src, string trg)
+        {
+            if (RentaZo.Languages.LangResMgr.Instance == null) new RentaZo.Languages.LangResMgr(false);
+            var found = new List<SegmentCheckInfo>();
+            var qa = new ProblemNameRegistry(ErrorWarningProviderID.QAProviderID);
+            var unit = new CheckableUnit(Seg(src), Seg(trg), null, 0, Guid.NewGuid(), null, null, 0, CheckableUnit.UnitSources.Document);
+            checker(qa).ProcessSegment(unit, new QAEnvironment(new LanguagePair("eng", "ger"), config, null, null, null, null, null), new ErrorWarningRecorder(found, found, qa, config.SeverityConfig));
+            return found;
+        }
+
+        [Fact]
+        public void StrictNumbersSuggestTheSourceValue()
+        {
+            var found = Assert.Single(Run(r => new NumberFormat(r, Services.GetService<ICcjkChecker>(), Services.GetService<INumberRecognizerFactory>()), new QAConfigurations { StrictNumbers = true }, "It is 1,500 m.", "Es ist 1,500 m."));
+            Assert.Equal(NumberFormattingErrorCodes.StrictFormatsNotMatching, found.Code);
+            Assert.StartsWith("1.500", found.Correction.FinalView.PlainText); // the source value in the target's grouping
+        }
+
         [Fact]
         public void NumberTagAndTermMismatchesAreReportedAndACleanPairIsNot()
         {

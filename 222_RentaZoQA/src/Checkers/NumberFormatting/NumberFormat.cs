@@ -515,7 +515,7 @@ namespace RentaZo.QA.Checkers.NumberFormatting
                         long targetNumberParsed = ParseDifferentDigits(targetHit.NumberStructure.Decimals.StoredText);
                         if (sourceNumberParsed != targetNumberParsed || sourceNumber.NumberStructure.Decimals.StoredText.Length != targetHit.NumberStructure.Decimals.StoredText.Length)
                         {
-                            Segment formattedTarget = SetFormatting(targetHit.GetText2, targetHit.StartPosInSegment, targetSegment);
+                            Segment formattedTarget = SetFormatting(sourceNumber.GetText2, targetHit.StartPosInSegment, targetSegment);
 
                             string[] metrics = addMeasurementsToNumbersInWarnings ? new string[] { sourceNumber.Description, targetHit.Description } : new string[] { sourceNumber.HitWithoutMeasurement, targetHit.HitWithoutMeasurement };
 
@@ -633,7 +633,7 @@ namespace RentaZo.QA.Checkers.NumberFormatting
 
                     ewr.Add(NumberFormattingErrorCodes.NumberMissingFromTarget, 4, new string[] { missingMetric }, true, sourceHit.StartPosInSegment, sourceHit.LengthInSegment, sourceSegment.GetHashCode(), true, null, true, false);
 
-                    ewr.Add(NumberFormattingErrorCodes.ExtraNumberInTarget, 4, new string[] { extraMetric }, true, goodTargetHit.StartPosInSegment, goodTargetHit.LengthInSegment, targetSegment.GetHashCode(), true, null, true, false);
+                    ewr.Add(NumberFormattingErrorCodes.ExtraNumberInTarget, 4, new string[] { extraMetric }, true, goodTargetHit.StartPosInSegment, goodTargetHit.LengthInSegment, targetSegment.GetHashCode(), false, null, true, false);
                 }
                 hits.SourceJustDigits.RemoveAt(sourceIndex);
                 if (goodTargetHit != null)
@@ -733,9 +733,13 @@ namespace RentaZo.QA.Checkers.NumberFormatting
                     }
                     ewr.Add(NumberFormattingErrorCodes.FullWidthDigitInTarget, 4, new string[] { replacingNumber}, true, numberWithFullWidthDigit.StartPosInSegment, numberWithFullWidthDigit.LengthInSegment, targetSegment.GetHashCode(), false, suggestion, true, false);
 
-                    // The scan jumps ahead by the length of the corrected number, so one number is
-                    // reported once rather than once per full-width digit.
-                    charsSkipped = correctedFullNumber.Length;
+                    // The scan jumps past the end of the hit, so one number is reported once rather
+                    // than once per full-width digit.
+                    CharIndex hitEnd = numberWithFullWidthDigit.StartPosInSegment + numberWithFullWidthDigit.LengthInSegment;
+                    while (idx + charsSkipped < formatStr.Length && targetSegment.FinalPos2ChangeTrackedPos(idx + charsSkipped, PositionSelectionPolicy.SnapLeft) < hitEnd)
+                    {
+                        charsSkipped++;
+                    }
                 }
 
                 idx += charsSkipped;
