@@ -19,9 +19,9 @@ internal class NumberHits
 	{
 		// Sorting by the text after the number, descending, means hits with units are paired
 		// before hits without, since empty text sorts last.
-		this.SourceFormattedNumbers = sourceFormattedNumbers.OrderByDescending(h => h.NumberStructure?.AfterNumber?.StoredText ?? "")
+		this.SourceFormattedNumbers = sourceFormattedNumbers.OrderByDescending(h => h?.NumberStructure?.AfterNumber?.StoredText ?? "")
 			.ToList();
-		this.TargetFormattedNumbers = targetFormattedNumbers.OrderByDescending(h => h.NumberStructure?.AfterNumber?.StoredText ?? "")
+		this.TargetFormattedNumbers = targetFormattedNumbers.OrderByDescending(h => h?.NumberStructure?.AfterNumber?.StoredText ?? "")
 			.ToList();
 		this.SourceJustDigits = sourceJustDigits;
 		this.TargetJustDigits = targetJustDigits;
