@@ -211,14 +211,16 @@ namespace RentaZo.QA.Checkers
 			// Measuring is done in points; with the Pixel unit, 12 pixels become 12 / (96/72) = 9
 			// points.
 			float fsc = ConvertSizeUnit(fontSize, fontSizeUnit, PixelLengthRuleOptions.SizeUnit.Point);
-			System.Drawing.Font f = new System.Drawing.Font(fontFace, fsc, fontStyle, GraphicsUnit.Point);
-			System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(1, 1);
-			System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap);
-			graphics.PageUnit = GraphicsUnit.Point;
-			graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-			// GenericTypographic and an unlimited layout width keep padding and wrapping out of
-			// the measured width.
-			return ConvertSizeUnit(graphics.MeasureString(text, f, Int32.MaxValue, System.Drawing.StringFormat.GenericTypographic).Width, PixelLengthRuleOptions.SizeUnit.Point, widthUnit);
+			using (System.Drawing.Font f = new System.Drawing.Font(fontFace, fsc, fontStyle, GraphicsUnit.Point))
+			using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(1, 1))
+			using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
+			{
+				graphics.PageUnit = GraphicsUnit.Point;
+				graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+				// GenericTypographic and an unlimited layout width keep padding and wrapping out of
+				// the measured width.
+				return ConvertSizeUnit(graphics.MeasureString(text, f, Int32.MaxValue, System.Drawing.StringFormat.GenericTypographic).Width, PixelLengthRuleOptions.SizeUnit.Point, widthUnit);
+			}
 		}
 		
 		/// <summary>
@@ -339,7 +341,7 @@ namespace RentaZo.QA.Checkers
 		{
 			// Adds ^ and $ anchors when they are absent so the pattern must cover the whole
 			// comment; an empty pattern throws from First().
-			return new Regex((regex.First() != '^' ? "^" : String.Empty) + regex + (regex.Last() != '^' ? "$" : String.Empty));
+			return new Regex((regex.First() != '^' ? "^" : String.Empty) + regex + (regex.Last() != '$' ? "$" : String.Empty));
 		}
 	}
 }
