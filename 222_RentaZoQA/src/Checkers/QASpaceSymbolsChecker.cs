@@ -105,12 +105,19 @@ namespace RentaZo.QA.Checkers
 					if (i >= containingURL.Value.Start && i < containingURL.Value.End)
 						continue;
 
-					// Past the current URL the cursor moves on, but this character is still
-					// checked against the rules below.
+					// Past the current URL the cursor moves on to the next one; a character outside
+					// every URL is still checked against the rules below.
 					if (i >= containingURL.Value.End)
 					{
 						urlhitIndex++;
 						containingURL = null;
+						if (urlhits.Length > urlhitIndex)
+						{
+							var nextURLHit = urlhits[urlhitIndex];
+							containingURL = target.ChangeTrackedRange2FinalRange(CharRange.CreateFromStartLength(nextURLHit.StartPosInSegment, nextURLHit.LengthInSegment));
+							if (i >= containingURL.Value.Start && i < containingURL.Value.End)
+								continue;
+						}
 					}
 				}
 
@@ -207,8 +214,13 @@ namespace RentaZo.QA.Checkers
 					if (i >= recentContainingURL.Start && i < recentContainingURL.End)
 						continue;
 
+					// Past the current URL the same character is looked at again against the next one.
 					if (i >= recentContainingURL.End)
+					{
 						urlhitIndex++;
+						i--;
+						continue;
+					}
 				}
 
 				char currentChar = target.FinalText[i].CharValue;
@@ -223,7 +235,7 @@ namespace RentaZo.QA.Checkers
 				if (Char.IsDigit(previousChar) && Char.IsDigit(ch) && (currentChar == '.' || currentChar == ','))
 					continue;
 
-				if (currentChar == '\u8208' || currentChar == '\u8209' || currentChar == 'B')
+				if (currentChar == '\u2010' || currentChar == '\u2011' || currentChar == 'B')
 				{
 					if (Char.IsNumber(ch))
 						continue;
@@ -279,9 +291,9 @@ namespace RentaZo.QA.Checkers
 							if (!target.FinalView[i].IsMarker)
 								b.AppendChar(target.FinalView[i].CharValue, target.FinalText[i].IsFmtBold, target.FinalText[i].IsFmtItalic, target.FinalText[i].IsFmtUnderline, target.FinalText[i].IsFmtSuper, target.FinalText[i].IsFmtSub, null);
 
-							// With no space after the mark, the fix is the next character followed
-							// by a no-break space, replacing the mark's position.
-							string text = ch.ToString() + "\u00A0";
+							// With no space after the mark, the fix is the mark followed by a
+							// no-break space, replacing the mark's position.
+							string text = currentChar.ToString() + "\u00A0";
 							Segment fixSegment = b.ToSegment();
 							fixSegment = ReplaceKeepingFormatting(fixSegment, unit.TargetSubSegmentLookupInfos, fixSegment.FinalView.PlainText, text);
 							ewr.AddWarningUsingFinalPosition(target, 76, 5, new string[] { currentChar.ToString() }, true, i, 1, target.GetHashCode(), false, fixSegment, false, false);

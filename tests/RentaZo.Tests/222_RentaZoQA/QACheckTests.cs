@@ -81,6 +81,16 @@ namespace RentaZo.Tests
         }
 
         [Fact]
+        public void SpaceAfterMarkSuggestionKeepsTheMarkAndAHyphenBeforeADigitPasses()
+        {
+            var marks = new[] { new QAPunctuationMark('«', RentaZo.Languages.PunctuationMarkTypes.LeftQuote, RentaZo.Languages.SpaceUsage.NoMatter, RentaZo.Languages.SpaceUsage.PreferConjoiningSpace),
+                new QAPunctuationMark('\u2010', RentaZo.Languages.PunctuationMarkTypes.Hyphen, RentaZo.Languages.SpaceUsage.NoMatter, RentaZo.Languages.SpaceUsage.MustBeOnlyOne) };
+            var config = new QAConfigurations { CheckForSpacesAroundSymbol = true, PunctuationOverrides = new[] { new PunctuationOptions { LangCode = "ger", PunctuationMarks = marks } } };
+            var found = Assert.Single(Run(r => new QASpaceSymbolsChecker(r), config, "Page", "«Seite \u20105"));
+            Assert.Equal("«\u00A0", found.Correction.FinalView.PlainText);
+        }
+
+        [Fact]
         public void StrictNumbersSuggestTheSourceValue()
         {
             var found = Assert.Single(Run(r => new NumberFormat(r, Services.GetService<ICcjkChecker>(), Services.GetService<INumberRecognizerFactory>()), new QAConfigurations { StrictNumbers = true }, "It is 1,500 m.", "Es ist 1,500 m."));
