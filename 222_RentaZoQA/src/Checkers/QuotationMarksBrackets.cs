@@ -555,6 +555,11 @@ namespace RentaZo.QA.Checkers
                                 shouldCreateANewPair = true;
                             }
 
+                            if (!shouldCreateANewPair)
+                            {
+                                continue;
+                            }
+
                             pairlessOpenMarks--;
                             if (newMarkInfo.OpenClose == OpenClose.Close)
                             {
@@ -571,7 +576,7 @@ namespace RentaZo.QA.Checkers
                             numberOfPairs++;
                             // The merged pair takes the partner's slot, and entry i is removed.
                             // Removing i leaves the lower indexes still to be visited unchanged.
-                            returnList[i - 1] = markPair1;
+                            returnList[newIndex] = markPair1;
                             returnList.RemoveAt(i);
                         }
                     }
