@@ -57,7 +57,7 @@ namespace RentaZo.QA.Checkers
         private void CheckTags(ErrorWarningRecorder ewr, QAConfigurations conf, Segment sourceSegment, Segment targetSegment, bool[] targetWarnings)
         {
             int sourceITagIndex = -1;
-            int trgStructuralTag = 0;
+            int trgStructuralTag = -1;
             int srcPos;
             int srcITagIndex = -1;
             for (int pos = 0; pos < targetSegment.FinalText.Length; pos++)
@@ -80,6 +80,7 @@ namespace RentaZo.QA.Checkers
                         // Get the same tag from the source. First check if it's available
                         // after the last one.
                         int srcCount = 0;
+                        sourceITagIndex = -1;
                         if (srcITagIndex < sourceSegment.FinalITags.Length - 1)
                         {
                             // Searching after the last matched source tag maps repeated equal tags
