@@ -578,7 +578,7 @@ namespace RentaZo.QA.Checkers
                         bool checkForbidden = qaConfig.CheckForForbiddenTerms;
                         if (terminologyDir == CheckDirection.Bidirectional || terminologyDir == CheckDirection.SourceToTarget)
                         {
-                            CheckTerms(srcTerms, trgTerms, trgForbiddenTerms, ewr, unit, true, checkForbidden);
+                            CheckTerms(srcTerms, trgTerms, srcForbiddenTerms, ewr, unit, true, checkForbidden);
                         }
                         if (terminologyDir == CheckDirection.Bidirectional || terminologyDir == CheckDirection.TargetToSource)
                         {
@@ -587,7 +587,7 @@ namespace RentaZo.QA.Checkers
                             // source-to-target pass uses the filtered sets.
                             CheckTerms(trgHits != null ? trgHits.Select(x => new TerminologyHit(x)).ToArray() : new TerminologyHit[0], 
                                 srcHits != null ? srcHits.Select(x => new TerminologyHit(x)).ToArray() : new TerminologyHit[0], 
-                                srcForbiddenTerms, ewr, unit, false, checkForbidden);
+                                trgForbiddenTerms, ewr, unit, false, checkForbidden);
                         }
 
                         //check for 'forbidden terms without actual source'

@@ -22,6 +22,7 @@ namespace RentaZo.Tests
         // The termbase as QA sees it: one entry "cat" = "Katze", found in the side the settings ask for.
         private class OneEntryTermbase : ITermbaseForQAProvider
         {
+            public bool Forbidden; // "Katze" marked forbidden
             public bool HasTermbase => true;
             public void Dispose() { }
             public List<TBHit>[] BatchLookup(TBBatchLookupItem[] items, TBLookupSettings settings)
@@ -30,7 +31,7 @@ namespace RentaZo.Tests
                 foreach (var (l, t) in new[] { ("eng", "cat"), ("ger", "Katze") })
                 {
                     var item = new TBItem(l);
-                    item.Terms.Add(new TBTerm(t));
+                    item.Terms.Add(new TBTerm(t) { IsForbidden = Forbidden && t == "Katze" });
                     entry.Languages.Add(item);
                 }
                 string[] f = settings.SourceTermLookup ? new[] { "eng", "cat", "ger", "Katze" } : new[] { "ger", "Katze", "eng", "cat" };
@@ -70,13 +71,13 @@ namespace RentaZo.Tests
         }
 
         // One checker on one pair under the given settings.
-        private static List<SegmentCheckInfo> Run(Func<ProblemNameRegistry, QACheckerBase> checker, QAConfigurations config, string src, string trg)
+        private static List<SegmentCheckInfo> Run(Func<ProblemNameRegistry, QACheckerBase> checker, QAConfigurations config, string src, string trg, ITermbaseForQAProvider tb = null)
         {
             if (RentaZo.Languages.LangResMgr.Instance == null) new RentaZo.Languages.LangResMgr(false);
             var found = new List<SegmentCheckInfo>();
             var qa = new ProblemNameRegistry(ErrorWarningProviderID.QAProviderID);
             var unit = new CheckableUnit(Seg(src), Seg(trg), null, 0, Guid.NewGuid(), null, null, 0, CheckableUnit.UnitSources.Document);
-            checker(qa).ProcessSegment(unit, new QAEnvironment(new LanguagePair("eng", "ger"), config, null, null, null, null, null), new ErrorWarningRecorder(found, found, qa, config.SeverityConfig));
+            checker(qa).ProcessSegment(unit, new QAEnvironment(new LanguagePair("eng", "ger"), config, null, null, tb, null, null), new ErrorWarningRecorder(found, found, qa, config.SeverityConfig));
             return found;
         }
 
@@ -96,6 +97,13 @@ namespace RentaZo.Tests
             var found = Assert.Single(Run(r => new NumberFormat(r, Services.GetService<ICcjkChecker>(), Services.GetService<INumberRecognizerFactory>()), new QAConfigurations { StrictNumbers = true }, "It is 1,500 m.", "Es ist 1,500 m."));
             Assert.Equal(NumberFormattingErrorCodes.StrictFormatsNotMatching, found.Code);
             Assert.StartsWith("1.500", found.Correction.FinalView.PlainText); // the source value in the target's grouping
+        }
+
+        [Fact]
+        public void AForbiddenTranslationInTheTargetIsReported()
+        {
+            var config = new QAConfigurations { CheckForConsistentTerminology = true, CheckForForbiddenTerms = true, CheckForConsistentNonTrans = false };
+            Assert.Contains(Run(r => new Terminology(r), config, "The cat sleeps.", "Die Katze schläft.", new OneEntryTermbase { Forbidden = true }), w => w.Code == 93);
         }
 
         [Fact]
