@@ -256,19 +256,19 @@ namespace RentaZo.QA
 			addPunctuation(lang, new PunctuationMark('…', PunctuationMark.MarkTypes.Ellipsis, PunctuationMark.SpaceUsage.PreviousSpaceAllowed, PunctuationMark.SpaceUsage.FollowingSpaceAllowed));
 
 			// all French variants: same as French
-			punctuationDictionary["fre-CA"] = punctuationDictionary["fre"];
-			// Each variant key is assigned the object stored under "fre", not a new
-			// PunctuationOptions. The LangCode set here is set on that object.
+			punctuationDictionary["fre-CA"] = new PunctuationOptions { PunctuationMarks = punctuationDictionary["fre"].PunctuationMarks };
+			// Each variant key is assigned a new PunctuationOptions that shares the marks stored
+			// under "fre". The LangCode set here is set on that new object.
 			punctuationDictionary["fre-CA"].LangCode = "fre-CA";
-			punctuationDictionary["fre-BE"] = punctuationDictionary["fre"];
+			punctuationDictionary["fre-BE"] = new PunctuationOptions { PunctuationMarks = punctuationDictionary["fre"].PunctuationMarks };
 			punctuationDictionary["fre-BE"].LangCode = "fre-BE";
-			punctuationDictionary["fre-LU"] = punctuationDictionary["fre"];
+			punctuationDictionary["fre-LU"] = new PunctuationOptions { PunctuationMarks = punctuationDictionary["fre"].PunctuationMarks };
 			punctuationDictionary["fre-LU"].LangCode = "fre-LU";
-			punctuationDictionary["fre-MC"] = punctuationDictionary["fre"];
+			punctuationDictionary["fre-MC"] = new PunctuationOptions { PunctuationMarks = punctuationDictionary["fre"].PunctuationMarks };
 			punctuationDictionary["fre-MC"].LangCode = "fre-MC";
-			punctuationDictionary["fre-CH"] = punctuationDictionary["fre"];
+			punctuationDictionary["fre-CH"] = new PunctuationOptions { PunctuationMarks = punctuationDictionary["fre"].PunctuationMarks };
 			punctuationDictionary["fre-CH"].LangCode = "fre-CH";
-			punctuationDictionary["fre-FR"] = punctuationDictionary["fre"];
+			punctuationDictionary["fre-FR"] = new PunctuationOptions { PunctuationMarks = punctuationDictionary["fre"].PunctuationMarks };
 			punctuationDictionary["fre-FR"].LangCode = "fre-FR";
 		}
 
