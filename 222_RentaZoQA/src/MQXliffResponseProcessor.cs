@@ -119,6 +119,7 @@ namespace RentaZo.QA
     private void readErrorsWarnings(XmlReader xliff, List<SegmentCheckInfo> sis, bool errors, int segmentHash, Dictionary<int, int> markers)
     {
       //<errors xmlns="urn:rentazo.com.xliff-extensions:1.0">
+      if (xliff.IsEmptyElement) return;
       xliff.Read();
 
       //<errorwarning code="MX11000" category="consistency" shorttext="..." problemname="..." longdesc="..." />
@@ -222,10 +223,13 @@ namespace RentaZo.QA
             //<mrk mtype="x-error"
             xliff.MoveToElement();
             xliff.Read();
+            readWhiteSpace(xliff);
+            if (xliff.NodeType == XmlNodeType.Element)
+              xliff.Skip();
             // FRWK-1607 whitespace handling             
             if (xliff.NodeType == XmlNodeType.Text || xliff.NodeType == XmlNodeType.Whitespace || xliff.NodeType == XmlNodeType.SignificantWhitespace)
               xliff.Read();
-            //</mrk>
+            //</errorwarning>
             xliff.ReadEndElement();
           }
           else
@@ -234,6 +238,8 @@ namespace RentaZo.QA
           sis.Add(si);
           readWhiteSpace(xliff);
         }
+        else if (xliff.LocalName != (errors ? "errors" : "warnings"))
+          xliff.Skip();
       }
 
       //</errors>
