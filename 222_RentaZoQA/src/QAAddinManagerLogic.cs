@@ -309,6 +309,7 @@ namespace RentaZo.QA
         {
           context.LogError("QA addin export error", ex);
           progress.LogWarningLocalized(ExceptionMessageSources.UserMessage, "QAAddins.ExportError", format);
+          try { IOHelper.DeleteFileRetry(exportFilePath); } catch { }
           // A failed export skips only this add-in; the key is not cached, so a later add-in with
           // the same format exports again.
           return null;
