@@ -391,6 +391,7 @@ namespace RentaZo.QA
 			this.cbQuotIsApostrophe.TabIndex = 46;
 			this.cbQuotIsApostrophe.Text = "Add as apostrophe";
 			this.cbQuotIsApostrophe.UseVisualStyleBackColor = true;
+			this.cbQuotIsApostrophe.CheckedChanged += new System.EventHandler(this.cbQuotIsApostrophe_CheckedChanged);
 			// 
 			// lblVersion
 			// 
@@ -541,7 +542,7 @@ namespace RentaZo.QA
 
 			lboxQuotationBracketApostrophe.Enabled = cbCheckQuotationBracketsApostrophes.Checked && languageControl.SelectedLanguage!= null;
 			btnQuotAdd.Enabled = cbCheckQuotationBracketsApostrophes.Checked &&
-				tbQuotationBracketApostrophe.Text.Length == 1 && !selectedConf.QABOptionContains(tbQuotationBracketApostrophe.Text[0]) && 
+				tbQuotationBracketApostrophe.Text.Length == 1 && selectedConf != null && !selectedConf.QABOptionContains(tbQuotationBracketApostrophe.Text[0]) && 
 				(cbQuotIsApostrophe.Checked || cbQuotIsLeftBracket.Checked || cbQuotIsLeftQuotationMark.Checked || cbQuotIsRightBracket.Checked || cbQuotIsRightQuotationMark.Checked)&& languageControl.SelectedLanguage != null;
 			
 			btnQuotChange.Enabled = cbCheckQuotationBracketsApostrophes.Checked && lboxQuotationBracketApostrophe.SelectedIndex >= 0 && languageControl.SelectedLanguage != null;
