@@ -604,13 +604,17 @@ namespace RentaZo.QA.Legacy
 				clone.targetLangOptions = this.targetLangOptions.Clone();
 			}
 			// The constructor already gives the clone an empty list. When the original list is
-			// null, the clone therefore keeps that empty list rather than null.
+			// null, the clone's list is set to null as well, so it stays in project form.
 			if (this.languageSpecOptions != null)
 			{
 				for (int i = 0; i < this.languageSpecOptions.Count; i++)
 				{
 					clone.languageSpecOptions.Add(this.languageSpecOptions[i].Clone());
 				}
+			}
+			else
+			{
+				clone.languageSpecOptions = null;
 			}
 			return clone;
 		}
