@@ -110,7 +110,7 @@ namespace RentaZo.QA
 
 							// Skips words already covered by the reported run; the loop's own
 							// increment adds the final step.
-							k += i - 1;
+							k += i;
 						}
 					}
 				}
