@@ -208,9 +208,6 @@ namespace RentaZo.QA
 
             ((RentaZoApp)RentaZoApp.Instance).InheritGlobalSettings += new EventHandler(handleInheritGlobalSettings);
 
-            // Register handler of ProjectChanged event
-            RentaZoApp.Instance.ProjectChanged += new EventHandler(handleProjectChanged);
-
             // Register handler of ProjectOpenend event to deserialize project QAConfiguration
             RentaZoApp.Instance.ProjectOpened += new EventHandler(handleProjectOpened);
         }
@@ -385,8 +382,10 @@ namespace RentaZo.QA
             }
 
             // Modal, owned by the main form so it stays on top of the application window.
-            QAProjectConfigForm qaProjectConfigform = new QAProjectConfigForm();
-            qaProjectConfigform.ShowDialog(GlobalServiceManager.Instance.BaseServices.MainForm);
+            using (QAProjectConfigForm qaProjectConfigform = new QAProjectConfigForm())
+            {
+                qaProjectConfigform.ShowDialog(GlobalServiceManager.Instance.BaseServices.MainForm);
+            }
         }
 
         /// <summary>
