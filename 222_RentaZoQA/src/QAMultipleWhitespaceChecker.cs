@@ -98,11 +98,11 @@ namespace RentaZo.QA
 					if (previousCharWasWhitespace)
 					{
 						result = true;
-						// i counts positions in the text as it was before this scan. Subtracting
-						// the number already deleted maps i to the matching position in the
-						// shortened text.
-						s.RemoveString(i - deletedCount, 1); //delete previous white space
+						// i counts positions in the shortened text. After the removal the next
+						// character moves to position i, so i is stepped back to read it next.
+						s.RemoveString(i, 1); //delete previous white space
 						++deletedCount;
+						--i;
 					}
 				}
 				// This is set from c on every pass, so a whitespace followed by a non-whitespace
