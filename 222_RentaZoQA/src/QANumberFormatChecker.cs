@@ -120,6 +120,7 @@ namespace RentaZo.QA {
             
             sourceNumbers = new List<List<decimal>>();
             targetNumbers = new List<List<decimal>>();
+            bool numbersSkipped = false;
 
             if (checkSourceSide || QAModule.QAConfiguration.CheckForMismatchedNumbers) {
                 MatchCollection numbers = regexAllNumbers.Matches(((Segment)source).Text);
@@ -127,6 +128,7 @@ namespace RentaZo.QA {
                 // findNumbers tries up to six readings per number and builds every combination, so
                 // the list count can grow to 6 to the power n. Segments with eight or more numbers
                 // are skipped to bound that cost.
+                numbersSkipped |= numbers.Count >= 8;
                 if (QAModule.QAConfiguration.CheckForMismatchedNumbers && numbers.Count < 8) {
                     findNumbers(numbers, 0, true, new List<decimal>());
                 }
@@ -164,7 +166,7 @@ namespace RentaZo.QA {
                                         num = parseStringForNumberValue(m.ToString())[0];
                                     }
                                     catch {
-                                        break;
+                                        continue;
                                     }
                                 }
 
@@ -198,6 +200,7 @@ namespace RentaZo.QA {
             if (checkTargetSide || QAModule.QAConfiguration.CheckForMismatchedNumbers) {
                 MatchCollection numbers = regexAllNumbers.Matches(((Segment)target).Text);
 
+                numbersSkipped |= numbers.Count >= 8;
                 if (QAModule.QAConfiguration.CheckForMismatchedNumbers && numbers.Count < 8) {
                     findNumbers(numbers, 0, false, new List<decimal>());
                 }
@@ -228,7 +231,7 @@ namespace RentaZo.QA {
                                         num = parseStringForNumberValue(m.ToString())[0];
                                     }
                                     catch {
-                                        break;
+                                        continue;
                                     }
                                 }
 
@@ -253,7 +256,7 @@ namespace RentaZo.QA {
             }
 
             // An empty target is not reported as a mismatch.
-            if (QAModule.QAConfiguration.CheckForMismatchedNumbers && !((Segment)target).IsTextEmpty()) {
+            if (QAModule.QAConfiguration.CheckForMismatchedNumbers && !numbersSkipped && !((Segment)target).IsTextEmpty()) {
                 bool mismatch = true;
 
                 // Two readings match when every value of each is contained in the other, so order
@@ -1046,7 +1049,7 @@ namespace RentaZo.QA {
             // Bold, italic and underline found on the number's formats are reapplied to the
             // inserted text.
             foreach (CharFormat cf in seg.CharFormats) {
-                if (cf.Start >= start && cf.Length <= length) {
+                if (cf.Start >= start && cf.Start + cf.Length <= start + length) {
                     if (cf.FormatType == CharFormatType.Bold)
                         bold = true;
                     if (cf.FormatType == CharFormatType.Italic)
