@@ -32,6 +32,8 @@ namespace RentaZo.QA
 		{
 			InitializeComponent();
 
+            RentaZo.Controls.ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+
 		    // The list must be filled before a language can be selected in it.
 		    this.languageList.Initialize(RentaZo.Languages.LanguageData.Languages);
 			// Setting the language may raise SelectedLanguageChanged, which loads that language's
