@@ -397,6 +397,13 @@ namespace RentaZo.QA
                 return;
             }
 
+           // A sign that fits no category of this language is skipped without being counted.
+           if (!apostrophes.Contains(signs[index]) && !rightBrackets.Contains(signs[index]) && !rightQM.Contains(signs[index]) && !leftBrackets.Contains(signs[index]) && !leftQM.Contains(signs[index]))
+           {
+               checkSegmentForSigns(index + 1, source, lqm, rqm, lb, rb, ap);
+               return;
+           }
+
            // Categories are tried in a fixed order: apostrophe, right bracket, right quotation
            // mark, left bracket, left quotation mark. After a branch returns, the sign is undone
            // and the next category is tried only if the sign also belongs to a later category;
@@ -456,9 +463,8 @@ namespace RentaZo.QA
                    return;
                }
            }
-           // This is the last category, so no undo follows. A sign that fits no category ends its
-           // path without storing any vector. If every path ends this way, the list for that side
-           // stays empty and code 92 is raised.
+           // This is the last category, so no undo follows. A sign that fits no category was
+           // already skipped above, so every path stores a vector.
            if (leftQM.Contains(signs[index]))
            {
                checkSegmentForSigns(++index,source,++lqm,rqm,lb,rb,ap);
