@@ -38,10 +38,13 @@ namespace RentaZo.QA
 				QAModule.QAConfiguration = RentaZo.Project.Migration.QAConfigurations.DeserializeGlobalConfiguration();
 			}
 
+			QAScopeSelectionForm scopeSelection = null;
+			try
+			{
 			Scope scope;
 			bool proceedToResolvingAutomatically;
 
-			QAScopeSelectionForm scopeSelection = new QAScopeSelectionForm();
+			scopeSelection = new QAScopeSelectionForm();
 			scopeSelection.ShowDialog(RentaZoApp.Instance.MainWindow);
 
 			if (DialogResult.OK == scopeSelection.DialogResult)
@@ -120,11 +123,20 @@ namespace RentaZo.QA
 				}
 			}
 
-			if (!isDocumentOpen)
+			}
+			finally
 			{
-				// Cleared so later checks without a project do not reuse the configuration loaded
-				// for this run.
-				QAModule.QAConfiguration = null;
+				if (null != scopeSelection)
+				{
+					scopeSelection.Dispose();
+				}
+
+				if (!isDocumentOpen)
+				{
+					// Cleared so later checks without a project do not reuse the configuration loaded
+					// for this run.
+					QAModule.QAConfiguration = null;
+				}
 			}
 		}
 	}
