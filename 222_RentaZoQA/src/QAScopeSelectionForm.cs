@@ -67,6 +67,8 @@ namespace RentaZo.QA.Legacy
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+			this.KeyPreview = true;
+			this.KeyDown += new KeyEventHandler(QAScopeSelectionForm_KeyDown);
 
             // Outside a project every global TM is offered; inside a project only the TMs attached
             // to that project are offered.
@@ -149,7 +151,8 @@ namespace RentaZo.QA.Legacy
 
 		private void btnTMSelect_Click(object sender, System.EventArgs ea)
 		{
-			TMQuerySettingsDialog dialog = new TMQuerySettingsDialog();
+			using (TMQuerySettingsDialog dialog = new TMQuerySettingsDialog())
+			{
 			DialogResult res = dialog.ShowDialog();
 			// If the filter dialog is cancelled, the current TM, handler and filter are kept.
 			if (res != DialogResult.OK)
@@ -157,6 +160,7 @@ namespace RentaZo.QA.Legacy
 			// Reopens the same TM with the new sort order and filter, replacing the previous query
 			// window.
 			initSelectedTM(dialog.SortDimension, dialog.SortOrder, dialog.QueryFilter);
+			}
 			this.UpdateLayout();
 		}
 
