@@ -161,7 +161,7 @@ namespace RentaZo.QA
                         // Stepping back after a removal makes the symbol, now at i-1, be checked
                         // again, so a run of several spaces is removed one at a time, e.g. "a  ;"
                         // becomes "a;".
-                        i--;
+                        i = Math.Max(i - 2, 0);
                     }
                 }
             }
