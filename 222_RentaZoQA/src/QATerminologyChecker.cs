@@ -255,19 +255,23 @@ namespace RentaZo.QA
 			TBHitEx[] sourceHits = TermbaseManager.Instance.Lookup(sourceSegment, true);
 			TBHitEx[] targetHits = TermbaseManager.Instance.Lookup(targetSegment, false);
 
-			// The filtered arrays are discarded here, so the unfiltered hits go into checkTerms.
-			filterHits(sourceHits, false);
-			filterHits(sourceHits, true);
-			filterHits(targetHits, false);
+			// Only hits whose target term is not forbidden go into checkTerms.
+			sourceHits = filterHits(sourceHits, false);
+			targetHits = filterHits(targetHits, false);
 
 			targetSegment.HighLights = null;
 
-			// checkDirection is read from the configuration only in processSegment; until then it
-			// keeps its field value.
+			// checkDirection is read from the configuration before the checks run.
+			checkDirection = QAModule.QAConfiguration.CheckForConsistentTerminologyDirection;
 			if (checkDirection == QATerminologyCheckDirection.SourceToTarget ||
 				checkDirection == QATerminologyCheckDirection.Bidirectional)
 			{
 				checkTerms(sourceHits, targetHits, warnings, trDocName, targetSegment.Id, sourceSegment.Text.Length, true);
+			}
+			if (checkDirection == QATerminologyCheckDirection.TargetToSource ||
+				checkDirection == QATerminologyCheckDirection.Bidirectional)
+			{
+				checkTerms(targetHits, sourceHits, warnings, trDocName, targetSegment.Id, targetSegment.Text.Length, false);
 			}
 		}
 
@@ -433,9 +437,9 @@ namespace RentaZo.QA
                 } 
                 catch (TBCompositException ex)
                 {
-                    // Unlike the source lookup, only a termbase that is not loaded is treated as
-                    // ignorable here; an exclusion error is rethrown.
-                    if (ex.InnerException != null && ex.InnerException is TBNotLoadedException)
+                    // As with the source lookup, a termbase that is not loaded or is excluded is
+                    // treated as ignorable here; any other cause is rethrown.
+                    if (ex.InnerException != null && (ex.InnerException is TBNotLoadedException || ex.InnerException is TBExclusionException))
                     {
                         string url = ((RentaZoApp.Instance.CurrentProject != null) ? RentaZoApp.Instance.CurrentProject.Name + "/" + ex.Url + "/" + ex.Source : "");
 						if (IgnorableErrorForm.IsIgnored(url))
