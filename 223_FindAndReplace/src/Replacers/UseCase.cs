@@ -83,11 +83,24 @@ namespace FindAndReplace.Replacers
 
         private List<Replacer> getReplacers(string useCaseName, string configPath)
         {
+            FindAndReplaceConfig config;
+            try
+            {
+                config = getConfiguration(configPath);
+            }
+            catch (IOException)
+            {
+                throw new FindAndReplaceException("Specified config file not found");
+            }
+            catch (System.InvalidOperationException e)
+            {
+                throw new FindAndReplaceException("Specified config file could not be parsed: " + e.Message);
+            }
             try
             {
                 // Single throws InvalidOperationException when the name matches no use case or
                 // more than one.
-                return getConfiguration(configPath).UseCases.Single(useCase => useCase.Name == useCaseName).SearchItems.Select(item => Replacer.CreateFromSearchItem(item)).ToList();
+                return config.UseCases.Single(useCase => useCase.Name == useCaseName).SearchItems.Select(item => Replacer.CreateFromSearchItem(item)).ToList();
             }
             catch (IOException)
             {

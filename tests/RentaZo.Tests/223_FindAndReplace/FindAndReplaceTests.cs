@@ -80,5 +80,13 @@ namespace RentaZo.Tests
             Assert.DoesNotContain("Usage:", text);
             Assert.Equal(outputExists ? "old" : null, File.Exists(output) ? File.ReadAllText(output) : null);
         }
+
+        [Fact]
+        public void MalformedConfig_IsLoggedAsParseFailure()
+        {
+            var log = Path.Combine(dir, "far.log");
+            Assert.Equal(-1, main("/m", "uc", write("far.xml", "<memoQFAndReplace><usecase"), write("in.txt", "colour"), Path.Combine(dir, "out.txt"), "/log:" + log).Item1);
+            Assert.Contains("could not be parsed", File.ReadAllText(log));
+        }
     }
 }
