@@ -85,6 +85,8 @@ namespace RentaZo.Alignment
 			OriginalTarget = Target;
 			originalLinks = Links;
 			globalLinks = new AlignmentLinkCollection();
+			sourceMiniDoc = new SegmentCollection();
+			targetMiniDoc = new SegmentCollection();
 			sourceSegmentsPairedAlongComment = new Dictionary<string, SegmentCollection>();
 			targetSegmentsPairdeAlongComment = new Dictionary<string, SegmentCollection>();
 			linksToComment = new Dictionary<string, AlignmentLinkCollection>();
@@ -146,7 +148,7 @@ namespace RentaZo.Alignment
 		private int compareLinks(AlignmentLink link1, AlignmentLink link2)
 		{
 			int result = 0;
-			if (link1.SourceIndex != -1 || (link1.TargetIndex != -1 && link2.SourceIndex != -1) || link2.TargetIndex != -1)
+			if (link1.SourceIndex != -1 && link1.TargetIndex != -1 && link2.SourceIndex != -1 && link2.TargetIndex != -1)
 			{
 				result = compareAlignmentLinksSourceSide(link1, link2);
 			}
@@ -523,8 +525,6 @@ namespace RentaZo.Alignment
 				checkSynchroLinks(Source, Target, originalLinks, ref synchroLinkSourceIndeces2, ref synchroLinkTargetIndeces2, ref linkTypes);
 				new SegmentCollection();
 				new SegmentCollection();
-				num3 += ((CollectionBase)Source).Count;
-				num4 += ((CollectionBase)Target).Count;
 				Links = new AlignmentLinkCollection();
 				// Preserved links are moved into group-local indices by subtracting an offset. The
 				// group keyed "N/A" keeps its indices as they are, and -1 always stays -1.
@@ -562,6 +562,8 @@ namespace RentaZo.Alignment
 						Links.Add(alignmentLink);
 					}
 				}
+				num3 += ((CollectionBase)Source).Count;
+				num4 += ((CollectionBase)Target).Count;
 				// Remembers the group comment before alignment, because merging can produce
 				// segments whose Comment no longer matches the group.
 				string text = "";
@@ -730,7 +732,6 @@ namespace RentaZo.Alignment
 			this.progressForm = progressForm;
 			isLastOperation = lastDocument;
 			simpleProgressMode = false;
-			progressForm = new ProgressForm();
 			appendProgressLine("");
 			appendProgressLine(string.Format(RentaZoResourceManager.Instance.GetString("Alignment.AligningDoc"), docName));
 			appendProgressLine(RentaZoResourceManager.Instance.GetString("Alignment.Aligning") + "...");

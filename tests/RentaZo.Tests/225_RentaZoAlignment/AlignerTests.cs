@@ -35,5 +35,21 @@ namespace RentaZo.Tests
 			Assert.EndsWith("starten.", aligner.Target[1].Text);
 			Assert.Equal("Schließen Sie den Deckel.", aligner.Target[2].Text);
 		}
+
+		// A second run on the same aligner starts from the first run's result, not on top of it.
+		[Fact]
+		public void RunningAgainKeepsTheAlignment()
+		{
+			var aligner = new Aligner(null) { ProgressVisible = false };
+			aligner.Source = Doc("Open the file.", "Close the lid.");
+			aligner.Target = Doc("Öffnen Sie die Datei.", "Schließen Sie den Deckel.");
+			aligner.Links = new AlignmentLinkCollection();
+
+			Assert.True(aligner.Run(null, new AlignmentOptions()));
+			Assert.True(aligner.Run(null, new AlignmentOptions()));
+
+			Assert.Equal(2, aligner.Source.Count);
+			Assert.Equal(new[] { (0, 0), (1, 1) }, aligner.Links.Cast<AlignmentLink>().Select(l => (l.SourceIndex, l.TargetIndex)));
+		}
 	}
 }
