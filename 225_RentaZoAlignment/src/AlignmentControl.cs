@@ -973,6 +973,7 @@ namespace RentaZo.Alignment
         /// </summary>
         protected void OnInsertion()
         {
+            MakeUndoCheckPoint(-1);
             int col = grid.ActiveColumn;
             int idx1 = Idx1;
             int idx2 = Idx2;
