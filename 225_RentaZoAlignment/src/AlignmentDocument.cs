@@ -302,7 +302,7 @@ namespace RentaZo.Alignment
                     string findWhich = workingDirectory + "\\" + Name;
                     foreach (string file in Directory.GetFiles(workingDirectory))
                     {
-                        if (file.IndexOf(findWhich) == 0)
+                        if (file == findWhich || file.IndexOf(findWhich + ".") == 0)
                         {
                             File.Delete(file);
                         }
