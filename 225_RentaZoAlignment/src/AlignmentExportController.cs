@@ -167,9 +167,10 @@ namespace RentaZo.Alignment
                             stepProgress(false);
 
                             // On cancel, entries still sitting in the partial batch are not sent,
-                            // yet exportedCount already includes them.
+                            // so they are taken out of exportedCount.
                             if (this.cancelled)
                             {
+                                exportedCount -= ((TMEntry[])entryBatchContainer.Objects).Length;
                                 string ret = RentaZoResourceManager.Instance.GetString("Alignment.AlignmentExportController.AlignmentExportController.Text4");
                                 ret = String.Format(ret, exportedCount, allCount);
                                 this.finalMessage = ret;
