@@ -265,7 +265,7 @@ namespace RentaZo.Alignment
 
             foreach (Anchor an in anchors)
             {
-                dist = an.TPosition - linePoint;
+                dist = an.TPosition - ((linRegLine.M * an.SPosition) + linRegLine.B);
                 sumDist += dist * dist;
             }
 
