@@ -70,10 +70,10 @@ namespace RentaZo.Alignment
 		//Needed for Array.Sort
 		public int CompareTo(object obj)
 		{
-			// Sorts ascending by Frequency, so 3 comes before 7; equal counts return 0, and
+			// Sorts descending by Frequency, so 7 comes before 3; equal counts return 0, and
 			// because Array.Sort is unstable, ties keep no fixed order.
-			if (((SubSegmentLookupInfoStat)obj).Frequency > this.Frequency) return -1;
-			else if (((SubSegmentLookupInfoStat)obj).Frequency < this.Frequency) return 1;
+			if (((SubSegmentLookupInfoStat)obj).Frequency > this.Frequency) return 1;
+			else if (((SubSegmentLookupInfoStat)obj).Frequency < this.Frequency) return -1;
 			else return 0;
 		}
 	}
