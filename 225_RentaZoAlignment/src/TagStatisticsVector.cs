@@ -113,7 +113,7 @@ namespace RentaZo.Alignment
             tagStatVector.Sort();
             theOther.TagStatVector.Sort();
 
-            int n = topN < theOther.TopN ? topN : theOther.TopN;
+            int n = Math.Min(Math.Min(topN, tagStatVector.Count), Math.Min(theOther.TopN, theOther.TagStatVector.Count));
             float ret = 0;
             if (tagStatVector.Count > 0 || theOther.TagStatVector.Count > 0)
             {
@@ -124,12 +124,12 @@ namespace RentaZo.Alignment
 
                 // Entries past the shared length count with their full relative frequency,
                 // unpaired.
-                for (int i = n; i < TopN; i++)
+                for (int i = n; i < Math.Min(TopN, tagStatVector.Count); i++)
                 {
                     ret += (float)tagStatVector[i].Relative_frequency;
                 }
 
-                for (int i = n; i < theOther.topN; i++)
+                for (int i = n; i < Math.Min(theOther.topN, theOther.TagStatVector.Count); i++)
                 {
                     ret += (float)theOther.TagStatVector[i].Relative_frequency;
                 }
