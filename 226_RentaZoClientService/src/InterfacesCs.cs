@@ -125,7 +125,7 @@ namespace RentaZo.ClientService
 		/// </remarks>
 		/// <param name="sourceFileNames">Array of file names of Source resource files</param>
         /// <returns>Status report, array of <see cref="DocumentStatusReport"/></returns>
-		[return: MarshalAs(UnmanagedType.IDispatch)]
+		[return: MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_DISPATCH)]
 		DocumentStatusReport[] GetStatusReport(String[] sourceFileNames);
 
 		/// <summary>
