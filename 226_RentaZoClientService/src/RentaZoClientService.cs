@@ -30,10 +30,12 @@ namespace RentaZo.ClientService
 					String registryKeyName = @"SOFTWARE" + wowFolderName + @"\Bridarix";
 					// OpenSubKey returns null when the key is absent, and the next line then
 					// throws NullReferenceException.
-					var reg = Registry.LocalMachine.OpenSubKey(registryKeyName);
-					// "as String" gives null when the value is missing or not a string; binFolder
-					// then stays null and the lookup repeats on the next call.
-					binFolder = reg.GetValue("RentaZoInstallPath83") as String;
+					using (var reg = Registry.LocalMachine.OpenSubKey(registryKeyName))
+					{
+						// "as String" gives null when the value is missing or not a string; binFolder
+						// then stays null and the lookup repeats on the next call.
+						binFolder = reg.GetValue("RentaZoInstallPath83") as String;
+					}
 				}
 
 				return binFolder;
