@@ -176,14 +176,22 @@ namespace RentaZo.ClientService.Implementation
             }
 
             ImportTask impTask = new ImportTask(importOptions.SourceLangCode, impOptions);
-            var segRuleDict = GetSegRuleDictionary(targetItems, importOptions);
+            try
+            {
+                var segRuleDict = GetSegRuleDictionary(targetItems, importOptions);
 
-            // set up the import worker
-            ImportWorker impWorker = new ImportWorker(segRuleDict, new[] { impTask });
+                // set up the import worker
+                ImportWorker impWorker = new ImportWorker(segRuleDict, new[] { impTask });
 
-            //do the import
-            IProgressContext progress = new JobInfo("RentaZo.ClientService.ImplementationFilter.Service.Import");
-            impWorker.DoImport(progress);
+                //do the import
+                IProgressContext progress = new JobInfo("RentaZo.ClientService.ImplementationFilter.Service.Import");
+                impWorker.DoImport(progress);
+            }
+            catch
+            {
+                impTask.Dispose();
+                throw;
+            }
 
             return impTask;
         }
