@@ -39,7 +39,7 @@ namespace RentaZo.ClientService.Implementation
 	{
 		/// <summary>
 		/// Cache of loaded assemblies keyed by full file path; static, shared by every resolve
-		/// call, and has no locking.
+		/// call, and accessed only while holding a lock on itself.
 		/// </summary>
 		private static Dictionary<string, Assembly> loadedAssemblies = new Dictionary<string, Assembly>();
 		private static void doInit()
@@ -64,6 +64,8 @@ namespace RentaZo.ClientService.Implementation
 		/// <summary> Loads assemblies from the directory of this assembly first, then falls back to the other lookup locations. </summary>
 		private static Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
 		{
+			lock (loadedAssemblies)
+			{
 			// Only the simple name is kept: "X, Version=..." becomes "<dir>\X.DLL".
 			String ap = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			String[] p = args.Name.Split(',');
@@ -86,6 +88,7 @@ namespace RentaZo.ClientService.Implementation
 			// doAssResolve repeats this same check and then moves on to the other lookup
 			// locations.
 			return doAssResolve(sender, args);
+			}
 		}
 
 		private static Assembly doAssResolve(object sender, ResolveEventArgs args)
