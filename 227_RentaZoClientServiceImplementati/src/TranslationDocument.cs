@@ -332,7 +332,7 @@ namespace RentaZo.ClientService.Implementation
             // list is not empty.
             isFirstOccurrence = otherOccurrences[0] == row;
             numberOfOccurrences = otherOccurrences.Count;
-            return otherOccurrences.Count > 0;
+            return otherOccurrences.Count > 1;
         }
 
         Guid IDocumentAccessor.GetDocumentGuidOfRow(int row)
