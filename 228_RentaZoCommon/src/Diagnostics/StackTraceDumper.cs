@@ -16,11 +16,11 @@ namespace RentaZo.Common.Diagnostics
 		public delegate void StackDumperDelegate(string stackDump, string userName);
 
 		private Thread threadToCapture;
-		private Thread capturerThread;
 		private StackDumperDelegate captureDelegate;
 
 		private System.TimeSpan captureInterval;
 		private bool exit;
+		private readonly object sync=new object();
 		private string userName;
 
 		public StackTraceDumper(Thread threadToCapture, StackDumperDelegate captureDelegate, System.TimeSpan captureInterval, string userName)
@@ -43,10 +43,13 @@ namespace RentaZo.Common.Diagnostics
 
 		public void Dispose()
 		{
-			// The flag is set first, so the loop still stops after its next sleep when the pool
-			// thread has not yet recorded itself.
-			exit=true;
-			if (capturerThread!=null) { capturerThread.Interrupt(); }
+			// The flag is set under the lock, so the loop sees it before it starts waiting
+			// again, and the pulse ends a wait already in progress.
+			lock (sync)
+			{
+				exit=true;
+				Monitor.PulseAll(sync);
+			}
 
 			DTrace.Write("StackTraceDumper", "Dispose, thread: "+threadToCapture.ManagedThreadId, sourceForLog, userName);
 		}
@@ -57,18 +60,19 @@ namespace RentaZo.Common.Diagnostics
 		{
 			try
 			{
-				// Recorded so Dispose can interrupt the sleep rather than wait out the whole
+				// Dispose pulses the wait rather than letting it run out the whole
 				// interval.
-				capturerThread=Thread.CurrentThread;
 				while (exit==false)
 				{
-					Thread.Sleep(captureInterval);
-					captureStackTrace();
+					lock (sync)
+					{
+						if (exit==false) { Monitor.Wait(sync, captureInterval); }
+					}
+					if (exit==false) { captureStackTrace(); }
 				}
 			}
 			catch (ThreadInterruptedException)
 			{
-				// Interrupted at dispose
 				// ignore
 			}
 			catch (Exception e)
