@@ -200,7 +200,7 @@ namespace RentaZo.Common.GUI
         }
 
         /// <summary>
-        /// Matches by display text, so two items with equal text resolve to the first; throws if
+        /// Matches by item reference first, then by display text; throws if
         /// the selection is not in the source, e.g. after Items changed without calling
         /// SetCurrentItemsAsSortedKeySelectionSource again.
         /// </summary>
@@ -209,6 +209,11 @@ namespace RentaZo.Common.GUI
             if (SelectedItem == null)
                 return -1;
             
+            for (int i = 0; i < keySelectionSource.Count; i++) {
+                if (ReferenceEquals(SelectedItem, keySelectionSource[i].Item)) {
+                    return i;
+                }
+            }
             for (int i = 0; i < keySelectionSource.Count; i++) {
                 if (selectDisplayText(SelectedItem) == keySelectionSource[i].Text) {
                     return i;
