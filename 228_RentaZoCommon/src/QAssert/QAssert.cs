@@ -29,6 +29,7 @@ namespace RentaZo.Common.QAssert
 		{
 			// A failure raised while the form is already shown is dropped, so nested asserts do
 			// not reopen it.
+			if (form == null) form = new QAssertForm();
 			if (form.Visible) return;
 
 			form.Fail(message, detailMessage);
