@@ -102,6 +102,17 @@ namespace RentaZo.CP.Client
 		/// </summary>
 		private void ConnectionPropertiesForm_Load(object sender, EventArgs e)
 		{
+			if (ShowMode == ShowModeEnum.Update)
+			{
+				// Update mode edits the caller's object, so unconfirmed parameters are put back unless OK closes the form.
+				var originalConnectionParams = ConnectionInfo.ConnectionParams;
+				FormClosed += (s, args) =>
+				{
+					if (DialogResult != DialogResult.OK)
+						ConnectionInfo.ConnectionParams = originalConnectionParams;
+				};
+			}
+
 			var generalConnectionPropertiesControl = new GeneralConnectionPropertiesControl(ShowMode, ConnectionInfo, activatedConnectorIds);
 			generalConnectionPropertiesControl.Dock = DockStyle.Fill;
 			tabGeneralSettings.Controls.Add(generalConnectionPropertiesControl);

@@ -186,6 +186,20 @@ namespace RentaZo.Tests
             ConnectionInfo saved = onPool(() => channel.GetConnection(added.ConnectionGuid));
             Assert.Equal("Git docs, saved", saved.Name);
             Assert.Equal("/srv/docs.git", saved.ConnectionParams.Single(p => p.Key == "RepositoryUrl").Value);
+
+            // Properties cancelled after its repository was changed and its tab left: the connection keeps its repository.
+            System.Windows.Forms.Application.DoEvents();
+            row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "Git docs, saved");
+            grid.CurrentCell = row.Cells[0];
+            row.Selected = true;
+            inDialog(dialog =>
+            {
+                all<Control>(dialog).OfType<IConnectionPropertiesControl>().Single().InitControlsOnUpdate(new[] { new RentaZo.CP.Connectors.Interfaces.ConnectionParam("RepositoryUrl", "/srv/other.git") });
+                TabControl tabs = find<TabControl>(dialog);
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(p => p.Name == "tabContentRules");
+            }, "bCancel");
+            click(form, "Properties");
+            Assert.Equal("/srv/docs.git", ((ConnectionInfoGui)row.DataBoundItem).ConnectionInfo.ConnectionParams.Single(p => p.Key == "RepositoryUrl").Value);
         }
 
         private static void filter(MainForm form, IMgtService channel)
@@ -311,9 +325,9 @@ namespace RentaZo.Tests
         }
 
         /// <summary>
-        /// Once the connection dialog is open (the command shows it modally), fills it and presses its OK.
+        /// Once the connection dialog is open (the command shows it modally), fills it and presses its OK (or another button).
         /// </summary>
-        private static void inDialog(Action<ConnectionPropertiesForm> fill)
+        private static void inDialog(Action<ConnectionPropertiesForm> fill, string button = "bOk")
         {
             EventHandler idle = null;
             idle = (s, e) =>
@@ -323,7 +337,7 @@ namespace RentaZo.Tests
                     return;
                 System.Windows.Forms.Application.Idle -= idle;
                 fill(dialog);
-                all<Button>(dialog).Single(b => b.Name == "bOk").PerformClick();
+                all<Button>(dialog).Single(b => b.Name == button).PerformClick();
             };
             System.Windows.Forms.Application.Idle += idle;
         }
