@@ -40,6 +40,7 @@ namespace RentaZo.CP.Client
 
 			if (result == System.Windows.Forms.DialogResult.OK)
 				selectedPath = form.getSelectedFullPath();
+			form.Dispose();
 
 			return result;
 		}
@@ -57,6 +58,7 @@ namespace RentaZo.CP.Client
 
 			if (result == System.Windows.Forms.DialogResult.OK)
 				selectedFile = form.getSelectedFullPath();
+			form.Dispose();
 
 			return result;
 		}
