@@ -79,7 +79,7 @@ namespace RentaZo.CP.Client.Controls
             using ( LoadingController lc = new LoadingController() )
             {
                 string[] connectorIds = MgtManager.ListActivatedConnectorIds();
-                ConnectionPropertiesForm connForm = ConnectionPropertiesForm.CreateForNew( connectorIds );
+                using ( ConnectionPropertiesForm connForm = ConnectionPropertiesForm.CreateForNew( connectorIds ) )
                 if ( connForm.ShowDialog() == DialogResult.OK )
                 {
                     Guid answer = MgtManager.CreateConnection( connForm.ConnectionInfo );
@@ -99,7 +99,7 @@ namespace RentaZo.CP.Client.Controls
             {
                 return;
             }
-            ConnectionPropertiesForm connForm = ConnectionPropertiesForm.CreateForUpdate( SelectedConnection.ConnectionInfo );
+            using ( ConnectionPropertiesForm connForm = ConnectionPropertiesForm.CreateForUpdate( SelectedConnection.ConnectionInfo ) )
             if ( connForm.ShowDialog() == DialogResult.OK )
             {
                 //current connection modified
@@ -166,7 +166,7 @@ namespace RentaZo.CP.Client.Controls
 
         private void connectionInfoDataGridView_CellMouseDown( object sender, DataGridViewCellMouseEventArgs e )
         {
-            if ( e.Button == MouseButtons.Right )
+            if ( e.Button == MouseButtons.Right && e.RowIndex >= 0 )
             {
                 // Right-click selects the clicked row so the context menu acts on it, unless it is
                 // already the only selected row.
@@ -211,7 +211,7 @@ namespace RentaZo.CP.Client.Controls
                     // list.
                     ExceptionHandler.Instance.Process( ex );
                 }
-            } ).ContinueWith( ( t ) => lc.Dispose(), TaskScheduler.FromCurrentSynchronizationContext() );
+            } ).Unwrap().ContinueWith( ( t ) => lc.Dispose(), TaskScheduler.FromCurrentSynchronizationContext() );
         }
 
         private void refreshDisplayedConnectionList()
