@@ -29,13 +29,13 @@ namespace RentaZo.CP.Client.Controls
 				else
 				{
 					MessageBox.Show("The version of Content Connector Service you are managing does not support changing callback addresses (it's supported from version 2.0.54).", "Warning", MessageBoxButtons.OK);
-					Close();
+					Load += (s, a) => Close();
 				}
 			}
 			catch (Exception e)
 			{
 				ExceptionHandler.Instance.Process(e);
-				Close();
+				Load += (s, a) => Close();
 			}
 		}
 
