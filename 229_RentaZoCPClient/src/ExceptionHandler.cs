@@ -86,7 +86,7 @@ namespace RentaZo.CP.Client
 			}
 			else if (ex is FaultException<InvalidAuthIdFault>)
 			{
-				message = "The content was not found.";
+				message = "The auth ID is invalid.";
 				isExpected = true;
 			}
 			else if (ex is FaultException<GenericFault>)
@@ -198,10 +198,10 @@ namespace RentaZo.CP.Client
 					// shorten the Server stack trace:
 					if (internalEx.StackTrace.IndexOf("\nServer stack trace: \n") > -1)
 					{
-						// Removes as many leading characters as the marker is long (22), stripping
-						// it when the trace starts with it. Example: "\nServer stack trace: \nat
+						// Removes the marker (22 characters) from wherever it first occurs in the
+						// trace. Example: "\nServer stack trace: \nat
 						// X" becomes "at X".
-						detailedMsg += "\r\n\r\nCALL STACK:\r\n" + internalEx.StackTrace.Substring("\nServer stack trace: \n".Length);
+						detailedMsg += "\r\n\r\nCALL STACK:\r\n" + internalEx.StackTrace.Remove(internalEx.StackTrace.IndexOf("\nServer stack trace: \n"), "\nServer stack trace: \n".Length);
 					}
 					else
 					{
