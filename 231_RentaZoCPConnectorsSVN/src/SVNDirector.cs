@@ -221,7 +221,7 @@ namespace RentaZo.CP.Connectors.SVN
                 if (throwIfVersionChanged)
                 {
                     if (newContentVersion != versionAfterDownload)
-                        throw new ContentChangedException(contentId, contentVersion, newContentVersion);
+                        throw new ContentChangedException(contentId, contentVersion, versionAfterDownload);
                 }
                 else
                 {
