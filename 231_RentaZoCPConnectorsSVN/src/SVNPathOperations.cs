@@ -53,7 +53,7 @@ namespace RentaZo.CP.Connectors.SVN
         {
             Uri uri;
 
-            if (Uri.TryCreate(path, UriKind.RelativeOrAbsolute, out uri))
+            if (Uri.TryCreate(path, UriKind.Absolute, out uri))
             {
                 return uri.Segments;
             }

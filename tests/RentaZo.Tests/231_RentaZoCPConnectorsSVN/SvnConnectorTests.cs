@@ -56,5 +56,12 @@ namespace RentaZo.Tests
             Assert.ThrowsAny<SharpSvn.SvnException>(() => director.GetContentObjectInfoList(new ContentAccessInfo { ConnectionParams = wrong, FileInclusionFilter = new IncludeAll() }));
             Directory.Delete(root, true);
         }
+
+        [Fact]
+        public void PathOperationsSplitARelativePathIntoItsSegments()
+        {
+            ConnectorDirector director = new ConnectorManager(AppDomain.CurrentDomain.BaseDirectory).GetConnector("RentaZo.CP.Connectors.SVN");
+            Assert.Equal(new[] { "docs", "a.txt" }, director.PathOperations.GetSegments("docs/a.txt"));
+        }
     }
 }
