@@ -124,6 +124,13 @@ namespace RentaZo.DocConverters.TTX
                                 }
                             }
 
+                            foreach (InternalUT iut in newTag.utBeforeList)
+                            {
+                                ITag iTagCandidate = iut.ConvertToITag();
+                                iTagCandidate.Position = retVal.Text.Length;
+                                retVal.AddTag((Tag)iTagCandidate);
+                            }
+
                             if (needToCreateNextPart)
                             {
                                 Text offtag = new Text();
@@ -139,6 +146,12 @@ namespace RentaZo.DocConverters.TTX
                             }
 
                             newTuv.Elements.Add(newTag);
+                            foreach (InternalUT iut in newTag.utAfterList)
+                            {
+                                ITag iTagCandidate = iut.ConvertToITag();
+                                iTagCandidate.Position = retVal.Text.Length;
+                                retVal.AddTag((Tag)iTagCandidate);
+                            }
                             pos2++;
                         }
                         else //text only
