@@ -72,6 +72,8 @@ namespace RentaZo.DocConverters.TTX
             XmlTextReader tr = new XmlTextReader(new StreamReader(filepath));
             // Turns off external entity resolution while the file is read.
             tr.XmlResolver = null;
+            try
+            {
             while (!tr.EOF)
             {
                 tr.Read();
@@ -85,6 +87,7 @@ namespace RentaZo.DocConverters.TTX
                     // loop early or throws.
                     while (tr.Name == "Segment")
                     {
+                        bool emptySegment = tr.IsEmptyElement;
                         tr.Read();
                         ArrayList partIDs = new ArrayList();
                         while (tr.Name == "Label")
@@ -100,7 +103,8 @@ namespace RentaZo.DocConverters.TTX
                             }
                         }
                         this.segPartLocations.Add(partIDs);
-                        tr.ReadEndElement();
+                        if (!emptySegment)
+                            tr.ReadEndElement();
                     }
                     tr.Close();
                     return true;
@@ -108,6 +112,11 @@ namespace RentaZo.DocConverters.TTX
             }
             tr.Close();
             return false;
+            }
+            finally
+            {
+                tr.Close();
+            }
         }
 
         /// <summary>
@@ -488,6 +497,7 @@ namespace RentaZo.DocConverters.TTX
                                 // position i.
                                 s.Tags.RemoveAt(i--);
                                 s.ClearTagBuffers();
+                                break;
                             }
                             else
                             {
