@@ -121,6 +121,7 @@ namespace RentaZo.DocConverters.TTX
                 {
                     writer.Close();
                 }
+                throw;
             }
         }
 
@@ -135,56 +136,62 @@ namespace RentaZo.DocConverters.TTX
             XmlTextReader readerForPreprocessing = new XmlTextReader(new StreamReader(filePath));
             readerForPreprocessing.XmlResolver = null;
 
-            while (!readerForPreprocessing.EOF)
+            try
             {
-                if (readerForPreprocessing.Name == "Body")
+                while (!readerForPreprocessing.EOF)
                 {
-                    break;
-                }
-
-                if (readerForPreprocessing.Name == "UserSettings")
-                {
-                    if (!readerForPreprocessing.MoveToAttribute("O-Encoding"))
+                    if (readerForPreprocessing.Name == "Body")
                     {
-                        // With no O-Encoding attribute the scan stops and UTF-8 is used.
                         break;
                     }
 
-                    EncodingInfo[] encodings = Encoding.GetEncodings();
-                    foreach (EncodingInfo ei in encodings)
+                    if (readerForPreprocessing.Name == "UserSettings")
                     {
-                        if (ei.DisplayName.ToLower(CultureInfo.InvariantCulture) == readerForPreprocessing.Value.ToLower(CultureInfo.InvariantCulture) || ei.Name.ToLower(CultureInfo.InvariantCulture) == readerForPreprocessing.Value.ToLower(CultureInfo.InvariantCulture))
+                        if (!readerForPreprocessing.MoveToAttribute("O-Encoding"))
                         {
-                            readerForPreprocessing.Close();
-                            return ei.GetEncoding();
+                            // With no O-Encoding attribute the scan stops and UTF-8 is used.
+                            break;
                         }
-                    }
-                    System.Resources.ResourceManager rm = new System.Resources.ResourceManager("RentaZo.DocConverters.TTX.OEncodingDictionary", System.Reflection.Assembly.GetExecutingAssembly());
-                    CultureInfo ci = new CultureInfo("");
-                    using (System.Resources.ResourceSet resources = rm.GetResourceSet(ci, true, true))
-                    {
-                        System.Collections.IDictionaryEnumerator dicEnum = resources.GetEnumerator();
-                        while (dicEnum.MoveNext())
+
+                        EncodingInfo[] encodings = Encoding.GetEncodings();
+                        foreach (EncodingInfo ei in encodings)
                         {
-                            if ((dicEnum.Value as string).ToLower(CultureInfo.InvariantCulture) == readerForPreprocessing.Value.ToLower(CultureInfo.InvariantCulture))
+                            if (ei.DisplayName.ToLower(CultureInfo.InvariantCulture) == readerForPreprocessing.Value.ToLower(CultureInfo.InvariantCulture) || ei.Name.ToLower(CultureInfo.InvariantCulture) == readerForPreprocessing.Value.ToLower(CultureInfo.InvariantCulture))
                             {
-                                // Resource keys use "_" where the encoding name has "-", because
-                                // the key is stored in that form.
-                                System.Text.Encoding retEncoding = System.Text.Encoding.GetEncoding((dicEnum.Key as string).Replace("_", "-"));
                                 readerForPreprocessing.Close();
-                                return retEncoding;
+                                return ei.GetEncoding();
                             }
                         }
+                        System.Resources.ResourceManager rm = new System.Resources.ResourceManager("RentaZo.DocConverters.TTX.OEncodingDictionary", System.Reflection.Assembly.GetExecutingAssembly());
+                        CultureInfo ci = new CultureInfo("");
+                        using (System.Resources.ResourceSet resources = rm.GetResourceSet(ci, true, true))
+                        {
+                            System.Collections.IDictionaryEnumerator dicEnum = resources.GetEnumerator();
+                            while (dicEnum.MoveNext())
+                            {
+                                if ((dicEnum.Value as string).ToLower(CultureInfo.InvariantCulture) == readerForPreprocessing.Value.ToLower(CultureInfo.InvariantCulture))
+                                {
+                                    // Resource keys use "_" where the encoding name has "-", because
+                                    // the key is stored in that form.
+                                    System.Text.Encoding retEncoding = System.Text.Encoding.GetEncoding((dicEnum.Key as string).Replace("_", "-"));
+                                    readerForPreprocessing.Close();
+                                    return retEncoding;
+                                }
+                            }
+                        }
+                        string errorFormat = RentaZoResourceManager.Instance.GetString("TTXConverter.InvalidOEncoding");
+                        string errorMessage = string.Format(errorFormat, readerForPreprocessing.Value);
+                        // An O-Encoding value that matches nothing is reported as a noncritical
+                        // processing error.
+                        AsyncProcessingBase.ProcessingNoncriticalException.Throw(errorMessage);
                     }
-                    string errorFormat = RentaZoResourceManager.Instance.GetString("TTXConverter.InvalidOEncoding");
-                    string errorMessage = string.Format(errorFormat, readerForPreprocessing.Value);
-                    // An O-Encoding value that matches nothing is reported as a noncritical
-                    // processing error.
-                    AsyncProcessingBase.ProcessingNoncriticalException.Throw(errorMessage);
+                    readerForPreprocessing.Read();
                 }
-                readerForPreprocessing.Read();
             }
-            readerForPreprocessing.Close();
+            finally
+            {
+                readerForPreprocessing.Close();
+            }
             return Encoding.UTF8;
         }
 
@@ -228,6 +235,8 @@ namespace RentaZo.DocConverters.TTX
             // The static text lists and these counters carry state across imports, so they have to
             // be reset for each document.
             segmentManager.ImportLabelCounter = 0;
+            ImportTextList.Clear();
+            ImportRemTextList.Clear();
             bool done = false;
             TextCollection[] textBlockCollections;
             int[] splitIndexes;
@@ -792,8 +801,8 @@ namespace RentaZo.DocConverters.TTX
                 {
                     writer.Close();
                 }
-                // If the files cannot be opened, export quietly returns without writing anything.
-                return;
+                // If the files cannot be opened, both are closed and the error is passed on.
+                throw;
             }
 
             translationManager.GetTranslationsFromSegmentLists(segmentedTextLeft, segmentedTextRight);
