@@ -49,6 +49,7 @@ namespace RentaZo.Framework
 				module.Cleanup();
 			}
             modules.Clear();
+            moduleInfos.Clear();
 		}
 
         public bool ModuleExists(string moduleClassName)
@@ -191,7 +192,15 @@ namespace RentaZo.Framework
 
         private void loadAssemblyModules(string assemblyPath)
         {
-            Assembly assembly = Assembly.LoadFrom(assemblyPath);
+            Assembly assembly;
+            try
+            {
+                assembly = Assembly.LoadFrom(assemblyPath);
+            }
+            catch
+            {
+                return;
+            }
 
             bool isMTAddin;
             try
