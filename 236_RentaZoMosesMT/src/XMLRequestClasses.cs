@@ -76,7 +76,7 @@ namespace RentaZo.MosesMT
         [XmlElement("int", typeof(int), Namespace = "")]
         [XmlElement("i4", typeof(int), Namespace = "")]
         [XmlElement("string", typeof(string), Namespace = "")]
-        [XmlElement("datetime", typeof(DateTime), Namespace = "")]
+        [XmlElement("dateTime.iso8601", typeof(DateTime), Namespace = "")]
         [XmlElement("double", typeof(Double), Namespace = "")]
         [XmlElement("base64", typeof(String), Namespace = "")]
         [XmlElement("array", typeof(System.Collections.ArrayList), Namespace = "")]
@@ -85,14 +85,15 @@ namespace RentaZo.MosesMT
 
          #region Enumeration
         /// <summary>
-        /// Member names must match the XmlElement names above, since the choice identifier maps by
-        /// name.
+        /// Member names (or their XmlEnum names) must match the XmlElement names above, since the
+        /// choice identifier maps by name.
         /// </summary>
         public enum ValueType
         {
             @string,
             @int,
             i4,
+            [XmlEnum("dateTime.iso8601")]
             datetime,
             @double,
             /// <summary>
