@@ -322,7 +322,7 @@ namespace RentaZo.Networking.BLL.ChatForum
             {
                 foreach (ChatSession S in SessionList)
                 {
-                    outstr.Append(S.ChatRoomID + ": " + S.Username + ": " + S.SessionID + ": ");
+                    outstr.Append(S.ChatRoomID + ": " + S.Username + ": ");
                     try
                     {
                         outstr.Append(S.UC.User.State.ToString());
@@ -512,11 +512,14 @@ namespace RentaZo.Networking.BLL.ChatForum
                         return S;
                 }
             }
-            // This loop reads SessionList after the lock is released.
+            // This loop reads SessionList under the lock again.
             String missing = "###   Session for " + UserName + " not found.             ### valid sessions: ";
-            foreach (ChatSession S in SessionList)
+            lock (SessionList)
             {
-                missing += S.Username + "(" + S.SessionID + "), ";
+                foreach (ChatSession S in SessionList)
+                {
+                    missing += S.Username + "(" + S.SessionID + "), ";
+                }
             }
             Log.WriteInfo(missing);
             return null;
@@ -533,9 +536,12 @@ namespace RentaZo.Networking.BLL.ChatForum
                 }
             }
             String missing = "###   Session " + sid.ToString() + " not found.         #### valid sessions: ";
-            foreach (ChatSession S in SessionList)
+            lock (SessionList)
             {
-                missing += S.Username + "(" + S.SessionID + "), ";
+                foreach (ChatSession S in SessionList)
+                {
+                    missing += S.Username + "(" + S.SessionID + "), ";
+                }
             }
             Log.WriteInfo(missing);
             return null;
