@@ -205,7 +205,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
 											Guid = Guid.NewGuid(),
 											EMailGuid = emailGuid,
 											Attachment = SerializationHelper.SerializeXMLToMemory( new ProjectFile( ServerProjectGuid,
-												this._serverURL, userAssignedToMessage.LoginName ) ).GetBuffer()
+												this._serverURL, userAssignedToMessage.LoginName ) ).ToArray()
 										}
 									}
 									: null
@@ -324,11 +324,11 @@ namespace RentaZo.Networking.BLL.EMailNotification
 					// compared against this stored row.
 					var oldDocument = dtx.Documents.Where( d => d.DocumentGuid.Equals( updatedDocument.DocumentGuid ) ).First();
 
-					// The document is skipped only when the new translator id equals all three of
-					// the stored translator, first reviewer and second reviewer ids.
+					// The document is skipped only when the new translator, first reviewer and
+					// second reviewer ids each equal their stored counterparts.
 					if( ( updatedDocument.TranslatorId.Equals( oldDocument.TranslatorID ) )
-							&& ( updatedDocument.TranslatorId.Equals( oldDocument.Reviewer1ID ) )
-							&& ( updatedDocument.TranslatorId.Equals( oldDocument.Reviewer2ID ) ) )
+							&& ( updatedDocument.Reviewer1Id.Equals( oldDocument.Reviewer1ID ) )
+							&& ( updatedDocument.Reviewer2Id.Equals( oldDocument.Reviewer2ID ) ) )
 						continue;
 
 					// notification about deassignment when user was taken away from task
@@ -474,7 +474,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
 												Guid = Guid.NewGuid(),
 												EMailGuid = emailGuid,
 												Attachment = SerializationHelper.SerializeXMLToMemory( new ProjectFile( ServerProjectGuid,
-													this._serverURL, userAssignedToMessage.LoginName ) ).GetBuffer()
+													this._serverURL, userAssignedToMessage.LoginName ) ).ToArray()
 											}
 										}
 										: null
@@ -641,7 +641,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
 														Guid = Guid.NewGuid(),
 														EMailGuid = emailGuid,
 														Attachment = SerializationHelper.SerializeXMLToMemory( new ProjectFile( ServerProjectGuid,
-															this._serverURL, userAssignedToMessage.LoginName ) ).GetBuffer()
+															this._serverURL, userAssignedToMessage.LoginName ) ).ToArray()
 													}
 												}
 												: null
