@@ -110,21 +110,19 @@ namespace RentaZo.Common {
             }
         }
         /// <summary>
-        /// Throws if the key already exists; only reached when the lookup found no value or a null
-        /// one.
+        /// Only reached when the lookup found no value or a null one; a stored null is replaced.
         /// </summary>
         private TValue addValue(TKey index) {
             TValue value = new TValue();
             // it is important not to make a boundary check here, because this is an internal method
-            this.data.Add(index, value);
+            this.data[index] = value;
             return value;
         }
 
         private TValue getValue(TKey index) {
             TValue value;
             this.data.TryGetValue(index, out value);
-            // A key stored with a null value falls through to addValue, where Add throws on the
-            // duplicate key.
+            // A key stored with a null value falls through to addValue, which replaces it.
             if (value == null) {
                 return this.addValue(index);
             }
