@@ -233,9 +233,9 @@ namespace RentaZo.Alignment
             double[] v2 = { 0.0, 0.0, 0.0 };
 
             // Calculate FormatVector modulus, of first format vector.
-            double foMod = Math.Sqrt((numberOfBoldCharacters * numberOfBoldCharacters)
-                + (numberOfItalicCharacters * numberOfItalicCharacters)
-                + (numberOfUnderlineCharacters * numberOfUnderlineCharacters));
+            double foMod = Math.Sqrt(((double)numberOfBoldCharacters * numberOfBoldCharacters)
+                + ((double)numberOfItalicCharacters * numberOfItalicCharacters)
+                + ((double)numberOfUnderlineCharacters * numberOfUnderlineCharacters));
 
             // Raw counts are used here, not ratios, so segment length does not affect the angle.
             if (foMod != 0.0)
@@ -246,9 +246,9 @@ namespace RentaZo.Alignment
                 v1[2] = numberOfUnderlineCharacters / foMod;
 
                 // Calculate FormatVector modulus, of the second format vector.
-                foMod = Math.Sqrt((formatV.numberOfBoldCharacters * formatV.numberOfBoldCharacters)
-                    + (formatV.numberOfItalicCharacters * formatV.numberOfItalicCharacters)
-                    + (formatV.numberOfUnderlineCharacters * formatV.numberOfUnderlineCharacters));
+                foMod = Math.Sqrt(((double)formatV.numberOfBoldCharacters * formatV.numberOfBoldCharacters)
+                    + ((double)formatV.numberOfItalicCharacters * formatV.numberOfItalicCharacters)
+                    + ((double)formatV.numberOfUnderlineCharacters * formatV.numberOfUnderlineCharacters));
 
                 // The second modulus reuses foMod and is checked only after the first is non-zero.
                 if (foMod != 0.0)
