@@ -235,20 +235,19 @@ namespace RentaZo.ReferenceDocuments.Alignment {
 			double[] vector2 = new double[3];
 			double length;
 			
-			// The counts are uint, so these products can overflow before they are converted to
-			// double.
-			length = Math.Sqrt( (this.numberOfBoldCharacters * this.numberOfBoldCharacters) +
-								(this.numberOfItalicCharacters * this.numberOfItalicCharacters) +
-								(this.numberOfUnderlineCharacters * this.numberOfUnderlineCharacters) );
+			// The counts are uint, so the products are taken in double to keep them from wrapping.
+			length = Math.Sqrt( ((double)this.numberOfBoldCharacters * this.numberOfBoldCharacters) +
+								((double)this.numberOfItalicCharacters * this.numberOfItalicCharacters) +
+								((double)this.numberOfUnderlineCharacters * this.numberOfUnderlineCharacters) );
 			if (length != 0)
 			{
 				vector1[0] = (double) this.numberOfBoldCharacters / length;
 				vector1[1] = (double) this.numberOfItalicCharacters / length;
 				vector1[2] = (double) this.numberOfUnderlineCharacters / length;
 			
-				length = Math.Sqrt( (formatV.numberOfBoldCharacters * formatV.numberOfBoldCharacters) +
-									(formatV.numberOfItalicCharacters * formatV.numberOfItalicCharacters) +
-									(formatV.numberOfUnderlineCharacters * formatV.numberOfUnderlineCharacters) );
+				length = Math.Sqrt( ((double)formatV.numberOfBoldCharacters * formatV.numberOfBoldCharacters) +
+									((double)formatV.numberOfItalicCharacters * formatV.numberOfItalicCharacters) +
+									((double)formatV.numberOfUnderlineCharacters * formatV.numberOfUnderlineCharacters) );
 				if (length != 0)
 				{
 					vector2[0] = (double) formatV.numberOfBoldCharacters / length;
