@@ -27,9 +27,9 @@ namespace RentaZo.Backup.ArchiveLib.Archivers.Services
 
         internal ParallelArchiverService(IArchiverFactory archiverFactory, int maxDegreeOfParallelism, IFileSystem fileSystem, CancellationToken cancellationToken) : base(archiverFactory, fileSystem, cancellationToken)
         {
-            // Rejects values out of range against the bound 0; the value is passed unchanged to
+            // Rejects values out of range against the bound 1; the value is passed unchanged to
             // WithDegreeOfParallelism.
-            ArgumentValidator.Instance.AssertOutOfRange(maxDegreeOfParallelism, nameof(maxDegreeOfParallelism), 0);
+            ArgumentValidator.Instance.AssertOutOfRange(maxDegreeOfParallelism, nameof(maxDegreeOfParallelism), 1);
             this.maxDegreeOfParallelism = maxDegreeOfParallelism;
         }
 
