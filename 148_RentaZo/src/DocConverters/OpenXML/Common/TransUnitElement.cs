@@ -789,16 +789,15 @@ namespace RentaZo.DocConverters.OpenXML.Common
 
             sb.Append('>');
 
-            if (!isclose && !isSimpleToken)
+            if (!isempty && !isclose && !isSimpleToken)
             {
                 foreach (ITransUnitObject child in childs)
                 {
                     sb.Append(child.GetXmlValue(changeNamespaceSeparator));
                 }
 
-                // The end tag keeps the original name, even when the start tag had its separator
-                // changed.
-                sb.Append("</" + name + ">");
+                // The end tag uses the same name as the start tag.
+                sb.Append("</" + xmlName + ">");
             }
             return sb.ToString();
         }
