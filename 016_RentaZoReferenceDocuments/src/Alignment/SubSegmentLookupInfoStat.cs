@@ -73,17 +73,17 @@ namespace RentaZo.ReferenceDocuments.Alignment
 		}
 
 		/// <summary>
-		/// Sorts ascending by frequency, so after sorting the least frequent entry comes first.
+		/// Sorts descending by frequency, so after sorting the most frequent entry comes first.
 		/// </summary>
 		public int CompareTo(object obj)
 		{
 			if (((SubSegmentLookupInfoStat)obj).Frequency > Frequency) 
 			{
-				return -1;
+				return 1;
 			}
 			else if (((SubSegmentLookupInfoStat)obj).Frequency < Frequency) 
 			{
-				return 1;
+				return -1;
 			}
 			else 
 			{
