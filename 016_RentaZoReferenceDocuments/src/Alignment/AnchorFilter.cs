@@ -301,9 +301,8 @@ namespace RentaZo.ReferenceDocuments.Alignment
 			double se = 0;
 			foreach(Anchor anch in anchors)
 			{
-				// The residual sum uses this anchor's predicted y for every point, not each
-				// point's own prediction.
-				double temp = anch.TPosition-yi;
+				// The residual of each point is taken against its own predicted y.
+				double temp = anch.TPosition-(linRegLine.M * anch.SPosition + linRegLine.B);
 				se += temp*temp;
 			}
 			se = Math.Sqrt(se/(linRegLine.N-2));
