@@ -125,7 +125,7 @@ namespace RentaZo.ReferenceDocuments.Alignment
 
             // Positions up to the smaller size are compared pairwise; the tail of the longer
             // vector adds its relative frequencies unsquared.
-            int baseSize = this.TopN < theOther.TopN ? this.TopN : theOther.TopN;
+            int baseSize = Math.Min(Math.Min(this.TopN, tagStatVector.Count), Math.Min(theOther.TopN, theOther.TagStatVector.Count));
 
             float res = 0;
 
@@ -136,12 +136,12 @@ namespace RentaZo.ReferenceDocuments.Alignment
                     res = res + (float)Math.Pow((tagStatVector[i].Relative_frequency - theOther.tagStatVector[i].Relative_frequency), 2);
                 }
 
-                for (int j = baseSize; j < this.TopN; j++)
+                for (int j = baseSize; j < Math.Min(this.TopN, tagStatVector.Count); j++)
                 {
                     res = res + (float)tagStatVector[j].Relative_frequency;
                 }
 
-                for (int j = baseSize; j < theOther.topN; j++)
+                for (int j = baseSize; j < Math.Min(theOther.topN, theOther.TagStatVector.Count); j++)
                 {
                     res = res + (float)theOther.TagStatVector[j].Relative_frequency;
                 }
