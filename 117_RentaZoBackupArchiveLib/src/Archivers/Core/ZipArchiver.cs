@@ -93,7 +93,7 @@ namespace RentaZo.Backup.ArchiveLib.Archivers.Core
             {
                 Filename = filePath,
                 Duration = stopwatch.Elapsed,
-                Filesize = new FileInfo(filePath).Length
+                Filesize = fileSystem.FileInfo.New(filePath).Length
             });
         }
 
