@@ -122,11 +122,10 @@ namespace RentaZo.Common {
 	                if (snippetVars[match.Groups[2].Value] is string) val = snippetVars[match.Groups[2].Value] as string;
 	                if (snippetVars[match.Groups[2].Value] is bool) {
 	                    if ((bool)snippetVars[match.Groups[2].Value]) {
-	                        // The label is escaped here and then escaped again when it is wrapped
-	                        // in a span below.
-	                        val = RentaZoResourceManager.Instance.GetTrickyString("HtmlSnippetBuilder.Boolean.True").EscapeHtml();
+	                        // The label is escaped once, when it is wrapped in a span below.
+	                        val = RentaZoResourceManager.Instance.GetTrickyString("HtmlSnippetBuilder.Boolean.True");
 	                    } else {
-                            val = RentaZoResourceManager.Instance.GetTrickyString("HtmlSnippetBuilder.Boolean.False").EscapeHtml();
+                            val = RentaZoResourceManager.Instance.GetTrickyString("HtmlSnippetBuilder.Boolean.False");
 	                    }
 	                } else if (snippetVars[match.Groups[2].Value] is TextAndStyle) {
 	                    val = (snippetVars[match.Groups[2].Value] as TextAndStyle).Text;
