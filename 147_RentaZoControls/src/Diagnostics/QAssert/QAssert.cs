@@ -35,6 +35,7 @@ namespace RentaZo.Controls.Diagnostics.QAssert
 		{
 			// A failure raised while the dialog is already open is dropped rather than reopening
 			// the modal form.
+			if(form == null) form = new QAssertForm();
 			if(form.Visible) return;
 
 			form.Fail(message, detailMessage);
