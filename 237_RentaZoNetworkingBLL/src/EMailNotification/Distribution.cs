@@ -94,7 +94,7 @@ namespace RentaZo.Generic
 								{
 									Guid = Guid.NewGuid(),
 									EMailGuid = emailGuid,
-									Attachment = SerializationHelper.SerializeXMLToMemory(new ProjectFile(serverProjectGuid, serverUrl, user.UserName)).GetBuffer()
+									Attachment = SerializationHelper.SerializeXMLToMemory(new ProjectFile(serverProjectGuid, serverUrl, user.UserName)).ToArray()
 								}
 							};
 						}
