@@ -233,7 +233,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
                                         Attachment = SerializationHelper.SerializeXMLToMemory( new ProjectFile(
                                                         email.ServerGuid,
                                                         ServerURL,
-                                                        email.UserName ) ).GetBuffer()
+                                                        email.UserName ) ).ToArray()
                                     }
                                 } : null
                             };
