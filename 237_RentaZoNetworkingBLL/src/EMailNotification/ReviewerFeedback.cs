@@ -153,7 +153,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
 												  EMailGuid = emailGuid,
 												  Attachment = SerializationHelper.SerializeXMLToMemory(
 														 new Common.ServerProject.ProjectFile.ProjectFile(_serverProjectGuid, _serverURL, message.LoginName)
-														 ).GetBuffer()
+														 ).ToArray()
 											  }
 									  } : null
 						};
