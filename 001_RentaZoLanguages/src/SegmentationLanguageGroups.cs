@@ -121,14 +121,12 @@ namespace RentaZo.Languages
             {
                 if (group.Languages.Contains(langCode))
                 {
+                    if (listNames.Count != group.Lists.Count)
+                    {
+                        return SegmentationLangGroupNames.None;
+                    }
                     foreach (string listName in listNames)
                     {
-                        // Checked inside the loop, so the count test only runs when at least one
-                        // list name exists.
-                        if (listNames.Count != group.Lists.Count)
-                        {
-                            return SegmentationLangGroupNames.None;
-                        }
                         if (!group.Lists.Contains(listName))
                         {
                             return SegmentationLangGroupNames.None;
