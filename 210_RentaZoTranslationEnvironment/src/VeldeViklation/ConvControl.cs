@@ -646,14 +646,17 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 				metricConverterList.RemoveAt(selectedIndex);
 
 				// The selection moves to the previous row. When row 0 is removed, Change and
-				// Delete are disabled, whether or not rows remain.
+				// Delete are disabled only if no rows remain.
 				if (selectedIndex > 0)
 					dataGrid.CurrentRowIndex = selectedIndex - 1;
 				else
 				{
 					dataGrid.CurrentRowIndex = 0;
-					btnChange.Enabled = false;
-					btnDel.Enabled = false;
+					if (dataTable1.Rows.Count == 0)
+					{
+						btnChange.Enabled = false;
+						btnDel.Enabled = false;
+					}
 				}
 	
 				// Called directly to refill the edit boxes from the new current row, or to clear
