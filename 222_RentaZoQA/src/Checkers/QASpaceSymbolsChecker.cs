@@ -105,19 +105,14 @@ namespace RentaZo.QA.Checkers
 					if (i >= containingURL.Value.Start && i < containingURL.Value.End)
 						continue;
 
-					// Past the current URL the cursor moves on to the next one; a character outside
-					// every URL is still checked against the rules below.
+					// Past the current URL the same character is looked at again against the next one; a
+					// character outside every URL is still checked against the rules below.
 					if (i >= containingURL.Value.End)
 					{
 						urlhitIndex++;
 						containingURL = null;
-						if (urlhits.Length > urlhitIndex)
-						{
-							var nextURLHit = urlhits[urlhitIndex];
-							containingURL = target.ChangeTrackedRange2FinalRange(CharRange.CreateFromStartLength(nextURLHit.StartPosInSegment, nextURLHit.LengthInSegment));
-							if (i >= containingURL.Value.Start && i < containingURL.Value.End)
-								continue;
-						}
+						i--;
+						continue;
 					}
 				}
 
