@@ -76,8 +76,8 @@ namespace RentaZo.Networking.BLL.EMailNotification
 
                     var doc = dtx.Documents.Where(x => x.DocumentGuid == this.DocumentGuid).First();
 
-                    // A returning translator has no earlier participant, so no case matches. The
-                    // message is then still queued with an empty recipient user and no Role.
+                    // A returning translator has no earlier participant, so no case matches. No
+                    // message is then queued when no recipient user was found.
                     switch (email.RoleType)
                     {
                         // reviewer1 returned his job - info back to the translator
@@ -119,6 +119,9 @@ namespace RentaZo.Networking.BLL.EMailNotification
                             }
                             break;
                     }
+
+                    if (nextReceiverUserGuid == Guid.Empty)
+                        continue;
 
                     message.DocumentName = doc.Name;
                     message.PreviousRole = NotificationUtils.GetRoleTypeString(email.RoleType);
