@@ -561,10 +561,10 @@ namespace RentaZo.Networking.BLL.JobManagement
 				if (spdi.ServerProjectInfo.InfoState != InfoState.New &&
 					!spdi.ServerProjectTMsIsSet)
 				{
-					// TMs are reloaded only when users changed, so every project TM gets
-					// permissions for the new user set. Otherwise only TMs with their own changes
-					// are updated.
-					if (usersChanged)
+					// TMs are reloaded when users changed, so every project TM gets permissions
+					// for the new user set, or when no TM list was sent. Otherwise only TMs with
+					// their own changes are updated.
+					if (usersChanged || spdi.ServerProjectTMs == null)
 					{
 						spdi.ServerProjectTMs = this.spManager.ListServerProjectTMs(serverProjectGuid);
 						spdi.ServerProjectTMs.ResetChanges();
@@ -598,7 +598,7 @@ namespace RentaZo.Networking.BLL.JobManagement
 				if (spdi.ServerProjectInfo.InfoState != InfoState.New &&
 					!spdi.ServerProjectTBsIsSet)
 				{
-					if (usersChanged)
+					if (usersChanged || spdi.ServerProjectTBs == null)
 					{
 						// Same rule as for TMs: with a user change, every project TB is reloaded
 						// and updated.
