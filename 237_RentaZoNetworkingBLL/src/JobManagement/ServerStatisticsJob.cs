@@ -22,6 +22,7 @@ namespace RentaZo.Networking.BLL.JobManagement
         private ServerProjectTranslationDocInfo[] documentInfos;
         private StatisticsOptions options;
         private ServerStatisticsController ctrl;
+        private readonly object ctrlLock = new object();
 
         public ServerStatisticsJob(ServerProjectDetailedInfo serverProjectInfo, 
             ServerProjectTranslationDocInfo[] documentInfos,
@@ -47,16 +48,19 @@ namespace RentaZo.Networking.BLL.JobManagement
             }
             finally
             {
-                // ctrl is null here when CreateStatisticsController threw, so the handler is only
-                // detached from a controller that was created.
-                if (ctrl != null)
+                lock (ctrlLock)
                 {
-                    ctrl.ProgressChanged -= this.ctrl_ProgressChanged;
-                    ctrl.Dispose();
+                    // ctrl is null here when CreateStatisticsController threw, so the handler is only
+                    // detached from a controller that was created.
+                    if (ctrl != null)
+                    {
+                        ctrl.ProgressChanged -= this.ctrl_ProgressChanged;
+                        ctrl.Dispose();
+                    }
+                    // Clearing the field makes the later Cancel, doDispose and
+                    // UpdateResourceLastUsedTime calls no-ops once the job has finished.
+                    ctrl = null;
                 }
-                // Clearing the field makes the later Cancel, doDispose and
-                // UpdateResourceLastUsedTime calls no-ops once the job has finished.
-                ctrl = null;
             }
 
         }
@@ -70,9 +74,12 @@ namespace RentaZo.Networking.BLL.JobManagement
         {
             // Cancel can come before DoJob has created the controller or after it has cleared it,
             // so the null check is required.
-            if (ctrl != null)
+            lock (ctrlLock)
             {
-                ctrl.Cancel();
+                if (ctrl != null)
+                {
+                    ctrl.Cancel();
+                }
             }
             base.Cancel();
         }
