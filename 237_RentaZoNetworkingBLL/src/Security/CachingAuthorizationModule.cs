@@ -357,12 +357,19 @@ namespace RentaZo.Networking.BLL.Security
 
         /// <summary>
         /// After the expired grants are removed from the database, the next run is scheduled. If
-        /// removal throws, Change is not reached and the timer stays stopped.
+        /// removal throws, the error is logged and the next run is still scheduled.
         /// </summary>
         private void maintenenceTimerCallback(object state)
         {
             Log.WriteInfo("CachingAuthorizationModule maintenance");
-            removeExpiredPermissionsFromDB();
+            try
+            {
+                removeExpiredPermissionsFromDB();
+            }
+            catch (Exception ex)
+            {
+                Log.WriteInfo(String.Format("CachingAuthorizationModule maintenance failed: {0}", ex));
+            }
             TimeSpan dueTimeOfMaintenance = calculateDueTimeOfMaintenance();
             Log.WriteVerbose(String.Format("Next CachingAuthorizationModule maintenance is scheduled to:{0}", DateTime.Now + dueTimeOfMaintenance));
             maintenanceTimer.Change(dueTimeOfMaintenance, TimeSpan.FromMilliseconds(-1));
@@ -375,8 +382,8 @@ namespace RentaZo.Networking.BLL.Security
         private TimeSpan calculateDueTimeOfMaintenance()
         {
             int maintenanceHour = 5;
-            int maintenanceAdd = DateTime.Now - DateTime.Today > TimeSpan.FromMinutes(maintenanceHour) ? 1 : 0;
-            return DateTime.Today + new TimeSpan(maintenanceAdd, 0, maintenanceHour, 0) - DateTime.Now;
+            int maintenanceAdd = DateTime.Now - DateTime.Today > TimeSpan.FromHours(maintenanceHour) ? 1 : 0;
+            return DateTime.Today + new TimeSpan(maintenanceAdd, maintenanceHour, 0, 0) - DateTime.Now;
         }
 
         private void removeExpiredPermissionsFromDB()
