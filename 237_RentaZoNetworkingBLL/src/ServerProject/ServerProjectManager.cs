@@ -270,6 +270,9 @@ namespace RentaZo.Networking.BLL.ServerProject
                 throw new UserException(ExceptionMessageSources.Common_Exception, "Project.InvalidName");
             }
 
+            // Only who manages the project (its project managers, 1000 on it) takes its users and resources into a copy.
+            AssertRight(settings.OldServerProjectGuid, ServerProjectPCR.Permissions.Admin);
+
             ServerProjectDetailedInfo projectInfo = GetProjectDetailedInfo(settings.OldServerProjectGuid);
 
             // ID and Name are set separately here.
@@ -415,6 +418,25 @@ namespace RentaZo.Networking.BLL.ServerProject
         public Guid UploadFileStart(Guid serverProjectGuid, string projectName, string docname)
         {
             string dir = GetPathWithinFolder(ProjectDataPath, projectName);
+            // The file lands in the folder the name resolves to. The client uploads a new project's documents before it saves
+            // the project, so a project not saved yet needs the right to create projects, a saved one the right to change it
+            // (as the save that takes the files in). The folder has to be a project folder directly under ProjectDataPath
+            // that no other project has: this project's own, or a name no project holds yet.
+            string folderName = Path.GetFileName(dir);
+            ServerProjectInfo spi = ServerProjectDAL.GetServerProject(serverProjectGuid);
+            if (spi != null)
+            {
+                AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Admin);
+            }
+            else if (!RolePermissionValidator.IsInRole(Role.Admin) && !RolePermissionValidator.IsInRole(Role.ProjectManager))
+            {
+                throw new UnauthorizedAccessException("Only a project manager can upload the files of a new project.");
+            }
+            if (!string.Equals(GetPathWithinFolder(ProjectDataPath, folderName), dir, StringComparison.OrdinalIgnoreCase)
+                || ((spi == null || !string.Equals(spi.Name, folderName, StringComparison.OrdinalIgnoreCase)) && ServerProjectDAL.CheckIfProjectExistsWithName(folderName)))
+            {
+                throw new UnauthorizedAccessException("The folder does not belong to the given project.");
+            }
             string filePath = GetPathWithinFolder(dir, docname);
             
             if (!Directory.Exists(dir))
@@ -861,6 +883,10 @@ namespace RentaZo.Networking.BLL.ServerProject
 
         public bool CopyServerProjectFile(string source, string destination, string fileName)
         {
+            if (!RolePermissionValidator.IsInRole(Role.Admin))
+            {
+                throw new UnauthorizedAccessException("Only a system administrator can copy server project files.");
+            }
             try
             {
                 if (!Directory.Exists(Path.GetDirectoryName(destination)))
@@ -898,6 +924,10 @@ namespace RentaZo.Networking.BLL.ServerProject
 
         public void DeleteFilesInServerProjectFolder(string path)
         {
+            if (!RolePermissionValidator.IsInRole(Role.Admin))
+            {
+                throw new UnauthorizedAccessException("Only a system administrator can delete server project files.");
+            }
             if(Directory.Exists(path))
             {
                 string[] directories = Directory.GetFileSystemEntries(path);
@@ -938,6 +968,7 @@ namespace RentaZo.Networking.BLL.ServerProject
 
         public void RemoveLanguage(Guid serverProjectGuid, string langCode)
         {
+            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Admin);
             using (TransactionAndConnectionScope tcs = new TransactionAndConnectionScope())
             {
                 ServerProjectDAL.RemoveLanguageFromProject(serverProjectGuid, langCode);                
