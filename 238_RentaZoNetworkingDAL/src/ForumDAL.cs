@@ -33,7 +33,7 @@ namespace RentaZo.Networking.DAL
             }
             // A new forum has no messages, so the count is 0 and the last-message time is
             // DateTime.MinValue.
-            return new ForumInfo(forumName, DateTime.MinValue, 0, id);
+            return new ForumInfo(forumName != null && forumName.Length > 30 ? forumName.Substring(0, 30) : forumName, DateTime.MinValue, 0, id);
         }
 
         public static List<ForumInfo> ListForums()
