@@ -756,10 +756,10 @@ namespace RentaZo.Networking.DAL
                         permissions[permissions.Count - 1].ExpirationDate = expirationDate;
                     }
 
-                    // Both values are taken from the current row even when it changed nothing, so
-                    // the next row is compared with this row.
+                    // The expiry is taken from the stored entry, so the next row is compared with
+                    // the best expiry kept so far for this object.
                     lastObjectGuid = objectGuid;
-                    lastExpirationDate = expirationDate;
+                    lastExpirationDate = permissions[permissions.Count - 1].ExpirationDate;
                 }
                 rs.Close();
 
