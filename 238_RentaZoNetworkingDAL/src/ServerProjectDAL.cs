@@ -979,7 +979,7 @@ namespace RentaZo.Networking.DAL
 
                 cmd.CommandText = "SELECT TargetLangs FROM ServerProject WHERE Guid='" + serverProjectGuid.ToString() + "'";
                 string tlStr2 = (string)cmd.ExecuteScalar();
-                if (tlStr == null)
+                if (tlStr2 == null)
                 {
                     ThrowProjectDeletedException();
                 }
@@ -1018,16 +1018,9 @@ namespace RentaZo.Networking.DAL
                     throw new UserException(message, ExceptionMessageSources.Resource, "Project.TargetLangDoesNotExists", null);
                 }
 
-                // A code that follows a comma is removed together with that comma. For example,
+                // The code is removed together with its separating comma. For example,
                 // removing "fr" from "de,fr,it" gives "de,it".
-                if (tlStr.Contains("," + targetLangCodeRemoved))
-                {
-                    tlStr = tlStr.Replace("," + targetLangCodeRemoved, "");
-                }
-                else
-                {
-                    tlStr = tlStr.Replace(targetLangCodeRemoved, "");
-                }
+                tlStr = string.Join(",", tls.Where(code => code != targetLangCodeRemoved).ToArray());
 
                 cmd.Parameters.Add("@TargetLangs", SqlDbType.NVarChar, 1200).Value = tlStr;
                 cmd.CommandText = string.Format("UPDATE ServerProject SET TargetLangs=@TargetLangs WHERE Guid='{0}'",
@@ -1053,6 +1046,7 @@ namespace RentaZo.Networking.DAL
 
                 cmd.Parameters.Add("@ObjectId", SqlDbType.NVarChar, 255).Value = targetLangCodeRemoved;
                 cmd.CommandText = string.Format("DELETE FROM ServerProjectResources WHERE ServerProjectGuid='{0}' AND ObjectId=@ObjectId", serverProjectGuid.ToString());
+                cmd.ExecuteNonQuery();
             }
         }
 
