@@ -13,7 +13,15 @@ namespace RentaZo.Networking.DAL
     public TransactionAndConnectionScope()
     {
       transactionScope = new TransactionScope();
-      DBConnectionManager.OpenConnection();
+      try
+      {
+        DBConnectionManager.OpenConnection();
+      }
+      catch
+      {
+        transactionScope.Dispose();
+        throw;
+      }
     }
 
     /// <summary>
@@ -43,9 +51,14 @@ namespace RentaZo.Networking.DAL
 
       // Disposing first ends the ambient transaction, so the close below sees no active
       // transaction and closes the connection.
-      transactionScope.Dispose();
-
-      DBConnectionManager.CloseConnectionIfNotInTran();
+      try
+      {
+        transactionScope.Dispose();
+      }
+      finally
+      {
+        DBConnectionManager.CloseConnectionIfNotInTran();
+      }
     }
 
     /// <summary>
