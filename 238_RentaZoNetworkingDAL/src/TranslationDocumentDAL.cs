@@ -297,6 +297,8 @@ namespace RentaZo.Networking.DAL
 					AddParameter(myCommand, "@ProjectGuid", serverProjectGuid);
 					AddParameter(myCommand, "@DocumentGuid", serverDocumentGuid);
 					reader = myCommand.ExecuteReader();
+					try
+					{
 					// At most the first row is read. The project and document GUID pair is
 					// expected to identify one document.
 					if (reader.Read())
@@ -314,8 +316,12 @@ namespace RentaZo.Networking.DAL
 						// the status is never written.
 						ThrowDocumentDeletedException(serverDocumentGuid);
 					}
-					reader.Close();
-					myCommand.Dispose();
+					}
+					finally
+					{
+						reader.Close();
+						myCommand.Dispose();
+					}
 				}
 
 				// The update runs only after the confirmation check has passed, and on the same
