@@ -251,11 +251,11 @@ namespace RentaZo.TBDirectEdit
         /// <summary>
         /// Formats a meta value for display. Metas not in wiredMetas are shown verbatim in quotes.
         /// Wired metas are localized through the "TermBase.MetaValue." resources. A null value
-        /// throws on ToString.
+        /// is treated as empty.
         /// </summary>
         private static string printMetaValue(string meta, object metaValueObj)
             {
-            string metaValue = metaValueObj.ToString();
+            string metaValue = metaValueObj == null ? "" : metaValueObj.ToString();
 
             bool wired=false;
             foreach(string item in wiredMetas)
@@ -275,7 +275,7 @@ namespace RentaZo.TBDirectEdit
                 {
                 // Forbidden values are expected to be boxed bools. Any other type throws an
                 // InvalidCastException here.
-                bool isforbidden = (bool)metaValueObj;
+                bool isforbidden = metaValueObj != null && (bool)metaValueObj;
                 if (isforbidden)
                     return RentaZoResourceManager.Instance.GetString("TermBase.MetaValue.Yes");
                 else
