@@ -157,8 +157,8 @@ namespace RentaZo.TBDirectEdit
 			
 			// The last row follows list order, not row number. For example, for [3,7,5],
 			// RemoveAt(2) makes 7 the last row.
-			if(index > 0)
-				lastSelectedPosition = selectedPositions[index - 1];
+			if(selectedPositions.Count > 0)
+				lastSelectedPosition = selectedPositions[selectedPositions.Count - 1];
 			else
 				lastSelectedPosition = -1;
 
