@@ -191,6 +191,10 @@ namespace RentaZo.TBDirectEdit
                 {
                     return true;
                 }
+                else if (queryFilter.NeedsModeration)
+                {
+                    return true;
+                }
                 else if (this.chkFrom.Checked)
                 {
                     return true;
