@@ -33,7 +33,7 @@ namespace RentaZo.GarriVo
                         stat = "Not Trained";
                         break;
                     case "error":
-                        stat = "Not Trained";
+                        stat = "Error";
                         break;
                     case "training":
                         stat = "Training";
