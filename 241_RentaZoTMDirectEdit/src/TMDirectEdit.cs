@@ -1143,6 +1143,10 @@ namespace RentaZo.TMDirectEdit
     protected void OnImport()
     {
       release();
+      if (tmDirectEditHandler != null)
+      {
+        return;
+      }
       
       TMGlobalInfo curTMGInfo = Document.TMGLobalInfo;
 
@@ -2164,14 +2168,17 @@ namespace RentaZo.TMDirectEdit
       // Search in all segments not in history.
       if (beginSegPos < tmDirectEditHandler.AllCount)
       {
-        // Only changed or deleted stored positions are excluded. Added items keep the default 0 in
-        // their slot.
+        // Only changed or deleted stored positions are excluded. Added items get -1 in their slot.
         int[] historyList = new int[historyCount - historyIndex];
         for (int i = historyIndex; i < historyCount; i++)
         {
           if (history[i].State != TokenState.New)
           {
             historyList[i - historyIndex] = history[i].Index;
+          }
+          else
+          {
+            historyList[i - historyIndex] = -1;
           }
         }
         int historyReachLimit = searchResult == null ? tmDirectEditHandler.AllCount : searchResult.ListPosition;
@@ -2349,7 +2356,7 @@ namespace RentaZo.TMDirectEdit
       {
         //In between findNext and Replace the row may be scrolled, so the grid is reset on
         //TMDirectEdit.
-        tmDirectEditGrid.ActiveRow = pos.row;
+        tmDirectEditGrid.ActiveRow = history.Real2Virtual(pos.row, tmDirectEditHandler.AllCount);
         //TMDirectEditGrid does not refresh the segments if the grid has performed a full layout. We have
         //to refresh the segments to show the replacement.
         tmDirectEditGrid.SetActualRowSegments(isSource ? newSegment : null,
