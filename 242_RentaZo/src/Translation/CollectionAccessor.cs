@@ -1220,12 +1220,12 @@ namespace RentaZo.Translation {
 			}
 			// Row-level items count toward neither limit, so they are never the reason for
 			// purging. The loop still drops whatever item is oldest, and a row-level item dropped
-			// this way is counted as a small change. With SmallChangeLimit 20, a 21st small item
+			// this way changes neither count. With SmallChangeLimit 20, a 21st small item
 			// removes the oldest item.
 			while (smallChanges > this.SmallChangeLimit || bigChanges > this.BigChangeLimit) {
 				if (this.undoList[0].BigChange) {
 					bigChanges--;
-				} else {
+				} else if (!(this.undoList[0] is URRowEditItem)) {
 					smallChanges--;
 				}
 				this.undoList.RemoveAt(0);
@@ -1578,7 +1578,7 @@ namespace RentaZo.Translation {
 			}
 
 			this.segsCacheReady = false;
-			// Unlike RedoLast, this also invalidates the model-level count cache.
+			// This also invalidates the model-level count cache.
 			this.data.segsCacheReady = false;
 
 			if (this.UndoRedoListChanged != null) {
@@ -1724,6 +1724,7 @@ namespace RentaZo.Translation {
 			this.undoList.Add(uri);
 
 			this.segsCacheReady = false;
+			this.data.segsCacheReady = false;
 
 			if (this.UndoRedoListChanged != null) {
 				this.UndoRedoListChanged();
