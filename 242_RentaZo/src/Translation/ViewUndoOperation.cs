@@ -158,6 +158,10 @@ namespace RentaZo.Translation
             {
                 stats[OrigRowIX].MachineTranslated = (bool)before;
             }
+            else if (value == Values.Comment)
+            {
+                stats[OrigRowIX].Note = (string)before;
+            }
             else
             {
                 throw new InvalidOperationException("Forgotten value type");
@@ -207,6 +211,10 @@ namespace RentaZo.Translation
             else if (value == Values.MachineTranslated)
             {
                 stats[OrigRowIX].MachineTranslated = (bool)after;
+            }
+            else if (value == Values.Comment)
+            {
+                stats[OrigRowIX].Note = (string)after;
             }
             else
             {
@@ -699,6 +707,7 @@ namespace RentaZo.Translation
                 this.TargetContent,
                 this.CaseSensitiveContent,
                 this.StatusSettingsEx);
+            result.StatusSettings = this.StatusSettings;
 
             return result;
         }
