@@ -165,8 +165,8 @@ namespace RentaZo.Translation2SQL
 			buff.Append("DocumentGuid: "); buff.Append(this.DocumentGuid); buff.Append("\n");
 			buff.Append("TargetLang: "); buff.Append(this.TargetLangCode); buff.Append("\n");
 			buff.Append("Name: "); buff.Append(this.DocName); buff.Append("\n");
-			// ToString expects Idx, Source and Target to be non-null and of equal length.
-			for (int i = 0; i < this.Idx.Count; i++)
+			// Rows are listed only when Idx is non-null; then Source and Target must be non-null and of equal length.
+			for (int i = 0; this.Idx != null && i < this.Idx.Count; i++)
 			{
 				// Row numbers are shown 1-based while Idx stores them 0-based.
 				buff.Append(this.Idx[i] + 1); buff.Append(' '); buff.Append(this.Source[i].Text); buff.Append(' '); buff.Append(this.Target[i].Text); buff.Append('\n');
