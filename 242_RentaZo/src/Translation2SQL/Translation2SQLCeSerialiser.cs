@@ -55,9 +55,9 @@ namespace RentaZo.Translation2SQL
 
 		public static bool IsFutureProject(string dbPath)
 		{
-			// Reuses the open connection when there is one, and only closes the connection it
-			// opened itself.
-			SqlCeConnection conn = sconn;
+			// Reuses the open connection when it belongs to this project, and only closes the
+			// connection it opened itself.
+			SqlCeConnection conn = (IsThisTheOpenConnection(dbPath) || isSameDBPath(dbPath)) ? sconn : null;
 			if (conn == null)
 			{
 				string dbFullPath = Path.Combine(dbPath, dbFileName);
@@ -84,9 +84,16 @@ namespace RentaZo.Translation2SQL
 				}
 			}
 
-			RentaZoVersion myversion = Translation2SQLSerialiser.GetDiskDBVersion(sceprovider, conn, null);
-			if (conn != sconn)
-				conn.Close();
+			RentaZoVersion myversion;
+			try
+			{
+				myversion = Translation2SQLSerialiser.GetDiskDBVersion(sceprovider, conn, null);
+			}
+			finally
+			{
+				if (conn != sconn)
+					conn.Close();
+			}
 			// True only when the file's version is strictly greater than the version this code
 			// supports.
 			if (myversion.IsVersionGreaterThan(Translation2SQLSerialiser.currentDBVersion))
