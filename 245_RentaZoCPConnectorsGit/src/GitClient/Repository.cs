@@ -483,7 +483,7 @@ namespace RentaZo.CP.Connectors.Git.GitClient
 
             if (!FileNameUtil.IsValidPath(filePath))
             {
-                throw new ArgumentNullException($@"""{filePath}"" is not a valid git path.", nameof(filePath));
+                throw new ArgumentNullException(nameof(filePath), $@"""{filePath}"" is not a valid git path.");
             }
 
             if (fileContent == null)
@@ -601,7 +601,7 @@ namespace RentaZo.CP.Connectors.Git.GitClient
             {
                 // The thrown type does not match the failure; callers that catch ArgumentException
                 // still catch it, since ArgumentNullException derives from it.
-                throw new ArgumentNullException($@"""{path}"" is not a valid git path.", nameof(path));
+                throw new ArgumentNullException(nameof(path), $@"""{path}"" is not a valid git path.");
             }
 
             using (var repository = new LibGit2Sharp.Repository(workingDirectory))
@@ -665,7 +665,7 @@ namespace RentaZo.CP.Connectors.Git.GitClient
 
             if (!FileNameUtil.IsValidPath(path))
             {
-                throw new ArgumentNullException($@"""{path}"" is not a valid git path.", nameof(path));
+                throw new ArgumentNullException(nameof(path), $@"""{path}"" is not a valid git path.");
             }
 
             using (var repository = new LibGit2Sharp.Repository(workingDirectory))
@@ -727,7 +727,7 @@ namespace RentaZo.CP.Connectors.Git.GitClient
             // An empty path is allowed here and means the root tree of the branch.
             if (path.Length != 0 && !FileNameUtil.IsValidPath(path))
             {
-                throw new ArgumentNullException($@"""{path}"" is not a valid git path.", nameof(path));
+                throw new ArgumentNullException(nameof(path), $@"""{path}"" is not a valid git path.");
             }
 
             return GetEntries(TreeEntryTargetType.Blob, branchName, path, options);
@@ -762,7 +762,7 @@ namespace RentaZo.CP.Connectors.Git.GitClient
 
             if (path.Length != 0 && !FileNameUtil.IsValidPath(path))
             {
-                throw new ArgumentNullException($@"""{path}"" is not a valid git path.", nameof(path));
+                throw new ArgumentNullException(nameof(path), $@"""{path}"" is not a valid git path.");
             }
 
             return GetEntries(TreeEntryTargetType.Tree, branchName, path, options);
