@@ -202,13 +202,14 @@ namespace RentaZo.DocConverters.XML
 					XmlReaderSettings settings = new XmlReaderSettings();
 					settings.CheckCharacters = false;
 					settings.ProhibitDtd = false;
+					settings.XmlResolver = null;
 
 					string baseUri = filepath;
 					using (StreamReader sr = new StreamReader(filepath))
 					using (XmlReader xr = XmlReader.Create(sr, settings, baseUri))
 					{
 						XslCompiledTransform xslTransform = new XslCompiledTransform();
-						XsltSettings templateSettings = new XsltSettings(true, true);
+						XsltSettings templateSettings = new XsltSettings(true, false);
 						xslTransform.Load(xr, templateSettings, new XmlUrlResolver());
 						xr.Close();
 						sr.Close();
@@ -555,6 +556,7 @@ namespace RentaZo.DocConverters.XML
 					return;
 				}
 				dtdproc = null;
+                this.xsdproc = null;
                 this.sampleXSDPath = null;
 				Dirty = true;
 
@@ -573,6 +575,7 @@ namespace RentaZo.DocConverters.XML
                     return;
                 }
                 this.xsdproc = null;
+                this.dtdproc = null;
                 this.sampleDTDPath = null;
                 Dirty = true;
                 sampleXSDPath = value;
