@@ -1973,7 +1973,10 @@ namespace RentaZo.TBDirectEdit
 				if (ph == DialogResult.OK)
                     handler.UpdateTb(info);
 			}
-			catch { }
+			catch (Exception ex)
+			{
+				MessageBox.Show(this.ParentForm, ex.Message, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
 
 			if (!this.Document.TBDirectEditHandler.EndImport(ref handler))
 			{
@@ -2214,6 +2217,8 @@ namespace RentaZo.TBDirectEdit
 			if (!disposed)
 			{
 				disposed = true;
+				RentaZo.Common.Application.ExceptionHandler.Instance.CloseApplication -= new RentaZo.Common.Application.CloseApplicationDelegate(UnInitHandler);
+				RentaZo.Common.Application.ExceptionHandler.Instance.ExceptionOccured -= new RentaZo.Common.Application.ExceptionOccuredDelegate(HandleException);
 				if (this.Document.TBDirectEditHandler != null)
 				{
 					this.Document.UnInit();
