@@ -31,7 +31,15 @@ namespace RentaZo.Networking.DAL
     public TransactionAndConnectionScope(TransactionScope transactionScope)
     {
       this.transactionScope = transactionScope;
-      DBConnectionManager.OpenConnection();
+      try
+      {
+        DBConnectionManager.OpenConnection();
+      }
+      catch
+      {
+        transactionScope.Dispose();
+        throw;
+      }
     }
 
     /// <summary>
