@@ -65,13 +65,29 @@ namespace RentaZo.Networking.Common
             // The scope is created before the connection opens, so the connection enlists in the
             // new transaction.
             transactionScope = new TransactionScope();
-            DBConnectionManager.OpenConnection();
+            try
+            {
+                DBConnectionManager.OpenConnection();
+            }
+            catch
+            {
+                transactionScope.Dispose();
+                throw;
+            }
         }
 
         public TransactionAndConnectionScope(TransactionScope transactionScope)
         {
             this.transactionScope= transactionScope;
-            DBConnectionManager.OpenConnection();
+            try
+            {
+                DBConnectionManager.OpenConnection();
+            }
+            catch
+            {
+                transactionScope.Dispose();
+                throw;
+            }
         }
 
 
@@ -86,8 +102,14 @@ namespace RentaZo.Networking.Common
             // The transaction scope is disposed first. That ends the transaction, so the close
             // check that follows sees it as no longer active.
             disposed = true;
-            transactionScope.Dispose();
-            DBConnectionManager.CloseConnectionIfNotInTran();
+            try
+            {
+                transactionScope.Dispose();
+            }
+            finally
+            {
+                DBConnectionManager.CloseConnectionIfNotInTran();
+            }
         }
         #endregion
 
