@@ -89,7 +89,9 @@ namespace RentaZo.Networking.BLL.JobManagement
 
         public override void Cancel()
         {
-            if (ctrl != null) ctrl.Cancel();
+            // Read once: DoJob's finally clears the field between languages, on its own thread.
+            ServerStatisticsController current = ctrl;
+            if (current != null) current.Cancel();
             base.Cancel();
         }
 
