@@ -1527,7 +1527,7 @@ namespace RentaZo.Translation {
             while (smallChanges > this.SmallChangeLimit || bigChanges > this.BigChangeLimit) {
                 if (undoList[0].BigChange) {
                     bigChanges--;
-                } else {
+                } else if (!(undoList[0] is URRowEditItem)) {
                     smallChanges--;
                 }
                 undoList.RemoveAt(0);
