@@ -205,6 +205,10 @@ namespace RentaZo.DocConverters.XML
                                             break;
                                         case "blockDefault":
                                             break;
+                                        case "finalDefault":
+                                        case "version":
+                                        case "id":
+                                            break;
                                         case "targetNamespace":
                                             this.targetNamespace = xsd.Value;
                                             break;
@@ -218,10 +222,11 @@ namespace RentaZo.DocConverters.XML
                                             if (xsd.Prefix == "xmlns")
                                             {
                                                 {
-                                                    // Add throws when a prefix or URI appears twice, so
-                                                    // two prefixes bound to the same URI fail here.
+                                                    // A URI bound to several prefixes keeps its first
+                                                    // prefix in namespaceUri2Abrev.
                                                     namespaceAbrev2Uri.Add(xsd.LocalName, xsd.Value);
-                                                    namespaceUri2Abrev.Add(xsd.Value, xsd.LocalName);
+                                                    if (!namespaceUri2Abrev.ContainsKey(xsd.Value))
+                                                        namespaceUri2Abrev.Add(xsd.Value, xsd.LocalName);
                                                 }
                                                 break;
                                             }
@@ -365,8 +370,8 @@ namespace RentaZo.DocConverters.XML
                         {
                             case "simpleType":
                             case "complexType":
-                                // This pops only when a type is on top, since anonymous types were
-                                // never pushed.
+                                // This pops only when the closing type was pushed, since anonymous
+                                // types were never pushed.
                                 if (typeIsPushed.Pop())
                                     buildingTokenStack.RemoveAt(0);
                                 break;
