@@ -517,17 +517,24 @@ namespace RentaZo.DocConverters.XML
 											break;
 										default:
 											// Each prefix declaration on the schema root fills
-											// both maps; Add throws on a repeated prefix or URI.
+											// both maps; a URI bound to several prefixes keeps its
+											// first prefix in namespaceUri2Abrev.
 											// Any other unexpected root attribute aborts the read.
 											if (xsd.Prefix == "xmlns")
 											{
 												namespaceAbrev2Uri.Add(xsd.LocalName, xsd.Value);
-												namespaceUri2Abrev.Add(xsd.Value, xsd.LocalName);
+												if (!namespaceUri2Abrev.ContainsKey(xsd.Value))
+												{
+													namespaceUri2Abrev.Add(xsd.Value, xsd.LocalName);
+												}
 												break;
 											}
 											else if (xsd.LocalName == "elementFormDefault"
 												|| xsd.LocalName == "attributeFormDefault"
-												|| xsd.LocalName == "blockDefault")
+												|| xsd.LocalName == "blockDefault"
+												|| xsd.LocalName == "finalDefault"
+												|| xsd.LocalName == "version"
+												|| xsd.LocalName == "id")
 											{
 												break;
 											}
