@@ -196,12 +196,13 @@ namespace RentaZo.DocConverters.MuLiXML.ConfigPopulation
                                             defaultNamespace = xsd.Value;
                                             break;
                                         default:
-                                            // A duplicate prefix, or two prefixes bound to the
-                                            // same URI, makes Add throw and stops the parse.
+                                            // A URI bound to several prefixes keeps its first
+                                            // prefix in namespaceUri2Abrev.
                                             if (xsd.Prefix == "xmlns")
                                             {
                                                 namespaceAbrev2Uri.Add(xsd.LocalName, xsd.Value);
-                                                namespaceUri2Abrev.Add(xsd.Value, xsd.LocalName);
+                                                if (!namespaceUri2Abrev.ContainsKey(xsd.Value))
+                                                    namespaceUri2Abrev.Add(xsd.Value, xsd.LocalName);
                                             }
                                             else
                                             {
@@ -209,7 +210,8 @@ namespace RentaZo.DocConverters.MuLiXML.ConfigPopulation
                                                 // parsing of this file, leaving only what was read
                                                 // so far.
                                                 if (xsd.LocalName != "elementFormDefault" && xsd.LocalName != "attributeFormDefault" &&
-                                                     xsd.LocalName != "blockDefault")
+                                                     xsd.LocalName != "blockDefault" && xsd.LocalName != "finalDefault" &&
+                                                     xsd.LocalName != "version" && xsd.LocalName != "id")
                                                     throw new ApplicationException("Not handled schema part");
                                             }
                                             break;
