@@ -533,6 +533,7 @@ namespace RentaZo.DocConverters.XML
 				if (sampleDTDPath == value) return;
 				// we cannot have both a sample dtd and a sample xsd
 				dtdproc = null;
+				xsdproc = null;
 				sampleXSDPath = null;
 				Dirty = true;
 				sampleDTDPath = value;
@@ -554,6 +555,7 @@ namespace RentaZo.DocConverters.XML
                 if (sampleXSDPath == value) return;
                 // we cannot have both a sample dtd and a sample xsd
                 xsdproc = null;
+                dtdproc = null;
                 sampleDTDPath = null;
                 Dirty = true;
                 sampleXSDPath = value;
