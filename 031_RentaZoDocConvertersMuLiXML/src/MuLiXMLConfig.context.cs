@@ -869,8 +869,9 @@ namespace RentaZo.DocConverters.MuLiXML
                 if (sampleDTDPath == value)
                     return;
                 // DTD and XSD are mutually exclusive: setting one path clears the other, and it
-                // drops the cached processor so that it is rebuilt from the new file.
+                // drops the cached processors so that only the new file's is built.
                 dtdproc = null;
+                xsdproc = null;
                 sampleXSDPath = null;
                 Dirty = true;
                 sampleDTDPath = value;
@@ -889,6 +890,7 @@ namespace RentaZo.DocConverters.MuLiXML
                 if (sampleXSDPath == value)
                     return;
                 xsdproc = null;
+                dtdproc = null;
                 sampleDTDPath = null;
                 Dirty = true;
                 sampleXSDPath = value;
