@@ -348,11 +348,11 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 
         /// <summary>
         /// Wired metas are shown as localised values, and all other values are quoted verbatim.
-        /// metaValueObj must not be null, because ToString is called first.
+        /// A null metaValueObj (a value not set) is shown as empty.
         /// </summary>
         private static string printMetaValue(string meta, object metaValueObj)
         {
-            string metaValue = metaValueObj.ToString();
+            string metaValue = metaValueObj == null ? "" : metaValueObj.ToString();
 
             bool wired = false;
 
@@ -368,7 +368,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
                 if (meta == "Forbidden")
                 {
                     // Forbidden is assumed to hold a boxed bool, and the cast throws otherwise.
-                    bool metaValueBool = (bool)metaValueObj;
+                    bool metaValueBool = metaValueObj != null && (bool)metaValueObj;
                     if (metaValueBool) return RentaZoResourceManager.Instance.GetTrickyString("TermBase.MetaValue.Yes");
                     else return RentaZoResourceManager.Instance.GetTrickyString("TermBase.MetaValue.No");
                 }
