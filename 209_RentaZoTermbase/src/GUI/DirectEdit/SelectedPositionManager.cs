@@ -119,14 +119,14 @@ namespace RentaZo.Termbase.GUI.DirectEdit
         }
 
         /// <summary>
-        /// The previous entry by index becomes the last position. The index is shifted by the
-        /// removal, so this is the entry that came before the removed one.
+        /// The last position follows insertion order: the final remaining entry becomes the last
+        /// position, as in RemoveSelectedPosition.
         /// </summary>
         public void RemoveSelectedPositionAt(int index)
         {
             this.selectedPositions.RemoveAt(index);
-            if (index > 0) {
-                this.lastSelectedPosition = this.selectedPositions.GetSelectedPosition (index - 1);
+            if (this.selectedPositions.Count > 0) {
+                this.lastSelectedPosition = this.selectedPositions.GetSelectedPosition (this.selectedPositions.Count - 1);
             } else {
                 this.lastSelectedPosition = -1;
             }
