@@ -160,9 +160,9 @@ namespace RentaZo.Termbase.GUI.DirectEdit
         }
 
         /// <summary>
-        /// Counts only text criteria, the split list fields and the date checkboxes. Note,
-        /// moderation and forbidden-term flags never make this true. The list fields come from the
-        /// last SetValuesFromText, while the date part reads the checkboxes directly.
+        /// Counts only text criteria, the split list fields, the needs-moderation flag and the date
+        /// checkboxes. Note, the forbidden-term flag never makes this true. The list fields come
+        /// from the last SetValuesFromText, while the date part reads the checkboxes directly.
         /// </summary>
         public bool IsFiltered
         {
@@ -179,6 +179,8 @@ namespace RentaZo.Termbase.GUI.DirectEdit
                 if (isNotEmpty(queryFilter.ProjectID))
                     return true;
                 if (isNotEmpty(queryFilter.Subject))
+                    return true;
+                if (queryFilter.NeedsModeration)
                     return true;
                 if (chkFrom.Checked)
                     return true;
