@@ -222,6 +222,8 @@ namespace RentaZo.Termbase.GUI.DirectEdit {
             // dispose this control as well.
             if (!disposed) {
                 disposed = true;
+                RentaZo.Controls.Application.ExceptionHandler.Instance.CloseApplication -= UnInitHandler;
+                RentaZo.Controls.Application.ExceptionHandler.Instance.ExceptionOccured -= HandleException;
                 if (Document != null && Document.TBDirectEditHandler != null) {
                     ((TBDirectEditDocument)Document).UnInit();
 
