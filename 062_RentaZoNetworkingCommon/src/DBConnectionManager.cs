@@ -60,20 +60,11 @@ namespace RentaZo.Networking.Common
     {
         private TransactionScope transactionScope;
 
+        // The scope is created before the connection opens, so the connection enlists in the
+        // new transaction.
         public TransactionAndConnectionScope()
+            : this(new TransactionScope())
         {
-            // The scope is created before the connection opens, so the connection enlists in the
-            // new transaction.
-            transactionScope = new TransactionScope();
-            try
-            {
-                DBConnectionManager.OpenConnection();
-            }
-            catch
-            {
-                transactionScope.Dispose();
-                throw;
-            }
         }
 
         public TransactionAndConnectionScope(TransactionScope transactionScope)

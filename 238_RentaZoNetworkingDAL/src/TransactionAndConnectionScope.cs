@@ -11,17 +11,8 @@ namespace RentaZo.Networking.DAL
     private TransactionScope transactionScope;
 
     public TransactionAndConnectionScope()
+      : this(new TransactionScope())
     {
-      transactionScope = new TransactionScope();
-      try
-      {
-        DBConnectionManager.OpenConnection();
-      }
-      catch
-      {
-        transactionScope.Dispose();
-        throw;
-      }
     }
 
     /// <summary>

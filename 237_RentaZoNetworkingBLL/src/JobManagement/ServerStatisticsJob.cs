@@ -22,7 +22,6 @@ namespace RentaZo.Networking.BLL.JobManagement
         private ServerProjectTranslationDocInfo[] documentInfos;
         private StatisticsOptions options;
         private ServerStatisticsController ctrl;
-        private readonly object ctrlLock = new object();
 
         public ServerStatisticsJob(ServerProjectDetailedInfo serverProjectInfo, 
             ServerProjectTranslationDocInfo[] documentInfos,
@@ -48,19 +47,16 @@ namespace RentaZo.Networking.BLL.JobManagement
             }
             finally
             {
-                lock (ctrlLock)
+                // ctrl is null here when CreateStatisticsController threw, so the handler is only
+                // detached from a controller that was created.
+                if (ctrl != null)
                 {
-                    // ctrl is null here when CreateStatisticsController threw, so the handler is only
-                    // detached from a controller that was created.
-                    if (ctrl != null)
-                    {
-                        ctrl.ProgressChanged -= this.ctrl_ProgressChanged;
-                        ctrl.Dispose();
-                    }
-                    // Clearing the field makes the later Cancel, doDispose and
-                    // UpdateResourceLastUsedTime calls no-ops once the job has finished.
-                    ctrl = null;
+                    ctrl.ProgressChanged -= this.ctrl_ProgressChanged;
+                    ctrl.Dispose();
                 }
+                // Clearing the field makes the later Cancel, doDispose and
+                // UpdateResourceLastUsedTime calls no-ops once the job has finished.
+                ctrl = null;
             }
 
         }
@@ -73,13 +69,12 @@ namespace RentaZo.Networking.BLL.JobManagement
         public override void Cancel()
         {
             // Cancel can come before DoJob has created the controller or after it has cleared it,
-            // so the null check is required.
-            lock (ctrlLock)
+            // so the null check is required. The field is read once: DoJob's finally clears it on
+            // its own thread, and cancelling a controller already disposed only sets its flag.
+            ServerStatisticsController current = ctrl;
+            if (current != null)
             {
-                if (ctrl != null)
-                {
-                    ctrl.Cancel();
-                }
+                current.Cancel();
             }
             base.Cancel();
         }
