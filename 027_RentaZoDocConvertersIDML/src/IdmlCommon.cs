@@ -67,13 +67,15 @@ namespace RentaZo.DocConverters.IDML
                     fs.Directory.CreateDirectory(Path.GetDirectoryName(dst));
                     // OpenWrite does not truncate an existing file, so an older, longer file at
                     // the same path keeps its trailing bytes.
-                    var outputStream = fs.File.OpenWrite(dst);
-                    int length;
-                    while ((length = zipInputStream.Read(data, 0, data.Length)) > 0)
+                    using (var outputStream = fs.File.OpenWrite(dst))
                     {
-                        outputStream.Write(data, 0, length);
+                        int length;
+                        while ((length = zipInputStream.Read(data, 0, data.Length)) > 0)
+                        {
+                            outputStream.Write(data, 0, length);
+                        }
+                        outputStream.Close();
                     }
-                    outputStream.Close();
                 }
             }
 
@@ -110,13 +112,15 @@ namespace RentaZo.DocConverters.IDML
                         entry.Flags = 6;
                         zipOutputStream.PutNextEntry(entry);
 
-                        FileSystemStream fileStream = fs.FileStream.New(fileInfo.FullName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                        int count;
-                        while ((count = fileStream.Read(data, 0, data.Length)) > 0)
+                        using (FileSystemStream fileStream = fs.FileStream.New(fileInfo.FullName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                         {
-                            zipOutputStream.Write(data, 0, count);
+                            int count;
+                            while ((count = fileStream.Read(data, 0, data.Length)) > 0)
+                            {
+                                zipOutputStream.Write(data, 0, count);
+                            }
+                            fileStream.Close();
                         }
-                        fileStream.Close();
                         zipOutputStream.CloseEntry();
                     }
                     zipOutputStream.Close();
