@@ -2554,8 +2554,8 @@ namespace RentaZo.DocConverters.IDML
         }
 
         /// <summary>
-        /// Only the first element child is followed at each level, so only the first AppliedFont
-        /// along that path is changed.
+        /// Every element child is followed at each level, so each AppliedFont in this subtree is
+        /// changed.
         /// </summary>
         internal void DoFontSubtitution(string targetFont)
         {
@@ -2573,7 +2573,6 @@ namespace RentaZo.DocConverters.IDML
                     if (child is IdmlElement)
                     {
                         (child as IdmlElement).DoFontSubtitution(targetFont);
-                        return;
                     }
                 }
             }
@@ -3112,9 +3111,9 @@ namespace RentaZo.DocConverters.IDML
                 }
                 if (e.childs[i] is IdmlElement == false && !isUfLast)
                 {
-                    replacementList.Add(emptyHlinkTag);
+                    replacementList.Add(emptyHlinkTag.Clone());
                     replacementList.Add(e.childs[i]);
-                    replacementList.Add(tmpHlinkForNonUfTag);
+                    replacementList.Add(tmpHlinkForNonUfTag.Clone());
                     continue;
                 }
                 replacementList.Add(e.childs[i]);
