@@ -346,9 +346,8 @@ namespace RentaZo.DocConverters.IDML
                     {
                         UpdateXRefFormatImportedContent(bbs, node2, csstack);
                     }
-                    // Pops only when children were visited. An attributed but childless cs leaves
-                    // its template on the stack.
-                    if (r.Childs.Count > 0)
+                    // Pops only the template this cs pushed, whether or not it had children.
+                    if (r.AttributeCount > 0)
                     {
                         csstack.RemoveAt(0);
                     }
