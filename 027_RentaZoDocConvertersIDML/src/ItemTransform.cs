@@ -30,12 +30,12 @@ namespace RentaZo.DocConverters.IDML
 
             // Swaps the dot for the current culture's separator so that parsing, which uses the
             // current culture, reads "0.5" as one half on comma-decimal systems as well.
-            stal00 = stal00.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.PercentDecimalSeparator);
-            stal10 = stal10.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.PercentDecimalSeparator);
-            stal01 = stal01.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.PercentDecimalSeparator);
-            stal11 = stal11.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.PercentDecimalSeparator);
-            stal02 = stal02.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.PercentDecimalSeparator);
-            stal12 = stal12.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.PercentDecimalSeparator);
+            stal00 = stal00.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
+            stal10 = stal10.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
+            stal01 = stal01.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
+            stal11 = stal11.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
+            stal02 = stal02.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
+            stal12 = stal12.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
 
 
             // The values fill a row-vector affine matrix: the translation sits in row 2 and column
