@@ -138,6 +138,11 @@ namespace RentaZo.DocConverters.IDML {
             // itself. Nested page items consume their own end elements through the recursive call,
             // so they never change this count. When it drops back to zero, the item's own end
             // element has been reached.
+            orig.MoveToElement();
+            if (orig.IsEmptyElement) {
+                return result;
+            }
+
             int depth = 1;
             while (!orig.EOF) {
                 orig.Read();
@@ -152,6 +157,7 @@ namespace RentaZo.DocConverters.IDML {
                     if (ItemElementNames.Contains(orig.LocalName)) {
                         PageItem subitem = ProcessPageItem(orig);
                         result.PageItems.Add(subitem);
+                        continue;
                     } else {
                         if (orig.MoveToAttribute("ParentStory")) {
                             if (!result.ParentStorys.Contains(orig.Value)) {
@@ -640,9 +646,9 @@ namespace RentaZo.DocConverters.IDML {
                 foreach (string s in ParentStorys) {
                     string storyPath = storiePaths[s];
                     if (storyPath == null) {
-                        // A null story path ends the whole method, so later stories and all
-                        // children of this item are skipped.
-                        return;
+                        // A null story path is skipped; later stories and all children of
+                        // this item are still processed.
+                        continue;
                     }
 
                     string outputpath = storyPath;
@@ -695,6 +701,7 @@ namespace RentaZo.DocConverters.IDML {
                         case System.Xml.XmlNodeType.SignificantWhitespace:
                             dest.WriteString(orig.Value);
                             break;
+                        case System.Xml.XmlNodeType.ProcessingInstruction:
                         case System.Xml.XmlNodeType.XmlDeclaration:
                             dest.WriteProcessingInstruction(orig.Name, orig.Value);
                             break;
