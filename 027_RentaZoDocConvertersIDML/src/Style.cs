@@ -56,12 +56,13 @@ namespace RentaZo.DocConverters.IDML
                 if (orig.LocalName == "BasedOn" && style.BasedOn == null)
                     style.BasedOn = orig.ReadElementContentAsString();
 
-                if (orig.LocalName == "AppliedFont" && style.AppliedFont == null)
+                else if (orig.LocalName == "AppliedFont" && style.AppliedFont == null)
                     style.AppliedFont = orig.ReadElementContentAsString();
 
-                // ReadElementContentAsString already advances past the element, so this extra Read
-                // can skip the node that follows it.
-                orig.Read();
+                // ReadElementContentAsString already advances past the element, so Read is only
+                // needed when no element was consumed.
+                else
+                    orig.Read();
             }
 
 
