@@ -60,9 +60,10 @@ namespace Bridarix.Utils.Utils
                     throw new Win32Exception(Marshal.GetLastWin32Error());
                 }
 
-                WindowsIdentity ident = new WindowsIdentity(this.token);
-
-                this.context = ident.Impersonate();
+                using (WindowsIdentity ident = new WindowsIdentity(this.token))
+                {
+                    this.context = ident.Impersonate();
+                }
             }
             catch (Exception e)
             {
