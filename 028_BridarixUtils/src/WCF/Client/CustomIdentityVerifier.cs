@@ -16,12 +16,12 @@ namespace Bridarix.Utils.WCF.Client
 
         public override bool CheckAccess(EndpointIdentity identity, AuthorizationContext authContext)
         {
-            // An endpoint identity of exactly "localhost" (case-sensitive) is accepted without
-            // looking at any claim.
+            // An endpoint identity of exactly "localhost" (case-sensitive) is checked by the
+            // default verifier against the presented claims.
             string hostName = identity.IdentityClaim.Resource.ToString();
             if (string.Equals(hostName, "localhost"))
             {
-                return true;
+                return IdentityVerifier.CreateDefault().CheckAccess(identity, authContext);
             }
 
             foreach (ClaimSet claimSet in authContext.ClaimSets)
