@@ -31,7 +31,7 @@ namespace Bridarix.Utils.WCF.Client
         private readonly ManualResetEvent proxyRecreatedEvent = new ManualResetEvent(true);
         private readonly ThreadSafeTimestamp timeStamp = new ThreadSafeTimestamp();
         private SecureClientConnectionContext secureClientConnectionContext;
-        private bool isUsed;
+        private int activeUseCount;
 
         public ProxyWrapper(ChannelManager<TContract>.ChannelKey channelKey, IProxyWrapperPolicy policy, IWCFPolicy wcfPolicy, System.ServiceModel.InstanceContext instanceContextIfDuplex = null,
                 SecureClientConnectionContext secureClientConnectionContext = null)
@@ -47,12 +47,12 @@ namespace Bridarix.Utils.WCF.Client
 
         void ISupportActivity.BeginUse()
         {
-            isUsed = true;
+            Interlocked.Increment(ref activeUseCount);
         }
 
         void ISupportActivity.EndUse()
         {
-            isUsed = false;
+            Interlocked.Decrement(ref activeUseCount);
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace Bridarix.Utils.WCF.Client
         /// </summary>
         void ILifecycleManaged.TryClose()
         {
-            if (isUsed)
+            if (Thread.VolatileRead(ref activeUseCount) > 0)
             {
                 return;
             }
@@ -299,7 +299,7 @@ namespace Bridarix.Utils.WCF.Client
                 this.isOpening = true;
                 try
                 {
-                    beginOpenAR = this.wcfProxy.BeginOpen(null, null);
+                    beginOpenAR = this.wcfProxy.BeginOpen(null, this.wcfProxy);
                 }
                 catch (Exception)
                 {
@@ -318,7 +318,7 @@ namespace Bridarix.Utils.WCF.Client
 
             try
             {
-                this.wcfProxy.EndOpen(beginOpenAR);
+                ((IClientChannel)beginOpenAR.AsyncState).EndOpen(beginOpenAR);
             }
             finally
             {
@@ -338,6 +338,7 @@ namespace Bridarix.Utils.WCF.Client
 
         private void cleanup()
         {
+            ConnectionManager.Instance.UnregisterProxy(this.channelKey.ChannelFactoryKey.ServerUrl, this);
             try
             {
                 // Handlers are removed first so that closing does not fire InnerChannel_Closed,
