@@ -31,7 +31,7 @@ namespace Bridarix.Utils.WCF.Server.Legacy
 
         /// <summary>
         /// When serviceName is null the server object's type name is used. For the "ChatServer"
-        /// service, an enabled HTTPS endpoint leads to the first HTTP endpoint being replaced by a
+        /// service, an enabled HTTPS endpoint leads to the first enabled HTTPS endpoint being replaced by a
         /// secure WebSocket endpoint built from it.
         /// </summary>
         public static ServiceHost CreateServiceHost(object serverObject, ContractWithAddress[] contractsWithAddress, string serviceName, Endpoint[] endpoints, bool enablePortSharing, Func<Endpoint, string> getBaseAddress, bool useMessageLevelSecurity, bool skipWebSocketEndpoints, TransferMode transferMode)
@@ -47,9 +47,8 @@ namespace Bridarix.Utils.WCF.Server.Legacy
                 // if server exposes secure HTTP, we can derive a secure WS from it, otherwise secure WS is not possible
                 if (endpoints.Any(e => e is HttpEndpoint && ((HttpEndpoint)e).Enabled && ((HttpEndpoint)e).UseHttps))
                 {
-                    // This takes the first HttpEndpoint, which need not be the enabled HTTPS one
-                    // found by the check above.
-                    var httpEndpoint = endpoints.OfType<HttpEndpoint>().First();
+                    // This takes the first enabled HTTPS endpoint found by the check above.
+                    var httpEndpoint = endpoints.OfType<HttpEndpoint>().First(e => e.Enabled && e.UseHttps);
                     var newEndpoints = new List<Endpoint>();
                     if (!skipWebSocketEndpoints)
                     {
