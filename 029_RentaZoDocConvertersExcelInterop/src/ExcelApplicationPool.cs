@@ -8,18 +8,22 @@ namespace RentaZo.DocConverters.ExcelInteropWrappers
 	internal class ExcelApplicationPool : OfficeApplicationPool
 	{
 		private static ExcelApplicationPool _instance;
+		private static readonly object _instanceLock = new object();
 
 		public static ExcelApplicationPool Instance
 		{
 			get
 			{
-				// The check and the assignment are not locked, so two threads starting together
-				// could each build a pool.
-				if (_instance == null)
+				// The check and the assignment are locked, so threads starting together
+				// share a single pool.
+				lock (_instanceLock)
 				{
-					_instance = new ExcelApplicationPool();
+					if (_instance == null)
+					{
+						_instance = new ExcelApplicationPool();
+					}
+					return _instance;
 				}
-				return _instance;
 			}
 		}
 
