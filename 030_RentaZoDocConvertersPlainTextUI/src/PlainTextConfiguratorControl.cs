@@ -407,7 +407,10 @@ namespace RentaZo.DocConverters.PlainText.UI
 			// When no input encoding is selected, there is nothing to decode with, so the preview
 			// is empty.
 			if (configuration.CurrentEncodingString == null)
+			{
+				Cursor.Current = oldCursor;
 				return string.Empty;
+			}
 
 			const int lINES_TO_PREVIEW = 250;
 			
