@@ -174,13 +174,13 @@ namespace RentaZo.DocConverters.MuLiXML
         {
             if (node.NodeType == XmlNodeType.Attribute)
             {
-                return createInnerContentFromAttribute(node.InnerXml, sections, ref i, config);
+                return createInnerContentFromAttribute(node.InnerXml, sections, ref i, config, inPlaceTranslation);
             }
 
             return createInnerContentFromNonAttribute(node.InnerXml, sections, ref i, config, inPlaceTranslation);
         }
 
-        static byte[] createInnerContentFromAttribute(string sklContent, List<TranslatableSection> sections, ref int i, MuLiXMLConfig config)
+        static byte[] createInnerContentFromAttribute(string sklContent, List<TranslatableSection> sections, ref int i, MuLiXMLConfig config, bool inPlaceTranslation = false)
         {
             using (var stm = new MemoryStream())
             {
@@ -198,7 +198,7 @@ namespace RentaZo.DocConverters.MuLiXML
                     {
                         if (sklContent.StartsWith("MMQLABEL"))
                         {
-                            writeSectionContentToWriter(sections[i], writer, ref labelCounter);
+                            writeSectionContentToWriter(sections[i], writer, ref labelCounter, inPlaceTranslation);
                             // The section index only moves on once every piece of the current
                             // section has been written, so a section split by structural tags
                             // spans several placeholders.
@@ -343,7 +343,7 @@ namespace RentaZo.DocConverters.MuLiXML
                     // A translatable attribute takes the whole next section as plain characters;
                     // inline tags in that section are dropped because only entries with a
                     // character value are kept.
-                    var text = new string(sections[i].Target.Chars.Select(s => s.Char.Value).ToArray());
+                    var text = new string(sections[i].Target.Chars.Where(s => s.Char.HasValue).Select(s => s.Char.Value).ToArray());
                     // Attribute sections are consumed in document order, interleaved with label
                     // sections, so the skeleton order must match the order the sections were
                     // produced in at import.
