@@ -242,7 +242,10 @@ namespace RentaZo.DocConverters.MuLiXML
             string lastPath = Path.Combine(pbio.CommonStorageDir.Folder, $"doc.{currentLanguage}.mrd");
             // The loop saves only on a language change, so the last language is saved here; with
             // no rules currentDocumentWrapper is null here.
-            currentDocumentWrapper.SaveXmlDocument(lastPath);
+            if (currentDocumentWrapper != null)
+            {
+                currentDocumentWrapper.SaveXmlDocument(lastPath);
+            }
 
             cdataHandler.WriteSegmentsCDataPropsInXml(CDataHandler.CreateFilePath(pbio.CommonStorageDir.Folder));
 
