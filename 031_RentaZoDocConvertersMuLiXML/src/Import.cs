@@ -94,6 +94,7 @@ namespace RentaZo.DocConverters.MuLiXML
                 if (transUnitFiles.Length == 0)
                 {
                     transUnitsResult = BasicDotNetImport.ReadTransUnitsFromDocument(pbio, config);
+                    checkStructuralCoherence(transUnitsResult.Units, pbio.ProgressListener);
 
                     saveTransUnits(transUnitsResult.Units, pbio.CommonStorageDir.Folder, fileSystem);
 
