@@ -172,6 +172,8 @@ namespace RentaZo.DocConverters.MuLiXML.IncompleteFileHandling
                             xmlNode = insertNode(currentNode, orderedContentNodePaths[closestReferenceNodeIndex - 1], i, doc, node, true);
                         else if (closestReferenceNodeIndex < orderedContentNodePaths.Count - 1)
                             xmlNode = insertNode(currentNode, orderedContentNodePaths[closestReferenceNodeIndex + 1], i, doc, node, false);
+                        else
+                            xmlNode = insertNode(currentNode, missing, i, doc, node, true);
 
                         if (i < missing.Path.Length - 1)
                             completeMissingPath(xmlNode, missing.Path.Skip(i + 1));
