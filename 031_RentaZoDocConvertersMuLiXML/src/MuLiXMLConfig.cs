@@ -193,13 +193,16 @@ namespace RentaZo.DocConverters.MuLiXML
                     for (int i = 0; i < dtdInfo.Column - 1; i++)
                         sw.Write(lines[dtdInfo.Line - 1][i]);
                     sw.Write(dtdInfo.DTD);
-                    // An empty target line still gets its line break; a line that is not empty is
-                    // written without one, so the text that follows is joined to the next line.
+                    // The target line gets its line break whether or not it is empty, so the text
+                    // that follows stays on its own line.
                     if (lines[dtdInfo.Line - 1].Length == 0)
                         sw.WriteLine(lines[dtdInfo.Line - 1]);
                     else
+                    {
                         for (int i = dtdInfo.Column - 1; i < lines[dtdInfo.Line - 1].Length; i++)
                             sw.Write(lines[dtdInfo.Line - 1][i]);
+                        sw.WriteLine();
+                    }
                     for (int i = dtdInfo.Line; i < lines.Length; i++)
                         sw.WriteLine(lines[i]);
                 }
