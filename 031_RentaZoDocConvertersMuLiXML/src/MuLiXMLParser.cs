@@ -155,9 +155,9 @@ namespace RentaZo.DocConverters.MuLiXML
         {
             try
             {
-                // No encoding is passed, so the reader uses UTF-8 unless the file has a byte order
-                // mark, whatever encodingKey says. Any I/O error leaves cachedLines as it was.
-                StreamReader sr = new StreamReader(fileSystem.File.OpenRead(path));
+                // The reader uses the encoding given by encodingKey unless the file has a byte order
+                // mark. Any I/O error leaves cachedLines as it was.
+                StreamReader sr = new StreamReader(fileSystem.File.OpenRead(path), Encoding.GetEncoding(encodingKey), true);
                 cachedLines.Clear();
                 using (sr)
                 {
@@ -348,13 +348,10 @@ namespace RentaZo.DocConverters.MuLiXML
                     e.type = type;
                     break;
                 case WSHandlingType.Inherit:
-                    // With no inline entry yet, WSHandling equals structuralWSHandling, so both
-                    // branches resolve to the structural handling. An Inherit entry never stores
+                    // With no inline entry yet, WSHandling equals structuralWSHandling; otherwise
+                    // it is the enclosing inline override. An Inherit entry never stores
                     // Inherit unless the structural value is Inherit itself.
-                    if (inlineWSStack.Count == 0)
-                        e.type = WSHandling;
-                    else
-                        e.type = structuralWSHandling;
+                    e.type = WSHandling;
                     break;
             }
             e.name = name;
