@@ -137,7 +137,8 @@ namespace RentaZo.DocConverters.MuLiXML
             // Push the whitespace handling regardless of the handling mode
             if (tagHandlingMode == TagHandlingMode.Inline || tagHandlingMode == TagHandlingMode.InlineNonTrans)
             {
-                WsTracker.Push(whitespaceHandling);
+                if (!reader.IsEmptyElement)
+                    WsTracker.Push(whitespaceHandling);
                 return;
             }
 
