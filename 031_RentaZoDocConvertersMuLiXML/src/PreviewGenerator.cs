@@ -143,9 +143,8 @@ namespace RentaZo.DocConverters.MuLiXML
 					foreach (var otu in other_TUs)
 					{
 						var otuTargetRepresentation = string.Empty;
-						// A language with no sections gets an empty row. If it has fewer sections
-						// than the source, indexing by i can still fail.
-						if (otu.Sections.Count > 0)
+						// A language with no section at this index gets an empty row.
+						if (otu.Sections.Count > i)
 						{
 							otuTargetRepresentation = SectionToPreviewString(otu, i);
 						}
