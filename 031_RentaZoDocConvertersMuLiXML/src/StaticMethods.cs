@@ -202,7 +202,7 @@ namespace RentaZo.DocConverters.MuLiXML
             builder.AppendFormat("<{0}", reader.Name);
             while (reader.MoveToNextAttribute())
             {
-                builder.AppendFormat(" {0}=\"{1}\"", reader.Name, reader.Value);
+                builder.AppendFormat(" {0}=\"{1}\"", reader.Name, reader.Value.Replace("&", "&amp;").Replace("<", "&lt;").Replace("\"", "&quot;"));
             }
             reader.MoveToElement();
 
