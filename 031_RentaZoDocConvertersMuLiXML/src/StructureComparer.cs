@@ -181,6 +181,13 @@ namespace RentaZo.DocConverters.MuLiXML
 					return true;
 				}
 			}
+			else if (isProcessingInstruction(sourceReader))
+			{
+				if (!isProcessingInstruction(targetReader))
+				{
+					return true;
+				}
+			}
 
 			return false;
 		}
