@@ -69,13 +69,13 @@ namespace RentaZo.DocConverters.MuLiXML
 		{
 			if (sb == null)
 				return;
-			// "&amp;" is resolved first, so "&amp;lt;" becomes "&lt;" and the "&lt;" step below
-			// then turns it into "<".
-			sb.Replace("&amp;", "&");
+			// "&amp;" is resolved last, so "&amp;lt;" becomes the text "&lt;" and is not turned
+			// into "<".
 			sb.Replace("&apos;", "'");
 			sb.Replace("&quot;", "\"");
 			sb.Replace("&gt;", ">");
 			sb.Replace("&lt;", "<");
+			sb.Replace("&amp;", "&");
 		}
 
 		/// <summary>
@@ -126,7 +126,7 @@ namespace RentaZo.DocConverters.MuLiXML
 					if (now > 0)
 					{
 						sb = sb.Remove(AmpIdx, SemicolonIdx - AmpIdx + 1);
-						sb = sb.Insert(AmpIdx, (char)now);
+						sb = (now > 0xFFFF && now <= 0x10FFFF) ? sb.Insert(AmpIdx, char.ConvertFromUtf32(now)) : sb.Insert(AmpIdx, (char)now);
 					}
 				}
 				// The search restarts just after AmpIdx, which now holds either the inserted
