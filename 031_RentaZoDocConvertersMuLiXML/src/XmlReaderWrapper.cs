@@ -26,9 +26,15 @@ namespace RentaZo.DocConverters.MuLiXML
             filterConfiguration = config;
             tagTracker = new Stack<WSHandlingType>();
             tagTracker.Push(baseWSHandling);
-            // Positions the reader on the first node before any caller reads, so that node never
-            // gets a pushed rule of its own.
+            // Positions the reader on the first node before any caller reads. A non-empty element
+            // standing there is the root that wraps the content, so it takes the base rule, pushed
+            // here for its end tag to pop.
             reader.Read();
+            if (reader.NodeType == XmlNodeType.Element
+                && !reader.IsEmptyElement)
+            {
+                tagTracker.Push(baseWSHandling);
+            }
         }
 
         public WSHandlingType WSHandling
