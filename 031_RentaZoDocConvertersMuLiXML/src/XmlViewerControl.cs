@@ -284,7 +284,21 @@ public partial class XmlViewerControl : UserControl
                 case XmlNodeType.Document:
                     return builder.ToString();
                 case XmlNodeType.Text:
-                    builder.Insert(0, "/text()");
+                    // XPath joins adjacent text, CDATA and whitespace nodes into one text node, so
+                    // each run of them before this node counts once.
+                    int textIndex = 1;
+                    bool inRun = true;
+                    for (XmlNode prev = node.PreviousSibling; prev != null; prev = prev.PreviousSibling)
+                    {
+                        bool isText = prev.NodeType == XmlNodeType.Text || prev.NodeType == XmlNodeType.CDATA
+                            || prev.NodeType == XmlNodeType.Whitespace || prev.NodeType == XmlNodeType.SignificantWhitespace;
+                        if (isText && !inRun)
+                        {
+                            textIndex++;
+                        }
+                        inRun = isText;
+                    }
+                    builder.Insert(0, "/text()[" + textIndex + "]");
                     node = node.ParentNode;
                     break;
                 case XmlNodeType.Comment:
