@@ -716,6 +716,7 @@ namespace RentaZo.Termbase.Common
                         null);
             // Set after construction because no constructor takes this flag.
             result.legacyHit = true;
+            result.projectInfo = oldHit.ProjectInfo;
 
             return result;
         }
