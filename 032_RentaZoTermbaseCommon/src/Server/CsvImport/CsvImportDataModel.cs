@@ -300,9 +300,8 @@ namespace RentaZo.Termbase.Common.Server.CsvImport
 		}
 
 		/// <summary>
-		/// Names compare case-insensitively but GetHashCode uses the case-sensitive name, so
-		/// "Note"/Entry and "note"/Entry are Equals yet can hash differently, and lookups in hash
-		/// sets or dictionaries may miss.
+		/// Names compare case-insensitively, and GetHashCode uses the same case-insensitive
+		/// comparison, so "Note"/Entry and "note"/Entry are Equals and hash alike.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
@@ -314,7 +313,7 @@ namespace RentaZo.Termbase.Common.Server.CsvImport
 		}
 
 		public override int GetHashCode()
-			=> (Name + Level.ToString()).GetHashCode();
+			=> unchecked(StringComparer.CurrentCultureIgnoreCase.GetHashCode(Name ?? string.Empty) * 31 + Level.GetHashCode());
 
 		/// <summary>
 		/// Maps the definition scope onto a level; any scope other than Entry, Language or Term
