@@ -387,12 +387,14 @@ namespace RentaZo.Termbase.Common
                         {
                             span += "<a rel='nofollow' href='#' class='image-placeholder' data-image='" + WebUtility.HtmlEncode(getImageLink(tbImageSatProxy.RecommendedFilename)) + "'>" + HTMLEncodingHelper.EscapeHtml(metaName) + "</a>";
 
-                            Image image = Image.FromStream(tbImageSatProxy.Data.ImageBytes);
-                            Bitmap im = GetImageAsThumbnail(image);
-                            System.Drawing.ImageConverter imgCon = new ImageConverter();
-                            // convert to base64string
-                            byte[] imageBytes = (byte[])imgCon.ConvertTo(im, typeof(byte[]));
-                            imageList.Add(new ThumbnailInfo(tbImageSatProxy.RecommendedFilename, Convert.ToBase64String(imageBytes), mi.Name));
+                            using (Image image = Image.FromStream(tbImageSatProxy.Data.ImageBytes))
+                            using (Bitmap im = GetImageAsThumbnail(image))
+                            {
+                                System.Drawing.ImageConverter imgCon = new ImageConverter();
+                                // convert to base64string
+                                byte[] imageBytes = (byte[])imgCon.ConvertTo(im, typeof(byte[]));
+                                imageList.Add(new ThumbnailInfo(tbImageSatProxy.RecommendedFilename, Convert.ToBase64String(imageBytes), mi.Name));
+                            }
                         }
                         else
                         {
