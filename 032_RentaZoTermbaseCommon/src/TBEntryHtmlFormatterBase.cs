@@ -675,8 +675,9 @@ namespace RentaZo.Termbase.Common
                     s = "";
                     foreach( var i in mi.Value.ValueAsObject as int[] )
                         s += i.ToString() + ", ";
-                    // An empty int array leaves s as "", and Substring(0, -2) then throws.
-                    s = s.Substring( 0, s.Length - 2 );
+                    // An empty int array leaves s as "", which is kept as it is.
+                    if( s.Length >= 2 )
+                        s = s.Substring( 0, s.Length - 2 );
                 }
                 else if ( mi.Value is TBImageValue)
                 {
@@ -748,6 +749,8 @@ namespace RentaZo.Termbase.Common
                 thumb = new System.Drawing.Bitmap( originalImage, desiredWidthAndHeight, image.Height * desiredWidthAndHeight / image.Width );
             else
                 thumb = new System.Drawing.Bitmap( originalImage, image.Width * desiredWidthAndHeight / image.Height, desiredWidthAndHeight );
+
+            originalImage.Dispose();
 
             return thumb;
         }
