@@ -237,7 +237,7 @@ namespace RentaZo.Termbase.Common
 				// highlights nothing.
 				if (i == termIdxToHilite)
 				{
-					sb.Append("<span style='background-color: #d7dee6;'>$" + termText + "</span>");
+					sb.Append("<span style='background-color: #d7dee6;'>" + termText + "</span>");
 				}
 				else
 				{
@@ -324,23 +324,24 @@ namespace RentaZo.Termbase.Common
 					if (categoryName == "image")
 					{
 						sb.Append(RenderMedia("../img/ico-image.gif",
-							"~/ShowImage.ashx?id=" + satelliteProxy.RecommendedFilename, metaName));
+							"~/ShowImage.ashx?id=" + WebUtility.UrlEncode(satelliteProxy.RecommendedFilename), metaName));
 
 						//make thumbnails from the picture
-						Image img = Image.FromStream(satelliteProxy.Data.ImageBytes);
-
+						using (Image img = Image.FromStream(satelliteProxy.Data.ImageBytes))
 						//make thumbnails
-						Bitmap thumb = GetImageAsThumbnail(img);
-						ImageConverter converter = new ImageConverter();
-						// ImageConverter gives the bitmap's encoded bytes; they are Base64-encoded
-						// so the thumbnail can be placed inline as a data URI.
-						Byte[] strm = (Byte[]) converter.ConvertTo(thumb, typeof(Byte[]));
-						imageList.Add(new ThumbnailInfo(satelliteProxy.RecommendedFilename, Convert.ToBase64String(strm),
-							mi.Name));
+						using (Bitmap thumb = GetImageAsThumbnail(img))
+						{
+							ImageConverter converter = new ImageConverter();
+							// ImageConverter gives the bitmap's encoded bytes; they are Base64-encoded
+							// so the thumbnail can be placed inline as a data URI.
+							Byte[] strm = (Byte[]) converter.ConvertTo(thumb, typeof(Byte[]));
+							imageList.Add(new ThumbnailInfo(satelliteProxy.RecommendedFilename, Convert.ToBase64String(strm),
+								mi.Name));
+						}
 					}
 					else
 					{
-						sb.Append(RenderMedia("../img/ico-media.gif", "~/DownloadFile.ashx?id=" + satelliteProxy.RecommendedFilename,
+						sb.Append(RenderMedia("../img/ico-media.gif", "~/DownloadFile.ashx?id=" + WebUtility.UrlEncode(satelliteProxy.RecommendedFilename),
 							metaName));
 					}
 
