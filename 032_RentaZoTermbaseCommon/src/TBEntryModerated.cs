@@ -97,9 +97,9 @@ namespace RentaZo.Termbase.Common {
 
 		public TBEntry GetView(string user) {
 			TBEntry result = Current.Clone();
-			// Modifications must not be empty here, since the Modifications property would give
-			// null but this loop reads the field directly.
-			foreach (TBEntryAtomicModification mod in modifications) {
+			// The field is read directly rather than the Modifications property; a null field
+			// means there are no pending changes.
+			if (modifications != null) foreach (TBEntryAtomicModification mod in modifications) {
 				// Only the given user's pending changes are laid over the accepted entry.
 				if (mod.Modifier == user) AcceptStatic(result, mod);
 			}
