@@ -165,7 +165,7 @@ namespace RentaZo.Termbase.Common
       clone.EditAccessURL = this.EditAccessURL;
       clone.IsIntact = this.IsIntact;
 
-      clone.LanguageNewDefaultOptions = this.LanguageNewDefaultOptions;
+      clone.LanguageNewDefaultOptions = new List<LanguageSettings>(this.LanguageNewDefaultOptions);
       clone.LastModified = LastModified;
       clone.NumberOfEntries = NumberOfEntries;
       clone.MasterServerUrl = MasterServerUrl;
@@ -388,7 +388,7 @@ namespace RentaZo.Termbase.Common
       target.RestrictedProjectId = RestrictedProjectId;
       target.IsQTerm = IsQTerm;
       target.EditAccessURL = EditAccessURL;
-      target.LanguageNewDefaultOptions = LanguageNewDefaultOptions;
+      target.LanguageNewDefaultOptions = new List<LanguageSettings>(LanguageNewDefaultOptions);
       target.LastModified = LastModified;
       target.NumberOfEntries = NumberOfEntries;
       target.MasterServerUrl = MasterServerUrl;
