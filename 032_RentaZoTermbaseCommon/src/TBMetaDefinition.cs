@@ -110,12 +110,12 @@ namespace RentaZo.Termbase.Common
         }
 
         /// <summary>
-        /// The default value is cloned when present, but the allowed-values list is passed by
-        /// reference, so the clone and the original share one list.
+        /// The default value is cloned when present, and the allowed-values list is copied, so the
+        /// clone and the original each have their own list.
         /// </summary>
         public override TBMetaDefinition Clone()
         {
-            return new TBValueSetMetaDefinition(id, name, scope, builtIn, readOnly, description, unique, required, defaultValue != null ? defaultValue.Clone() : null, allowedValues, deleted);
+            return new TBValueSetMetaDefinition(id, name, scope, builtIn, readOnly, description, unique, required, defaultValue != null ? defaultValue.Clone() : null, allowedValues != null ? new List<string>(allowedValues) : null, deleted);
         }
     }
 
