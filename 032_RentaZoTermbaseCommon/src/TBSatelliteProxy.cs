@@ -137,6 +137,7 @@ namespace RentaZo.Termbase.Common
 				if (data is TData castResource)
 				{
 					this.data = castResource;
+					missingResource = false;
 				}
 				else
 				{
