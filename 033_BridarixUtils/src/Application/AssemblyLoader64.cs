@@ -28,6 +28,7 @@ namespace Bridarix.Utils.Application
         /// </summary>
         public static void InitForProduct(HardWiredProduct hwp, bool handleAssemblyResolve = true, string basePath = null)
         {
+            AssemblyLoader64.basePath = basePath;
             string prodRelPath = hwp == HardWiredProduct.CP ? "Connectors" : "";
 
             string bitProcessRelDir = @"x86\";
