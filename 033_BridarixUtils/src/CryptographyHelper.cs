@@ -44,7 +44,8 @@ namespace Bridarix.Utils
         while (offset < cipheredBytes.Length
           && (read = decryptionStream.Read(cipheredBytes, offset, cipheredBytes.Length - offset)) > 0)
           offset += read;
-        // The buffer keeps its full input length, so any unused tail stays as zero bytes.
+        // The buffer is trimmed to the bytes actually read, so no unused tail remains.
+        System.Array.Resize(ref cipheredBytes, offset);
         return cipheredBytes;
       }
     }
