@@ -102,13 +102,13 @@ namespace Bridarix.Utils.Diagnostics
             // Migration is checked first because a migration name also contains SERVER, and the
             // server search skips migration logs.
             if (sourcePattern.Contains(MIGRATION))
-                sourceCandidate = allLogs.Find(n => n.Contains(MIGRATION));
+                sourceCandidate = allLogs.Find(n => n.ToUpper().Contains(MIGRATION));
 
             if (sourceCandidate == null && sourcePattern.Contains(SERVER))
-                sourceCandidate = allLogs.Find(n => n.Contains(SERVER) && !n.Contains(MIGRATION));
+                sourceCandidate = allLogs.Find(n => n.ToUpper().Contains(SERVER) && !n.ToUpper().Contains(MIGRATION));
 
             if (sourceCandidate == null && sourcePattern.Contains(EXECUTION))
-                sourceCandidate = allLogs.Find(n => n.Contains(EXECUTION));
+                sourceCandidate = allLogs.Find(n => n.ToUpper().Contains(EXECUTION));
 
             if (sourceCandidate != null && TrySourceExists(eventLogProvider, sourceCandidate))
                 newSourceName = sourceCandidate;
