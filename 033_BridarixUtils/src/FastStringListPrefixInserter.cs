@@ -64,16 +64,16 @@ namespace Bridarix.Utils
 							for (int nameIndex = 2; nameIndex < fileName.Length; ++nameIndex) {
 								// Compares characters 2 onward of the candidate against the text
 								// after the key chars; text[i] is the third char after the quote.
-								if (fileName[nameIndex] != text[i + nameIndex - 2]) {
+								if (i + nameIndex - 2 >= text.Length || fileName[nameIndex] != text[i + nameIndex - 2]) {
 									match = false;
 									break;
 								}
 							}
 
-							// Every matching entry appends the folder, so duplicate entries in the
-							// list prefix it more than once.
+							// The first matching entry appends the folder, and only once.
 							if (match) {
 								buffer.Append(this.baseDirectory);
+								break;
 							}
 						}
 					}
@@ -82,12 +82,12 @@ namespace Bridarix.Utils
 				thisChar = thisPlus1Char;
 				thisPlus1Char = thisPlus2Char;
 			}
-			// Flushes the two lagging characters; the buffer starts with a leading space from the
-			// initial thisChar.
+			// Flushes the two lagging characters; the two placeholder characters at the start of
+			// the buffer are dropped on return.
 			buffer.Append(thisChar);
 			buffer.Append(thisPlus1Char);
 
-			return buffer.ToString();
+			return buffer.ToString(2, buffer.Length - 2);
 		}
 
 		private static string resolvePercentageEscapes(string text)
