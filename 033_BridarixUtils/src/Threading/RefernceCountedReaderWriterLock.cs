@@ -30,7 +30,7 @@ namespace Bridarix.Utils.Threading
 		{
 			get
 			{
-				return this.referenceCount < 1;
+				return this.referenceCount > 0;
 			}
 		}
 
