@@ -63,12 +63,20 @@ namespace Bridarix.Utils.Utils
                     throw new Win32Exception(Marshal.GetLastWin32Error());
                 }
 
-                WindowsIdentity identity = new WindowsIdentity(token);
-                context = identity.Impersonate();
+                using (WindowsIdentity identity = new WindowsIdentity(token))
+                {
+                    context = identity.Impersonate();
+                }
             }
             catch (Exception ex)
             {
                 Log.WriteError("There was an error during entering into the impersonation context", ex);
+                if (token != IntPtr.Zero)
+                {
+                    CloseHandle(token);
+                    token = IntPtr.Zero;
+                }
+                throw;
             }
         }
 
