@@ -19,16 +19,19 @@ namespace Bridarix.Utils.Utils
 						double checkVersion = double.Parse(numberPartArray[0]);
 						if (numberPartArray.Length > 1) {
 							double tempDouble = double.Parse(numberPartArray[1]);
-							// Minor numbers such as 10 become 1.0 here, not 0.1, because the loop
-							// only runs while above 1.
-							while (tempDouble > 1) {
+							// Minor numbers are scaled until below 1, so 1 and 10 both become 0.1
+							// here.
+							while (tempDouble >= 1) {
 								tempDouble = tempDouble / 10f;
 							}
 
 							checkVersion = checkVersion + tempDouble;
 						}
 
-						int checkServicePack = Convert.ToInt32(rootKey.OpenSubKey(versionName).GetValue("SP", 0));
+						int checkServicePack;
+						using (RegistryKey versionKey = rootKey.OpenSubKey(versionName)) {
+							checkServicePack = Convert.ToInt32(versionKey.GetValue("SP", 0));
+						}
 						// Exact double comparison, so the requested version must be written the
 						// same way, e.g. 3.5.
 						if (checkVersion == version) {
