@@ -92,7 +92,8 @@ internal class CustomIdentityVerifier : IdentityVerifier
 
                 //If the hostName obtained from server is a wild card, i.e.ends with what is retrieved from cert, match found
                 if (hostName.Length > certHostName.Length
-                    && hostName.EndsWith(certHostName, System.StringComparison.InvariantCultureIgnoreCase))
+                    && hostName.EndsWith(certHostName, System.StringComparison.InvariantCultureIgnoreCase)
+                    && hostName.Substring(0, hostName.Length - certHostName.Length).IndexOf('.') < 0)
                 {
                     return true;
                 }
