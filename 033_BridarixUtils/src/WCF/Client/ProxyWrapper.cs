@@ -61,6 +61,8 @@ namespace Bridarix.Utils.WCF.Client
 		private SecureClientConnectionContext secureClientConnectionContext;
 		private ThreadSafeTimestamp timeStamp = new ThreadSafeTimestamp();
 		private bool isUsed = false;
+		private int useCount = 0;
+		private IClientChannel openingProxy;
 
 		public ProxyWrapper(ChannelManager<TContract>.ChannelKey channelKey, IProxyWrapperPolicy policy, IWCFPolicy wcfPolicy,
 			InstanceContext instanceContextIfDuplex = null, SecureClientConnectionContext secureClientConnectionContext = null)
@@ -97,7 +99,7 @@ namespace Bridarix.Utils.WCF.Client
 		/// </summary>
 		void ILifecycleManaged.TryClose()
 		{
-			if (this.isUsed)
+			if (Thread.VolatileRead(ref this.useCount) > 0)
 				return;
 			safeClose(TimeSpan.FromSeconds(3));
 		}
@@ -136,12 +138,13 @@ namespace Bridarix.Utils.WCF.Client
 
 		void ISupportActivity.BeginUse()
 		{
+			Interlocked.Increment(ref this.useCount);
 			this.isUsed = true;
 		}
 
 		void ISupportActivity.EndUse()
 		{
-			this.isUsed = false;
+			this.isUsed = Interlocked.Decrement(ref this.useCount) > 0;
 		}
 
 		private void ensureProxy()
@@ -325,12 +328,14 @@ namespace Bridarix.Utils.WCF.Client
 				this.isOpening = true;
 				try
 				{
-					this.beginOpenAR = this.wcfProxy.BeginOpen((AsyncCallback) null, (object) null);
+					this.openingProxy = this.wcfProxy;
+					this.beginOpenAR = this.openingProxy.BeginOpen((AsyncCallback) null, (object) null);
 				}
 				catch (Exception ex)
 				{
 					this.isOpening = false;
 					this.beginOpenAR = (IAsyncResult) null;
+					this.openingProxy = null;
 					throw;
 				}
 			}
@@ -339,12 +344,13 @@ namespace Bridarix.Utils.WCF.Client
 				throw new TimeoutException("Timeout!");
 			try
 			{
-				this.wcfProxy.EndOpen(this.beginOpenAR);
+				this.openingProxy.EndOpen(this.beginOpenAR);
 			}
 			finally
 			{
 				this.isOpening = false;
 				this.beginOpenAR = (IAsyncResult) null;
+				this.openingProxy = null;
 			}
 		}
 
