@@ -55,9 +55,9 @@ namespace Bridarix.Utils.WCF.Server
 				// Only applies when some HTTP endpoint is enabled and uses HTTPS.
 				if(endpoints.Any(e => e is HttpEndpoint && (e as HttpEndpoint).Enabled && (e as HttpEndpoint).UseHttps))
                 {
-                    // Takes the first HttpEndpoint even if it is not the enabled HTTPS one matched
-                    // above; that first endpoint is the one replaced.
-                    var httpEndpoint = endpoints.OfType<HttpEndpoint>().First();
+                    // Takes the first enabled HTTPS endpoint matched above; that endpoint is the
+                    // one replaced.
+                    var httpEndpoint = endpoints.OfType<HttpEndpoint>().First(e => e.Enabled && e.UseHttps);
 					var newEndpoints = new List<Endpoint>();
 					
 					if(!skipWebSocketEndpoints)
