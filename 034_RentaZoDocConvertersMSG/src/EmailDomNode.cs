@@ -151,7 +151,9 @@ namespace RentaZo.DocConverters.MSG
                 }
                 // The cast assumes every child derives from EmailDomNodeBase. The ref flag lets a
                 // body found deep in the tree stop the scan at every level.
-                textNodes.AddRange((node as EmailDomNodeBase).TextNodesInBodyOrAllTextNodes(ref foundBody));
+                var childTextNodes = (node as EmailDomNodeBase).TextNodesInBodyOrAllTextNodes(ref foundBody);
+                if (foundBody) { textNodes.Clear(); }
+                textNodes.AddRange(childTextNodes);
             }
 
             return textNodes;
@@ -179,7 +181,9 @@ namespace RentaZo.DocConverters.MSG
                     return textNodes;
                     //HTML文書のbody要素（すべての表示されるコンテンツを含んでいる）を見つけたらDescendantのTextnodesのみを、テキストノードのリストに含める。
                 }
-                textNodes.AddRange((node as EmailDomNodeBase).TextNodesInBodyOrAllTextNodes(ref isBody));
+                var childTextNodes = (node as EmailDomNodeBase).TextNodesInBodyOrAllTextNodes(ref isBody);
+                if (isBody) { textNodes.Clear(); }
+                textNodes.AddRange(childTextNodes);
             }
 
             return textNodes;
