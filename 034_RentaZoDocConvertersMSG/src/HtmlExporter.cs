@@ -104,9 +104,8 @@ namespace RentaZo.DocConverters.MSG
                     targetTexts.AddRange(getTargetTexts(tempTargetPath, labelMappings, threadFirstLabel));
                 }
                 emailPiece++;   // count pieces of one external mail formatting
-                // Progress is set to i after the part, so it reaches MaxProgress minus one at the
-                // end.
-                docExportInfo.ProgressListener.CurrentProgress = i;
+                // Progress is set to i + 1 after the part, so it reaches MaxProgress at the end.
+                docExportInfo.ProgressListener.CurrentProgress = i + 1;
             }
 
             subFilterExportResult.TargetTexts.AddRange(targetTexts);
@@ -139,9 +138,9 @@ namespace RentaZo.DocConverters.MSG
             // Text starts right after the opening section tag for the first label; if that tag is
             // missing, IndexOf gives -1 and the start lands at the tag length minus one.
             int startIndex = html.IndexOf(string.Format("<section id=\"mmqlabel-{0}\">", threadFirstLabel)) + (string.Format("<section id=\"mmqlabel-{0}\">", threadFirstLabel)).Length;
-            // Ends one character before the first closing section tag in the file, so only the
-            // first section's content is taken.
-            int endIndex = html.IndexOf("</section>") - 1;
+            // Ends one character before the first closing section tag after the start, so only
+            // that section's content is taken.
+            int endIndex = html.IndexOf("</section>", startIndex) - 1;
 
             var actualLabel = threadFirstLabel;
             var mapping = labelMappings.FirstOrDefault(m => m.MainFilterLabel == threadFirstLabel);
