@@ -63,9 +63,7 @@ namespace RentaZo.DocConverters.MSG
             }
             set
             {
-                // Copies into the existing instance, as HtmlConfiguration does. After a load that
-                // lacked the plain-text attribute the field is null, and this call then throws
-                // NullReferenceException.
+                // Copies into the existing instance, as HtmlConfiguration does.
                 plainTextConfiguration.CopyData(value);
             }
         }
@@ -911,11 +909,8 @@ namespace RentaZo.DocConverters.MSG
                 }
                 else
                 {
-                    // When the attribute is absent the HTML settings become null rather than
-                    // keeping their defaults. HtmlConfiguration, TagList and GetInlineTagsInfo use
-                    // the field without a null check, and SaveDataContent then leaves the
-                    // attribute out.
-                    this.htmlConfiguration = null;
+                    // When the attribute is absent the HTML settings keep their current values.
+                    this.htmlConfiguration = this.htmlConfiguration ?? new HTMLFilterConfiguration();
                 }
 
                 if (reader.MoveToAttribute(Att_plainTextConfig))
@@ -937,10 +932,8 @@ namespace RentaZo.DocConverters.MSG
                 }
                 else
                 {
-                    // When the attribute is absent the plain-text settings become null.
-                    // SaveDataContent then leaves the attribute out, and the next CopyData into
-                    // this instance creates fresh settings.
-                    this.plainTextConfiguration = null;
+                    // When the attribute is absent the plain-text settings keep their current values.
+                    this.plainTextConfiguration = this.plainTextConfiguration ?? new PlainTextFilterConfiguration();
                 }
             }
         }
@@ -1069,8 +1062,7 @@ namespace RentaZo.DocConverters.MSG
 
         public override List<TagDefinitionElement> GetInlineTagsInfo()
         {
-            // Inline tag definitions come only from the HTML settings, so this throws after a load
-            // that nulled them.
+            // Inline tag definitions come only from the HTML settings.
             TagDefinitionConverter converter = new TagDefinitionConverter(htmlConfiguration);
             return converter.GetTagDefinition().TagList.ToList();
         }
