@@ -147,14 +147,14 @@ namespace RentaZo.DocConverters.MSG
                 // Unicode MAPI form, while the file maker gets the loaded MailMessage.
                 mapiMessage = MapiMessage.FromMailMessage(outlookMailMessage, MapiConversionOptions.UnicodeFormat);
             }
-            catch (Exception e1)
+            catch (Exception)
             {
                 if (pbio.ProgressListener != null)
                 {
                     pbio.ProgressListener.LogError(RentaZoResourceManager.Instance.GetString("MSGConverter.FileOpenFailed.Error"));
                 }
-                // Rethrowing with "throw e1" resets the stack trace to this line.
-                throw e1;
+                // Rethrowing with "throw" keeps the original stack trace.
+                throw;
             }
 
             // Attachments must be written to their task folders before the sub-filter import
