@@ -91,7 +91,7 @@ namespace RentaZo.DocConverters.MSG
                     // before it ends.
                     targetTexts.AddRange(getTargetTexts(tempTargetPath, labelMappings, threadFirstLabel));
                 }
-                docExportInfo.ProgressListener.CurrentProgress = i;
+                docExportInfo.ProgressListener.CurrentProgress = i + 1;
             }
 
             subFilterExportResult.TargetTexts.AddRange(targetTexts);
@@ -127,12 +127,14 @@ namespace RentaZo.DocConverters.MSG
             var currentLabelMappings = labelMappings.Where(mapping => mapping.MainFilterLabel == actualLabel);
 
             var targetTexts = new List<SectionExportResult>();
-            // Line n belongs to label threadFirstLabel + n: lines for labels 5, 6, 7 come out as
-            // lines 0, 1, 2.
+            // Lines belong to consecutive labels from threadFirstLabel, skipping labels with no
+            // sub-filter label: lines for labels 5, 6, 7 come out as lines 0, 1, 2.
             for (var i = 0; i < lines.Length; i++)
             {
                 // Throws if consecutive labels run past the mappings, that is, when there are more
                 // lines than labels.
+                while (labelMappings.Any(m => m.MainFilterLabel == actualLabel && m.FirstSubFilterLabel == -1))
+                    actualLabel++;
                 var mapping = labelMappings.First(m => m.MainFilterLabel == actualLabel);
                 var textWithTheSameMapping =
                     targetTexts.FirstOrDefault(t => t.LabelMapping.MainFilterLabel == actualLabel);
