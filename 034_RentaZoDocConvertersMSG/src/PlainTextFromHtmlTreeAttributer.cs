@@ -82,6 +82,7 @@ namespace RentaZo.DocConverters.MSG
 					}
 					else if (hits.Count == 1) //single hit
 					{
+						type = hits[0].Type;
 						var nodes = plainTextTree.RootNode.DescendantNodes.Where(n => (n as HtmlTextNode).LineIndexInSource == currentIndex).Select(n => n as HtmlTextNode).ToList();
 						if (nodes.Count > 0)
 						{
