@@ -79,11 +79,10 @@ namespace RentaZo.DocConverters.MSG
                 {
                     int lastPartOrItself = i;
                     // Extends the run while the following nodes are also newly created; the
-                    // lookahead indexes one past the current end, so a run of new nodes must be
-                    // followed by another node in the list.
-                    for (HtmlTextNode nextNode = (HtmlTextNode)plainTextTree.RootNode.DescendantNodes[lastPartOrItself + 1];
-                                      nextNode.IsNewlyCreated;
-                                      nextNode = (HtmlTextNode)plainTextTree.RootNode.DescendantNodes[lastPartOrItself + 1])
+                    // lookahead stops at the end of the list.
+                    for (int next = lastPartOrItself + 1;
+                                      next < plainTextTree.RootNode.DescendantNodes.Count && ((HtmlTextNode)plainTextTree.RootNode.DescendantNodes[next]).IsNewlyCreated;
+                                      next++)
                     {
                         lastPartOrItself++;
                     }
@@ -110,7 +109,7 @@ namespace RentaZo.DocConverters.MSG
                             State = origTextNode.State,
                             BeginningIndex = htn.BeginningIndex,
                             EndingIndex = htn.EndingIndex,
-                            Name = string.Format("TextNode{0}", i + lastPartOrItself - 1),
+                            Name = string.Format("TextNode{0}", j),
                             Value = htn.Value,
                             LineIndexInSource = origTextNode.LineIndexInSource,
                             ContentType = htn.ContentType,
