@@ -263,9 +263,9 @@ namespace RentaZo.DocConverters.MSG
                             plainTextTree.RootNode.DescendantNodes.Remove(textNodeLine);
 
                             List<TextNode> twoOrMoreNodes = new List<TextNode>();
-                            // lineFound keeps the order fields are scanned in (From, Sent, To, Cc,
-                            // BCC, Subject). Slice lengths are differences of start offsets taken
-                            // in that order.
+                            // lineFound is ordered by start offset in the line. Slice lengths are
+                            // differences of start offsets taken in that order.
+                            lineFound = lineFound.OrderBy(lh => lh.StartIndexInLine).ToList();
                             HeaderScanInfo prevInfo = lineFound[0];
                             int modulusIndex = 0;
                             int lenHeader = 0;
@@ -280,7 +280,7 @@ namespace RentaZo.DocConverters.MSG
                                     ParentNode = textNodeLine.ParentNode,
                                     State = textNodeLine.State,
                                     BeginningIndex = textNodeLine.BeginningIndex + prevInfo.StartIndexInLine,
-                                    EndingIndex = textNodeLine.BeginningIndex + prevInfo.StartIndexInLine + lenHeader - 1 + 2,
+                                    EndingIndex = textNodeLine.BeginningIndex + prevInfo.StartIndexInLine + lenHeader - 1,
                                     Name = $"TextNode{(act + modulusIndex - 1)}",
                                     Value = newValue,
                                     LineIndexInSource = act,
@@ -386,7 +386,7 @@ namespace RentaZo.DocConverters.MSG
                 ParentNode = nodeWithPhrase.ParentNode,
                 State = nodeWithPhrase.State,
                 BeginningIndex = beforePhraseNode.EndingIndex + 1,
-                EndingIndex = nodeWithPhrase.EndingIndex + 1 + phraseIn.PhraseInSubject.Length - 1,
+                EndingIndex = beforePhraseNode.EndingIndex + 1 + phraseIn.PhraseInSubject.Length - 1,
                 Name = nodeWithPhrase.Name,
                 Value = phraseIn.PhraseInSubject,
                 LineIndexInSource = nodeWithPhrase.LineIndexInSource,
@@ -398,7 +398,7 @@ namespace RentaZo.DocConverters.MSG
                 ParentNode = nodeWithPhrase.ParentNode,
                 State = nodeWithPhrase.State,
                 BeginningIndex = phraseNode.EndingIndex + 1,
-                EndingIndex = phraseNode.EndingIndex + 1 + phraseIn.AfterPhrase.Length - 1 + 2,
+                EndingIndex = nodeWithPhrase.EndingIndex,
                 Name = nodeWithPhrase.Name,
                 Value = phraseIn.AfterPhrase,
                 LineIndexInSource = nodeWithPhrase.LineIndexInSource,
