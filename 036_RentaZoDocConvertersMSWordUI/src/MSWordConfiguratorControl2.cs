@@ -585,7 +585,6 @@ namespace RentaZo.DocConverters.MSWord.UI
 		protected void listViewStyles_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			button2.Enabled = (listViewStyles.SelectedIndices.Count == 1);
-			OnChanged(sender, e);
 		}	// listViewStyles_SelectedIndexChanged
 		protected System.Windows.Forms.CheckBox checkBox10;
 		protected System.Windows.Forms.ListView listViewStyles;
@@ -708,6 +707,8 @@ namespace RentaZo.DocConverters.MSWord.UI
 			this.checkBox11.Checked = this.converter.SaveRtfWithWord;
 			this.checkBox14.Checked = this.converter.ImportHiddenText;
 			this.chk_Aspose.Checked = this.converter.UseAsposeForConversions;
+			this.rbLegacyImport.Checked = this.converter.ImportType == MSWordConverterConfiguration.MSWordImportType.DOC;
+			this.rbDocxImport.Checked = this.converter.ImportType == MSWordConverterConfiguration.MSWordImportType.DOCX;
 
 			showSelectedControl();
 			ResetChanged();
