@@ -144,9 +144,9 @@ namespace RentaZo.Muse.Engine {
       float notyx = xFreq - xyFreq;
       float notxy = yFreq - xyFreq;
       float notxnoty = elementCount - xFreq - yFreq + xyFreq;
-      // The product is zero whenever any cell is zero. The division in the next line then gives an
-      // infinity or NaN, not a bounded value.
+      // The product is zero whenever any cell is zero. The score is then zero, as phi is undefined.
       double phiVal = Math.Sqrt(xyFreq * notxnoty * notyx * notxy);
+      if (phiVal == 0) return 0;
       phiVal = (xyFreq * notxnoty - notyx * notxy) / phiVal;
       // Phi lies in [-1, 1], so this multiplier is what lets the integer result be nonzero at all.
       phiVal = phiVal * 3;
@@ -201,9 +201,9 @@ namespace RentaZo.Muse.Engine {
       double common = (xFreq * (double)yFreq) / elementCount;
       double tmiVal = (xyFreq / (double)elementCount) * Math.Log(xyFreq / common);
       common = (xFreq * (double)(elementCount - yFreq)) / elementCount;
-      tmiVal += (notyx / (double)elementCount) * Math.Log(notyx / common);
+      if (notyx > 0) tmiVal += (notyx / (double)elementCount) * Math.Log(notyx / common);
       common = (yFreq * (double)(elementCount - xFreq)) / elementCount;
-      tmiVal += (notxy / (double)elementCount) * Math.Log(notxy / common);
+      if (notxy > 0) tmiVal += (notxy / (double)elementCount) * Math.Log(notxy / common);
       common = ((elementCount - xFreq) * (double)(elementCount - yFreq)) / elementCount;
       tmiVal = tmiVal + (notxnoty / (double)elementCount) * Math.Log(notxnoty / common);
 
