@@ -329,7 +329,7 @@ namespace RentaZo.Muse.Engine
                     }
 
                     int score = comparator.GetScore(srcExpressions[trgCode].frequency,
-                                                    trgExpressions[targetExpCode].frequency, normalizedOccurrences);
+                                                    notNormalizedOccurencesTarget, normalizedOccurrences);
 
                     // A pair is kept only when the comparator gives a positive score and the pair
                     // was seen in at least minimumSupport rows.
