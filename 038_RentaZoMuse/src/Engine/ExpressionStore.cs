@@ -310,7 +310,7 @@ namespace RentaZo.Muse.Engine
             {
                 MyExpression me = myExpressions[ks.keyInOriginal];
                 processedFrequency += me.frequency;
-                logStream.Write(me.frequency.ToString() + ";" + (processedFrequency * 100 / allFrequency).ToString() + "%;" + me.text + ";");
+                logStream.Write(me.frequency.ToString() + ";" + ((long)processedFrequency * 100 / allFrequency).ToString() + "%;" + me.text + ";");
 
                 // Assumes the occurrence list holds at least frequency entries.
                 for (int i = 0; i < me.frequency; i++)
