@@ -613,13 +613,13 @@ namespace RentaZo.Muse.Engine
         public void DumpResults(System.IO.TextWriter logStream)
         {
             logStream.WriteLine();
-            logStream.WriteLine(string.Format("Word processing completed in {0}.{1}s.",
+            logStream.WriteLine(string.Format("Word processing completed in {0}.{1:D3}s.",
                     wordProcessingTime / 1000, wordProcessingTime % 1000));
             logStream.WriteLine(string.Format("Word processing memory usage {0:f2} MB.", (float)wordProcessingMemoryMB));
-            logStream.WriteLine(string.Format("Expression processing completed in {0}.{1}s.",
+            logStream.WriteLine(string.Format("Expression processing completed in {0}.{1:D3}s.",
                     expressionProcessingTime / 1000, expressionProcessingTime % 1000));
             logStream.WriteLine(string.Format("Word and expression processing memory usage {0:f2} MB.", (float)expressionProcessingMemoryMB));
-            logStream.WriteLine(string.Format("Correlation processing completed in {0}.{1}s.",
+            logStream.WriteLine(string.Format("Correlation processing completed in {0}.{1:D3}s.",
                     correlationProcessingTime / 1000, correlationProcessingTime % 1000));
             logStream.WriteLine(string.Format("Word, expression and correlation processing memory usage {0:f2} MB.", (float)correlationProcessingMemoryMB));
         }
