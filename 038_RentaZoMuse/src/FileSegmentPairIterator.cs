@@ -31,8 +31,8 @@ namespace RentaZo.Muse
     public int ReadProgressTenthPercent
     {
       // Reports progress in tenths of a percent, e.g. position 250 of length 1000 gives 250; an
-      // empty file divides by zero.
-      get { return (int)(fs.Position * 1000 / fs.Length); }
+      // empty file reports complete.
+      get { return fs.Length == 0 ? 1000 : (int)(fs.Position * 1000 / fs.Length); }
     }
 
     public IEnumerable<SegmentPair> GetSegPairs()
