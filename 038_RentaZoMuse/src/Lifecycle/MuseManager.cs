@@ -346,13 +346,16 @@ namespace RentaZo.Muse.Lifecycle
                 var result = new List<MuseInfo>();
                 foreach (var dir in Directory.GetDirectories(ResourceBaseDir))
                 {
-                    // Set only after GetInfo succeeds, so an ArgumentException raised later by Add
-                    // is reported as a duplicate GUID rather than as an unreadable directory.
+                    // Set only after GetInfo succeeds, so the ArgumentException raised for a GUID
+                    // already in the list is reported as a duplicate rather than as an unreadable
+                    // directory.
                     bool infoAcquired = false;
                     try
                     {
                         var info = Muse.GetInfo(dir, true);
                         infoAcquired = true;
+                        if (result.Any(r => r.Guid == info.Guid))
+                            throw new ArgumentException(info.Guid.ToString());
                         result.Add(info);
                     }
                     catch (Exception ex)
