@@ -643,7 +643,7 @@ namespace RentaZo.Muse
 		{
 			// Runs before any lock is taken, so the target folder may be created even when the
 			// export later fails with an exclusion error.
-			IOHelper.EnsureDirExistsForFile(Path.GetDirectoryName(targetFilePath));
+			IOHelper.EnsureDirExistsForFile(targetFilePath);
 			using (threadGuard.GetActivityScope())
 			using (new ExclusionScope(this, true, 1000))
 			{
