@@ -161,8 +161,8 @@ namespace RentaZo.Muse
         }
         else
         {
-          // Passes the store directory as the path that restoreFromBackup deletes and moves into.
-          restoreFromBackup(museDirectory, backupFile);
+          // Passes the data file as the path that restoreFromBackup deletes and moves into.
+          restoreFromBackup(wordStoreFilePath, backupFile);
         }
         throw;
       }
