@@ -99,6 +99,7 @@ namespace RentaZo.DocConverters.WorldServer.UI
 			this.lbRemoveWorldServerXliffRentaZoMapping.LinkClicked += new LinkLabelLinkClickedEventHandler(lbRemoveWorldServerXliffRentaZoMapping_LinkClicked);
 
 			sdlxliffConfigControl = new SDLXLIFFConfigControl();
+			sdlxliffConfigControl.ViewState = this.configuration.commonConfig.SdlxliffConfig;
 			sdlxliffConfigControl.HideGeneralTab();
 			sdlxliffConfigControl.ConfigChanged += new Action(sdlxliffConfigControl_ConfigChanged);
 			sdlxliffConfigControl.Size = pSdlxliffConfig.Size;
@@ -182,11 +183,15 @@ namespace RentaZo.DocConverters.WorldServer.UI
 			}
 
 			cbImportNotesAsComment.Checked = configuration.commonConfig.ImportNotesAsComment;
+			this.rbExportAllCommentsAsNote.Enabled = cbImportNotesAsComment.Checked;
+			this.rbDontChangeOrigNote.Enabled = cbImportNotesAsComment.Checked;
 
 			cbIceMatchesLocked.Checked = configuration.commonConfig.IceMatchLocked;
 			cbProcentMatchesLocked.Checked = configuration.commonConfig.HundredProcMatchLocked;
 
 			cbExportMapStates.Checked = configuration.commonConfig.ExportMapStates;
+			this.dgvExportMapping.Enabled = cbExportMapStates.Checked;
+			this.cbConsiderMetadataChanges.Enabled = cbExportMapStates.Checked;
 			cbConsiderMetadataChanges.Checked = configuration.commonConfig.ConsiderMetadataChanges;
 			cbExportLockedUnlockedStatus.Checked = configuration.commonConfig.ExportLockedUnlockedStatus;
 			cbExportMatchRateOfInsertedMatches.Checked = configuration.commonConfig.ExportMatchRateOfInsertedMatches;
