@@ -411,10 +411,9 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 			List<XmlEntityGroups> entityGroupes = config.GetSupportedEntityGroupes();
 			foreach (ListViewItem item in listEntityGroupes.Items)
 			{
-				// Groups are only checked here, never unchecked, so this assumes the list starts
-				// with every box cleared.
-				if (entityGroupes.Contains((XmlEntityGroups)item.Tag))
-					item.Checked = true;
+				// Each box is set to match the config, so groups shown before are cleared when the
+				// config no longer supports them.
+				item.Checked = entityGroupes.Contains((XmlEntityGroups)item.Tag);
 			}
 		}
 
@@ -1523,6 +1522,7 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 				// subscriptions on it stay valid. The controls are then reloaded.
 				config.CopyData(value);
 				LoadDataFromConfiguration();
+				UpdateImportRuleList();
 				config.Dirty = false;
 				base.ResetChanged();
 			}
@@ -1541,29 +1541,33 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 		/// <summary>Do the reading in the background - MuLiXMLTaglistUpdateProcessForm should handle the rest of the stuff automatically</summary>
 		void RefreshConfigTagList()
 		{
-			MuLiXMLTaglistUpdateProcessForm progressForm = new MuLiXMLTaglistUpdateProcessForm(bgwReadTagLists);
-			progressForm.MaxProgress = config.GetTagListUpdateMaxProgress();
-			// Cancel from the progress form means reading stopped early. The user is told, and the
-			// lists may be incomplete.
-			if (progressForm.ShowDialogWithBackGroundProcess() == DialogResult.Cancel)
+			using (MuLiXMLTaglistUpdateProcessForm progressForm = new MuLiXMLTaglistUpdateProcessForm(bgwReadTagLists))
 			{
-				string messageText = RentaZoResourceManager.Instance.GetString("XmlConfiguratorControl.ReadTagListsInterrupted.Text");
-				string messageCptn = RentaZoResourceManager.Instance.GetString("XmlConfiguratorControl.ParsingInterrupted.Caption");
-				MessageBox.Show(this.ParentForm, messageText, messageCptn, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				progressForm.MaxProgress = config.GetTagListUpdateMaxProgress();
+				// Cancel from the progress form means reading stopped early. The user is told, and the
+				// lists may be incomplete.
+				if (progressForm.ShowDialogWithBackGroundProcess() == DialogResult.Cancel)
+				{
+					string messageText = RentaZoResourceManager.Instance.GetString("XmlConfiguratorControl.ReadTagListsInterrupted.Text");
+					string messageCptn = RentaZoResourceManager.Instance.GetString("XmlConfiguratorControl.ParsingInterrupted.Caption");
+					MessageBox.Show(this.ParentForm, messageText, messageCptn, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				}
 			}
 		}
 
 		/// <summary>Do the reading in the background - MuLiXMLTaglistUpdateProcessForm should handle the rest of the stuff automatically</summary>
 		void RefreshEntityList()
 		{
-			MuLiXMLTaglistUpdateProcessForm progressForm = new MuLiXMLTaglistUpdateProcessForm(bgwReadEntityLists);
-			// The entity read uses the same progress maximum as the tag read.
-			progressForm.MaxProgress = config.GetTagListUpdateMaxProgress();
-			if (progressForm.ShowDialogWithBackGroundProcess() == DialogResult.Cancel)
+			using (MuLiXMLTaglistUpdateProcessForm progressForm = new MuLiXMLTaglistUpdateProcessForm(bgwReadEntityLists))
 			{
-				string messageText = RentaZoResourceManager.Instance.GetString("XmlConfiguratorControl.ReadEntyListsInterrupted.Text");
-				string messageCptn = RentaZoResourceManager.Instance.GetString("XmlConfiguratorControl.ParsingInterrupted.Caption");
-				MessageBox.Show(this.ParentForm, messageText, messageCptn, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				// The entity read uses the same progress maximum as the tag read.
+				progressForm.MaxProgress = config.GetTagListUpdateMaxProgress();
+				if (progressForm.ShowDialogWithBackGroundProcess() == DialogResult.Cancel)
+				{
+					string messageText = RentaZoResourceManager.Instance.GetString("XmlConfiguratorControl.ReadEntyListsInterrupted.Text");
+					string messageCptn = RentaZoResourceManager.Instance.GetString("XmlConfiguratorControl.ParsingInterrupted.Caption");
+					MessageBox.Show(this.ParentForm, messageText, messageCptn, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				}
 			}
 		}
 
@@ -1614,7 +1618,7 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 		private void UpdateImportRuleList()
 		{
 			lbImportRules.Items.Clear();
-			if (config.ImportRules == null)
+			if (config == null || config.ImportRules == null)
 				return;
 			foreach (ImportRule rule in config.ImportRules)
 			{
@@ -1711,6 +1715,7 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 				// After OK the edited list replaces the config's list, even when nothing differs.
 				config.ImportRules = rulebuilderForm.ImportRules;
 			}
+			rulebuilderForm.Dispose();
 			if (changed)
 			{
 				UpdateImportRuleList();
