@@ -274,8 +274,12 @@ namespace RentaZo.DocConverters.MuLiXML.UI
             // Only true entries are returned. Entries taken from oldList are all true, while
             // directories added later are false.
             this.newList = oldCheckedNodesList.Where(pair => pair.Value).Select(pair => pair.Key).ToArray();
-            // Throws when no entry is true, so Close is not reached from here.
-            this.parentDir = this.obtainDeepestParentDirectory(this.newList);
+            // The parent directory is only computed when at least one entry is true.
+            if (this.newList.Length > 0)
+            {
+                this.parentDir = this.obtainDeepestParentDirectory(this.newList);
+            }
+
             this.Close();
         }
 
