@@ -113,7 +113,8 @@ namespace RentaZo.DocConverters.MuLiXML
         public void RemoveHighlight(string xpath)
         {
             if (String.IsNullOrEmpty(xpath)) return;
-            // Matched items go back to Transparent, the default brush of both view models.
+            // Matched items go back to Transparent, the default brush of both view models, and the
+            // remaining highlights are then applied again.
             highlights.Remove(xpath);
             try
             {
@@ -139,6 +140,12 @@ namespace RentaZo.DocConverters.MuLiXML
             }
             catch (Wmhelp.XPath2.XPath2Exception)
             {
+            }
+            List<KeyValuePair<string, int>> remaining = highlights.ToList();
+            highlights.Clear();
+            foreach (KeyValuePair<string, int> entry in remaining)
+            {
+                AddHighlight(entry.Key, entry.Value);
             }
         }
 
@@ -262,7 +269,7 @@ namespace RentaZo.DocConverters.MuLiXML
                     case XmlNodeType.Document:
                         return builder.ToString();
                     case XmlNodeType.Text:
-                        builder.Insert(0, "/text()");
+                        builder.Insert(0, "/text()[" + FindTextIndex(node).ToString() + "]");
                         node = node.ParentNode;
                         break;
                     case XmlNodeType.Comment:
@@ -302,6 +309,23 @@ namespace RentaZo.DocConverters.MuLiXML
                 }
             }
             throw new ArgumentException("Couldn't find element within parent");
+        }
+
+        private static int FindTextIndex(XmlNode text)
+        {
+            int index = 0;
+            bool inRun = false;
+            foreach (XmlNode candidate in text.ParentNode.ChildNodes)
+            {
+                bool isText = candidate.NodeType == XmlNodeType.Text
+                    || candidate.NodeType == XmlNodeType.CDATA
+                    || candidate.NodeType == XmlNodeType.Whitespace
+                    || candidate.NodeType == XmlNodeType.SignificantWhitespace;
+                if (isText && !inRun) index++;
+                inRun = isText;
+                if (candidate == text) return index;
+            }
+            throw new ArgumentException("Couldn't find text within parent");
         }
         /// <summary>
         /// Expanded bubbles through every ancestor TreeViewItem. OriginalSource keeps the work on
