@@ -357,18 +357,20 @@ namespace RentaZo.DocConverters.SDLXLIFF
 					// "sdl:cid" cannot be resolved.
 					nsmgr.AddNamespace("sdl", "http://sdl.com/FileTypes/SdlXliff/1.0");
 					XmlParserContext context = new XmlParserContext(null, nsmgr, "", XmlSpace.Default);
-					XmlReader reader = XmlReader.Create(ms, settings, context);
-					doc.Load(reader);
-
-					IEnumerable<XmlNode> comments = (doc
-						.FirstChild as XmlElement)
-						.GetElementsByTagName("mrk")
-						.Cast<XmlNode>()
-						.Where(el => el.Attributes["mtype"].Value == "x-sdl-comment");
-
-					foreach (XmlElement comment in comments)
+					using (XmlReader reader = XmlReader.Create(ms, settings, context))
 					{
-						CopyCommentFromOldCatalog(comment.GetAttribute("sdl:cid"));
+						doc.Load(reader);
+
+						IEnumerable<XmlNode> comments = (doc
+							.FirstChild as XmlElement)
+							.GetElementsByTagName("mrk")
+							.Cast<XmlNode>()
+							.Where(el => el.Attributes["mtype"].Value == "x-sdl-comment");
+
+						foreach (XmlElement comment in comments)
+						{
+							CopyCommentFromOldCatalog(comment.GetAttribute("sdl:cid"));
+						}
 					}
 				}
 			}
@@ -523,7 +525,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
 				}
 				else
 				{
-					warningHandler.AddDuplicateCommentId(groupedGuid.First().Text);
+					warningHandler.AddDuplicateCommentId(groupedGuid.First().CommentID.ToString());
 				}
 			}	
 		}
