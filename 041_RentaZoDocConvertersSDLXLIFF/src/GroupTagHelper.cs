@@ -106,7 +106,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
 						// The close goes before the previous segment's trailing whitespace. Each
 						// earlier insert has already moved the end point right by one, which is
 						// why insertPoint is advanced after every pair.
-						idx = insertPoint - 1 - metaList[cnt].EndingWsCount;
+						idx = insertPoint - metaList[cnt].EndingWsCount;
 						text.Chars.Insert(idx, SectionChar.CreateITag(t));
 						text.ShiftChangeTrackData(idx, 1);
 						insertPoint++;
@@ -148,7 +148,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
 						// thrown, so FixGroups can report every affected section at once.
 						if (tagStack.Count == 0)
 						{
-							closingTagExceptionHandler.AddClosingTagException(metaList[cnt].PartLabels[cnt].ToString());
+							closingTagExceptionHandler.AddClosingTagException(metaList[cnt].PartLabels[0].ToString());
 						}
 						else
 						{
