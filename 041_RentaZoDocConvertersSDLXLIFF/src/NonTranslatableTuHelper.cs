@@ -303,8 +303,13 @@ namespace RentaZo.DocConverters.SDLXLIFF
                 throw new Exception("Unexpected element found in trans unit info package file!");
             }
 
-            // The loop stops on the list's end tag or at EOF. An element that is only ever listed
-            // as empty and has no end tag would then be read to EOF.
+            // An empty list element has no end tag, so there is nothing more to read.
+            if (reader.IsEmptyElement)
+            {
+                return;
+            }
+
+            // The loop stops on the list's end tag or at EOF.
             while (!reader.EOF && !(reader.NodeType == XmlNodeType.EndElement && reader.LocalName == CascadedLockedTuListText))
             {
                 reader.Read();
@@ -511,9 +516,12 @@ namespace RentaZo.DocConverters.SDLXLIFF
             {
                 foreach (var item in this.cascadedLockedTuList[lockTuId])
                 {
-                    // Add throws if the same nested unit is reachable twice, for example when it
-                    // is shared by two parents or appears under one parent twice.
-                    this.cascadedLockedTusToDuplicate.Add(item, null);
+                    // A nested unit reachable twice, for example when it is shared by two parents
+                    // or appears under one parent twice, is registered only once.
+                    if (!this.cascadedLockedTusToDuplicate.ContainsKey(item))
+                    {
+                        this.cascadedLockedTusToDuplicate.Add(item, null);
+                    }
                     this.LookForCascadedLockedTusToDuplicate(item);
                 }
             }
