@@ -109,9 +109,9 @@ namespace RentaZo.DocConverters.SDLXLIFF
       writer.WriteAttributeString("severity", this.Severity.ToString());
       writer.WriteAttributeString("user", this.User);
       var date = this.Date.AsUtcDateTime().ToString("o", System.Globalization.CultureInfo.InvariantCulture);
-      // The round-trip format of a UTC time ends in "Z". Dropping the last two characters and
+      // The round-trip format of a UTC time ends in "Z". Dropping the last character and
       // appending "+00:00" writes the offset as a number instead.
-      writer.WriteAttributeString("date", date.Substring(0, date.Length - 2) + "+00:00");
+      writer.WriteAttributeString("date", date.Substring(0, date.Length - 1) + "+00:00");
       writer.WriteAttributeString("version", "1.0");
       writer.WriteString(this.Comment);
       // Always writes an explicit end tag, even when the text is empty.
