@@ -101,9 +101,9 @@ namespace RentaZo.DocConverters.SDLXLIFF
                                 }
                                 break;
                             default:
-                                // InnerXml keeps any markup inside the value. A repeated key makes
-                                // Add throw.
-                                sDLXLIFFFormatDefinition.otherValues.Add(item2.GetAttribute("key"), item2.InnerXml);
+                                // InnerText keeps the unescaped text of the value. A repeated key
+                                // makes Add throw.
+                                sDLXLIFFFormatDefinition.otherValues.Add(item2.GetAttribute("key"), item2.InnerText);
                                 break;
                         }
                     }
