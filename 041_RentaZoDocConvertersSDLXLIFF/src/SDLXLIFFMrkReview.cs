@@ -126,9 +126,9 @@ namespace RentaZo.DocConverters.SDLXLIFF
       {
          foreach (SDLXLIFFMrkReview reviewElement in childReviewList)
          {
-            if (Type == ReviewType.FeedbackAdded || Type == ReviewType.FeedbackComment || Type == ReviewType.FeedbackComment)
+            if (Type == ReviewType.FeedbackAdded || Type == ReviewType.FeedbackComment || Type == ReviewType.FeedbackDeleted)
             {
-               if (reviewElement.Type == ReviewType.FeedbackAdded || reviewElement.Type == ReviewType.FeedbackComment || reviewElement.Type == ReviewType.FeedbackComment)
+               if (reviewElement.Type == ReviewType.FeedbackAdded || reviewElement.Type == ReviewType.FeedbackComment || reviewElement.Type == ReviewType.FeedbackDeleted)
                {
                   if (((SDLXLIFFTQAElement)reviewCatalog[reviewElement.ID]).Category == Guid.Empty)
                   {
@@ -385,8 +385,9 @@ namespace RentaZo.DocConverters.SDLXLIFF
             case ReviewType.FeedbackDeleted:
                foreach (XmlNode child in el.ChildNodes)
                {
-                  // Copied as is, so neither index nor character count moves for restored text.
+                  // Copied as is; the index and character count still move for the restored content.
                   parent.AppendChild(child.CloneNode(true));
+                  countRestoredNode(child, reviewHelper);
                }
                break;
             case ReviewType.FeedbackComment:
@@ -400,6 +401,29 @@ namespace RentaZo.DocConverters.SDLXLIFF
                break;
             default:
                throw new Exception("Unknown review type!");
+         }
+      }
+
+      private static void countRestoredNode(XmlNode node, ReviewMrkImportHelper reviewHelper)
+      {
+         if (node.NodeType != XmlNodeType.Element)
+         {
+            reviewHelper.MoveIndex(node);
+            return;
+         }
+         XmlElement element = (XmlElement)node;
+         bool counted = !(element.Name == "mrk" && element.GetAttribute("mtype") == "x-sdl-comment");
+         if (counted)
+         {
+            reviewHelper.MoveIndex();
+         }
+         foreach (XmlNode nextChild in node)
+         {
+            countRestoredNode(nextChild, reviewHelper);
+         }
+         if (counted && !element.IsEmpty)
+         {
+            reviewHelper.MoveIndex();
          }
       }
    }
