@@ -399,7 +399,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
 							val.Append(getValueFromChildren(node as XmlElement));
 						}
 						// Close
-						val.Append("&lt;" + node.Name + "/&gt;");
+						val.Append("&lt;/" + node.Name + "&gt;");
 						break;
 					default:
 						val.Append(node.InnerText.Replace("&", "&amp;"));
