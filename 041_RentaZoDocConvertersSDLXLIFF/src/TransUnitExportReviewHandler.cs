@@ -85,6 +85,7 @@ namespace RentaZo.DocConverters.SDLXLIFF {
           }
         }
       }
+      gatherUnprocessedReviewMarkers(sectionText);
     }
 
     private void gatherUnprocessedReviewMarkers(SectionText sectionText) {
