@@ -82,13 +82,12 @@ namespace RentaZo.DocConverters.SDLXLIFF
         }
 
         /// <summary>
-        /// Removes the first entry equal to the last one, which may not be the top when equal
-        /// formats repeat. Calling it more times than OpenTagPairFound empties the list, and
+        /// Removes the top entry of the stack. Calling it more times than OpenTagPairFound empties the list, and
         /// GetActualFontFormat then throws.
         /// </summary>
         public void CloseTagPairFound()
         {
-            this.fontFormatList.Remove(this.fontFormatList.Last<FontFormat>());
+            this.fontFormatList.RemoveAt(this.fontFormatList.Count - 1);
         }
 
         public FontFormat GetActualFontFormat()
