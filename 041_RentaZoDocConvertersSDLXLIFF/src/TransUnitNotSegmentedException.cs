@@ -10,9 +10,9 @@ namespace RentaZo.DocConverters.SDLXLIFF
         public TransUnitNotSegmentedException(string message) : base(message) {}
         public TransUnitNotSegmentedException(string message, Exception inner) : base(message, inner) { }
         /// <summary>
-        /// The serialized state in info is not read back, so a deserialized instance carries no
-        /// message or inner exception.
+        /// The serialized state in info is read back, so a deserialized instance carries its
+        /// message and inner exception.
         /// </summary>
-        protected TransUnitNotSegmentedException(SerializationInfo info, StreamingContext context) : base() { }
+        protected TransUnitNotSegmentedException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }
