@@ -73,7 +73,11 @@ namespace RentaZo.Activator.Common
 
         static void fileWatcher_Changed(object sender, FileSystemEventArgs e)
         {
-            load();
+            try
+            {
+                load();
+            }
+            catch (Exception) { } // Keep the previously loaded instance; a later change event reloads it.
         }
 
         public void Save()
