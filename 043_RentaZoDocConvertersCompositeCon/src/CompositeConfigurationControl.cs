@@ -87,7 +87,7 @@ namespace RentaZo.DocConverters.CompositeConverter.UI
 		{
 			// The panel is cleared without saving, so a control from the previous configuration is
 			// never written into the new one.
-			pActConfigControl.Controls.Clear();
+			ClearConfigPanel();
 			cbEmbeddedObjects.Items.Clear();
 			var localized = new LocalizedConverter(DocumentConverterFactoryProvider.Instance.GetConverterByFilterName(firstComposite.ConverterName, null));
 			lTopLevelConfig.Text = localized.LocalizedName;
@@ -149,7 +149,9 @@ namespace RentaZo.DocConverters.CompositeConverter.UI
 					(control as IConfigurabelFilterObjectControl).ConfigChanged -= this.newConfigControl_ConfigChanged;
 				}
 			}
+			var removedControls = pActConfigControl.Controls.Cast<Control>().ToList();
 			pActConfigControl.Controls.Clear();
+			removedControls.ForEach(c => c.Dispose());
 		}
 
 		private void newConfigControl_ConfigChanged()
