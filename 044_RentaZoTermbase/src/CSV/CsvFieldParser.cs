@@ -11,8 +11,8 @@ namespace RentaZo.Termbase.CSV
                                      "F", "f", "D", "d", "R", "r" }; // built-in .NET standard formats
 
         /// <summary>
-        /// Results are always marked as UTC, but no time-zone conversion is applied to the parsed
-        /// value.
+        /// Results are always marked as UTC; a value carrying a zone designator is adjusted to UTC,
+        /// any other value is not converted.
         /// </summary>
         public static bool TryParseDateTime(string value, out DateTime parsedValue)
         {
@@ -23,7 +23,7 @@ namespace RentaZo.Termbase.CSV
             {
                 // Falls back to the current culture's parsing, then to the standard format
                 // strings.
-                success = DateTime.TryParse(value, out parsedValue);
+                success = DateTime.TryParse(value, CultureInfo.CurrentCulture, DateTimeStyles.AdjustToUniversal, out parsedValue);
             }
             if (!success)
             {
