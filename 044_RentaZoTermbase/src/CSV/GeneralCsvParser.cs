@@ -50,6 +50,7 @@ namespace RentaZo.Termbase.CSV
             Settings = settings;
             ProgressContext = progressContext;
             this.rowCounter = rowCounter;
+            this.addMissingEndingCells = addMissingEndingCells;
             // Row numbers restart at 0 and are set to 1 on the first character read.
             rowCounter.RowNum = 0;
             if (progressContext != null)
@@ -71,13 +72,15 @@ namespace RentaZo.Termbase.CSV
             {
                 // The file is opened lazily on the first read; FileShare.Read lets other readers
                 // open it at the same time.
+                Encoding encoding = Encoding.GetEncoding(Settings.EncodingCodePage);
                 fs = new FileStream(FilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
-                reader = new CsvTBStreamReader(fs, Encoding.GetEncoding(Settings.EncodingCodePage));
+                reader = new CsvTBStreamReader(fs, encoding);
                 initialilzed = true;
             }
 
             // Blank lines before a row are skipped and yield no empty rows.
             skipEmptyRows();
+            bool hasRow = (peekNextChar() != -1);
             List<string> fieldList = new List<string>();
             string field;
             int ch;
@@ -111,9 +114,9 @@ namespace RentaZo.Termbase.CSV
 
             if (ProgressContext != null) // if there exists a progress context in order to write out the progress
                 ProgressContext.CurrentProgress = (int)((float)fs.Position / (float)fs.Length * 100);
-            // Returns false for the last row of a file that does not end in a newline; its fields
-            // are still filled but the caller drops them.
-            return (ch != -1);
+            // Returns false only when no row was left to read; the last row of a file that does
+            // not end in a newline still returns true.
+            return hasRow;
         }
                 
         private CsvTBStreamReader reader;
