@@ -332,7 +332,8 @@ namespace RentaZo.Termbase.CSV
             customMetas = customMetaCreator.CreateTBMetaInfo(metaName, metaScope, value, out errCode, out logLevel);
             if (errCode != TBImportErrorCode.NoError)
             {
-                currentParsedEntry.NoParsingError = logLevel != TBImportLogLevel.Warning;
+                if (logLevel != TBImportLogLevel.Warning)
+                    currentParsedEntry.NoParsingError = false;
 
                 report.CollectLogEntry(errCode, metaName, value, logLevel);
                 return false;
