@@ -55,7 +55,13 @@ namespace RentaZo.Termbase.CSV
 						if (lang != null) {
 							currentLangItem = lang;
 						} else {
-							startOrJoinLanguage(mappedTo.LangCode);
+							bool isNewTermLanguage;
+							if (IsAllowedToAddLanguage(mappedTo.LangCode, out isNewTermLanguage)) {
+								startOrJoinLanguage(mappedTo.LangCode);
+							} else {
+								currentLangItem = null;
+								currentTerm = null;
+							}
 						}
 					}
 
