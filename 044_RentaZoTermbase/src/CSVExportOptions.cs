@@ -106,7 +106,7 @@ namespace RentaZo.Termbase
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Value != null ? Value.GetHashCode() : 0;
 		}
 
 		public override string ToString()
