@@ -109,12 +109,12 @@ namespace RentaZo.Termbase
 				for (int i = this.startItemPos; i < this.startItemPos +this.itemCount && i < handler.ItemCount && !JobInfo.IsCancelled;  ++i) {
 
 					TBEntry entry = handler.GetItemEntry(i);
-					var languagesDictionary = entry.Languages;
+					var languagesDictionary = entry != null ? entry.Languages : null;
 
 					// The language filter counts only languages with at least one term; an empty
-					// or null language list accepts every language. This runs before the null
-					// check on the entry below, so a null entry fails here first.
-					bool hasValidLanguage = languagesDictionary.WhereLanguage(lang => (config.Languages == null || config.Languages.Length == 0 || config.Languages.Contains(lang.Key))
+					// or null language list accepts every language. A null entry has no valid
+					// language.
+					bool hasValidLanguage = entry != null && languagesDictionary.WhereLanguage(lang => (config.Languages == null || config.Languages.Length == 0 || config.Languages.Contains(lang.Key))
 							&& lang.Value.Terms.Count > 0).Any();
 
 					// Entries that are skipped by the language or property filter still advance
@@ -170,6 +170,7 @@ namespace RentaZo.Termbase
 						z.Finish();
 						z.Close();
 					}
+					Directory.Delete(config.File + ".tmp\\", true);
 				}
 			}
 		}
@@ -361,10 +362,10 @@ namespace RentaZo.Termbase
 
 		protected CSVFieldExporter[] BuildFieldExporters(CSVExportEntryOptions entryOptions) {
 
-			// This inserts the "Language" column into the caller's own options tree before
-			// cloning, so building twice in multiline mode adds the column twice. It assumes a
-			// language node and a term node both exist.
+			// This inserts the "Language" column into a copy of the caller's options tree. It
+			// assumes a language node and a term node both exist.
 			if (config.Multiline){
+				entryOptions = (CSVExportEntryOptions)entryOptions.Clone();
 				CSVExportLanguageOptions langOptions = (CSVExportLanguageOptions)entryOptions.Children.Find(o => o is CSVExportLanguageOptions);
 				//we add a field before the TermOptions to specify the languages
 				int insertBefore = langOptions.Children.FindIndex(o => o is CSVExportTermOptions);
