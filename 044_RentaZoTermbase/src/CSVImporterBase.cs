@@ -107,7 +107,7 @@ namespace RentaZo.Termbase
 			}
 		}
 
-		private static CSVTermInfoPartialImporter[] termInfoImporters = new CSVTermInfoPartialImporter[]{
+		private CSVTermInfoPartialImporter[] termInfoImporters = new CSVTermInfoPartialImporter[]{
 			CSVTermInfoPartialImporter.Create( "CaseSense", new Dictionary<String, Object>(){
 				{ "CaseSense", TBCaseSense.CaseSense },
 				{ "CaseInsense", TBCaseSense.CaseInsense },
@@ -140,7 +140,7 @@ namespace RentaZo.Termbase
 			} )
 		};
 
-		private static CSVTermInfoPartialImporter.SymbolInterpretResult InterpretSymbol(TBTerm targetTerm, String symbol)
+		private CSVTermInfoPartialImporter.SymbolInterpretResult InterpretSymbol(TBTerm targetTerm, String symbol)
 		{
 			foreach (CSVTermInfoPartialImporter importer in termInfoImporters)
 			{
