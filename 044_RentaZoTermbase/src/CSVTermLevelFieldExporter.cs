@@ -110,7 +110,7 @@ namespace RentaZo.Termbase {
 		/// Values without a mapping, including null, are passed through unchanged.
 		/// </summary>
 		private string LookupValue(string value) {
-			if ( valueMappings != null && valueMappings.ContainsKey( value ) ) {
+			if ( value != null && valueMappings != null && valueMappings.ContainsKey( value ) ) {
 				return valueMappings[value];
 			} else {
 				return value;
