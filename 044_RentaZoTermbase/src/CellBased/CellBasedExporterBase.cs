@@ -269,7 +269,7 @@ namespace RentaZo.Termbase.CellBased.Legacy
                 for (int i = startItemPos; i < startItemPos + itemCount && i < exportHandler.ItemCount && !JobInfo.IsCancelled; ++i)
                 {
                     TBEntry entry = exportHandler.GetItemEntry(i);
-                    bool hasLanguage = entry.Languages.WhereLanguage(lang => (exportSettings.Languages == null || exportSettings.Languages.Length == 0 || exportSettings.Languages.Contains(lang.Key)) && lang.Value.Terms.Count > 0).Any();
+                    bool hasLanguage = entry != null && entry.Languages.WhereLanguage(lang => (exportSettings.Languages == null || exportSettings.Languages.Length == 0 || exportSettings.Languages.Contains(lang.Key)) && lang.Value.Terms.Count > 0).Any();
 
                     // Entries without a term in any selected language are skipped. An empty or
                     // null language list counts as "all languages".
