@@ -212,7 +212,7 @@ namespace RentaZo.Termbase.CellBased.Export
 
                     // An entry is kept only if at least one of the selected languages (all
                     // languages when none are selected) has a term.
-                    bool includeEntry = entry.Languages
+                    bool includeEntry = entry != null && entry.Languages
                         .WhereLanguage(lang => (exportSettings.Languages == null ||
                                 exportSettings.Languages.Length == 0 ||
                                 exportSettings.Languages.Contains(lang.Key)) && lang.Value.Terms.Count > 0)
