@@ -457,9 +457,9 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.Generic.EntryBuilders
             if (importErrorCode != TBImportErrorCode.NoError)
             {
                 // Only an Error-level problem marks the entry as failed; a Warning clears nothing.
-                // The flag is assigned, not combined, so a later warning sets it back to true
-                // after an earlier error.
-                currentParsedEntry.NoParsingError = importLogLevel != TBImportLogLevel.Error;
+                // The flag is combined, not assigned, so a later warning does not set it back to
+                // true after an earlier error.
+                currentParsedEntry.NoParsingError &= importLogLevel != TBImportLogLevel.Error;
                 report.CollectLogEntry(importErrorCode, metaName, value, importLogLevel);
                 return false;
             }
