@@ -61,8 +61,9 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.Generic.Parsers
             // closes it through the reader.
             if (!initialilzed)
             {
+                Encoding encoding = Encoding.GetEncoding(Settings.EncodingCodePage);
                 fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
-                reader = new CsvStreamReader(fs, Encoding.GetEncoding(Settings.EncodingCodePage));
+                reader = new CsvStreamReader(fs, encoding);
                 initialilzed = true;
             }
 
@@ -250,8 +251,8 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.Generic.Parsers
                 // empty fields and not skipped.
                 if (actChar == '\n' || (char.IsWhiteSpace(actChar) && !IsSeparator(actChar)))
                 {
-                    ReadNextChar();
-                    RowIndex++;
+                    if (ReadNextChar() == 10)
+                        RowIndex++;
                 }
                 else
                     break;
