@@ -119,7 +119,7 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.Qterm
 						else
 						{
 							langColIdx = mappings.IndexOf(langColMapping);
-							thereAreNewLanguges = false;
+							thereAreNewLanguges = thereAreNewLanguges ?? false;
 						}
 					}
 					else if (!termFound) //line is a new term
