@@ -115,7 +115,7 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.RentaZo
 						configuration.IsHeaderRow = true;
 					}
 				}
-				if (configuration.IsHeaderRow)
+				if (configuration.IsHeaderRow && previewRows.Count > 0)
 				{
 					string[] array2 = previewRows[0];
 					foreach (string item3 in array2)
