@@ -506,7 +506,10 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.RentaZo
 									if (!entry.Languages.ContainsStrict(fieldType.Lang))
 									{
 										if (!tbInfo.ContainsLanguage(fieldType.Lang) && SkipTermsOfUnknownLanguages)
+										{
+											lastTerms.Clear();
 											break;
+										}
 										entry.Languages.Add(new TBItem(fieldType.Lang));
 									}
 
