@@ -70,8 +70,10 @@ namespace RentaZo.Termbase.CellBased.XLSX
 			// receives the rewritten parts and is zipped as the output.
 			tempFolder = TempPathHelper.GetTempFolderForScope(out tempFolderPath, null);
 			tempExportFolder = TempPathHelper.GetTempFolderForScope(out tempExportFolderPath, null);
-			Stream sourceDocumentStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("RentaZo.Termbase.CellBased.XLSX.Resources.tb_export_template.xlsx");
-			RentaZo.Utils.Zip.ZipIOHelper.ExtractFile(sourceDocumentStream, tempFolderPath);
+			using (Stream sourceDocumentStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("RentaZo.Termbase.CellBased.XLSX.Resources.tb_export_template.xlsx"))
+			{
+				RentaZo.Utils.Zip.ZipIOHelper.ExtractFile(sourceDocumentStream, tempFolderPath);
+			}
 			IOHelper.CopyContentOfFolder(tempFolderPath, tempExportFolderPath, false);
 			sheetReader = XmlReader.Create(Path.Combine(tempFolderPath, "xl\\worksheets\\sheet1.xml"));
 			sheetWriter = XmlWriter.Create(Path.Combine(tempExportFolderPath, "xl\\worksheets\\sheet1.xml"));
@@ -141,7 +143,8 @@ namespace RentaZo.Termbase.CellBased.XLSX
 			}
 			// Characters not allowed in XML are dropped, since WriteString would otherwise throw
 			// on them.
-			string value = new string(content.Content.Where((char ch) => XmlConvert.IsXmlChar(ch)).ToArray());
+			string source = content.Content;
+			string value = new string(source.Where((char ch, int i) => XmlConvert.IsXmlChar(ch) || (i + 1 < source.Length && XmlConvert.IsXmlSurrogatePair(source[i + 1], ch)) || (i > 0 && XmlConvert.IsXmlSurrogatePair(ch, source[i - 1]))).ToArray());
 			sharedStringsWriter.WriteRaw("<si><t>");
 			sharedStringsWriter.WriteString(value);
 			sharedStringsWriter.WriteRaw("</t></si>");
