@@ -27,6 +27,10 @@ namespace RentaZo.Termbase
             {
                 if (components != null) 
                     components.Dispose();
+                if (penDark != null)
+                    penDark.Dispose();
+                if (penLight != null)
+                    penLight.Dispose();
             }
 
             base.Dispose(disposing);
