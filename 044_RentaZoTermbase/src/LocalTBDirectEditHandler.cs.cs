@@ -158,10 +158,11 @@ namespace RentaZo.Termbase.Legacy
             {
                 i.Entry.Image.LoadResource(args.Data);
 
-                if (itemUpdated!=null)
+                ItemUpdatedHandler handler = itemUpdated;
+                if (handler!=null)
                 {
                     // Raised on the loader thread, not the UI thread.
-                    itemUpdated(new ItemUpdatedEventArgs(itemPos, i));
+                    handler(new ItemUpdatedEventArgs(itemPos, i));
                 }   
             }
         }
