@@ -43,7 +43,50 @@ namespace RentaZo.Termbase.Legacy
 				ICSharpCode.SharpZipLib.Zip.ZipInputStream zpstm = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(stm);
 				zpstm.GetNextEntry();
 				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				bf.Binder = new EntryListBinder();
 				return (TBEntryEx[])bf.Deserialize(zpstm);
+			}
+		}
+
+		private sealed class EntryListBinder : System.Runtime.Serialization.SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type t = Type.GetType(typeName + ", " + assemblyName, false);
+				if (t == null || !IsAllowed(t))
+				{
+					throw new System.Runtime.Serialization.SerializationException("Type not allowed in entry list: " + typeName);
+				}
+				return t;
+			}
+
+			static bool IsAllowed(Type t)
+			{
+				if (t.IsArray)
+				{
+					return IsAllowed(t.GetElementType());
+				}
+				if (t.IsGenericType)
+				{
+					foreach (Type a in t.GetGenericArguments())
+					{
+						if (!IsAllowed(a))
+						{
+							return false;
+						}
+					}
+					t = t.GetGenericTypeDefinition();
+					if (t == typeof(Nullable<>))
+					{
+						return true;
+					}
+				}
+				if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal) || t == typeof(DateTime) || t == typeof(TimeSpan) || t == typeof(Guid) || t == typeof(MemoryStream))
+				{
+					return true;
+				}
+				string ns = t.Namespace;
+				return ns != null && (ns == "System.Collections" || ns == "System.Collections.Generic" || ns.StartsWith("RentaZo", StringComparison.Ordinal));
 			}
 		}
 
