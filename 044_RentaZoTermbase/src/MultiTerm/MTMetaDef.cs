@@ -33,7 +33,8 @@ namespace RentaZo.Termbase.MultiTerm
 
         public override bool Equals(object obj)
         {
-            return Equals((MTMetaDef)obj);
+            MTMetaDef other = obj as MTMetaDef;
+            return other != null && Equals(other);
         }
 
         /// <summary>
