@@ -595,9 +595,9 @@ namespace RentaZo.Termbase.MultiTerm
 			{
 				foreach (TBEntryAtomicModificationEx modification in modifications)
 				{
-					// Every create record, and every record that targets a term, overwrites
-					// Created and Creator. So the last matching record in array order wins.
-					if (modification.Action == TBModifAction.Create || modification.Target == TBModifTarget.Term)
+					// Every create record that targets a term overwrites Created and Creator.
+					// So the last matching record in array order wins.
+					if (modification.Action == TBModifAction.Create && modification.Target == TBModifTarget.Term)
 					{
 						if (transacInfos.TermTransacInfos.ContainsKey(modification.TermID))
 						{
@@ -753,7 +753,7 @@ namespace RentaZo.Termbase.MultiTerm
 			// descrip element.
 			if (value != null)
 			{
-				if (config.UnderscorizePicklistValues && descriptor.TbMetaDefinition.GetType() == typeof(TBValueSetMetaDefinition))
+				if (config.UnderscorizePicklistValues && descriptor.MtMetaDef.ValueType == MTMetaValueType.Picklist)
 				{
 					value = underscorizePicklistValue(value);
 				}
@@ -790,9 +790,9 @@ namespace RentaZo.Termbase.MultiTerm
 				{
 					return "";
 				}
-				// double.ToString uses the current culture, so the decimal separator depends on
-				// the machine.
-				return doubleValue.ToString();
+				// The invariant culture keeps the decimal separator the same on every
+				// machine.
+				return doubleValue.Value.ToString(CultureInfo.InvariantCulture);
 			}
 			if (valueType == typeof(TBBooleanValue))
 			{
