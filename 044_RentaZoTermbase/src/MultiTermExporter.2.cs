@@ -301,8 +301,9 @@ namespace RentaZo.Termbase
                         nw = nw * 300 / nh;
                         nh = 300;
                     }
-                    var bit = new Bitmap(bmp2, new Size(nw, nh));
-                    bit.Save(imageDir + "/" + imgName, ImageFormat.Bmp);
+                    using (var bit = new Bitmap(bmp2, new Size(nw, nh)))
+                        bit.Save(imageDir + "/" + imgName, ImageFormat.Bmp);
+                    bmp2.Dispose();
                 }
                 else if (!entry.Image.IsMissing)
                 {
@@ -431,10 +432,13 @@ namespace RentaZo.Termbase
                 termEntries.Append('|');
             }
             // Strips the trailing "\r\n\t" appended after the last ItemText. If no language had a
-            // resource value the builders are empty and these length reductions throw.
-            locEntries.Length -= 3;
-            termLocEntries.Length -= 1;
-            termEntries.Length -= 1;
+            // resource value the builders are empty and are left as they are.
+            if (termEntries.Length > 0)
+            {
+                locEntries.Length -= 3;
+                termLocEntries.Length -= 1;
+                termEntries.Length -= 1;
+            }
             // Fills %1% with locale/text pairs, %2% with display names and %3% with codes, each
             // list separated by '|'.
             xdtfile = xdtfile.Replace("%1%", locEntries.ToString());
