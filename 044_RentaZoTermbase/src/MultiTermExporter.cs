@@ -54,6 +54,7 @@ namespace RentaZo.Termbase
 			// resource manager, and createXMLFile sets imageDir used by the entry writer.
 			createXDTFile(info, true);
 			createXMLFile(tbExportHandler, this.config);
+			if (JobInfo.IsCancelled) return;
 			createXDLFile(info, true);
 
 			JobInfo.LogInfo(RentaZo.Common.Job.CommonProgressTexts.Finished);
@@ -259,7 +260,8 @@ namespace RentaZo.Termbase
 						//it is loaded
 						System.IO.Stream image = entry.Image.Data.ImageBytes;
 						// with GDI+ we open the image
-						Image img = Image.FromStream(image);
+						using (Image img = Image.FromStream(image))
+						{
 						int actWidth = img.Width;
 						int actHeight = img.Height;
 						if (actWidth > 780)
@@ -275,9 +277,10 @@ namespace RentaZo.Termbase
 							actWidth = (actWidth * 300) / actHeight;
 							actHeight = 300;
 						}
-						Bitmap squeezedImage = new Bitmap(img, new Size(actWidth, actHeight));
+						using (Bitmap squeezedImage = new Bitmap(img, new Size(actWidth, actHeight)))
 						// we save it again
 						squeezedImage.Save(imageDir + "/" + imgFilename, System.Drawing.Imaging.ImageFormat.Bmp);
+						}
 
 					}
 					else if (!entry.Image.IsMissing)
@@ -352,7 +355,7 @@ namespace RentaZo.Termbase
 							if (hasValidData(term.GrammarPartOfSpeech))
 							{
 								sb.Append("\t\t\t\t<descripGrp>\r\n\t\t\t\t\t<descrip type=\"Part of speech\">");
- 								sb.Append(neutralizeData(term.GrammarPartOfSpeech));
+ 								sb.Append(escapeXMLContent(neutralizeData(term.GrammarPartOfSpeech)));
 								sb.Append("</descrip>\r\n\t\t\t\t</descripGrp>\r\n");
 							}
 							
@@ -360,7 +363,7 @@ namespace RentaZo.Termbase
 							if (hasValidData(term.GrammarNumber))
 							{
 								sb.Append("\t\t\t\t<descripGrp>\r\n\t\t\t\t\t<descrip type=\"Number (grammar)\">");
- 								sb.Append(neutralizeData(term.GrammarNumber));
+ 								sb.Append(escapeXMLContent(neutralizeData(term.GrammarNumber)));
 								sb.Append("</descrip>\r\n\t\t\t\t</descripGrp>\r\n");
 							}
 
@@ -368,7 +371,7 @@ namespace RentaZo.Termbase
 							if (hasValidData(term.GrammarGender))
 							{
  								sb.Append("\t\t\t\t<descripGrp>\r\n\t\t\t\t\t<descrip type=\"Gender (grammar)\">");
- 								sb.Append(neutralizeData(term.GrammarGender));
+ 								sb.Append(escapeXMLContent(neutralizeData(term.GrammarGender)));
 								sb.Append("</descrip>\r\n\t\t\t\t</descripGrp>\r\n");
 							}
 							//finish term
@@ -414,9 +417,12 @@ namespace RentaZo.Termbase
 				}
 			}
 			// shorten the strings
-			items.Length -= 3;
-			enames.Length -= 1;
-			ecodes.Length -= 1;
+			if (items.Length > 0)
+			{
+				items.Length -= 3;
+				enames.Length -= 1;
+				ecodes.Length -= 1;
+			}
 
 			// The templates hold placeholders %1%, %2%, %3%: locale/text items, then '|'-joined
 			// English names and codes in the same order.
@@ -426,11 +432,13 @@ namespace RentaZo.Termbase
 			if (toFile)
 			{
 				//finally save the file
-				StreamWriter swriter = new StreamWriter(
+				using (StreamWriter swriter = new StreamWriter(
 					new System.IO.FileStream(filepath + filename + ".xdt", System.IO.FileMode.Create),
-					System.Text.Encoding.UTF8);
-				swriter.Write(xdtfile);
-				swriter.Close();
+					System.Text.Encoding.UTF8))
+				{
+					swriter.Write(xdtfile);
+					swriter.Close();
+				}
 			}
 		
 		}
