@@ -67,11 +67,12 @@ namespace RentaZo.Termbase.Legacy
                 if (base.entryCache.TryGetValue(itemPos, out descriptor) && (descriptor.Entry != null) && ((descriptor.Entry.Image != null) && (descriptor.Entry.Image.ID == args.Guid)))
                 {
                     descriptor.Entry.Image.LoadResource(args.Data);
-                    if (this.cp != null)
+                    ItemUpdatedHandler handler = this.cp;
+                    if (handler != null)
                     {
                         // Subscribers are told that the item at this position has changed so they
                         // can redraw it with the image.
-                        this.cp(new ItemUpdatedEventArgs(itemPos, descriptor));
+                        handler(new ItemUpdatedEventArgs(itemPos, descriptor));
                     }
                 }
             }
