@@ -177,22 +177,24 @@ namespace RentaZo.Termbase
 		/// </summary>
 		protected virtual bool GetLocalTBNameAndDirectory(out string name, out string directory)
 		{
-			RemoveFromServerForm f = new RemoveFromServerForm(localInfo.Name, AppPreferences.Instance.TBPath, checkCanCreateTB);
-			f.DirectoryOfResource = AppPreferences.Instance.TBPath;
-			f.Text = ResourceUI.GetUIString("RemoveFromServerForm", "DialogTitle", "TB");
-
-			if (f.ShowDialog() == DialogResult.OK)
+			using (RemoveFromServerForm f = new RemoveFromServerForm(localInfo.Name, AppPreferences.Instance.TBPath, checkCanCreateTB))
 			{
-				keepRemoteCopy = f.KeepRemoteCopy;
-				name = f.NameOfResource;
-				directory = f.DirectoryOfResource;
+				f.DirectoryOfResource = AppPreferences.Instance.TBPath;
+				f.Text = ResourceUI.GetUIString("RemoveFromServerForm", "DialogTitle", "TB");
 
-				return true;
-			}
-			else
-			{
-				name = directory = null;
-				return false;
+				if (f.ShowDialog() == DialogResult.OK)
+				{
+					keepRemoteCopy = f.KeepRemoteCopy;
+					name = f.NameOfResource;
+					directory = f.DirectoryOfResource;
+
+					return true;
+				}
+				else
+				{
+					name = directory = null;
+					return false;
+				}
 			}
 		}
 
