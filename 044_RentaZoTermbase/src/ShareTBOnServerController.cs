@@ -57,12 +57,14 @@ namespace RentaZo.Termbase
 
         protected override bool createRemoteResource()
         {
-            ShareOnServerForm form = new ShareOnServerForm(base.localResourceInfo.Name, PermissionsStore.Instance.HasStoredPermissionsForObject(base.serverUrl, base.localResourceInfo.Guid), new ShareOnServerForm.OperationHandlerDelegate(this.formOKHandler));
-            if (form.ShowDialog() == DialogResult.OK)
+            using (ShareOnServerForm form = new ShareOnServerForm(base.localResourceInfo.Name, PermissionsStore.Instance.HasStoredPermissionsForObject(base.serverUrl, base.localResourceInfo.Guid), new ShareOnServerForm.OperationHandlerDelegate(this.formOKHandler)))
             {
-                // The dialog's choice is stored in the job state so it survives a resume.
-                this.deleteAfterSuccessfullShare = !form.KeepTheLocalCopyAfterShare;
-                return true;
+                if (form.ShowDialog() == DialogResult.OK)
+                {
+                    // The dialog's choice is stored in the job state so it survives a resume.
+                    this.deleteAfterSuccessfullShare = !form.KeepTheLocalCopyAfterShare;
+                    return true;
+                }
             }
             return false;
         }
