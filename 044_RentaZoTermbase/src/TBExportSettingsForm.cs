@@ -197,11 +197,11 @@ namespace RentaZo.Termbase.Legacy
 			{
 				this.configuration.File = this.sfd.FileName;
 				this.refreshFile();
-				if (Path.GetExtension(this.configuration.File) == ".xml" && exportCSV)
+				if (string.Equals(Path.GetExtension(this.configuration.File), ".xml", StringComparison.OrdinalIgnoreCase) && exportCSV)
 				{
 					rbFormatMT.Checked = true;
 				}
-				else if (Path.GetExtension(this.configuration.File) != ".xml" && !exportCSV)
+				else if (!string.Equals(Path.GetExtension(this.configuration.File), ".xml", StringComparison.OrdinalIgnoreCase) && !exportCSV)
 				{
 					rbFormatCSV.Checked = true;
 				}
@@ -518,7 +518,7 @@ namespace RentaZo.Termbase.Legacy
 				}
 			}
 			string directory = Path.GetDirectoryName(Configuration.File);
-			if (!Directory.Exists(directory))
+			if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
 			{
 				string caption = this.Text;
 				string text = string.Format(RentaZoResourceManager.Instance.GetString("Warnings.DirectoryNotExists"), directory);
@@ -543,8 +543,9 @@ namespace RentaZo.Termbase.Legacy
                 return;
             }
             exportCSV = rbFormatCSV.Checked;
-            string dir = Path.GetDirectoryName(Configuration.File);
-            string ext = Path.GetExtension(Configuration.File).ToLower(CultureInfo.InvariantCulture);
+            string path = this.txtFile.Text.Length > 0 ? this.txtFile.Text : Configuration.File;
+            string dir = Path.GetDirectoryName(path);
+            string ext = Path.GetExtension(path).ToLower(CultureInfo.InvariantCulture);
 
             if (ext == null)
             {
@@ -583,8 +584,8 @@ namespace RentaZo.Termbase.Legacy
                     ext = ".xml";
                 }
             }
-            // The folder comes from Configuration.File and the base name from txtFile.
-            this.txtFile.Text = dir + "\\" + Path.GetFileNameWithoutExtension(this.txtFile.Text) + ext;
+            // The folder and the base name come from txtFile.
+            this.txtFile.Text = Path.Combine(dir ?? string.Empty, Path.GetFileNameWithoutExtension(this.txtFile.Text) + ext);
         }
 
         private void rbFormatCSV_CheckedChanged(object sender, EventArgs e)
