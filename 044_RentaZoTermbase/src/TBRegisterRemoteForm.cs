@@ -337,8 +337,8 @@ namespace RentaZo.Termbase
                     ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(3, 0, 0), this.ServerName);
 
                 btnAdd.Enabled = tbList.Count > 0;
-                // Offline copies need both a non-empty list and a server at 3.0.0 or later.
-                btnOffline.Enabled = tbList.Count > 0 && offlinePossibleFromSelectedServer;
+                // Offline copies stay disabled until the selection handler has checked the selected items.
+                btnOffline.Enabled = false;
 
                 result = true;
             }
@@ -348,6 +348,7 @@ namespace RentaZo.Termbase
                     Assembly.GetExecutingAssembly(),
                     "Termbase.TBRegisterRemoteForm.QueryTermbases");
                 RentazoAppException ex = new RentazoAppException(s, e);
+                btnAdd.Enabled = btnOffline.Enabled = false;
                 ExceptionHandler.Instance.Process(ex);
             }
             
