@@ -267,10 +267,10 @@ namespace RentaZo.Termbase.TBX
 			{
 				// Unknown codes are compared in lower case so that each one is warned about only
 				// once, whatever its casing.
-				if (!unknownLangCodes.Contains(xmlLangAttr.ToLower()))
+				if (!unknownLangCodes.Contains(xmlLangAttr?.ToLower()))
 				{
 					LogWarningMessage("UnknownLanguage", xmlLangAttr);
-					unknownLangCodes.Add(xmlLangAttr.ToLower());
+					unknownLangCodes.Add(xmlLangAttr?.ToLower());
 				}
 
 				// Skip moves past the whole langSec, so true is returned to tell ReadEntry not to
@@ -388,6 +388,7 @@ namespace RentaZo.Termbase.TBX
 			if (elementPositionsToSkip.Contains(ConcatWithHashtag(attributeLineNumber, linePosition)))
 			{
 				Reader.Skip();
+				return;
 			}
 
 			// Meta name must be read before the meta's value otherwise this will throw invalid operation exception
@@ -496,9 +497,14 @@ namespace RentaZo.Termbase.TBX
 			{
 				// Cancellation is checked on every node, so an import stops partway without
 				// logging the too-many-terms summary.
-				if (JobInfo.IsCancelled || (ActualNodeIsEndElement() && ActualNodeIsTag(bodyTagName)))
+				if (JobInfo.IsCancelled)
 				{
 					return;
+				}
+
+				if (ActualNodeIsEndElement() && ActualNodeIsTag(bodyTagName))
+				{
+					break;
 				}
 
 				if (ActualNodeIsElement() && ActualNodeIsTag(termEntryTagName))
@@ -608,6 +614,7 @@ namespace RentaZo.Termbase.TBX
 							// before it is added to the set.
 							XmlSchema schema = XmlSchema.Read(xtr, null); // Check Schema validity
 							schemaSet.Add(null, schemaPath);
+							XSDFilePath = schemaPath;
 						}
 					}
 				}
