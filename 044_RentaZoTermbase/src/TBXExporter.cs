@@ -4,6 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
+using System.Globalization;
 using RentaZo.Termbase.Common;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Linq;
@@ -59,9 +60,9 @@ namespace RentaZo.Termbase
             exporter.exportPictures = config.ExportPictures;
             exporter.fileName = Path.GetFileNameWithoutExtension(config.OutputFilePath);
             exporter.filePath = Path.GetDirectoryName(config.OutputFilePath);
-            // The output folder is wiped recursively before anything is written, so every other
-            // file in the directory of the output path is lost; the folder is recreated later when
-            // the TBX is written.
+            // The output folder is the termbase's own export folder (the server's TBXExport\<guid>),
+            // so it is wiped recursively before anything is written and no file of an earlier export
+            // stays; the folder is recreated when the TBX is written.
             if(Directory.Exists(exporter.filePath))
             {
                 Directory.Delete(exporter.filePath, true);
@@ -146,6 +147,8 @@ namespace RentaZo.Termbase
 
             sb.AppendLine("\t\t<encodingDesc>");
             sb.AppendLine("\t\t\t<p type=\"XCSContent\">");
+            // The XCS goes in as it is, declaration and DOCTYPE included: TBXImporter cuts it out
+            // as text, up to </TBXXCS>, and writes it as the XCS file.
             sb.Append(xcsFile);
             sb.AppendLine("\t\t\t</p>");
             sb.AppendLine("\t\t</encodingDesc>");
@@ -273,19 +276,19 @@ namespace RentaZo.Termbase
             if (hasValidData(term.GrammarGender))
             {
                 sb.AppendLine("\t\t\t\t\t\t<descripGrp>");
-                sb.AppendLine(string.Format("\t\t\t\t\t\t\t<descrip type=\"GrammarGender\">{0}</descrip>", term.GrammarGender));
+                sb.AppendLine(string.Format("\t\t\t\t\t\t\t<descrip type=\"GrammarGender\">{0}</descrip>", escapeXMLContent(term.GrammarGender)));
                 sb.AppendLine("\t\t\t\t\t\t</descripGrp>");
             }
             if (hasValidData(term.GrammarNumber))
             {
                 sb.AppendLine("\t\t\t\t\t\t<descripGrp>");
-                sb.AppendLine(string.Format("\t\t\t\t\t\t\t<descrip type=\"GrammarNumber\">{0}</descrip>", term.GrammarNumber));
+                sb.AppendLine(string.Format("\t\t\t\t\t\t\t<descrip type=\"GrammarNumber\">{0}</descrip>", escapeXMLContent(term.GrammarNumber)));
                 sb.AppendLine("\t\t\t\t\t\t</descripGrp>");
             }
             if (hasValidData(term.GrammarPartOfSpeech))
             {
                 sb.AppendLine("\t\t\t\t\t\t<descripGrp>");
-                sb.AppendLine(string.Format("\t\t\t\t\t\t\t<descrip type=\"GrammarPartOfSpeech\">{0}</descrip>", term.GrammarPartOfSpeech));
+                sb.AppendLine(string.Format("\t\t\t\t\t\t\t<descrip type=\"GrammarPartOfSpeech\">{0}</descrip>", escapeXMLContent(term.GrammarPartOfSpeech)));
                 sb.AppendLine("\t\t\t\t\t\t</descripGrp>");
             }
             sb.AppendLine("\t\t\t\t\t\t<descripGrp>");
@@ -401,9 +404,9 @@ namespace RentaZo.Termbase
                     // folder beside it.
                     sb.AppendLine(prefixTabs + string.Format("<xref type=\"xImage_{0}\" target=\"{1}\" />", metaName, imageFolderName + "/" + filename));
 
-                    Stream imgStream = image.Data.ImageBytes;
-
-                    System.Drawing.Image img = System.Drawing.Image.FromStream(imgStream);
+                    using (Stream imgStream = image.Data.ImageBytes)
+                    using (System.Drawing.Image img = System.Drawing.Image.FromStream(imgStream))
+                    {
                     int width = img.Width;
                     int height = img.Height;
                     // Pictures are fitted into 780 x 300 keeping the aspect ratio, with integer
@@ -419,10 +422,13 @@ namespace RentaZo.Termbase
                         width = (width * 300) / height;
                         height = 300;
                     }
-                    System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(img, new System.Drawing.Size(width, height));
+                    using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(img, new System.Drawing.Size(width, height)))
+                    {
                     // The file keeps its recommended name but the content is always saved as a
                     // bitmap, whatever the source format.
                     bmp.Save(imageDir + "/" + filename, ImageFormat.Bmp);
+                    }
+                    }
                 }
                 else if(!image.IsMissing)
                 { 
@@ -448,7 +454,7 @@ namespace RentaZo.Termbase
             // Dates are converted to UTC so the trailing Z in the format is true; a Local or
             // Unspecified kind is treated as local time.
             date = date.ToUniversalTime();
-            return date.ToString("yyyy-MM-ddTHH:mm:ssZ");
+            return date.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
         }
 
         protected string getPrefixBoundariesString(int[] boundaries)
