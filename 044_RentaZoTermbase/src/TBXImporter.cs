@@ -151,15 +151,16 @@ namespace RentaZo.Termbase
 
 						if (!entry.Name.EndsWith("/"))
 						{
-							FileStream outputStream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
-
-							byte[] buffer = new byte[65536];
-							int bufferSize = 0;
-							while ((bufferSize = inputStream.Read(buffer, 0, buffer.Length)) > 0)
+							using (FileStream outputStream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
 							{
-								outputStream.Write(buffer, 0, bufferSize);
+								byte[] buffer = new byte[65536];
+								int bufferSize = 0;
+								while ((bufferSize = inputStream.Read(buffer, 0, buffer.Length)) > 0)
+								{
+									outputStream.Write(buffer, 0, bufferSize);
+								}
+								outputStream.Close();
 							}
-							outputStream.Close();
 						}
 					}
 				}
@@ -307,6 +308,15 @@ namespace RentaZo.Termbase
 
 				if (uri.IsFile)
 				{
+					string xcsRoot = Path.GetFullPath(dirPath);
+					if (!xcsRoot.EndsWith(Path.DirectorySeparatorChar.ToString()))
+					{
+						xcsRoot += Path.DirectorySeparatorChar;
+					}
+					if (!Path.GetFullPath(uri.LocalPath).StartsWith(xcsRoot, StringComparison.OrdinalIgnoreCase))
+					{
+						throw new TBXImportFailedException(TBXImportResultType.InvalidXCSReference.ToString());
+					}
 					if (!File.Exists(uri.LocalPath))
 					{
 						throw new TBXImportFailedException(TBXImportResultType.MissingXCS.ToString());
@@ -362,9 +372,11 @@ namespace RentaZo.Termbase
 
 		protected void checkDTD()
 		{
+			string resolverRoot = Path.GetFullPath(Path.GetDirectoryName(tbxFilePath)).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 			XmlReaderSettings settings = new XmlReaderSettings();
 			settings.ValidationType = ValidationType.DTD;
 			settings.ProhibitDtd = false;
+			settings.XmlResolver = new LocalFileResolver(resolverRoot);
             settings.ValidationEventHandler += new System.Xml.Schema.ValidationEventHandler(xcsSettings_ValidationEventHandler);
 
 			using (XmlReader reader = XmlReader.Create(xcsFilePath, settings))
@@ -375,6 +387,7 @@ namespace RentaZo.Termbase
 			settings = new XmlReaderSettings();
 			settings.ValidationType = ValidationType.DTD;
 			settings.ProhibitDtd = false;
+			settings.XmlResolver = new LocalFileResolver(resolverRoot);
 			settings.ValidationEventHandler += new System.Xml.Schema.ValidationEventHandler(tbxSettings_ValidationEventHandler);
 
 			using (XmlReader reader = XmlReader.Create(tbxFilePath, settings))
@@ -739,8 +752,10 @@ namespace RentaZo.Termbase
 			Dictionary<string, string> metaPositionsAndValues = new Dictionary<string, string>();
 			List<string> actualMetaNames = new List<string>();
 
-			while (reader.Read())
+			bool nodeConsumed = false;
+			while (nodeConsumed || reader.Read())
 			{
+				nodeConsumed = false;
 				if (reader.NodeType == XmlNodeType.Element && reader.Name.Equals("langSet"))
 				{
 					return;
@@ -751,6 +766,7 @@ namespace RentaZo.Termbase
 					if (skippedMetaNames.Contains(reader.Name))
 					{
 						reader.Skip();
+						nodeConsumed = true;
 					}
 					else if (simpleMetaNames.Contains(reader.Name))
 					{
@@ -762,6 +778,7 @@ namespace RentaZo.Termbase
 						{
 							readSimpleMeta(reader, MetaValueLevel.EntryLevel, entry);
 						}
+						nodeConsumed = true;
 					}
 					else if(groupMetaNames.Contains(reader.Name))
 					{
@@ -962,7 +979,7 @@ namespace RentaZo.Termbase
 
 							if (xcsMetaDefinitions.ContainsKey(extensionFieldName) && xcsMetaDefinitions[extensionFieldName].ValueType == MetaValueType.String)
 							{
-								if (xcsMetaDefinitions[extensionFieldName].MetaLevel.Value == level)
+								if (!xcsMetaDefinitions[extensionFieldName].MetaLevel.HasValue || (xcsMetaDefinitions[extensionFieldName].MetaLevel.Value & level) == level)
 								{
 									if (level == MetaValueLevel.EntryLevel)
 									{
@@ -1177,8 +1194,9 @@ namespace RentaZo.Termbase
 					}
 					else
 					{
-						string fullImagePath = Path.Combine(Path.GetDirectoryName(tbxFilePath), imagePath);
-						if (!File.Exists(fullImagePath))
+						string imageRoot = Path.GetFullPath(Path.GetDirectoryName(tbxFilePath)).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+						string fullImagePath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(tbxFilePath), imagePath));
+						if (!fullImagePath.StartsWith(imageRoot, StringComparison.OrdinalIgnoreCase) || !File.Exists(fullImagePath))
 						{
 							jobInfo.LogWarning(string.Format(RentaZoResourceManager.Instance.GetWebLogicString("TBXImporter.WarningMessage.MissingImageFile"), contentType, contentValue, lineNumber, linePosition, imagePath));
 							missingImageFileCount++;
@@ -1652,7 +1670,7 @@ namespace RentaZo.Termbase
 					customMetas.MetaInfos.Add(new TBMetaInfo(metaName, metaScope, new TBIntegerValue(Convert.ToInt32(value))));
 					break;
 				case MetaValueType.IntegerVector:
-					string[] ints = value.Split(new char[] { ';' });
+					string[] ints = value.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 					List<int> intVectors = new List<int>();
 					foreach (string i in ints)
 					{
@@ -1770,7 +1788,7 @@ namespace RentaZo.Termbase
 				{
 					jobInfo.LogWarning(string.Format(RentaZoResourceManager.Instance.GetWebLogicString("TBXImporter.WarningMessage.BuiltInMetaNameCollision"), actualMetaDef.Name, actualMetaDef.Name + "_2"));
 					builtInMetaNameCollisionCount++;
-					metaNameMappings.Add(actualMetaDef.Name, actualMetaDef.Name + "_2");
+					metaNameMappings[actualMetaDef.Name] = actualMetaDef.Name + "_2";
 				}
 				else if (builtInMetaDef.ValueTemplate is TBCaseSenseValue)
 				{
@@ -1778,7 +1796,8 @@ namespace RentaZo.Termbase
 						!actualMetaDef.Values.TrueForAll(isCaseSenseValue))
 					{
 						jobInfo.LogWarning(string.Format(RentaZoResourceManager.Instance.GetWebLogicString("TBXImporter.WarningMessage.BuiltInMetaNameCollision"), actualMetaDef.Name, actualMetaDef.Name + "_2"));
-						metaNameMappings.Add(actualMetaDef.Name, actualMetaDef.Name + "_2");
+						builtInMetaNameCollisionCount++;
+						metaNameMappings[actualMetaDef.Name] = actualMetaDef.Name + "_2";
 					}
 					caseSenseMetaNames.Add(actualMetaDef.Name + "#" + actualMetaDef.MetaLevel.ToString());
 				}
@@ -1789,7 +1808,7 @@ namespace RentaZo.Termbase
 					{
 						jobInfo.LogWarning(string.Format(RentaZoResourceManager.Instance.GetWebLogicString("TBXImporter.WarningMessage.BuiltInMetaNameCollision"), actualMetaDef.Name, actualMetaDef.Name + "_2"));
 						builtInMetaNameCollisionCount++;
-						metaNameMappings.Add(actualMetaDef.Name, actualMetaDef.Name + "_2");
+						metaNameMappings[actualMetaDef.Name] = actualMetaDef.Name + "_2";
 					}
 					partialMatchMetaNames.Add(actualMetaDef.Name + "#" + actualMetaDef.MetaLevel.ToString());
 				}
@@ -2095,7 +2114,26 @@ namespace RentaZo.Termbase
 
 		protected string unescapeXMLContent(string text)
 		{
-			return text.Replace("&amp;", "&").Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"");
+			return text.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&amp;", "&");
+		}
+
+		private class LocalFileResolver : XmlUrlResolver
+		{
+			private readonly string rootPath;
+
+			public LocalFileResolver(string rootPath)
+			{
+				this.rootPath = rootPath;
+			}
+
+			public override object GetEntity(Uri absoluteUri, string role, Type ofObjectToReturn)
+			{
+				if (absoluteUri == null || !absoluteUri.IsFile || !Path.GetFullPath(absoluteUri.LocalPath).StartsWith(rootPath, StringComparison.OrdinalIgnoreCase))
+				{
+					throw new XmlException("External resource is not allowed: " + absoluteUri);
+				}
+				return base.GetEntity(absoluteUri, role, ofObjectToReturn);
+			}
 		}
 	}
 }
