@@ -483,16 +483,18 @@ namespace RentaZo.Termbase
 						? xcsDef.Name + ExtensionFieldSuffix
 						: metaInfo.MetaName + ExtensionFieldSuffix;
 					var extensionFieldNameKey = $"{metaInfo.MetaDefinitionType}_{extensionFieldName}";
+					var importedAsText = false;
 					// A value outside the picklist can only be kept as text when the XCS also
 					// defines the "(Text)" field, as a String, at exactly this level.
 					if (xcsMetaDefinitions.ContainsKey(extensionFieldNameKey) &&
 						xcsMetaDefinitions[extensionFieldNameKey].ValueType == MetaValueType.String &&
 						xcsMetaDefinitions[extensionFieldNameKey].MetaLevel.Value == level)
 					{
-						valueNotFound = AddPicklistMetaDefinition(GetTBMetaDefinitions(level), actualMetaNames, level, xcsDef, extensionFieldName);
+						importedAsText = AddPicklistMetaDefinition(GetTBMetaDefinitions(level), actualMetaNames, level, xcsDef, extensionFieldName);
+						valueNotFound |= importedAsText;
 					}
 
-					if (valueNotFound)
+					if (importedAsText)
 					{
 						LogWarningMessage("InvalidPicklistValue.ImportedAsString", metaInfo.MetaName, val,
 							extensionFieldName, metaInfo.LineNumber.ToString(), metaInfo.LinePosition.ToString());
@@ -674,9 +676,8 @@ namespace RentaZo.Termbase
 		}
 
 		/// <summary>
-		/// The value is stored only if a String "(Text)" field exists at a matching level. Any
-		/// level is accepted when the term-level dictionary has the field. Otherwise the value is
-		/// dropped without a warning.
+		/// The value is stored only if a String "(Text)" field exists at a matching level.
+		/// Otherwise the value is dropped without a warning.
 		/// </summary>
 		protected void AddPicklistCustomMetaValue(TBMetaData customMetas, MetaValueLevel metaLevel, string value, string extensionFieldName, TBMetaScope scope)
 		{
@@ -684,7 +685,7 @@ namespace RentaZo.Termbase
 				entryLevelTBMetaDefinitions[extensionFieldName].ValueType == MetaValueType.String;
 			bool languageLevelTextField = metaLevel == MetaValueLevel.LanguageLevel && langLevelTBMetaDefinitions.ContainsKey(extensionFieldName) &&
 				langLevelTBMetaDefinitions[extensionFieldName].ValueType == MetaValueType.String;
-			bool termLevelTextField = termLevelTBMetaDefinitions.ContainsKey(extensionFieldName) &&
+			bool termLevelTextField = metaLevel == MetaValueLevel.TermLevel && termLevelTBMetaDefinitions.ContainsKey(extensionFieldName) &&
 				termLevelTBMetaDefinitions[extensionFieldName].ValueType == MetaValueType.String;
 
 			if (entryLevelTextField || languageLevelTextField || termLevelTextField)
@@ -756,9 +757,8 @@ namespace RentaZo.Termbase
 					customMetas.MetaInfos.Add(new TBMetaInfo(metaName, scope, new TBIntegerValue(Convert.ToInt32(value))));
 					break;
 				case MetaValueType.IntegerVector:
-					// Empty parts are not removed here, so a trailing ';' reaches Convert.ToInt32
-					// with an empty string.
-					var integerVectorValues = value.Split(new char[] { ';' });
+					// Empty parts are dropped, as in the check pass.
+					var integerVectorValues = value.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 					var intList = new List<int>();
 					foreach (var intStr in integerVectorValues)
 						intList.Add(Convert.ToInt32(intStr));
@@ -792,8 +792,9 @@ namespace RentaZo.Termbase
 				if (!skipRead)
 				{
 					Reader.Read();
-					skipRead = false;
 				}
+
+				skipRead = false;
 
 				if (ActualNodeIsEndElement() && ActualNodeIsTag(groupMetaName))
 					return;
@@ -828,8 +829,9 @@ namespace RentaZo.Termbase
 				if (!skipRead)
 				{
 					Reader.Read();
-					skipRead = false;
 				}
+
+				skipRead = false;
 
 				if (ActualNodeIsEndElement() && ActualNodeIsTag(groupMetaName))
 					return;
@@ -910,7 +912,7 @@ namespace RentaZo.Termbase
 			{
 				LogBuiltInMetaNameCollisionWarning(def.Name);
 				BuiltInMetaNameCollisionCount++;
-				metaNameMappings.Add(def.Name, $"{def.Name}_2");
+				metaNameMappings[def.Name] = $"{def.Name}_2";
 			}
 			else if (builtInMetaDef.ValueTemplate is TBCaseSenseValue)
 			{
@@ -1285,7 +1287,7 @@ namespace RentaZo.Termbase
 					break;
 
 				case "PrefixBoundaries":
-					var values = metaValue.Split(new char[] { ';' });
+					var values = metaValue.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 					var boundaries = new List<int>();
 					foreach (var s in values)
 					{
@@ -1405,7 +1407,7 @@ namespace RentaZo.Termbase
 		protected string ConcatWithHashtag(params int[] args) => string.Join("#", args);
 
 		protected string UnescapeXMLContent(string text) =>
-			text.Replace("&amp;", "&").Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"");
+			text.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&amp;", "&");
 
 		protected string GetTruncatedValueIfNeeded(string value, int lineNumber, int linePosition, string fieldName)
 		{
