@@ -73,10 +73,12 @@ namespace CalroRa.CustomInno
 				req.Timeout = 5000;
 				// Any failure, including the 5000 ms timeout or an error status that makes
 				// GetResponse throw, ends in the catch and returns false.
-				HttpWebResponse response = req.GetResponse() as HttpWebResponse;
-				if (response.StatusCode == HttpStatusCode.OK)
+				using (HttpWebResponse response = req.GetResponse() as HttpWebResponse)
 				{
-					return true;
+					if (response.StatusCode == HttpStatusCode.OK)
+					{
+						return true;
+					}
 				}
 				return false;
 			}
@@ -114,6 +116,7 @@ namespace CalroRa.CustomInno
 		{
 			// Each load brings a new Document, so the click hook is attached here, after loading.
 			wbReason.Document.Click += new HtmlElementEventHandler(document_Click);
+			wbReason.PreviewKeyDown -= new PreviewKeyDownEventHandler(wbReason_PreviewKeyDown);
 			wbReason.PreviewKeyDown += new PreviewKeyDownEventHandler(wbReason_PreviewKeyDown);
 		}
 
