@@ -94,6 +94,11 @@ namespace CalroRa.CustomInno
 
             foreach (string dirName in dirs)
             {
+                if (new DirectoryInfo(dirName).Attributes.HasFlag(FileAttributes.ReparsePoint))
+                {
+                    continue;
+                }
+
                 changeFolderRight(dirName);
                 recursiveChangeRights(dirName);
             }
@@ -403,9 +408,12 @@ namespace CalroRa.CustomInno
                 }
             }
 
+            key.Close();
+
             RegistryKey swkey = Registry.LocalMachine;
             swkey = swkey.CreateSubKey(regSubKeyName);
             swkey.SetValue(softwareNameRegKeyName, softwareNameRegValue);
+            swkey.Close();
 
             setCustomLightResourcePath();
 
