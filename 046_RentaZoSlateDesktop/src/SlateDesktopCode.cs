@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 
 namespace RentaZo.SlateDesktop
 {
@@ -276,19 +277,23 @@ namespace RentaZo.SlateDesktop
             startInfo.UseShellExecute = false;
             startInfo.CreateNoWindow = true;
 
-            Process tagger = new Process();
-            tagger.StartInfo = startInfo;
-            tagger.Start();
-            // Standard output is read to the end before waiting, so the child cannot stall on a
-            // full pipe. Standard error is read only after a non-zero exit.
-            string output = tagger.StandardOutput.ReadToEnd();
-            tagger.WaitForExit();
-            if (tagger.ExitCode != 0)
+            using (Process tagger = new Process())
             {
-                errorFactory.Raise("SlateDesktopError", tagger.StandardError.ReadToEnd());
+                tagger.StartInfo = startInfo;
+                tagger.Start();
+                // Standard output is read to the end before waiting, so the child cannot stall on a
+                // full pipe. Standard error is drained in the background and used after a non-zero exit.
+                Task<string> errorTask = tagger.StandardError.ReadToEndAsync();
+                string output = tagger.StandardOutput.ReadToEnd();
+                tagger.WaitForExit();
+                string errorText = errorTask.Result;
+                if (tagger.ExitCode != 0)
+                {
+                    errorFactory.Raise("SlateDesktopError", errorText);
+                }
+                // Drops trailing line breaks, so "C:\in\r\n" becomes "C:\in".
+                return stripNewline(output);
             }
-            // Drops trailing line breaks, so "C:\in\r\n" becomes "C:\in".
-            return stripNewline(output);
         }
 
         private static string generateTextFileName()
