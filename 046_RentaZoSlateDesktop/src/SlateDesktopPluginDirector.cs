@@ -91,7 +91,11 @@ namespace RentaZo.SlateDesktop
             // Engine names start with the source and target codes: "en_US-de_DE-general" gives
             // "en_US" and "de_DE". The limit of 3 keeps any further hyphens in the third part. The
             // stored name needs at least one '-'.
-            string[] engineLangCodes = new SlateDesktopOptions(args.PluginSettings).GeneralSettings.SlateDesktopEngine.Split(new[] { '-' }, 3);
+            string[] engineLangCodes = (new SlateDesktopOptions(args.PluginSettings).GeneralSettings.SlateDesktopEngine ?? string.Empty).Split(new[] { '-' }, 3);
+            if (engineLangCodes.Length < 2)
+            {
+                return false;
+            }
             string srcLangCode = engineLangCodes[0];
             string trgLangCode = engineLangCodes[1];
             return matchesLangAndCountry(args.SourceLangCode, srcLangCode)
