@@ -174,9 +174,17 @@ namespace RentaZo.DocConverters.SRT.UI
 			{
 				tbPreviewWpm.Text = config.PreviewWpm.ToString();
 			}
+			else
+			{
+				tbPreviewWpm.Text = string.Empty;
+			}
 			if (config.PreviewCps.HasValue)
 			{
 				tbPreviewCps.Text = config.PreviewCps.ToString();
+			}
+			else
+			{
+				tbPreviewCps.Text = string.Empty;
 			}
 			tbPreviewWebBaseUrl.Text = config.PreviewWebBaseUrl;
 
