@@ -47,13 +47,13 @@ namespace RentaZo.TEX.Data
 		#region Matching
 
 		/// <summary>
-		/// Only a candidate with a single source term can be matched; merged or multi-term
-		/// candidates always give No. The first Partial or Full result from any pair of source
+		/// Only candidates with a single source term can be matched; a candidate with several
+		/// source terms always gives No. The first Partial or Full result from any pair of source
 		/// terms wins.
 		/// </summary>
 		public static Term.PrefixMatch Match(Candidate active, Candidate other, string wildChars)
 		{
-			if(other.SourceTermCount > 1) return Term.PrefixMatch.No;
+			if(active.SourceTermCount > 1 || other.SourceTermCount > 1) return Term.PrefixMatch.No;
 			foreach(Term at in active.SourceTerms)
 			{
 				foreach(Term ot in other.SourceTerms)
