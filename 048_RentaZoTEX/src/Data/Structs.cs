@@ -343,10 +343,10 @@ namespace RentaZo.TEX.Data
 					System.Text.StringBuilder builder = new System.Text.StringBuilder(_words[0]);
 					for (int i = 1; i < _words.Length; ++i)
 					{
-						// A space goes between words only when the previous word neither ends nor
-						// starts with a CJK character. Every word must be non-empty, or indexing
+						// A space goes between words only when the previous word does not end and
+						// the next word does not start with a CJK character. Every word must be non-empty, or indexing
 						// its last character throws.
-						if (!(CJK.IsCJK(_words[i-1][_words[i-1].Length-1]) || CJK.IsCJK(_words[i-1][0])))
+						if (!(CJK.IsCJK(_words[i-1][_words[i-1].Length-1]) || CJK.IsCJK(_words[i][0])))
 						{
 							builder.Append(" ");
 						}
