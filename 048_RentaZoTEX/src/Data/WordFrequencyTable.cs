@@ -81,8 +81,8 @@ namespace RentaZo.TEX.Data
         /// <param name="surfWord">The surface form of the word.</param>
         public void Add(string surfWord, string normWord)
         {
-            // A null or empty normWord is rejected.
-            if (string.IsNullOrEmpty(normWord) || string.IsNullOrEmpty("surfWord"))
+            // A null or empty word, surface or normalized, is rejected.
+            if (string.IsNullOrEmpty(normWord) || string.IsNullOrEmpty(surfWord))
             {
                 throw new ArgumentNullException("word");
             }
