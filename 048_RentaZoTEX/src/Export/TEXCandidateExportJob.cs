@@ -64,9 +64,10 @@ namespace RentaZo.TEX.Export
 				throw new ArgumentNullException("AcceptedCandidates");
 			}
 			this.JobInfo.LogInfoLocalized(default(ExceptionMessageSources), "TEXCandidateExportJob.Exporting");
+			System.IO.StreamWriter streamWriter = null;
 			try
 			{
-				var streamWriter = new System.IO.StreamWriter(filePath, false);
+				streamWriter = new System.IO.StreamWriter(filePath, false);
 				this.exporter.Configure(new CellBasedTBProviderSettings(streamWriter));
 				// The widest candidate sets how many target column pairs every row gets, e.g.
 				// candidates with 1 and 3 targets give three pairs.
@@ -111,8 +112,6 @@ namespace RentaZo.TEX.Export
 					this.JobInfo.CurrentProgress++;
 				}
 				this.exporter.EndFile();
-				((IDisposable)this.exporter).Dispose();
-				streamWriter.Dispose();
 			}
 			catch (System.IO.IOException)
 			{
@@ -120,6 +119,11 @@ namespace RentaZo.TEX.Export
 			}
 			finally
 			{
+				if (streamWriter != null)
+				{
+					((IDisposable)this.exporter).Dispose();
+					streamWriter.Dispose();
+				}
 				// Marks the job finished even when the export failed.
 				this.JobInfo.IsExecutionFinished = true;
 			}
