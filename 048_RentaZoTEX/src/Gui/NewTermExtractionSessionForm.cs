@@ -231,8 +231,8 @@ namespace RentaZo.TEX.Gui
         public String SelectedServer { get; private set; }
 
         /// <summary>
-        /// Builds a new options object on each get. int.Parse throws if a numeric box holds text it
-        /// cannot read. An unchecked source maps to None whatever its radio shows.
+        /// Builds a new options object on each get. A numeric box holding text it cannot read
+        /// keeps the default value. An unchecked source maps to None whatever its radio shows.
         /// </summary>
         public TermExtractionOptions Config
         {
@@ -283,8 +283,8 @@ namespace RentaZo.TEX.Gui
                     opts.TBSource = TermExtractionOptions.TBLookupSourceOptions.None;
 
                 opts.Name = tbName.Text;
-                opts.MaxExpressionLength = int.Parse(tbOptionsMaxExprLength.Text);
-                opts.MinFrequency = int.Parse(tbOptionsMinFreq.Text);
+                opts.MaxExpressionLength = parseIntOrDefault(tbOptionsMaxExprLength.Text, opts.MaxExpressionLength);
+                opts.MinFrequency = parseIntOrDefault(tbOptionsMinFreq.Text, opts.MinFrequency);
                 opts.IgnoreWordsWithNumbers = cbOptionsIgnoreWordsWithNumbers.Checked;
                 opts.ExpressionDelimiters = tbOptionsExprDelimiters.Text;
                 // The out argument writes straight into the field. The 0 to 3 range is not applied
@@ -294,8 +294,8 @@ namespace RentaZo.TEX.Gui
                 {
                     opts.LengthFactor = 1.5; //revert to default in case of unexpected behaviour
                 }
-                opts.SingleWordMinLength = int.Parse(tbOptionsSingleWordMinLength.Text);
-                opts.SingleWordMinFrequency = int.Parse(tbOptionsSingleWordMinFreq.Text);
+                opts.SingleWordMinLength = parseIntOrDefault(tbOptionsSingleWordMinLength.Text, opts.SingleWordMinLength);
+                opts.SingleWordMinFrequency = parseIntOrDefault(tbOptionsSingleWordMinFreq.Text, opts.SingleWordMinFrequency);
 
                 // Null when the user picked no stop words resource, as far as this form is
                 // concerned.
@@ -303,6 +303,12 @@ namespace RentaZo.TEX.Gui
 
                 return opts;
             }
+        }
+
+        private static int parseIntOrDefault(string text, int fallback)
+        {
+            int value;
+            return int.TryParse(text, out value) ? value : fallback;
         }
 
         protected override void OnClosing(CancelEventArgs e)
