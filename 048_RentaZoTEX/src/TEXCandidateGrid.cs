@@ -445,9 +445,9 @@ public class TEXCandidateGrid : GridContainer<RentaZo.TEX.Data.Candidate, TEXCan
         TEXCandidateRow row = (sender as TEXCandidateRow);
         if (row == null) return true;
 
-        // A pending activation is cleared on each message; only a plain mouse-down in the sink
+        // A pending activation is cleared on each sink-phase message; only a plain mouse-down in the sink
         // phase sets it.
-        this.toActivate = -1;
+        if (sink) this.toActivate = -1;
 
         bool eaten = base.OnMouseMsg(sender, ref e, m, sink);
 
