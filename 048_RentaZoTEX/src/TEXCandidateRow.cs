@@ -56,10 +56,10 @@ namespace RentaZo.TEX
 
         internal static void CalculateFlexWidths(int width)
         {
-            // Whatever width is left after the fixed columns and six pixels of separators is
+            // Whatever width is left after the fixed columns and eight pixels of separators is
             // shared by the four text columns. Example: width 1000 with fixed columns summing to
-            // 294 gives forflex 700, source and target 158 each, the two examples 193 each.
-            int forflex = width - ColumnWidths[HeaderColumn.Count] - ColumnWidths[HeaderColumn.Score] - ColumnWidths[HeaderColumn.Length] - ColumnWidths[HeaderColumn.Hides] - ColumnWidths[HeaderColumn.Status] - 6;
+            // 294 gives forflex 698, source and target 157 each, the two examples 192 each.
+            int forflex = width - ColumnWidths[HeaderColumn.Count] - ColumnWidths[HeaderColumn.Score] - ColumnWidths[HeaderColumn.Length] - ColumnWidths[HeaderColumn.Hides] - ColumnWidths[HeaderColumn.Status] - 8;
             // forflex / 2 is integer division, so an odd remainder pixel is dropped before the 45
             // / 55 split is applied.
             int forsource = Convert.ToInt32((forflex / 2) * 0.45);
@@ -109,7 +109,7 @@ namespace RentaZo.TEX
 
             InitializeComponent();
 
-            new ToolTip().SetToolTip(pictureHideUnhide, Common.RentaZoResourceManager.Instance.GetString("TEXCandidateRow.Hides.Tooltip"));
+            new ToolTip(this.components).SetToolTip(pictureHideUnhide, Common.RentaZoResourceManager.Instance.GetString("TEXCandidateRow.Hides.Tooltip"));
             lblStatus.Width = StatusWidth();
 
             initializeEditBoxes(lp);
