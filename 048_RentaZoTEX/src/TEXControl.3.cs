@@ -651,8 +651,8 @@ namespace RentaZo.TEX
 
 			if(duplicates.Count() > 0)
 			{
-				var dialog = new DuplicateSourceDialog(projectSourceLngCode, currentTargetLang, duplicates, candidate);
-				return dialog.ShowDialog() == DialogResult.OK;
+				using(var dialog = new DuplicateSourceDialog(projectSourceLngCode, currentTargetLang, duplicates, candidate))
+					return dialog.ShowDialog() == DialogResult.OK;
 			}
 
 			return true;
@@ -707,8 +707,9 @@ namespace RentaZo.TEX
 
 				if(reloadKeep) //have to prompt
 				{
-					MixedHidingStatusDialog d = new MixedHidingStatusDialog();
-					DialogResult res = d.ShowDialog();
+					DialogResult res;
+					using(MixedHidingStatusDialog d = new MixedHidingStatusDialog())
+						res = d.ShowDialog();
 					// Cancel leaves every candidate unchanged; Yes hides and No unhides for all
 					// selected rows.
 					if(res == DialogResult.Cancel)
@@ -842,16 +843,17 @@ namespace RentaZo.TEX
 
 		private bool onAddDroppedAsStopword()
 		{
-			var dlg = new AddDroppedAsStopWordsForm()
+			using(var dlg = new AddDroppedAsStopWordsForm()
 			{
 				StopwordsResource = getCurrentStopwordsResourceOrNull(),
 				CreatedStopwordsResource = getCreatedStopwordsResourceOrNull()
-			};
+			})
+			{
+				if(dlg.ShowDialog() != DialogResult.OK)
+					return true;
 
-			if(dlg.ShowDialog() != DialogResult.OK)
-				return true;
-
-			addDroppedToStopwordsList(dlg.Result, true);
+				addDroppedToStopwordsList(dlg.Result, true);
+			}
 
 			return true;
 		}
