@@ -75,7 +75,11 @@ namespace RentaZo.TEX
 			{
 				return Document.ExtractionOptions.CreatedStopwordsResource;
 			}
-			DialogResult dialogResult = new NoStopwordListForm().ShowDialog();
+			DialogResult dialogResult;
+			using (NoStopwordListForm noStopwordListForm = new NoStopwordListForm())
+			{
+				dialogResult = noStopwordListForm.ShowDialog();
+			}
 			if (dialogResult == DialogResult.Cancel)
 			{
 				return null;
@@ -345,6 +349,10 @@ namespace RentaZo.TEX
 		private bool onPrefixMergeHide()
 		{
 			this.FlushAllEditedData();
+			if (this.ActiveItem == null)
+			{
+				return true;
+			}
 			// Prefix merge works on exactly one source term; a candidate with several terms is
 			// rejected with a message.
 			if (this.ActiveItem.SourceTermCount != 1)
@@ -714,6 +722,7 @@ namespace RentaZo.TEX
 					this.addDroppedToStopwordsList(texexportToTermbaseForm.StopwordListSource, false);
 				}
 			}
+			texexportToTermbaseForm.Dispose();
 			return true;
 		}
 
