@@ -712,7 +712,7 @@ namespace RentaZo.TEX
             this.leftMiddleCommands.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
             this.leftMiddleCommands.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
             this.leftMiddleCommands.Controls.Add(this.leftCommands3, 0, 1);
-            this.leftMiddleCommands.Controls.Add(this.leftCommands4, 0, 1);
+            this.leftMiddleCommands.Controls.Add(this.leftCommands4, 1, 1);
             this.leftMiddleCommands.Controls.Add(this.leftCommands2, 1, 0);
             this.leftMiddleCommands.Controls.Add(this.leftCommands1, 0, 0);
             this.leftMiddleCommands.Dock = System.Windows.Forms.DockStyle.Fill;
