@@ -157,6 +157,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
 
             if (config.previewLines == null)
             {
+                this.previewLines = null;
                 return;
             }
 
@@ -277,7 +278,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
             previewLines = new List<string>();            
 
             using (var textStream = this.fileSystem.File.OpenRead(this.sampleFilePath))
-            using (var streamReader = new StreamReader(textStream))
+            using (var streamReader = new StreamReader(textStream, this.importCodePage.GetEncoding()))
             {
                 // At most 64 rows are sampled, and only comma, semicolon and tab are candidates.
                 this.separator = tryDetectSeparator(streamReader, 64, new List<char>() { ',', ';', '\t' });
