@@ -224,13 +224,12 @@ namespace RentaZo.DocConverters.MuLiDelimited
                 int escapedInRange = 0;
                 foreach (var escapedRange in escapedRanges)
                 {
-                    // An escape that starts exactly at the range start counts neither before nor
-                    // inside the range.
+                    // An escape that starts exactly at the range start counts as inside the range.
                     if (escapedRange.Start < flagsTagRange.Range.Start) 
                     {
                         lengthBeforeStart += escapedRange.Length;
                     } 
-                    else if (escapedRange.Start > flagsTagRange.Range.Start) 
+                    else if (escapedRange.Start >= flagsTagRange.Range.Start) 
                     {
                         if (escapedRange.Start < flagsTagRange.Range.End)
                         {
@@ -251,7 +250,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
                     {
                         lengthBeforeStart += escapedRange.Length;
                     } 
-                    else if (escapedRange.Start > inlineTagRange.Range.Start) 
+                    else if (escapedRange.Start >= inlineTagRange.Range.Start) 
                     {
                         if (escapedRange.Start < inlineTagRange.Range.End)
                         {
@@ -351,7 +350,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
                     return false;
                 }
                 // Matches on the value that the cache marks as relevant for conditions. In CSV
-                // mode the raw field is compared as it is, quotes included.
+                // mode the field is compared with its outer quotes removed.
                 return conditionTuple.Value.ConditionStrings.Contains(conditionCell.ConditionRelevantValue);
             }
             else
@@ -361,7 +360,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
                 {
                     return false;
                 }
-                return conditionTuple.Value.ConditionStrings.Contains(rowInCsv[conditionColNumber]);
+                return conditionTuple.Value.ConditionStrings.Contains(HandleQuotes(rowInCsv[conditionColNumber], true));
             }
         }
         
