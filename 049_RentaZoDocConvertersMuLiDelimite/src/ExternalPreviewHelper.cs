@@ -13,7 +13,7 @@ static class ExternalPreviewHelper
 		}
 		// The sheet name part is optional, so a bare cell reference such as "B7" matches with an
 		// empty sheet group and falls back to the first sheet.
-		string pattern = "(?<sheetname>(\\w[^!]*)|('[^']+)')*!*(?<cellindex>([a-z]|[A-Z])+(\\d)+)";
+		string pattern = "^((?<sheetname>(\\w[^!]*)|('[^']+)')!)?(?<cellindex>([a-z]|[A-Z])+(\\d)+)$";
 		Match match = Regex.Match(previewUrl, pattern);
 		if (cache != null && match.Success)
 		{
