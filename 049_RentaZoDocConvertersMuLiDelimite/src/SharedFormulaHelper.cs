@@ -52,14 +52,13 @@ namespace RentaZo.DocConverters.MuLiDelimited
             int rowDiff = rowIndex - sourceRowIndex;
             int colDiff = MuLiDelimitedConfig.GetNumberFromExcelColumn(colIndex) - MuLiDelimitedConfig.GetNumberFromExcelColumn(sourceColIndex);
 
-            // The lookbehind only rejects a "$" right before the column letters, so "$A1" is
-            // skipped but the row part of "A$1" is still read through the rest of the pattern.
+            // The lookbehind rejects a "$" or a letter right before the column letters, so "$A1"
+            // and "$AB1" are skipped, and the lookahead skips function names such as "LOG10(".
             // Matches come from the original string, and each replacement changes its length, so
-            // if a reference grows or shrinks ("Z9" to "AA10"), later match offsets no longer line
-            // up.
-            MatchCollection referencesMatches = Regex.Matches(formula, @"(?<!\$)[A-Z]+[0-9]+");
+            // they are applied from last to first to keep earlier match offsets valid.
+            MatchCollection referencesMatches = Regex.Matches(formula, @"(?<![A-Z$])[A-Z]+[0-9]+(?![0-9(])");
 
-            foreach (Match match in referencesMatches)
+            foreach (Match match in referencesMatches.Cast<Match>().Reverse())
             {
                 int oldRefRowIndex;
                 string oldRefColIndex;
@@ -143,8 +142,9 @@ namespace RentaZo.DocConverters.MuLiDelimited
                                     int sharedFormulaId = -1;
                                     Int32.TryParse(reader.Value, out sharedFormulaId);
 
-                                    if (!maxUsedSharedFormulaId.ContainsKey(colIndex)
-                                        || sharedFormulaId > maxUsedSharedFormulaId[colIndex])
+                                    if (colIndex != null
+                                        && (!maxUsedSharedFormulaId.ContainsKey(colIndex)
+                                        || sharedFormulaId > maxUsedSharedFormulaId[colIndex]))
                                     {
                                         maxUsedSharedFormulaId[colIndex] = sharedFormulaId;
                                     }
