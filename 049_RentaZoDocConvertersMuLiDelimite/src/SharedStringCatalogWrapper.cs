@@ -794,8 +794,8 @@ namespace RentaZo.DocConverters.MuLiDelimited
 		}
 
 		/// <summary>
-		/// A flag element without val means the flag is on. With a val, only "true" turns bold or
-		/// italic on, and underline also accepts "single". A vertAlign without val leaves the flags
+		/// A flag element without val means the flag is on. With a val, "true" or "1" turns bold or
+		/// italic on, and underline accepts "true" or "single". A vertAlign without val leaves the flags
 		/// unchanged.
 		/// </summary>
 		private void setFormattingFlag(string localName, string value, FormattingFlags formattingFlags)
@@ -805,7 +805,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
 				case "b":
 					if (value != null)
 					{
-						formattingFlags.Bold = value == "true";
+						formattingFlags.Bold = value == "true" || value == "1";
 					}
 					else
 					{
@@ -815,7 +815,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
 				case "i":
 					if (value != null)
 					{
-						formattingFlags.Italic = value == "true";
+						formattingFlags.Italic = value == "true" || value == "1";
 					}
 					else
 					{
@@ -880,8 +880,8 @@ namespace RentaZo.DocConverters.MuLiDelimited
 				// in its own run. This way every child of the si is a run.
 				if (i.ChildNodes.Count > 1 && i.FirstChild != null && i.FirstChild.Name.Equals("t") && i.FirstChild.InnerText.Equals(string.Empty))
 				{
-					XmlElement newR = stringsDoc.CreateElement("r", SSINamespaceURI);
-					XmlElement newT = stringsDoc.CreateElement("t", SSINamespaceURI);
+					XmlElement newR = stringsDoc.CreateElement("r", sharedStrings.GetElementsByTagName("sst")[0].NamespaceURI);
+					XmlElement newT = stringsDoc.CreateElement("t", sharedStrings.GetElementsByTagName("sst")[0].NamespaceURI);
 
 					newT.SetAttribute("xml:space", "preserve");
 					newR.AppendChild(newT);
@@ -963,6 +963,10 @@ namespace RentaZo.DocConverters.MuLiDelimited
 						// Create 't' element with all content:
 						var tEl = doc.CreateElement("t", doc.GetElementsByTagName("sst")[0].NamespaceURI);
 						tEl.InnerText = allText;
+						if (allText.Trim().Length != allText.Length || allText.Contains("\r") || allText.Contains("\n") || allText.Contains("\t"))
+						{
+							tEl.SetAttribute("xml:space", "preserve");
+						}
 						rEl.AppendChild(tEl);
 
 						currentSi.AppendChild(rEl);
@@ -989,11 +993,11 @@ namespace RentaZo.DocConverters.MuLiDelimited
 			{
 				return false;
 			}
-			if (curr.Attributes.Count != other.Attributes.Count)
+			if ((curr.Attributes?.Count ?? 0) != (other.Attributes?.Count ?? 0))
 			{
 				return false;
 			}
-			for (int i = 0; i < curr.Attributes.Count; i++)
+			for (int i = 0; i < (curr.Attributes?.Count ?? 0); i++)
 			{
 				XmlAttribute attrCurr = curr.Attributes[i];
 				XmlAttribute attrOther = other.Attributes[i];
