@@ -177,7 +177,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
 
         /// <summary>
         /// Closes the previous flag run at pos when this char's flags differ and returns where the
-        /// current run starts. For the low half of a surrogate pair the start does not move.
+        /// current run starts. A surrogate pair is passed once, so its run starts at the high half.
         /// </summary>
         private static int addFormattingFlags(ExtraCellInfo extraCellInfo, ref FormattingFlags previousFormattingFlags, int previousPos, int pos, SectionChar ch, bool isSurrogatePair = false)
         {
@@ -190,7 +190,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
                     extraCellInfo.FormattingFlagsTags.Add(new FormattingFlagsRange(IntRange.CreateFromStartEnd(previousPos, pos), previousFormattingFlags));
                 }
                 previousFormattingFlags = newFormattingFlags;
-                return isSurrogatePair ? previousPos : pos;
+                return pos;
             }
             return previousPos;
         }
@@ -202,8 +202,8 @@ namespace RentaZo.DocConverters.MuLiDelimited
         }
 
         /// <summary>
-        /// Returns the length of the raw breaker text, not of its escaped form, so escaping by
-        /// escapeUnEscapedChars would change the length that was appended.
+        /// Returns the length of the breaker text as escaped by escapeUnEscapedChars, which is the
+        /// length that was appended.
         /// </summary>
         private static int tryAppendSegmentPartBreaker(this StringBuilder builder, List<SegmentPartBreaker> segmentPartBreakers, int sectionPartCnt)
         {
@@ -212,8 +212,9 @@ namespace RentaZo.DocConverters.MuLiDelimited
                 var segmentPartBreaker = segmentPartBreakers.FirstOrDefault(p => p.PrecedingLabel == sectionPartCnt);
                 if (segmentPartBreaker != null)
                 {
-                    builder.Append(escapeUnEscapedChars(segmentPartBreaker.Text));
-                    return segmentPartBreaker.Text.Length;
+                    var escapedText = escapeUnEscapedChars(segmentPartBreaker.Text);
+                    builder.Append(escapedText);
+                    return escapedText.Length;
                 }
             }
             return 0;
