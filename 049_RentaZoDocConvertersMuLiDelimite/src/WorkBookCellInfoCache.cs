@@ -621,12 +621,13 @@ namespace RentaZo.DocConverters.MuLiDelimited
         internal int SheetIndex(string sheetName, bool countHiddenSheets)
         {
             int currentIndex = SheetNames.IndexOf(sheetName);
+            int sheetPosition = currentIndex;
 
             // Each hidden sheet before this one shifts the index down by one unless hidden sheets
             // are counted. For example, with sheets [A, H(hidden), B] and countHiddenSheets false,
             // B gets index 1, not 2. The result selects an entry in ColMappings, so it must agree
             // with how those mappings were built. An unknown sheet name gives -1.
-            for (int i = 0; i < currentIndex; i++)
+            for (int i = 0; i < sheetPosition; i++)
             {
                 // First throws if a cached sheet name has no entry in sheetData, so every sheet
                 // cache must also appear in sheetData.
