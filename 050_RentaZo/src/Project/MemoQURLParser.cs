@@ -81,9 +81,7 @@ namespace RentaZo.Project
 		{
 			rawString = cmdLineArg;
 			supportedFunctions = initializeSupportedFunctions();
-			// Parsing and dispatch already run once during construction, so ExecuteCommand runs
-			// the handler a second time.
-			processRawString();
+			// Parsing and dispatch run when ExecuteCommand is called.
 		}
 		
 		//Re-exectuting the handling of the command line arguments
@@ -213,9 +211,12 @@ namespace RentaZo.Project
 				return false;
 			}
 			
-			// Throws for non-URI text, so only empty or null input returns false without an
-			// exception.
-			Uri myUri = new Uri(rawString);
+			// Text that is not an absolute URI returns false.
+			Uri myUri;
+			if (!Uri.TryCreate(rawString, UriKind.Absolute, out myUri))
+			{
+				return false;
+			}
 			
 			// The scheme comparison ignores case, so "RentaZo:" and "rentazo:" are both accepted.
 			if (myUri.Scheme == null || myUri.Scheme == "" || myUri.Scheme.ToLower() != "rentazo")
