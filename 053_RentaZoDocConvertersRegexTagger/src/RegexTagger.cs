@@ -189,7 +189,7 @@ namespace RentaZo.DocConverters.RegexTagger
 				if(startSegAndRelation.IndexInFullText == -1 || endSegAndRelation.IndexInFullText == -1 || (startSegAndRelation.IndexInOriginalSegment == endSegAndRelation.IndexInOriginalSegment && startSegAndRelation.Character.IsMarker)
 				   || startSegAndRelation.Character.IsMarker || endSegAndRelation.Character.IsMarker)
 				{
-					appendContentToSegmentBuilder(sb, segment, localStartPosition + indexOfFirstSegmentAndFullTextRelationshipList + 1, endSegAndRelation.IndexInOriginalSegment + 1);
+					appendContentToSegmentBuilder(sb, segment, localStartPosition == -1 ? indexOfFirstSegmentAndFullTextRelationshipList : localStartPosition + 1, endSegAndRelation.IndexInOriginalSegment + 1);
 					localStartPosition = endSegAndRelation.IndexInOriginalSegment;
 					continue;
 				}
@@ -197,7 +197,7 @@ namespace RentaZo.DocConverters.RegexTagger
 				// marker sits inside it; that text is copied unchanged up to the match end.
 				if(startSegAndRelation.IndexInOriginalSegment + match.MatchLength - 1 != endSegAndRelation.IndexInOriginalSegment)
 				{	
-					appendContentToSegmentBuilder(sb, segment, localStartPosition + indexOfFirstSegmentAndFullTextRelationshipList + 1, endSegAndRelation.IndexInOriginalSegment + 1);
+					appendContentToSegmentBuilder(sb, segment, localStartPosition == -1 ? indexOfFirstSegmentAndFullTextRelationshipList : localStartPosition + 1, endSegAndRelation.IndexInOriginalSegment + 1);
 					localStartPosition = endSegAndRelation.IndexInOriginalSegment;
 					continue;
 				}
@@ -206,6 +206,9 @@ namespace RentaZo.DocConverters.RegexTagger
 				AddDisplayTextAttributeToAttributeList(rule.DisplayedText, match.AdjustedGroupDescriptionList, attributeList);
 				AddValAttributeToAttributeList(storedText, match, attributeList);
 
+				// Copies the text between the previous match and this one before the extension
+				// check and the tag.
+				appendContentToSegmentBuilder(sb, segment, localStartPosition == -1 ? indexOfFirstSegmentAndFullTextRelationshipList : localStartPosition + 1, startSegAndRelation.IndexInOriginalSegment);
 				// When the rule had an extension before the match and the builder already ends
 				// with that character, the character is removed so the tag stands in for it.
 				if(match.HasRegexExtensionAtTheBeginnigOfMatch && sb.Length > 0 && sb.GetElementAt(sb.Length - 1).CharValue == match.RegexExtensionAtTheBeginnigOfMatch)
@@ -242,9 +245,6 @@ namespace RentaZo.DocConverters.RegexTagger
 				}
 
 				var	inlineTag = new InlineTag(rule.TagType, rule.Required ? "mq:rxt-req" : "mq:rxt", attributeList.ToArray());
-				// Copies the text between the previous match and this one before appending the
-				// tag.
-				appendContentToSegmentBuilder(sb, segment, localStartPosition + indexOfFirstSegmentAndFullTextRelationshipList + 1, startSegAndRelation.IndexInOriginalSegment);
 				SegmentBuilder.ChangeTrackInfo changeTrackInfo = tempText.GetChangeTrackInfoAtPosition(indexOfMatch);
 				sb.AppendInlineTag(inlineTag, tempText[indexOfMatch].Flags, changeTrackInfo);
 				CharIndex beginPos = startSegAndRelation.IndexInOriginalSegment;
@@ -323,10 +323,10 @@ namespace RentaZo.DocConverters.RegexTagger
 		}
 		private static void AddDisplayTextAttributeToAttributeList(string displayTextValue, List<AdjustedGroupDescription> adjustedGroupDescriptionList, List<AttrValPair> attributeList)
 		{
-			for(int index = 0;index < adjustedGroupDescriptionList.Count;index++)
+			for(int index = adjustedGroupDescriptionList.Count - 1;index >= 0;index--)
 			{
 				// Each "$n" in the display text becomes the display value of group n. Groups go in
-				// ascending order, so "$1" is also replaced inside "$10".
+				// descending order, so "$10" is replaced before "$1".
 				displayTextValue = displayTextValue.Replace("$" + index.ToString(), adjustedGroupDescriptionList[index].DisplayTextValue);
 			}
 			attributeList.Add(new AttrValPair("displaytext", displayTextValue, false));
