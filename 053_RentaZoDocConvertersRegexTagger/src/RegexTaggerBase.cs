@@ -122,10 +122,10 @@ namespace RentaZo.DocConverters.RegexTagger
 
         protected static void AddDisplayTextAttributeToAttributeList(string displayTextValue, List<AdjustedGroupDescription> adjustedGroupDescriptionList, List<AttrValPair> attributeList)
         {
-            for (int i = 0; i < adjustedGroupDescriptionList.Count; i++)
+            for (int i = adjustedGroupDescriptionList.Count - 1; i >= 0; i--)
             {
-                // Placeholders are replaced one by one with group values, so with ten or more
-                // groups "$1" is also replaced inside "$10" before "$10" is reached.
+                // Placeholders are replaced one by one with group values, from the highest group
+                // number down, so "$10" is replaced before "$1" could match inside it.
                 displayTextValue = displayTextValue.Replace("$" + i.ToString(), adjustedGroupDescriptionList[i].DisplayTextValue);
             }
 
