@@ -267,7 +267,7 @@ namespace RentaZo.DocConverters.RegexTagger
 			this.txtRegex.Location = new System.Drawing.Point(152, 112);
 			this.txtRegex.Name = "txtRegex";
 			this.txtRegex.Size = new System.Drawing.Size(344, 20);
-			this.txtRegex.TabIndex = 1;
+			this.txtRegex.TabIndex = 2;
 			this.txtRegex.RegexButtonClicked += new System.EventHandler(this.txtRegex_RegexButtonClicked);
 			this.txtRegex.TextChanged += new System.EventHandler(this.txtRegex_TextChanged);
 			// 
