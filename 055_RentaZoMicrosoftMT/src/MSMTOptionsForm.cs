@@ -38,6 +38,7 @@ namespace RentaZo.MicrosoftMT
             //Initialize from saved Options.
             txtClientID.Text = Options.Instance.Id;
             txtClientSecret.Text = Options.Instance.Secret;
+            txtCategoryID.TextChanged += (s, ev) => dirty = true;
             txtCategoryID.Text = Options.Instance.CategoryID;
             languages = Options.Instance.Languages;
             // Setting the text boxes above fires the TextChanged handlers, which set dirty, so the
@@ -52,8 +53,8 @@ namespace RentaZo.MicrosoftMT
         {
             dirty = true;
             // Changing credentials disables OK until Check login succeeds again, so unchecked
-            // credentials are not saved. The category box has no such handler, so editing only the
-            // category does not set dirty.
+            // credentials are not saved. The category box only sets dirty, so editing only the
+            // category leaves OK enabled.
             btnOK.Enabled = false;
         }
 
