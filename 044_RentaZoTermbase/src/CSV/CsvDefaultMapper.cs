@@ -331,9 +331,8 @@ namespace RentaZo.Termbase.CSV
                             continue;
                         }
                         langColIdx = csvMappings.IndexOf(langMapping);
-                        // Resets any true set by headers; only language cell values decide the
-                        // flag from here on.
-                        thereAreNewLanguges = false; //we might be unsure now but we don't care for preview
+                        // Keeps a true set by headers; language cell values can still set it.
+                        thereAreNewLanguges = thereAreNewLanguges ?? false; //we might be unsure now but we don't care for preview
                     }
                     else if (!isFinished) //fetch language codes
                     {
