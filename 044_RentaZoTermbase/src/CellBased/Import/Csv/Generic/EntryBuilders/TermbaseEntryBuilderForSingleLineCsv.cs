@@ -104,9 +104,14 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.Generic.EntryBuilders
                         {
                             currentLangItem = langItem;
                         }
-                        else
+                        else if (this.IsAllowedToAddLanguage(mappedTo.LangCode, out canAdd))
                         {
                             this.StartOrJoinLanguage(mappedTo.LangCode);
+                        }
+                        else
+                        {
+                            currentLangItem = null;
+                            currentTerm = null;
                         }
                     }
 
