@@ -70,6 +70,7 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.Generic.Parsers
             // Blank and whitespace-only lines before a row are consumed here and counted in
             // RowIndex, so RowIndex follows physical lines rather than data rows.
             SkipEmptyRows();
+            bool hasRow = PeekNextChar() != -1;
             List<string> fieldsList = new List<string>();
             string actField;
             int intChar;
@@ -97,9 +98,9 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.Generic.Parsers
             if (progressContext != null)
                 progressContext.CurrentProgress = (int)((float)fs.Position / (float)fs.Length * 100.0f);
 
-            // False means the row ended at the end of the file. Its fields are still returned and
-            // must be processed by the caller.
-            return intChar != -1;
+            // False means no row was left to read; the last row of a file that does not end in a
+            // newline still returns true.
+            return hasRow;
         }
 
         private int? preReadChar = null;
