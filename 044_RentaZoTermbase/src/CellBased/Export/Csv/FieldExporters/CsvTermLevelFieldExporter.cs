@@ -138,9 +138,8 @@ namespace RentaZo.Termbase.CellBased.Export.Csv.FieldExporters
 
         private string LookupValue(string value)
         {
-            // ContainsKey throws on a null key, so a null built-in grammar value reaches here only
-            // when no mappings are configured.
-            if (this.valueMappings == null || !this.valueMappings.ContainsKey(value))
+            // Values without a mapping, including null, are passed through unchanged.
+            if (this.valueMappings == null || value == null || !this.valueMappings.ContainsKey(value))
             {
                 return value;
             }
