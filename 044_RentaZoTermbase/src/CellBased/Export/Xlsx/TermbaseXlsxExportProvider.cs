@@ -62,8 +62,10 @@ namespace RentaZo.Termbase.CellBased.Export.Xlsx
 			// that gets written and zipped, so a part is never read and written in place.
 			tempFolder = TempPathHelper.GetTempFolderForScope(out outputFolder);
 			tempExportFolder = TempPathHelper.GetTempFolderForScope(out tempExportFolderPath);
-			Stream resourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("RentaZo.Termbase.CellBased.Export.Xlsx.Resources.tb_export_template.xlsx");
-			ZipIOHelper.ExtractFile(resourceStream, outputFolder);
+			using (Stream resourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("RentaZo.Termbase.CellBased.Export.Xlsx.Resources.tb_export_template.xlsx"))
+			{
+				ZipIOHelper.ExtractFile(resourceStream, outputFolder);
+			}
 			// Copies every template part first, so parts not rewritten here still end up in the
 			// zip; overwrite is off because the target folder starts empty.
 			IOHelper.CopyContentOfFolder(outputFolder, tempExportFolderPath);
@@ -141,8 +143,9 @@ namespace RentaZo.Termbase.CellBased.Export.Xlsx
 				isFirstColumn = false;
 			}
 			// Drops characters that XML 1.0 does not allow, because the writer would otherwise
-			// throw on them.
-			string value = new string(content.Content.Where(XmlConvert.IsXmlChar).ToArray());
+			// throw on them; the halves of a surrogate pair are kept.
+			string source = content.Content;
+			string value = new string(source.Where((char ch, int i) => XmlConvert.IsXmlChar(ch) || (i + 1 < source.Length && XmlConvert.IsXmlSurrogatePair(source[i + 1], ch)) || (i > 0 && XmlConvert.IsXmlSurrogatePair(ch, source[i - 1]))).ToArray());
 			sharedStringsWriter.WriteRaw("<si><t>");
 			sharedStringsWriter.WriteString(value);
 			sharedStringsWriter.WriteRaw("</t></si>");
