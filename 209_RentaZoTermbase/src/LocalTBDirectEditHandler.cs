@@ -201,9 +201,10 @@ namespace RentaZo.Termbase
 			if ( entryCache.TryGetValue( itemPos, out item ) && item.Entry.Image != null && item.Entry.Image.ID == args.Guid )
 			{
 				item.Entry.Image.LoadResource( args.Data );
-				if ( ItemUpdated != null )
+				ItemUpdatedHandler handler = ItemUpdated;
+				if ( handler != null )
 				{
-					ItemUpdated(new ItemUpdatedEventArgs(itemPos, item));
+					handler(new ItemUpdatedEventArgs(itemPos, item));
 				}
 			}
 		}
