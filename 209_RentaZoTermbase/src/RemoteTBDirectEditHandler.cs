@@ -168,8 +168,9 @@ namespace RentaZo.Termbase
                 )
             {
                 descr.Entry.Image.LoadResource(args.Data);
-                if (ItemUpdated != null)
-                    ItemUpdated(new ItemUpdatedEventArgs(itmPos, descr));
+                ItemUpdatedHandler handler = ItemUpdated;
+                if (handler != null)
+                    handler(new ItemUpdatedEventArgs(itmPos, descr));
             }
         }
 
