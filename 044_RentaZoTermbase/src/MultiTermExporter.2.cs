@@ -57,6 +57,7 @@ namespace RentaZo.Termbase
             createXDTFile(info, true);
 			// create the actual XML
 			createXMLFile(tbExportHandler, config);
+			if (this.JobInfo.IsCancelled) return;
 			//create xdl file
             createXDLFile(info, true);
 		}
@@ -376,19 +377,19 @@ namespace RentaZo.Termbase
                         if (hasValidData(term.GrammarPartOfSpeech))
                         {
                             sb.Append("\t\t\t\t<descripGrp>\r\n\t\t\t\t\t<descrip type=\"Part of speech\">");
-                            sb.Append(neutralizeData(term.GrammarPartOfSpeech));
+                            sb.Append(escapeXMLContent(neutralizeData(term.GrammarPartOfSpeech)));
                             sb.Append("</descrip>\r\n\t\t\t\t</descripGrp>\r\n");
                         }
                         if (hasValidData(term.GrammarNumber))
                         {
                             sb.Append("\t\t\t\t<descripGrp>\r\n\t\t\t\t\t<descrip type=\"Number (grammar)\">");
-                            sb.Append(neutralizeData(term.GrammarNumber));
+                            sb.Append(escapeXMLContent(neutralizeData(term.GrammarNumber)));
                             sb.Append("</descrip>\r\n\t\t\t\t</descripGrp>\r\n");
                         }
                         if (hasValidData(term.GrammarGender))
                         {
                             sb.Append("\t\t\t\t<descripGrp>\r\n\t\t\t\t\t<descrip type=\"Gender (grammar)\">");
-                            sb.Append(neutralizeData(term.GrammarGender));
+                            sb.Append(escapeXMLContent(neutralizeData(term.GrammarGender)));
                             sb.Append("</descrip>\r\n\t\t\t\t</descripGrp>\r\n");
                         }
                         sb.Append("\t\t\t</termGrp>\r\n");
@@ -447,10 +448,11 @@ namespace RentaZo.Termbase
 
             if (toFile)
             {
-                StreamWriter sw = new StreamWriter(new FileStream(filepath + filename + ".xdt", FileMode.Create),
-                                                  System.Text.Encoding.UTF8);
-                sw.Write(xdtfile);
-                sw.Close();
+                using (StreamWriter sw = new StreamWriter(new FileStream(filepath + filename + ".xdt", FileMode.Create),
+                                                  System.Text.Encoding.UTF8))
+                {
+                    sw.Write(xdtfile);
+                }
             }
         }
 
@@ -511,9 +513,10 @@ namespace RentaZo.Termbase
             xdlfile = xdlfile.Replace("%1%\r\n", sb1.ToString());
             if (toFile)
             {
-                StreamWriter sw = new StreamWriter(new FileStream(filepath + filename + ".xdl", FileMode.Create), System.Text.Encoding.Unicode);
-                sw.Write(xdlfile);
-                sw.Close();
+                using (StreamWriter sw = new StreamWriter(new FileStream(filepath + filename + ".xdl", FileMode.Create), System.Text.Encoding.Unicode))
+                {
+                    sw.Write(xdlfile);
+                }
             }
         }
 
