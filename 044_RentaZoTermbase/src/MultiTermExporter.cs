@@ -498,11 +498,12 @@ namespace RentaZo.Termbase
 			if (toFile)
 			{
 				//finally save the file
-				StreamWriter swriter = new StreamWriter(
+				using (StreamWriter swriter = new StreamWriter(
 					new System.IO.FileStream(filepath + filename + ".xdl", System.IO.FileMode.Create),
-					System.Text.Encoding.Unicode);
-				swriter.Write(xdlfile);
-				swriter.Close();
+					System.Text.Encoding.Unicode))
+				{
+					swriter.Write(xdlfile);
+				}
 			}
 		}
 
