@@ -23,7 +23,7 @@ namespace RentaZo.Termbase.General.Import
                     enUSCulture.DateTimeFormat, dateTimeStyles, out parsedValue);
             if (!isSuccefullParse)
             {
-                isSuccefullParse = DateTime.TryParse(value, out parsedValue);
+                isSuccefullParse = DateTime.TryParse(value, CultureInfo.CurrentCulture, DateTimeStyles.AdjustToUniversal, out parsedValue);
             }
 
             if (!isSuccefullParse)
@@ -34,8 +34,8 @@ namespace RentaZo.Termbase.General.Import
                     dateFormats, null, dateTimeStyles, out parsedValue);
             }
 
-            // Every result, including the default value left by a failed parse, is marked UTC
-            // without shifting the clock time.
+            // Every result, including the default value left by a failed parse, is marked UTC; only
+            // a value carrying a zone designator has been adjusted to UTC.
             parsedValue = DateTime.SpecifyKind(parsedValue, DateTimeKind.Utc);
             return isSuccefullParse;
         }
