@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using RentaZo.Common.ResFx;
@@ -11,6 +12,7 @@ using RentaZo.Termbase;
 using RentaZo.Termbase.CellBased.Export;
 using RentaZo.Termbase.CellBased.Import.Csv.RentaZo;
 using RentaZo.Termbase.Common;
+using RentaZo.Termbase.Common.Server.CsvImport;
 using Xunit;
 
 namespace RentaZo.Tests
@@ -81,6 +83,26 @@ namespace RentaZo.Tests
             Directory.Delete(dir, true);
         }
 
+        // A multi-line CSV whose last row ends without a line break: the language mappers list that row's language too,
+        // both the one on the cell-based CSV parser and the older one on the CSV parser.
+        [Fact]
+        public void CsvLastRowWithoutLineBreak_IsRead()
+        {
+            ProgramStart.Resources();
+            if (RentaZo.Languages.LangResMgr.Instance == null) new RentaZo.Languages.LangResMgr(false);
+            string csv = Path.Combine(Path.GetTempPath(), "tbcsv-" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(csv, "Language;Term\r\neng;wind turbine\r\nger;Windkraftanlage", new UTF8Encoding(false));
+            var settings = new CsvParserSettings(Encoding.UTF8.CodePage, ';', true);
+            var tbLanguages = new[] { "eng", "ger" };
+            var cellBased = new RentaZo.Termbase.CellBased.Import.Csv.Qterm.CsvDefaultLanguageMapper(csv, settings, tbLanguages)
+                .GetLanguageMappings(0, out bool cellBasedNew);
+            Assert.Equal(new[] { "eng", "ger" }, cellBased.Select(m => m.CsvLangName));
+            var older = new RentaZo.Termbase.CSV.CsvDefaultLanguageMapper(csv, settings, tbLanguages)
+                .GetLanguageMappings(0, out bool olderNew);
+            Assert.Equal(new[] { "eng", "ger" }, older.Select(m => m.CsvLangName));
+            File.Delete(csv);
+        }
+
         // CSV export as the termbase editor runs it (209's TBExporter): the cell-based export job (209's CellBasedExporter)
         // writes the header and one row per entry with its terms, read through the editor's direct-edit handler.
         [Fact]
@@ -114,6 +136,45 @@ namespace RentaZo.Tests
             Assert.Equal(2, lines.Length);
             Assert.Contains("wind turbine;", lines[1]);
             Assert.Contains("Windkraftanlage", lines[1]);
+            Directory.Delete(dir, true);
+        }
+
+        // XLSX export as the termbase editor runs it (209's TBExporter): a term holding a character outside the basic
+        // multilingual plane (a surrogate pair in .NET) reaches the workbook's shared strings whole.
+        [Fact]
+        public void ExportedXlsxKeepsCharactersOutsideTheBasicPlane()
+        {
+            ProgramStart.Resources();
+            string dir = Path.Combine(Path.GetTempPath(), "tbexp-" + Guid.NewGuid().ToString("N"));
+            var info = new TBGlobalInfo(ResourceType.Local, "Exp", dir, null, "", "", "", "anna", "", "", false, false, false, false);
+            info.Languages.AddRange(new[] { "eng", "ger" });
+            var entry = new TBEntry { Modifier = "anna" };
+            foreach (var (lang, text) in new[] { ("eng", "wind turbine"), ("ger", "Windkraftanlage \U0001D4B2") })
+            {
+                var item = new TBItem(lang);
+                item.Terms.Add(new TBTerm(text));
+                entry.Languages.Add(item);
+            }
+            string xlsx = Path.Combine(Path.GetTempPath(), "tbexp-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            using (TermBase tb = TermBase.Create(info, null, null))
+            {
+                var editor = new LocalTBDirectEditHandler(tb, tb.Info.Guid, false, "anna", false, false);
+                editor.AddItem(entry);
+                var config = new CSVExportConfiguration { EntryOptions = CSVExportEntryOptions.GetSimpleDefaultOptions(), File = xlsx };
+                var job = CellBasedExporterFactory<RentaZo.Termbase.GUI.Export.CellBasedExporter>.CreateJob(new CellBasedExporterFactoryParams
+                {
+                    ExportFormat = TermbaseExportFormat.Xlsx, Configuration = config, TBGlobalInfo = info, ExportHandler = editor,
+                });
+                job.DoJob();
+                editor.Dispose();
+            }
+            using (ZipArchive zip = ZipFile.OpenRead(xlsx))
+            using (Stream strings = zip.Entries.Single(e => e.FullName.Replace('\\', '/') == "xl/sharedStrings.xml").Open())
+            {
+                var texts = System.Xml.Linq.XDocument.Load(strings).Descendants().Where(e => e.Name.LocalName == "t").Select(e => e.Value);
+                Assert.Contains("Windkraftanlage \U0001D4B2", texts);
+            }
+            File.Delete(xlsx);
             Directory.Delete(dir, true);
         }
     }
