@@ -719,6 +719,7 @@ namespace RentaZo.Termbase
 		protected void readTerm(XmlTextReader reader, TBItemEx langItem, bool readContent)
 		{
 			TBTermEx term = new TBTermEx();
+			bool nodeConsumed = false;
 
 			while (reader.Read())
 			{
@@ -730,6 +731,7 @@ namespace RentaZo.Termbase
 					}
 
 					term.Text = unescapeXMLContent(reader.ReadInnerXml());
+					nodeConsumed = true;
 					break;
 				}
 				else if (reader.NodeType == XmlNodeType.EndElement && reader.Name.Equals("term"))
@@ -738,7 +740,7 @@ namespace RentaZo.Termbase
 				}
 			}
 			
-			readTermLevelMetas(reader, term, readContent);
+			readTermLevelMetas(reader, term, readContent, nodeConsumed);
 
 			if (readContent && !string.IsNullOrEmpty(term.Text))
 			{
@@ -801,8 +803,10 @@ namespace RentaZo.Termbase
 			Dictionary<string, string> metaPositionsAndValues = new Dictionary<string, string>();
 			List<string> actualMetaNames = new List<string>();
 
-			while (reader.Read())
+			bool nodeConsumed = false;
+			while (nodeConsumed || reader.Read())
 			{
+				nodeConsumed = false;
 				if (reader.NodeType == XmlNodeType.Element)
 				{
 					if (reader.Name.Equals("tig") || reader.Name.Equals("ntig"))
@@ -816,6 +820,7 @@ namespace RentaZo.Termbase
 					if (skippedMetaNames.Contains(reader.Name))
 					{
 						reader.Skip();
+						nodeConsumed = true;
 					}
 					else if (simpleMetaNames.Contains(reader.Name))
 					{
@@ -827,6 +832,7 @@ namespace RentaZo.Termbase
 						{
 							readSimpleMeta(reader, MetaValueLevel.LanguageLevel, langItem);
 						}
+						nodeConsumed = true;
 					}
 					else if (groupMetaNames.Contains(reader.Name))
 					{
@@ -843,14 +849,15 @@ namespace RentaZo.Termbase
 			}
 		}
 
-		protected void readTermLevelMetas(XmlTextReader reader, TBTermEx term, bool readContent)
+		protected void readTermLevelMetas(XmlTextReader reader, TBTermEx term, bool readContent, bool nodeConsumed)
 		{
 			Dictionary<string, int> metaDepths = new Dictionary<string, int>();
 			Dictionary<string, string> metaPositionsAndValues = new Dictionary<string, string>();
 			List<string> actualMetaNames = new List<string>();
 
-			while (reader.Read())
+			while (nodeConsumed || reader.Read())
 			{
+				nodeConsumed = false;
 				if (reader.NodeType == XmlNodeType.EndElement)
 				{
 					if (reader.Name.Equals("tig") || reader.Name.Equals("ntig"))
@@ -864,6 +871,7 @@ namespace RentaZo.Termbase
 					if (skippedMetaNames.Contains(reader.Name))
 					{
 						reader.Skip();
+						nodeConsumed = true;
 					}
 					else if (simpleMetaNames.Contains(reader.Name))
 					{
@@ -875,6 +883,7 @@ namespace RentaZo.Termbase
 						{
 							readSimpleMeta(reader, MetaValueLevel.TermLevel, term);
 						}
+						nodeConsumed = true;
 					}
 					else if (groupMetaNames.Contains(reader.Name))
 					{
@@ -1457,7 +1466,7 @@ namespace RentaZo.Termbase
 						}
 						break;
 					case "PrefixBoundaries":
-						string[] ints = contentValue.Split(new char[] { ';' });
+						string[] ints = contentValue.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 						List<int> boundaies = new List<int>();
 						foreach (string i in ints)
 						{
@@ -1690,8 +1699,10 @@ namespace RentaZo.Termbase
         protected void checkGroupMeta(XmlTextReader reader, MetaValueLevel level, int depth, Dictionary<string, int> metaDepths, Dictionary<string, string> metaPositionsAndValues, List<string> actualMetaNames)
 		{
 			string groupMetaName = reader.Name;
-            while (reader.Read())
+			bool nodeConsumed = false;
+            while (nodeConsumed || reader.Read())
 			{
+				nodeConsumed = false;
 				if (reader.NodeType == XmlNodeType.EndElement && reader.Name.Equals(groupMetaName))
 				{
 					return;
@@ -1701,6 +1712,7 @@ namespace RentaZo.Termbase
 					if (simpleMetaNames.Contains(reader.Name))
 					{
                         checkSimpleMeta(reader, level, depth, metaDepths, metaPositionsAndValues, actualMetaNames);
+						nodeConsumed = true;
 					}
 					else if(groupMetaNames.Contains(reader.Name))
 					{
@@ -1718,8 +1730,10 @@ namespace RentaZo.Termbase
 		protected void readGroupMeta(XmlTextReader reader, MetaValueLevel level, object element)
 		{
 			string groupMetaName = reader.Name;
-			while (reader.Read())
+			bool nodeConsumed = false;
+			while (nodeConsumed || reader.Read())
 			{
+				nodeConsumed = false;
 				if (reader.NodeType == XmlNodeType.EndElement && reader.Name.Equals(groupMetaName))
 				{
 					return;
@@ -1729,6 +1743,7 @@ namespace RentaZo.Termbase
 					if (simpleMetaNames.Contains(reader.Name))
 					{
 						readSimpleMeta(reader, level, element);
+						nodeConsumed = true;
 					}
 					else if (groupMetaNames.Contains(reader.Name))
 					{
