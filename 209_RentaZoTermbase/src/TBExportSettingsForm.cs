@@ -198,8 +198,11 @@ namespace RentaZo.Termbase {
 		}
 
 		void updateControls() {
-			string dir = Path.GetDirectoryName(configuration.File);
-			lowExt = Path.GetExtension(configuration.File).ToLower(System.Globalization.CultureInfo.InvariantCulture);
+			// The folder and extension come from the file box, which the user may have edited since
+			// configuration.File was last set; in batch mode the box holds a folder.
+			string path = isBatchExport || txtFile.Text.Length == 0 ? configuration.File : txtFile.Text;
+			string dir = Path.GetDirectoryName(path);
+			lowExt = Path.GetExtension(path).ToLower(System.Globalization.CultureInfo.InvariantCulture);
 			// Path.GetExtension returns null for a null path and "" when there is no extension. A
 			// null path would already fail at ToLower, so this only covers the empty-extension
 			// case.
@@ -424,7 +427,7 @@ namespace RentaZo.Termbase {
 
 			// In batch mode this is the folder itself; otherwise it is the file's parent folder.
 			// The folder is only created after the user agrees.
-			if (!Directory.Exists(dirName)) {
+			if (!string.IsNullOrEmpty(dirName) && !Directory.Exists(dirName)) {
 				string cCaption = this.Text;
 				string cMsg = String.Format(RentaZoResourceManager.Instance.GetString("Warnings.DirectoryNotExists"), dirName);
 
