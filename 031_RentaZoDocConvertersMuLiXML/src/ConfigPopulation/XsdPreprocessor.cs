@@ -141,7 +141,8 @@ namespace RentaZo.DocConverters.MuLiXML.ConfigPopulation
             {
                 if (keys[i] != elements[keys[i]].Name)
                 {
-                    elements.Add(elements[keys[i]].Name, elements[keys[i]]);
+                    if (!elements.ContainsKey(elements[keys[i]].Name))
+                        elements.Add(elements[keys[i]].Name, elements[keys[i]]);
                     elements.Remove(keys[i]);
                 }
             }
@@ -209,7 +210,7 @@ namespace RentaZo.DocConverters.MuLiXML.ConfigPopulation
                                                 // Any other unprefixed schema attribute aborts
                                                 // parsing of this file, leaving only what was read
                                                 // so far.
-                                                if (xsd.LocalName != "elementFormDefault" && xsd.LocalName != "attributeFormDefault" &&
+                                                if (xsd.Prefix == "" && xsd.LocalName != "elementFormDefault" && xsd.LocalName != "attributeFormDefault" &&
                                                      xsd.LocalName != "blockDefault" && xsd.LocalName != "finalDefault" &&
                                                      xsd.LocalName != "version" && xsd.LocalName != "id")
                                                     throw new ApplicationException("Not handled schema part");
