@@ -462,7 +462,10 @@ namespace RentaZo.DocConverters.XML
 			{
 				if (keys[i] != elements[keys[i]].Name)
 				{
-					elements.Add(elements[keys[i]].Name, elements[keys[i]]);
+					if (!elements.ContainsKey(elements[keys[i]].Name))
+					{
+						elements.Add(elements[keys[i]].Name, elements[keys[i]]);
+					}
 					elements.Remove(keys[i]);
 				}
 			}
@@ -519,7 +522,8 @@ namespace RentaZo.DocConverters.XML
 											// Each prefix declaration on the schema root fills
 											// both maps; a URI bound to several prefixes keeps its
 											// first prefix in namespaceUri2Abrev.
-											// Any other unexpected root attribute aborts the read.
+											// Any other unexpected unprefixed root attribute aborts
+											// the read.
 											if (xsd.Prefix == "xmlns")
 											{
 												namespaceAbrev2Uri.Add(xsd.LocalName, xsd.Value);
@@ -529,7 +533,8 @@ namespace RentaZo.DocConverters.XML
 												}
 												break;
 											}
-											else if (xsd.LocalName == "elementFormDefault"
+											else if (xsd.Prefix != ""
+												|| xsd.LocalName == "elementFormDefault"
 												|| xsd.LocalName == "attributeFormDefault"
 												|| xsd.LocalName == "blockDefault"
 												|| xsd.LocalName == "finalDefault"
