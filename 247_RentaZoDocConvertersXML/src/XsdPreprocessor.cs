@@ -153,7 +153,8 @@ namespace RentaZo.DocConverters.XML
                 for (int i = 0; i < tmpkeys.Length; ++i)
                     if (tmpkeys[i] != elements[tmpkeys[i]].Name)
                     {
-                        elements.Add(elements[tmpkeys[i]].Name, elements[tmpkeys[i]]);
+                        if (!elements.ContainsKey(elements[tmpkeys[i]].Name))
+                            elements.Add(elements[tmpkeys[i]].Name, elements[tmpkeys[i]]);
                         elements.Remove(tmpkeys[i]);
                     }
             }
@@ -217,8 +218,8 @@ namespace RentaZo.DocConverters.XML
                                             break;
                                         default:
                                             // Only xmlns:prefix declarations are accepted; any
-                                            // other unlisted attribute on schema throws and aborts
-                                            // the whole file.
+                                            // other unlisted unprefixed attribute on schema throws
+                                            // and aborts the whole file.
                                             if (xsd.Prefix == "xmlns")
                                             {
                                                 {
@@ -230,10 +231,11 @@ namespace RentaZo.DocConverters.XML
                                                 }
                                                 break;
                                             }
-                                            else
+                                            else if (xsd.Prefix == "")
                                             {
                                                 throw new ApplicationException("Not handled schema part");
                                             }
+                                            break;
                                     }
                                 }
                                 break;
