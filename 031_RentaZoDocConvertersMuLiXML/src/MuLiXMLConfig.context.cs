@@ -1485,7 +1485,7 @@ namespace RentaZo.DocConverters.MuLiXML
             foreach (XmlEntity_v2 ent in handledEntities)
             {
                 if (ent.Name == name)
-                    return (ent.Character <= 0) ? "" : ((char)ent.Character).ToString();
+                    return (ent.Character <= 0) ? "" : ((ent.Character > 0xFFFF && ent.Character <= 0x10FFFF) ? char.ConvertFromUtf32(ent.Character) : ((char)ent.Character).ToString());
             }
             return "";
         }
@@ -1562,12 +1562,12 @@ namespace RentaZo.DocConverters.MuLiXML
             List<int> conflictcodes = new List<int>();
             foreach (XmlEntity_v2 tmpent in handledEntities)
             {
-                // Only entities of type Character can cause a clash, but the code of every entity,
-                // whatever its type, is recorded first; so an inline-tag entity followed by a
-                // Character entity with the same code still counts as a conflict.
+                // Only entities of type Character can cause a clash, and only their codes are
+                // recorded; so an inline-tag entity followed by a Character entity with the same
+                // code does not count as a conflict.
                 if (conflictcodes.Contains(tmpent.Character) && tmpent.Type == EntityRepresentationType.Character)
                     return false;
-                else
+                else if (tmpent.Type == EntityRepresentationType.Character)
                     conflictcodes.Add(tmpent.Character);
             }
             return true;
@@ -1712,7 +1712,7 @@ namespace RentaZo.DocConverters.MuLiXML
             // knows the name wins.
             XmlEntity_v2 result = new XmlEntity_v2(p, EntityRepresentationType.InlineTag, -1);
             int code = -1;
-            for (int i = 0; i < supportedEntityGroupes.Count; ++i)
+            for (int i = 0; i < supportedEntityGroupes.Count && result.Type != EntityRepresentationType.Character; ++i)
             {
                 switch ((XmlEntityGroups)supportedEntityGroupes[i])
                 {
@@ -1721,8 +1721,8 @@ namespace RentaZo.DocConverters.MuLiXML
                         {
                             code = EntityGroups.XMLPredefined.getEntity(p);
                             // This continue moves on to the next group in the for loop; the break
-                            // after a hit only leaves the switch, so later groups can still
-                            // overwrite an earlier hit.
+                            // after a hit only leaves the switch, and the loop condition then
+                            // stops the search so later groups cannot overwrite the hit.
                             if (code == -1)
                                 continue;
                             result.Character = code;
