@@ -1714,7 +1714,7 @@ namespace RentaZo.DocConverters.XML
 			foreach (XmlEntity_v2 t in handledEntities)
 			{
 				if (t.Name == name)
-					return t.Character > 0 ? "" + (char)t.Character : "";
+					return t.Character > 0 ? (t.Character > 0xFFFF && t.Character <= 0x10FFFF ? char.ConvertFromUtf32(t.Character) : "" + (char)t.Character) : "";
 			}
 			return "";
 		}
@@ -1789,10 +1789,10 @@ namespace RentaZo.DocConverters.XML
 			var ins = new List<int>();
 			foreach (XmlEntity_v2 x in handledEntities)
 			{
-				// The check fails when a Character-type entity reuses a code already seen from any
-				// earlier entity, whatever that entity's type.
+				// The check fails when a Character-type entity reuses a code already seen from an
+				// earlier Character-type entity.
 				if (ins.Contains(x.Character) && x.Type == EntityRepresentationType.Character) return false;
-				ins.Add(x.Character);
+				if (x.Type == EntityRepresentationType.Character) ins.Add(x.Character);
 			}
 			return true;
 		}
