@@ -2057,7 +2057,7 @@ namespace RentaZo.DocConverters.XML
 			{
 				if (e.Name == name)
 				{
-					return e.Character > 0 ? ((char)e.Character).ToString() : "";
+					return e.Character > 0 ? (e.Character > 0xFFFF && e.Character <= 0x10FFFF ? char.ConvertFromUtf32(e.Character) : ((char)e.Character).ToString()) : "";
 				}
 			}
 			return "";
@@ -2145,7 +2145,10 @@ namespace RentaZo.DocConverters.XML
 				{
 					return false;
 				}
-				cl.Add(e.Character);
+				if (e.Type == EntityRepresentationType.Character)
+				{
+					cl.Add(e.Character);
+				}
 			}
 			return true;
 		}
