@@ -93,13 +93,13 @@ namespace RentaZo.DocConverters.XML
 		{
 			if (sb == null)
 				return;
-			// "&amp;" is resolved first, so "&amp;lt;" becomes "&lt;" and then "<"; text that was
-			// escaped twice comes back fully unescaped.
-			sb.Replace("&amp;", "&");
+			// "&amp;" is resolved last, so "&amp;lt;" becomes the text "&lt;" and is not turned
+			// into "<".
 			sb.Replace("&apos;", "\'");
 			sb.Replace("&quot;", "\"");
 			sb.Replace("&gt;", ">");
 			sb.Replace("&lt;", "<");
+			sb.Replace("&amp;", "&");
 		}
 
 		/// <summary>
@@ -147,13 +147,12 @@ namespace RentaZo.DocConverters.XML
 					// Character reference is found
 					int i = ResolveCharacterReference(SBSubstring(sb, ampIdx + 1, semIdx - ampIdx - 1).ToString());
 					// Only a positive code replaces the text; "#0" and non-'#' names such as "amp"
-					// stay unchanged. The cast to char keeps only the low 16 bits, so codes above
-					// 0xFFFF are not turned into surrogate pairs.
+					// stay unchanged. Codes above 0xFFFF become surrogate pairs.
 					if (i > 0)
 					{
 						// Resolve character reference
 						sb = sb.Remove(ampIdx, semIdx - ampIdx + 1);
-						sb = sb.Insert(ampIdx, (char)i);
+						sb = (i > 0xFFFF && i <= 0x10FFFF) ? sb.Insert(ampIdx, char.ConvertFromUtf32(i)) : sb.Insert(ampIdx, (char)i);
 					}
 				}
 				// Try to find the next '&' character position
