@@ -124,8 +124,8 @@ public partial class XmlViewerControl : UserControl
     }
 
     /// <summary>
-    /// Every node the expression matches goes back to transparent, whatever other recorded
-    /// expressions also match it.
+    /// Every node the expression matches goes back to transparent, and the expressions still
+    /// recorded are applied again, so nodes they also match keep their colour.
     /// </summary>
     public void RemoveHighlight(string xpath)
     {
@@ -154,6 +154,12 @@ public partial class XmlViewerControl : UserControl
         }
         catch (XPathException)
         {
+        }
+        List<KeyValuePair<string, int>> remaining = highlights.ToList();
+        highlights.Clear();
+        foreach (KeyValuePair<string, int> entry in remaining)
+        {
+            AddHighlight(entry.Key, entry.Value);
         }
     }
 
