@@ -1292,8 +1292,7 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 			// Only codes above 0 produce a character. -1 and 0 clear the character box.
 			if (code > 0)
 			{
-				Char c = (char)code;
-				textCharacter.Text = c.ToString();
+				textCharacter.Text = (code > 0xFFFF && code <= 0x10FFFF) ? char.ConvertFromUtf32(code) : ((char)code).ToString();
 			}
 			else
 				textCharacter.Text = "";
