@@ -206,7 +206,10 @@ public class XMLXsltTreeViewChooser : Form
 	private void exitTreeViewSaveFiles(object sender, EventArgs e)
 	{
 		NewList = getSelectedFileNames();
-		parentDir = obtainDeepestParentDirectory(NewList);
+		if (NewList.Length > 0)
+		{
+			parentDir = obtainDeepestParentDirectory(NewList);
+		}
 		tritvDirsAndFilesXSLT.Nodes.Clear();
 		Close();
 	}
