@@ -205,7 +205,10 @@ namespace RentaZo.DocConverters.XML
         private void exitTreeViewSaveFiles(object sender, System.EventArgs e)
         {
             NewList = getSelectedFileNames();
-            parentDir = obtainDeepestParentDirectory(NewList);
+            if (NewList.Length > 0)
+            {
+                parentDir = obtainDeepestParentDirectory(NewList);
+            }
             tritvDirsAndFilesXSLT.Nodes.Clear();
             Close();
         }
