@@ -53,6 +53,29 @@ namespace RentaZo.Tests
             });
         }
 
+        // A structural element inside a unit keeps an attribute value holding an escaped ampersand, less-than sign and
+        // quote: the file imports, and the export writes the value back as it was.
+        [Fact]
+        public void KeepsEscapedAttributeValuesOfElementsInUnits()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "mulix" + Guid.NewGuid())).FullName;
+                string src = Path.Combine(dir, "doc.xml");
+                File.WriteAllText(src, "<doc><u><en><p t=\"R&amp;D &lt;1&gt; &quot;x&quot;\">Hello</p></en><de><p t=\"R&amp;D &lt;1&gt; &quot;x&quot;\">Hallo</p></de></u></doc>");
+                using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows,
+                    t => t.ImportOptions.SetImportConfigAndMetaData(Config(), new ImportMetaData(MetaDataType.Custom), true)))
+                {
+                    Assert.Equal(new[] { "Hello" }, rows.Select(r => r.Source.FinalView.PlainText));
+                    string outPath = Path.Combine(dir, "out.xml");
+                    ExportJob.Run(task, new List<TranslationRowImpl> { ImportJob.Translated(rows[0], "Servus") }, outPath, "doc.xml");
+                    var back = System.Xml.Linq.XDocument.Load(outPath);
+                    Assert.Equal("Servus", back.Descendants("de").Single().Value);
+                    Assert.Equal("R&D <1> \"x\"", (string)back.Descendants("de").Single().Element("p").Attribute("t"));
+                }
+            });
+        }
+
         // Malformed XML is refused with the XML reader's own error.
         [Fact]
         public void RefusesMalformedXml()
