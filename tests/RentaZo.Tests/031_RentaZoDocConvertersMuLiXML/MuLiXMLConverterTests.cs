@@ -76,6 +76,34 @@ namespace RentaZo.Tests
             });
         }
 
+        // A document type declaration with the root element after it on its line: the configuration's joining of the
+        // exports puts the declaration back and leaves the lines as they were, so text over several lines keeps its breaks.
+        [Fact]
+        public void JoinedExportKeepsLineBreaksAfterDocumentTypeDeclaration()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "mulix" + Guid.NewGuid())).FullName;
+                string src = Path.Combine(dir, "doc.xml");
+                File.WriteAllText(src, "<?xml version=\"1.0\"?>\n<!DOCTYPE doc><doc><u><en>Hello</en><de>Hallo</de></u><note>one\ntwo</note></doc>");
+                using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows,
+                    t => t.ImportOptions.SetImportConfigAndMetaData(Config(), new ImportMetaData(MetaDataType.Custom), true)))
+                {
+                    string outPath = Path.Combine(dir, "out.xml");
+                    ExportJob.Run(task, new List<TranslationRowImpl> { ImportJob.Translated(rows[0], "Servus") }, outPath, "doc.xml");
+                    string joined = Path.Combine(dir, "joined.xml");
+                    ((IMultiDocConfig)task.ImportOptions.ImportConfig).UniteExports(joined,
+                        new List<ExportUnitBase.Document> { new ExportUnitBase.Document(null, task.StorageFolder) { ExportPath = outPath } }, new EmptyProgressContext());
+                    string text = File.ReadAllText(joined);
+                    Assert.Contains("<!DOCTYPE doc>", text);
+                    var back = System.Xml.Linq.XDocument.Load(System.Xml.XmlReader.Create(new StringReader(text),
+                        new System.Xml.XmlReaderSettings { DtdProcessing = System.Xml.DtdProcessing.Ignore }));
+                    Assert.Equal("Servus", back.Descendants("de").Single().Value);
+                    Assert.Equal("one\ntwo", back.Descendants("note").Single().Value);
+                }
+            });
+        }
+
         // Malformed XML is refused with the XML reader's own error.
         [Fact]
         public void RefusesMalformedXml()
