@@ -37,10 +37,12 @@ namespace RentaZo.Tests
             "<xs:element name=\"doc\"><xs:complexType><xs:attribute name=\"note\" type=\"xs:string\"/></xs:complexType></xs:element>" +
             "<xs:element name=\"p\" type=\"xs:string\"/></xs:schema>");
 
-        // Ordinary schema root attributes, and a second prefix for the schema namespace, are read past.
+        // Ordinary schema root attributes, attributes of other namespaces, and a second prefix for the schema namespace, are
+        // read past.
         [Theory]
         [InlineData("version=\"1.0\"")]
         [InlineData("id=\"doc\" finalDefault=\"extension\"")]
+        [InlineData("xml:lang=\"en\"")]
         [InlineData("xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\"")]
         public void ReadsSampleSchemaIntoHandledTags(string rootAttributes)
         {
