@@ -16,13 +16,16 @@ namespace RentaZo.Tests
     public class MuLiXMLConverterTests
     {
         // The filter's configuration with one import rule per language, loaded the way a saved configuration is.
-        static MuLiXMLConfig Config()
+        static MuLiXMLConfig Config() =>
+            Config("<importrules><importrule langcode=\"eng\"><contentxpath>/doc/u/en</contentxpath></importrule>"
+                + "<importrule langcode=\"ger\"><contentxpath>/doc/u/de</contentxpath></importrule></importrules>");
+
+        // The filter's configuration with the given import rules.
+        static MuLiXMLConfig Config(string rules)
         {
             var cfg = (MuLiXMLConfig)new MuLiXMLConverter().GetDefaultConfiguration();
             var ms = new MemoryStream();
             cfg.SaveDataContent(ms);
-            string rules = "<importrules><importrule langcode=\"eng\"><contentxpath>/doc/u/en</contentxpath></importrule>"
-                + "<importrule langcode=\"ger\"><contentxpath>/doc/u/de</contentxpath></importrule></importrules>";
             cfg.LoadDataContent(new MemoryStream(Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(ms.ToArray()).Replace("<importrules />", rules))));
             cfg.CurrentTargetLanguage = "ger";
             cfg.AddHandledTag(new RentaZo.DocConverters.XML.XmlTag_v2("b") { Inline = true });
@@ -100,6 +103,30 @@ namespace RentaZo.Tests
                         new System.Xml.XmlReaderSettings { DtdProcessing = System.Xml.DtdProcessing.Ignore }));
                     Assert.Equal("Servus", back.Descendants("de").Single().Value);
                     Assert.Equal("one\ntwo", back.Descendants("note").Single().Value);
+                }
+            });
+        }
+
+        // An in-place rule that takes an attribute: on export a translated row replaces the attribute's text, and a row not
+        // translated yet keeps the source text.
+        [Fact]
+        public void InPlaceAttributeKeepsSourceTextWhenNotTranslated()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "mulix" + Guid.NewGuid())).FullName;
+                string src = Path.Combine(dir, "doc.xml");
+                File.WriteAllText(src, "<doc><item title=\"Hello\"/><item title=\"Bye\"/></doc>");
+                MuLiXMLConfig cfg = Config("<importrules><importrule langcode=\"InPlaceTranslation\"><contentxpath>/doc/item/@title</contentxpath></importrule></importrules>");
+                using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows,
+                    t => t.ImportOptions.SetImportConfigAndMetaData(cfg, new ImportMetaData(MetaDataType.Custom), true)))
+                {
+                    Assert.Equal(new[] { "Hello", "Bye" }, rows.Select(r => r.Source.FinalView.PlainText));
+                    Assert.Equal(new[] { "", "" }, rows.Select(r => r.Target.FinalView.PlainText));
+                    string outPath = Path.Combine(dir, "out.xml");
+                    ExportJob.Run(task, new List<TranslationRowImpl> { ImportJob.Translated(rows[0], "Hallo"), rows[1] }, outPath, "doc.xml");
+                    var back = System.Xml.Linq.XDocument.Load(outPath);
+                    Assert.Equal(new[] { "Hallo", "Bye" }, back.Descendants("item").Select(e => (string)e.Attribute("title")));
                 }
             });
         }
