@@ -273,8 +273,8 @@ namespace RentaZo.DocConverters.IDML
 
 		/// <summary>
 		/// A master is visible when a spread page applies it, either by the master's own Self or by
-		/// one of its pages' Self. The loop that follows repeats until nothing changes. It compares
-		/// only against Spreads, so a master used only by another master stays hidden.
+		/// one of its pages' Self. The loop that follows repeats until nothing changes. It also
+		/// compares against visible masters, so a master used only by a visible master is shown.
 		/// </summary>
 		private void UpdateVisibilityOfMasterSpreadsBeforeOptioning()
 		{
@@ -320,7 +320,7 @@ namespace RentaZo.DocConverters.IDML
 						{
 							masterSelfs.Add(pair7.Value.Self);
 						}
-						foreach (KeyValuePair<string, Spread> pair8 in Spreads)
+						foreach (KeyValuePair<string, Spread> pair8 in Spreads.Concat(Masters.Where(m => m.Value.Visible)))
 						{
 							foreach (var pair9 in pair8.Value.Pages)
 							{
@@ -656,7 +656,21 @@ namespace RentaZo.DocConverters.IDML
 					}
 					if (curPr.Name == ParagraphStyleRange)
 					{
-						curPr.AddAfterSelf(inserdedTextTags[i]);
+						// Nodes that follow the element inside its enclosing ranges go into copies
+						// of those ranges, placed after the element.
+						XElement tail = null;
+						for (XElement node = inserdedTextTags[i]; node != curPr; node = node.Parent)
+						{
+							if (tail != null || node.NodesAfterSelf().Any())
+							{
+								XElement copy = new XElement(node.Parent);
+								copy.RemoveNodes();
+								copy.Add(tail, node.NodesAfterSelf());
+								node.NodesAfterSelf().Remove();
+								tail = copy;
+							}
+						}
+						curPr.AddAfterSelf(inserdedTextTags[i], tail);
 						inserdedTextTags[i].Remove();
 					}
 				}
@@ -910,6 +924,7 @@ namespace RentaZo.DocConverters.IDML
 			{
 				using ( XmlTextReader orig = new XmlTextReader(orgstream) )
 				{
+					orig.XmlResolver = null;
 					// The translated file is read in a single forward pass. Spreads must consume
 					// their elements in the same order CreateImportableXml wrote them.
 					orig.ReadToFollowing("ImportableParagraphs");
@@ -1036,6 +1051,9 @@ namespace RentaZo.DocConverters.IDML
 		{
 			string sourceDesignMapPath = Path.Combine(ExtractedDirectory, "designmap.xml");
 			XmlTextReader reader = new XmlTextReader(fileSystem.File.OpenRead(sourceDesignMapPath));
+			XmlTextWriter writer = null;
+			try
+			{
 			reader.XmlResolver = null;
 			// Moves onto the declaration so that reader.Encoding reflects it.
 			reader.Read();
@@ -1062,7 +1080,7 @@ namespace RentaZo.DocConverters.IDML
 				encoding = Encoding.GetEncoding(reader.Encoding.CodePage);
 			}
 
-			XmlTextWriter writer = new XmlTextWriter(fileSystem.File.Create(Path.Combine(ExtractedDirectory, "mod-designmap.xml")), encoding);
+			writer = new XmlTextWriter(fileSystem.File.Create(Path.Combine(ExtractedDirectory, "mod-designmap.xml")), encoding);
 			while (!reader.EOF)
 			{
 				bool writeEachNode = true;
@@ -1220,8 +1238,15 @@ namespace RentaZo.DocConverters.IDML
 				}
 				reader.Read();
 			}
-			reader.Close();
-			writer.Close();
+			}
+			finally
+			{
+				reader.Close();
+				if (writer != null)
+				{
+					writer.Close();
+				}
+			}
 			fileSystem.File.Delete(sourceDesignMapPath);
 			// The original file is deleted before the move, because the move would fail if the
 			// target still existed.
@@ -1612,15 +1637,13 @@ namespace RentaZo.DocConverters.IDML
 					xmlReader.ReadEndElement();
 					xmlReader.ReadStartElement("storiePaths");
 					info.storiePaths = new Dictionary<string, string>();
-					// A null story path was written with no Value attribute. MoveToAttribute then
-					// fails and the reader stays on the element, so the value read back is the
-					// element's empty value rather than null.
+					// A null story path is written with an empty or missing Value attribute, and
+					// is read back as null.
 					while (xmlReader.Name == "storyPath")
 					{
 						xmlReader.MoveToAttribute("Key");
 						string key = xmlReader.Value;
-						xmlReader.MoveToAttribute("Value");
-						string value = xmlReader.Value;
+						string value = xmlReader.MoveToAttribute("Value") && xmlReader.Value.Length > 0 ? xmlReader.Value : null;
 						info.storiePaths.Add(key, value);
 						xmlReader.Read();
 						xmlReader.ReadEndElement();
