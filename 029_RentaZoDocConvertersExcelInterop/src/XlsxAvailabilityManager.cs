@@ -117,6 +117,7 @@ namespace RentaZo.DocConverters.ExcelInteropWrappers
 					var key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Office\\12.0\\MOC", RegistryKeyPermissionCheck.ReadSubTree, System.Security.AccessControl.RegistryRights.ReadPermissions);
 					if (key != null)
 					{
+						key.Close();
 						XLSXCapable = true;
 						XLSXCapabilityReachedThroughCompatibilityPack = true;
 						XLSXCapabilityDetemined = true;
