@@ -76,6 +76,22 @@ namespace RentaZo.Tests
             }
         });
 
+        // A tracked insertion that brings a paragraph into the middle of a run is accepted in place: the run's text
+        // after it stays after it.
+        [Fact]
+        public void AcceptedInsertedParagraphKeepsTextOrder() => ProgramStart.InNewProgram(() =>
+        {
+            var parts = new Dictionary<string, string>(Package);
+            parts["Stories/Story_u10.xml"] = Decl + "<idPkg:Story " + Pkg + ">\n"
+                + " <Story Self=\"u10\" TrackChanges=\"true\"><ParagraphStyleRange AppliedParagraphStyle=\"ParagraphStyle/$ID/NormalParagraphStyle\">"
+                + "<CharacterStyleRange AppliedCharacterStyle=\"CharacterStyle/$ID/[No character style]\"><Content>One </Content>"
+                + "<Change ChangeType=\"InsertedText\"><ParagraphStyleRange AppliedParagraphStyle=\"ParagraphStyle/$ID/NormalParagraphStyle\">"
+                + "<CharacterStyleRange AppliedCharacterStyle=\"CharacterStyle/$ID/[No character style]\"><Content>two.</Content><Br/></CharacterStyleRange>"
+                + "</ParagraphStyleRange></Change><Content>Three.</Content></CharacterStyleRange></ParagraphStyleRange></Story>\n</idPkg:Story>\n";
+            using (ImportTask task = ImportJob.Run(Write("doc.idml", parts), out List<TranslationRowImpl> rows))
+                Assert.Equal(new[] { "One two.", "Three." }, H3Filters.Sources(rows));
+        });
+
         // A package without its designmap is refused with the filter's own message.
         [Fact]
         public void RefusesPackageWithoutDesignmap() => ProgramStart.InNewProgram(() =>
