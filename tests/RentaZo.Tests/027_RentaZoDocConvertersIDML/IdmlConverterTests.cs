@@ -92,6 +92,22 @@ namespace RentaZo.Tests
                 Assert.Equal(new[] { "One two.", "Three." }, H3Filters.Sources(rows));
         });
 
+        // A processing instruction at the top of a story file is written back with the story on export.
+        [Fact]
+        public void ExportsStoryWithProcessingInstruction() => ProgramStart.InNewProgram(() =>
+        {
+            var parts = new Dictionary<string, string>(Package);
+            parts["Stories/Story_u10.xml"] = parts["Stories/Story_u10.xml"].Replace(Decl, Decl + "<?aid style=\"50\" type=\"snippet\"?>\n");
+            using (ImportTask task = ImportJob.Run(Write("doc.idml", parts), out List<TranslationRowImpl> rows))
+            {
+                string outPath = Path.Combine(Path.GetDirectoryName(task.ImportOptions.OriginalPath), "out.idml");
+                ExportJob.Run(task, rows.Select((r, i) => ImportJob.Translated(r, i == 0 ? "Hallo Welt." : "Tschüss.")).ToList(), outPath, "doc.idml");
+                string story = Part(outPath, "Stories/Story_u10.xml");
+                Assert.Contains("<?aid style=\"50\" type=\"snippet\"?>", story);
+                Assert.Contains("<Content>Tschüss.</Content>", story);
+            }
+        });
+
         // A package without its designmap is refused with the filter's own message.
         [Fact]
         public void RefusesPackageWithoutDesignmap() => ProgramStart.InNewProgram(() =>
