@@ -30,5 +30,13 @@ namespace RentaZo.Tests
             Assert.Equal(new Dictionary<string, int> { ["Print"] = 3, ["Print server"] = 3, ["server"] = 3 }, counts);
             Assert.Equal(6, words.TotalWordCount);
         }
+
+        // A Japanese term of a Latin word and a katakana word reads back as it was written: no space goes before the word
+        // that starts with a CJK character.
+        [Fact]
+        public void JapaneseTermReadsBackWithoutSpaceBeforeCJKWord()
+        {
+            Assert.Equal("USBケーブル", new Term("USBケーブル", "jpn").AsString("jpn"));
+        }
     }
 }
