@@ -63,6 +63,25 @@ namespace RentaZo.Tests
             }
         });
 
+        // The condition's value in quotes in the file ("skip", as a spreadsheet program may write it) leaves the row out
+        // as well: the field is compared without its quotes.
+        [Fact]
+        public void LeavesOutConditionRowsWithQuotedValue() => ProgramStart.InNewProgram(() =>
+        {
+            string src = H3Filters.Write("strings.csv", "ID,English,German,State\r\nk1,Hello world,,\r\nk2,Goodbye,,\"skip\"\r\n");
+            void configure(ImportTask task)
+            {
+                Columns(task);
+                var condition = new ColumnImportInfo { MeaningRaw = 3 };
+                condition.ConditionStrings.Add("skip");
+                ((MuLiDelimitedConfig)task.ImportOptions.ImportConfig).ColMappings[0].AddColumnMeaning("D", condition);
+            }
+            using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows, configure))
+            {
+                Assert.Equal(new[] { "Hello world" }, H3Filters.Sources(rows));
+            }
+        });
+
         // A row with a field more than the header is refused with the reader's field count error.
         [Fact]
         public void RefusesRowWithOtherFieldCount() => ProgramStart.InNewProgram(() =>
