@@ -610,7 +610,6 @@ namespace RentaZo.DocConverters.MSWord
 		protected void listViewStyles_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			button2.Enabled = (listViewStyles.SelectedIndices.Count == 1);
-			OnChanged(sender, e);
 		}
 		/// <summary>
 		/// A name may be excluded only once, as either Int or Ext. The match is exact and
@@ -726,6 +725,8 @@ namespace RentaZo.DocConverters.MSWord
 			checkBox11.Checked = converter.SaveRtfWithWord;
 			checkBox14.Checked = converter.ImportHiddenText;
 			chk_Aspose.Checked = converter.UseAsposeForConversions;
+			rbLegacyImport.Checked = converter.ImportType == MSWordConverterConfiguration.MSWordImportType.DOC;
+			rbDocxImport.Checked = converter.ImportType == MSWordConverterConfiguration.MSWordImportType.DOCX;
 
             this.showSelectedControl();
             this.ResetChanged();
