@@ -30,7 +30,8 @@ namespace RentaZo.Security.Client.WCF
                     if (fromCertificate.StartsWith("*.") && fromCertificate.Length > 2)
                     {
                         string withouthAsterix = fromCertificate.Substring(1);
-                        if (serverDomain.EndsWith(withouthAsterix, StringComparison.InvariantCultureIgnoreCase))
+                        if (serverDomain.EndsWith(withouthAsterix, StringComparison.InvariantCultureIgnoreCase)
+                            && serverDomain.Substring(0, serverDomain.Length - withouthAsterix.Length).IndexOf('.') < 0)
                             return true;
                     }
                 }
