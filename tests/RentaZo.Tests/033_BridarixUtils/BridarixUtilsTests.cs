@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
@@ -24,10 +26,19 @@ namespace RentaZo.Tests
 			{
 				byte[] data = Encoding.UTF8.GetBytes("some text to keep");
 				byte[] plain = CryptographyHelper.Decrypt(CryptographyHelper.Encrypt(data, aes.CreateEncryptor()), aes.CreateDecryptor());
-				// The result keeps the cipher's length; the tail past the data is zeros.
-				Assert.Equal(data, plain.Take(data.Length));
-				Assert.All(plain.Skip(data.Length), b => Assert.Equal(0, b));
+				Assert.Equal(data, plain);
 			}
+		}
+
+		// A quoted reference that starts with a registered prefix gets the folder of the given file in front of it, once,
+		// even when two registered prefixes match it; the rest of the text stays as it is.
+		[Fact]
+		public void RelativeReferencesGetTheBaseFolderOnce()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "page.htm");
+			var inserter = new FastStringListPrefixInserter(file, new List<string> { "img/", "img/a" });
+			Assert.Equal("<p><img src=\"" + Path.GetDirectoryName(file) + "/img/a.gif\"></p>",
+				inserter.ResolveRelativeFileNames("<p><img src=\"img/a.gif\"></p>"));
 		}
 
 		[Fact]
