@@ -66,5 +66,43 @@ namespace RentaZo.Tests
                     Assert.Equal("Hallo Welt.\r\n\r\nTschüss.", back.BodyText.TrimEnd(), ignoreLineEndingDifferences: true);
             }
         });
+
+        // Settings saved without the nested HTML and plain-text settings load with those settings at their defaults, and
+        // the inline tag definitions that come from the HTML settings can be read.
+        [Fact]
+        public void ConfigurationWithoutNestedSettingsLoadsDefaults()
+        {
+            var saved = new MemoryStream();
+            new RentaZo.DocConverters.MSG.MSGConfiguration().SaveDataContent(saved);
+            var xml = System.Xml.Linq.XDocument.Parse(new StreamReader(new MemoryStream(saved.ToArray())).ReadToEnd());
+            foreach (var element in xml.Descendants())
+            {
+                element.SetAttributeValue("htmlConfiguration", null);
+                element.SetAttributeValue("plainTextConfiguration", null);
+            }
+            var loaded = new RentaZo.DocConverters.MSG.MSGConfiguration();
+            loaded.LoadDataContent(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml.ToString())));
+            Assert.NotNull(loaded.TagList);
+            Assert.NotEmpty(loaded.GetInlineTagsInfo());
+            Assert.NotNull(loaded.PlainTextConfiguration);
+        }
+
+        // A plain-text reply quoting a header whose line holds two fields, the one scanned later standing first: the line
+        // is cut at the fields in the order they stand in it, and the message imports with its subject and own text.
+        [Fact]
+        public void ImportsReplyQuotingTwoHeaderFieldsOnOneLine() => ProgramStart.InNewProgram(() =>
+        {
+            string src = H3Filters.Write("mail.msg", "");
+            File.Delete(src);
+            using (var email = new MsgKit.Email(new MsgKit.Sender("ann@localhost", "Ann"), "Greetings"))
+            {
+                email.Recipients.AddTo("bob@localhost", "Bob");
+                email.BodyText = "Hello world.\r\n\r\nSent: Monday From: Bob Smith\r\nTo: Ann\r\nSubject: Plans\r\n\r\nSee you.";
+                email.Save(src);
+            }
+            RentaZo.DocConverterFramework.DocConverterFrameworkSDKInitializer.Initialize();
+            using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows))
+                Assert.Equal(new[] { "Greetings", "Hello world." }, H3Filters.Sources(rows));
+        });
     }
 }
