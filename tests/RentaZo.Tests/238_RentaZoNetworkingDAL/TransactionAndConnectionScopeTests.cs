@@ -17,11 +17,28 @@ namespace RentaZo.Tests
             ServerConfig.Instance.SQLConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=2;User ID=rz;Password=rz";
             try
             {
-                Assert.ThrowsAny<SqlException>(() => new TransactionAndConnectionScope());
-                Assert.Null(Transaction.Current);
+                // The data layer keeps one connection a thread, made with the connection string of
+                // its first use; a new thread makes its own with the string above.
+                System.Exception failure = null;
+                var thread = new System.Threading.Thread(() =>
+                {
+                    try
+                    {
+                        Assert.ThrowsAny<SqlException>(() => new TransactionAndConnectionScope());
+                        Assert.Null(Transaction.Current);
 
-                Assert.ThrowsAny<SqlException>(() => new TransactionAndConnectionScope(IsolationLevel.ReadCommitted));
-                Assert.Null(Transaction.Current);
+                        Assert.ThrowsAny<SqlException>(() => new TransactionAndConnectionScope(IsolationLevel.ReadCommitted));
+                        Assert.Null(Transaction.Current);
+                    }
+                    catch (System.Exception e)
+                    {
+                        failure = e;
+                    }
+                });
+                thread.Start();
+                thread.Join();
+                if (failure != null)
+                    throw failure;
             }
             finally
             {
