@@ -199,6 +199,9 @@ namespace RentaZo.Tests
                 tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(p => p.Name == "tabContentRules");
             }, "bCancel");
             click(form, "Properties");
+            // The list may have been refilled from the service meanwhile: its row is read again.
+            System.Windows.Forms.Application.DoEvents();
+            row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "Git docs, saved");
             Assert.Equal("/srv/docs.git", ((ConnectionInfoGui)row.DataBoundItem).ConnectionInfo.ConnectionParams.Single(p => p.Key == "RepositoryUrl").Value);
         }
 
