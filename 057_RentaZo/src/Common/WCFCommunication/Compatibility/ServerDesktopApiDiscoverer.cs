@@ -49,14 +49,13 @@ namespace RentaZo.Common.WCFCommunication.Compatibility
         /// <inheritdoc />
         public bool IsEndpointSupportedByServer(string serverAddress, string contract)
         {
-            // The check and the reads are separate lookups, so a concurrent write between them can
-            // change the result.
-            if (!this.apiDetailsForServers.ContainsKey(serverAddress) || this.apiDetailsForServers[serverAddress] == null)
+            // A single lookup is used, so the check and the read see the same entry.
+            if (!this.apiDetailsForServers.TryGetValue(serverAddress, out var detail) || detail == null)
             {
                 return false;
             }
 
-            return this.apiDetailsForServers[serverAddress]!.SupportedEndpoints.Contains(contract);
+            return detail.SupportedEndpoints.Contains(contract);
         }
 
         /// <summary>
@@ -94,17 +93,17 @@ namespace RentaZo.Common.WCFCommunication.Compatibility
         /// </summary>
         public bool IsAttributeBasedAnonymDetectionPreferred(string serverAddress)
         {
-            if (!this.apiDetailsForServers.ContainsKey(serverAddress))
+            if (!this.apiDetailsForServers.TryGetValue(serverAddress, out var detail))
             {
                 throw new InvalidOperationException("The given host is not discovered yet.");
             }
 
-            if (this.apiDetailsForServers[serverAddress] == null)
+            if (detail == null)
             {
                 throw new InvalidOperationException("The given host is already discovered but it did not provide discovery result.");
             }
 
-            return this.apiDetailsForServers[serverAddress]!.UseAttributeBasedAnonymDetection;
+            return detail.UseAttributeBasedAnonymDetection;
         }
 
         /// <inheritdoc />
@@ -180,7 +179,7 @@ namespace RentaZo.Common.WCFCommunication.Compatibility
 	        }
 	        catch (Exception ex)
 	        {
-		        this.logger.LogError($"Failed to retrieve Desktop API supported endpoints from {candidateUri}{DiscoveryIndexEndpointPath} on port {port}.", ex);
+		        this.logger.LogError(ex, $"Failed to retrieve Desktop API supported endpoints from {candidateUri}{DiscoveryIndexEndpointPath} on port {port}.");
 		        discoveryTelemetryEvent.Fail = ex.ToString();
 		        this.telemetryLogger.TrackEvent(discoveryTelemetryEvent);
 		        return null;
