@@ -43,6 +43,7 @@ namespace RentaZo.Common.WCFCommunication
 				var encryptor = symAlgo.CreateEncryptor();
 				var dataBytes = objectWithRndId.ToBinary();
 				var encryptedData = encryptor.TransformFinalBlock(dataBytes, 0, dataBytes.Length);
+				encryptor.Dispose();
 
 				// The layout is RSA-wrapped key, 16-byte IV, then ciphertext. For a 2048-bit key
 				// and 40 data bytes this is 256 + 16 + 48 = 320 bytes. The receiver must split at
