@@ -623,7 +623,7 @@ namespace RentaZo.DocConverters.TMXFilter.UI
             // dtpDate
             // 
             this.dtpDate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.dtpDate.CustomFormat = "yyyy.MMM.dd, hh:mm:ss";
+            this.dtpDate.CustomFormat = "yyyy.MMM.dd, HH:mm:ss";
             this.dtpDate.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
             this.dtpDate.Location = new System.Drawing.Point(300, 64);
             this.dtpDate.Name = "dtpDate";
