@@ -222,11 +222,21 @@ namespace RentaZo.DocConverters.TMXFilter.UI
 
 			if ( internalViewState.PopulatedFilterOptions )
 			{
+				bool changedByFilter = internalViewState.ChangedByFilter;
+				bool clientFilter = internalViewState.ClientFilter;
+				bool projectFilter = internalViewState.ProjectFilter;
+				bool domainFilter = internalViewState.DomainFilter;
+				bool subjectFilter = internalViewState.SubjectFilter;
 				fillCheckedCombobox( cmbChangedBy, internalViewState.ChangedByList );
 				fillCheckedCombobox( cmbClient, internalViewState.ClientList );
 				fillCheckedCombobox( cmbProject, internalViewState.ProjectList );
 				fillCheckedCombobox( cmbDomain, internalViewState.DomainList );
 				fillCheckedCombobox( cmbSubject, internalViewState.SubjectList );
+				cbChangedBy.Checked = changedByFilter;
+				cbClient.Checked = clientFilter;
+				cbProject.Checked = projectFilter;
+				cbDomain.Checked = domainFilter;
+				cbSubject.Checked = subjectFilter;
 			}
 			if ( internalViewState.PopulatedLanguageMappings )
 			{
@@ -574,8 +584,9 @@ namespace RentaZo.DocConverters.TMXFilter.UI
 			{
 				return;
 			}
+			bool dataRead = internalViewState.PopulatedLanguageMappings;
 			populateLanguages( true );
-			if ( internalViewState.PopulatedFilterOptions )
+			if ( dataRead && internalViewState.PopulatedFilterOptions )
 			{
 				// Rebuilding the filter lists also resets the five filter checkboxes to unchecked.
 				populateFilteringOptions();
