@@ -239,7 +239,7 @@ namespace RentaZo.NGTB.OfflineSync
 
                     return ReplaceLang(e, langIdx, lang with
                     {
-                        Terms = lang.Terms.Add(masterTerm),
+                        Terms = (lang.Terms.IsDefault ? ImmutableArray<Term>.Empty : lang.Terms).Add(masterTerm),
                     });
                 }
                 case ChangeAction.Delete:
@@ -284,7 +284,7 @@ namespace RentaZo.NGTB.OfflineSync
                     if (masterIdx < 0) return e;
                     return e with
                     {
-                        Languages = e.Languages.Add(masterCurrent.Languages[masterIdx]),
+                        Languages = (e.Languages.IsDefault ? ImmutableArray<LangItem>.Empty : e.Languages).Add(masterCurrent.Languages[masterIdx]),
                     };
                 }
                 case ChangeAction.Delete:
