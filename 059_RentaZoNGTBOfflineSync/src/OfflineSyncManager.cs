@@ -309,6 +309,7 @@ namespace RentaZo.NGTB.OfflineSync
                         {
                             Id = EntryId.None,
                         });
+                        mergedModified[modified.Id.Value] = merged with { Id = newEntryId };
                         if (newEntryId.Value != llOldEntryId)
                         {
                             newEntryResults.Add((llOldEntryId, (int)newEntryId.Value));
@@ -347,8 +348,8 @@ namespace RentaZo.NGTB.OfflineSync
                 }
             }
             // These are the merged images from before the write, which match what UpdateEntry or
-            // AddEntry stored. A revived entry's image still carries its old id, which the reindex
-            // on the copy rewrites.
+            // AddEntry stored. A revived entry's image carries the new id it was stored under, so
+            // it lands on the reindexed entry on the copy.
             foreach (var merged in mergedModified.Values)
             {
                 changed.Add(merged);
