@@ -86,7 +86,25 @@ namespace RentaZo.DocConverters.ChainedConverter.UI
 			// controls, since clicks map a label's index to a control.
 			ForgetConverterLinks();
 
+			List<Font> oldFonts = new List<Font>();
+			foreach (Control oldControl in flpFilterNames.Controls)
+			{
+				if (!ReferenceEquals(oldControl.Font, flpFilterNames.Font))
+				{
+					oldFonts.Add(oldControl.Font);
+				}
+			}
+			Control[] oldControls = new Control[flpFilterNames.Controls.Count];
+			flpFilterNames.Controls.CopyTo(oldControls, 0);
 			flpFilterNames.Controls.Clear();
+			foreach (Control oldControl in oldControls)
+			{
+				oldControl.Dispose();
+			}
+			foreach (Font oldFont in oldFonts)
+			{
+				oldFont.Dispose();
+			}
 			this.CreateConverterLinks(configLocaNames);
 
 			if (converterNameLabels.Count > 0)
