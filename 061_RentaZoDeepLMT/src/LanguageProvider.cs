@@ -40,7 +40,10 @@ namespace RentaZo.DeepLMT
         {
             // Unknown codes count as unsupported; the map is filled only as a side effect of
             // loading target languages, so it stays empty until then.
-            return supportedFormalityForTargetLanguages.TryGetValue(deeplTargetLangCode, out var value) && value;
+            lock (targetLanguagesSyncObject)
+            {
+                return supportedFormalityForTargetLanguages.TryGetValue(deeplTargetLangCode, out var value) && value;
+            }
         }
 
         public bool IsSupportedSourceLanguage(string authKey, string rentazoLangCode)
