@@ -115,6 +115,8 @@ namespace RentaZo.Networking.Common.ChatForum
                     // returns the display name to use.
                     this.User.Name = server.StartSession(ref myself);
                     this.User.State = UserState.OnLine;
+                    if (this.keepAliveTimer != null)
+                        this.keepAliveTimer.Dispose();
                     this.keepAliveTimer = new Timer();
                     // 300000 ms is five minutes between KeepMeAlive calls.
                     this.keepAliveTimer.Interval = 300000;
@@ -175,6 +177,11 @@ namespace RentaZo.Networking.Common.ChatForum
 
         public void Dispose()
         {
+            if (this.keepAliveTimer != null)
+            {
+                this.keepAliveTimer.Dispose();
+                this.keepAliveTimer = null;
+            }
             if (SessionID != 0)
                 this.StopSession();
         }
@@ -234,6 +241,8 @@ namespace RentaZo.Networking.Common.ChatForum
 
         public bool SendingInprogress;
 
+        private readonly object sendLock = new object();
+
         public void SendMessageFinished(IAsyncResult result) 
         {
             // The flag doubles as a guard so that a completion arriving after a failed send or a
@@ -275,10 +284,14 @@ namespace RentaZo.Networking.Common.ChatForum
         {
             try
             {
-                // Only one send may be in flight; a second call is rejected here and, through the
-                // catch below, also ends the session.
-                if (this.SendingInprogress)
-                    throw new RentaZo.Common.Application.RentazoAppException("One message sending is already in progress.");
+                // Only one send may be in flight; a second call is rejected here and the session
+                // is kept.
+                lock (this.sendLock)
+                {
+                    if (this.SendingInprogress)
+                        return;
+                    this.SendingInprogress = true;
+                }
 
                 SendMessageCaller Dispatcher = new SendMessageCaller(this.DispatchSendMessage);
                 AsyncCallback callback = new AsyncCallback(this.SendMessageFinished);
