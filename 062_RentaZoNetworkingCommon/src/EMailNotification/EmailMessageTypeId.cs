@@ -46,7 +46,7 @@ namespace RentaZo.Networking.Common.EMailNotification
 
     public override int GetHashCode()
     {
-      return Id.GetHashCode();
+      return Id == null ? 0 : Id.GetHashCode();
     }
 
     /// <summary>
