@@ -103,8 +103,8 @@ namespace RentaZo.Networking.Common.LanguageTerminal.UC3
 			if (string.IsNullOrEmpty(keywords) || string.IsNullOrEmpty(pricingStrategyDescription))
 				return 0;
 
-			var strategyDescription = new HashSet<string>(pricingStrategyDescription.ToLower().Split());
-			var keywordSet = new HashSet<string>(keywords.ToLower().Split());
+			var strategyDescription = new HashSet<string>(pricingStrategyDescription.ToLower().Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
+			var keywordSet = new HashSet<string>(keywords.ToLower().Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
 			var numOfKeywordsFound = strategyDescription.Intersect(keywordSet).Count();
 			return numOfKeywordsFound * 2;
 		}
