@@ -277,7 +277,13 @@ public class DistributeAssignment : RoleAssignment {
     AssignedUsers = assignedUsers;
     Role = assignmentRole;
     Deadline = deadline;
+    UseWeightedCounts = useWeightedCounts;
   }
+
+  /// <summary>
+  /// Not a DataMember, so the choice is kept here but does not cross the wire.
+  /// </summary>
+  public bool UseWeightedCounts;
 
   [DataMember]
   public Guid[] AssignedUsers;
