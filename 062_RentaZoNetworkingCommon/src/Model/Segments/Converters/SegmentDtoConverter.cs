@@ -162,10 +162,10 @@ namespace RentaZo.Networking.Common.Model.Segments.Converters
                     //either change map is already set by an insertion. or we fill the array by a new deletion.
                     for (int i = trackChange.Range.Start; i < trackChange.Range.Start + trackChange.Range.Length; i++)
                     {
-                        // A slot set earlier by a deletion is also non-null, so a second deletion
-                        // nests inside the first rather than replacing it.
+                        // A slot set earlier by a deletion is replaced by the later deletion
+                        // instead of nesting inside it.
                         var insertionOptional = changeMap[i];
-                        if (insertionOptional is { })
+                        if (insertionOptional is { IsDeletion: false })
                         {
                             changeMap[i] = AddEmbeddedDeletion(insertionOptional, trackChange);
                         }
