@@ -27,8 +27,6 @@ namespace RentaZo.Networking.Common.PackageHub
 		/// committed and it is not compensable
 		/// </summary>
 		FailedPartialDelivery,
-		// ServerDeliveryContent.2.cs names Success this way
-		OK = Success,
 		// 120's PackageHub controllers and converters name the results without the Failed prefix.
 		NoErrors = Success,
 		InvalidPackage = FailedInvalidPackage,

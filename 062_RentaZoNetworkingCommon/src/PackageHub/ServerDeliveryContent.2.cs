@@ -28,7 +28,7 @@ namespace RentaZo.Networking.Common.PackageHub
 		/// </summary>
 		public static void ParseResult(this ServerDeliveryContent serverDeliveryContent, JobInfo jobInfo)
 		{
-			if( serverDeliveryContent.Result != DeliveryResult.OK )
+			if( serverDeliveryContent.Result != DeliveryResult.Success )
 			{
 				jobInfo.LogError( getResultErrorMessageOrNull( serverDeliveryContent.Result ) );
 				return;
@@ -61,7 +61,7 @@ namespace RentaZo.Networking.Common.PackageHub
 				case DeliveryResult.FailedWrongProject:
 					return RentaZoResourceManager.Instance.GetString( "DeliverDocuments.Handoff.ServerResult.FailedWrongProject" );
 
-				case DeliveryResult.OK:
+				case DeliveryResult.Success:
 				default:
 					break;
 			}
