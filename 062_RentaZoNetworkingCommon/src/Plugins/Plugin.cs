@@ -112,12 +112,10 @@ namespace RentaZo.Networking.Common.Plugins
 				}
 				else
 				{
-					// The stream is disposed once FromStream returns, while the Image may still
-					// depend on that stream.
-					using (MemoryStream ms = new MemoryStream(this.DisplayIconByteArray))
-					{
-						return Image.FromStream(ms);
-					}
+					// The stream is left open, as the Image depends on it for its whole
+					// lifetime.
+					MemoryStream ms = new MemoryStream(this.DisplayIconByteArray);
+					return Image.FromStream(ms);
 				}
 			}
 
