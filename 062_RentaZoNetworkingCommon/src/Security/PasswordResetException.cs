@@ -78,7 +78,27 @@ namespace RentaZo.Networking.Common.Security
 		/// <param name="context">Serialization context, see <see cref="StreamingContext"/>.</param>
 		protected PasswordResetException(SerializationInfo info, StreamingContext context)
 			: base(info, context)
-		{ }
+		{
+			// A payload written without the per-user errors leaves the map empty.
+			try
+			{
+				var errors = (Dictionary<String, PasswordResetErrorType>)info.GetValue("ErrorsByUsername", typeof(Dictionary<String, PasswordResetErrorType>));
+				if (errors != null)
+					this.ErrorsByUsername = errors;
+			}
+			catch (SerializationException) { }
+		}
+
+		/// <summary>
+		/// Writes the exception data, including the per-user errors, for serialization.
+		/// </summary>
+		/// <param name="info">Serialization info, see <see cref="SerializationInfo"/>.</param>
+		/// <param name="context">Serialization context, see <see cref="StreamingContext"/>.</param>
+		public override void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			base.GetObjectData(info, context);
+			info.AddValue("ErrorsByUsername", ErrorsByUsername, typeof(Dictionary<String, PasswordResetErrorType>));
+		}
 
 
 	} // end of class PasswordResetException
