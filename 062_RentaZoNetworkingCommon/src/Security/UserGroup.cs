@@ -43,6 +43,22 @@ namespace RentaZo.Networking.Common.Security
     protected UserHaveActiveAssignmentException(SerializationInfo info, StreamingContext context)
         : base(info, context)
     {
+      // A payload written without these entries leaves the defaults.
+      try
+      {
+        Effect = (ExceptionEffect)info.GetValue("Effect", typeof(ExceptionEffect));
+        UserNamesWithActiveAssignments = (string[])info.GetValue("UserNamesWithActiveAssignments", typeof(string[]));
+      }
+      catch (SerializationException)
+      {
+      }
+    }
+
+    public override void GetObjectData(SerializationInfo info, StreamingContext context)
+    {
+      base.GetObjectData(info, context);
+      info.AddValue("Effect", Effect, typeof(ExceptionEffect));
+      info.AddValue("UserNamesWithActiveAssignments", UserNamesWithActiveAssignments, typeof(string[]));
     }
 
     #endregion ctors
