@@ -23,6 +23,7 @@ namespace RentaZo.Networking.Common.ServerProject
 	/// At most one entry per user is expected. The Single-based indexer throws when a user guid
 	/// appears twice and returns null when it is absent.
 	/// </summary>
+	[Serializable]
 	public class DashboardProjectUserInfoCollection : List<DashboardProjectUserInfo>
 	{
 		public DashboardProjectUserInfo this[Guid userGuid]
@@ -43,6 +44,7 @@ namespace RentaZo.Networking.Common.ServerProject
 		public SegmentCounts SegmentStatistics;
 	} // DashboardProjectUserRoleInfo
 
+	[Serializable]
 	public class DashboardProjectUserRoleInfoCollection : List<DashboardProjectUserRoleInfo>
 	{
 		/// <summary>
