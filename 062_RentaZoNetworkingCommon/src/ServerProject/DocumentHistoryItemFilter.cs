@@ -108,7 +108,7 @@ namespace RentaZo.Networking.Common.ServerProject
             // A skip-bytes flag is created so that fields written inside the skip region can be
             // passed over by readers that do not know them.
             CompactSerializationHelper sh = new CompactSerializationHelper(buf, /*createSkipBytesFlag*/true, /*initializeCorruptedObjectDetector*/ false);
-            // Flag numbers 1 to 4 are part of the wire format. The constructor that reads from buf
+            // Flag numbers 1 to 6 are part of the wire format. The constructor that reads from buf
             // must test the same numbers in the same order.
             if (!String.IsNullOrEmpty(UserName))
             {
@@ -125,6 +125,14 @@ namespace RentaZo.Networking.Common.ServerProject
             if (MaxEventCount > 0)
             {
                 sh.SetFlag(4);
+            }
+            if (SkipCount > 0)
+            {
+                sh.SetFlag(5);
+            }
+            if (!String.IsNullOrEmpty(Term))
+            {
+                sh.SetFlag(6);
             }
             // The flags have to be written before any field data, because the reader decides what
             // to read from them.
@@ -151,6 +159,14 @@ namespace RentaZo.Networking.Common.ServerProject
             if (MaxEventCount > 0)
             {
                 buf.WriteCompactNumber(MaxEventCount);
+            }
+            if (SkipCount > 0)
+            {
+                buf.WriteCompactNumber(SkipCount);
+            }
+            if (!String.IsNullOrEmpty(Term))
+            {
+                buf.WriteString(Term);
             }
             sh.EndSkipBytesRegion();
         }
@@ -182,6 +198,14 @@ namespace RentaZo.Networking.Common.ServerProject
                 if (sh.IsFlagSet(4))
                 {
                     MaxEventCount = buf.ReadCompactNumber();
+                }
+                if (sh.IsFlagSet(5))
+                {
+                    SkipCount = buf.ReadCompactNumber();
+                }
+                if (sh.IsFlagSet(6))
+                {
+                    Term = buf.ReadString();
                 }
                 // Moves past any unread bytes in the region, so data appended by a newer writer
                 // does not shift whatever follows this filter in the buffer.
