@@ -34,6 +34,7 @@ namespace RentaZo.Networking.Common.ServerProject.FreeTextSearchForProjects
         protected KeywordInfo(Keyword keyword)
         {
             this.ID = keyword.ID;
+            this.ResKey = keyword.ResKey;
             this.GlobalID = keyword.GlobalID;
             this.KeywordType = keyword.KeywordType;
             this.Translations = keyword.Translations.Select(t => new TranslationInfo(t.Text, t.Language)).ToArray();
