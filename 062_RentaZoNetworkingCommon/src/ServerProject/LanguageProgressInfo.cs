@@ -24,7 +24,7 @@ namespace RentaZo.Networking.Common.ServerProject
 		{
 			get
 			{
-				return this.SingleOrDefault( item => item.TargetLangCode.Equals( targetLangCode ) );
+				return this.SingleOrDefault( item => string.Equals( item.TargetLangCode, targetLangCode.ToString() ) );
 			}
 		}
 	}
