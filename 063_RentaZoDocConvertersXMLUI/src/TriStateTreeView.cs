@@ -54,6 +54,7 @@ namespace RentaZo.DocConverters.XML.UI
                 // Draw the check box image onto the bitmap
                 CheckBoxRenderer.DrawCheckBox(grfx, new Point(2, 2), cBoxState);
                 grfx.Save();
+                grfx.Dispose();
 
                 // Add the image to the imgStates ImageList
                 this.stateImageList.Images.Add(imgCheckBox);
@@ -315,9 +316,8 @@ namespace RentaZo.DocConverters.XML.UI
                     if (aNode.Parent != null)
                     {
                         aNode.Checked = aNode.Parent.Checked;
-                        // A child of an unchecked or mixed parent keeps -1 here, so it is set
-                        // again on a later pass.
-                        aNode.StateImageIndex = aNode.Parent.StateImageIndex == 1 ? 1 : aNode.StateImageIndex;
+                        // A child of an unchecked or mixed parent starts unchecked.
+                        aNode.StateImageIndex = aNode.Parent.StateImageIndex == 1 ? 1 : 0;
                     }
                     else
                     {
