@@ -651,7 +651,8 @@ namespace RentaZo.DocConverterConfiguration
 
         public bool ConfigNameTaken(string filterName, string configName, bool isRemote)
         {
-            foreach (var configWithResourceInfo in defaultConfigList)
+            lock (remoteConfigList)
+            foreach (var configWithResourceInfo in defaultConfigList.Concat(localConfigList).Concat(pinnedConfigList).Concat(remoteConfigList).Concat(customConfigList))
             {
                 if (configWithResourceInfo.Value.ConverterName != filterName || configWithResourceInfo.Value.IsRemote != isRemote)
                 {
@@ -687,10 +688,13 @@ namespace RentaZo.DocConverterConfiguration
 
         public bool ContainsResourceGuid(Guid resourceGuid)
         {
-            return this.localConfigList.Any(conf => conf.Value.GetResourceInfo().Guid == resourceGuid) ||
-                   this.pinnedConfigList.Any(conf => conf.Value.GetResourceInfo().Guid == resourceGuid) ||
-                   this.remoteConfigList.Any(conf => conf.Value.GetResourceInfo().Guid == resourceGuid) ||
-                   this.customConfigList.Any(conf => conf.Value.GetResourceInfo().Guid == resourceGuid);
+            lock (remoteConfigList)
+            {
+                return this.localConfigList.Any(conf => conf.Value.GetResourceInfo().Guid == resourceGuid) ||
+                       this.pinnedConfigList.Any(conf => conf.Value.GetResourceInfo().Guid == resourceGuid) ||
+                       this.remoteConfigList.Any(conf => conf.Value.GetResourceInfo().Guid == resourceGuid) ||
+                       this.customConfigList.Any(conf => conf.Value.GetResourceInfo().Guid == resourceGuid);
+            }
         }
 
         /// <summary>
