@@ -78,9 +78,9 @@ namespace RentaZo.DocConverterConfiguration
 			{
 				foreach (var node in DirNodes.Values)
 				{
-					// The parent's display name is passed. It is already relative below the top
-					// level, so removing it leaves a shorter but not always fully relative name.
-					var nodeModel = node.GetNodeModel(parentModel.Name);
+					// This folder's full path is passed, so removing it leaves the child's own
+					// relative name.
+					var nodeModel = node.GetNodeModel(name);
 					parentModel.AddItem(nodeModel);
 					node.AddContainedElementsToNode(nodeModel);
 				}
