@@ -346,7 +346,7 @@ namespace RentaZo.DocConverterConfiguration
 
 		protected virtual void btnHelp_Click(object sender, EventArgs e)
 		{
-			// The per-format page is chosen only while filterBox is enabled; otherwise the general
+			// The per-format page is chosen only while the filter is locked; otherwise the general
 			// configuration-editing page opens. Unknown filter names fall back to the import
 			// settings page.
 			if (!LockFilter)
@@ -641,7 +641,7 @@ namespace RentaZo.DocConverterConfiguration
 		{
 			get
 			{
-				return filterBox.Enabled;
+				return !filterBox.Enabled;
 			}
 			set
 			{
@@ -1080,6 +1080,7 @@ namespace RentaZo.DocConverterConfiguration
 				catch (ResourceHandlerBase.FilterWasNotFoundException)
 				{
 					MessageBox.Show(this, Common.RentaZoResourceManager.Instance.GetString("ResourcePropertyFormBase.FilterError.FilterWasNotFoundForConfig"), Common.RentaZoResourceManager.Instance.GetString("ResourcePropertyFormBase.FilterError.FilterWasNotFoundForConfig.MsgBoxCaption"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return;
 				}
 				(actualControl as ConverterConfiguratorControlBase).OnConfigurationSaved();
 				conf.IsCustom = false;
