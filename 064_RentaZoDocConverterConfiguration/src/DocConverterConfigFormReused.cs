@@ -171,7 +171,7 @@ namespace RentaZo.DocConverterConfiguration
 
         public bool LockFilter
         {
-            get { return filterBox.Enabled; }
+            get { return !filterBox.Enabled; }
             set { filterBox.Enabled = !value; }
         }
 
@@ -585,6 +585,7 @@ namespace RentaZo.DocConverterConfiguration
                         RentaZoResourceManager.Instance.GetString("ResourcePropertyFormBase.FilterError.FilterWasNotFoundForConfig"),
                         RentaZoResourceManager.Instance.GetString("ResourcePropertyFormBase.FilterError.FilterWasNotFoundForConfig.MsgBoxCaption"), MessageBoxButtons.OK,
                         MessageBoxIcon.Error);
+                    return;
                 }
 
                 ((ConverterConfiguratorControlBase)actualControl).OnConfigurationSaved();
@@ -1106,7 +1107,7 @@ namespace RentaZo.DocConverterConfiguration
             // The base call raises FormClosing, so the unsaved-changes prompt runs before
             // isFormClosed is set.
             base.OnFormClosing(e);
-            isFormClosed = true;
+            isFormClosed = !e.Cancel;
         }
 
         #region IFilterConfigForm Members
