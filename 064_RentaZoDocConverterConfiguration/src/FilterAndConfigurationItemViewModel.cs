@@ -179,7 +179,7 @@ namespace RentaZo.DocConverterConfiguration
         private void item_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Selecting any config records its guid as the user's choice for this filter.
-            if (e.PropertyName == "IsSelectedConfig")
+            if (e.PropertyName == "IsSelectedConfig" && (sender as ConfigurationItemViewModel).IsSelectedConfig)
             {
                 this.SelectedByUSer = (sender as ConfigurationItemViewModel).ConfigGuid;
             }
