@@ -260,6 +260,10 @@ namespace RentaZo.DocConverterConfiguration
 			// Custom and default entries get metadata with no resource identity. A reimport keeps
 			// its original metadata. Everything else is described by its resource info. Config is
 			// always cloned, so callers cannot change this instance's configuration.
+			if (Config == null)
+			{
+				config_ = getConfigFromResouceInfo();
+			}
 			if (IsCustom || IsDefault)
 			{
 				return new KeyValuePair<DocumentConverterConfigurationBase, ImportMetaData>(Config.Clone(), new ImportMetaData(IsDefault ? MetaDataType.Default : MetaDataType.Custom, (string)null));
