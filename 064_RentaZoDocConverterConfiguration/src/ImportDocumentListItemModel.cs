@@ -160,6 +160,15 @@ namespace RentaZo.DocConverterConfiguration
 		//First Time init = Project model changed.
 		public virtual void UpdateActionAndLanguageRetaledAttributes(bool firstTimeInit)
 		{
+			// Without the translation aspect there are no matches, so only a new import is possible.
+			if (TranslationDocAspect == null)
+			{
+				ReimportAvailable = false;
+				UpdateAvailable = false;
+				ImportAsNewAvailable = true;
+				return;
+			}
+
 			//Bilingual Reimport eset
 			if (BilingualFormat != ImportOptions.BilingualFormats.None)
 			{
@@ -269,11 +278,11 @@ namespace RentaZo.DocConverterConfiguration
 
 			foreach (var lang in languageItemList)
 			{
-				if (lang.LanguageChecked != null)
+				if (lang.LanguageChecked == true)
 				{
 					newTargetLanguageList.Add(lang.LanguageCode);
 				}
-				else if (targetLanguageList.Contains(lang.LanguageCode))
+				else if (lang.LanguageChecked == null && targetLanguageList.Contains(lang.LanguageCode))
 				{
 					newTargetLanguageList.Add(lang.LanguageCode);
 				}
