@@ -43,6 +43,7 @@ namespace RentaZo.DocConverterConfiguration
 
             hlvImportDocumentList.SizeChanged += importDocumentListView_SizeChanged;
             hlvImportDocumentList.Loaded += importDocumentListView_Loaded;
+            hlvImportDocumentList.Unloaded += importDocumentListView_Unloaded;
 
             hlvImportDocumentList.HierarchicalListViewLayoutReset += resetHierarchicalListViewLayout;
 
@@ -69,7 +70,15 @@ namespace RentaZo.DocConverterConfiguration
         {
             var listView = sender as HierarchicalListView;
             recalculateSizeForNameColumn(listView);
+            (DataContext as ImportDocumentListViewModel).ChangeAnchorToItem -= changeAnchorToGivenItem;
             (DataContext as ImportDocumentListViewModel).ChangeAnchorToItem += changeAnchorToGivenItem;
+        }
+
+        void importDocumentListView_Unloaded(object sender, RoutedEventArgs e)
+        {
+            var viewModel = DataContext as ImportDocumentListViewModel;
+            if (viewModel != null)
+                viewModel.ChangeAnchorToItem -= changeAnchorToGivenItem;
         }
 
         private void changeAnchorToGivenItem(ImportDocumentListItemViewModel itemViewModel)
