@@ -213,10 +213,10 @@ namespace RentaZo.DocConverterConfiguration.Legacy
             get
             {
                 // Skips the separator after the root: root "C:\Docs" and "C:\Docs\a\x.doc" give
-                // "a\x.doc". A root that only matches by prefix, such as "C:\Doc", would drop a
-                // real character.
+                // "a\x.doc". A root that only matches by prefix, such as "C:\Doc", is not
+                // detected.
                 if (RootPath != null && RootPath != "" && this.fileName.IndexOf(this.RootPath) == 0)
-                    return fileName.Substring(RootPath.Length + 1);
+                    return fileName.Substring(RootPath.Length).TrimStart('\\');
                 else
                     return System.IO.Path.GetFileName(fileName);
             }
