@@ -241,6 +241,14 @@ namespace RentaZo.DocConverterConfiguration.ResFx
                 }
             }
             listSecondFilters.Items.AddRange(LocalizedConverter.SortForUiBasedOnName(allConvertersThatCanBeTheNextConverter));
+            newFilterIndex = -1;
+            for (int i = 0; i < listSecondFilters.Items.Count; i++)
+            {
+                if ((listSecondFilters.Items[i] as LocalizedConverter).Converter.FilterName == oldFilterName)
+                {
+                    newFilterIndex = i;
+                }
+            }
             listSecondFilters.SelectedIndex = newFilterIndex;
             // The second resource list is reloaded after the second filter list changes, so its
             // contents follow whatever second filter remains selected.
