@@ -279,7 +279,9 @@ namespace RentaZo.DocConverterConfiguration.ResFx
 
             // Controls from the previous top-level filter are removed; without this, old embedded
             // selectors would stay and be written into Configuration.
+            List<Control> oldControls = pEmbeddedFilters.Controls.Cast<Control>().ToList();
             pEmbeddedFilters.Controls.Clear();
+            oldControls.ForEach(c => c.Dispose());
             int totalHeight = 0;
             foreach (LocalizedConverter item in embeddedFilterConverters)
             {
@@ -451,7 +453,7 @@ namespace RentaZo.DocConverterConfiguration.ResFx
             this.cbReadOnly.Size = new System.Drawing.Size(426, 20);
             this.cbReadOnly.TabIndex = 3;
             this.cbReadOnly.Text = "R&ead-only";
-            this.cbReadOnly.TextChanged += new System.EventHandler(this.ContentChanged);
+            this.cbReadOnly.CheckedChanged += new System.EventHandler(this.ContentChanged);
             // 
             // gbTopLevelDocumentFilter
             // 
