@@ -103,12 +103,13 @@ namespace RentaZo.DocConverters.ChainedConverter
 
         /// <summary>
         /// converterName is not used here. The configuration entry is stored under the converter's
-        /// type name, so the two lists stay the same length and in the same order.
+        /// filter name, which the factory looks up on reload (its type name when it has none), so
+        /// the two lists stay the same length and in the same order.
         /// </summary>
         public void AddDocumentConverter(string converterName, ConverterBase converter)
         {
             this.converters.Add(converter);
-            this.config.AddFilterConfiguration(converter.GetType().ToString(), converter.Configuration);
+            this.config.AddFilterConfiguration(converter.FilterName ?? converter.GetType().ToString(), converter.Configuration);
             hasChanges = true;
         }
 
