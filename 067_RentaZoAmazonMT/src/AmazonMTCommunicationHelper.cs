@@ -693,7 +693,7 @@ namespace RentaZo.AmazonMT
             {
                 using (var webResponse = (HttpWebResponse)exception.Response)
                 {
-                    if (webResponse.StatusCode == HttpStatusCode.BadRequest)
+                    if (webResponse != null && webResponse.StatusCode == HttpStatusCode.BadRequest)
                     {
                         return false;
                     } else
