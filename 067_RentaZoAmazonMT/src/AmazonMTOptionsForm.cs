@@ -449,6 +449,7 @@ namespace RentaZo.AmazonMT
                                 MessageBox.Show(this, message.ToString(),
                                     LocalizationHelper.Instance.GetResourceString("BadCSVFormat.Title"),
                                     MessageBoxButtons.OK);
+                                return;
                             }
                             else
                             {
