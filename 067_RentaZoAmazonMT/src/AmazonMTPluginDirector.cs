@@ -44,35 +44,38 @@ namespace RentaZo.AmazonMT
             targetLangCode = AmazonMTCommunicationHelper.GetAmazonCorrespondentOfRentaZoLangs(targetLangCode);
             // The cache is keyed by access key, so each set of credentials keeps its own supported
             // and unsupported lists.
-            if (_supportedLanguagesByApiToken.ContainsKey(options.SecureSettings.AccessKey))
+            lock (_supportedLanguagesByApiToken)
             {
-                var supportedLanguages = _supportedLanguagesByApiToken[options.SecureSettings.AccessKey].SupportedLanguages;
-                var unsupportedLanguages = _supportedLanguagesByApiToken[options.SecureSettings.AccessKey].UnsupportedLanguages;
-                // Both codes already known as supported answers at once without contacting the
-                // service.
-                if (supportedLanguages.Contains(sourceLangCode) && supportedLanguages.Contains(targetLangCode))
+                if (_supportedLanguagesByApiToken.ContainsKey(options.SecureSettings.AccessKey))
+                {
+                    var supportedLanguages = _supportedLanguagesByApiToken[options.SecureSettings.AccessKey].SupportedLanguages;
+                    var unsupportedLanguages = _supportedLanguagesByApiToken[options.SecureSettings.AccessKey].UnsupportedLanguages;
+                    // Both codes already known as supported answers at once without contacting the
+                    // service.
+                    if (supportedLanguages.Contains(sourceLangCode) && supportedLanguages.Contains(targetLangCode))
+                    {
+                        return true;
+                    }
+                    else if (unsupportedLanguages.Contains(sourceLangCode) || unsupportedLanguages.Contains(targetLangCode))
+                    {
+                        return false;
+                    }
+                }
+                else
+                {
+                    // First sight of these credentials creates an empty entry that SupportedLangs will
+                    // fill.
+                    _supportedLanguagesByApiToken.Add(options.SecureSettings.AccessKey, new LanguageCollection());
+                }
+                // Reached when at least one code is not cached yet; both codes are tested and
+                // recorded.
+                var supportedLangsResult = SupportedLangs(options, sourceLangCode, targetLangCode);
+                if (supportedLangsResult.Contains(sourceLangCode) && supportedLangsResult.Contains(targetLangCode))
                 {
                     return true;
                 }
-                else if (unsupportedLanguages.Contains(sourceLangCode) || unsupportedLanguages.Contains(targetLangCode))
-                {
-                    return false;
-                }
+                return false;
             }
-            else
-            {
-                // First sight of these credentials creates an empty entry that SupportedLangs will
-                // fill.
-                _supportedLanguagesByApiToken.Add(options.SecureSettings.AccessKey, new LanguageCollection());
-            }
-            // Reached when at least one code is not cached yet; both codes are tested and
-            // recorded.
-            var supportedLangsResult = SupportedLangs(options, sourceLangCode, targetLangCode);
-            if (supportedLangsResult.Contains(sourceLangCode) && supportedLangsResult.Contains(targetLangCode))
-            {
-                return true;
-            }
-            return false;
         }
         private static readonly Dictionary<string, LanguageCollection> _supportedLanguagesByApiToken = new Dictionary<string, LanguageCollection>();
 
