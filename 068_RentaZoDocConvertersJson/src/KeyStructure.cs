@@ -179,9 +179,11 @@ namespace RentaZo.DocConverters.Json
                 {
                     foreach (var jObject in jan.Elements)
                     {
-                        // Each element is cast to an object inside the called method. A non-object
-                        // element throws and ends processing of that file in the caller's catch.
-                        changesWereMade |= this.PopulateTopLevelBasedOnJObject(this.topLevelKeys, jObject);
+                        // Only object elements add keys; other elements are skipped.
+                        if (jObject is JsonFileObject)
+                        {
+                            changesWereMade |= this.PopulateTopLevelBasedOnJObject(this.topLevelKeys, jObject);
+                        }
                     }
                 }
             }
@@ -217,8 +219,8 @@ namespace RentaZo.DocConverters.Json
                 // If the structure does not contain this key then it never appears in a form anywhere before so it needs to be added to the KeyStructure.
                 else
                 {
-                    // Nodes are created here with a null parent, so a node built from samples
-                    // looks top level to writeKeyStructureNodeInXml.
+                    // Top-level nodes are created here with a null parent, which
+                    // writeKeyStructureNodeInXml writes as a root element.
                     parentNode = new KeyStructureNode(null, new List<KeyStructureNode>(), jsonFilePair.Key.Value);
                     listOfParentNodes.Add(parentNode);
                     changesWereMadeTemp |= changesWereMade;
@@ -277,7 +279,7 @@ namespace RentaZo.DocConverters.Json
                 }
                 else
                 {
-                    parentNode = new KeyStructureNode(null, new List<KeyStructureNode>(), item.Key.Value);
+                    parentNode = new KeyStructureNode(nodeToExtend, new List<KeyStructureNode>(), item.Key.Value);
                     nodeToExtend.Children.Add(parentNode);
                     changesWereMadeTemp |= changesWereMade;
                 }
@@ -298,7 +300,7 @@ namespace RentaZo.DocConverters.Json
         {
             bool addNode = true;
 
-            // The new child gets its parent set, unlike nodes built from samples.
+            // The new child gets its parent set.
             KeyStructureNode newNode = new KeyStructureNode(selectedNode, new List<KeyStructureNode>(), newNodeName);
             foreach (var child in selectedNode.Children)
             {
@@ -311,10 +313,9 @@ namespace RentaZo.DocConverters.Json
             if (addNode)
             {
                 selectedNode.Children.Add(newNode);
-                // The selected node is what gets added to the flat view here, not the new child,
-                // so the selected node may appear there twice.
-                this.FlatViewList.Add(selectedNode);
-                this.FlatViewListNames.Add(selectedNode.Name);
+                // The new child is added to the flat view here.
+                this.FlatViewList.Add(newNode);
+                this.FlatViewListNames.Add(newNode.Name);
             }
 
             return addNode;
