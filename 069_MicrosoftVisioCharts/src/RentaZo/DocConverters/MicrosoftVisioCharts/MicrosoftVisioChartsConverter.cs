@@ -75,6 +75,8 @@ namespace RentaZo.DocConverters.MicrosoftVisioCharts
             // The base writes to a temporary file, and the rewritten text is then saved to
             // targetPath.
             string tempPath = TempPathHelper.GetTempFileNameC( null );
+            try
+            {
             base.ExportDocument( segmentedText, status, tempPath, documentExportInfo, null );
 
             // Matches one tag, with no '<' inside it, that holds at least one double-quoted
@@ -116,9 +118,13 @@ namespace RentaZo.DocConverters.MicrosoftVisioCharts
                 }
             }
 
-            // The export is already written, so a failure to delete the temp file is ignored.
-            try { IOHelper.DeleteFileRetry( tempPath ); }
-            catch { }
+            }
+            finally
+            {
+                // A failure to delete the temp file is ignored.
+                try { IOHelper.DeleteFileRetry( tempPath ); }
+                catch { }
+            }
         }
 
         /// <summary>
