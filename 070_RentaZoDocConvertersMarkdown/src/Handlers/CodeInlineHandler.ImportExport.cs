@@ -242,9 +242,11 @@ namespace RentaZo.DocConverters.Markdown.Handlers
             // The remaining linebreak at the end belongs to the closing fence.
             NewLine whiteSpaceNewline = NewLine.LineFeed;
 
-            // Any other ending, including a lone carriage return, falls back to line feed.
+            // Any other ending falls back to line feed.
             if (content.EndsWith("\r\n"))
                 whiteSpaceNewline = NewLine.CarriageReturnLineFeed;
+            else if (content.EndsWith("\r"))
+                whiteSpaceNewline = NewLine.CarriageReturn;
 
             return (whiteSpaceString, whiteSpaceNewline);
         }
