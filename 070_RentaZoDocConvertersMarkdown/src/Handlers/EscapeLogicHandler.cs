@@ -101,7 +101,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
             
             // Non-symbol chars and null chars, such as tag positions, are copied through
             // untouched. Appending a null char adds nothing.
-            if (!ch.Char.HasValue || !CharsToEscape.Contains(ch.Char.Value))
+            if (!ch.Char.HasValue || (!CharsToEscape.Contains(ch.Char.Value) && ch.Char.Value != ')'))
             {
                 result.Append(ch.Char);
                 return;
@@ -224,6 +224,10 @@ namespace RentaZo.DocConverters.Markdown.Handlers
                             return true;
                         }
                     }
+                }
+                else if (IsAfterANewlineMarkerAndWhitespaces(chars, i))
+                {
+                    return true;
                 }
             }
 
@@ -420,7 +424,8 @@ namespace RentaZo.DocConverters.Markdown.Handlers
 
         #region Fields
         /// <summary>
-        /// Membership is checked first against this list; any symbol not in it is never escaped.
+        /// Membership is checked first against this list; any symbol not in it is never escaped,
+        /// except ')' in the fine-tuned escape, which can close an ordered list marker.
         /// </summary>
         private static readonly List<char> CharsToEscape = new List<char>(17) { '*', '_', '+', '-', '#', '`', '<', '>', '[', ']', '.', '~', '=', '!', '\\', '|', '^' };
         #endregion Fields
