@@ -151,13 +151,13 @@ namespace RentaZo.DocConverters.Markdown.Handlers
             if (lineBreakInline.PreviousSibling is LiteralInline previousSibling)
             {
                 preExtraInformation = GetEndingWhitespaces(previousSibling.ToString());
+            }
 
-                if (lineBreakInline.IsBackslash)
-                {
-                    // The backslash is added after the whitespace, which puts it just before the
-                    // newline. It only happens when there is a literal before the break.
-                    preExtraInformation += @"\";
-                }
+            if (lineBreakInline.IsBackslash)
+            {
+                // The backslash is added after the whitespace, which puts it just before the
+                // newline.
+                preExtraInformation += @"\";
             }
 
             return preExtraInformation;
@@ -224,8 +224,8 @@ namespace RentaZo.DocConverters.Markdown.Handlers
         {
             var value = new StringBuilder();
 
-            // The whitespace is collected from the end, so it comes out reversed. For example, a
-            // tab followed by a space gives a space followed by a tab.
+            // The whitespace is collected from the end and inserted at the front, so it keeps its
+            // original order.
             for (var i = content.Length - 1; i >= 0; i--)
             {
                 if (!CharHelper.IsWhitespace(content[i]))
@@ -233,7 +233,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
                     break;
                 }
 
-                value.Append(content[i]);
+                value.Insert(0, content[i]);
             }
             return value.ToString();
         }
