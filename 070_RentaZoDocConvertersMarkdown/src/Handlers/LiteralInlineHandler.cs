@@ -378,11 +378,14 @@ namespace RentaZo.DocConverters.Markdown.Handlers
                     }
                 }
 
-                if (lastSplit < splitNow)
+                // A tag at the split point stays at the end of the line, since the break goes after it.
+                int lineEnd = splitNow < chars.Count && (chars[splitNow].ITag != null || chars[splitNow].IsStructuralTag) ? splitNow + 1 : splitNow;
+
+                if (lastSplit < lineEnd)
                 {
                     // No text is written when the split did not move forward, which can happen
                     // when a later opportunity already went past it.
-                    WriteResult(chars.GetRange(lastSplit, splitNow - lastSplit), literalInlineExportContext);
+                    WriteResult(chars.GetRange(lastSplit, lineEnd - lastSplit), literalInlineExportContext);
                 }
 
                 if (j != numberOfLinesBelongingToOneLabel)
@@ -390,8 +393,8 @@ namespace RentaZo.DocConverters.Markdown.Handlers
                     sw.WriteLine();
                 }
 
-                // The character at splitNow is the split character, usually a space, and it is
-                // dropped because the newline replaces it.
+                // The character at splitNow is the split character. Whitespace is dropped because
+                // the newline replaces it, and a tag was already written on the line above.
                 lastSplit = splitNow + 1;
             }
             
