@@ -352,6 +352,12 @@ namespace RentaZo.DocConverters.Markdown
                 }
             }
 
+            // During the measuring pass inside a table, nothing is written.
+            if (insideTable && !tableWritingPhase)
+            {
+                return;
+            }
+
             var exportFileParams = exportContext.ExportFileParams;
 
             // Other leaf inlines are copied straight from the source span.
