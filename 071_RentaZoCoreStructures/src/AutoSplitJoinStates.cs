@@ -191,10 +191,9 @@ namespace RentaZo.CoreStructures
                 csh.SetFlag(8);
             if (SetSegmentsWhenSplittingIntoRows)
                 csh.SetFlag(9);
-            // The flag tests with IsNullOrWhiteSpace but the write below tests with IsNullOrEmpty.
-            // A whitespace-only ConfidenceSource is therefore written without its flag, so reader
-            // and writer must be kept in step when either test changes.
-            if (!string.IsNullOrWhiteSpace(ConfidenceSource))
+            // The flag and the write below both test with IsNullOrEmpty, so reader and writer
+            // must be kept in step when either test changes.
+            if (!string.IsNullOrEmpty(ConfidenceSource))
                 csh.SetFlag(10);
             if (ConfidenceValue != null)
                 csh.SetFlag(11);
