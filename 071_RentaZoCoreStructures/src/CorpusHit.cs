@@ -141,8 +141,14 @@ namespace RentaZo.CoreStructures
 
 		public IFuzzyHit Clone()
 		{
-            // Throws when fragmentRanges is null, for example on a hit made by the non-fragment
-            // constructor or returned from ExtractRangeToFullHit.
+            // A hit without ranges, for example one made by the non-fragment constructor or
+            // returned from ExtractRangeToFullHit, is copied field by field.
+            if (this.fragmentRanges == null || this.fragmentRanges.Count == 0)
+                return new CorpusHit(this.matchRate, this.freckleFlags, this.corpusName, this.corpusGuid, this.corpusRow.Clone())
+                {
+                    belowFuzzyThreshold = this.belowFuzzyThreshold, fragmentHit = this.fragmentHit,
+                    fragmentStart = this.fragmentStart, fragmentLength = this.fragmentLength
+                };
             List<RangeInfo> newFragmentRanges = new List<RangeInfo>(this.fragmentRanges);
 			return new CorpusHit(this.matchRate, this.belowFuzzyThreshold, this.freckleFlags, newFragmentRanges,
                 this.corpusName, this.corpusGuid, this.corpusRow.Clone()) {fragmentHit = this.fragmentHit};
@@ -223,11 +229,12 @@ namespace RentaZo.CoreStructures
 			corpusRow.CompactSave(buff);
 
 		    // Range start and length are written as two-byte values, so values of 65536 or more
-		    // are truncated. The reader reads this block only when bit 0 is set, so the fragment
-		    // flag and the presence of ranges have to agree.
-		    if (fragmentRanges != null && fragmentRanges.Count > 0)
+		    // are truncated. The reader reads this block only when bit 0 is set, so it is written
+		    // whenever the fragment flag is set.
+		    if (this.fragmentHit)
 		    {
-		        buff.WriteNByteUint(2, (uint)this.fragmentRanges.Count);
+		        buff.WriteNByteUint(2, (uint)(this.fragmentRanges == null ? 0 : this.fragmentRanges.Count));
+		        if (this.fragmentRanges != null)
 		        foreach (RangeInfo ri in this.fragmentRanges)
 		        {
 		            buff.WriteNByteUint(2, (uint)ri.Start);
@@ -276,19 +283,15 @@ namespace RentaZo.CoreStructures
                     this.fragmentRanges.Add(new RangeInfo((int)buff.ReadNByteUint(2),(int)buff.ReadNByteUint(2)));
 		    }
 		
-            // The fragment fields are rebuilt from the ranges, overriding the stored start and
-            // length; having no ranges means the hit is not a fragment hit.
+            // The fragment flag is rebuilt from the ranges; having no ranges means the hit is
+            // not a fragment hit.
             if(this.fragmentRanges == null || this.fragmentRanges.Count == 0)
             {
                 this.fragmentHit = false;
-                fragmentStart = 0;
-                fragmentLength = 0;
             }
             else
             {
                 fragmentHit = true;
-                fragmentStart = fragmentRanges[0].Start;
-                fragmentLength = fragmentRanges[0].Length;
             }
 
             int skipRegionEnd = buff.GetSkipRegionEndPosition();
