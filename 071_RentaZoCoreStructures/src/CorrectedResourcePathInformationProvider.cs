@@ -235,8 +235,9 @@ namespace RentaZo.CoreStructures
                                 // of a different length shifts every later index.
                                 correctedHtmlString = htmlString.Replace('/', '\\');
 
-                                // The search starts again from the same offset, so that text the
-                                // replacement moved into that range is checked too.
+                                // The search goes on after the inserted name, so that the
+                                // replacement itself is not checked again.
+                                iIndexInCorrectedString = iPositionOfOriFile + sCorrectedHTML_filename.Length;
                                 iBeginIndexOfOriFile = correctedHtmlString.Substring(iIndexInCorrectedString).IndexOf(sOriginalHTML_filename);
                                 continue;
                             }
