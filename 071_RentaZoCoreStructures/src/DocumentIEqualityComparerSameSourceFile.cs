@@ -6,8 +6,8 @@ namespace RentaZo.CoreStructures
 
 	/// <summary>
 	/// Two documents count as the same source when either group id matches. This is not transitive,
-	/// and the hash uses only LangIndependentGroupId, so documents equal only through
-	/// MultiDocGroupId can hash differently and be missed by hash-based collections.
+	/// so the hash is the same for every document, letting documents equal only through
+	/// MultiDocGroupId still be found by hash-based collections.
 	/// </summary>
 	public class DocumentIEqualityComparerSameSourceFile : IEqualityComparer<DocumentInfo>
 	{
@@ -23,7 +23,7 @@ namespace RentaZo.CoreStructures
 
 		public int GetHashCode(DocumentInfo obj)
 		{
-			return obj.StaticInfo.LangIndependentGroupId.GetHashCode();
+			return 0;
 		}
 	}
 }
