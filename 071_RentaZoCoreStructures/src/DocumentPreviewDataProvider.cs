@@ -193,7 +193,7 @@ namespace RentaZo.CoreStructures
 					{
 						startingWs = trow.StartingWhitespaces;
 					}
-					else if (i == s.FinalText.Length - 1)
+					if (i == s.FinalText.Length - 1)
 					{
 						endingWs = trow.EndingWhitespaces;
 					}
