@@ -32,6 +32,10 @@ namespace RentaZo.CoreStructures
 				return;
 			}
 			Dictionary<Guid, Dictionary<int, int>> documentStructLabelPositions = new Dictionary<Guid, Dictionary<int, int>>();
+			foreach (Guid docGuid in Keys)
+			{
+				documentStructLabelPositions.Add(docGuid, new Dictionary<int, int>());
+			}
 			for (int segIdx = 0; segIdx < PreviewDataSource.AllRowCount; segIdx++)
 			{
 				TranslationRowForPreview trow = PreviewDataSource.GetRowForPreview(segIdx);
@@ -54,8 +58,7 @@ namespace RentaZo.CoreStructures
 					}
 				}
 			}
-			// A document with no rows never receives positions, so its label lookups keep
-			// throwing.
+			// A document with no rows receives an empty set of positions.
 			foreach (KeyValuePair<Guid, Dictionary<int, int>> kvp in documentStructLabelPositions)
 			{
 				this[kvp.Key].SetStructuralLabelPositions(kvp.Value);
