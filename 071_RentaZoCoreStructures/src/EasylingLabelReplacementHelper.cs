@@ -102,9 +102,8 @@ namespace RentaZo.CoreStructures
 						}
 						continue;
 					}
-					// Plain characters are appended without escaping; only tag attributes and
-					// values pass through escapeXml.
-					sb.Append(c.CharValue);
+					// Plain characters, like tag attributes and values, pass through escapeXml.
+					sb.Append(escapeXml(c.CharValue.ToString()));
 				}
 				sb.Append(spfp.EndingWhitespaces.ToString());
 			}
