@@ -93,7 +93,16 @@ namespace RentaZo.CoreStructures
         public void SubstitutePlaceholders(string sourcePath, string targetPath)
         {
             Stream source = new FileStream(sourcePath, FileMode.Open, FileAccess.Read);
-            Stream target = new FileStream(targetPath, FileMode.Create, FileAccess.Write, FileShare.None);
+            Stream target;
+            try
+            {
+                target = new FileStream(targetPath, FileMode.Create, FileAccess.Write, FileShare.None);
+            }
+            catch
+            {
+                source.Dispose();
+                throw;
+            }
             SubstitutePlaceholders(source, target);
         }
         /// <summary>
@@ -116,8 +125,8 @@ namespace RentaZo.CoreStructures
             using (StreamReader inform = new StreamReader(sourceStream))
             using (StreamWriter outform = new StreamWriter(targetStream))
             {
-                StringBuilder debugInfo = null;
-                do
+                StringBuilder debugInfo = new StringBuilder();
+                while (!inform.EndOfStream)
                 {
                     char c = (char)inform.Read();
                     
@@ -200,6 +209,7 @@ namespace RentaZo.CoreStructures
 
                                 if (foundRule != null)
                                 {
+                                    ambiguousCandidates.Remove(foundRule);
                                     if (0 < ambiguousCandidates.Count) 
                                         System.Diagnostics.Trace.WriteLine("Ambiguous matches: " + ambiguousCandidates.Count);
 
@@ -224,7 +234,15 @@ namespace RentaZo.CoreStructures
                             }
                             break;
                     }
-                } while (!inform.EndOfStream);
+                }
+                if (readerState == ReaderStates.InPlaceholder)
+                {
+                    throw new Exception("Placeholder not found!");
+                }
+                while (0 < markerBuffer.Count)
+                {
+                    outform.Write(markerBuffer.Dequeue());
+                }
             }
         }
 
@@ -267,6 +285,7 @@ namespace RentaZo.CoreStructures
         [Conditional("DEBUG")]
         static private void throwAmbiguous(List<ReplacementPair> ambiguous)
         {
+            if (ambiguous.Count < 2) return;
             StringBuilder ret = new StringBuilder();
             foreach (ReplacementPair p in ambiguous)
             {
