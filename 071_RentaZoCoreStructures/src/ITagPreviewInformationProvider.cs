@@ -31,7 +31,7 @@ namespace RentaZo.CoreStructures
             itpis = LoadITagConversionTable(path);
 
 			List<string> relativePathCorrectionFolders;
-			string relativePathCorrectionFolderConfigFileName = Path.Combine(path, @"doc.repl");
+			string relativePathCorrectionFolderConfigFileName = path == null ? null : Path.Combine(path, @"doc.repl");
 			try
 			{
 				relativePathCorrectionFolders = SerializationHelper.DeserializeXML<List<string>>(relativePathCorrectionFolderConfigFileName);
@@ -297,7 +297,7 @@ namespace RentaZo.CoreStructures
             try
             {
                 List<ITagPreviewInfo> ret = new List<ITagPreviewInfo>();
-                using (Stream stream = File.Open(filePath, FileMode.Open))
+                using (Stream stream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     ByteBufferWithStream bbws = new ByteBufferWithStream(stream, ByteBufferWithStream.Mode.Read);
                     int cnt = bbws.ReadCompactNumber();
