@@ -223,6 +223,14 @@ namespace RentaZo.CoreStructures
                             bInApostrophe = true;
                         }
                         break;
+                    // Inside quotes a backslash before a quote character, as EscapeString
+                    // writes it, makes that quote literal; any other backslash is kept.
+                    case '\\':
+                        if ((bInDoubleQuote || bInApostrophe) && sLength + 1 < s.Length && (s[sLength + 1] == '"' || s[sLength + 1] == '\''))
+                            bBackslashed = true;
+                        else
+                            current.Append(c);
+                        break;
                     // A '>' outside quotes ends the current part.
                     case '>':
                         if (bInDoubleQuote || bInApostrophe)
