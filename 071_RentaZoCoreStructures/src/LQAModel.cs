@@ -251,14 +251,17 @@ namespace RentaZo.CoreStructures
             }
             else // no subcategories - just an add entry without a subcategory
             {
-                // A category that has no subcategories yet refuses a plain entry that carries
-                // neither a severity nor penalty points.
+                // A category that has no subcategories yet refuses a second plain entry without
+                // severity levels, or one whose severity it already holds.
                 if (subcatName == null || subcatName == "")
                 {
-                    // Both values are still -1 here only when neither severity levels nor penalty
-                    // points are in use, because the checks above reject -1 otherwise.
-                    if (severityIdx == -1 && penaltyPoints == -1)
+                    if (!UseSeverityLevels)
                         return false;
+                    foreach (SeverityWithPenalty sevpenalt in CatSubcatInformation[catName + SEPARATORCHAR].SeveritiesAndPenalties)
+                    {
+                        if (sevpenalt.SeverityIdx == severityIdx)
+                            return false;
+                    }
                 }
                     
             }
