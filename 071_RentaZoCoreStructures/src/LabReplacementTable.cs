@@ -35,7 +35,7 @@ namespace RentaZo.CoreStructures
 
         private void appendStringToKey (int curLab, string htmlValue)
             {
-                if (curLab < firstLabToProcess || curLab > lastLabToProcess)
+                if (segHTMLSnippets != null || curLab < firstLabToProcess || curLab > lastLabToProcess)
                 {
                     return;
                 }
