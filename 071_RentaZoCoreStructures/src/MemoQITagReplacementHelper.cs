@@ -131,7 +131,7 @@ namespace RentaZo.CoreStructures
                 // percent-encoded values are decoded
                 if (!rawHTMLmode && value[0] == '%')
                 {
-                    return Uri.UnescapeDataString(value);
+                    return HTMLEncodingHelper.EscapeHtml(Uri.UnescapeDataString(value));
                 }
                 if (rawHTMLmode)
                 {
@@ -181,6 +181,10 @@ namespace RentaZo.CoreStructures
                     tmp.Append("/");
                 }
                 tmp.Append("&gt;");
+                if (rawHTMLmode)
+                {
+                    tmp.Append("</span>");
+                }
             }
             else if (name == "mq:rxt" || name == "mq:rxt-req")
             {
@@ -203,8 +207,7 @@ namespace RentaZo.CoreStructures
                 tmp.Append(s);
             }
             // The closing span pairs with whichever opening span a branch appended. The tw:it
-            // branch opens its span in both modes but only closes it here when not in raw HTML
-            // mode.
+            // branch opens its span in both modes and closes it itself in raw HTML mode.
             if (tmp.Length > 0 && !rawHTMLmode)
             {
                 tmp.Append("</span>");
