@@ -76,9 +76,8 @@ public static ProjectWeightedCounts operator +( ProjectWeightedCounts a, Project
 			this.WeightedChars = buf.ReadFloat();
 			this.WeightedWords = buf.ReadFloat();
 
-			// Deserialized counts are always marked available, so NotAvailable does not survive a
-			// round trip with its flag.
-			this.CountsAvailable = true;
+			// NotAvailable is stored as -1 counts, so those values restore the missing flag.
+			this.CountsAvailable = !( this.WeightedChars == -1 && this.WeightedWords == -1 );
 
 			// Skips any trailing bytes written by a newer layout so later reads stay aligned.
 			if ( helper.GetSkipBytes() )
