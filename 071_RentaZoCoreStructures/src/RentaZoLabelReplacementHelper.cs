@@ -117,12 +117,22 @@ namespace RentaZo.CoreStructures {
 
 		/// <summary>
 		/// Opens or closes one tag per changed flag in a fixed order: bold, italic, underline,
-		/// superscript, subscript. Closing out of order relies on all close tags being identical
-		/// for tspan; for HTML the close tags differ.
+		/// superscript, subscript. Tags still open inside the outermost changed one are closed
+		/// first and reopened below when still needed, so tags always close in nesting order.
 		/// </summary>
 		static void addFormattingIfNeeded(StringBuilder sb, byte newFormat, IPreviewSpanStrings spanStrings, ref byte lastFormat) {
 			if (newFormat == lastFormat)
 				return;
+			byte[] flagOrder = { (byte)FormattedChar.CharFormat.Bold, (byte)FormattedChar.CharFormat.Italics, (byte)FormattedChar.CharFormat.Underlined, (byte)FormattedChar.CharFormat.Superscript, (byte)FormattedChar.CharFormat.Subscript };
+			string[] flagClose = { spanStrings.BoldClose, spanStrings.ItalicClose, spanStrings.UnderlineClose, spanStrings.SuperscriptClose, spanStrings.SubscriptClose };
+			int outer = 0;
+			while (outer < flagOrder.Length && ((newFormat ^ lastFormat) & flagOrder[outer]) == 0) outer++;
+			for (int k = flagOrder.Length - 1; k > outer; k--) {
+				if ((lastFormat & flagOrder[k]) != 0) {
+					sb.Append(flagClose[k]);
+					lastFormat &= (byte)~flagOrder[k];
+				}
+			}
 			if ((newFormat & (byte)FormattedChar.CharFormat.Bold) != (lastFormat & (byte)FormattedChar.CharFormat.Bold)) {
 				if ((newFormat & (byte)FormattedChar.CharFormat.Bold) > 0) {
 					sb.Append(spanStrings.BoldOpen);
