@@ -249,7 +249,7 @@ public class Segment : ICompactSerializable, ISerializable, SegmentFinalView
 
 	int SegmentFinalView.NumberOfInlineTags => FinalITags.Length;
 
-	int SegmentFinalView.NumberOfTags => NumberOfInlineTags + NumberOfStructuralTags;
+	int SegmentFinalView.NumberOfTags => FinalView.NumberOfInlineTags + FinalView.NumberOfStructuralTags;
 
 	FormattedChar SegmentFinalView.this[int pos] => FinalText[pos];
 
