@@ -961,8 +961,8 @@ namespace RentaZo.CoreStructures
             byte[] endingFlags = new byte[numCommonCharsFromRight];
             for (int i = 0; i < numCommonCharsFromRight; ++i)
             {
-                sbEnding.Append(elements[elements.Count - 1 - i].CharValue);
-                endingFlags[i] = elements[elements.Count - 1 - i].Flags;
+                sbEnding.Append(elements[elements.Count - numCommonCharsFromRight + i].CharValue);
+                endingFlags[i] = elements[elements.Count - numCommonCharsFromRight + i].Flags;
             }
             // Create results
             startingWS = new FormattedString(sbStarting.ToString(), startingFlags);
@@ -1476,11 +1476,12 @@ namespace RentaZo.CoreStructures
         /// </summary>
         private static void insertSegmentAsDeletion(SegmentBuilder sb, Segment segment, string author, TimeStamp timestamp)
         {
+            ChangeTrackInfo newDeletion = new ChangeTrackInfo(author, timestamp, true);
+            ChangeTrackInfo lastWrapped = null;
             foreach (FormattedCharWithIndex<CharIndex> fc in segment.GetEnumerator())
             {
                 ChangeTrackInfo existingCTInfo = segment.GetChangeTrackInfoForCharAtIndex(fc.Index);
                 ChangeTrackInfo newCTInfo = null;
-                ChangeTrackInfo newDeletion = new ChangeTrackInfo(author, timestamp, true);
                 if (existingCTInfo != null && !existingCTInfo.IsDeletion && existingCTInfo.Author.Equals(author))
                     continue;
                 if (existingCTInfo != null)
@@ -1491,7 +1492,12 @@ namespace RentaZo.CoreStructures
                     if (existingCTInfo == null || existingCTInfo.IsDeletion)
                         newCTInfo = newDeletion;
                     else
-                        newCTInfo = new ChangeTrackInfo(existingCTInfo, newDeletion);
+                    {
+                        if (lastWrapped == null || !string.Equals(lastWrapped.Author, existingCTInfo.Author)
+                                || !Equals(lastWrapped.TimeStamp, existingCTInfo.TimeStamp))
+                            lastWrapped = new ChangeTrackInfo(existingCTInfo, newDeletion);
+                        newCTInfo = lastWrapped;
+                    }
 
                 if (fc.Value.IsInlineTag)
                     sb.AppendInlineTag(segment.GetInlineTagAtPos(fc.Index), fc.Value.Flags, newCTInfo);
