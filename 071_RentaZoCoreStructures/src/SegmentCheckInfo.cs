@@ -134,11 +134,11 @@ namespace RentaZo.CoreStructures
 			// in this case, the error locator indicates partial positioning of the problem.
 			//		Example: spell checker errors
 			// user can select the ".." range to highlight.
-			if (code != SegmentCheckCategories.NonQA && positionStart != -1 && !ByteBuffer.IsCompactNumber(positionStart.Value))
+			if (categoryId != SegmentCheckCategories.NonQA && positionStart != -1 && !ByteBuffer.IsCompactNumber(positionStart.Value))
 				throw new ArgumentOutOfRangeException("positionStart");
 			// NonQA issues are never saved (CompactSave throws for them), so their positions do
 			// not need to fit the compact encoding.
-			if (code != SegmentCheckCategories.NonQA && !ByteBuffer.IsCompactNumber(positionLength))
+			if (categoryId != SegmentCheckCategories.NonQA && !ByteBuffer.IsCompactNumber(positionLength))
 				throw new ArgumentOutOfRangeException("positionLength");
 			this.longText_NotLocalized = longText;
 			TextLocalizedArgs = textLocalizedArgs;
