@@ -999,9 +999,8 @@ namespace RentaZo.CoreStructures
 		}
 
         /// <summary>
-        /// segmentsAll is not part of this comparison, so two objects that differ only in it
-        /// compare as equal. Negative values are written as zero, so they can also differ here even
-        /// when the saved bytes match.
+        /// Every serialized count is part of this comparison. Negative values are written as
+        /// zero, so they can also differ here even when the saved bytes match.
         /// </summary>
         public bool SerializeEquals(SegmentCounts other)
 		{
@@ -1013,12 +1012,14 @@ namespace RentaZo.CoreStructures
 				&& segmentsProofread == other.segmentsProofread
 				&& wordsProofread == other.wordsProofread
 				&& charsProofread == other.charsProofread
+				&& segmentsAll == other.segmentsAll
 				&& wordsAll == other.wordsAll
 				&& charsAll == other.charsAll
 				&& segmentsEmpty == other.segmentsEmpty
 				&& segmentsPreTranslated == other.segmentsPreTranslated
 				&& segmentsFragmentAssembled == other.segmentsFragmentAssembled
 				&& segmentsEdited == other.segmentsEdited
+				&& segmentsRejected == other.segmentsRejected
 				&& segmentsLocked == other.segmentsLocked
 				&& wordsLocked == other.wordsLocked
 				&& charsLocked == other.charsLocked
