@@ -69,7 +69,7 @@ namespace RentaZo.CoreStructures
 
             // Lower-casing the text keeps the hash equal for segments that differ only in case.
             string storedText = _caseSensitive ? getStoredText(seg) : getStoredText(seg).ToLowerInvariant();
-            InlineTag[] iTags = _withITags ? seg.ITags : null;
+            InlineTag[] iTags = _withITags ? getInlineTags(seg) : null;
             // Track changes feed into the hash only when the full view is compared and the segment
             // has insertions or deletions.
             ChangeTrackRange[] changesInsert = _finalView ? null : seg.HasInsertionsOrDeletions ? seg.Insertions : null;
