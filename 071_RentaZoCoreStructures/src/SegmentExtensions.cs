@@ -593,6 +593,7 @@ namespace RentaZo.CoreStructures
 						break;
 					}
 					ret.Add(pos);
+					i = pos;
 				}
 				return ret.ToArray();
 			}
@@ -692,6 +693,8 @@ namespace RentaZo.CoreStructures
 			// both gets a combined info that holds both.
 			if (inserted == null)
 				return deleted;
+			else if (deleted == null)
+				return inserted;
 			else
 				return new SegmentBuilder.ChangeTrackInfo(inserted, deleted);
 		}
@@ -1082,8 +1085,8 @@ namespace RentaZo.CoreStructures
 
 			// A structural tag at the end of part 1 is dropped and counted by the flag. The
 			// whitespace before it moves to wsTail, so part 2's leading whitespace takes it over.
-			// When empty parts are allowed and part 1 is empty, this line throws.
-			if (sb1.GetElementAt(sb1.Length - 1).IsStructuralTag)
+			// When part 1 is empty, there is no trailing element to check.
+			if (sb1.Length > 0 && sb1.GetElementAt(sb1.Length - 1).IsStructuralTag)
 			{
 				sb1.RemoveAt(sb1.Length - 1);
 				leftLastAdditionalTagRemoved = true;
