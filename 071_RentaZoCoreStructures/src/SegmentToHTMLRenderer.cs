@@ -119,7 +119,7 @@ namespace RentaZo.CoreStructures
 
         /// <summary>
         /// Quote and backslash are backslash-escaped, CR and LF become the two-character sequences
-        /// \r and \n, and angle brackets and double quotes become entities.
+        /// \r and \n, and angle brackets, ampersands and double quotes become entities.
         /// </summary>
         private static string charecterRender(char currentChar)
         {
@@ -132,6 +132,10 @@ namespace RentaZo.CoreStructures
 
                 case '\\':
                     retval = @"\\";
+                    break;
+
+                case '&':
+                    retval = "&amp;";
                     break;
 
                 case '<':
