@@ -33,9 +33,10 @@ namespace RentaZo.CoreStructures
 
         public void Append(char c, ICharBasedCollection sourceColl, int sourceIX)
         {
-            // The source collection must be a SegmentBuilder; any other collection type makes src
-            // null and the next line throws.
-            SegmentBuilder src = sourceColl as SegmentBuilder;
+            // The source collection must be a SegmentBuilder or an adapter around one; any other
+            // collection type makes src null and the next line throws.
+            SegmentBuilderAdapter srcAdapter = sourceColl as SegmentBuilderAdapter;
+            SegmentBuilder src = srcAdapter != null ? srcAdapter.Data : sourceColl as SegmentBuilder;
             FormattedChar formchr = src.GetElementAt(sourceIX);
 
             // The object replacement character marks a structural tag, so a structural tag
