@@ -67,6 +67,7 @@ namespace RentaZo.CoreStructures.Statistics
 			// Ranges are merged before both passes. Both passes move the range indices forward
 			// only, so they are reset in between.
 			mergeChanges();
+			resetRanges();
 			countCharacters();
 			resetRanges();
 			countWordChanges();
@@ -279,7 +280,7 @@ namespace RentaZo.CoreStructures.Statistics
 			AnalyzedSegment.Word cleanWord = new AnalyzedSegment.Word()
 			{
 				Start = Math.Max(insertion.Start, word.Start),
-				Length = Math.Min(insertion.Length, word.Length)
+				Length = Math.Min(insertion.End, word.Start + word.Length) - Math.Max(insertion.Start, word.Start)
 			};
 
 			if (WordCounterHelper.FilterWord(getChangedText(cleanWord.Start, cleanWord.Length), options)) result.InsertedWordCount++;
@@ -290,7 +291,7 @@ namespace RentaZo.CoreStructures.Statistics
 			AnalyzedSegment.Word cleanWord = new AnalyzedSegment.Word()
 			{
 				Start = Math.Max(deletion.Start, word.Start),
-				Length = Math.Min(deletion.Length, word.Length)
+				Length = Math.Min(deletion.End, word.Start + word.Length) - Math.Max(deletion.Start, word.Start)
 			};
 
 			if (WordCounterHelper.FilterWord(getChangedText(cleanWord.Start, cleanWord.Length), options)) result.DeletedWordCount++;
