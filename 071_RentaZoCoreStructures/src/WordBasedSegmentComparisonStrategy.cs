@@ -717,7 +717,7 @@ namespace RentaZo.CoreStructures
                     // Once segment1 is used up, every remaining word of segment2 is an insertion.
                     // The line below returns before state2 is indexed out of range.
                     if (Pos1 >= state1.Length) return true;
-                    if (state1[Pos1] == ColorTouchOnlyY && Pos2 >= state2.Length) return false;
+                    if (Pos2 >= state2.Length) return false;
                     if (state1[Pos1] == ColorUnchanged &&
                         state2[Pos2] == ColorOnlyX) return true;
                     if (state1[Pos1] == ColorUnchanged &&
