@@ -217,11 +217,16 @@ namespace RentaZo.CoreStructures
 		// replace all characters that would cause an issue during serialization with mqCh inline tags
 		public static SegmentText ChangeInvalidCharacters2MqCh(SegmentText orig, ref List<InlineTag> itags)
 		{
+			return ChangeInvalidCharacters2MqCh(orig, ref itags, 0);
+		}
+
+		private static SegmentText ChangeInvalidCharacters2MqCh(SegmentText orig, ref List<InlineTag> itags, int tagStart)
+		{
 			if (!containsInvalidXMLCharacter(orig))
 				return orig;
 
 			SegmentBuilder sb = new SegmentBuilder();
-			int tagcount = 0;
+			int tagcount = tagStart;
 
 			for (int c = 0; c < orig.Length; c++)
 			{
@@ -263,13 +268,14 @@ namespace RentaZo.CoreStructures
 			{
 				var fc = segmentText[new CharIndex(i)];
 				var nextChar = i + 1 == segmentText.Length ? '\0' : segmentText[new CharIndex(i + 1)].CharValue;
+				var prevChar = i == 0 ? '\0' : segmentText[new CharIndex(i - 1)].CharValue;
 
 				// Markers are skipped because tags carry no real character value to check.
 				if (fc.IsMarker) continue;
 
-				// Here the low-surrogate check gets the current and next character, whereas the
-				// replacement loop passes the previous and current one.
-				if (isInvalidXMLCharacter(fc.CharValue) || isInvalidHighSurrogateCharacter(fc.CharValue, nextChar) || isInvalidLowSurrogateCharacter(fc.CharValue, nextChar))
+				// As in the replacement loop, the low-surrogate check gets the previous and current
+				// character.
+				if (isInvalidXMLCharacter(fc.CharValue) || isInvalidHighSurrogateCharacter(fc.CharValue, nextChar) || isInvalidLowSurrogateCharacter(prevChar, fc.CharValue))
 				{
 					return true;
 				}
@@ -420,7 +426,7 @@ namespace RentaZo.CoreStructures
 		{
 			// Invalid characters become inline tags here and are inserted into itags at their
 			// position, so tag order in the text and in the list still match one to one.
-			segmentText = ChangeInvalidCharacters2MqCh(segmentText, ref itags);
+			segmentText = ChangeInvalidCharacters2MqCh(segmentText, ref itags, state.ITagStartId);
 			// Take only the sublist of remaining tags that apply for us.
 			var currentSegmentTags = itags == null ? null : itags.Skip(state.ITagStartId).ToList();
 			var tagPairInfo = new TagPairingInformationProvider(itags, state.IdHolder.lastUsedReferenceId + 1);
