@@ -827,7 +827,7 @@ namespace RentaZo.CoreStructures
                 xliff.MoveToNextAttribute();
                 if (xliff.LocalName == "isstructural")
                 {
-                    isStructural = xliff.ReadAttributeValue();
+                    isStructural = Convert.ToBoolean(xliff.Value);
                 }
             }
             while (xliff.LocalName != "header" && xliff.LocalName != "externalpreviewinfo")
