@@ -118,7 +118,7 @@ namespace RentaZo.QA {
 
     public override int GetHashCode() {
 
-      return WarningType.GetHashCode() ^ ( ( SourceRegex != null ) ? SourceRegex.GetHashCode() : 0 ) ^ ( ( TargetRegexOrReplacement != null ) ? TargetRegexOrReplacement.GetHashCode() : 0 ) ^ ( ( Correction != null ) ? Correction.GetHashCode() : 0 ) ^ ( ( Description != null ) ? Description.GetHashCode() : 0 ) ^ ( ( TagsExpanded.GetHashCode() ) );
+      return WarningType.GetHashCode() ^ ( ( !string.IsNullOrEmpty( SourceRegex ) ) ? SourceRegex.GetHashCode() : 0 ) ^ ( ( !string.IsNullOrEmpty( TargetRegexOrReplacement ) ) ? TargetRegexOrReplacement.GetHashCode() : 0 ) ^ ( ( !string.IsNullOrEmpty( Correction ) ) ? Correction.GetHashCode() : 0 ) ^ ( ( !string.IsNullOrEmpty( Description ) ) ? Description.GetHashCode() : 0 ) ^ ( ( TagsExpanded.GetHashCode() ) );
 
     }
 
