@@ -28,8 +28,8 @@ namespace RentaZo.TranslationEnvironment.Common
 
         /// <summary>
         /// Lower match rate sorts first; on equal rate the newer entry sorts later, so the best
-        /// match ends up last after an ascending sort. Equal entries never return 0, so the result
-        /// is not symmetric for ties.
+        /// match ends up last after an ascending sort. Entries with equal rate and modified time
+        /// compare as 0.
         /// </summary>
         public static int BestMatchComparison(FuzzyResultExtract r1, FuzzyResultExtract r2)
         {
@@ -41,28 +41,28 @@ namespace RentaZo.TranslationEnvironment.Common
             {
                 return 1;
             }
-            else if (r1.Modified >= r2.Modified)
+            else if (r1.Modified > r2.Modified)
             {
                 return 1;
             }
             else
             {
-                return -1;
+                return r1.Modified == r2.Modified ? 0 : -1;
             }
         }
 
         /// <summary>
-        /// Newer entries sort later; ties return 1, never 0.
+        /// Newer entries sort later; ties return 0.
         /// </summary>
         public static int MostRecentMatchComparison(FuzzyResultExtract r1, FuzzyResultExtract r2)
         {
-            if (r1.Modified >= r2.Modified)
+            if (r1.Modified > r2.Modified)
             {
                 return 1;
             }
             else
             {
-                return -1;
+                return r1.Modified == r2.Modified ? 0 : -1;
             }
         }
     }
