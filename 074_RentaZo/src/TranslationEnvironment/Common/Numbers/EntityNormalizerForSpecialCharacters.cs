@@ -6,7 +6,7 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
     {
         /// <summary>
         /// Maps full-width digits to ASCII and each listed dash or minus form to "-", then trims
-        /// leading and trailing dots. Example: "１２３．" loses nothing here, because the full-width
+        /// trailing dots. Example: "１２３．" loses nothing here, because the full-width
         /// dot is not in the class.
         /// </summary>
         public string Normalize(string entity)
@@ -20,7 +20,7 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
                 // dash variant.
                 if (value >= 0xFF10 && value <= '\uFF19') return ((char)(value - 0xFF10 + '0')).ToString();
                 return "-";
-            }).Trim(new[] { '.' });
+            }).TrimEnd(new[] { '.' });
         }
     }
 }
