@@ -6,7 +6,7 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
 {
     public class NumberLookupPatternCachedStore
     {
-        private readonly ConcurrentDictionary<int, IReadOnlyList<NumberLookupPattern>> lookupPatterns = new ConcurrentDictionary<int, IReadOnlyList<NumberLookupPattern>>();
+        private readonly ConcurrentDictionary<(string, string), IReadOnlyList<NumberLookupPattern>> lookupPatterns = new ConcurrentDictionary<(string, string), IReadOnlyList<NumberLookupPattern>>();
 
         public void Clear()
         {
@@ -15,9 +15,8 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
 
         public IReadOnlyList<NumberLookupPattern> GetPatterns(string targetLang, string measurements)
         {
-            // The key is a hash of language and measurements, so two different pairs with the same
-            // hash share an entry and get the patterns of the first one.
-            var patternKey = HashCode.Combine(targetLang, measurements);
+            // The key is the pair of language and measurements, so each distinct pair has its own entry.
+            var patternKey = (targetLang, measurements);
             if (this.lookupPatterns.TryGetValue(patternKey, out var lookupPattern))
             {
                 return lookupPattern;
