@@ -334,7 +334,7 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
             while (((!backwardsInSource && nextChar < source.FinalView.Length)
                     || (backwardsInSource && nextChar >= 0)) && source.FinalView[nextChar].IsMarker)
             {
-                if (!skipInTarget)
+                if (!skipInTarget && !backwardsInSource)
                 {
                     if (source.FinalView[nextChar].IsInlineTag)
                     {
@@ -362,6 +362,7 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
             }
             // When walking backwards the loop stops one before the first tag, so +1 gives the tag
             // run's start; with no tags this is the original position.
+            AppendTagsIfAny(sbTarget, source, nextChar + 1, skipInTarget: skipInTarget);
             return nextChar + 1;
         }
     }
