@@ -52,7 +52,7 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
 
             char groupingChar = '\0';
             char decimalSeparator = '\0';
-            int separatorIndex = 0;
+            int separatorIndex = firstNumberIndex;
 
             int i = firstNumberIndex;
             while (i < match.Length && char.IsNumber(match[i]))
@@ -273,7 +273,7 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
             }
             // Non-space separators are accepted as they are; space separators are accepted only
             // when the language itself declares a space grouping.
-            if (!IsSpace(separators[separators.Count - 1]))
+            if (!separators.Any(IsSpace))
             {
                 return true;
             }
