@@ -43,6 +43,10 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
             for (int i = 0; i < substrings.Count; i++)
             {
                 long number = ParseDifferentDigits(substrings[i]);
+                if (number < 0)
+                {
+                    return false;
+                }
                 if (i == 0 || (i == 2 && !mayBeYear))
                 {
                     if (number > 31)
