@@ -334,7 +334,10 @@ namespace RentaZo.TranslationEnvironment.Common
 		
 		public IFuzzyHit Clone()
 		{
-			return this.originalTMCorpusHit.Clone();
+			PatchedHit clone = (PatchedHit)this.MemberwiseClone();
+			clone.originalTMCorpusHit = this.originalTMCorpusHit.Clone();
+			clone.options = this.CloneOptions();
+			return clone;
 		}
 
 		/// <summary>
@@ -364,18 +367,21 @@ namespace RentaZo.TranslationEnvironment.Common
 			foreach( KeyValuePair<int, List<Option>> option in this.options )
 			{
 				//get the corresponding subsegment
-				correspondingOption = this.getOriginalOption( originalPos );
-				usedOption = this.getUsedOption( originalPos );
+				Option originalAtKey = this.getOriginalOption( option.Key );
+				Option usedAtKey = this.getUsedOption( option.Key );
 
-				if( ( correspondingOption == null ) || ( usedOption == null ) )
+				if( ( originalAtKey == null ) || ( usedAtKey == null ) )
 				{
 					throw new InvalidOperationException( "There is no option at this position!" );
 				}
 								
-				if( originalPos <= correspondingOption.Hit.StartPosInSourceSegment )
+				if( originalPos < originalAtKey.Hit.StartPosInSourceSegment )
 				{
 					break;
 				}
+
+				correspondingOption = originalAtKey;
+				usedOption = usedAtKey;
 			}
 			
 			if( correspondingOption == null )
@@ -402,7 +408,7 @@ namespace RentaZo.TranslationEnvironment.Common
 			else 
 			{
 				//position is after the subsegment, so count with difference in lengths of the subsegments
-				returnValue += ( usedOption.Hit.LengthInAssembledSegment + ( originalPos - correspondingOption.Hit.StartPosInSourceSegment ) );
+				returnValue += ( usedOption.Hit.LengthInAssembledSegment + ( originalPos - ( correspondingOption.Hit.StartPosInSourceSegment + correspondingOption.Hit.LengthInSourceSegment ) ) );
 			}
 			
 			return returnValue;			
@@ -423,7 +429,7 @@ namespace RentaZo.TranslationEnvironment.Common
 				{
 					foreach( Option subOption in  this.options[option.Key] )
 					{						
-						if( ( subOption.OptionType != OptionTypes.Used ) && ( subOption.OptionType != OptionTypes.UsedOriginal ))
+						if( ( subOption.OptionType == OptionTypes.Used ) || ( subOption.OptionType == OptionTypes.UsedOriginal ))
 						{
 							/* we break at the first option that contains, bigger then, or equal to the given position
 							 * Since the options might overlap, we break here, and not after making sure that we've reached the last one that fits the criteria...
@@ -453,7 +459,7 @@ namespace RentaZo.TranslationEnvironment.Common
 					 ( patchedPos < ( correspondingOption.Hit.StartPosInAssembledSegment + correspondingOption.Hit.LengthInAssembledSegment ) ) )
 			{
 				// if the position is inside the original subsegment (ie. the subsegment in the original), then take the new position to be the same "relative" inside the new subsegment (located in the patched segment)
-				int newPos = ( correspondingOption.Hit.LengthInSourceSegment + ( patchedPos - correspondingOption.Hit.StartPosInAssembledSegment ) );
+				int newPos = ( correspondingOption.Hit.StartPosInSourceSegment + ( patchedPos - correspondingOption.Hit.StartPosInAssembledSegment ) );
 
 				// if the take new position is outside the patched subsegment
 				if( newPos >= ( correspondingOption.Hit.StartPosInSourceSegment + correspondingOption.Hit.LengthInSourceSegment ) )
@@ -494,6 +500,8 @@ namespace RentaZo.TranslationEnvironment.Common
 				throw new InvalidOperationException( "There's no option at this index!" );
 			}
 			
+			int patchedStart = this.GetPatchedPositionFromOriginal( this.options[originalSegmentPosition][optionIndex].Hit.StartPosInSourceSegment );
+
 			for( int i=0; i<this.options[originalSegmentPosition].Count; i++ )
 			{
 				Option tmp = this.options[originalSegmentPosition][i];
@@ -502,7 +510,7 @@ namespace RentaZo.TranslationEnvironment.Common
 				{
 					tmp.OptionType = OptionTypes.UsedOriginal;
 
-					tmp.Hit.StartPosInAssembledSegment = this.GetPatchedPositionFromOriginal( tmp.Hit.StartPosInSourceSegment );
+					tmp.Hit.StartPosInAssembledSegment = patchedStart;
 
 					tmp.Hit.LengthInAssembledSegment = tmp.Hit.GetText2.FinalView.Length;
 				}
@@ -510,7 +518,7 @@ namespace RentaZo.TranslationEnvironment.Common
 				{
 					tmp.OptionType = OptionTypes.Used;
 
-					tmp.Hit.StartPosInAssembledSegment = this.GetPatchedPositionFromOriginal( tmp.Hit.StartPosInSourceSegment );
+					tmp.Hit.StartPosInAssembledSegment = patchedStart;
 					
 					tmp.Hit.LengthInAssembledSegment = tmp.Hit.GetText2.FinalView.Length;
 				}
