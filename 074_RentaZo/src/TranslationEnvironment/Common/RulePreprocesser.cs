@@ -27,7 +27,7 @@ namespace RentaZo.TranslationEnvironment.Common
                     {
                         regexInner.Add(CreateRegexOrThrowException(inner.List[j].ToString(), regexOptions));
                     }
-                    regexList.Add(regexInner, regexInner.Name);
+                    regexList.Add(regexInner, inner.Name);
                 }
                 return regexList;
             }
@@ -424,20 +424,20 @@ namespace RentaZo.TranslationEnvironment.Common
 
         /// <summary>
         /// Matches unescaped parentheses into position pairs, innermost first. An unmatched ")" is
-        /// ignored. A "(" at index 0 is never recorded, because scanning starts at 1.
+        /// ignored. A "(" at index 0 is recorded as well, since scanning starts at 0.
         /// </summary>
         void findPairs(string input, ArrayList pairs)
         {
             var openingParens = new ArrayList();
             pair actualPair;
-            for (var i = 1; i < input.Length; i++)
+            for (var i = 0; i < input.Length; i++)
             {
-                if (((input[i] == '(') && (input[i - 1].ToString() != @"\")))
+                if (((input[i] == '(') && (i == 0 || input[i - 1].ToString() != @"\")))
                 {
                     openingParens.Add(i);
                     continue;
                 }
-                if ((input[i] == ')') && input[i - 1].ToString() != @"\")
+                if ((input[i] == ')') && i > 0 && input[i - 1].ToString() != @"\")
                 {
                     var index = openingParens.Count - 1;
                     if (index >= 0 && index <= openingParens.Count - 1)
