@@ -235,6 +235,13 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
         [System.Runtime.Serialization.OptionalField]
         public List<TemplateSubvendorGroupInfo> Subvendors = new List<TemplateSubvendorGroupInfo>();
 
+        [System.Runtime.Serialization.OnDeserialized]
+        private void OnDeserializedSubvendors(System.Runtime.Serialization.StreamingContext context)
+        {
+            if (Subvendors == null)
+                Subvendors = new List<TemplateSubvendorGroupInfo>();
+        }
+
         #region clone and compare
         /// <summary>
         /// Deep copy, used to keep an original for HasChanges.
