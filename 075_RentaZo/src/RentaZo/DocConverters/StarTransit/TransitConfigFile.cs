@@ -187,7 +187,7 @@ namespace RentaZo.DocConverters.StarTransit
       /// <summary>
       /// Reading joins Parts with '|'; e.g. Parts {"a","b"} gives "a|b". Parts is set only through
       /// the setter, so reading a fresh item before any value is set dereferences null. Setting
-      /// null also fails, since Split is called on it.
+      /// null stores a single empty part, so it reads back as an empty string.
       /// </summary>
       public override string Value
       {
@@ -203,7 +203,7 @@ namespace RentaZo.DocConverters.StarTransit
         }
         set
         {
-          Parts = value.Split('|');
+          Parts = (value ?? "").Split('|');
         }
       }
 
