@@ -57,7 +57,7 @@ namespace RentaZo.DocConverters.StarTransit
 				IntRange.CreateFromStartWithOneLength(0xf803),
 				IntRange.CreateFromStartWithOneLength(0xf801),
 				IntRange.CreateFromStartEnd(0xf804, 0xf806),
-				IntRange.CreateFromStartEnd(0xee01, 0xef00),
+				IntRange.CreateFromStartEnd(0xee01, 0xeeff),
 				IntRange.CreateFromStartWithOneLength(0xef02),
 				IntRange.CreateFromStartWithOneLength(0xef10),
 				IntRange.CreateFromStartEnd(0xefd2, 0xefd4),
@@ -285,9 +285,9 @@ namespace RentaZo.DocConverters.StarTransit
 					// The state used for matching is the one that will hold once the pending rule
 					// is flushed. this.state changes only at flush time, so a pending rule's
 					// ChangeStateTo must be looked ahead here. With no active code, a full-file
-					// parse always matches against FileMetadata.
+					// parse matches against the current state.
 					TransitDocProcessRule.StateEnum state = this.state;
-					if (!parsingSingleMeta && this.activeControlCode == -1)
+					if (!parsingSingleMeta && this.activeControlCode == -1 && this.state == TransitDocProcessRule.StateEnum.FileMetadata)
 					{
 						state = TransitDocProcessRule.StateEnum.FileMetadata;
 					}
@@ -741,6 +741,14 @@ namespace RentaZo.DocConverters.StarTransit
 			{
 				char c = s[i];
 				parseChar(c, mqCreatedMrd, progress, true);
+			}
+			if (this.activeRule != null)
+			{
+				this.LastSegmentData.Items.Add(new LanguageFilePXFEntry(this.activeControlCode, this.activeRule.Standalone ? null : this.buffer));
+				if (this.activeRule.Process != null)
+				{
+					this.activeRule.Process(this.activeControlCode, this.buffer, mqCreatedMrd);
+				}
 			}
 			return segmentDataList[0];
 		}
