@@ -132,7 +132,11 @@ namespace RentaZo.DocConverters.StarTransit {
 							// Line breaks in the content are written back as WS elements of type n
 							// rather than as text.
 							if (sdx.Content[i] != '\n') {
-								sdx.Node.AppendChild(xmlDocument.CreateTextNode(sdx.Content[i].ToString()));
+								string text = sdx.Content[i].ToString();
+								if (char.IsHighSurrogate(sdx.Content[i]) && i + 1 < sdx.Content.Length && char.IsLowSurrogate(sdx.Content[i + 1])) {
+									text += sdx.Content[++i].ToString();
+								}
+								sdx.Node.AppendChild(xmlDocument.CreateTextNode(text));
 							}
 							else {
 								stringwriter.GetStringBuilder().Length = 0;
