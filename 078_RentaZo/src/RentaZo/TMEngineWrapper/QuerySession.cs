@@ -123,14 +123,12 @@ public partial class QuerySession : IQuerySession
 		{
 			m_SegmentXml = new SegmentXml();
 		}
-		// Only the first two characters of the culture name are compared, so "zh-TW" gives "zh". A
-		// name shorter than two characters, such as the invariant culture's empty name, makes
-		// Substring throw.
-		string twoLetterISOLanguageName = m_SrcCulture.Name.Substring(0, 2);
+		// The culture's two-letter ISO language name is compared, so "zh-TW" gives "zh".
+		string twoLetterISOLanguageName = m_SrcCulture.TwoLetterISOLanguageName;
 		// Korean also counts as CJK, so a Korean side sets both the CJK flag and the Korean flag.
 		m_CCJKSource = (twoLetterISOLanguageName == "ja" || twoLetterISOLanguageName == "ko" || twoLetterISOLanguageName == "zh");
 		m_KoreanSource = (twoLetterISOLanguageName == "ko");
-		string twoLetterISOLanguageName2 = m_TrgCulture.Name.Substring(0, 2);
+		string twoLetterISOLanguageName2 = m_TrgCulture.TwoLetterISOLanguageName;
 		m_CCJKTarget = (twoLetterISOLanguageName2 == "ja" || twoLetterISOLanguageName2 == "ko" || twoLetterISOLanguageName2 == "zh");
 		m_KoreanTarget = (twoLetterISOLanguageName2 == "ko");
 		m_RtlSource = rtlSource;
