@@ -175,7 +175,7 @@ internal static class TMEngineHelpers
 		while (num < num2)
 		{
 			char charValue2 = sb.GetElementAt(num).CharValue;
-			char c2 = toUpper ? upperWithCultureAndPosition(charValue2, culture, false, allCaps) : char.ToLower(charValue2);
+			char c2 = allCaps ? upperWithCultureAndPosition(charValue2, culture, false, allCaps) : char.ToLower(charValue2);
 			sb.ReplaceCharacterAt(num, c2);
 			num++;
 		}
