@@ -331,9 +331,9 @@ namespace RentaZo.DocConverters.ODT
                                                 else if (styleSrc.Name == "office:master-styles")
                                                 {
                                                     // This branch runs at the end of
-                                                    // office:master-styles and clears the
-                                                    // automatic-styles flag, not bWithinMasterStyles.
-                                                    bWithinAutomaticStyles = false;
+                                                    // office:master-styles and clears
+                                                    // bWithinMasterStyles.
+                                                    bWithinMasterStyles = false;
                                                 }
 
                                                 styleDest.WriteFullEndElement();
@@ -344,6 +344,9 @@ namespace RentaZo.DocConverters.ODT
                                                 break;
 
                                             case XmlNodeType.None:
+                                                break;
+
+                                            case XmlNodeType.Comment:
                                                 break;
 
                                             default:
