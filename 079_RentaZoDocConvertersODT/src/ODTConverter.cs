@@ -279,9 +279,9 @@ namespace RentaZo.DocConverters.ODT
 			this.CleanupAfterException();
 		}
 
-		public void ProgressCalculation(double directoryFullSize, double progressdFilesLength)
+		public void ProgressCalculation(double progressdFilesLength, double directoryFullSize)
 		{
-			int progress = (int)((progressdFilesLength / directoryFullSize) * ((double)this.MaxProgress/2));
+			int progress = (int)(((double)this.MaxProgress/2) + (progressdFilesLength / directoryFullSize) * ((double)this.MaxProgress/2));
 			this.ProgressN = progress;
 		}
 		
