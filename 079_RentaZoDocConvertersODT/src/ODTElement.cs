@@ -78,7 +78,7 @@ namespace RentaZo.DocConverters.ODT
         internal const string Annotation = "office_annotation";
         internal const string LineBreak = "text_line-break";
         internal const string SoftPageBreak = "text_soft-page-break";
-        internal const string Section = "text_sec";
+        internal const string Section = "text_section";
         internal const string TrackedChanges = "text_tracked-changes";
         internal const string TextChange = "text_change";
         internal const string TextChangeStart = "text_change-start";
