@@ -127,7 +127,7 @@ namespace RentaZo.DocConverters.ODT
 								// For styles exported from rentaZo:
 								// Full Styles with Bold Italic Underline attributes
 								// use styles without Bold Italic Underline atttributes in transforming styles to mmq styles.
-								if (fullStyle.GetAttribute("style_name").StartsWith("mmq_") &&
+								if (fullStyle.GetAttribute("style_name").StartsWith("mmq_") && fullStyle.GetAttribute("style_name").LastIndexOf("_") > 3 &&
 									fullStyle.HasAttribute("style_display-name") && fullStyle.GetAttribute("style_display-name").StartsWith("mmq_"))
 								{
 
