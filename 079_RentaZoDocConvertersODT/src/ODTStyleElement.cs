@@ -94,17 +94,17 @@ namespace RentaZo.DocConverters.ODT
 		internal string Name { get; set; }
 
 		/// <summary>
-		/// The setter keeps the prefix up to ":"; a name with no ":" is replaced whole.
+		/// The setter keeps the prefix up to "_"; a name with no "_" is replaced whole.
 		/// </summary>
 		internal string LocalName
 		{
 			get 
 			{
-				return Name.Substring(Name.IndexOf(':') + 1);
+				return Name.Substring(Name.IndexOf('_') + 1);
 			}
 			set
 			{
-				Name = Name.Substring(0, Name.IndexOf(':') + 1);
+				Name = Name.Substring(0, Name.IndexOf('_') + 1);
 				Name += value;
 			}
 		}
