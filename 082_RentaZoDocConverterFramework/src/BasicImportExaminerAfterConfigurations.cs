@@ -156,9 +156,9 @@ namespace RentaZo.DocConverterFramework
 					if (resultTask.EmbeddedObjects.Length > 0)
 					{
                         // Embedded tasks are reconfigured from the composite config captured
-                        // before the config was replaced. This applies to the input task's
-                        // embedded objects, not the result task's.
-                        UpdateEmbeddedObjectsBasedOnCompositeFilterConfiguration(importTask, topLevelCompositeConfig);
+                        // before the config was replaced. This applies to the result task's
+                        // embedded objects.
+                        UpdateEmbeddedObjectsBasedOnCompositeFilterConfiguration(resultTask, topLevelCompositeConfig);
 
                         // Work off the array of embedded objects (calling examineOne
 						// recursively - and get the returned array of the recursive methods.
