@@ -282,10 +282,10 @@ namespace RentaZo.DocConverterFramework.Legacy
 				charSetIndex+="charset=".Length;
 				// Skips whitespace after "charset=". The name ends at whitespace, a quote, '/' or
 				// '>'; for example, "charset=utf-8\"" yields "utf-8".
-				for (; Char.IsWhiteSpace(textCode[charSetIndex]); charSetIndex++);
+				for (; charSetIndex < textCode.Length && Char.IsWhiteSpace(textCode[charSetIndex]); charSetIndex++);
 
 				string encodingCode = "";
-				while (!Char.IsWhiteSpace(textCode[charSetIndex]) && textCode[charSetIndex]!='"' && textCode[charSetIndex]!='\'' 
+				while (charSetIndex < textCode.Length && !Char.IsWhiteSpace(textCode[charSetIndex]) && textCode[charSetIndex]!='"' && textCode[charSetIndex]!='\'' 
 											&& textCode[charSetIndex]!='/' && textCode[charSetIndex]!='>')
 					encodingCode += textCode[charSetIndex++];
 
@@ -372,10 +372,16 @@ namespace RentaZo.DocConverterFramework.Legacy
 			for (; (i=s.IndexOf(start, i))>=0;i=0)
 			{
 				int j = s.IndexOf('>', i);
-				int k = s.IndexOf(end, j);
+				int k = j < 0 ? -1 : s.IndexOf(end, j);
 
 				retval = retval + s.Substring(0, i);
-				k = s.IndexOf('>', k);
+				if (k >= 0)
+					k = s.IndexOf('>', k);
+				if (k < 0)
+				{
+					s = "";
+					break;
+				}
 				k++;
 				s = s.Substring(k);
 			}
