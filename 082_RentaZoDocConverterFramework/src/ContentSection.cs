@@ -80,10 +80,10 @@ namespace RentaZo.DocConverterFramework
                 }
                 else units.Add(new ContentUnit(i.tag, i.b, i.i, i.u, i.rtl, i.superscript, i.subscript));
             }
-            // The change-track lists are shared with the source, not copied, so RemoveContent on
-            // either section shifts the ranges seen by both.
-            insertions = section.insertions;
-            deletions = section.deletions;
+            // The change-track lists are copied, so RemoveContent on either section shifts only
+            // its own ranges.
+            insertions = new List<ChangeTrackSection>(section.insertions);
+            deletions = new List<ChangeTrackSection>(section.deletions);
         }
 
         /// <summary>
@@ -454,8 +454,8 @@ namespace RentaZo.DocConverterFramework
             // Adjust/remove change-tracking ranges, as needed:
 
             regenerateChangeTrackSectionRanges(insertions, range);
-            // Both lists are shared with any copy made from this section, so the shift is seen
-            // there too.
+            // Each section owns its lists, so the shift is not seen by a copy made from this
+            // section.
             regenerateChangeTrackSectionRanges(deletions, range);
         }
 
