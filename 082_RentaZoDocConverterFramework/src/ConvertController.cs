@@ -112,6 +112,10 @@ namespace RentaZo.DocConverterFramework
         public ConvertController(string filePath, string workingDirectory, string workingFileName, LanguagePair lp, ISegmentMatcher sm, bool displayMessageBoxIfDocFormatNotSupported, IProgressListener progressListener, IDocumentConverter converter, string filterNameUsedForImport, string filterXmlConfigString, bool CreatePreviewAllowed, bool isAlignmentImport)
             : this(filePath, converter, filterNameUsedForImport, filterXmlConfigString, displayMessageBoxIfDocFormatNotSupported, CreatePreviewAllowed, isAlignmentImport)
         {
+            if (this.NotSupportedFile)
+            {
+                return;
+            }
             Configure(workingDirectory, workingFileName, lp, sm, progressListener, isAlignmentImport);
         }
 
@@ -291,6 +295,8 @@ namespace RentaZo.DocConverterFramework
                 throw new InvalidOperationException("Call Configure before calling ImportDocument.");
             }
 
+            this.importFormatIsTTX = false;
+
             try
             {
                 doImport(filepath, segmentCollection, source);
@@ -321,7 +327,7 @@ namespace RentaZo.DocConverterFramework
                 throw new InvalidOperationException("Call Configure before calling ImportTTXDocument.");
             }
 
-            // This flag stays set for the controller's lifetime. Later segment creation through
+            // This flag stays set until the next ImportDocument call. Segment creation through
             // HandleSegmentCreated then also fills the right-hand collection.
             this.importFormatIsTTX = true;
             // The converter calls back into this controller, for example HandleSegmentPairCreated,
