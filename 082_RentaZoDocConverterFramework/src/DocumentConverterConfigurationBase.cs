@@ -38,10 +38,6 @@ namespace RentaZo.DocConverterFramework.Legacy
             {
                 return ((ParagraphBasedConverterConfigBase)this).GetConfigControl();
             }
-            if (this is IChainedConfig)
-            {
-                return ((ParagraphBasedConverterConfigBase)this).GetConfigControl();
-            }
             IDocumentConverter converter = DocumentConverterFactory.GetConverterForConfiguration(this, null);
             converter.CreateConfigControl(null, null);
             converter.Configuration = this;
