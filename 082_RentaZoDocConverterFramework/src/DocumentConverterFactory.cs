@@ -273,6 +273,7 @@ namespace RentaZo.DocConverterFramework
 
         private static Dictionary<string, string> filterNamesToNonXmlFloodConverterNames = new Dictionary<string, string>();
         private static Dictionary<string, string> xmlfloodNamesToConverterNames = new Dictionary<string, string>();
+        private static volatile bool filterNamesTablesCreated;
 
         public static ConverterPool CreateConverterPool()
         {
@@ -581,9 +582,9 @@ namespace RentaZo.DocConverterFramework
                                 supportedExtensions.AddRange(trimTarget.Split(';'));
                             }
                     }
+                    supportedExtensions.RemoveAll(str => string.IsNullOrEmpty(str));
+                    return supportedExtensions.Distinct().OrderBy(x => x).ToArray();
                 }
-                supportedExtensions.RemoveAll(str => string.IsNullOrEmpty(str));
-                return supportedExtensions.Distinct().OrderBy(x => x).ToArray();
             }
         }
 
@@ -602,9 +603,9 @@ namespace RentaZo.DocConverterFramework
                         var trimTarget = imageConverterInfo.SupportedFiles.Replace("*", "");
                         supportedImageExtensions.AddRange(trimTarget.Split(';'));
                     }
+                    supportedImageExtensions.RemoveAll(str => string.IsNullOrEmpty(str));
+                    return supportedImageExtensions.Distinct().OrderBy(x => x).ToArray();
                 }
-                supportedImageExtensions.RemoveAll(str => string.IsNullOrEmpty(str));
-                return supportedImageExtensions.Distinct().OrderBy(x => x).ToArray();
             }
         }
 
@@ -1092,7 +1093,7 @@ namespace RentaZo.DocConverterFramework
 
         static private void ensureFiltersNameToConverterNamesTableCreated()
         {
-            if (filterNamesToNonXmlFloodConverterNames.Count != 0)
+            if (filterNamesTablesCreated)
                 return;
 
             lock (filterNamesToNonXmlFloodConverterNames)
@@ -1143,6 +1144,7 @@ namespace RentaZo.DocConverterFramework
                     xmlfloodNamesToConverterNames.Add("RESX", "RentaZo.DocConverters.RESXFlood.RESXConverter");
                     xmlfloodNamesToConverterNames.Add("SVG", "RentaZo.DocConverters.ScalableVectorGraphics.ScalableVectorGraphicsConverter");
                     xmlfloodNamesToConverterNames.Add("Typo3", "RentaZo.DocConverters.Typo3.Typo3Converter");
+                    filterNamesTablesCreated = true;
                 }
             }
         }
