@@ -364,7 +364,7 @@ namespace RentaZo.DocConverterFramework.Legacy.Older
         /// <returns></returns>
         private static bool isOnlyWsUntilEnd(string text, int pos)
         {
-            for (int i = pos; i < text.Length - 1; i++)
+            for (int i = pos; i < text.Length; i++)
             {
                 if (!CharType.IsWhiteSpace(text[i]))
                     return false;
