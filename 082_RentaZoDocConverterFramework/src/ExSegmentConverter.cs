@@ -85,9 +85,10 @@ namespace RentaZo.DocConverterFramework
                     case ExCharFormatType.Underline:
                         formatArray = underline;
                         break;
+                    default:
+                        continue;
                 }
-                // A format type other than the three cases leaves the previous array selected, and
-                // a first entry of that kind hits a null array.
+                // A format type other than the three cases is skipped.
                 for (int j = cf.Start; j < cf.Start + cf.Length; j++)
                 {
                     formatArray[j] = true;
