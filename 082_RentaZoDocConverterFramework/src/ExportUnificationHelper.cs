@@ -155,12 +155,9 @@ namespace RentaZo.DocConverterFramework
 
         public void Dispose()
         {
-            // Disposal without a prior UniteExports call throws and leaves every unit's temporary
-            // files in place.
-            if (!unificationStarted)
-            {
-                throw new ApplicationException("Units were not united before disposal.");
-            }
+            // Disposal without a prior UniteExports call still deletes every unit's temporary
+            // files; no units can be added afterwards.
+            unificationStarted = true;
             foreach (var item in unitsToHandle)
             {
                 if(item != null)
@@ -171,8 +168,7 @@ namespace RentaZo.DocConverterFramework
         }
         public void UniteExports(JobInfo jobInfo)
         {
-            // The flag is set before the empty check so that Dispose accepts a handler that had no
-            // units. After this point AddUnit throws.
+            // After this point AddUnit throws.
             unificationStarted = true;
             if(unitsToHandle == null || unitsToHandle.Count == 0)
             {
