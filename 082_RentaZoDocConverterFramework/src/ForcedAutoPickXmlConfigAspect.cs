@@ -9,6 +9,14 @@ namespace RentaZo.DocConverterFramework
   [Serializable]
   public class ForcedAutoPickXmlConfigAspect : ICloneable, ISerializable
   {
+    public ForcedAutoPickXmlConfigAspect()
+    {
+    }
+
+    protected ForcedAutoPickXmlConfigAspect(SerializationInfo info, StreamingContext context)
+    {
+    }
+
     public object Clone()
     {
       return MemberwiseClone();
