@@ -62,8 +62,8 @@ namespace RentaZo.DocConverterFramework
 		public const char TrackChangeEndChar = '\uE041';
 
         /// <summary>
-        /// Only these listed markers count. SegmentPartStrongBreakChar is not in the list, so it
-        /// returns false here.
+        /// Only these listed markers count. SegmentPartStrongBreakChar is in the list, so it
+        /// returns true here.
         /// </summary>
         public static bool IsConvertControlCharacter(char c)
         {
@@ -77,6 +77,7 @@ namespace RentaZo.DocConverterFramework
                 case UnderlineEndChar:
                 case SegmentBreakChar:
                 case SegmentPartBreakChar:
+                case SegmentPartStrongBreakChar:
                 case NoSegmentChar:
                 // The NUL character is included, so any '\0' in text is treated as a control
                 // character.
