@@ -401,7 +401,10 @@ namespace RentaZo.DocConverterFramework
 						//skip spaces
 						while (reader.NodeType != XmlNodeType.Element)
 						{
-							reader.Read();
+							if (!reader.Read())
+							{
+								throw new InvalidDataException("Filter configuration metadata file is corrupt.");
+							}
 						}
 						importMetaData.FilterLevelVersionRequirements = new MinRequiredVersion(reader);
 					}
@@ -412,7 +415,10 @@ namespace RentaZo.DocConverterFramework
 						//skip spaces
 						while (reader.NodeType != XmlNodeType.Element)
 						{
-							reader.Read();
+							if (!reader.Read())
+							{
+								throw new InvalidDataException("Filter configuration metadata file is corrupt.");
+							}
 						}
 						importMetaData.ImportFrameworkLevelVersionRequirements = new MinRequiredVersion(reader);
 					}
