@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
@@ -25,6 +26,7 @@ namespace RentaZo.DocConverterFramework
         {
             public string ResultingFilePath;
             public readonly ManualResetEvent IsReady = new ManualResetEvent(false);
+            public ExceptionDispatchInfo Failure;
         }
 
         private readonly IReadOnlyCollection<PreProcessAction> preProcessActions;
@@ -79,14 +81,26 @@ namespace RentaZo.DocConverterFramework
             if (addedNewValue)
             {
                 // this thread added the new task.
-                preprocessResult.ResultingFilePath = ExecutePreProcessing(currentImportTask, progress, preserveOriginalInputFile, preprocessActionsForThisFile);
-                preprocessResult.IsReady.Set();
+                try
+                {
+                    preprocessResult.ResultingFilePath = ExecutePreProcessing(currentImportTask, progress, preserveOriginalInputFile, preprocessActionsForThisFile);
+                }
+                catch (Exception ex)
+                {
+                    preprocessResult.Failure = ExceptionDispatchInfo.Capture(ex);
+                    throw;
+                }
+                finally
+                {
+                    preprocessResult.IsReady.Set();
+                }
             }
             else
             {
                 // this thread obtained an existing instance
                 preprocessResult = this.preprocessBySourceFile[currentImportTask.ImportOptions.OriginalPath];
                 preprocessResult.IsReady.WaitOne();
+                preprocessResult.Failure?.Throw();
             }
 
             // output
@@ -160,6 +174,10 @@ namespace RentaZo.DocConverterFramework
         public void Dispose()
         {
             ((IDisposable)this.actionExecutor)?.Dispose();
+            foreach (var future in this.preprocessBySourceFile.Values)
+            {
+                future.IsReady.Dispose();
+            }
         }
     }
 }
