@@ -191,7 +191,7 @@ namespace RentaZo.DocConverterFramework
                 }
             }
 
-            return new ImportWorkerImplementationSetup(segmentMatchers, importTasks, true);
+            return new ImportWorkerImplementationSetup(segmentMatchers, importTasks, setupDTO.AutoPopulateTarget);
         }
 
         private static ImportTask[] CreateEmbeddedObjectsFromDto(ImportTaskDTO[] embeddedObjectsDto, JArray jObj)
