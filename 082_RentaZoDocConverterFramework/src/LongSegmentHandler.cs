@@ -54,6 +54,10 @@ namespace RentaZo.DocConverterFramework
                         throw new Exception("Value of translatable attributes should not be so long that they need to be split. RentaZo does not allow splitting of translatable attributes.");
                     }
 
+                    // The row gets its own copy of the decoration, which the unlocking and splitting
+                    // below change, so the caller's row keeps its lock state and reasons.
+                    row.TranslationRow = new TranslationRowImpl(row.TranslationRow.Source, row.TranslationRow.Target, row.TranslationRow.Meta, row.TranslationRow.__Decoration.CloneThroughByteBuffer());
+
                     bool wasRowLocked = row.TranslationRow.Decoration.Locked;
                     if (wasRowLocked)
                     {
