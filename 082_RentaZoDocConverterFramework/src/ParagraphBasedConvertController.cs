@@ -858,14 +858,14 @@ namespace RentaZo.DocConverterFramework
 				int index = sourceSegmentLength + psr.StartingWS.Length + psr.SourceSegment.FinalView.Length + (psr.SourceEndsWithSegmentPart ? 1 : 0) + i;//index of the first char we must remove from the source
 
 				removeWsFromSectionSegmentAt(section.Source, section.SourceSegEndPoints, index,
-											  sectionMeta.EndingWs.Chars[sectionMeta.EndingWs.Length - 1 - i].Char);
+											  sectionMeta.EndingWs.Chars[i].Char);
 
 				if (psr.TargetSegment.Length != 0)
 				{
 					index = targetSegmentLength + psr.StartingWS.Length + psr.TargetSegment.FinalView.Length + (psr.TargetEndsWithSegmentPart ? 1 : 0) + i;//index of the first char we must remove from the target
 
 					removeWsFromSectionSegmentAt(section.Target, section.TargetSegEndPoints, index,
-												  sectionMeta.EndingWs.Chars[sectionMeta.EndingWs.Length - 1 - i].Char);
+												  sectionMeta.EndingWs.Chars[i].Char);
 				}
 			}
 		}
