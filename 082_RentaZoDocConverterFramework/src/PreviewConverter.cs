@@ -41,12 +41,18 @@ namespace RentaZo.DocConverterFramework
             {
                 // Each .htmlp file is converted, along with its .html sibling when one exists.
                 // Both share the same label conversion table in the preview directory.
+                List<ITagPreviewInfo> originalTable = MemoQITagReplacementHelper.LoadITagConversionTable(previewDirectory);
                 transformPreviewFile(labelTransformationDictionary, previewDirectory, previewFile, direction, labelDifference);
 
                 string html = Path.ChangeExtension(previewFile, ".html");
                 if (File.Exists(html))
                 {
+                    List<ITagPreviewInfo> convertedTable = MemoQITagReplacementHelper.LoadITagConversionTable(previewDirectory);
+                    if (originalTable != null)
+                        MemoQITagReplacementHelper.SaveITagConversationTable(previewDirectory, originalTable);
                     transformPreviewFile(labelTransformationDictionary, previewDirectory, html, direction, labelDifference);
+                    if (convertedTable != null)
+                        MemoQITagReplacementHelper.SaveITagConversationTable(previewDirectory, convertedTable);
                 }
             }
         }
@@ -759,12 +765,11 @@ namespace RentaZo.DocConverterFramework
                 {
                     if (!String.IsNullOrEmpty(labelPostfix))
                     {
-                        // A number without the closing "#" is not treated as a label. The rest of
-                        // the text is stored as a part, but only the prefix and digits count as
-                        // consumed.
+                        // A number without the closing "#" is not treated as a label. The prefix
+                        // and digits are stored as a part and count as consumed.
                         if (!fullValue.Substring(idx).StartsWith(labelPostfix))
                         {
-                            stack.TryAddPptxLabelPart(fullValue);
+                            stack.TryAddPptxLabelPart(fullValue.Substring(0, idx));
                             return idx;
                         }
                         else
