@@ -170,7 +170,7 @@ namespace RentaZo.DocConverterFramework
         /// inserts a counter before the extension until the name is unused. For example, if
         /// "a_b.htm" and "a_b1.htm" both exist, the result is "a_b2.htm". A name without an
         /// extension gets the counter at the end: "name" becomes "name1". The comparison is an
-        /// exact, case-sensitive string match against the names listed at the time of the call.
+        /// ordinal, case-insensitive string match against the names listed at the time of the call.
         /// </summary>
         public static string getUniqueFileName(string fileName, string directory)
         {
@@ -183,7 +183,7 @@ namespace RentaZo.DocConverterFramework
                 fileNames.Add(Path.GetFileName(fileEntry));
             }
 
-            if (fileNames.Contains(fileName))
+            if (fileNames.Contains(fileName, StringComparer.OrdinalIgnoreCase))
             {
                 string shortFileName = Path.GetFileNameWithoutExtension(fileName);
                 string extension = Path.GetExtension(fileName);
@@ -195,7 +195,7 @@ namespace RentaZo.DocConverterFramework
                     correctedFileName = string.Format("{0}{1}{2}", shortFileName, counter, extension);
                     counter++;
                 }
-                while (fileNames.Contains(correctedFileName));
+                while (fileNames.Contains(correctedFileName, StringComparer.OrdinalIgnoreCase));
 
                 return correctedFileName;
             }
