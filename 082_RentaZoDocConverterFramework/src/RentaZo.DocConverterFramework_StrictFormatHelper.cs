@@ -27,7 +27,7 @@ namespace RentaZo.DocConverterFramework.Legacy.Older
         {
             get
             {
-                return Path.GetExtension(this.originalFilePath);
+                return (Path.GetExtension(this.originalFilePath) ?? string.Empty).ToLowerInvariant();
             }
         }
 
@@ -90,7 +90,7 @@ namespace RentaZo.DocConverterFramework.Legacy.Older
                 return;
             }
 
-            // Extensions are compared exactly, so ".DOCX" is neither detected nor converted.
+            // Extensions are compared in lower case, so ".DOCX" is detected and converted as well.
             switch (this.fileExtension)
             {
                 case ".docx":
@@ -231,13 +231,18 @@ namespace RentaZo.DocConverterFramework.Legacy.Older
 
         public static void ConvertAndSaveDocumentAsStrict(string tempFilePath, string targetPath)
         {
-            string extension = Path.GetExtension(targetPath);
-            saveDocumentAsStrict(tempFilePath, targetPath, extension);
-            // The temp input is deleted only after a successful save; if saving throws, it stays
-            // behind.
-            if (File.Exists(tempFilePath))
+            string extension = (Path.GetExtension(targetPath) ?? string.Empty).ToLowerInvariant();
+            try
             {
-                File.Delete(tempFilePath);
+                saveDocumentAsStrict(tempFilePath, targetPath, extension);
+            }
+            finally
+            {
+                // The temp input is deleted whether or not the save succeeds.
+                if (File.Exists(tempFilePath))
+                {
+                    File.Delete(tempFilePath);
+                }
             }
         }
 
