@@ -182,9 +182,9 @@ namespace RentaZo.DocConverterFramework
             List<TQASeverity> sortSev = new List<TQASeverity>(this.severities.Values);
             sortSev.Sort(delegate(TQASeverity a, TQASeverity b)
             {
-                // Never returns 0, so severities with the same Order get no defined relative
+                // Severities with the same Order get no defined relative
                 // order.
-                return a.Order > b.Order ? 1 : -1;
+                return a.Order.CompareTo(b.Order);
             });
 
             foreach (TQASeverity severity in sortSev)
