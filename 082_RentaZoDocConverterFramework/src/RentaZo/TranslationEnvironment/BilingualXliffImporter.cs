@@ -213,8 +213,8 @@ namespace RentaZo.TranslationEnvironment
 					else if (!policy.ReadPreview(xmlTextReader, importTask.PreviewStorageFolder))
 					{
 						// An unreadable preview only logs a warning; progressContext is null in
-						// version importers, so this line assumes a context is present.
-						progressContext.LogWarningLocalized(ExceptionMessageSources.RentaZoTranslationEnvironment, "BiLingXliffImporter.PreviewNotReadable");
+						// version importers, which then log nothing.
+						progressContext?.LogWarningLocalized(ExceptionMessageSources.RentaZoTranslationEnvironment, "BiLingXliffImporter.PreviewNotReadable");
 					}
 					break;
 				default:
@@ -490,10 +490,9 @@ namespace RentaZo.TranslationEnvironment
 				}
 				MemoryStream memoryStream = new MemoryStream();
 				byte[] buffer = new byte[65536];
-				// Only one Read call is made, so only the bytes it returns are buffered, at most
-				// 65536.
-				int bytesRead = zipInputStream.Read(buffer, 0, buffer.Length);
-				if (bytesRead > 0)
+				// The whole entry is read in chunks and buffered.
+				int bytesRead;
+				while ((bytesRead = zipInputStream.Read(buffer, 0, buffer.Length)) > 0)
 				{
 					memoryStream.Write(buffer, 0, bytesRead);
 				}
