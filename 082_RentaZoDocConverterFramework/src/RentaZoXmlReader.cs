@@ -350,7 +350,16 @@ namespace RentaZo.DocConverterFramework.Legacy.Older
         public bool HandleConditionalComments
         {
             get { return handleConditionalComments; }
-            set { handleConditionalComments = value; }
+            set
+            {
+                handleConditionalComments = value;
+                // The look-ahead reader must use the same setting, otherwise NextState would
+                // tokenise the file differently.
+                if (nextStateReader != null)
+                {
+                    nextStateReader.HandleConditionalComments = value;
+                }
+            }
         }
 
         /// <summary>
@@ -640,7 +649,7 @@ namespace RentaZo.DocConverterFramework.Legacy.Older
             // Reading stops on the first change between base and non-base state (see StopReading),
             // at end of stream, or when the character limit is reached.
             while (!StopReading(startingStateIsStateBase, lastStateIsStateBase)
-                && !orig.EndOfStream
+                && !EOF
                 && (limit == -1 || limit > charCount)
                 )
             {
@@ -713,7 +722,7 @@ namespace RentaZo.DocConverterFramework.Legacy.Older
             // Input ended inside an unfinished construct: everything collected so far is reported
             // as plain text. A trailing lone '<' is only stored implicitly by the StateTagPos
             // state, so it is appended back here.
-            if (orig.EndOfStream && currentState != new StateFunction(StateBase) && result != StateResult.EndSuccess)
+            if (EOF && currentState != new StateFunction(StateBase) && result != StateResult.EndSuccess)
             {
                 if (currentState == new StateFunction(StateTagPos))
                 {
@@ -863,7 +872,6 @@ namespace RentaZo.DocConverterFramework.Legacy.Older
         /// <returns>true if the character can be the first in the tagname, false otherwise.</returns>
         private static bool IsValidNameStartChar(char c)
         {
-            if (c >= '0' && c <= '9') return true;
             if (c == ':') return true;
             if (c >= 'A' && c <= 'Z') return true;
             if (c == '_') return true;
@@ -2347,7 +2355,7 @@ namespace RentaZo.DocConverterFramework.Legacy.Older
             {
                 if (orig == null) return true;
 
-                return orig.EndOfStream;
+                return orig.EndOfStream && peekChar < 0;
             }
         }
 
