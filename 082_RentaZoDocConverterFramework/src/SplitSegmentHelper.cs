@@ -159,7 +159,7 @@ namespace RentaZo.DocConverterFramework
         {
           firstComment = copyComment(comment);
           firstRange = new SegmentRange(firstComment.CommentID, range.Range.Start, sr.Part1.Text.Length - range.Range.Start.Value, sr.Part1);                    // Whole range or the partial range, in part1
-          int secondRangeLength = splitPosition.Value - sr.Part1.Text.Length - sr.EndingWS1.Length - sr.StartingWS2.Length - (sr.LastCharIsStructTag == true ? 1 : 0);
+          int secondRangeLength = range.Range.End.Value - sr.Part1.Text.Length - sr.EndingWS1.Length - sr.StartingWS2.Length - (sr.LastCharIsStructTag == true ? 1 : 0);
           if (secondRangeLength > 0)
           {
               secondRange = new SegmentRange(range.OwnerGuid, CharIndex.Zero, secondRangeLength, sr.Part2);      // The part after the split, with the originalComment assigned to.
