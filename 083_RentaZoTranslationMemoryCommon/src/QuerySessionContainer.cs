@@ -20,7 +20,7 @@ namespace RentaZo.TranslationMemory.Common
 
 		public void Dispose()
 		{
-			if (!disposed)
+			if (!disposed && this.Items != null)
 			{
 				// The flag is set only after this loop, so if one session's Dispose throws, a
 				// later call walks all items again.
