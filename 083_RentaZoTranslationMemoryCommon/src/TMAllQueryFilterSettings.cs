@@ -85,7 +85,10 @@ namespace RentaZo.TranslationMemory.Common
                     }
                 }
                 TMFilter newTMFilter = new TMFilter(this.OriginalConditions);
-                return new SerTMFilter(newTMFilter.Clone());
+                SerTMFilter result = new SerTMFilter(newTMFilter.Clone());
+                result.FilterType = this.FilterType;
+                result.Penalty = this.Penalty;
+                return result;
             }
         }
 
