@@ -159,8 +159,9 @@ namespace RentaZo.TranslationMemory.Common
                         throw new ApplicationException("The property type should be the first otherwise don't know which type to load.");
                     }
 
-                    reader.Read();
-                    if (reader.NodeType == XmlNodeType.EndElement) {
+                    bool emptyValue = reader.IsEmptyElement;
+                    if (!emptyValue) reader.Read();
+                    if (emptyValue || reader.NodeType == XmlNodeType.EndElement) {
                         // An empty Value element becomes "", even for Date or Integer types, so
                         // the constructor then throws ArgumentException for those.
                         propValue = "";
