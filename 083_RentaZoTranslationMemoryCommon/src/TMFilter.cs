@@ -86,6 +86,7 @@ namespace RentaZo.TranslationMemory.Common
         {
             List<TMFilterCondition> newConditions = new List<TMFilterCondition>();
 
+            if (Conditions != null)
             foreach (TMFilterCondition tmFilterCondition in Conditions)
             {
                 newConditions.Add(tmFilterCondition.Clone());
