@@ -121,11 +121,23 @@ namespace RentaZo.TranslationMemory.Common
                                         {
                                             newValue = actualProjectCustomValues[propName].Value;
                                         }
+                                        if (condition.PropertyType == TMPropertyTypes.Date && condition.Operator == TMFilterOperators.BetweenInclusive)
+                                        {
+                                            result.Conditions[i] =
+                                                new TMFilterCondition(condition.PropertyType,
+                                                                      condition.PropertyName,
+                                                                      condition.Operator,
+                                                                      newValue,
+                                                                      newValue);
+                                        }
+                                        else
+                                        {
                                         result.Conditions[i] =
                                             new TMFilterCondition(condition.PropertyType,
                                                                   condition.PropertyName,
                                                                   condition.Operator,
                                                                   newValue);
+                                        }
                                         // This exits only the foreach over defined properties; the
                                         // break below leaves the switch.
                                         break;
@@ -179,6 +191,19 @@ namespace RentaZo.TranslationMemory.Common
                             newOperator = TMFilterOperators.SameAsInProject;
                         }
                         else if (condition.Operator == TMFilterOperators.NoneOf)
+                        {
+                            newOperator = TMFilterOperators.DifferentThanInProject;
+                        }
+                        else
+                            continue;
+                    }
+                    else if (condition.PropertyType == TMPropertyTypes.Date)
+                    {
+                        if (condition.Operator == TMFilterOperators.BetweenInclusive)
+                        {
+                            newOperator = TMFilterOperators.SameAsInProject;
+                        }
+                        else if (condition.Operator == TMFilterOperators.LessThan)
                         {
                             newOperator = TMFilterOperators.DifferentThanInProject;
                         }
@@ -367,12 +392,12 @@ namespace RentaZo.TranslationMemory.Common
                     && cond.Operator != TMFilterOperators.Equals)
                     return false;
             }
-            // Date conditions are never treated as project-related, so AddActualProjectValues and
-            // ConvertFilterForUI leave them untouched. ConvertUIFilterBack still rewrites date
-            // conditions that carry the project operators.
+            // A date condition is project-related only with an operator ConvertUIFilterBack
+            // produces and the DateTime.MaxValue placeholder operand.
             if (cond.PropertyType == TMPropertyTypes.Date)
             {
-                return false;
+                if (!dateOperations.Contains(cond.Operator) || !IsDefaultValue(cond.Operand1, TMPropertyTypes.Date))
+                    return false;
             }
 
             // The unboxing cast requires Operand1 of an Integer condition to be a boxed int; any
