@@ -114,12 +114,12 @@ namespace RentaZo.TranslationMemory.Common
                     throw new System.ArgumentException("The priority list needs to have 4 items.");
                 }
 
-                // Building from the last item reverses the order, e.g. [1,2,3,4] stores 4321,
-                // which the getter returns as [4,3,2,1]; getter and setter do not round-trip.
+                // Building from the first item keeps the order, e.g. [1,2,3,4] stores 1234,
+                // which the getter returns as [1,2,3,4]; getter and setter round-trip.
                 this.masterPriorities = 0;
                 
-                // The list is processed from its last item to its first.
-                for (int i = value.Count - 1; i >= 0; i--)
+                // The list is processed from its first item to its last.
+                for (int i = 0; i < value.Count; i++)
                 {
                     // Each item must be 1 to 4; duplicates are not rejected.
                     if (value[i] < 1 || value[i] > 4)
@@ -186,16 +186,10 @@ namespace RentaZo.TranslationMemory.Common
             buf.WriteCompactNumber((int) TagStrictness);
             buf.WriteCompactNumber(masterPriorities);
 
-            // An empty or null list writes nothing, yet the reader always loads two arrays, so
-            // these writes must stay aligned with CreateAndCompactLoadArrayString.
-            if (PreferredUsers != null && PreferredUsers.Count > 0)
-            {
-                buf.CompactSaveArray(PreferredUsers, false);
-            }
-            if (UnPreferredUsers != null && UnPreferredUsers.Count > 0)
-            {
-                buf.CompactSaveArray(UnPreferredUsers, false);
-            }
+            // Both lists are always written, even when empty or null, so these writes stay
+            // aligned with CreateAndCompactLoadArrayString.
+            buf.CompactSaveArray(PreferredUsers ?? new List<string>(), false);
+            buf.CompactSaveArray(UnPreferredUsers ?? new List<string>(), false);
 
             buf.WriteCompactNumber(DeleteOrMerge);
 
@@ -204,6 +198,10 @@ namespace RentaZo.TranslationMemory.Common
 
             buf.WriteCompactNumber(this.singleMergeDateMasterOrCurrent);
             buf.WriteCompactNumber(this.singleMergeMetaMasterOrConcatenate);
+
+            // The flags announce a skip region, which the reader looks for after the last field.
+            csh.StartSkipBytesRegion();
+            csh.EndSkipBytesRegion();
         }
 
         public TMMergeSettings(ByteBuffer buf)
