@@ -73,9 +73,9 @@ namespace RentaZo.TranslationMemory.Common
             // Field order must match the buffer constructor: flags, penalty byte, then name.
             buf.WriteByte(penalty);
 
-            // Written even when the name is null; the reader skips reading it only because flag 1
-            // is clear.
-            buf.WriteString(TMName);
+            // Written only when the name is non-null, matching flag 1 that the reader checks.
+            if (TMName != null)
+                buf.WriteString(TMName);
         }
 
         public TMTMPenalty(ByteBuffer buf)
