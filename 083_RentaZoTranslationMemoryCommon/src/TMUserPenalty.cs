@@ -71,7 +71,8 @@ namespace RentaZo.TranslationMemory.Common
 
             buf.WriteByte(penalty);
 
-            buf.WriteString(UserName);
+            if (UserName != null)
+                buf.WriteString(UserName);
         }
 
         public TMUserPenalty(ByteBuffer buf)
