@@ -210,6 +210,10 @@ namespace RentaZo.TranslationMemory.Common
 
             while (!reader.Name.Equals(TMMetaScheme.XmlTag_Root) || reader.NodeType != System.Xml.XmlNodeType.EndElement)
             {
+                if (reader.Name.Equals(TMMetaScheme.XmlTag_Root) && reader.NodeType == System.Xml.XmlNodeType.Element && reader.IsEmptyElement)
+                {
+                    break;
+                }
                 if (reader.Name.Equals(TMMetaScheme.XmlTag_TMPropertyType) && reader.NodeType == System.Xml.XmlNodeType.Element)
                 {
                     reader.Read();
