@@ -190,18 +190,19 @@ namespace RentaZo.MiraiCotohaTranslatorPlugin
                     ApiKey = ApiKeyTextBox.Text,
                     Url = UrlTextBox.Text,
                 });
-            LoginDelegate dlg = CheckLogin;           
             // The state object snapshots the five connection fields as they were sent. FormClosing
             // saves these snapshot values, not the live text boxes, so OK commits only what the
             // last check actually tried.
-            _asyncResult = dlg.BeginInvoke(options, HandleLoginFinished, new LoginResult
+            var state = new LoginResult
             {
                 Url = UrlTextBox.Text,
                 ApiKey = ApiKeyTextBox.Text,
                 LangFrom = LangFromTextBox.Text,
                 LangTo = LangToTextBox.Text,
                 Profile = ProfileTextBox.Text,
-            });
+            };
+            LoginDelegate dlg = o => CheckLogin(o, state);
+            _asyncResult = dlg.BeginInvoke(options, HandleLoginFinished, state);
         }
 
         /// <summary>
@@ -214,7 +215,7 @@ namespace RentaZo.MiraiCotohaTranslatorPlugin
             {
                 this.Invoke(new MethodInvoker(() =>
                 {
-                    var res = (LoginResult)_asyncResult.AsyncState;
+                    var res = (LoginResult)ar.AsyncState;
                     if (!res.LoginSuccessful)
                     {
                         var msg = LocalizationHelper.Instance.GetResourceString("LoginErrorText");
@@ -250,7 +251,7 @@ namespace RentaZo.MiraiCotohaTranslatorPlugin
         /// only by setting fields on the LoginResult passed as async state; HandleLoginFinished
         /// reads them afterwards on the UI thread.
         /// </summary>
-        void CheckLogin(MiraiCotohaTranslatorOptions options)
+        void CheckLogin(MiraiCotohaTranslatorOptions options, LoginResult res)
         {
             try
             {
@@ -270,18 +271,18 @@ namespace RentaZo.MiraiCotohaTranslatorPlugin
                 // text is kept with it.
                 if (CollectionUtils.IsEmpty(result.Translations))
                 {
-                    ((LoginResult)_asyncResult.AsyncState).LoginSuccessful = false;
-                    ((LoginResult)_asyncResult.AsyncState).Error = result.Error;
+                    res.LoginSuccessful = false;
+                    res.Error = result.Error;
                 }
                 else
                 {
-                    ((LoginResult)_asyncResult.AsyncState).LoginSuccessful = true;
+                    res.LoginSuccessful = true;
                 }
             }
             catch (Exception ex)
             {
-                ((LoginResult)_asyncResult.AsyncState).LoginSuccessful = false;
-                ((LoginResult)_asyncResult.AsyncState).Exception = ex;
+                res.LoginSuccessful = false;
+                res.Exception = ex;
             }
         }
 
@@ -356,7 +357,17 @@ namespace RentaZo.MiraiCotohaTranslatorPlugin
                     SetControlsEnabledState(false);
                     // The file is read off the UI thread. The await resumes on the UI thread, so
                     // the list edits below happen there.
-                    LoadTableResult result = await Task.Run(() => LoadTable(ofd.FileName));
+                    LoadTableResult result;
+                    try
+                    {
+                        result = await Task.Run(() => LoadTable(ofd.FileName));
+                    }
+                    catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                    {
+                        SetControlsEnabledState(true);
+                        MessageBox.Show(this, ex.Message, LocalizationHelper.Instance.GetResourceString("LoadTableResultCaption"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
                     // Notifications are off while many rows are added, and ResetBindings then
                     // refreshes the grid once.
                     _preeditTableEntries.EnableChangeNotifications = false;
@@ -395,7 +406,17 @@ namespace RentaZo.MiraiCotohaTranslatorPlugin
                 if (ofd.ShowDialog(this) == DialogResult.OK)
                 {
                     SetControlsEnabledState(false);
-                    LoadTableResult result = await Task.Run(() => LoadTable(ofd.FileName));
+                    LoadTableResult result;
+                    try
+                    {
+                        result = await Task.Run(() => LoadTable(ofd.FileName));
+                    }
+                    catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                    {
+                        SetControlsEnabledState(true);
+                        MessageBox.Show(this, ex.Message, LocalizationHelper.Instance.GetResourceString("LoadTableResultCaption"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
                     _posteditTableEntries.EnableChangeNotifications = false;
                     var lastOrDefault = _posteditTableEntries.LastOrDefault();
                     if (lastOrDefault != null && lastOrDefault.ReplaceWith == string.Empty && lastOrDefault.FindWhat == string.Empty)
@@ -622,7 +643,7 @@ namespace RentaZo.MiraiCotohaTranslatorPlugin
         {
             var rowIndices =
                 dgv.SelectedCells.OfType<DataGridViewCell>().Where(x => x.RowIndex >= 0 && x.RowIndex < entries.Count)
-                    .Select(x => x.RowIndex).Distinct();
+                    .Select(x => x.RowIndex).Distinct().OrderByDescending(x => x).ToList();
             foreach (var rowIndex in rowIndices)
             {
                 var item = (TableEntry)dgv.Rows[rowIndex].DataBoundItem;
@@ -744,6 +765,8 @@ namespace RentaZo.MiraiCotohaTranslatorPlugin
                             return;
                         bindingSource.AddNew();
                     }
+                    if (rId >= dgv.RowCount)
+                        break;
 
                     for (int i = 0; i < val.Length; i++)
                     {
