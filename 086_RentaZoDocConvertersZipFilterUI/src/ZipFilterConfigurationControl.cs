@@ -209,6 +209,7 @@ namespace RentaZo.DocConverters.ZipFilter.UI
                 }
                 this.listBoxZipFiles.ClearSelected();
                 updateUI();
+                this.OnChanged(this, EventArgs.Empty);
             }
         }
 
@@ -280,15 +281,16 @@ namespace RentaZo.DocConverters.ZipFilter.UI
 
         List<string> getNewSampleFiles()
         {
-            OpenFileDialog openFileDialog = new OpenFileDialog
+            using (OpenFileDialog openFileDialog = new OpenFileDialog
             {
                 Multiselect = true,
                 Filter = (RentaZo.Common.RentaZoResourceManager.Instance.GetString("FileNameFilters.ZIP") + " (*.zip)|*.zip|" + RentaZo.Common.RentaZoResourceManager.Instance.GetString("FileNameFilters.All") + " (*.*)|*.*")
-            };
-
-            if (openFileDialog.ShowDialog() == DialogResult.OK)
+            })
             {
-                return new List<string>(openFileDialog.FileNames);
+                if (openFileDialog.ShowDialog() == DialogResult.OK)
+                {
+                    return new List<string>(openFileDialog.FileNames);
+                }
             }
             // A cancelled dialog gives an empty list. The caller still passes it on and raises a
             // change.
@@ -306,9 +308,9 @@ namespace RentaZo.DocConverters.ZipFilter.UI
         {
             if (e.RowIndex != -1)
             {
-                // A row whose selected cell has been emptied is removed from the grid. The lookup
-                // uses the first selected cell, not the row given in e.
-                if (this.dgvSearchPatterns.SelectedCells[0].Value == null)
+                // A row whose changed cell has been emptied is removed from the grid. The lookup
+                // uses the cell given in e.
+                if (this.dgvSearchPatterns.Rows[e.RowIndex].Cells[e.ColumnIndex].Value == null)
                     dgvSearchPatterns.Rows.Remove(dgvSearchPatterns.Rows[e.RowIndex]);
             }
             this.refreshBindingList();
