@@ -315,7 +315,7 @@ namespace RentaZo.DocConverters.POFilter.UI
 			}
 
 			// Focus shifts if content set to empty while there are relevant values for other pluals
-			if (dgvExpressions.Rows.Count > cmbPluralityCount.SelectedIndex)
+			if (cmbPluralityCount.SelectedIndex >= 0 && dgvExpressions.Rows.Count > cmbPluralityCount.SelectedIndex)
 			{
 				this.dgvExpressions.CurrentCell = dgvExpressions[1, cmbPluralityCount.SelectedIndex];
 				dgvExpressions.CurrentCell.Selected = true;
