@@ -103,7 +103,7 @@ namespace RentaZo.DeepLV2MT
             // enables OK and Import; otherwise OK stays disabled until Login succeeds.
             if (!string.IsNullOrEmpty(Settings.SecureSettings.AuthKey))
             {
-                GetGlossaryList();
+                isTokenChanged = !GetGlossaryList().IsSuccess;
             }
             // Only the Name, Source and Target columns (1–3) are sortable. Column 0 is the check
             // box, column 4 is the hidden Id and column 5 is the delete icon.
@@ -251,6 +251,7 @@ namespace RentaZo.DeepLV2MT
                                 return;
                             }
                         }
+                        return;
                     }
                     else
                     {
@@ -484,7 +485,7 @@ namespace RentaZo.DeepLV2MT
                     // otherwise it stays in the grid.
                     if (result)
                     {
-                        displayGlossaryDataBindingSource.RemoveAt(glossaryGridView.Rows[e.RowIndex].Index);
+                        displayGlossaryDataBindingSource.Remove(displayGloss);
                     }
                     glossaryGridView.Update();
                     glossaryGridView.Refresh();
@@ -589,8 +590,7 @@ namespace RentaZo.DeepLV2MT
             Dictionary<Language, List<Language>> convertedLanguages = ConvertGlossaryLanguages(languages.Value);
             // The import dialog gets the existing names, the language pairs the service supports
             // for glossaries, and the current key.
-            ImportGlossaryForm importDialog = new ImportGlossaryForm(glossaries.Select(g => g.Name).ToList(), convertedLanguages, LanguageByCode, auth_key_tb.Text, environment, deeplApiClientFactory);
-
+            using (ImportGlossaryForm importDialog = new ImportGlossaryForm(glossaries.Select(g => g.Name).ToList(), convertedLanguages, LanguageByCode, auth_key_tb.Text, environment, deeplApiClientFactory))
             if (importDialog.ShowDialog(this) == DialogResult.OK && importDialog.CreatedGlossary != null)
             {
                 importDialog.CreatedGlossary.Delete = lightDeleteIcon;
