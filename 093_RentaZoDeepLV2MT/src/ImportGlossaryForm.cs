@@ -209,7 +209,7 @@ namespace RentaZo.DeepLV2MT
 
         private void browseBtn_Click(object sender, EventArgs e)
         {
-            OpenFileDialog fileDialog = new OpenFileDialog();
+            using OpenFileDialog fileDialog = new OpenFileDialog();
             // The patterns "*csv" and "*tsv" have no dot, and "All files" is allowed; the
             // extension check in CheckGlossaryFileAndDoImport rejects any other type.
             fileDialog.Filter = "glosarry files (*.txt;*csv;*tsv)|*.txt;*csv;*tsv|" + "All files (*.*)|*.*";
