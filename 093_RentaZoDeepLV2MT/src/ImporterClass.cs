@@ -37,6 +37,8 @@ namespace RentaZo.DeepLV2MT
         {
             // Open file to read
              var FileChartered = new FileStream(fileInfo.FullName, FileMode.Open, FileAccess.Read, FileShare.None);
+            try
+            {
             sr = new StreamReader(FileChartered, Encoding.UTF8); 
 
             GlossaryImportResult result = new GlossaryImportResult();
@@ -68,10 +70,8 @@ namespace RentaZo.DeepLV2MT
                     return result;
                 }
 
-                string sourceTerm = fqTerms.Dequeue();
-                // The duplicate check uses the untrimmed source while the key is stored trimmed,
-                // so sources differing only in surrounding spaces are not caught here and make Add
-                // throw.
+                string sourceTerm = fqTerms.Dequeue().Trim();
+                // The duplicate check and the stored key both use the trimmed source.
                 if (result.glossaryEntries.ContainsKey(sourceTerm))
                 {
                     result.importResult = GlossaryImportResult.GlossaryImportResultState.DuplicateInSource;
@@ -89,6 +89,11 @@ namespace RentaZo.DeepLV2MT
             }
             result.importResult = GlossaryImportResult.GlossaryImportResultState.Correct;
             return result;
+            }
+            finally
+            {
+                FileChartered.Dispose();
+            }
         }
     }
 }
