@@ -103,7 +103,11 @@ namespace RentaZo.DeepLV2MT
             // Targets never seen in a processed response give false. The flags are filled only
             // while target lists are processed, so this returns false until a target lookup has
             // run.
-            bool hasContains = supportedFormalityForTargetLanguages.TryGetValue(deeplTargetLangCode, out formalitySupportFlag);
+            bool hasContains;
+            lock (nextGenTargetLanguagesSyncObject)
+            {
+                hasContains = supportedFormalityForTargetLanguages.TryGetValue(deeplTargetLangCode, out formalitySupportFlag);
+            }
             return hasContains && formalitySupportFlag;
         }
 
