@@ -168,6 +168,8 @@ namespace RentaZo.DocConverterFramework.Sdk
                     result = false;
                     break;
             }
+            IOHelper.DeleteDirectoryRetry(tempFolderPath, true);
+            fileSystem.Directory.CreateDirectory(tempFolderPath);
             return result;
         }
 
