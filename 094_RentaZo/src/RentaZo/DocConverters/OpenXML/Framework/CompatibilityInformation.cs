@@ -160,14 +160,14 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 		internal bool IsIgnorable(string NsUri)
 		{
 			var ignorablePrefixes = new List<string>();
-			// The loop runs inner to outer, so the outermost non-empty Ignorable list is the one
-			// that ends up used.
+			// The loop runs inner to outer, and the Ignorable lists declared at every depth are
+			// combined.
 			for (int i = 0; i < stack.Count; i++)
 			{
 				var entry = stack[i];
 				if (entry.IgnorableNsAbbrevs.Count != 0)
 				{
-					ignorablePrefixes = entry.IgnorableNsAbbrevs;
+					ignorablePrefixes.AddRange(entry.IgnorableNsAbbrevs);
 				}
 			}
 			var nsVariations = new List<string>();
@@ -199,7 +199,7 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 				var entry = stack[i];
 				if (entry.ProcessContentTags.Count != 0)
 				{
-					processContentPrefixes = entry.ProcessContentTags;
+					processContentPrefixes.AddRange(entry.ProcessContentTags);
 				}
 			}
 			var nsVariations = new List<string>();
