@@ -231,6 +231,7 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 										}
 
 										retry = true;
+										var choiceBeforeFallback = selectedChoice;
 										// For presentation OLE content the shorter of Choice and
 										// Fallback wins. A Fallback picture under controls is
 										// emptied, so the block writes nothing.
@@ -252,13 +253,14 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 												selectedChoice = tmpSelectedChoice;
 											}
 										}
-										else
+										else if (selectedChoice == null)
 											selectedChoice = tmpSelectedChoice;
 
-										// Marks that Fallback content may have replaced the
+										// Marks that Fallback content replaced the
 										// Choice. This drives the downgrade warning when the block
 										// closes.
-										choiceReplaced = true;
+										if (!ReferenceEquals(selectedChoice, choiceBeforeFallback))
+											choiceReplaced = true;
 										break;
 									default:
 										// Only AlternateContent, Choice and Fallback may appear in
