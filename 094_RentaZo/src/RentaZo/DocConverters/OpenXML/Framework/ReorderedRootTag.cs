@@ -96,9 +96,9 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 								currentRoot.ReorderedTags = new List<string>();
 							} else if (reader.Name == TagElement)
 							{
-								// ReadElementContentAsString already moves past the Tag end
-								// element, so this case only ever sees start elements.
-								currentRoot.ReorderedTags.Add(reader.ReadElementContentAsString());
+								// ReadString leaves the reader on the Tag end element, which the
+								// loop reads past, so this case only ever sees start elements.
+								currentRoot.ReorderedTags.Add(reader.ReadString());
 							}
 							break;
 						case XmlNodeType.EndElement:
