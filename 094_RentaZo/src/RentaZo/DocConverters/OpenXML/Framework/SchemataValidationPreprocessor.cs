@@ -44,10 +44,10 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 
 			public string GetCurrentValueOfNamespaceAbbreviation(string abbrev)
 			{
-				// Stack<T> enumerates from the top, so the Reverse walks from the outermost tag
-				// inward. The first match wins, so an outer binding of the prefix takes precedence
-				// over an inner one.
-				foreach (var tag in tags.Reverse())
+				// Stack<T> enumerates from the top, so the walk goes from the innermost tag
+				// outward. The first match wins, so an inner binding of the prefix takes precedence
+				// over an outer one.
+				foreach (var tag in tags)
 				{
 					foreach (var pair in tag.Namespaces)
 					{
@@ -60,11 +60,11 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 
 			public IEnumerable<KeyValuePair<string, string>> GetReversedNamespaces()
 			{
-				// The order is outermost tag first, the same as
+				// The order is innermost tag first, the same as
 				// GetCurrentValueOfNamespaceAbbreviation. For example, if the root binds "a" to X
-				// and a child binds "a" to Y, X comes first. The ContainsKey check in
-				// FixMarkupInFile then keeps X and ignores Y.
-				return tags.AsEnumerable().Reverse().SelectMany(t => t.Namespaces);
+				// and a child binds "a" to Y, Y comes first. The ContainsKey check in
+				// FixMarkupInFile then keeps Y and ignores X.
+				return tags.AsEnumerable().SelectMany(t => t.Namespaces);
 			}
 		}
 
