@@ -237,9 +237,10 @@ namespace RentaZo.DocConverters.OpenXML.Framework
             // recorded XPaths still match before any parent is rearranged.
             foreach (var root in roots.OrderByDescending(r => r.XPath.Count(n => n == '/')))
             {
-                // Registers every prefix that appears in the root XPath; a prefix that no element
-                // declares gives a null namespace, and AddNamespace throws on it.
-                foreach (Match match in Regex.Matches(root.XPath, @"/(?<prefix>(.+?)):.+?"))
+                // Registers every prefix that appears in the root XPath and in the reordered child
+                // XPaths; a prefix that no element declares gives a null namespace, and
+                // AddNamespace throws on it.
+                foreach (Match match in Regex.Matches(root.XPath + string.Concat(root.ReorderedTags), @"/(?<prefix>(.+?)):.+?"))
                 {
                     var prefix = match.Groups["prefix"].Value;
                     if (!manager.HasNamespace(prefix))
