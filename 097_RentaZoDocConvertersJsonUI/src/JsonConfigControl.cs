@@ -59,8 +59,8 @@ namespace RentaZo.DocConverters.Json.UI
             ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
             // Both radio buttons are set before panelInitializing, which picks the docked view
             // from their Checked state.
-            this.rbFlatView.Checked = this.internalViewState.KeyStructure.IsStructuredConfiguration;
-            this.rbTreeView.Checked = !this.internalViewState.KeyStructure.IsStructuredConfiguration;
+            this.rbFlatView.Checked = !this.internalViewState.KeyStructure.IsStructuredConfiguration;
+            this.rbTreeView.Checked = this.internalViewState.KeyStructure.IsStructuredConfiguration;
             panelInitializing();
             this.sampleFileControl.Configuration = this.internalViewState;
             this.keyOptionControl.OnChanged += this.KeyOptionControl_OnChanged;
@@ -289,7 +289,7 @@ namespace RentaZo.DocConverters.Json.UI
 
             if (this.tvKeyStructure.Nodes.Count > 0)
             {
-                foreach (TreeNode node in this.tvKeyStructure.Nodes)
+                foreach (TreeNode node in this.tvKeyStructure.Nodes.Cast<TreeNode>().ToArray())
                 {
                     if (node != null &&
                         this.internalViewState.KeyStructure.TopLevelKeys.Find(item => item.Name == node.Text) == null)
@@ -338,7 +338,7 @@ namespace RentaZo.DocConverters.Json.UI
 
             if (parentNode.Nodes.Count > 0)
             {
-                foreach (TreeNode node in parentNode.Nodes)
+                foreach (TreeNode node in parentNode.Nodes.Cast<TreeNode>().ToArray())
                 {
                     // Child nodes whose names are no longer among the key's children are removed
                     // from the tree.
