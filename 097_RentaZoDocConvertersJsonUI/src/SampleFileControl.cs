@@ -53,19 +53,21 @@ namespace RentaZo.DocConverters.Json.UI
         /// </summary>
         private void BtnAdd_Click(object sender, EventArgs e)
         {
-            OpenFileDialog fileDialog = new OpenFileDialog();
-            fileDialog.Multiselect = true;
-
-            if (fileDialog.ShowDialog() == DialogResult.OK)
+            using (OpenFileDialog fileDialog = new OpenFileDialog())
             {
-                foreach (String file in fileDialog.FileNames)
+                fileDialog.Multiselect = true;
+
+                if (fileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    // Items mirrors the bound list, so files added earlier in this loop are seen
-                    // too. The comparison is exact, so paths that differ only in letter case are
-                    // both kept.
-                    if (!this.lbSampleFilePaths.Items.Contains(file))
+                    foreach (String file in fileDialog.FileNames)
                     {
-                        (this.lbSampleFilePaths.DataSource as BindingList<String>).Add(file);
+                        // Items mirrors the bound list, so files added earlier in this loop are seen
+                        // too. The comparison is exact, so paths that differ only in letter case are
+                        // both kept.
+                        if (!this.lbSampleFilePaths.Items.Contains(file))
+                        {
+                            (this.lbSampleFilePaths.DataSource as BindingList<String>).Add(file);
+                        }
                     }
                 }
             }
