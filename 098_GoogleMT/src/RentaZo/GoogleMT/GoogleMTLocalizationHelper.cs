@@ -112,7 +112,7 @@ namespace RentaZo.GoogleMT
 					s = string.Format(s, args);
 				}
 
-				return s;
+				return s ?? stringKey;
 			}
 			catch (MissingManifestResourceException) { }
 			catch (InvalidOperationException) { }
