@@ -187,14 +187,14 @@ namespace RentaZo.TAUS
 			codeMapping.Add("eng-AU", "en-AU");
 			codeMapping.Add("eng-BZ", "en-US");
 			codeMapping.Add("eng-CA", "en-CA");
-			codeMapping.Add("eng-CB", "en-GB");
+			codeMapping.Add("eng-CB", "en-US");
 			codeMapping.Add("eng-IE", "en-US");
 			codeMapping.Add("eng-JM", "en-US");
 			codeMapping.Add("eng-NZ", "en-US");
 			codeMapping.Add("eng-PH", "en-US");
 			codeMapping.Add("eng-ZA", "en-US");
 			codeMapping.Add("eng-TT", "en-US");
-			codeMapping.Add("eng-GB", "en-US");
+			codeMapping.Add("eng-GB", "en-GB");
 			codeMapping.Add("eng-US", "en-US");
 			codeMapping.Add("eng-ZW", "en-US");
 			codeMapping.Add("est", "Estonian");
