@@ -164,25 +164,25 @@ namespace RentaZo.TAUS
             this.codeMapping.Add("eng-AU", "en-AU");
             this.codeMapping.Add("eng-BZ", "en-US");
             this.codeMapping.Add("eng-CA", "en-CA");
-            this.codeMapping.Add("eng-CB", "en-GB");
+            this.codeMapping.Add("eng-CB", "en-US");
             this.codeMapping.Add("eng-IE", "en-US");
             this.codeMapping.Add("eng-JM", "en-US");
             this.codeMapping.Add("eng-NZ", "en-US");
             this.codeMapping.Add("eng-PH", "en-US");
             this.codeMapping.Add("eng-ZA", "en-US");
             this.codeMapping.Add("eng-TT", "en-US");
-            this.codeMapping.Add("eng-GB", "en-US");
+            this.codeMapping.Add("eng-GB", "en-GB");
             this.codeMapping.Add("eng-US", "en-US");
             this.codeMapping.Add("eng-ZW", "en-US");
 
             // Estonian
-            this.codeMapping.Add("est", "Estonian");
+            this.codeMapping.Add("est", "et-EE");
 
             // Farsi
-            this.codeMapping.Add("fas", "Farsi");
+            this.codeMapping.Add("fas", "fa-IR");
 
             // Finnish
-            this.codeMapping.Add("fin", "Finnish");
+            this.codeMapping.Add("fin", "fi-FI");
 
             // French
             this.codeMapping.Add("fre", "fr-FR");
