@@ -368,9 +368,10 @@ public class XMLXsltTreeViewChooser : Form
 
 	private void cbTransPath_SelectedIndexChanged(object sender, EventArgs e)
 	{
-		// The root mask and the separator after it are removed. For example, rootString + "\sub\x"
-		// becomes "sub\x". The root itself maps to "".
-		selectedTransformationPath = ((cbTransPath.Text == rootString) ? "" : cbTransPath.Text.Remove(0, rootString.Length + 1));
+		// The root mask and any separator after it are removed. For example, rootString + "\sub\x"
+		// becomes "sub\x". The root itself maps to "", and a folder outside the root keeps its path.
+		string text = cbTransPath.Text;
+		selectedTransformationPath = ((text == rootString) ? "" : (text.StartsWith(rootString, StringComparison.Ordinal) ? text.Substring(rootString.Length).TrimStart(Path.DirectorySeparatorChar) : text));
 	}
 
 	private void cbTransPath_Click(object sender, EventArgs e)
