@@ -202,11 +202,11 @@ public class ImportableFile
     {
         get
         {
-            // RootPath + 1 skips the separator after the root: C:\Docs and C:\Docs\a\b.txt give
-            // a\b.txt.
+            // The separator after the root is skipped: C:\Docs and C:\Docs\a\b.txt give a\b.txt,
+            // and so do C:\ and C:\a\b.txt.
             if (RootPath != null && RootPath != "" && fileName.IndexOf(RootPath) == 0)
             {
-                return fileName.Substring(RootPath.Length + 1);
+                return fileName.Substring(RootPath.Length).TrimStart('\\');
             }
             return System.IO.Path.GetFileName(fileName);
         }
