@@ -32,6 +32,28 @@ namespace RentaZo.Tests
             });
         }
 
+        // The settings page's keys read from a sample whose top-level array holds a number before an object: the object's
+        // keys are read, a nested key stays below its parent through the saved settings, and a key added below one is
+        // listed in the flat view.
+        [Fact]
+        public void SampleKeysKeepTheirNestingThroughSavedSettings()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "json" + Guid.NewGuid())).FullName;
+            string sample = Path.Combine(dir, "sample.json");
+            File.WriteAllText(sample, "[ 1, { \"menu\": { \"quit\": \"Quit\" } } ]");
+            var config = new RentaZo.DocConverters.Json.JsonConverterConfig { SampleFiles = new List<string> { sample } };
+            Assert.True(config.PopulateTreeViewBasedOnSampleFiles());
+
+            var saved = new RentaZo.DocConverters.Json.JsonConverterConfig();
+            saved.CopyData(config);
+            var menu = Assert.Single(saved.KeyStructure.TopLevelKeys);
+            Assert.Equal("menu", menu.Name);
+            Assert.Equal(new[] { "quit" }, menu.Children.Select(c => c.Name));
+
+            Assert.True(saved.KeyStructure.AddNodeAfterSelected(menu, "help"));
+            Assert.Equal(new[] { "menu", "quit", "help" }, saved.KeyStructure.FlatViewListNames);
+        }
+
         // A file that breaks off inside an object is refused with the filter's syntax error, in words.
         [Fact]
         public void RefusesBrokenJson()
