@@ -29,5 +29,25 @@ namespace RentaZo.Tests
                 }
             });
         }
+
+        // A backslash hard break right after emphasis, and a tab and a space before a hard break: the export writes both
+        // breaks back as they were.
+        [Fact]
+        public void ExportKeepsHardBreaksAsWritten()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "md" + Guid.NewGuid())).FullName;
+                string src = Path.Combine(dir, "doc.md");
+                string text = "Hello *world*\\\nagain \t  \nand more.\n";
+                File.WriteAllText(src, text);
+                using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows))
+                {
+                    string outPath = Path.Combine(dir, "out.md");
+                    ExportJob.Run(task, rows.Select(r => new TranslationRowImpl(r.Source, r.Source, r.Meta, new RowDecorationImpl())).ToList(), outPath, "doc.md");
+                    Assert.Equal(text, File.ReadAllText(outPath).Replace("\r\n", "\n"));
+                }
+            });
+        }
     }
 }
