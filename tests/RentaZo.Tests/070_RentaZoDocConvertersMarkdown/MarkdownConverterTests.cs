@@ -49,5 +49,23 @@ namespace RentaZo.Tests
                 }
             });
         }
+
+        // A translation that starts with a number and a closing parenthesis is escaped, so it does not turn into a list item.
+        [Fact]
+        public void ExportEscapesNumberAndParenthesisAtStart()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "md" + Guid.NewGuid())).FullName;
+                string src = Path.Combine(dir, "doc.md");
+                File.WriteAllText(src, "First step.\n");
+                using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows))
+                {
+                    string outPath = Path.Combine(dir, "out.md");
+                    ExportJob.Run(task, new List<TranslationRowImpl> { ImportJob.Translated(rows[0], "1) Erster Schritt.") }, outPath, "doc.md");
+                    Assert.Equal("1\\) Erster Schritt.\n", File.ReadAllText(outPath).Replace("\r\n", "\n"));
+                }
+            });
+        }
     }
 }
