@@ -197,6 +197,8 @@ namespace RentaZo.CoreStructures
                 if (it.TagType == InlineTagTypes.Empty)
                     result.Append("/");
                 result.Append("&gt;");
+                if (RawHTMLmode)
+                    result.Append("</span>");
             }
             else if (s == @"mq:rxt")
             {
