@@ -274,19 +274,14 @@ namespace RentaZo.Common
 				fragmentRanges = null;
 			}
 
-			// Start and length are always recomputed from the ranges, so the saved start and
-			// length values are overwritten.
+			// The fragment flag is rebuilt from the ranges; the saved start and length are kept.
 			if (fragmentRanges == null || fragmentRanges.Count == 0)
 			{
 				fragmentHit = false;
-				fragmentStart = 0;
-				fragmentLength = 0;
 			}
 			else
 			{
 				fragmentHit = true;
-				fragmentStart = fragmentRanges[0].Start;
-				fragmentLength = fragmentRanges[0].Length;
 			}
 
 			// For future upgrades
