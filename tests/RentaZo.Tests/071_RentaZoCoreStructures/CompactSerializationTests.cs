@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Bridarix.Utils.Serialization;
 using RentaZo.CoreStructures;
@@ -31,6 +32,42 @@ namespace RentaZo.Tests
             Assert.True(Segment.Equals(segment, loaded));
             Assert.Equal(2, loaded.ITags.Length);
             Assert.Equal("key", loaded.ITags[0].Attributes.Single().ValueString);
+        }
+
+        [Fact]
+        public void ExtractedCorpusHitClonesAndRoundTripsWithItsRange()
+        {
+            var row = new CorpusResultRow(SegmentBuilder.CreateFromString("one two three"), SegmentBuilder.CreateFromString("egy ketto harom"),
+                Guid.NewGuid(), "doc", 3, true, CorpusHitSources.AlignmentAuto, new DateTime(2020, 1, 2), "user", new List<string>());
+            var hit = new CorpusHit(90, true, 0, new List<RangeInfo> { new RangeInfo(0, 3), new RangeInfo(8, 5) }, "corpus", Guid.NewGuid(), row);
+            CorpusHit part = hit.ExtractRangeToFullHit(new RangeInfo(8, 5));
+
+            var copy = (CorpusHit)part.Clone();
+            Assert.Equal(8, copy.FragmentStart);
+            Assert.Equal(5, copy.FragmentLength);
+
+            var buf = new ByteBuffer(16);
+            part.CompactSave(buf);
+            buf.WriteCompactNumber(4711);
+            var read = new ByteBuffer(buf.GetRawBufferCopy());
+            var loaded = new CorpusHit(read);
+            Assert.Equal(4711, read.ReadCompactNumber());
+            Assert.Equal(8, loaded.FragmentStart);
+            Assert.Equal(5, loaded.FragmentLength);
+            Assert.Equal("corpus", loaded.SourceResourceName);
+        }
+
+        [Fact]
+        public void InsertedMatchWithWhitespaceConfidenceSourceRoundTrips()
+        {
+            var match = new InsertedMatch(InsertedMatch.MatchTypeMT, SegmentBuilder.CreateFromString("Hello"), SegmentBuilder.CreateFromString("Hallo"),
+                "mt", 80, 0, false, false, false, 0.75, " ");
+
+            var buf = new ByteBuffer(16);
+            match.CompactSave(buf);
+            var loaded = new InsertedMatch(new ByteBuffer(buf.GetRawBufferCopy()));
+            Assert.Equal(" ", loaded.ConfidenceSource);
+            Assert.Equal(0.75, loaded.ConfidenceValue);
         }
 
         // 7 bits a byte, low first, high bit = more; the fourth byte takes 8 bits, so 0..2^29-1.
