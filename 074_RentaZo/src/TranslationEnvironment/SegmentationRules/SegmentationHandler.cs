@@ -438,13 +438,14 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
             // Each resource is opened only once per handler. The one already opened stays open if
             // the second fails, and Dispose closes it.
             Exception openException = null;
-            if (!resources.Contains(sourceSegRule))
-                tryOpenAndGetResource(sourceSegRule, out sourceSegmentationRulesData, out openException);
+            SegmentationRulesData openedData;
+            if (!resources.Contains(sourceSegRule) && tryOpenAndGetResource(sourceSegRule, out openedData, out openException))
+                sourceSegmentationRulesData = openedData;
             if (openException != null)
                 throw openException;
 
-            if (!resources.Contains(targetSegRule))
-                tryOpenAndGetResource(targetSegRule, out targetSegmentationRulesData, out openException);
+            if (!resources.Contains(targetSegRule) && tryOpenAndGetResource(targetSegRule, out openedData, out openException))
+                targetSegmentationRulesData = openedData;
             if (openException != null)
                 throw openException;
 
@@ -455,8 +456,9 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
                 throw new ArgumentNullException();
 
             Exception openException = null;
-            if (!resources.Contains(segRule))
-                tryOpenAndGetResource(segRule, out targetSegmentationRulesData, out openException);
+            SegmentationRulesData openedData;
+            if (!resources.Contains(segRule) && tryOpenAndGetResource(segRule, out openedData, out openException))
+                targetSegmentationRulesData = openedData;
             if (openException != null)
                 throw openException;
         }
@@ -467,8 +469,9 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
                 throw new ArgumentNullException();
 
             Exception openException = null;
-            if (!resources.Contains(sourceSegRule))
-                tryOpenAndGetResource(sourceSegRule, out sourceSegmentationRulesData, out openException);
+            SegmentationRulesData openedData;
+            if (!resources.Contains(sourceSegRule) && tryOpenAndGetResource(sourceSegRule, out openedData, out openException))
+                sourceSegmentationRulesData = openedData;
             if (openException != null)
                 throw openException;
         }
