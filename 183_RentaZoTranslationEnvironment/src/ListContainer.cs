@@ -100,7 +100,7 @@ namespace RentaZo.TranslationEnvironment
 			}
 			for ( int i = 0; i < Names.Count; i++ )
 			{
-				if ( Names[i].ToString() != otherListContainer.Names[i].ToString() )
+				if ( Names[i]?.ToString() != otherListContainer.Names[i]?.ToString() )
 				{
 					return false;
 				}

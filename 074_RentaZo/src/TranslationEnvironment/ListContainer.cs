@@ -130,7 +130,7 @@ namespace RentaZo.TranslationEnvironment
 
 			for (int i = 0; i < this.Names.Count; i++)
 			{
-				if (this.Names[i].ToString() != otherListContainer.Names[i].ToString())
+				if (this.Names[i]?.ToString() != otherListContainer.Names[i]?.ToString())
 					return false;
 			}
 

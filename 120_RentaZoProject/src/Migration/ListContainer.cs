@@ -130,7 +130,7 @@ namespace RentaZo.Project.Migration
 			}
 			for(int i=0; i<this.Names.Count; i++)
 			{
-				if(Names[i].ToString() != otherListContainer.Names[i].ToString())
+				if(Names[i]?.ToString() != otherListContainer.Names[i]?.ToString())
 				{
 					return false;
 				}			
