@@ -36,7 +36,7 @@ namespace RentaZo.TranslationEnvironment.Legacy
 					{
 						tmpList1.Add( CreateRegexOrThrowException( tmpList.List[j].ToString(), regexOptions ) );
 					}
-					newRegexList.Add( tmpList1, tmpList1.Name );
+					newRegexList.Add( tmpList1, tmpList.Name );
 				}
 				return newRegexList;
 			}
