@@ -48,11 +48,10 @@ public partial class MaintenanceSession : IMaintenanceSession, ITryDisposable
 		{
 			m_SegmentXml = new SegmentXml();
 		}
-		// Only the Korean flags are derived here, from the two-letter prefix of each culture name.
-		// Names shorter than two characters throw.
-		string twoLetterISOLanguageName = m_MyTranslationMemory.m_SrcCulture.Name.Substring(0, 2);
+		// Only the Korean flags are derived here, from each culture's two-letter ISO language name.
+		string twoLetterISOLanguageName = m_MyTranslationMemory.m_SrcCulture.TwoLetterISOLanguageName;
 		m_KoreanSource = (twoLetterISOLanguageName == "ko");
-		string twoLetterISOLanguageName2 = m_MyTranslationMemory.m_TrgCulture.Name.Substring(0, 2);
+		string twoLetterISOLanguageName2 = m_MyTranslationMemory.m_TrgCulture.TwoLetterISOLanguageName;
 		m_KoreanTarget = (twoLetterISOLanguageName2 == "ko");
 		GC.KeepAlive(this);
 	}
