@@ -81,11 +81,10 @@ public partial class ModifSession : ITryDisposable
 		{
 			m_SegmentXml = new SegmentXml();
 		}
-		// Only the two-letter prefix is compared, for example "ko-KR" gives "ko". Names shorter
-		// than two characters make Substring throw.
-		string twoLetterISOLanguageName = m_SrcCulture.Name.Substring(0, 2);
+		// The culture's two-letter ISO language name is compared, for example "ko-KR" gives "ko".
+		string twoLetterISOLanguageName = m_SrcCulture.TwoLetterISOLanguageName;
 		m_KoreanSource = (twoLetterISOLanguageName == "ko");
-		string twoLetterISOLanguageName2 = m_TrgCulture.Name.Substring(0, 2);
+		string twoLetterISOLanguageName2 = m_TrgCulture.TwoLetterISOLanguageName;
 		m_KoreanTarget = (twoLetterISOLanguageName2 == "ko");
 		GC.KeepAlive(this);
 	}
