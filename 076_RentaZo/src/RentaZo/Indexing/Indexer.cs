@@ -44,9 +44,9 @@ namespace RentaZo.Indexing
             m_Indexer = indexer;
             m_IndexLock = indexLock;
 
-            // Only the first two letters of the culture name are compared, so "zh-TW" and "zh-CN"
-            // both count as Chinese. A name shorter than two characters throws here.
-            string lang = m_SrcCulture.Name.Substring(0, 2);
+            // The culture's two-letter ISO language name is compared, so "zh-TW" and "zh-CN"
+            // both count as Chinese.
+            string lang = m_SrcCulture.TwoLetterISOLanguageName;
             // Japanese, Korean and Chinese sources are flagged together; Korean is also tracked on
             // its own below.
             m_CCJKSource = lang == "ja" || lang == "ko" || lang == "zh";
@@ -161,7 +161,7 @@ namespace RentaZo.Indexing
             m_RtlSource = srcRtl;
             m_RtlTarget = trgRtl;
 
-            string srcLang = srcCulture.Name.Substring(0, 2);
+            string srcLang = srcCulture.TwoLetterISOLanguageName;
             m_CCJKSource = srcLang == "ja" || srcLang == "ko" || srcLang == "zh";
             m_KoreanSource = srcLang == "ko";
 
@@ -172,7 +172,7 @@ namespace RentaZo.Indexing
             if (m_TrgCulture != null)
             {
                 m_BiLing = true;
-                string trgLang = m_TrgCulture.Name.Substring(0, 2);
+                string trgLang = m_TrgCulture.TwoLetterISOLanguageName;
                 m_CCJKTarget = trgLang == "ja" || trgLang == "ko" || trgLang == "zh";
                 m_KoreanTarget = trgLang == "ko";
             }
