@@ -58,5 +58,24 @@ namespace RentaZo.Tests
                 }
             }
         });
+
+        // A document whose styles.xml carries an XML comment, as editors may leave one: the style pass of the import (header
+        // and footer import is on by default) skips the comment as the content pass does, and the paragraph is imported.
+        [Fact]
+        public void ImportsDocumentWhoseStylesHoldAComment() => ProgramStart.InNewProgram(() =>
+        {
+            string src = H3Filters.Write("commented.odt", "");
+            File.Delete(src);
+            using (ZipArchive zip = ZipFile.Open(src, ZipArchiveMode.Create))
+            {
+                Entry(zip, "mimetype", "application/vnd.oasis.opendocument.text");
+                Entry(zip, "styles.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<office:document-styles " + Ns + "><!-- default styles --><office:styles>"
+                    + "<style:style style:name=\"Standard\" style:family=\"paragraph\"/></office:styles></office:document-styles>");
+                Entry(zip, "content.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<office:document-content " + Ns + "><office:body><office:text>"
+                    + "<text:p text:style-name=\"Standard\">Hello world</text:p></office:text></office:body></office:document-content>");
+            }
+            using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows))
+                Assert.Equal(new[] { "Hello world" }, H3Filters.Sources(rows));
+        });
     }
 }
