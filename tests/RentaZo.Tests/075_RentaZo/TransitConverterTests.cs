@@ -111,5 +111,39 @@ namespace RentaZo.Tests
             var ex = Assert.Throws<ApplicationException>(() => new LocalTransitPackageImportController(pkg, dir, "Pkg"));
             Assert.Equal("The Transit package is invalid, it does not contain mandatory PRJ file.", ex.Message);
         }
+
+        // A package whose second source segment Transit marks read-only (its Data holds only the read-only status code): the
+        // package import leaves that segment out, so the document has one row.
+        [Fact]
+        public void ReadOnlySegmentIsNotImported() => ProgramStart.InNewProgram(() =>
+        {
+            using (ProgramStart.Program())
+            {
+                string dir = Path.Combine(Path.GetTempPath(), "transit" + Guid.NewGuid());
+                Directory.CreateDirectory(dir);
+                string pkg = Path.Combine(dir, "pkg.ppf");
+                using (var zip = new ZipOutputStream(File.Create(pkg)))
+                    foreach (var e in new[] { ("proj.prj", "[Languages]\r\nSourceLanguage=31753\r\nTargetLanguage=31751\r\n[Files]\r\nFile1=a|b|c|d|e|f|doc|doc.txt\r\n"),
+                        ("doc.EN1", Lang("Hello world", "Locked").Replace("<Seg SegID=\"2\" Data=\"\">", "<Seg SegID=\"2\" Data=\"\uE8C0\">")), ("doc.DE1", Lang("", "")) })
+                    {
+                        zip.PutNextEntry(new ZipEntry(e.Item1));
+                        byte[] b = Encoding.UTF8.GetBytes(e.Item2);
+                        zip.Write(b, 0, b.Length);
+                    }
+
+                var controller = new LocalTransitPackageImportController(pkg, Path.Combine(dir, "Projects"), "Pkg");
+                ProjectDocument project = controller.ProjectDocument;
+                project.InheritGlobalSettings();
+                IDocumentConverter converter = DocumentConverterFactory.GetConverterByFilterName("RentaZo.DocConverters.StarTransit.TransitConverter", null);
+                Assert.True(controller.ImportFiles(null, converter.GetDefaultConfiguration(), new ImportMetaData(MetaDataType.Default, null)));
+                using (var scope = new TranslationDocumentScope(Assert.Single(project.TranslationInfos), project))
+                {
+                    var accessor = scope.Document.Accessor;
+                    Assert.Equal(new[] { "Hello world" }, Enumerable.Range(0, accessor.RowCount).Select(r => accessor[r].Source.ToString()));
+                }
+                project.OnCloseDocument();
+                ProjectRegisty.Remove(project.RefreshProjectAdminInfoBlock());
+            }
+        });
     }
 }
