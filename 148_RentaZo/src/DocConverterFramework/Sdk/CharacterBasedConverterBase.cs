@@ -366,10 +366,11 @@ namespace RentaZo.DocConverterFramework.Sdk
 			if (encStart > 0)
 			{
 				encStart += "charset=".Length;
-				while(char.IsWhiteSpace(text[encStart])) encStart++;
+				while(encStart < text.Length && char.IsWhiteSpace(text[encStart])) encStart++;
 
 				string encText = "";
-				while (!char.IsWhiteSpace(text[encStart])
+				while (encStart < text.Length
+					&& !char.IsWhiteSpace(text[encStart])
 					&& text[encStart] != '\"'
 					&& text[encStart] != '\''
 					&& text[encStart] != '/'
@@ -463,9 +464,15 @@ namespace RentaZo.DocConverterFramework.Sdk
 			while ((p = s.IndexOf(elementStart, p)) >= 0)
 			{
 				int tagEnd = s.IndexOf('>', p);
-				int scriptEnd = s.IndexOf(elementEnd, tagEnd);
+				int scriptEnd = tagEnd < 0 ? -1 : s.IndexOf(elementEnd, tagEnd);
 				r += s.Substring(0, p);
-				scriptEnd = s.IndexOf('>', scriptEnd);
+				if (scriptEnd >= 0)
+					scriptEnd = s.IndexOf('>', scriptEnd);
+				if (scriptEnd < 0)
+				{
+					s = "";
+					break;
+				}
 				scriptEnd++;
 				s = s.Substring(scriptEnd);
 				p = 0;
