@@ -95,12 +95,11 @@ namespace RentaZo.DocConverterFramework.Sdk
         }
 
         /// <summary>
-        /// The last char is never checked, so trailing whitespace followed by one final char of any
-        /// kind still counts as whitespace only.
+        /// Returns true if all characters from pos to the end of the text are whitespace.
         /// </summary>
         private static bool isOnlyWsUntilEnd(string text, int pos)
         {
-            for (int i = pos; i < text.Length - 1; i++)
+            for (int i = pos; i < text.Length; i++)
             {
                 if (!CharType.IsWhiteSpace(text[i]))
                     return false;
