@@ -16,6 +16,10 @@ namespace RentaZo.DocConverterFramework
     public DocumentIDDetachmentAspect()
     {
     }
+
+    protected DocumentIDDetachmentAspect(SerializationInfo info, StreamingContext context)
+    {
+    }
   }
 
 
