@@ -162,9 +162,8 @@ namespace RentaZo.DocConverterFramework.Sdk
         /// <returns>True if the character is a convert control character, false otherwise.</returns>
         public static bool IsConvertControlCharacter(char c)
         {
-            // This list covers most of the constants above but not SegmentPartStrongBreakChar, so
-            // that character returns false here. When adding a new control character, add it to
-            // this switch too.
+            // This list covers all of the constants above. When adding a new control character,
+            // add it to this switch too.
             switch (c)
             {
                 case BoldStartChar:
@@ -175,6 +174,7 @@ namespace RentaZo.DocConverterFramework.Sdk
                 case UnderlineEndChar:
                 case SegmentBreakChar:
                 case SegmentPartBreakChar:
+                case SegmentPartStrongBreakChar:
                 case NoSegmentChar:
                 // EofChar is '\0', so any NUL in the text is treated as a control character.
                 case EofChar:
