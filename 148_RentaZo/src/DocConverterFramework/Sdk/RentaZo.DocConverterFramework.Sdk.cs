@@ -426,7 +426,10 @@ namespace RentaZo.DocConverterFramework.Sdk
 					xmlTextReader.Read();
 					while (xmlTextReader.NodeType != XmlNodeType.Element)
 					{
-						xmlTextReader.Read();
+						if (!xmlTextReader.Read())
+						{
+							throw new InvalidDataException("Filter configuration metadata file is corrupt.");
+						}
 					}
 					importMetaData.FilterLevelVersionRequirements = new MinRequiredVersion(xmlTextReader);
 				}
@@ -435,7 +438,10 @@ namespace RentaZo.DocConverterFramework.Sdk
 					xmlTextReader.Read();
 					while (xmlTextReader.NodeType != XmlNodeType.Element)
 					{
-						xmlTextReader.Read();
+						if (!xmlTextReader.Read())
+						{
+							throw new InvalidDataException("Filter configuration metadata file is corrupt.");
+						}
 					}
 					importMetaData.ImportFrameworkLevelVersionRequirements = new MinRequiredVersion(xmlTextReader);
 				}
