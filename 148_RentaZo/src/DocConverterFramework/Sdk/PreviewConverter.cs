@@ -21,13 +21,21 @@ namespace RentaZo.DocConverterFramework.Sdk
 
             foreach (string fileName in fileSystem.Directory.GetFiles(previewDirectory, "*.htmlp", SearchOption.TopDirectoryOnly))
             {
+                var originalPreviewInfos = MemoQITagReplacementHelper.LoadITagConversionTable(previewDirectory);
                 transformPreviewFile(labelTransformationDictionary, previewDirectory, fileName, labelDifference);
                 // A preview may also exist under the same name with a .html extension; both copies
-                // get the same relabelling so they stay in step.
+                // get the same relabelling so they stay in step. The shared conversion table is
+                // relabelled once: the alias starts from the original table, and the table keeps
+                // the result of the .htmlp file.
                 var aliasFileName = Path.ChangeExtension(fileName, ".html");
                 if (fileSystem.File.Exists(aliasFileName))
                 {
+                    var convertedPreviewInfos = MemoQITagReplacementHelper.LoadITagConversionTable(previewDirectory);
+                    if (originalPreviewInfos != null)
+                        MemoQITagReplacementHelper.SaveITagConversationTable(previewDirectory, originalPreviewInfos);
                     transformPreviewFile(labelTransformationDictionary, previewDirectory, aliasFileName, labelDifference);
+                    if (convertedPreviewInfos != null)
+                        MemoQITagReplacementHelper.SaveITagConversationTable(previewDirectory, convertedPreviewInfos);
                 }
             }
         }
@@ -729,11 +737,11 @@ namespace RentaZo.DocConverterFramework.Sdk
 
             if (!String.IsNullOrEmpty(labelPostfix))
             {
-                // Without the closing "#" the whole text is buffered as plain content; only idx is
-                // returned, so the caller continues after the digits.
+                // Without the closing "#" the prefix and digits are buffered as plain content and
+                // idx is returned, so the caller continues after the digits.
                 if (!fullValue.Substring(idx).StartsWith(labelPostfix))
                 {
-                    stack.TryAddPptxLabelPart(fullValue);
+                    stack.TryAddPptxLabelPart(fullValue.Substring(0, idx));
                     return idx;
                 }
                 idx += labelPostfix.Length;
