@@ -196,7 +196,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 
             List<TQASeverity> severityList = new List<TQASeverity>(severities.Values);
 
-            severityList.Sort((a, b) => { return a.Order > b.Order ? 1 : -1; });
+            severityList.Sort((a, b) => { return a.Order.CompareTo(b.Order); });
 
             foreach (TQASeverity sev in severityList) {
                 severityNames.Add(sev.Name);
