@@ -32,7 +32,7 @@ namespace RentaZo.DocConverterFramework.Sdk
         {
             get
             {
-                return IO.Path.GetExtension(originalFilePath);
+                return (IO.Path.GetExtension(originalFilePath) ?? string.Empty).ToLowerInvariant();
             }
         }
 
@@ -271,10 +271,16 @@ namespace RentaZo.DocConverterFramework.Sdk
             string targetPath)
         {
             IFileSystem fileSystem = DocConverterFileSystem.Default;
-            string fileExtension = IO.Path.GetExtension(targetPath);
-            saveDocumentAsStrict(tempFilePath, targetPath, fileExtension, fileSystem);
-            if (fileSystem.File.Exists(tempFilePath))
-                fileSystem.File.Delete(tempFilePath);
+            string fileExtension = (IO.Path.GetExtension(targetPath) ?? string.Empty).ToLowerInvariant();
+            try
+            {
+                saveDocumentAsStrict(tempFilePath, targetPath, fileExtension, fileSystem);
+            }
+            finally
+            {
+                if (fileSystem.File.Exists(tempFilePath))
+                    fileSystem.File.Delete(tempFilePath);
+            }
         }
 
 		private static void saveDocumentAsStrict(string docPath,
