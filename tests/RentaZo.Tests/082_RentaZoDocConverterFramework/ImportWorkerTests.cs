@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using RentaZo.TranslationEnvironment;
 using RentaZo.DocConverterFramework;
@@ -53,6 +54,21 @@ namespace RentaZo.Tests
                 Assert.Equal(ImportTask.ImportStatus.Error, task.Status);
                 Assert.Equal("No filter configuration for the file.", task.Report.Error.Message);
             });
+        }
+
+        // A packed bilingual document (.mqxlz) whose embedded skeleton puts the header's tool past the first 64 KB of the
+        // XLIFF is still recognized as the program's own bilingual document.
+        [Fact]
+        public void RecognizesPackedBilingualDocumentWithLargeSkeleton()
+        {
+            string path = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "iw" + Guid.NewGuid())).FullName, "doc.mqxlz");
+            using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+            using (var writer = new StreamWriter(zip.CreateEntry("doc.mqxliff").Open()))
+                writer.Write("<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\" xmlns:mq=\"MQXliff\"><file original=\"a.txt\"><header>"
+                    + "<skl><internal-file>" + new string('A', 100000) + "</internal-file></skl><tool tool-id=\"MQ\" tool-name=\"RentaZo\" tool-company=\"Bridarix\"/>"
+                    + "<mq:docinformation mq:docname=\"a.txt\"/></header><body/></file></xliff>");
+            Assert.Equal(BilingualXliffImporter.BilingXliffOrigin.RentaZoBiling, BilingualXliffImporter.VerifyOrigin(path, ".mqxlz", out var info));
+            Assert.Equal("a.txt", info.DocumentName);
         }
     }
 }
