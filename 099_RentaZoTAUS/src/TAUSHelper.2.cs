@@ -197,9 +197,9 @@ namespace RentaZo.TAUS
 			codeMapping.Add("eng-GB", "en-GB");
 			codeMapping.Add("eng-US", "en-US");
 			codeMapping.Add("eng-ZW", "en-US");
-			codeMapping.Add("est", "Estonian");
-			codeMapping.Add("fas", "Farsi");
-			codeMapping.Add("fin", "Finnish");
+			codeMapping.Add("est", "et-EE");
+			codeMapping.Add("fas", "fa-IR");
+			codeMapping.Add("fin", "fi-FI");
 			codeMapping.Add("fre", "fr-FR");
 			codeMapping.Add("fre-BE", "fr-BE");
 			codeMapping.Add("fre-CA", "fr-CA");
