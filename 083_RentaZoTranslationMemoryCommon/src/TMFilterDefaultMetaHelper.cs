@@ -118,7 +118,9 @@ namespace RentaZo.TranslationMemory.Common
                                         {
                                             copyValue = actualProjectCustomValues[key].Value;
                                         }
-                                        retVal.Conditions[i] = new TMFilterCondition(condition.PropertyType, condition.PropertyName, condition.Operator, copyValue);
+                                        // A date range takes the project's date as both bounds.
+                                        retVal.Conditions[i] = new TMFilterCondition(condition.PropertyType, condition.PropertyName, condition.Operator, copyValue,
+                                            condition.Operator == TMFilterOperators.BetweenInclusive ? copyValue : null);
                                         // Leaves the key loop once a match is found. The outer
                                         // break then leaves the switch.
                                         break;
@@ -135,7 +137,7 @@ namespace RentaZo.TranslationMemory.Common
 
         /// <summary>
         /// A condition is a placeholder only when the operator can carry one and Operand1 holds the
-        /// default marker. Date conditions never count.
+        /// default marker.
         /// </summary>
         public static bool IsConditionProjectRelated(TMFilterCondition cond)
         {
@@ -146,7 +148,7 @@ namespace RentaZo.TranslationMemory.Common
             if ((cond.PropertyType) == TMPropertyTypes.Integer || (cond.PropertyType) == TMPropertyTypes.PlainText)
                 if ((cond.Operator) != TMFilterOperators.DoesNotEqual && (cond.Operator) != TMFilterOperators.Equals)
                     return (false);
-            if (cond.PropertyType == TMPropertyTypes.Date)
+            if (cond.PropertyType == TMPropertyTypes.Date && (!dateOperations.Contains(cond.Operator) || !IsDefaultValue(cond.Operand1, TMPropertyTypes.Date)))
                 return (false);
             // Integer placeholders are marked by int.MinValue. Any other integer is taken as a
             // literal value.
