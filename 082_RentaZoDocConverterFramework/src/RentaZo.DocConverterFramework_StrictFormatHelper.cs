@@ -148,6 +148,8 @@ namespace RentaZo.DocConverterFramework.Legacy.Older
                     break;
             }
 
+            Bridarix.Utils.IOHelper.DeleteDirectoryRetry(this.tempFolderPath, true);
+            System.IO.Directory.CreateDirectory(this.tempFolderPath);
             return retVal;
         }
 
