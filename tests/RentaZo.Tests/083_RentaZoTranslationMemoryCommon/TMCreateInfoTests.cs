@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Bridarix.Utils;
 using Bridarix.Utils.Serialization;
 using RentaZo.TranslationMemory.Common;
@@ -35,5 +36,28 @@ namespace RentaZo.Tests
             Assert.Throws<ArgumentException>(() => Make("", new LangCodePair("eng", "ger")));
             Assert.Throws<ArgumentNullException>(() => Make("Main", null));
         }
+
+        // A TM penalty and a user penalty with no name, each followed by a named one in the same buffer.
+        [Fact]
+        public void Penalties_WithNoName_SurviveCompactForm()
+        {
+            var buf = new ByteBuffer(64);
+            new TMTMPenalty { Penalty = 5 }.CompactSave(buf);
+            new TMTMPenalty { Penalty = 7, TMName = "Main" }.CompactSave(buf);
+            new TMUserPenalty { Penalty = 3 }.CompactSave(buf);
+            new TMUserPenalty { Penalty = 9, UserName = "me" }.CompactSave(buf);
+            byte[] bytes = buf.GetRawBufferCopy();
+            var read = new ByteBuffer(bytes, bytes.Length);
+
+            Assert.Null(new TMTMPenalty(read).TMName);
+            var tm = new TMTMPenalty(read);
+            Assert.Equal(7, tm.Penalty);
+            Assert.Equal("Main", tm.TMName);
+            Assert.Null(new TMUserPenalty(read).UserName);
+            var user = new TMUserPenalty(read);
+            Assert.Equal(9, user.Penalty);
+            Assert.Equal("me", user.UserName);
+        }
+
     }
 }
