@@ -59,5 +59,23 @@ namespace RentaZo.Tests
             Assert.Equal("me", user.UserName);
         }
 
+        // A date condition set to the project's value, stored and then applied to a project that has that date.
+        [Fact]
+        public void ProjectDateCondition_TakesTheProjectsDate()
+        {
+            var due = new DateTime(2024, 5, 6);
+            var ui = new TMFilter(new List<TMFilterCondition> { new TMFilterCondition(TMPropertyTypes.Date, "Due", TMFilterOperators.SameAsInProject, due) });
+            TMFilter stored = TMFilterProjectMetaConverter.ConvertUIFilterBack(ui);
+            var project = new TMEntryMetadata(new List<TMCustomProperty> { new TMCustomProperty(TMPropertyTypes.Date, "Due", due) });
+
+            Assert.Equal(TMFilterOperators.SameAsInProject, TMFilterProjectMetaConverter.ConvertFilterForUI(stored, null, null).Conditions[0].Operator);
+            foreach (TMFilter applied in new[] { TMFilterProjectMetaConverter.AddActualProjectValues(stored, null, project),
+                TMFilterDefaultMetaHelper.AddActualProjectValues(stored, null, project) })
+            {
+                Assert.Equal(TMFilterOperators.BetweenInclusive, applied.Conditions[0].Operator);
+                Assert.Equal(due, applied.Conditions[0].Operand1);
+                Assert.Equal(due, applied.Conditions[0].Operand2);
+            }
+        }
     }
 }
