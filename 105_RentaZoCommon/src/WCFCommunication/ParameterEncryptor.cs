@@ -52,6 +52,7 @@ namespace RentaZo.Common.WCFCommunication
 				ICryptoTransform encryptor = aes.CreateEncryptor();
 				byte[] firstParamInBytes = objectWithRndId.ToBinary();
 				byte[] encryptedFirstParam = encryptor.TransformFinalBlock(firstParamInBytes, 0, firstParamInBytes.Length);
+				encryptor.Dispose();
 
 				// Layout: the RSA-wrapped key (its length equals the modulus size), then the
 				// 16-byte IV, then the ciphertext. The receiver splits the data at these offsets.
