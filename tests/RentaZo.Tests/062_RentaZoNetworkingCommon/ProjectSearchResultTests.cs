@@ -26,5 +26,14 @@ namespace RentaZo.Tests
                 new object[] { r.Guid, r.Name, string.Join(",", r.TargetLangCodes), r.Client, r.TimeClosed, r.IsCGConnected, r.IsWrappedUp,
                     r.CustomerPortalQuoteId, (int)r.ProjectTranslationStatus, r.WeightedCounts.WeightedWords });
         }
+
+        [Fact]
+        public void DocumentHistoryFilterKeepsPagingAndSearchTermInTheCompactFormat()
+        {
+            var sent = new DocumentHistoryItemFilter("anna", "doc1.docx", "ger", maxEventCount: 50, skipCount: 100, term: "deadline");
+            var got = new DocumentHistoryItemFilter(new ByteBuffer(ByteBuffer.CompactSaveAndGetBytes(sent)));
+            Assert.Equal((100, "deadline", 50), (got.SkipCount, got.Term, got.MaxEventCount));
+            Assert.Equal(sent, got);
+        }
     }
 }
