@@ -1,7 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ProtoBuf;
+using RentaZo.Networking.Common.HeavyResources.Converters;
 using RentaZo.Networking.Common.Model.StatInfo;
+using RentaZo.Networking.Common.Models.Segments;
+using RentaZo.Networking.Common.Models.Segments.Symbols;
+using RentaZo.Networking.Common.Models.Segments.Symbols.Characters;
+using RentaZo.Networking.Common.Models.Segments.TrackChange;
 using RentaZo.Networking.Common.ServerProject.Models.DocumentSync;
 using Xunit;
 
@@ -46,6 +53,27 @@ namespace RentaZo.Tests
             Assert.Equal(7, user.ConfirmedSegmentCount);
             Assert.Equal(12, user.SegmentCount);
             Assert.Equal(3, user.LockedSegmentCounts.SegmentCount);
+        }
+
+        // A later deletion over text an earlier deletion already covers keeps that text deleted;
+        // it does not turn the earlier deletion into an insertion.
+        [Fact]
+        public void OverlappingDeletionsComeBackAsDeletionsOnly()
+        {
+            TrackChangeRangeDto Deletion(string author, int day, int start, int length) => new TrackChangeRangeDto
+            {
+                Author = author, Timestamp = new DateTime(2024, 1, day, 0, 0, 0, DateTimeKind.Utc),
+                Type = TrackChangeTypeDto.Deletion, Range = new RangeDto { Start = start, Length = length },
+            };
+            var dto = new SegmentDto
+            {
+                Symbols = "abcd".Select(c => (SymbolDto)new CharacterDto { Value = c }).ToList(),
+                TrackChangeRange = new List<TrackChangeRangeDto> { Deletion("anna", 1, 0, 3), Deletion("bob", 2, 1, 2) },
+            };
+            var segment = dto.ToSegment();
+            Assert.Equal("d", segment.FinalPlainText);
+            Assert.Empty(segment.Insertions);
+            Assert.Equal(new[] { ("anna", 0, 1), ("bob", 1, 2) }, segment.Deletions.Select(d => (d.Author, d.Start.Value, d.Length)).OrderBy(d => d.Item2));
         }
     }
 }
