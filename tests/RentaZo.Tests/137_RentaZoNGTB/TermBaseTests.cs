@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using RentaZo.NGTB;
 using RentaZo.NGTB.Model;
+using RentaZo.NGTB.LegacyApi.OfflineSync;
+using RentaZo.NGTB.OfflineSync;
 using Xunit;
 
 namespace RentaZo.Tests
@@ -82,6 +84,39 @@ namespace RentaZo.Tests
                     Assert.InRange(hit.MatchRate, 80, 99);
                     Assert.Empty(read.LookupSegment(Segment.Of("Save the document."), "eng", "ger"));
                 }
+            }
+        }
+
+        // The copy edits an entry that the master deletes meanwhile: the master revives it under
+        // a new id, and after the download the copy holds it once, as the master does.
+        [Fact]
+        public void OfflineEditOfAnEntryDeletedOnTheMasterComesBackOnceOnTheCopy()
+        {
+            string F(string name) => Path.Combine(_dir, name);
+            using (var master = TermBase.Create(F("master"), TermBaseInfo.Create("demo", "eng", "ger")))
+            using (var copy = TermBase.Create(F("copy"), TermBaseInfo.Create("demo", "eng", "ger")))
+            {
+                EntryId id;
+                using (var edit = master.InteractiveEditSession()) { id = edit.AddEntry(NewEntry("power supply", "Netzteil")); edit.Commit(); }
+                var onMaster = new OfflineSyncManager(master, new LegacyOfflineSyncSerializer(master));
+                var onCopy = new OfflineSyncManager(copy, new LegacyOfflineSyncSerializer(copy));
+                onMaster.GetOfflineConstructData(F("construct"), "anna", 0);
+                onCopy.ProcessOfflineConstructData(F("construct"));
+
+                Entry e;
+                using (var read = copy.ReadSession()) e = read.GetEntry(id);
+                using (var edit = copy.InteractiveEditSession())
+                {
+                    edit.UpdateEntry(e with { Languages = e.Languages.SetItem(1, e.Languages[1] with { Terms = ImmutableArray.Create(Term.Create("Stromversorgung")) }) });
+                    edit.Commit();
+                }
+                using (var edit = master.InteractiveEditSession()) { edit.DeleteEntry(id); edit.Commit(); }
+
+                onCopy.GetSynchroUploadData(F("upload"));
+                onMaster.SynchronizeMaster(F("upload"), F("download"), Guid.NewGuid(), "anna", 0);
+                onCopy.ProcessSynchroDownloadData(F("download"));
+
+                Assert.Equal((1, 1), (master.EntryCount, copy.EntryCount));
             }
         }
     }
