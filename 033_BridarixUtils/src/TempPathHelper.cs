@@ -38,11 +38,14 @@ namespace Bridarix.Utils
     }
 
     /// <summary>
-    /// A new file name (the file is not made) in GetTempPathC(), with the extension (dot included) when given.
+    /// A new, empty file in GetTempPathC(), with the extension (dot included) when given. The file
+    /// is made, as callers open it with FileMode.Open or truncate it.
     /// </summary>
     public static string GetTempFileNameC(string extension = null)
     {
-      return Path.Combine(GetTempPathC(), Guid.NewGuid().ToString("N") + (extension ?? ".tmp"));
+      string path = Path.Combine(GetTempPathC(), Guid.NewGuid().ToString("N") + (extension ?? ".tmp"));
+      File.Create(path).Dispose();
+      return path;
     }
 
     private sealed class TempFileScope : IDisposable
