@@ -121,23 +121,13 @@ namespace RentaZo.TranslationMemory.Common
                                         {
                                             newValue = actualProjectCustomValues[propName].Value;
                                         }
-                                        if (condition.PropertyType == TMPropertyTypes.Date && condition.Operator == TMFilterOperators.BetweenInclusive)
-                                        {
-                                            result.Conditions[i] =
-                                                new TMFilterCondition(condition.PropertyType,
-                                                                      condition.PropertyName,
-                                                                      condition.Operator,
-                                                                      newValue,
-                                                                      newValue);
-                                        }
-                                        else
-                                        {
+                                        // A date range takes the project's date as both bounds.
                                         result.Conditions[i] =
                                             new TMFilterCondition(condition.PropertyType,
                                                                   condition.PropertyName,
                                                                   condition.Operator,
-                                                                  newValue);
-                                        }
+                                                                  newValue,
+                                                                  condition.Operator == TMFilterOperators.BetweenInclusive ? newValue : null);
                                         // This exits only the foreach over defined properties; the
                                         // break below leaves the switch.
                                         break;

@@ -357,17 +357,9 @@ namespace RentaZo.MiraiCotohaTranslatorPlugin
                     SetControlsEnabledState(false);
                     // The file is read off the UI thread. The await resumes on the UI thread, so
                     // the list edits below happen there.
-                    LoadTableResult result;
-                    try
-                    {
-                        result = await Task.Run(() => LoadTable(ofd.FileName));
-                    }
-                    catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
-                    {
-                        SetControlsEnabledState(true);
-                        MessageBox.Show(this, ex.Message, LocalizationHelper.Instance.GetResourceString("LoadTableResultCaption"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    LoadTableResult result = await LoadTableOrReportError(ofd.FileName);
+                    if (result == null)
                         return;
-                    }
                     // Notifications are off while many rows are added, and ResetBindings then
                     // refreshes the grid once.
                     _preeditTableEntries.EnableChangeNotifications = false;
@@ -399,6 +391,23 @@ namespace RentaZo.MiraiCotohaTranslatorPlugin
             }
         }
 
+        /// <summary>
+        /// Reads a table off the UI thread; a file that can't be read is reported and gives null.
+        /// </summary>
+        async Task<LoadTableResult> LoadTableOrReportError(string fileName)
+        {
+            try
+            {
+                return await Task.Run(() => LoadTable(fileName));
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                SetControlsEnabledState(true);
+                MessageBox.Show(this, ex.Message, LocalizationHelper.Instance.GetResourceString("LoadTableResultCaption"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return null;
+            }
+        }
+
         async void ImportPosteditTableButton_Click(object sender, EventArgs e)
         {
             using (var ofd = GetOpenFileDialog(LocalizationHelper.Instance.GetResourceString("PosteditOpenFileDialogTitle")))
@@ -406,17 +415,9 @@ namespace RentaZo.MiraiCotohaTranslatorPlugin
                 if (ofd.ShowDialog(this) == DialogResult.OK)
                 {
                     SetControlsEnabledState(false);
-                    LoadTableResult result;
-                    try
-                    {
-                        result = await Task.Run(() => LoadTable(ofd.FileName));
-                    }
-                    catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
-                    {
-                        SetControlsEnabledState(true);
-                        MessageBox.Show(this, ex.Message, LocalizationHelper.Instance.GetResourceString("LoadTableResultCaption"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    LoadTableResult result = await LoadTableOrReportError(ofd.FileName);
+                    if (result == null)
                         return;
-                    }
                     _posteditTableEntries.EnableChangeNotifications = false;
                     var lastOrDefault = _posteditTableEntries.LastOrDefault();
                     if (lastOrDefault != null && lastOrDefault.ReplaceWith == string.Empty && lastOrDefault.FindWhat == string.Empty)
