@@ -211,8 +211,6 @@ namespace RentaZo.DocConverterConfiguration.ResFx
             listSecondFilterConfig.Enabled = true;
 
             ChainingInformation chaningInformation = (listFirstFilters.SelectedItem as LocalizedConverter).Converter.GetDefaultConfiguration(null,null).ChainingInformation;
-            int index = 0;
-            int newFilterIndex = -1;
             List<LocalizedConverter> allConvertersThatCanBeTheNextConverter = new List<LocalizedConverter>();
             foreach (IDocumentConverter converter in DocumentConverterFactoryProvider.Instance.GetAllConverters())
             {
@@ -230,18 +228,14 @@ namespace RentaZo.DocConverterConfiguration.ResFx
                         // appear inside a chain.
                         if (chaningInformation == null || chaningInformation.AllowsFollowingTagging || !currentChainingInformation.IsTagging)
                         {
-                            if (converter.FilterName == oldFilterName)
-                            {
-                                newFilterIndex = index;
-                            }
                             allConvertersThatCanBeTheNextConverter.Add(new LocalizedConverter(converter));
-                            index++;
                         }
                     }
                 }
             }
             listSecondFilters.Items.AddRange(LocalizedConverter.SortForUiBasedOnName(allConvertersThatCanBeTheNextConverter));
-            newFilterIndex = -1;
+            // The old filter is looked up after sorting, as the sort changes the positions.
+            int newFilterIndex = -1;
             for (int i = 0; i < listSecondFilters.Items.Count; i++)
             {
                 if ((listSecondFilters.Items[i] as LocalizedConverter).Converter.FilterName == oldFilterName)
