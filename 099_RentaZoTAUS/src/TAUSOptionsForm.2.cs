@@ -180,6 +180,7 @@ namespace RentaZo.TAUS
 					{
 						message = RentaZoResourceManager.Instance.GetString("TAUS.Login.UnknownError") + string.Format(" {0} {1}", (int)errResponse.StatusCode, errResponse.StatusDescription);
 					}
+					errResponse.Close();
 				}
 				else if (webEx.Status == WebExceptionStatus.ConnectFailure)
 				{
