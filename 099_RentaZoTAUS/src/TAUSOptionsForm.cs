@@ -105,8 +105,8 @@ namespace RentaZo.TAUS
         {
             const string loginUrl = "https://www.tausdata.org/api/auth_key.json?action=login";
             HttpWebRequest request = (HttpWebRequest) WebRequest.Create(loginUrl);
-            // A null Proxy sends the request directly, ignoring any system proxy setting.
-            request.Proxy = null;
+            // The default proxy follows the configured system proxy setting.
+            request.Proxy = WebRequest.DefaultWebProxy;
             request.Credentials = new NetworkCredential(this.tbUserName.Text, this.tbPassword.Text);
             request.Method = "POST";
             // The login is a POST with an empty body.
