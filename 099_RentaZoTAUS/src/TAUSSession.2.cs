@@ -181,6 +181,7 @@ namespace RentaZo.TAUS
 					HttpWebResponse httpResponse = (HttpWebResponse)e.Response;
 					int statusCode = (int)httpResponse.StatusCode;
 					string statusDescription = httpResponse.StatusDescription;
+					httpResponse.Close();
 
 					if (statusCode == 401) // TAUS explains this is for an unauthorized access - which most likely means bad username-password
 						localizedMessageStringName = "TAUS.Login.BadUsernamePassword";
