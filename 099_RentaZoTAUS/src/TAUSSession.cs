@@ -221,6 +221,7 @@ namespace RentaZo.TAUS
 					HttpWebResponse httpResponse = (HttpWebResponse)ex.Response;
 					int status = (int)httpResponse.StatusCode;
 					string statusDescription = httpResponse.StatusDescription;
+					httpResponse.Close();
 
 					if (status == 401)
 					{
