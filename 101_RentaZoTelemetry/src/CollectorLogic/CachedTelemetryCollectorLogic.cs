@@ -22,6 +22,7 @@ namespace RentaZo.Telemetry.CollectorLogic
         private readonly ITelemetryLogger logger;
         private readonly ManualResetEventSlim finishedEvent = new ManualResetEventSlim(false);
         private volatile bool isOperationRunning;
+        private readonly object sendLock = new object();
         private bool disposed;
 
         // constructor is private, TelemetryCollector can construct my instances using my static factory
@@ -80,28 +81,31 @@ namespace RentaZo.Telemetry.CollectorLogic
             if (!localTelemetryPreferencesProvider.IsLocalTelemetryCollectionEnabled)
                 return;
 
-            isOperationRunning = true;
-            try
+            lock (sendLock)
             {
-                // isOperationRunning is set before this check so that GracefulShutdown, seeing it
-                // true, still gets finishedEvent set in finally.
-                if (isShuttingDown) // flags reset handled by finally block
-                    return;
+                isOperationRunning = true;
+                try
+                {
+                    // isOperationRunning is set before this check so that GracefulShutdown, seeing it
+                    // true, still gets finishedEvent set in finally.
+                    if (isShuttingDown) // flags reset handled by finally block
+                        return;
 
-                gatherAndSendPendingMeasurements(skipIfNotEnough);
-            }
-            catch (Exception ex)
-            {
-                logger.WriteError("Error during execution of sendPending (CachedTelemetryCollectorLogic)", ex);
-            }
-            finally
-            {
-                isOperationRunning = false;
+                    gatherAndSendPendingMeasurements(skipIfNotEnough);
+                }
+                catch (Exception ex)
+                {
+                    logger.WriteError("Error during execution of sendPending (CachedTelemetryCollectorLogic)", ex);
+                }
+                finally
+                {
+                    isOperationRunning = false;
 
-                // Set whenever a send ends during shutdown, including one that returned at once,
-                // so the wait in GracefulShutdown can finish before its timeout.
-                if (isShuttingDown) // a shutdown started while we were processing: signal that the operation has finished
-                    finishedEvent.Set();
+                    // Set whenever a send ends during shutdown, including one that returned at once,
+                    // so the wait in GracefulShutdown can finish before its timeout.
+                    if (isShuttingDown) // a shutdown started while we were processing: signal that the operation has finished
+                        finishedEvent.Set();
+                }
             }
         }
 
