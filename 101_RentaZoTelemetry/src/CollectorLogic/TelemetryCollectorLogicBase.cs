@@ -60,7 +60,16 @@ namespace RentaZo.Telemetry.CollectorLogic
                 return;
 
             if (disposing)
+            {
+                if (!collectQueue.IsAddingCompleted)
+                {
+                    collectQueue.CompleteAdding();
+                    // A failed collect task has nothing left to write; Dispose does not pass its error on.
+                    try { collectTask?.Wait(); }
+                    catch (AggregateException) { }
+                }
                 collectQueue.Dispose();
+            }
 
             disposed = true;
         }
