@@ -40,8 +40,8 @@ namespace RentaZo.Licensing.Common
 					reader.XmlResolver = null;
 
 					string data = null;
-					// Stays -1 if the crc text does not parse as an integer, while foundCrc is
-					// still set.
+					// Stays -1 until a crc element is read; crc text that does not parse as an
+					// integer makes the method return null.
 					int crc = -1;
 					bool foundCredential = false;
 					bool foundData = false;
@@ -75,7 +75,7 @@ namespace RentaZo.Licensing.Common
 									{
 										crc = int.Parse(crcText, CultureInfo.GetCultureInfo("en-US"));
 									}
-									catch (System.Exception) { }
+									catch (System.Exception) { return null; }
 								}
 
 								break;
