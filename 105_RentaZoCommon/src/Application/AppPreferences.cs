@@ -43,11 +43,12 @@ namespace RentaZo.Common.Application
 		}
 
         /// <summary>
-        /// The watcher reloads the instance whenever the file changes on disk. Its constructor
-        /// throws if the settings folder does not exist yet.
+        /// The watcher reloads the instance whenever the file changes on disk. The settings folder
+        /// is created first, since the watcher's constructor throws if it does not exist yet.
         /// </summary>
         static AppPreferences()
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(filePathAppPreferences));
             fileWatcher = new FileSystemWatcher(Path.GetDirectoryName(filePathAppPreferences), Path.GetFileName(filePathAppPreferences));
             fileWatcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.Attributes | NotifyFilters.Size | NotifyFilters.LastWrite | NotifyFilters.Security;
             fileWatcher.EnableRaisingEvents = true;
