@@ -145,9 +145,9 @@ namespace RentaZo.Common.Application
 				XElement root = XElement.Load(input);
 				// These names are in Clark notation, so only elements in the asm.v1 namespace, as
 				// declared by xmlns on assemblyBinding, match.
-				IEnumerable<XElement> assemblyBindings = from assemblyBinding in root.Element("runtime").Descendants("{urn:schemas-microsoft-com:asm.v1}assemblyBinding")
+				IEnumerable<XElement> assemblyBindings = from assemblyBinding in root.Elements("runtime").Descendants("{urn:schemas-microsoft-com:asm.v1}assemblyBinding")
 					select assemblyBinding;
-				foreach (XElement item in assemblyBindings)
+				foreach (XElement item in assemblyBindings.Descendants("{urn:schemas-microsoft-com:asm.v1}dependentAssembly"))
 				{
 					BindingRedirect bindingRedirect = ExtractBindingRedirect(item);
 					if (bindingRedirect != null)
@@ -160,8 +160,8 @@ namespace RentaZo.Common.Application
 
 		private static BindingRedirect ExtractBindingRedirect(XElement assemblyBinding)
 		{
-			// Only the first dependentAssembly inside each assemblyBinding is read.
-			XElement dependentAssembly = assemblyBinding.Descendants("{urn:schemas-microsoft-com:asm.v1}dependentAssembly").FirstOrDefault();
+			// Only the first dependentAssembly at or below the given element is read.
+			XElement dependentAssembly = assemblyBinding.DescendantsAndSelf("{urn:schemas-microsoft-com:asm.v1}dependentAssembly").FirstOrDefault();
 			if (dependentAssembly == null)
 			{
 				Trace.WriteLine("{urn:schemas-microsoft-com:asm.v1}dependentAssembly element not found.");
