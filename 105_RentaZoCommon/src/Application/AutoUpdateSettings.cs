@@ -263,6 +263,7 @@ namespace RentaZo.Common.Application
                 else
                 {
                     string s = key.GetValue("AutoUpdateEnabled") as string;
+                    key.Close();
                     settings.AutoUpdateEnabled = (s == "true");
                 }
             }
@@ -282,6 +283,7 @@ namespace RentaZo.Common.Application
                 else
                 {
                     string s = key.GetValue("AutoUpdateAutoInstall") as string;
+                    key.Close();
                     settings.AutoUpdateAutoInstall = (s == "true");
                 }
             }
@@ -330,6 +332,7 @@ namespace RentaZo.Common.Application
             process.Start();
             process.WaitForExit();
             int exitCode = process.ExitCode;
+            process.Dispose();
 
             AutoUpdateSettings stgs = AutoUpdateSettings.ReadFromFile();
             if (stgs == null)
@@ -367,6 +370,7 @@ namespace RentaZo.Common.Application
                     Process prs = new Process();
                     prs.StartInfo = psi;
                     prs.Start();
+                    prs.Dispose();
                 }
             }
         }
