@@ -130,8 +130,8 @@ namespace RentaZo.Common.Application
             msg += ExceptionHandlerHelper.GetLocalizedExceptionInfoBasedOnType(ex);
           }
         }
-        // detailedMsg then describes the inner cause, not the wrapper.
-        outEx = ex;
+        // detailedMsg then describes the inner cause, when there is one, not the wrapper.
+        outEx = ex ?? e;
       }
       else if (e is IdentifiedException)
       {
@@ -356,6 +356,8 @@ namespace RentaZo.Common.Application
       bool includeNotAuthorized = false)
     {
       IEnumerable<Exception> source;
+      if (ex == null)
+        return false;
       if (ex is AggregateException aggregateException)
         source = (IEnumerable<Exception>) aggregateException.Flatten().InnerExceptions;
       else
