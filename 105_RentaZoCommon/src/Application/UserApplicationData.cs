@@ -873,6 +873,11 @@ namespace RentaZo.Common.Application
                 regResult = reg.GetValue("RentaZoInstallLanguage") as string;
             }
             catch { }
+            finally
+            {
+                if (reg != null)
+                    reg.Close();
+            }
 
             if (regResult == null)
                 regResult = "";
