@@ -16,6 +16,7 @@ namespace RentaZo.Common.Async
         /// </summary>
         volatile bool ready;
         volatile DelayedTask task;
+        readonly object sync = new object();
 
         /// <summary>
         /// Holds no task and starts ready, so the wait methods return at once.
@@ -46,16 +47,22 @@ namespace RentaZo.Common.Async
                 return;
             }
 
-            ready = false;
-            this.task = task;
+            lock (sync)
+            {
+                ready = false;
+                this.task = task;
+            }
 
             // Clears the task when it ends, whatever the outcome. If SetTask is called again
-            // before an earlier task ends, that earlier continuation can set ready and clear the
-            // newer task.
+            // before an earlier task ends, that earlier continuation leaves the newer task alone.
             task.Task.ContinueWith(t =>
                 {
-                    ready = true;
-                    this.task = null;
+                    lock (sync)
+                    {
+                        if (this.task != task) return;
+                        ready = true;
+                        this.task = null;
+                    }
                 });
         }
 
