@@ -343,7 +343,7 @@ namespace RentaZo.Common
 
 			// The form is reused across runs on the same instance, so the Closed handler is
 			// attached once, when the form is created.
-			if ( progressForm == null )
+			if ( progressForm == null || progressForm.IsDisposed )
 			{
 				progressForm = new ProgressForm();
 				progressForm.Closed += new EventHandler(progressForm_Closed);
