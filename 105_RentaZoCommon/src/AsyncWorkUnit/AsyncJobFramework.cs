@@ -293,7 +293,7 @@ namespace RentaZo.Common.AsyncWorkUnit
 				// example, with a 7-day setting at 10:00, anything finished before 10:00 seven
 				// days earlier is dropped.
 				workunits.CleanupFinishedWorkUnits(DateTime.Now - configuration.DiscardFinishedJobsAfter);
-				CleanupFiles(AsyncJobFramework.FileStorageDirectory, DateTime.Now - configuration.DiscardFinishedJobsAfter);
+				CleanupFiles(AsyncJobFramework.FileStorageDirectory, DateTime.UtcNow - configuration.DiscardFinishedJobsAfter);
 			}
 			catch (Exception e)
 			{
@@ -427,9 +427,9 @@ namespace RentaZo.Common.AsyncWorkUnit
 				return wu.ConnectedObjectId.Value.ToString();
 			}
 
-			// Other units are spread over concurrencyLevel keys. The remainder keeps the sign of
-			// the hash, so with a level of 4 a hash of 10 gives "2" and a hash of -7 gives "-3".
-			return (wu.WorkUnitId.GetHashCode() % concurrencyLevel).ToString();
+			// Other units are spread over concurrencyLevel keys. The remainder is taken as its
+			// absolute value, so with a level of 4 a hash of 10 gives "2" and a hash of -7 gives "3".
+			return Math.Abs(wu.WorkUnitId.GetHashCode() % concurrencyLevel).ToString();
 		}
 
 		private int concurrencyLevel;
