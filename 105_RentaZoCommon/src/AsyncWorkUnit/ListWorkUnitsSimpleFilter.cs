@@ -80,6 +80,9 @@ namespace RentaZo.Common.AsyncWorkUnit
 		///   <see langword="true" /> if the given work unit matches, <see langword="false" /> otherwise.</returns>
 		public virtual bool IsMatch(PersistentWorkUnitMeta wuinfo)
 		{
+			if (Status != null && wuinfo.Status != Status)
+				return false;
+
 			// All bounds are exclusive. A unit submitted exactly at SubmittedAfter does not match.
 			if (SubmittedAfter.HasValue && wuinfo.Submitted <= SubmittedAfter)
 				return false;
