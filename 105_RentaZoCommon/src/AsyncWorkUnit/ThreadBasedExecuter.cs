@@ -38,9 +38,9 @@ namespace RentaZo.Common.AsyncWorkUnit
 
         public void SetNumberOfThreads(int numberOfWorkerThreads)
         {
+            var synchronousWait = false;
             lock (syncRoot)
             {
-                var synchronousWait = false;
 
                 // A negative count is treated as zero, which stops every thread.
                 if (numberOfWorkerThreads <= 0)
@@ -74,7 +74,7 @@ namespace RentaZo.Common.AsyncWorkUnit
                         // Prefers a thread that is not Running, such as one sleeping between
                         // callbacks, so a busy one can finish. If every thread is running, the
                         // first one is taken.
-                        var workingThreadToStop = threadPool.FirstOrDefault(t => !t.ThreadState.Equals(ThreadState.Running));
+                        var workingThreadToStop = threadPool.FirstOrDefault(t => (t.ThreadState & ~ThreadState.Background) != ThreadState.Running);
                         if (workingThreadToStop == null)
                             workingThreadToStop = threadPool[0];
 
@@ -85,11 +85,11 @@ namespace RentaZo.Common.AsyncWorkUnit
                     // One signal is expected per thread in threadsToStop. Workers check this count
                     // before each callback.
                     stoppingThreadCountdown.Reset(threadsToStop.Count);
-
-                    if (synchronousWait)
-                        WaitForWorkerThreadsStop();
                 }
             }
+
+            if (synchronousWait)
+                WaitForWorkerThreadsStop();
         }
 
         // Aszinkron leállítás
@@ -178,7 +178,13 @@ namespace RentaZo.Common.AsyncWorkUnit
                 }
                 catch (OperationCanceledException)
                 {
-                    stoppingThreadCountdown.Signal();
+                    lock (syncRoot)
+                    {
+                        if (threadsToStop.Remove(Thread.CurrentThread))
+                            stoppingThreadCountdown.Signal();
+                        else
+                            threadPool.Remove(Thread.CurrentThread);
+                    }
                     break;
                 }
                 catch (ThreadAbortException)
