@@ -215,10 +215,22 @@ namespace RentaZo.Common.AsyncWorkUnit
         /// </summary>
         public void CleanupFinishedWorkUnits(DateTime? finishedBefore)
         {
-            storage.ListAndDeleteFinishedWorkUnits(finishedBefore);
+            try
+            {
+                Log.WriteVerbose($"WorkUnitRepository.CleanupFinishedWorkUnits: Trying to enter lock in read mode.");
+                readerWriterLock.EnterReadLock();
+                Log.WriteVerbose($"WorkUnitRepository.CleanupFinishedWorkUnits: Entered lock.");
 
-            // The next read of all units reloads them from storage.
-            allWorkUnits.Invalidate();
+                storage.ListAndDeleteFinishedWorkUnits(finishedBefore);
+
+                // The next read of all units reloads them from storage.
+                allWorkUnits.Invalidate();
+            }
+            finally
+            {
+                readerWriterLock.ExitReadLock();
+                Log.WriteVerbose($"WorkUnitRepository.CleanupFinishedWorkUnits: Exited lock.");
+            }
 
             // Ids are collected into a list first, then deleted one by one.
             var workToCleanup=activeWorkUnits.Where(wu=>wu.Status == PersistentWorkUnitMeta.Statuses.Finished)
