@@ -51,8 +51,7 @@ namespace RentaZo.Common
         /// <param name="right">replacement for right pointing quote</param>
 		public CharReplacement(char c, string left, string right)
 		{
-			straight = "";
-			straight += c;
+			original = c;
 			leftReplacer = left;
 			rightReplacer = right;
 		}
@@ -153,7 +152,7 @@ namespace RentaZo.Common
         public static bool SmartQuoteSupported(string lang)
         {
             string lang2 = Language.GetMajorLang(lang);
-            return smartQuoteLanguages.Contains(lang2);
+            return smartQuoteLanguages.Contains(lang) || smartQuoteLanguages.Contains(lang2);
         }
 
         /// <summary>
