@@ -101,8 +101,7 @@ namespace RentaZo.Common {
         /// Returns false both for a missing key and for a stored null value.
         /// </summary>
         public bool TryGetValue(TKey key, out TValue value) {
-            this.data.TryGetValue(key, out value);
-            if (value != null) {
+            if (this.data.TryGetValue(key, out value) && value != null) {
                 return true;
             }
             else {
@@ -121,9 +120,9 @@ namespace RentaZo.Common {
 
         private TValue getValue(TKey index) {
             TValue value;
-            this.data.TryGetValue(index, out value);
+            bool found = this.data.TryGetValue(index, out value);
             // A key stored with a null value falls through to addValue, which replaces it.
-            if (value == null) {
+            if (!found || value == null) {
                 return this.addValue(index);
             }
             return value;
