@@ -51,7 +51,7 @@ namespace RentaZo.Common
             b.EndSkipBytesRegion(skipRegionStart);
             b.WriteString("string");
 
-            b.Position = 0;
+            b.Position = skipRegionStart;
 
             int endPosition = b.GetSkipRegionEndPosition();
             b.SkipToEndOfSkipRegion(endPosition);
