@@ -158,6 +158,7 @@ namespace RentaZo.Common
 		/// </summary>
 		public char DetectDelimiter(TextReader sr)
 		{
+			this.sr = sr;
 			linesRead = 0;
 			char ch;
 			// Counts start at 1 so the loop runs before the first line is measured; a count that
