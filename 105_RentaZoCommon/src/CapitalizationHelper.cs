@@ -98,10 +98,10 @@ namespace RentaZo.Common
                     textInSegmentCellInQuestion = textInSegmentCellInQuestion.ToLower();
                     foreach (Word w1 in segm.Words)
                     {
-                        // The bound here is Start+Length-1 while the span overload of
-                        // GetCapitalization uses Start+Length-2, so the two can choose different
+                        // The bound here is Start+Length-2, as in the span overload of
+                        // GetCapitalization, so the two choose the same
                         // words near the end of the span.
-                        if (w1.Start - 1 >= pos && w1.Start + w1.Length - 1 <= pos + length - 1) /* word is within the string in question */
+                        if (w1.Start - 1 >= pos && w1.Start + w1.Length - 2 <= pos + length - 1) /* word is within the string in question */
                         {
                             // Only the first letter of each word is uppercased, after the whole
                             // span has been lowercased. Offsets are relative to pos: Start 5 with
