@@ -97,7 +97,7 @@ namespace RentaZo.Common
 
 		public bool HasDeclaredNameSpaces
 		{
-			get { return this.nameSpaces.Count > 0; }
+			get { return this.nameSpaces != null && this.nameSpaces.Count > 0; }
 			// The setter does nothing; the value always follows the dictionary count.
 			private set { }
 		}
@@ -105,7 +105,7 @@ namespace RentaZo.Common
 		public TagElement(String name, Dictionary<String, String> nameSpaces)
 		{
 			this.name = name;
-			// A null dictionary makes HasDeclaredNameSpaces throw.
+			// A null dictionary means no namespaces are declared.
 			this.nameSpaces = nameSpaces;
 		}
 
