@@ -116,9 +116,9 @@ namespace RentaZo.Common
 			if (filename.Length == 0)
 				throw new ArgumentException("Invalid file name.", "filename");
 
-			// Unlike the other constructors, an empty folder is passed to Path.GetDirectoryName
-			// here as well.
-			folder = Path.GetDirectoryName(folder);
+			// As in the other constructors, an empty folder is not passed to Path.GetDirectoryName.
+			if (folder != "")
+				folder = Path.GetDirectoryName(folder);
 			if (folder != "")
 				folder += '\\';
 
