@@ -91,11 +91,13 @@ namespace RentaZo.Common
 
 		public CorpusResultRow Clone()
 		{
-			return new CorpusResultRow(
+			CorpusResultRow clone = new CorpusResultRow(
 				this.sourceSegment.Clone(), this.targetSegment == null ? null : this.targetSegment.Clone(),
 				this.documentGuid, this.documentRowIndex,
 				this.hitSource, this.lastModified, this.userName,
 				new List<string>(this.keywords));
+			clone.documentName = this.documentName;
+			return clone;
 		}
 
 		public void CompactSave(ByteBuffer buff)
