@@ -218,9 +218,10 @@ namespace RentaZo.Common.Data
 		/// </summary>
 		protected override void RemoveSortCore()
 		{
-			// This only clears the flag. The item order stays as it was, and Refresh still
-			// re-sorts while _sortProp is set.
+			// This only clears the sort state. The item order stays as it was, and Refresh no
+			// longer re-sorts.
 			_isSorted = false;
+			_sortProp = null;
 		}
 
 		/// <summary>
@@ -257,7 +258,7 @@ namespace RentaZo.Common.Data
 			// With no accessors, the cached descriptors of the item type are returned. Otherwise
 			// only the first accessor's property type is used, to describe a nested list.
 			PropertyDescriptorCollection retVal = null;
-			if (listAccessors == null)
+			if (listAccessors == null || listAccessors.Length == 0)
 			{
 				retVal = properties;
 			}
