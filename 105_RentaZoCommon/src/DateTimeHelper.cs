@@ -8,7 +8,7 @@ namespace RentaZo.Common
 		{
 			DateTime dt = isUtc ? DateTime.UtcNow : DateTime.Now;
 			dt = dt.AddDays(daysLater);
-			return new DateTime(dt.Year, dt.Month, dt.Day);
+			return new DateTime(dt.Year, dt.Month, dt.Day, 0, 0, 0, isUtc ? DateTimeKind.Utc : DateTimeKind.Unspecified);
 		}
 
 		/// <summary>
