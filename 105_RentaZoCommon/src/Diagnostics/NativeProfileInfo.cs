@@ -118,10 +118,9 @@ namespace RentaZo.Common.Diagnostics
 						}
 
 						si.SectionOrChildHitCount += cgc.HitCount;
-						// This assigns rather than adds, so for a child seen under several
-						// matching nodes only the last node's time remains, while hit counts
-						// accumulate.
-						si.SectionOrChildTime = cgc.NodeTimeUnits;
+						// For a child seen under several matching nodes, both time and hit
+						// counts accumulate.
+						si.SectionOrChildTime += cgc.NodeTimeUnits;
 					}
 				}
 			}
