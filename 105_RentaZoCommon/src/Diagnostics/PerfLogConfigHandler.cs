@@ -15,6 +15,11 @@ namespace RentaZo.Common.Diagnostics
 		private static PerfLogConfigHandler instance;
 
 		/// <summary>
+		/// Guards creation of the singleton instance.
+		/// </summary>
+		private static readonly object instanceLock = new object();
+
+		/// <summary>
 		/// Configuration file with full path.
 		/// </summary>
 		private readonly string configFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "RentaZo Server\\PerfLogConfig.xml");
@@ -38,14 +43,17 @@ namespace RentaZo.Common.Diagnostics
 		{
 			get
 			{
-				// Lazy creation without locking; concurrent first calls can each build and load an
-				// instance.
-				if (instance == null)
+				// Lazy creation under a lock; the instance is published only after its config loads.
+				lock (instanceLock)
 				{
-					instance = new PerfLogConfigHandler();
-					instance.GetPerfLogConfig();
+					if (instance == null)
+					{
+						PerfLogConfigHandler handler = new PerfLogConfigHandler();
+						handler.GetPerfLogConfig();
+						instance = handler;
+					}
+					return instance;
 				}
-				return instance;
 			}
 		}
 
