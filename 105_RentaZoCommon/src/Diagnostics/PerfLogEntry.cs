@@ -19,8 +19,8 @@ namespace RentaZo.Common.Diagnostics
 		/// <param name="entryType">Entry type.</param>
 		public PerfLogEntry(DateTime timeStamp, string entryType)
 		{
-			// The stamp is taken from the current local time, not from the timeStamp argument.
-			DateTime ts = DateTime.Now;
+			// The stamp is taken from the timeStamp argument.
+			DateTime ts = timeStamp;
 			string yearStr = ts.Year.ToString();
 			string monthStr = ts.Month.ToString();
 			if (ts.Month < 10)
