@@ -88,9 +88,10 @@ namespace RentaZo.Common.Diagnostics
 				{
 					if (writer != null)
 					{
-						// The writer field is left set after closing, so a later write on the same
-						// day uses a closed writer and ends up in the warning path.
+						// The writer field is cleared after closing, so a later write opens the
+						// file again.
 						writer.Close();
+						writer = null;
 					}
 				}
 			}
