@@ -29,8 +29,10 @@ namespace RentaZo.Common.Diagnostics
 			result += responseTime.ToString() + "\t";
 			foreach (string name in this.requiredTMs)
 				result += name + ";";
-			// An empty TM list removes the previous tab rather than a separator.
-			result = result.Substring(0, result.Length - 1) + "\t";
+			// The trailing separator is removed only when a TM name was written.
+			if (this.requiredTMs.Count > 0)
+				result = result.Substring(0, result.Length - 1);
+			result += "\t";
 			result += receivedSegmentCount.ToString();
 			return result;
 		}
