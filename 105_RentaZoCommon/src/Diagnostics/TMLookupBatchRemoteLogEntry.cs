@@ -36,9 +36,8 @@ namespace RentaZo.Common.Diagnostics
 			result += userName + "\t";
 			foreach (string name in this.requiredTMs)
 				result += name + ";";
-			// Trailing ";" removed here; with an empty TM list the preceding tab is lost and the
-			// columns shift.
-			result = result.Substring(0, result.Length - 1) + "\t";
+			// Trailing ";" removed here when the TM list is not empty.
+			result = (this.requiredTMs.Count > 0 ? result.Substring(0, result.Length - 1) : result) + "\t";
 			result += receivedSegmentCount.ToString() + "\t";
 			result += receivedDataSize.ToString() + "\t";
 			result += returnedDataSize.ToString();
