@@ -34,13 +34,14 @@ namespace RentaZo.Common.Diagnostics
 			result += userName + "\t";
 			foreach (string name in this.requiredTMs)
 				result += name + ";";
-			// Trims the trailing ";"; with no TMs it trims the tab after the user name instead.
-			result = result.Substring(0, result.Length - 1) + "\t";
+			// Trims the trailing ";"; with no TMs there is nothing to trim.
+			result = (this.requiredTMs.Count > 0 ? result.Substring(0, result.Length - 1) : result) + "\t";
 			result += returnedDataSize.ToString() + "\t";
 			foreach (int count in hitCounts)
 				result += count.ToString() + ";";
-			// An empty hit-count list removes the tab before it instead of a separator.
-			result = result.Substring(0, result.Length - 1);
+			// An empty hit-count list leaves nothing to trim.
+			if (hitCounts.Count > 0)
+				result = result.Substring(0, result.Length - 1);
 			return result;
 		}
 	}
