@@ -154,7 +154,15 @@ namespace RentaZo.Framework.Legacy
 			{
 				// Every dll in the folder is loaded into the process here, even those later
 				// rejected.
-				Assembly assembly = Assembly.LoadFrom(aFile.FullName);
+				Assembly assembly;
+				try
+				{
+					assembly = Assembly.LoadFrom(aFile.FullName);
+				}
+				catch (BadImageFormatException)
+				{
+					continue;
+				}
 				try
 				{
 					if (!ModuleManager.IsMTAddin(assembly))
@@ -227,8 +235,9 @@ namespace RentaZo.Framework.Legacy
 						ModuleInfo info = null;
 
 						info = new ModuleInfo(attr.ClassName, assemblyPath, addinAssembly);
-						module = ModuleManager.CreateModule(info);
-						module.Initialize();
+						IModule created = ModuleManager.CreateModule(info);
+						created.Initialize();
+						module = created;
 						moduleInfo = info;
 					}
 					catch (Exception e)
