@@ -101,7 +101,11 @@ namespace RentaZo.Common.FreeTextSearchLogic.Language
 
 		public override string ToString()
 		{
-			// Throws when the builder wraps an expression, since Value is then null.
+			// When the builder wraps an expression, the expression's text is returned instead.
+			if (expression != null)
+			{
+				return expression.ToString();
+			}
 			return Value.ToString();
 		}
 	}
