@@ -207,8 +207,8 @@ namespace RentaZo.Common.FreeTextSearchLogic.Language
 			{
 				return $"{expName}: {lambdaForProperty}";
 			}
-			// Throws when Arguments is empty, because Aggregate has no seed.
-			return string.Format("{0}: {1} {2}", expName, FilterOperator.ID, Arguments.Select((ExpressionBuilder a) => a.ToString()).Aggregate((string i, string j) => i + " " + j));
+			// Arguments are joined with single spaces; an empty list yields an empty string.
+			return string.Format("{0}: {1} {2}", expName, FilterOperator.ID, string.Join(" ", Arguments.Select((ExpressionBuilder a) => a.ToString())));
 		}
 	}
 }
