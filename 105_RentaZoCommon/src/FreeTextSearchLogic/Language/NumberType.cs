@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using RentaZo.Common.FreeTextSearchLogic.Parse;
 
 namespace RentaZo.Common.FreeTextSearchLogic.Language
@@ -39,23 +40,31 @@ namespace RentaZo.Common.FreeTextSearchLogic.Language
     public override object ConvertType(string str, Type type)
     {
       if (type == typeof (int))
-        return (object) Convert.ToInt32(str);
+        return (object) Convert.ToInt32(ParseNumber(str));
       if (type == typeof (long))
-        return (object) Convert.ToInt64(str);
+        return (object) Convert.ToInt64(ParseNumber(str));
       // A float property gets a double value here, not a float.
       if (type == typeof (float))
         return (object) Convert.ToDouble(str);
       if (type == typeof (sbyte))
-        return (object) Convert.ToSByte(str);
+        return (object) Convert.ToSByte(ParseNumber(str));
       if (type == typeof (byte))
-        return (object) Convert.ToByte(str);
+        return (object) Convert.ToByte(ParseNumber(str));
       if (type == typeof (ushort))
-        return (object) Convert.ToUInt16(str);
+        return (object) Convert.ToUInt16(ParseNumber(str));
       if (type == typeof (short))
-        return (object) Convert.ToInt16(str);
+        return (object) Convert.ToInt16(ParseNumber(str));
       if (type == typeof (ulong))
-        return (object) Convert.ToUInt64(str);
-      return type == typeof (uint) ? (object) Convert.ToUInt32(str) : (type == typeof (double) ? (object) Convert.ToDouble(str) : (object) Convert.ToDouble(str));
+        return (object) Convert.ToUInt64(ParseNumber(str));
+      return type == typeof (uint) ? (object) Convert.ToUInt32(ParseNumber(str)) : (type == typeof (double) ? (object) Convert.ToDouble(str) : (object) Convert.ToDouble(str));
+    }
+
+    /// <summary>
+    /// Reads the text as IsMyType accepts it; decimal keeps every digit of a 64-bit value.
+    /// </summary>
+    private static decimal ParseNumber(string str)
+    {
+      return decimal.Parse(str, NumberStyles.Float | NumberStyles.AllowThousands);
     }
 
     public override bool Parse(ref int pos, List<Word> words, Scope scope, ParseState parseState)
