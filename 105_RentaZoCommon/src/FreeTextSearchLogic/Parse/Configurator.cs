@@ -187,7 +187,7 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
 			}, true));
 			repo.AddElement(new FilterOperator("Before", 2, (List<Expression> a) => Expression.LessThan(Expression.PropertyOrField(a[0], "Date"), Expression.PropertyOrField(a[1], "Date")), true));
 			repo.AddElement(new FilterOperator("After", 2, (List<Expression> a) => Expression.GreaterThan(Expression.PropertyOrField(a[0], "Date"), Expression.PropertyOrField(a[1], "Date")), true));
-			repo.AddElement(new FilterOperator("Dayequals", 3, (List<Expression> a) => Expression.Equal(Expression.PropertyOrField(a[0], "DayOfWeek"), a[1]), true));
+			repo.AddElement(new FilterOperator("Dayequals", 2, (List<Expression> a) => Expression.Equal(Expression.PropertyOrField(a[0], "DayOfWeek"), a[1]), true));
 			repo.AddElement(new FilterOperator("OnDay", 2, (List<Expression> a) => Expression.Equal(Expression.PropertyOrField(a[0], "Date"), Expression.PropertyOrField(a[1], "Date")), true));
 			OneOfOperator element = new OneOfOperator("OneOf");
 			repo.AddElement(element);
@@ -401,6 +401,7 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
 						"Month",
 						"Tomorrow",
 						"Nextweek",
+						"Lastweek",
 						"Yesterday",
 						"Today",
 						"Nextmonth",
