@@ -274,7 +274,7 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
             this.LangelementId = langId;
             this.ResKey = resKey;
             this.Context = context;
-            this.Phantom = false;
+            this.Phantom = phantom;
         }
 
         /// <summary>
