@@ -41,6 +41,11 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
                 // to the end of the input.
                 if (strExpr[pos] == '\"')
                 {
+                    if (!String.IsNullOrEmpty(actWord.ToString()))
+                    {
+                        words.Add(new Word(actWord.ToString(), pos - actWord.ToString().Length));
+                    }
+                    actWord = new StringBuilder();
                     pos = strExpr.IndexOf('\"', pos + 1);
                     if (pos < 0)
                     {
@@ -68,7 +73,7 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
 
             if (!String.IsNullOrEmpty(actWord.ToString()))
             {
-                words.Add(new Word(actWord.ToString(), strExpr.Length - 1));
+                words.Add(new Word(actWord.ToString(), strExpr.Length - actWord.ToString().Length));
             }
 
             return words;
