@@ -196,6 +196,7 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
             foreach (Property possibleProperty in possibleProperties)
             {
                 pos = origPos + 1;
+                parseState.Phase = ParsePhase.Arguments;
                 parseState.Property = possibleProperty;
                 parseState.FilterOperator = possibleProperty.DefaultOperator;
                 // Cleared per property so an earlier attempt leaves no argument behind.
