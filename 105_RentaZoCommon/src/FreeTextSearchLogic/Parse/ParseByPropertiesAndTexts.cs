@@ -73,6 +73,7 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
                                 {
                                     parseUnitList.Add(new ParseUnit(searchExpressionBuilder));
                                 }
+                                isStep = true;
                             };
                             break;
                     }
