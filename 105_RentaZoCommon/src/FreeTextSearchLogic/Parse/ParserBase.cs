@@ -221,6 +221,8 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
         {
             // pos is passed by ref, so this call can move it before any property is tried.
             var possibleTypes = RootScope.GetPossibleTypes(ref pos, words);
+            int startPos = pos;
+            int endPos = pos;
             LogicalOperator logOr = RootScope.GetLogicalOperator("Or");
             LogicalExpressionBuilder mainExpression = new LogicalExpressionBuilder(logOr);
             // Every free-searchable property whose data type is a possible type and whose default
@@ -239,13 +241,16 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
                                                     ExplicitOperator = false,
                                                     FilterOperator = property.DefaultOperator
                                             };
+                    pos = startPos;
                     if (ParseByState(parseState, ref pos, words, RootScope))
                     {
                         ExpressionBuilder expressionBuilder = parseState.ToExpressionBuilder(paramExpression);
                         mainExpression.Arguments.Add(expressionBuilder);
+                        endPos = Math.Max(endPos, pos);
                     }
                 }
             }
+            pos = endPos;
             // Null when no property accepts the text, so callers add no unit.
             if (mainExpression.Arguments.Count > 0)
             {
