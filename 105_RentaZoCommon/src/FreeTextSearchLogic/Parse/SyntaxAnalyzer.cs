@@ -46,9 +46,20 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
 					// Assumes every ")" has a matching "(", which CorrectParenthesisErrors ensures
 					// beforehand.
 					int num = stack2.Pop();
-					// The argument count is the number of tokens between the parentheses, not the
-					// number of commas: "f(a b)" gives 2.
-					int functionArgCount = i - num - 1;
+					// The argument count is the number of operands left between the parentheses once
+					// their operators are applied, not the number of commas.
+					int functionArgCount = 0;
+					for (int k = num + 1; k < i; k++)
+					{
+						if (tokenList[k].Type == ParseUnitType.FilterExpression)
+						{
+							functionArgCount++;
+						}
+						else if (tokenList[k].Type == ParseUnitType.LogicalOperator)
+						{
+							functionArgCount -= (tokenList[k].Operator.IsFunction ? tokenList[k].FunctionArgCount : tokenList[k].Operator.ArgumentCount) - 1;
+						}
+					}
 					while (stack.Count != 0)
 					{
 						ParseUnit parseUnit = stack.Pop();
