@@ -86,6 +86,7 @@ namespace RentaZo.Common.GUI
 			{
 				finished = true;
 				delayedShowTimer.Stop();
+				delayedShowTimer.Dispose();
 				if (ProgressForm.Visible)
 				{
 					ProgressForm.Finish("", false);
@@ -97,6 +98,10 @@ namespace RentaZo.Common.GUI
 						Thread.Sleep(toWait);
 					}
 					ProgressForm.Close();
+				}
+				else
+				{
+					ProgressForm.Dispose();
 				}
 			}
 		}
