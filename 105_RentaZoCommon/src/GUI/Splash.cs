@@ -127,6 +127,13 @@ namespace RentaZo.Common.GUI.Legacy
 		/// </summary>
 		public static void StopSplash(Form f)
 		{
+			// Wait until the splash thread has created the form and its window.
+			while ( SplashThread != null && SplashThread.IsAlive &&
+				(SplashForm == null || !SplashForm.IsHandleCreated) )
+			{
+				Thread.Sleep(10);
+			}
+
 			if ( SplashForm != null)
 			{
 				// Make it go away.
