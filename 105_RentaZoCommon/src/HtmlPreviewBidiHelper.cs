@@ -80,9 +80,9 @@ namespace RentaZo.Common {
                 if (attr.Name.ToLowerInvariant() == "dir") {
                     // Only an explicit value matching the source direction flips; "auto" and other
                     // values stay as they are.
-                    if (sourceRTL && !targetRTL && attr.Value.ToLowerInvariant() == "rtl") {
+                    if (sourceRTL && !targetRTL && attr.Value?.ToLowerInvariant() == "rtl") {
                         attr.Value = "ltr";
-                    } else if (!sourceRTL && targetRTL && attr.Value.ToLowerInvariant() == "ltr") {
+                    } else if (!sourceRTL && targetRTL && attr.Value?.ToLowerInvariant() == "ltr") {
                         attr.Value = "rtl";
                     }
                 }
