@@ -129,6 +129,7 @@ namespace RentaZo.Common {
 			t.Type = Type;
 			t.Position = Position;
 			t.PlaceHolder = PlaceHolder;
+			t.NotEditable = NotEditable;
 			t.Name = Name;
 			if (attributes != null) {
 				t.Attributes = new Attr[attributes.Length];
@@ -148,6 +149,9 @@ namespace RentaZo.Common {
 				return false;
 			}
 			if (!withAttributes) {
+				return true;
+			}
+			if (attributes == null && t.attributes == null) {
 				return true;
 			}
 			if ((attributes == null && t.attributes != null) ||
@@ -174,6 +178,9 @@ namespace RentaZo.Common {
 			}
 			if (t.type != type) {
 				return 1;
+			}
+			if (attributes == null && t.attributes == null) {
+				return 0;
 			}
 			if ((attributes == null && t.attributes != null) ||
 				(attributes != null && t.attributes == null) ||
