@@ -68,7 +68,7 @@ namespace RentaZo.Common.Job
 		}
 
 		/// <summary>
-		/// Periodic cleanup. Finished local jobs are ended and finished unlisted remote jobs are
+		/// Periodic cleanup. Finished local jobs that are unattended or unlisted are ended and finished unlisted remote jobs are
 		/// removed. Suspended local jobs are skipped so they stay available to resume.
 		/// </summary>
 		private void maintenanceCallback(object state)
@@ -88,7 +88,14 @@ namespace RentaZo.Common.Job
 			// IDs are gathered first and ended afterwards, so localJobs is not modified while it
 			// is being enumerated.
 			foreach (Guid removableID in removables)
+			{
+				ClientJobInfo listedInfo;
+				ClientJobInfosForServer listedServerInfo;
+				if (this.jobs.TryGetJobByID(removableID, out listedInfo, out listedServerInfo, false)
+					&& listedInfo.ShowInTaskTracker && !listedInfo.JobInfo.UnattendedJob)
+					continue;
 				this.EndJob(removableID);
+			}
 
 			//then remove jobs for which this worker process was the only communicator
 			removables = new List<Guid>();
@@ -105,6 +112,7 @@ namespace RentaZo.Common.Job
 			foreach (Guid removableID in removables)
 				try { this.removeJob(removableID, true); }
 				catch (JobDoesNotExistException) { lock (this.jobs.SyncRoot) this.jobs.Remove(removableID, false); }
+				catch (Exception ex) { Log.WriteError(string.Format("Job '{0}' could not be removed.", removableID), ex); }
 		}
 		#endregion hold instance and timers
 		
@@ -178,15 +186,18 @@ namespace RentaZo.Common.Job
 
 			// The timer stops when no local jobs remain. RegisterLocalJob starts it again through
 			// localJobChangedTimerRunning.
-			if (this.localJobs.Count == 0)
+			lock (((ICollection)this.localJobs).SyncRoot)
 			{
-				this.localJobChangedTimerRunning = false;
-				this.localJobChangedTimer.Change(-1, -1);
+				if (this.localJobs.Count == 0)
+				{
+					this.localJobChangedTimerRunning = false;
+					this.localJobChangedTimer.Change(-1, -1);
+				}
+				else // because once the timer is finished, it never gets called back unless a new callback is set
+					this.localJobChangedTimer = new System.Threading.Timer(this.checkLocalJobsCallback, null,
+						this.localJobChangedTimeInterval,
+						new TimeSpan(0, 0, 0, 0, -1)); // also, for some reason, it wouldn't with an infinity TimeSpan in the ctor
 			}
-			else // because once the timer is finished, it never gets called back unless a new callback is set
-				this.localJobChangedTimer = new System.Threading.Timer(this.checkLocalJobsCallback, null,
-					this.localJobChangedTimeInterval,
-					new TimeSpan(0, 0, 0, 0, -1)); // also, for some reason, it wouldn't with an infinity TimeSpan in the ctor
 		}
 		#endregion to support local jobs and show changes of remote jobs
 
@@ -256,11 +267,11 @@ namespace RentaZo.Common.Job
 			{
 				// True as soon as any state file exists, even when resuming that job then fails.
 				ret = true;
-				ResumableJobStateBase state = (ResumableJobStateBase)SerializationHelper.DeserializeBinary(
-					typeof(ResumableJobStateBase), fi.FullName);
 
 				try
 				{
+					ResumableJobStateBase state = (ResumableJobStateBase)SerializationHelper.DeserializeBinary(
+						typeof(ResumableJobStateBase), fi.FullName);
 					IResumableJob job = state.GetJobPrototypeWithThisState();
 					// The file is deleted before the job is registered. The resumed job writes a
 					// new one on its next state change.
@@ -441,13 +452,14 @@ namespace RentaZo.Common.Job
 
 			// Only one timer chain runs at a time. The callback re-creates it while local jobs
 			// exist.
-			if (!this.localJobChangedTimerRunning)
-			{
-				// For some reason, it wouldn't with an infinity TimeSpan in the ctor
-				this.localJobChangedTimer = new System.Threading.Timer(this.checkLocalJobsCallback, null,
-						this.localJobChangedTimeInterval, new TimeSpan(0, 0, 0, 0, -1));
-				this.localJobChangedTimerRunning = true;
-			}
+			lock (((ICollection)this.localJobs).SyncRoot)
+				if (!this.localJobChangedTimerRunning)
+				{
+					// For some reason, it wouldn't with an infinity TimeSpan in the ctor
+					this.localJobChangedTimer = new System.Threading.Timer(this.checkLocalJobsCallback, null,
+							this.localJobChangedTimeInterval, new TimeSpan(0, 0, 0, 0, -1));
+					this.localJobChangedTimerRunning = true;
+				}
 
 			// start the job async
 			ThreadPool.QueueUserWorkItem(o => job.Execute(o), new JobStartInfo(false, sessionKey));
