@@ -463,6 +463,17 @@ namespace RentaZo.Common.Job
 				}
 				while( progressForm.Visible );
 			}
+			else if( success && autoCloseOnFinish == true && !progressFormClosed )
+			{
+				// The prepared form was never shown, so it raises no Closed event of its own.
+				try
+				{
+					ClientJobManager.Instance.UnsubscribeFromJobChange( JobInfo.JobId, JobInfo_JobStatusChanged );
+				}
+				catch( JobDoesNotExistException ) { }
+				progressFormClosed = true;
+				progressFormClosedSignal.Set();
+			}
 			ownerForm.Enabled = true;
 			ClientJobManager.Instance.EndJob( JobInfo.JobId );
 			return success && JobInfo.IsFinishedsuccessfully;
