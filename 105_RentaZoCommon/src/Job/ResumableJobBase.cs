@@ -45,7 +45,8 @@ namespace RentaZo.Common.Job
 		/// </summary>
 		protected void onStatusChanged()
 		{
-			if (stateChangedHandlers != null)
+			ResumableJobStateChangedDelegate handlers = stateChangedHandlers;
+			if (handlers != null)
 			{
 				ResumableJobStateBase jobState = createJobState();
 
@@ -53,7 +54,7 @@ namespace RentaZo.Common.Job
 
 				jobState.JobPhase = JobPhase;
 
-				stateChangedHandlers(JobInfo.JobId, jobState);
+				handlers(JobInfo.JobId, jobState);
 			}
 		}
 
