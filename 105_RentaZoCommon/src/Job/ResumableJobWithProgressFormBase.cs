@@ -82,14 +82,15 @@ namespace RentaZo.Common.Job
 		{
 			// Nothing is built when there are no subscribers, when publishing is suspended, or
 			// when the job is marked non-resumable.
-			if( !suspendStatusChangedEvents && !JobIsNotResumable && resumableJobStateChanged != null )
+			ResumableJobStateChangedDelegate handler = resumableJobStateChanged;
+			if( !suspendStatusChangedEvents && !JobIsNotResumable && handler != null )
 			{
 				// The descendant supplies the state object; the shared log and phase are filled in
 				// here so each override need not repeat it.
 				ResumableJobStateBase jobState = createJobState();
 				jobState.ProgressLog = JobInfo.ProgressLog;
 				jobState.JobPhase = JobPhase;
-				resumableJobStateChanged( JobInfo.JobId, jobState );
+				handler( JobInfo.JobId, jobState );
 			}
 		}
 
