@@ -32,9 +32,8 @@ namespace RentaZo.Common.LanguageDetection
         {
             if (string.IsNullOrEmpty(text))
             {
-                // The exception is given the text itself as the parameter name; callers see an
-                // empty or null value there.
-                throw new ArgumentNullException(text);
+                // The exception is given the parameter name of the text.
+                throw new ArgumentNullException("text");
             }
 
             return calculateMostProbableLanguage(
@@ -383,6 +382,11 @@ namespace RentaZo.Common.LanguageDetection
         /// </summary>
         private static void addFrequencyToProbabilities(Dictionary<string, float> actualFrequency, Dictionary<string, float> calculatedProbability, int counter)
         {
+            // A language missing from this step's frequencies is averaged with zero for this step.
+            foreach (var key in calculatedProbability.Keys.Where(k => !actualFrequency.ContainsKey(k)).ToList())
+            {
+                calculatedProbability[key] = (calculatedProbability[key] * counter) / (counter + 1);
+            }
             foreach (KeyValuePair<string, float> kvp in actualFrequency)
             {
                 if (float.IsNaN(kvp.Value))
