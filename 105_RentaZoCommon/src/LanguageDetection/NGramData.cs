@@ -122,6 +122,10 @@ namespace RentaZo.Common.LanguageDetection
 
             // Averages per word and divides by the list size; with a 100-word list and two words
             // at index 0 and 99 the result is (100+1)/2/100 = 0.505.
+            if (wordCount == 0)
+            {
+                return 0f;
+            }
             return sumLikelyhood / wordCount / topwordsList[langCode].Count;
         }
 
