@@ -176,6 +176,10 @@ namespace RentaZo.Common.LanguageTerminal.Client
             }
 
             LanguageTerminalLanguages languages = LanguageTerminalPreferencesManager.LoadLanguages();
+            if (languages.LanguagePairs == null)
+            {
+                languages.LanguagePairs = new System.Collections.Generic.List<LTLanguagePair>();
+            }
 
             LTLanguagePair ltLanguagePair = languages.LanguagePairs.Where(l => l.SourceLanguage == source && l.TargetLanguage == target).FirstOrDefault();
             if (ltLanguagePair == null)
