@@ -12,6 +12,9 @@ namespace RentaZo.Common.LanguageTerminal
 
         private bool isLoggedIn = false;
 
+        private readonly object sessionLock = new object();
+        private int loginGeneration = 0;
+
         public void EnsureLoggedIn()
         {
             var evMemoQWSClient = LTServiceProvider.GetEVService();
@@ -36,6 +39,10 @@ namespace RentaZo.Common.LanguageTerminal
 
         public userInfo LoginOnClient(RentazoWSClientEx evMemoQWSClient, string userNameOrEmail, string password)
         {
+            lock (sessionLock)
+            {
+                loginGeneration++;
+            }
             // The old session cookie is dropped first so the login request does not carry an
             // expired session.
             Bridarix.Utils.WCF.SharedClientCookieManagerMessageInspector.InvalidateCookie();
@@ -74,28 +81,36 @@ namespace RentaZo.Common.LanguageTerminal
         {
             // Runs the same logout on a pool thread so the caller is not blocked by the network
             // call.
-            ThreadPool.QueueUserWorkItem(logout);
+            ThreadPool.QueueUserWorkItem(logout, loginGeneration);
         }
 
         private void logout(object o)
         {
-            // Logout failures are swallowed; the cookie and flag are cleared in any case, so the
-            // local state always ends logged out.
-            try
+            lock (sessionLock)
             {
-                if (isLoggedIn)
+                if (o is int && (int)o != loginGeneration)
                 {
-                    var evMemoQWSClient = getEVService();
-                    evMemoQWSClient.logout();
+                    return;
                 }
-            }
-            catch
-            {
-            }
-            finally
-            {
-                Bridarix.Utils.WCF.SharedClientCookieManagerMessageInspector.InvalidateCookie();
-                isLoggedIn = false;
+
+                // Logout failures are swallowed; the cookie and flag are cleared in any case, so the
+                // local state always ends logged out.
+                try
+                {
+                    if (isLoggedIn)
+                    {
+                        var evMemoQWSClient = getEVService();
+                        evMemoQWSClient.logout();
+                    }
+                }
+                catch
+                {
+                }
+                finally
+                {
+                    Bridarix.Utils.WCF.SharedClientCookieManagerMessageInspector.InvalidateCookie();
+                    isLoggedIn = false;
+                }
             }
         }
 
