@@ -186,11 +186,14 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 		/// </summary>
 		public void setPricing(string projectUUID, string pricingStrategyUUID, flatFee flatFee)
 		{
-			var testProject = this.testData.Projects.FirstOrDefault(p => p.Uuid == projectUUID);
-			if (testProject == null)
-				throw new FaultException<ProjectNotFoundException>(new ProjectNotFoundException());
-			testProject.FlatFee = flatFee;
-			testProject.PricingStrategyUUID = pricingStrategyUUID;
+			using (this.testCallWrapperFactory.FactoryMethod())
+			{
+				var testProject = this.testData.Projects.FirstOrDefault(p => p.Uuid == projectUUID);
+				if (testProject == null)
+					throw new FaultException<ProjectNotFoundException>(new ProjectNotFoundException());
+				testProject.FlatFee = flatFee;
+				testProject.PricingStrategyUUID = pricingStrategyUUID;
+			}
 		}
 
 		public void delete(string projectUUID)
@@ -234,10 +237,13 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 
 		public void setActivity(string projectUUID, projectActivity activity)
 		{
-			var testProject = this.testData.Projects.FirstOrDefault(p => p.Uuid == projectUUID);
-			if (testProject == null)
-				throw new FaultException<ProjectNotFoundException>(new ProjectNotFoundException());
-			testProject.Activity = activity;
+			using (this.testCallWrapperFactory.FactoryMethod())
+			{
+				var testProject = this.testData.Projects.FirstOrDefault(p => p.Uuid == projectUUID);
+				if (testProject == null)
+					throw new FaultException<ProjectNotFoundException>(new ProjectNotFoundException());
+				testProject.Activity = activity;
+			}
 		}
 
 		/// <summary>
