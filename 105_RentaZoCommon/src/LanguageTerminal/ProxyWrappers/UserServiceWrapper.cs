@@ -289,7 +289,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
                                                               {
                                                                   new LTAnalysisWeight()
                                                                       {
-                                                                          Key = "50_70",
+                                                                          Key = "50_74",
                                                                           Value = ltAnalysisWeights.b50_74
                                                                       },
                                                                   new LTAnalysisWeight()
