@@ -24,7 +24,7 @@ namespace RentaZo.Common.LanguageTerminal.TestData
         {
             lock (classSyncRoot)
             {
-                if (!Directory.Exists(devLTDb))
+                if (!Directory.Exists(devDirectory))
                 {
                     Directory.CreateDirectory(devDirectory);
                 }
