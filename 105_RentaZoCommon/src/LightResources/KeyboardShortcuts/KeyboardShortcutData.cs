@@ -336,11 +336,11 @@ namespace RentaZo.Common.LightResources.KeyboardShortcuts
             // Unknown items are kept apart so lookups and sorting see only known shortcuts.
             if (cs is UnknownShortcutItem foo)
             {
-                this.unknownItems.Add(cs as UnknownShortcutItem);
+                this.UnknownItems.Add(cs as UnknownShortcutItem);
             }
             else
             {
-                this.items.Add(cs);
+                (this.items ??= new List<ShortcutItem>()).Add(cs);
             }
         }
 
@@ -359,7 +359,7 @@ namespace RentaZo.Common.LightResources.KeyboardShortcuts
         public KeyboardShortcutDataEx Clone()
         {
             var result = new KeyboardShortcutDataEx();
-            foreach (var item in this.items)
+            foreach (var item in this.Items)
             {
                 result.items.Add(item.Clone());
             }
@@ -422,7 +422,8 @@ namespace RentaZo.Common.LightResources.KeyboardShortcuts
 
         public void SortByKeys()
         {
-            items.Sort(comparerByKeys);
+            items ??= new List<ShortcutItem>();
+            items.Sort(comparerByKeys ?? new ShortcutItemComparer());
         }
 
         public List<ShortcutItem> FindAll(Keys keys)
@@ -433,7 +434,7 @@ namespace RentaZo.Common.LightResources.KeyboardShortcuts
             if (sk.Key >= Keys.NumPad0 && sk.Key <= Keys.NumPad9) sk.Key -= (Keys.NumPad0 - Keys.D0);
 
             // Unknown items are never returned, since only items is searched.
-            return items.Where(s => s.ShortcutKey.CombinedKeys.Equals(sk.CombinedKeys)).ToList();
+            return Items.Where(s => s.ShortcutKey.CombinedKeys.Equals(sk.CombinedKeys)).ToList();
         }
 
         /// <summary>
@@ -441,7 +442,7 @@ namespace RentaZo.Common.LightResources.KeyboardShortcuts
         /// </summary>
         public void ClearItems()
         {
-            this.items.Clear();
+            this.items?.Clear();
             this.persistedShortcuts.Clear();
         }
 
