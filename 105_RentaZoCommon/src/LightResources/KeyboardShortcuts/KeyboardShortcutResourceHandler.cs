@@ -93,15 +93,14 @@ namespace RentaZo.Common.LightResources.KeyboardShortcuts
                         do
                         {
                             reader.Read();
-                            if (reader.NodeType == XmlNodeType.Element)
+                            while (reader.NodeType == XmlNodeType.Element)
                             {
-                                // ReadOuterXml moves the reader past the element it returns. The
-                                // loop then reads once more, so an element that directly follows
-                                // another may be skipped over.
+                                // ReadOuterXml moves the reader past the element it returns, so
+                                // an element that directly follows another is read here as well.
                                 shortcuts.Add(new PersistedShortcutItem(reader.ReadOuterXml()));
                             }
                         }
-                        while (reader.Name != "Shortcuts" || reader.NodeType != XmlNodeType.EndElement);
+                        while (!reader.EOF && (reader.Name != "Shortcuts" || reader.NodeType != XmlNodeType.EndElement));
                     }
                 }
             }
