@@ -18,11 +18,13 @@ namespace RentaZo.Common.LightResources.KeyboardShortcuts
 
         /// <summary>
         /// Also copies the parsed key back onto the persisted item. readShortcutType can return
-        /// null for an invalid command, symbol or tag, and then this line throws.
+        /// null for an invalid command, symbol or tag, and then null is returned.
         /// </summary>
         public static ShortcutItem ConvertToShortcutItem(PersistedShortcutItem persistedShortcut)
         {
             ShortcutItem restored = readShortcutType(XElement.Parse(persistedShortcut.XmlFormat));
+            if (restored == null)
+                return null;
             persistedShortcut.ShortcutKey = restored.ShortcutKey;
             return restored;
         }
