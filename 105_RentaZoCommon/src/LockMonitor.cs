@@ -275,9 +275,9 @@ namespace RentaZo.Common
                         continue;
                     }
 
-                    // The switch matches exact ThreadState values. Combined flags, such as
-                    // Background|Stopped, go on to Suspend and are reported there if it throws.
-                    switch (thread.ThreadState)
+                    // The switch matches ThreadState values with the Background flag ignored. Other
+                    // combined flags go on to Suspend and are reported there if it throws.
+                    switch (thread.ThreadState & ~System.Threading.ThreadState.Background)
                     {
                         case System.Threading.ThreadState.Unstarted:
                             sb.AppendFormat(
