@@ -231,7 +231,7 @@ namespace RentaZo.Common.LockMonitor
 						continue;
 					}
 					// A dead thread can no longer release its locks, so its entry is dropped.
-					if (threadState == System.Threading.ThreadState.Stopped || threadState == System.Threading.ThreadState.Aborted)
+					if ((threadState & (System.Threading.ThreadState.Stopped | System.Threading.ThreadState.Aborted)) != 0)
 					{
 						dumpString.AppendFormat("WARNING: skipping thread (ThreadState.Stopped or ThreadState.Aborted). Thread ID: {0} Thread name: \"{1}\" ------------------------------\r\n", lockInfo.Thread.ManagedThreadId, lockInfo.Thread.Name ?? string.Empty);
 						// Remove this lock entry because it's useless now.
