@@ -111,14 +111,15 @@ namespace RentaZo.Common
         {
           // lParam points to the hook struct for this mouse message; only wheel messages are read.
           MOUSEHOOKSTRUCTEX mh = (MOUSEHOOKSTRUCTEX)Marshal.PtrToStructure(lParam, typeof(MOUSEHOOKSTRUCTEX));
-          // Delta is passed as an unsigned word, so downward turns arrive as large positive values
-          // rather than negatives.
+          // mouseData is a 32-bit field, so only 4 bytes are read at its offset.
+          int mouseData = Marshal.ReadInt32(lParam, Marshal.OffsetOf(typeof(MOUSEHOOKSTRUCTEX), "dwMouseData").ToInt32());
+          // Delta is passed as a signed word, so downward turns arrive as negative values.
           MouseEventArgs args = new MouseEventArgs(
                                                MouseButtons.None
                                               ,0
                                               ,mh.pt.x
                                               ,mh.pt.y
-                                              ,HIWORD((int)mh.dwMouseData));
+                                              ,(short)HIWORD(mouseData));
 
           if(instance != null && instance.MouseWheel != null) 
           {
@@ -190,6 +191,10 @@ namespace RentaZo.Common
     public void Dispose()
     {
       Dispose(true);
+      if(instance == this)
+      {
+        instance = null;
+      }
     }
   }
 }
