@@ -29,16 +29,18 @@ namespace RentaZo.Common
         public virtual void Stop()
         {
             isRunning = false;
-            if (pipeIn != null)
+            var pipeInToClose = Interlocked.Exchange(ref pipeIn, null);
+            if (pipeInToClose != null)
             {
-                pipeIn.Close();
-                pipeIn.Dispose();
+                pipeInToClose.Close();
+                pipeInToClose.Dispose();
             }
 
-            if (pipeOut != null)
+            var pipeOutToClose = Interlocked.Exchange(ref pipeOut, null);
+            if (pipeOutToClose != null)
             {
-                pipeOut.Close();
-                pipeOut.Dispose();
+                pipeOutToClose.Close();
+                pipeOutToClose.Dispose();
             }
             pipeIn = null;
             pipeOut = null;
@@ -225,14 +227,15 @@ namespace RentaZo.Common
         public override void Stop()
         {
             base.Stop();
-            if (process != null && !process.HasExited)
+            var processToStop = Interlocked.Exchange(ref process, null);
+            if (processToStop != null && !processToStop.HasExited)
             {
                 // The handler is detached before Kill so the Exited event does not call Stop again
                 // on this instance.
-                process.Exited -= process_Exited;
-                process.Kill();
+                processToStop.Exited -= process_Exited;
+                processToStop.Kill();
             }
-            process = null;
+            processToStop?.Dispose();
         }
 
         /// <summary>
@@ -246,6 +249,8 @@ namespace RentaZo.Common
                 return;
 
             connectClient.Reset();
+            try
+            {
             
             if (process == null || process.HasExited)
             {
@@ -280,7 +285,11 @@ namespace RentaZo.Common
                 if (tryConnect(pipeOut, 15000))
                     this.SendMessageAsync(message);
             }
-            connectClient.Set();
+            }
+            finally
+            {
+                connectClient.Set();
+            }
         }
 
         /// <summary>
@@ -328,9 +337,9 @@ namespace RentaZo.Common
         void startProcess(string pipeName, string pipeNameCallback)
         {
             process = new Process();
-            // Arguments are separated by spaces, so the pipe names and language code must contain
-            // no spaces.
-            process.StartInfo = new ProcessStartInfo(processFileName, pipeName + " " + pipeNameCallback + " " + uiLangCode);
+            // Each argument is quoted so that spaces in the pipe names or language code do not
+            // split it.
+            process.StartInfo = new ProcessStartInfo(processFileName, "\"" + pipeName + "\" \"" + pipeNameCallback + "\" \"" + uiLangCode + "\"");
             process.Start();
             // Setting this after Start is still enough for Exited to be raised.
             process.EnableRaisingEvents = true;
