@@ -75,9 +75,9 @@ namespace RentaZo.Common
 
         public bool IsFull()
         {
-            // True when one slot is still free, e.g. at 9 items for size 10. Add still succeeds
-            // until itemCount reaches batchSize.
-            return itemCount == batchSize - 1;
+            // True once itemCount reaches batchSize, e.g. at 10 items for size 10. Add succeeds
+            // until then.
+            return itemCount >= batchSize;
         }
     }
 }
