@@ -107,7 +107,7 @@ namespace RentaZo.Common.PerformanceCounters
 			{
 				if (times.Count > 0)
 				{
-					TimeSpan stopwatchMarkingTime = new TimeSpan(swGlobalOperation.ElapsedTicks / times.Count);
+					TimeSpan stopwatchMarkingTime = new TimeSpan(swGlobalOperation.Elapsed.Ticks / times.Count);
 
 					for (int i = 0; i < times.Count; ++i)
 						times[i] = times[i].Add(stopwatchMarkingTime);
