@@ -121,7 +121,7 @@ namespace RentaZo.Common.PerformanceCounters
         /// <returns>True if the check passed, false otherwise.</returns>
         public override bool Equals(object obj)
         {
-            return base.Equals(obj as PerformanceCounterInfo);
+            return obj is PerformanceCounterInfo && Equals((PerformanceCounterInfo)obj);
         }
 
         /// <summary>
