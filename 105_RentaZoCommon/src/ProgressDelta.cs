@@ -146,20 +146,17 @@ namespace RentaZo.Common
 						changeMade = true;
 					}
 				}
-				else
+				if (changeLastLineInRtb)
 				{
-					if (changeLastLineInRtb)
-					{
-						rtb.Select(
-							lastLineStartPosInRtb,
-							2000000000);
-						rtb.SelectedText = lines[0].Text + "\n";
-						rtb.Select(
-							lastLineStartPosInRtb,
-							2000000000);
-						rtb.SelectionColor = lines[0].Color;
-						changeMade = true;
-					}
+					rtb.Select(
+						lastLineStartPosInRtb,
+						2000000000);
+					rtb.SelectedText = lines[0].Text + "\n";
+					rtb.Select(
+						lastLineStartPosInRtb,
+						2000000000);
+					rtb.SelectionColor = lines[0].Color;
+					changeMade = true;
 				}
 
 				if (lines.Count > 1)
@@ -224,7 +221,7 @@ namespace RentaZo.Common
 			}
 			else if (changeMade)
 			{
-				rtb.Select(rtb.SelectionStart, rtb.SelectionLength);
+				rtb.Select(originalSelStart, originalSelLength);
 				rtb.ScrollToCaret();
 			}
 		}
