@@ -574,7 +574,7 @@ namespace RentaZo.Common
 
 		private void ensureControlsAreUpdate()
 		{
-			this.SafeSetFooterText(cacheFooterText);
+			this.FooterText = cacheFooterText;
 			this.progressDelta.CommitToRtb(this.rtbMain);
 			this.rtbMain.Invalidate();
 		}
@@ -596,6 +596,7 @@ namespace RentaZo.Common
 				this.timer.Start();
 
 			// The Running state is what lets Cancel move to Cancelling.
+			cancelled = false;
 			progressState = ProgressStateEnum.Running;
 		}
 
@@ -843,8 +844,12 @@ namespace RentaZo.Common
 				// Only the upper bound is clamped; a cached value below Minimum goes to
 				// ProgressBar.Value unchanged, and ProgressBar throws for values below its
 				// minimum.
-				this.Value = cacheValue;
-				this.ValueForAll = cacheValueForAll;
+				int tickValue = cacheValue;
+				progressBar.Value = (tickValue <= progressBar.Maximum) ? 
+					tickValue : progressBar.Maximum;
+				int tickValueForAll = cacheValueForAll;
+				progressBarAll.Value = (tickValueForAll <= progressBarAll.Maximum) ? 
+					tickValueForAll : progressBarAll.Maximum;
 				this.Step = cacheStep;
 				this.StepForAll = cacheStepForAll;
 				this.FooterText = cacheFooterText;
