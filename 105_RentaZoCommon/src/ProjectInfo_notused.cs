@@ -9,6 +9,7 @@ namespace RentaZo.Common
       /// <summary>
       /// Runtime-only state; every field inside is excluded from both binary and XML serialization.
       /// </summary>
+      [NonSerialized]
       public RuntimeInfo RTI;
      
       public class RuntimeInfo
