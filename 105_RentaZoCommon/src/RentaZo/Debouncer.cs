@@ -21,9 +21,8 @@ namespace RentaZo
             public Debouncer(int waiting = 300)
             {
                 this.waiting = waiting;
-                // Runs on a thread-pool thread; with no Idled subscribers the null delegate throws
-                // there.
-                timer = new Timer((x) => { Idled(parameter); });
+                // Runs on a thread-pool thread; with no Idled subscribers nothing is invoked.
+                timer = new Timer((x) => { Idled?.Invoke(parameter); });
             }
 
             public void OnEvent(T parameter = null)
@@ -50,7 +49,7 @@ namespace RentaZo
                 this.waiting = waiting;
                 // Same debounce without a parameter; the handler also runs on a thread-pool
                 // thread.
-                timer = new Timer((x) => { Idled(); });
+                timer = new Timer((x) => { Idled?.Invoke(); });
             }
 
             public void OnEvent()
