@@ -102,6 +102,7 @@ namespace RentaZo
 					Log.WriteVerbose("------------------------------------------");
 					Log.WriteVerbose(processStdOutput.ToString());
 					Log.WriteVerbose("------------------------------------------");
+					myProc.Dispose();
 				}
 			}
 
@@ -109,7 +110,10 @@ namespace RentaZo
 			{
 				if(!string.IsNullOrEmpty(e.Data))
 				{
-					processStdOutput.AppendLine(e.Data);
+					lock(processStdOutput)
+					{
+						processStdOutput.AppendLine(e.Data);
+					}
 				}
 			}
 
