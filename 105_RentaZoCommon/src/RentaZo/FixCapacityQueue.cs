@@ -29,9 +29,9 @@ namespace RentaZo
 
 			public new void Enqueue(T item)
 			{
-				// Only one item is dropped per call, so the count stays at the limit rather than
-				// growing past it.
-				if (this.Count == fixCapacity)
+				// Oldest items are dropped until there is room, so the count stays at the limit rather than
+				// growing past it, even after the limit is lowered.
+				while (this.Count >= fixCapacity)
 				{
 					this.Dequeue();
 				}
