@@ -71,7 +71,7 @@ namespace RentaZo.Project
 		public AnalysisInfo Clone()
 		{
 			// Each entry is a struct, so assigning it copies it; the Clone calls copy the same
-			// fields but leave Percent at zero in the result.
+			// fields, Percent included.
 			AnalysisInfo res = new AnalysisInfo();
 			res.TMCorpusGuid = this.TMCorpusGuid;
 			res.Name = this.Name;
@@ -221,6 +221,7 @@ namespace RentaZo.Project
 				res.SourceCharCount = this.SourceCharCount;
 				res.SourceNonAsianWordCount = this.SourceNonAsianWordCount;
 				res.SourceWordCount = this.SourceWordCount;
+				res.Percent = this.Percent;
 				return res;
 			}
 
