@@ -55,9 +55,11 @@ namespace RentaZo.Common {
 		    bool doPseudoLocalization;
 		    if (bool.TryParse(pseudoLocalization, out doPseudoLocalization) && doPseudoLocalization) {
                 // The Contains check keeps repeated calls from adding "sq" twice. The check and
-                // the Add are not locked together.
-                if (!supportedGuiLangs.Contains("sq")) {
-                    supportedGuiLangs.Add("sq");
+                // the Add are locked together.
+                lock (supportedGuiLangs) {
+                    if (!supportedGuiLangs.Contains("sq")) {
+                        supportedGuiLangs.Add("sq");
+                    }
                 }
             }
             return supportedGuiLangs;
