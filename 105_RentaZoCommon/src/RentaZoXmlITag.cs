@@ -32,7 +32,7 @@ namespace RentaZo.Common
         }
 
         /// <summary>
-        /// Same output as ToString, except that a null value is written as an empty quoted string.
+        /// Same output as ToString; a null value is written as an empty quoted string.
         /// </summary>
         public void WriteToStream(System.IO.StreamWriter writer)
         {
@@ -64,8 +64,8 @@ namespace RentaZo.Common
                 result.Append(" " + attr.Name);
                 result.Append("=");
                 char quote = '\"';
-                // Unlike WriteToStream, this throws when an attribute value is null.
-                if (attr.Value.Contains("\"")) quote = '\'';
+                // As in WriteToStream, a null attribute value is written as an empty quoted string.
+                if (attr.Value != null && attr.Value.Contains("\"")) quote = '\'';
                 result.Append(quote);
                 result.Append(attr.Value);
                 result.Append(quote);
