@@ -1011,6 +1011,7 @@ namespace RentaZo.Common
         /// </summary>
         private StateResult StateCDATA(char c)
         {
+            safebuffer.Append(c);
             if (c == 'C')
             {
                 currentState = StateCDATAc;
@@ -1043,6 +1044,7 @@ namespace RentaZo.Common
 
         private StateResult StateCDATAc(char c)
         {
+            safebuffer.Append(c);
             if (c == 'D')
             {
                 currentState = StateCDATAcd;
@@ -1059,6 +1061,7 @@ namespace RentaZo.Common
 
         private StateResult StateCDATAcd(char c)
         {
+            safebuffer.Append(c);
             if (c == 'A')
             {
                 currentStateIsStateBase = false;
@@ -1075,6 +1078,7 @@ namespace RentaZo.Common
 
         private StateResult StateCDATAcda(char c)
         {
+            safebuffer.Append(c);
             if (c == 'T')
             {
                 currentState = StateCDATAcdat;
@@ -1091,6 +1095,7 @@ namespace RentaZo.Common
 
         private StateResult StateCDATAcdat(char c)
         {
+            safebuffer.Append(c);
             if (c == 'A')
             {
                 currentState = StateCDATAcdata;
@@ -1107,6 +1112,7 @@ namespace RentaZo.Common
 
         private StateResult StateCDATAcdata(char c)
         {
+            safebuffer.Append(c);
             if (c == '[')
             {
                 currentState = StateCDATAcdatai;
@@ -1126,6 +1132,7 @@ namespace RentaZo.Common
         /// </summary>
         private StateResult StateCDATAcdatai(char c)
         {
+            safebuffer.Append(c);
             valuestate = RentaZoXmlReaderStates.scdata;
             currentStateIsStateBase = false;
             if (c == ']')
@@ -1138,6 +1145,7 @@ namespace RentaZo.Common
 
         private StateResult StateCDATAcdataii(char c)
         {
+            safebuffer.Append(c);
             currentStateIsStateBase = false;
             if (c == ']')
             {
@@ -1157,6 +1165,7 @@ namespace RentaZo.Common
         /// </summary>
         private StateResult StateCDATAcdataiii(char c)
         {
+            safebuffer.Append(c);
             if (c == '>')
             {
                 currentState = StateBase;
@@ -1180,6 +1189,7 @@ namespace RentaZo.Common
 
         private StateResult StateIFi(char c)
         {
+            safebuffer.Append(c);
             if (c == 'f' || c == 'F')
             {
                 currentState = StateIFif;
@@ -1200,6 +1210,7 @@ namespace RentaZo.Common
         /// </summary>
         private StateResult StateIFif(char c)
         {
+            safebuffer.Append(c);
             valuestate = RentaZoXmlReaderStates.sconditionalcomment;
             currentStateIsStateBase = false;
             if (c == ']')
@@ -1212,6 +1223,7 @@ namespace RentaZo.Common
 
         private StateResult StateIFifi(char c)
         {
+            safebuffer.Append(c);
             if (c == '>')
             {
                 currentState = StateBase;
@@ -1235,6 +1247,7 @@ namespace RentaZo.Common
 
         private StateResult StateENDIFe(char c)
         {
+            safebuffer.Append(c);
 
             if (c == 'n' || c == 'N')
             {
@@ -1252,6 +1265,7 @@ namespace RentaZo.Common
 
         private StateResult StateENDIFen(char c)
         {
+            safebuffer.Append(c);
             if (c == 'd' || c == 'D')
             {
                 currentState = StateENDIFend;
@@ -1268,6 +1282,7 @@ namespace RentaZo.Common
 
         private StateResult StateENDIFend(char c)
         {
+            safebuffer.Append(c);
             if (c == 'i' || c == 'I')
             {
                 currentState = StateENDIFendi;
@@ -1284,6 +1299,7 @@ namespace RentaZo.Common
 
         private StateResult StateENDIFendi(char c)
         {
+            safebuffer.Append(c);
             if (c == 'f' || c == 'F')
             {
                 currentState = StateENDIFendif;
@@ -1303,6 +1319,7 @@ namespace RentaZo.Common
         /// </summary>
         private StateResult StateENDIFendif(char c)
         {
+            safebuffer.Append(c);
             valuestate = RentaZoXmlReaderStates.sconditionalcomment;
             currentStateIsStateBase = false;
             if (c == ']')
@@ -1315,6 +1332,7 @@ namespace RentaZo.Common
 
         private StateResult StateENDIFendifi(char c)
         {
+            safebuffer.Append(c);
             if (c == '>')
             {
                 currentState = StateBase;
@@ -1391,7 +1409,6 @@ namespace RentaZo.Common
             {
                 currentState = State030;
                 currentStateIsStateBase = false;
-                safebuffer.Append(c);
                 return StateResult.Ready;
             }
             else if (!IsValidNameStartChar(c))
@@ -1463,7 +1480,6 @@ namespace RentaZo.Common
             {
                 currentState = State050;
                 currentStateIsStateBase = false;
-                safebuffer.Append(c);
                 return StateResult.Ready;
             }
             else
@@ -3103,7 +3119,7 @@ namespace RentaZo.Common
                 }
                 try
                 {
-                    while (!reader.EOF && reader.Position < 1500)
+                    while (reader.Position < 1500)
                     {
                         if (reader.State == RentaZoXmlReaderStates.stag)
                         {
@@ -3132,6 +3148,10 @@ namespace RentaZo.Common
                                     }
                                 }
                             }
+                        }
+                        if (reader.EOF)
+                        {
+                            return nslist;
                         }
                         // A state still running after 1500 characters ends the scan with what was
                         // found so far.
