@@ -242,6 +242,7 @@ namespace RentaZo.Common.ResFx
         {
             // The sample ends after sampleLines newlines, at end of input, or once all three
             // scores are -1.
+            this.sr = sr;
             linesRead = 0;
             char c;
             int tabS = 1, commaS = 1, semicolonS = 1;
