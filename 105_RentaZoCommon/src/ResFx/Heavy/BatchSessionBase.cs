@@ -105,6 +105,7 @@ namespace RentaZo.Common.ResFx.Heavy
 			// resourceType is set only by Register, so a session that was never registered passes
 			// the default type here.
 			GlobalHrLifecycleManagerService.DisposeUnregisterResourceSafe(Guid, resourceType);
+			((ILifecycleManagedDisposable)this).DisposeDirect();
 		}
 
 		protected void Register(HeavyResourceTypes resourceType, LifecycleManagedResourceTag tag, string relatedResourceName)
