@@ -165,6 +165,15 @@ namespace RentaZo.Common.ResFx.Heavy.Manager
             if (info == null)
                 registry.ThrowResourceNotFoundException(resourceGuid);
 
+            if ( newName.Length == 0 ||
+                    newName.HasInvalidCharsOrReservedNames() )
+            {
+                throw new UserException(
+                    ExceptionMessageSources.ResourceData,
+                    "Resource.InvalidName"
+                    );
+            }
+
             if (registry.ResourceWithNameExists(newName))
             {
                 registry.ThrowResourceAllreadyExistsException();
