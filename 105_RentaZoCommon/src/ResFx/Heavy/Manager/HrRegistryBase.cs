@@ -167,12 +167,12 @@ namespace RentaZo.Common.ResFx.Heavy.Manager
         #region Remove
 
         /// <summary>
-        /// Unlike the batch overload, this does not invalidate the removed entry.
+        /// Like the batch overload, this invalidates the removed entry.
         /// </summary>
         public void Remove(Guid resourceGuid)
         {
             using (new WriteLockScope(collectionLock, LockTimeout))
-                InfoCollection.Remove(resourceGuid);
+                InfoCollection.Remove(resourceGuid)?.Invalidate();
         }
 
         public void Remove(IEnumerable<System.Guid> resourceGuids)
