@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Threading;
 
 namespace RentaZo.Common.ResFx
 {
@@ -21,9 +22,9 @@ namespace RentaZo.Common.ResFx
         {
             get
             {
-                // Lazy creation without a lock; two threads calling at the same moment can each
-                // build their own instance.
-                if (_instance == null) _instance = new HeavyResourceUsageStatus();
+                // Lazy creation without a lock; if two threads race, only the first instance
+                // published is kept and both get that one.
+                if (_instance == null) Interlocked.CompareExchange(ref _instance, new HeavyResourceUsageStatus(), null);
                 return _instance;
             }
         }
