@@ -91,6 +91,7 @@ namespace RentaZo.Common.ResFx.Legacy
                     // lookup is retried for each ref of that server.
                     if (!this.resourceInfos.TryGetValue(resourceRef.Url, out list_of_resource_infos_of_the_url)) {
                         // this can not happen!
+                        last_lcase_url = null;
                         continue;
                     }
                 }
