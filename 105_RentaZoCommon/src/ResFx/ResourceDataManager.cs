@@ -193,10 +193,14 @@ namespace RentaZo.Common.ResFx
         public void CloseAllOpenResources()
         {
             // The keys are copied first because CloseResource removes entries, and removing from a
-            // dictionary while enumerating it would throw. The copy is made outside the dictionary
+            // dictionary while enumerating it would throw. The copy is made inside the dictionary
             // lock.
-            ResourceDataKey[] keys = new ResourceDataKey[this.dataInfos.Count];
-            this.dataInfos.Keys.CopyTo(keys, 0);
+            ResourceDataKey[] keys;
+            lock (this.dataInfos)
+            {
+                keys = new ResourceDataKey[this.dataInfos.Count];
+                this.dataInfos.Keys.CopyTo(keys, 0);
+            }
             for (int i = 0; i < keys.Length; i++)
                     this.CloseResource(keys[i].Guid, keys[i].Url);
         }
