@@ -230,7 +230,7 @@ namespace RentaZo.Common.ResFx
                 ResourceManager.Instance.ThrowResourceAlreadyExists(this.ResourceType.Name, newResInfo);
 
             if (!File.Exists(currentResInfo.Path))
-                ResourceManager.Instance.ThrowResourceMissingException(this.ResourceType.Name, newResInfo, null);
+                ResourceManager.Instance.ThrowResourceMissingException(this.ResourceType.Name, currentResInfo, null);
 
             IOHelper.EnsureDirExistsForFile(newPath);
 
