@@ -210,12 +210,15 @@ namespace RentaZo.Common.ResFx
 							onResourceNoLongerAvailable(resources[i].ObjectId, i);
 							
 							ResourceErrorInfo errorInfo;
-							// Rethrowing here leaves resources[i] in the list even though it has
-							// already been closed.
+							// Before rethrowing, resources[i] is taken out of the list, because it
+							// has already been closed.
 							if(handleExceptionOnOpenGet(ex, resources[i].ResourceRef, resources[i].ObjectId, out errorInfo))
 								resourceErrors.Add(errorInfo);
 							else
+							{
+								resources.RemoveAt(i);
 								throw;
+							}
 							
 							// Exclude the resource from further processing from above. (Tell
 							// the re-open loop below.)
