@@ -254,9 +254,9 @@ namespace RentaZo.Common.ResFx
 		/// </summary>
 		public bool IsDataAvailable()
 		{
-			// A remote resource counts as available once a file name is set. A null file name is
-			// not equal to the empty string, so it also counts as available.
-			return IsLocal() || FileName != "";
+			// A remote resource counts as available once a file name is set. A null or empty file
+			// name means it is not available.
+			return IsLocal() || !string.IsNullOrEmpty(FileName);
 		}
 		/// <summary>
 		/// Whether the resource is restricted only to One project or not.
