@@ -496,7 +496,7 @@ namespace RentaZo.Common.ResFx
                 if (resInfWithLang != null && resInfWithLang.LanguageCode != ((ResourceInfoWithLang)resourceInfo).LanguageCode && ((ResourceInfoWithLang)resourceInfo).LanguageCode != null)
                     throw new ArgumentException("The language can not be changed.");
 
-                ResourceInfoWithLangPair resInfWithLangPair = resourceInfo as ResourceInfoWithLangPair;
+                ResourceInfoWithLangPair resInfWithLangPair = reggedResourceInfo as ResourceInfoWithLangPair;
                 if (resInfWithLangPair != null)
                 {
                     if (resInfWithLangPair.SourceLanguageCode != ((ResourceInfoWithLangPair)resourceInfo).SourceLanguageCode || resInfWithLangPair.TargetLanguageCode != ((ResourceInfoWithLangPair)resourceInfo).TargetLanguageCode)
