@@ -116,7 +116,7 @@ namespace RentaZo.Common.ResFx
 			{
 				// The index advances only when nothing is removed, because RemoveAt shifts the
 				// later items down.
-				if (match((T)List[i]))
+				if (List[i] is T && match((T)List[i]))
 					RemoveAt(i);
 				else
 					i++;
