@@ -186,9 +186,8 @@ namespace RentaZo.Common.ResFx
 
 		public override int GetHashCode()
 		{
-			// The hash comes from object identity, so two equal references usually hash
-			// differently and hash-based lookups by value will miss.
-			return base.GetHashCode();		
+			// The hash comes from Url and Guid, matching Equals.
+			return Guid.GetHashCode() ^ (Url == null ? 0 : Url.GetHashCode());
 		}
 
 		public ResourceRef Clone()
