@@ -73,12 +73,13 @@ namespace RentaZo.Common.ResFx
 		/// </summary>
 		public bool RemoveIfContained(Guid resourceGuid)
 		{
+			bool removed = false;
 			foreach (List<Guid> idsList in this.internalList.Values)
 			{
 				if (idsList.Remove(resourceGuid))
-					return true;
+					removed = true;
 			}
-			return false;
+			return removed;
 		}
 		public IEnumerable<String> GetResourceTypes()
 		{
