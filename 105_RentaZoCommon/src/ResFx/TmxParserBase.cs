@@ -166,43 +166,43 @@ namespace RentaZo.Common.ResFx
 								// steps past it, and skip() below then finishes the element.
 								reader.Read();
 								tmName = reader.Value;
-								reader.Read();
+								if (reader.NodeType != XmlNodeType.EndElement) reader.Read();
 								break;
 
 							case "defclient":
 								reader.Read();
 								tmxMetaClient = reader.Value;
-								reader.Read();
+								if (reader.NodeType != XmlNodeType.EndElement) reader.Read();
 								break;
 
 							case "defproject":
 								reader.Read();
 								tmxMetaProject = reader.Value;
-								reader.Read();
+								if (reader.NodeType != XmlNodeType.EndElement) reader.Read();
 								break;
 
 							case "defdomain":
 								reader.Read();
 								tmxMetaDomain = reader.Value;
-								reader.Read();
+								if (reader.NodeType != XmlNodeType.EndElement) reader.Read();
 								break;
 
 							case "defsubject":
 								reader.Read();
 								tmxMetaSubject = reader.Value;
-								reader.Read();
+								if (reader.NodeType != XmlNodeType.EndElement) reader.Read();
 								break;
 
 							case "description":
 								reader.Read();
 								tmxMetaDescription = reader.Value;
-								reader.Read();
+								if (reader.NodeType != XmlNodeType.EndElement) reader.Read();
 								break;
 
 							case "targetlang":
 								reader.Read();
 								tmxTargetLang = reader.Value;
-								reader.Read();
+								if (reader.NodeType != XmlNodeType.EndElement) reader.Read();
 								break;
 
 							default:
@@ -302,6 +302,7 @@ namespace RentaZo.Common.ResFx
 			}
 			// scan the whole opening tag
 			StringBuilder tag = new StringBuilder( line );
+			tag.Append( '\n' );
 			int c = tr.Read();
 			while (c != -1)
 			{
@@ -330,7 +331,7 @@ namespace RentaZo.Common.ResFx
 			//matches srclang="value" definitions
 			Regex srcLangRegex = new Regex(@"srclang[ \t\n\r]*=[ \t\n\r]*[""']([^""']+)[""']");
 			//matches :lang="value" and " lang="value" definitions
-			Regex langRegex = new Regex(@"[ :]lang[ \t\n\r]*=[ \t\n\r]*[""']([^""']+)[""']");
+			Regex langRegex = new Regex(@"[ \t\n\r:]lang[ \t\n\r]*=[ \t\n\r]*[""']([^""']+)[""']");
 			#endregion
 
 			using (StreamReader tr = new StreamReader(File.OpenRead(tempName)))
@@ -377,7 +378,7 @@ namespace RentaZo.Common.ResFx
 							}
 						}
 
-						// The leading space or colon in the pattern means both lang and xml:lang
+						// The leading whitespace or colon in the pattern means both lang and xml:lang
 						// match, but srclang does not.
 						MatchCollection mCol = langRegex.Matches(line);
 						foreach (Match m in mCol)
