@@ -370,6 +370,8 @@ namespace RentaZo.Common
 								// before the run is deleted.
 								textBox.SelectionProtected = false;
 								textBox.SelectedText = "";
+								start = -1;
+								pos = -1;
 								break;
 							}
 							else
