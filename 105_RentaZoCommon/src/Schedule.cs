@@ -34,9 +34,8 @@ namespace RentaZo.Common
 
 		public static Schedule CreateDaily(DateTime time, byte recurFrequency)
 		{
-			// A byte is never below zero, so only the upper bound is enforced; zero passes despite
-			// the message saying 1.
-			if (recurFrequency < 0 || recurFrequency > 250)
+			// Both bounds are enforced so that the value stays between 1 and 250.
+			if (recurFrequency < 1 || recurFrequency > 250)
 				throw new ArgumentOutOfRangeException("recurFrequency", "Recurrence must be between 1 and 250.");
 
 			return new Schedule
@@ -49,7 +48,7 @@ namespace RentaZo.Common
 
 		public static Schedule CreateWeekly(DateTime time, byte recurFrequency, byte[] days)
 		{
-			if (recurFrequency < 0 || recurFrequency > 250)
+			if (recurFrequency < 1 || recurFrequency > 250)
 				throw new ArgumentOutOfRangeException("recurFrequency", "Recurrence must be between 1 and 250.");
 
 			if (days == null)
