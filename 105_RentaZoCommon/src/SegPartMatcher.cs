@@ -57,6 +57,7 @@ namespace RentaZo.Common
 					trgParts[ trgIndex ].PartID = markX;
 					if( trgIndex == trgParts.Length - 1 )
 					{
+						trgIndex++;
 						break;
 					}
 					if( trgParts[ trgIndex++ ].HasFollowingObject )
