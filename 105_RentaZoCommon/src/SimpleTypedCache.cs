@@ -87,11 +87,17 @@ namespace RentaZo.Common
 			// updates.
 			if (!Monitor.TryEnter(syncRoot))
 				return;
-			// The updater replaces data by reference; if it throws, the lock is never released and
-			// lastUpdate is not advanced, so later updates are skipped.
-			updater(ref data);
-			lastUpdate = DateTime.UtcNow;
-			Monitor.Exit(syncRoot);
+			// The updater replaces data by reference; if it throws, the lock is still released and
+			// lastUpdate is not advanced, so a later read tries the update again.
+			try
+			{
+				updater(ref data);
+				lastUpdate = DateTime.UtcNow;
+			}
+			finally
+			{
+				Monitor.Exit(syncRoot);
+			}
 		}
 	}
 }
