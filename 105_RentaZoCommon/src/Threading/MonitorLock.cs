@@ -8,11 +8,10 @@ namespace RentaZo.Common.Threading
 	public class MonitorLock : MonitoredLockBase
 	{
 		/// <summary>
-		/// This counter is per thread and shared by every MonitorLock instance, so it counts nested
-		/// enters on the calling thread.
+		/// This counter is per thread and per MonitorLock instance, so it counts nested
+		/// enters of this lock on the calling thread.
 		/// </summary>
-		[ThreadStatic]
-		private static int lockCountForThread;
+		private readonly ThreadLocal<int> lockCountForThread = new ThreadLocal<int>();
 
 		public MonitorLock(string lockName) : base(lockName)
 		{
@@ -27,7 +26,7 @@ namespace RentaZo.Common.Threading
 			}
 			// The counter changes only while monitoring is on, and HandleLockChange reads it to
 			// choose between recording the entry and removing it.
-			lockCountForThread++;
+			lockCountForThread.Value++;
 			LockMonitor.LockMonitor.Instance.HandleLockChange(this, LockOperation.Acquire, callerName);
 		}
 
@@ -38,10 +37,10 @@ namespace RentaZo.Common.Threading
 			{
 				return;
 			}
-			lockCountForThread--;
+			lockCountForThread.Value--;
 			LockMonitor.LockMonitor.Instance.HandleLockChange(this, LockOperation.Release, callerName);
 		}
 
-		public override bool IsLockHeldByThread() => lockCountForThread != 0;
+		public override bool IsLockHeldByThread() => lockCountForThread.Value != 0;
 	}
 }
