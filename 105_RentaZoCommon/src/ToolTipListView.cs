@@ -116,7 +116,6 @@ namespace RentaZo.Common
 		private void ToolTipListView_Load(object sender, EventArgs e)
 		{
 			InitColumns();
-			list.SelectedIndexChanged += new EventHandler(list_SelectedIndexChanged);
 			list.Layout += new LayoutEventHandler(list_Layout);
 			list.Resize += new EventHandler(list_Resize);
 			// Sizes the last column straight away, before any real layout or resize event has
@@ -283,7 +282,7 @@ namespace RentaZo.Common
 		{
 			// Enough to hover, display tooltip
 			this.toolTip.Active = true;
-			this.toolTip.SetToolTip(this.list, this.lastItem.Tag.ToString());
+			this.toolTip.SetToolTip(this.list, Convert.ToString(this.lastItem.Tag));
 			// Stop the timer
 			this.timer.Enabled = false;
 		}
