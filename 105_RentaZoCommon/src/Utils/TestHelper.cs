@@ -21,7 +21,7 @@ namespace RentaZo.Common.Utils
 		/// <param name="c2">Second collection to compare.</param>
 		/// <returns>True if the two references are both null, or if
 		/// the collections have the same number of items and every item
-		/// in c1 is also in c2.</returns>
+		/// in c1 is also in c2 the same number of times.</returns>
 		public static bool CollectionsAreEquivalent<ItemType>(ICollection<ItemType> c1, ICollection<ItemType> c2)
 		{
 			// Two nulls count as equivalent, but exactly one null does not.
@@ -35,12 +35,12 @@ namespace RentaZo.Common.Utils
 			if (c1.Count != c2.Count)
 				return false;
 
-			// Only checks that c2 contains each item of c1. With equal counts, duplicates can fool
-			// it. Example: {a, a, b} and {a, b, b} both have 3 items, and every item of the first
-			// is in the second, so the method returns true.
+			// Removes each item of c1 from a copy of c2, so duplicates must match in number.
+			// Example: {a, a, b} and {a, b, b} both have 3 items, but the second a is not found.
+			List<ItemType> remaining = new List<ItemType>(c2);
 			foreach (ItemType item in c1)
 			{
-				if (!c2.Contains(item))
+				if (!remaining.Remove(item))
 					return false;
 			}
 
