@@ -24,6 +24,7 @@ namespace RentaZo.Common.WCFCommunication
 		#region Constructor & Destructor
 		public ParameterEncryptor(RSAParameters serverPublicKey)
 		{
+			this.ServerPublicKey = serverPublicKey;
 			this.rsaProvider = new RSACryptoServiceProvider();
 			this.rsaProvider.ImportParameters(serverPublicKey);
 		}
