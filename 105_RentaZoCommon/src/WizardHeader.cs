@@ -57,6 +57,7 @@ namespace RentaZo.Common
 				this.fontTitle.Dispose();
 				this.fontMessage.Dispose();
 				this.brush.Dispose();
+				this.brushBg.Dispose();
 			}
 			base.Dispose(disposing);
 		}
@@ -92,7 +93,8 @@ namespace RentaZo.Common
 		{
 			set
 			{
-				// Each call replaces the brush without disposing the previous one.
+				// Each call disposes the previous brush before replacing it.
+				this.brush.Dispose();
 				this.brush = new SolidBrush( value );
 				this.Invalidate();
 			}
@@ -100,6 +102,7 @@ namespace RentaZo.Common
 
 		protected override void OnResize(EventArgs e)
 		{
+			base.OnResize(e);
 			this.Invalidate();
 		}
 
@@ -110,7 +113,7 @@ namespace RentaZo.Common
 			// Stops 2 pixels short of the bottom so the horizontal line placed there stays
 			// visible.
 			g.FillRectangle( this.brushBg, 
-				new Rectangle( 0, 0, this.Width - this.bgImage.Width, 
+				new Rectangle( 0, 0, this.Width - 250, 
 					this.Height - 2 ) );
 			Rectangle destRect = new Rectangle(this.Width - 250, 0, 250, this.Height);
 			// Source height is scaled by image width over 250 so the picture keeps its aspect
