@@ -33,7 +33,16 @@ namespace IxviRix
         /// <summary>
         /// Each access creates a new Bitmap from the resource.
         /// </summary>
-        public override Image SmallIcon => new Bitmap(Resources.iconsmall);
+        public override Image SmallIcon
+        {
+            get
+            {
+                using (var resourceIcon = Resources.iconsmall)
+                {
+                    return new Bitmap(resourceIcon);
+                }
+            }
+        }
 
         public override bool SupportsFuzzyCorrection => true;
 
