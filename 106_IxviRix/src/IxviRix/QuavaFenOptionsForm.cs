@@ -233,11 +233,11 @@ namespace IxviRix
                         }
                     }
                 }
-                // Rows with no stored entry keep a null tags Value, so the ToString call here
-                // throws for them. This also needs SelectedLanguagesAndFormatting to be non-null,
-                // although the block above checks it for null.
+                // Rows with no stored entry keep a null tags Value and are skipped here, as are
+                // all rows when SelectedLanguagesAndFormatting is null.
                 foreach (DataGridViewRow row in langPairsToTemplate.Rows)
                 {
+                    if (row.Cells[2].Value == null || Options.GeneralSettings.SelectedLanguagesAndFormatting == null) continue;
                     var formattingOptionNextSetting = row.Cells[2].Value.ToString();
                     formattingOptionNextSetting = LocalizationHelper.Instance.MatchResourceStringToRealValueString(formattingOptionNextSetting);
                     // The Contains check keeps the list from gaining duplicates of entries that
@@ -380,6 +380,7 @@ namespace IxviRix
 
                         QuavaFenMessageBox customTxtBox = new QuavaFenMessageBox(caption, title, msg);
                         var dialogResult = customTxtBox.ShowDialog();
+                        customTxtBox.Dispose();
                         btnOK.Enabled = false;
                     }
                     else
@@ -427,10 +428,11 @@ namespace IxviRix
                         }
 
                         // Fresh results default to the first template and the "All" tag option.
-                        // Items[0] throws if a pair comes with no templates.
+                        // A pair with no templates keeps an empty template cell.
                         for (int i = 0; i < langPairsToTemplate.Rows.Count; i++)
                         {
-                            (langPairsToTemplate.Rows[i].Cells[1] as DataGridViewComboBoxCell).Value = (langPairsToTemplate.Rows[i].Cells[1] as DataGridViewComboBoxCell).Items[0].ToString();
+                            if ((langPairsToTemplate.Rows[i].Cells[1] as DataGridViewComboBoxCell).Items.Count > 0)
+                                (langPairsToTemplate.Rows[i].Cells[1] as DataGridViewComboBoxCell).Value = (langPairsToTemplate.Rows[i].Cells[1] as DataGridViewComboBoxCell).Items[0].ToString();
                             (langPairsToTemplate.Rows[i].Cells[2] as DataGridViewComboBoxCell).Value = LocalizationHelper.Instance.GetResourceString("TagsAndFormattingOptionAll");
                         }
                     }
@@ -589,8 +591,8 @@ namespace IxviRix
                 // Entering edit mode clears the token and grid and disables validation, so stale
                 // results cannot be saved against a changed endpoint.
                 btnEditAPIEndpoint.Text = LocalizationHelper.Instance.GetResourceString("btnEditAPIEndpoint2");
-                btnOK.Enabled = false;
                 langPairsToTemplate.Rows.Clear();
+                btnOK.Enabled = false;
                 tbPassword.Text = "";
                 tbAPIEndpoint.Enabled = true;
                 tbPassword.Enabled = false;
