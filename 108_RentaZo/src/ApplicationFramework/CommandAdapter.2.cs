@@ -452,7 +452,7 @@ namespace RentaZo.ApplicationFramework.Legacy
 			if (this.dropDownElements.Any() && commandDropdownLowerTooltip != String.Format("{0}.DropDown.LowerTooltip", resPrefix))
 			{
 				this.barItem.DropDownSuperTip = new DevExpress.Utils.SuperToolTip();
-				tooltip.AllowHtmlText = DevExpress.Utils.DefaultBoolean.True;
+				this.barItem.DropDownSuperTip.AllowHtmlText = DevExpress.Utils.DefaultBoolean.True;
 				this.barItem.DropDownSuperTip.Items.AddTitle(commandCaption);
 				this.barItem.DropDownSuperTip.Items.Add(commandDropdownLowerTooltip);
 			}
@@ -758,7 +758,8 @@ namespace RentaZo.ApplicationFramework.Legacy
 				// sits on.
 				using (Stream imageStream = resourceAssembly.GetManifestResourceStream(String.Format("RentaZo.Controls.Resources.Commands.ApplicationMenu.{0}", imageFileName)))
 					if (imageStream != null)
-						return Image.FromStream(imageStream);
+						using (Image streamImage = Image.FromStream(imageStream))
+							return new Bitmap(streamImage);
 			}
 			return null;
 		}
