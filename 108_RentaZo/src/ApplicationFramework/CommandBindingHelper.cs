@@ -142,7 +142,7 @@ namespace RentaZo.ApplicationFramework
             // hasCommandBinding is always false in that mode.
             if (!string.IsNullOrEmpty(linkText) && uiMode == CommandBindingUIMode.LinkPanel)
             {
-                linkCommandControl.Commands[id].SetCaptions(menuText, null);
+                linkCommandControl.Commands[id].SetCaptions(linkText, null);
                 if (contextMenuItems.ContainsKey(id))
                     contextMenuItems[id].Text = menuText;
             }
