@@ -285,7 +285,7 @@ namespace RentaZo.ApplicationFramework.Legacy
 				{
 					// Point(int) unpacks x from the low and y from the high 16 bits of lParam;
 					// these are screen coordinates, not client ones.
-					Point pt = new Point((int)m.LParam);
+					Point pt = new Point((int)m.LParam.ToInt64());
 					// The wheel delta is signed, so the high word is cast to short; one notch is
 					// plus or minus 120.
 					short num = (short)CommandControl.HIWORD(m.WParam);
