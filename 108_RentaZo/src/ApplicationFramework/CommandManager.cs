@@ -907,7 +907,7 @@ namespace RentaZo.ApplicationFramework.Legacy
 					{
 						// The first two characters are assumed to be the "m_" prefix used when the
 						// command was registered.
-						string name = item.Name.Substring(2);
+						string name = item.Name.Substring(2).TrimEnd(new char[] { '_' });
                         if (commandTable.Contains(name) && !commandTable[name].IsHidden)
 							willShow = true;
 					}
