@@ -172,11 +172,11 @@ namespace RentaZo.ApplicationFramework.Legacy
 			return executeFromOpenErrorHandlingBlock(() =>
 			{
 				Type documentType = null;
-				// The comparison is ordinal and case-sensitive, so ".XLF" does not match ".xlf".
+				// The comparison is ordinal and ignores case, so ".XLF" matches ".xlf".
 				// The first mapping in table order wins.
 				foreach (DocumentTypeMapping mapping in DocumentTypeMappingTable.Values)
 				{
-					if (mapping.FileExtension == fileExtension)
+					if (string.Equals(mapping.FileExtension, fileExtension, StringComparison.OrdinalIgnoreCase))
 					{
 						documentType = mapping.DocumentType;
 						break;
@@ -240,8 +240,9 @@ namespace RentaZo.ApplicationFramework.Legacy
 				{
 					result = document.OnSaveDocument(filePath);
 				}
-				// The dirty flag is cleared even when OnSaveDocument returns false.
-				document.UpdatedSinceLastSave = false;
+				// The dirty flag is cleared only when OnSaveDocument returns true.
+				if (result)
+					document.UpdatedSinceLastSave = false;
 			}
 			catch (Exception ex)
 			{
