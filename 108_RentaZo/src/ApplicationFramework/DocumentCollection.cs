@@ -73,19 +73,17 @@ namespace RentaZo.ApplicationFramework.Legacy
 		#region Overridden methods
 		protected override void OnInsert(int index, Object value) 
 		{
-			// Accepts only types whose base, or base's base, is Document; Document itself or a
-			// deeper subclass fails this check.
+			// Accepts Document and any type derived from it.
 			Type t = System.Type.GetType("RentaZo.ApplicationFramework.Document");
-            // A value with no base type (object) makes the second BaseType null and throws
-            // NullReferenceException; null value throws too.
-            if (value.GetType().BaseType != t && value.GetType().BaseType.BaseType != t)
+            // A null value fails this check too.
+            if (!(value is Document))
                 throw new System.ArgumentException("value must be of type Document.", "value");
 		}
 
 		protected override void OnRemove(int index, Object value) 
 		{
             Type t = System.Type.GetType("RentaZo.ApplicationFramework.Document");
-            if (value.GetType().BaseType != t  && value.GetType().BaseType.BaseType != t)
+            if (!(value is Document))
                 throw new System.ArgumentException("value must be of type Document.", "value");
 		}
 
@@ -93,7 +91,7 @@ namespace RentaZo.ApplicationFramework.Legacy
 			Object newValue) 
 		{
             Type t = System.Type.GetType("RentaZo.ApplicationFramework.Document");
-            if (newValue.GetType().BaseType != t && newValue.GetType().BaseType.BaseType != t)
+            if (!(newValue is Document))
                 throw new System.ArgumentException("value must be of type Document.", "value");
 		}
 
@@ -104,7 +102,7 @@ namespace RentaZo.ApplicationFramework.Legacy
 		protected override void OnValidate(Object value) 
 		{
             Type t = System.Type.GetType("RentaZo.ApplicationFramework.Document");
-            if (value.GetType().BaseType != t && value.GetType().BaseType.BaseType != t)
+            if (!(value is Document))
                 throw new System.ArgumentException("value must be of type Document.", "value");
 		}
 		#endregion
