@@ -27,14 +27,12 @@ namespace RentaZo.ApplicationFramework.Legacy
 			// sanity checks
 			if(null == documentType || !documentType.IsSubclassOf(Type.GetType("RentaZo.ApplicationFramework.Document")))
 				throw new ArgumentException("Invalid type specified, a Document derived type expected.", "documentType");
-			// Only direct children or grandchildren of DocumentControl pass this check, so a
-			// controller three levels down is rejected even though it derives from
-			// DocumentControl. Type.GetType with a bare name resolves only in this assembly or
+			// Any class derived from DocumentControl, at any depth, passes this check.
+			// Type.GetType with a bare name resolves only in this assembly or
 			// mscorlib.
 			if(null == documentControlType || 
 				(
-					Type.GetType("RentaZo.ApplicationFramework.DocumentControl") != documentControlType.BaseType
-					&& Type.GetType("RentaZo.ApplicationFramework.DocumentControl") != documentControlType.BaseType.BaseType
+					!documentControlType.IsSubclassOf(Type.GetType("RentaZo.ApplicationFramework.DocumentControl"))
 				)
 			   )
 				throw new ArgumentException("Invalid type specified, a DocumentControl derived type expected.", "documentControlType");
