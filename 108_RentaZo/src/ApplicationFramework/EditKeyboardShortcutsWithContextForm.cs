@@ -144,7 +144,7 @@ namespace RentaZo.ApplicationFramework.Legacy
             foreach (ShortcutContextViewModel context in model.ShortcutContexts)
             {
                 sb.Append(WebUtility.HtmlDecode("<tr class=\"category\"><td colspan=\"2\">"));
-                sb.Append(context.Name);
+                sb.Append(WebUtility.HtmlEncode(Convert.ToString(context.Name)));
                 sb.AppendLine(WebUtility.HtmlDecode("</td></tr>"));
                 sb.Append(WebUtility.HtmlDecode("<tr class=\"header\"><td>"));
                 sb.Append(RentaZoResourceManager.Instance.GetString("ShortcutEditor.HTML.Command"));
@@ -154,9 +154,9 @@ namespace RentaZo.ApplicationFramework.Legacy
                 foreach (ShortcutViewModel shortcut in context.Resources)
                 {
                     sb.Append("<tr class=\"data\"><td>");
-                    sb.Append(shortcut.ResourceName);
+                    sb.Append(WebUtility.HtmlEncode(Convert.ToString(shortcut.ResourceName)));
                     sb.Append("</td><td>");
-                    sb.Append(shortcut.ShortcutKey);
+                    sb.Append(WebUtility.HtmlEncode(Convert.ToString(shortcut.ShortcutKey)));
                     sb.AppendLine("</td></tr>");
                 }
             }
