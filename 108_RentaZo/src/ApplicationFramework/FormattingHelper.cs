@@ -94,8 +94,9 @@ namespace RentaZo.ApplicationFramework {
 			newf.Start = start;
 			newf.Length = length;
 
-			// With no formats yet, the new range is stored even when turnon is false.
+			// With no formats yet, the new range is stored only when turnon is true.
 			if (s.CharFormats == null) {
+				if (!turnon) return;
 				s.CharFormats = new CharFormat[1];
 				s.CharFormats[0] = newf;
 				return;
