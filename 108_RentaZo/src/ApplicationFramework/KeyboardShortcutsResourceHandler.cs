@@ -203,7 +203,10 @@ namespace RentaZo.ApplicationFramework
                     Keys modifiers = Keys.None;
                     do
                     {
-                        reader.Read();
+                        if (!reader.Read())
+                        {
+                            break;
+                        }
 
                         if (reader.NodeType == XmlNodeType.Element &&
                             reader.Name == "CommandShortcut")
