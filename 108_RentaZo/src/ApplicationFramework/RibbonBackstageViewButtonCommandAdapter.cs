@@ -87,7 +87,8 @@ namespace RentaZo.ApplicationFramework.Legacy
 				using ( stream )
 				{
 					if ( stream != null )
-						return Image.FromStream( stream );
+						using ( Image image = Image.FromStream( stream ) )
+							return new Bitmap( image );
 				}
 			}
 			return null;
