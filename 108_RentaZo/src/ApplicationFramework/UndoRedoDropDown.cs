@@ -52,7 +52,9 @@ namespace RentaZo.ApplicationFramework.Legacy
 				lbl.MouseMove -= new MouseEventHandler(lbl_MouseMove);
 				lbl.Click -= new EventHandler(lbl_Click);
 				this.Controls.Remove(lbl);
+				Font lblFont = lbl.Font;
 				lbl.Dispose();
+				lblFont.Dispose();
 			}
 			labels.Clear();
 
