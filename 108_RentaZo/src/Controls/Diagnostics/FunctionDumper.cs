@@ -122,6 +122,7 @@ namespace RentaZo.Controls.Diagnostics
             AddMethod(sb, m, param);
 
             //Add the user-defined callers above it
+            if ((nIndex+1) < stackTrace.FrameCount)
             do
             {
                 nIndex++;
