@@ -42,6 +42,9 @@ namespace RentaZo.Controls.FileTypes
         {
         }
 
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
         public static FileTypeManager Instance
         {
             get { return instance; }
@@ -72,7 +75,7 @@ namespace RentaZo.Controls.FileTypes
 
                     SysImages.Icon ico;
 
-                    // Disposing the Icon wrapper releases the shell-allocated handle once it has
+                    // The shell-allocated handle is destroyed once it has
                     // been copied into a bitmap.
                     using (ico = SysImages.Icon.FromHandle(shfi.hIcon))
                     {
@@ -81,6 +84,7 @@ namespace RentaZo.Controls.FileTypes
                         // built it.
                         info.SmallIcon.Freeze();
                     }
+                    DestroyIcon(shfi.hIcon);
 
                     // Same query without SHGFI_SMALLICON returns the normal-size icon.
                     Shell32.SHGetFileInfo(extension, Shell32.FILE_ATTRIBUTE_NORMAL, out shfi, (uint)Marshal.SizeOf(typeof(Shell32.SHFILEINFO)), Shell32.SHGFI_USEFILEATTRIBUTES | Shell32.SHGFI_ICON);
@@ -89,6 +93,7 @@ namespace RentaZo.Controls.FileTypes
                         info.Icon = Imaging.CreateBitmapSourceFromHIcon(ico.Handle, new Int32Rect(0, 0, ico.Width, ico.Height), BitmapSizeOptions.FromEmptyOptions());
                         info.Icon.Freeze();
                     }
+                    DestroyIcon(shfi.hIcon);
 
                     // A file name is built around the extension so the system image list can
                     // resolve its icon.
