@@ -28,6 +28,7 @@ namespace RentaZo.Controls.Legacy
                 Color clr = (this.Focused == true) ? borderFocusColor : borderColor;
                  
                 ControlPaint.DrawBorder(g, r, clr, borderStyle);
+                g.Dispose();
             }
         }
 
