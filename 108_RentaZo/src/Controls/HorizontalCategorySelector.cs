@@ -207,7 +207,7 @@ namespace RentaZo.Controls
             // run this code only for DPI values above 100% which is equivallent to 96 DPI size
             if (dpiX > 96 || dpiY > 96)
             {
-                pnlPosition = item.PictureBox.Bottom + 8; // recalculate the yellow rectangle position for the resized DPI
+                pnlPosition = 4 + item.PictureBox.Height + 8; // recalculate the yellow rectangle position for the resized DPI
             }
 
             // align the navigator icons to LEFT by 4px (default), then set space for each nav icon based on recalculated DPI Width and Height
@@ -263,6 +263,17 @@ namespace RentaZo.Controls
                     }
 
                     this.Controls.Remove(it.PictureBox);
+                    int ix = items.IndexOf(it);
+                    if (ix < selectedItemIndex)
+                        --selectedItemIndex;
+                    else if (ix == selectedItemIndex)
+                        selectedItemIndex = -1;
+                    it.PictureBox.MouseEnter -= new System.EventHandler(this.pb_MouseEnter);
+                    it.PictureBox.MouseLeave -= new System.EventHandler(this.pb_MouseLeave);
+                    it.PictureBox.Click -= new System.EventHandler(this.pb_Click);
+                    it.PictureBox.Dispose();
+                    it.Image.Dispose();
+                    it.ImageActive.Dispose();
                     // Removing from the list inside the foreach is allowed only because the method
                     // returns at once.
                     items.Remove(it);
