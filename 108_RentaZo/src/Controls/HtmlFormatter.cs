@@ -32,7 +32,7 @@ namespace RentaZo.Controls
                 using (StreamWriter writer = new StreamWriter(this.TargetStream, Encoding.UTF8))
                 {
                     writer.Write("<!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.0 Transitional//EN\" \"http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd\">\r\n");
-                    writer.Write("<head>\r\n");
+                    writer.Write("<html>\r\n<head>\r\n");
 
                     writer.Write("<meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\"> ");
                     writer.Write("<style type=\"text/css\">\r\n<!--\r\n");
@@ -53,7 +53,7 @@ namespace RentaZo.Controls
 
                     writer.Write(content);
 
-                    writer.Write("</body>\r\n");
+                    writer.Write("</body>\r\n</html>\r\n");
                 }
             }
 
