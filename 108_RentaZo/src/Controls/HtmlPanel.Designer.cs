@@ -97,10 +97,12 @@ namespace RentaZo.Controls.Legacy
 		public global::System.Threading.Tasks.Task SaveContentAsHtmlFileTask(string path)
 		{
 			var content = wb.DocumentText;
-			return new global::System.Threading.Tasks.Task(new Action(delegate()
+			var task = new global::System.Threading.Tasks.Task(new Action(delegate()
 			{
 				SaveContentAsHtmlFileExecution(path, content);
 			}));
+			task.Start();
+			return task;
 		}
 
 		private void SaveContentAsHtmlFileExecution(string path, string content)
