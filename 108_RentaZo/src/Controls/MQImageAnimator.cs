@@ -22,9 +22,12 @@ namespace RentaZo.Controls
         public static void RegisterImage(Image image)
         {
             // Registration only records the image; animation starts with the first handler.
-            if (animatedImageHandlers.ContainsKey(image) == false)
+            lock (syncRoot)
             {
-                animatedImageHandlers.Add(image, null);
+                if (animatedImageHandlers.ContainsKey(image) == false)
+                {
+                    animatedImageHandlers.Add(image, null);
+                }
             }
         }
 
@@ -37,15 +40,18 @@ namespace RentaZo.Controls
         {
             // Images with live handlers stay registered, so animation is never orphaned by an
             // early unregister.
-            if (animatedImageHandlers.ContainsKey(image) == false)
+            lock (syncRoot)
             {
-                return;
-            }
+                if (animatedImageHandlers.ContainsKey(image) == false)
+                {
+                    return;
+                }
 
-            bool empty = animatedImageHandlers[image] == null;
-            if (empty)
-            {
-                animatedImageHandlers.Remove(image);
+                bool empty = animatedImageHandlers[image] == null;
+                if (empty)
+                {
+                    animatedImageHandlers.Remove(image);
+                }
             }
         }
 
@@ -57,20 +63,23 @@ namespace RentaZo.Controls
         public static void RegisterImageAnimation(Image image, EventHandler eventHandler)
         {
             // Throws KeyNotFoundException if the image was never registered through RegisterImage.
+            bool needCallBeginAnimate;
             lock (syncRoot)
             {
                 EventHandler currentEventHandler = animatedImageHandlers[image];
                 // Only the first handler starts ImageAnimator; later ones are just combined into
                 // the delegate.
-                var needCallBeginAnimate = currentEventHandler == null;
+                needCallBeginAnimate = currentEventHandler == null;
 
                 animatedImageHandlers[image] =
                     currentEventHandler + eventHandler;
+            }
 
-                if (needCallBeginAnimate)
-                {
-                    ImageAnimator.Animate(image, raiseAnimateEventHandlers);
-                }
+            // ImageAnimator raises frame changes under its own lock, and the frame callback takes
+            // syncRoot, so ImageAnimator is called outside syncRoot.
+            if (needCallBeginAnimate)
+            {
+                ImageAnimator.Animate(image, raiseAnimateEventHandlers);
             }
         }
 
@@ -82,9 +91,10 @@ namespace RentaZo.Controls
         /// <exception cref="System.InvalidOperationException"/>
         public static void UnregisterImageAnimation(Image image, EventHandler eventHandler)
         {
+            EventHandler currentEventHandler;
             lock (syncRoot)
             {
-                EventHandler currentEventHandler = animatedImageHandlers[image];
+                currentEventHandler = animatedImageHandlers[image];
                 if (currentEventHandler == null)
                 {
                     // Removing a handler from an image that has none is treated as a caller error.
@@ -94,13 +104,13 @@ namespace RentaZo.Controls
                 currentEventHandler -= eventHandler;
 
                 animatedImageHandlers[image] = currentEventHandler;
+            }
 
-                // Delegate subtraction gives null once the last handler is gone, and that is when
-                // animation stops.
-                if (currentEventHandler == null)
-                {
-                    ImageAnimator.StopAnimate(image, raiseAnimateEventHandlers);
-                }
+            // Delegate subtraction gives null once the last handler is gone, and that is when
+            // animation stops.
+            if (currentEventHandler == null)
+            {
+                ImageAnimator.StopAnimate(image, raiseAnimateEventHandlers);
             }
         }
 
@@ -111,7 +121,11 @@ namespace RentaZo.Controls
         private static void raiseAnimateEventHandlers(object sender, EventArgs args)
         {
             Image image = (Image)sender;
-            EventHandler eventHandler = animatedImageHandlers[image];
+            EventHandler eventHandler;
+            lock (syncRoot)
+            {
+                eventHandler = animatedImageHandlers[image];
+            }
             if (eventHandler != null)
             {
                 ImageAnimator.UpdateFrames();
