@@ -105,6 +105,10 @@ namespace RentaZo.Controls.MailBox.Legacy
 		{
 			if (disposing)
 			{
+				if (!DesignHelper.IsDesigning())
+				{
+					MailBox.Instance.MailBoxStatusChanged -= MailBox_MailBoxStatusChanged;
+				}
 				if (components != null)
 				{
 					components.Dispose();
