@@ -77,7 +77,7 @@ namespace RentaZo.Controls.MailBox
 			lblMsg.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			lblMsg.MouseClick += new MouseEventHandler(pnlText_MouseClick);
 			lblMsg.MouseEnter += new System.EventHandler(MailBoxPopupForm_MouseEnter);
-			lblMsg.MouseHover += new System.EventHandler(MailBoxPopupForm_MouseLeave);
+			lblMsg.MouseLeave += new System.EventHandler(MailBoxPopupForm_MouseLeave);
 			// 
 			// btnClose
 			// 
