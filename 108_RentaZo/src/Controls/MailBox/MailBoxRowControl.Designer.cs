@@ -25,8 +25,9 @@ namespace RentaZo.Controls.MailBox
 
 		private void InitializeComponent()
 		{
+			this.components = new System.ComponentModel.Container();
 			this.lblMessage = new System.Windows.Forms.Label();
-			this.toolTip1 = new System.Windows.Forms.ToolTip();
+			this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
 			this.btnClose = new System.Windows.Forms.Button();
 			this.horizontalLine2 = new RentaZo.Utils.Gui.CommonControls.HorizontalLine();
 			this.SuspendLayout();
