@@ -46,7 +46,8 @@ namespace RentaZo.Controls.MailBox
 				// Each row is 59 px at 96 DPI, scaled to the screen. At 144 DPI the scale is 1.5
 				// and a row is 88 px. Three messages then give a panel of 3*88+2 = 266 and a form
 				// height of 2+20+264+2 = 288.
-				var dpi = pnlMailBox.CreateGraphics().DpiX / 96;
+				float dpi;
+				using (var g = pnlMailBox.CreateGraphics()) { dpi = g.DpiX / 96; }
 				int mailHeight = (int) (dpi * 59);
 				this.pnlMailBox.Height = (MailBox.Instance.UnreadMessageCount * mailHeight) + 2;
 				this.Height = panel1.Location.Y + (pnlMailBox.Location.Y + (MailBox.Instance.UnreadMessageCount * mailHeight)) + (panel1.Location.Y);
@@ -55,7 +56,8 @@ namespace RentaZo.Controls.MailBox
 			else
 			{
 				// With more than four messages, the panel is capped at four rows.
-				var dpi = pnlMailBox.CreateGraphics().DpiX / 96;
+				float dpi;
+				using (var g = pnlMailBox.CreateGraphics()) { dpi = g.DpiX / 96; }
 				int mailHeight = (int)(dpi * 59);
 				this.pnlMailBox.Height = (4 * mailHeight);
 				this.Height = panel1.Location.Y + (pnlMailBox.Location.Y + pnlMailBox.Height) + (panel1.Location.Y);
