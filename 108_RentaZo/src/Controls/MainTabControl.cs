@@ -316,7 +316,11 @@ namespace RentaZo.Controls
 			{
 				if (_documentTabPages.Count >= pageIX)
 				{
-					this.ActiveTabIndex = pageIX;
+					if (_documentTabPages[pageIX-1].Control != null)
+						_documentTabPages[pageIX-1].Control.Visible = true;
+					this.Invalidate();
+					if (TabChanged != null)
+						TabChanged(pageIX);
 					return;
 				}
 				else if (_documentTabPages.Count > 0)
@@ -389,7 +393,7 @@ namespace RentaZo.Controls
 		{
 			if (tpIX == 0)
 			{
-				_mainTabTitle = title;
+				MainTabTitle = title;
 			}
 
 			else
@@ -430,7 +434,7 @@ namespace RentaZo.Controls
 			// Example at 144 dpi: height 26*1.5 = 39, width 201*1.5 = 301, locationY = 39+8 = 47.
 			mainTabHeight = (int)(26f * dpiY/96f);
             mainTabWidth = (int)(201f * dpiX / 96f);
-		    closeImageSize = (int)(closeImageSize * dpiX/96f);
+		    closeImageSize = (int)(18f * dpiX/96f);
 		    mainTabDefaultWidth = (int)(201f * dpiX / 96f);
 
 		    _rMainTab.Width = mainTabWidth + 19;
@@ -512,11 +516,12 @@ namespace RentaZo.Controls
 		{
 			// The menu lists every document, bolds the active one, and ends with a Close All item.
 			// With no documents it is not shown.
-			ContextMenuStripEx cmsc = new ContextMenuStripEx();
 			if (this._documentTabPages.Count <= 0)
 			{
 				return;
 			}
+			ContextMenuStripEx cmsc = new ContextMenuStripEx();
+			Drawing.Font boldFont = null;
 
 			foreach (DocTabPage item in _documentTabPages)
 			{
@@ -527,7 +532,8 @@ namespace RentaZo.Controls
 			    // minus one.
 			    if (_documentTabPages.IndexOf(item) == (ActiveTabIndex - 1))
 			    {
-			        toolStripItem.Font = new Drawing.Font(toolStripItem.Font, Drawing.FontStyle.Bold);
+			        boldFont = new Drawing.Font(toolStripItem.Font, Drawing.FontStyle.Bold);
+			        toolStripItem.Font = boldFont;
 			    }
 			}
 
@@ -535,6 +541,12 @@ namespace RentaZo.Controls
 		    var closeAllSeparator = new ToolStripSeparator();
 		    cmsc.Items.Add(closeAllSeparator);
 		    cmsc.Items.Add(closeAllToolTip, null, ContextMenuCloseAllClicked);
+		    cmsc.Closed += (s, a) => BeginInvoke(new Action(() =>
+		    {
+		        cmsc.Dispose();
+		        if (boldFont != null)
+		            boldFont.Dispose();
+		    }));
 
 			// Anchored at the bottom-right corner of the header's down arrow and opened toward the
 			// lower left.
@@ -558,8 +570,8 @@ namespace RentaZo.Controls
 			if (docTabPage == null) return;
 
 		    // The position is looked up again at click time because pages may have been removed
-		    // while the menu was open. If the page is gone, index equals Count and the setter
-		    // receives Count + 1.
+		    // while the menu was open. If the page is gone, index equals Count and nothing is
+		    // selected.
 		    var index = 0;
 		    foreach (DocTabPage item in _documentTabPages)
 		    {
@@ -567,6 +579,8 @@ namespace RentaZo.Controls
 		            break;
 		        index++;
 		    }
+		    if (index >= _documentTabPages.Count)
+		        return;
 		    
             if(this.ActiveTabIndex != index+1)
                 this.ActiveTabIndex = index+1;
@@ -959,6 +973,7 @@ namespace RentaZo.Controls
 
 		protected override void OnSizeChanged(EventArgs e)
 		{
+			base.OnSizeChanged(e);
 			// Rapid size changes are coalesced by the 200 ms delayer, so layout runs once after
 			// resizing settles.
 			delayer.Delay(this, delegate {
