@@ -48,8 +48,10 @@ namespace RentaZo.Controls
             // The close images are wrapped in new Bitmap objects built from the loaded images, so
             // these two fields are Bitmaps rather than Images. The loaded images themselves are
             // not kept by this class.
-            ImgMainTabClose = new Bitmap(BasicImageProvider.GetImageFromFile("FancyControls", "MainTab-mainTab-close-base.png"));
-            ImgMainTabCloseActive = new Bitmap(BasicImageProvider.GetImageFromFile("FancyControls", "MainTab-mainTab-close-active.png"));
+            using (Image closeBase = BasicImageProvider.GetImageFromFile("FancyControls", "MainTab-mainTab-close-base.png"))
+                ImgMainTabClose = new Bitmap(closeBase);
+            using (Image closeActive = BasicImageProvider.GetImageFromFile("FancyControls", "MainTab-mainTab-close-active.png"))
+                ImgMainTabCloseActive = new Bitmap(closeActive);
 
             ImgDocTabRight = BasicImageProvider.GetImageFromFile("FancyControls", "MainTab-docTabRight.bmp");
             ImgDocTabRightXHover = BasicImageProvider.GetImageFromFile("FancyControls", "MainTab-docTabRightHover.bmp");
