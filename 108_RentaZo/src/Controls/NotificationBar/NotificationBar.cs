@@ -32,6 +32,12 @@ namespace RentaZo.Controls.NotificationBar
                 if (value == null || value.Length == 0)
                     return;
 
+                if (buttons != null)
+                {
+                    foreach (NotificationButton oldButton in buttons)
+                        Controls.Remove(oldButton.Button);
+                }
+
                 buttons = value;
                 updateButtons();
             }
@@ -43,6 +49,13 @@ namespace RentaZo.Controls.NotificationBar
             {
                 if (value == null)
                     return;
+
+                if (text != null)
+                {
+                    Controls.Remove(text.LinkLabel);
+                    Controls.Remove(text.BoldLabel);
+                    Controls.Remove(text.RegularLabel);
+                }
 
                 text = value;
                 // Layout starts again at the left margin on each assignment. Order is link, bold,
