@@ -64,20 +64,28 @@ namespace RentaZo.Controls
 
             // Filling with the parent's color hides the stock tab headers and border, so only the
             // centred title shows.
-            e.Graphics.FillRectangle(new SolidBrush(Parent.BackColor), r);
+            using (var backBrush = new SolidBrush(Parent.BackColor))
+            {
+                e.Graphics.FillRectangle(backBrush, r);
+            }
 
             // Header height is the client height minus the page area and the gap below it, e.g.
             // 100 - 70 - 5 = 25 pixels.
             r.Height = ClientRectangle.Height - DisplayRectangle.Height - (ClientRectangle.Bottom - DisplayRectangle.Bottom);
 
-            var sf = new StringFormat();
-            sf.Alignment = StringAlignment.Center;
-            sf.LineAlignment = StringAlignment.Center;
-            // SelectedIndex is -1 when there are no pages, and indexing TabPages with it would
-            // throw.
-            if (SelectedIndex != -1)
+            using (var sf = new StringFormat())
             {
-                e.Graphics.DrawString(TabPages[SelectedIndex].Text, Font, new SolidBrush(DefaultForeColor), r, sf);
+                sf.Alignment = StringAlignment.Center;
+                sf.LineAlignment = StringAlignment.Center;
+                // SelectedIndex is -1 when there are no pages, and indexing TabPages with it would
+                // throw.
+                if (SelectedIndex != -1)
+                {
+                    using (var foreBrush = new SolidBrush(DefaultForeColor))
+                    {
+                        e.Graphics.DrawString(TabPages[SelectedIndex].Text, Font, foreBrush, r, sf);
+                    }
+                }
             }
         }
 
