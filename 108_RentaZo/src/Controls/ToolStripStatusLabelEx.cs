@@ -13,6 +13,7 @@ namespace RentaZo.Controls
         public ToolStripStatusLabelEx()
         {
             this.InitializeComponent();
+            this.components.Add(this.toolTip);
         }
 
         private readonly System.Windows.Forms.ToolTip toolTip = new System.Windows.Forms.ToolTip();
