@@ -149,6 +149,15 @@ namespace RentaZo.Controls
 
         public void AddCategory(string id, string name, string imgNameBase)
         {
+            if (imgSize == 0)
+            {
+                using (Graphics g = CreateGraphics())
+                {
+                    imgSize = (int)(constImgSize * (g.DpiX / 96));
+                    imgSpacing = (int)(constImgSpacing * (g.DpiX / 96));
+                }
+            }
+
             if (parityCounter % 2 == 0)
             {
                 // Each new pair of columns opens two rows inserted just above the last row, which
@@ -314,7 +323,7 @@ namespace RentaZo.Controls
                     }
                     else
                     {
-                        item.ItemLabel.ForeColor = InactiveForeColor;
+                        item.ItemLabel.ForeColor = (items.IndexOf(item) == selectedItemIndex) ? ForeColor : InactiveForeColor;
                     }
                     break;
                 }
