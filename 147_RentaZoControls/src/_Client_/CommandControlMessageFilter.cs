@@ -50,7 +50,7 @@ namespace RentaZo.Controls._Client_
                 {
                     // LParam packs screen coordinates, x in the low word and y in the high word,
                     // so these are screen points, not client points.
-                    var pos = new Point((int)m.LParam);
+                    var pos = new Point((int)m.LParam.ToInt64());
 
                     // WParam's high word contains the direction (greater than 0 -> away from user)
                     //   but the delta is off.
