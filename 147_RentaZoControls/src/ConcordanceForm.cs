@@ -1390,7 +1390,7 @@ namespace RentaZo.Controls.Legacy
             {
                 // WM_MOUSEWHEEL
 
-                Point pos = new Point((int)m.LParam);
+                Point pos = new Point((int)m.LParam.ToInt64());
                 // The wheel delta is the signed high word of WParam, so it is cast through short;
                 // a plain ushort would turn a downward scroll of -120 into 65416.
                 int zDelta = (short)HIWORD(m.WParam);
