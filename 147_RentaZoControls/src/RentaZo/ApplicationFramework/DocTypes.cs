@@ -236,12 +236,12 @@ namespace RentaZo.ApplicationFramework
             {
                 Type docType = null;
 
-                // The first mapping whose extension matches exactly wins. The comparison is
-                // case-sensitive, so ".XML" does not match ".xml", and the order is the
-                // hashtable's, so duplicate extensions resolve unpredictably.
+                // The first mapping whose extension matches wins. The comparison ignores case, so
+                // ".XML" matches ".xml", and the order is the hashtable's, so duplicate extensions
+                // resolve unpredictably.
                 foreach (DocumentTypeMapping mapping in DocTypeManager.DocumentTypeMappingTable.Values)
                 {
-                    if (mapping.FileExtension == fileExtension)
+                    if (string.Equals(mapping.FileExtension, fileExtension, StringComparison.OrdinalIgnoreCase))
                     {
                         docType = mapping.DocumentType;
                         break;
@@ -313,9 +313,9 @@ namespace RentaZo.ApplicationFramework
                 {
 				    success = document.OnSaveDocument(docPath);
                 }
-				// This line is reached even when OnSaveDocument returns false, so the document is
-				// marked clean after a reported failure too.
-				document.UpdatedSinceLastSave = false;
+				// A failed save leaves the document marked as changed.
+				if (success)
+					document.UpdatedSinceLastSave = false;
 			}
 			catch (Exception ex)
 			{
