@@ -78,32 +78,26 @@ namespace RentaZo.ApplicationFramework
 
         protected override void OnInsert(int index, object value)
         {
-            // Only direct children and grandchildren of Document are accepted; a type three or
-            // more levels below Document is rejected. A null value throws NullReferenceException
-            // here, not ArgumentException.
-            if (value.GetType().BaseType != Type.GetType("RentaZo.ApplicationFramework.Document") &&
-                value.GetType().BaseType.BaseType != Type.GetType("RentaZo.ApplicationFramework.Document"))
+            // Any type derived from Document is accepted, at any depth; a null value is not.
+            if (!(value is Document))
                 throw new ArgumentException("value must be of type Document.", "value");
         }
 
         protected override void OnRemove(int index, object value)
         {
-            if (value.GetType().BaseType != Type.GetType("RentaZo.ApplicationFramework.Document") &&
-                value.GetType().BaseType.BaseType != Type.GetType("RentaZo.ApplicationFramework.Document"))
+            if (!(value is Document))
                 throw new ArgumentException("value must be of type Document.", "value");
         }
 
         protected override void OnSet(int index, object oldValue, object newValue)
         {
-            if (newValue.GetType().BaseType != Type.GetType("RentaZo.ApplicationFramework.Document") &&
-                newValue.GetType().BaseType.BaseType != Type.GetType("RentaZo.ApplicationFramework.Document"))
+            if (!(newValue is Document))
                 throw new ArgumentException("value must be of type Document.", "value");
         }
 
         protected override void OnValidate(object value)
         {
-            if (value.GetType().BaseType != Type.GetType("RentaZo.ApplicationFramework.Document") &&
-                value.GetType().BaseType.BaseType != Type.GetType("RentaZo.ApplicationFramework.Document"))
+            if (!(value is Document))
                 throw new ArgumentException("value must be of type Document.", "value");
         }
     }
