@@ -224,7 +224,7 @@ namespace RentaZo.ApplicationFramework
             foreach (var shortcutContext in this.model.ShortcutContexts)
             {
                 sb.Append(WebUtility.HtmlDecode("<tr class=\"category\"><td colspan=\"2\">"));
-                sb.Append(shortcutContext.Name);
+                sb.Append(WebUtility.HtmlEncode(shortcutContext.Name));
                 sb.AppendLine(WebUtility.HtmlDecode("</td></tr>"));
 
                 sb.Append(WebUtility.HtmlDecode("<tr class=\"header\"><td>"));
@@ -235,9 +235,9 @@ namespace RentaZo.ApplicationFramework
                 foreach (var resource in shortcutContext.Resources)
                 {
                     sb.Append("<tr class=\"data\"><td>");
-                    sb.Append(resource.ResourceName);
+                    sb.Append(WebUtility.HtmlEncode(resource.ResourceName));
                     sb.Append("</td><td>");
-                    sb.Append(resource.ShortcutKey);
+                    sb.Append(WebUtility.HtmlEncode(Convert.ToString(resource.ShortcutKey)));
                     sb.AppendLine("</td></tr>");
                 }
             }
