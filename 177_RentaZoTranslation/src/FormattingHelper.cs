@@ -119,7 +119,11 @@ namespace RentaZo.Translation
 			// modify existing format
 			if (s.CharFormats == null)
 			{
-				// no format -> simple
+				// no format -> simple; turning off leaves the segment without formats
+				if (!turnon)
+				{
+					return;
+				}
 				s.CharFormats = new CharFormat[1];
                 s.CharFormats[0] = newFormat;
 			}
