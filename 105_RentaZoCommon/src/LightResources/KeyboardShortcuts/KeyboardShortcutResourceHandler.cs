@@ -310,7 +310,8 @@ namespace RentaZo.Common.LightResources.KeyboardShortcuts
                     Keys key = Keys.None, modif = Keys.None;
                     do
                     {
-                        reader.Read();
+                        if (!reader.Read())
+                            break;
 
                         if (reader.NodeType == XmlNodeType.Element && reader.Name == "CommandShortcut")
                         {
