@@ -21,7 +21,8 @@ namespace RentaZo.Controls
 				// Color and style are specified by the variables "borderColor"
 				// and "borderStyle".
 				Rectangle r = new Rectangle(0, 0, this.Width, this.Height);
-				ControlPaint.DrawBorder(Graphics.FromHwnd(this.Handle), r, borderColor, borderStyle);
+				using (Graphics g = Graphics.FromHwnd(this.Handle))
+					ControlPaint.DrawBorder(g, r, borderColor, borderStyle);
 			}
 		}
 
