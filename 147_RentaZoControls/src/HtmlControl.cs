@@ -48,7 +48,7 @@ namespace RentaZo.Controls {
 				// stream after rendering.
 				using (StreamWriter writer = new StreamWriter(TargetStream, Encoding.UTF8)) {
 					writer.Write("<!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.0 Transitional//EN\" \"http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd\">\r\n");
-					writer.Write("<head>\r\n");
+					writer.Write("<html>\r\n<head>\r\n");
 					writer.Write("<meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\"> ");
 					writer.Write("<style type=\"text/css\">\r\n<!--\r\n");
 					writer.Write(styleStr);
@@ -59,7 +59,7 @@ namespace RentaZo.Controls {
 					else
 						writer.Write("</head>\r\n<body class='" + bodyClass + "'>\r\n");
 					writer.Write(content);
-					writer.Write("</body>\r\n");
+					writer.Write("</body>\r\n</html>\r\n");
 				}
 			}
 
