@@ -137,16 +137,20 @@ namespace RentaZo.Controls
 			Rectangle tabSpace = new Rectangle(ClientRectangle.Location, ClientRectangle.Size);
 			// Fills the whole control with the parent's colour, covering the stock tab strip.
 			// Parent must be set by the time this paints.
-			e.Graphics.FillRectangle(new SolidBrush(Parent.BackColor), tabSpace);
+			using (SolidBrush backBrush = new SolidBrush(Parent.BackColor))
+				e.Graphics.FillRectangle(backBrush, tabSpace);
 
 			// Header strip height: client 200, display 170 ending at 196 gives 200 - 170 - 4 = 26.
 			tabSpace.Height = ClientSize.Height - DisplayRectangle.Height - (ClientRectangle.Bottom - DisplayRectangle.Bottom);
-			StringFormat tabTitleFormat = new StringFormat();
-            tabTitleFormat.Alignment = StringAlignment.Center;
-            tabTitleFormat.LineAlignment = StringAlignment.Center;
-            // Only the selected page's title is drawn, centred in the strip. With no selection
-            // (-1), the strip stays empty.
-            if(SelectedIndex != -1) e.Graphics.DrawString(TabPages[SelectedIndex].Text, this.Font, new SolidBrush(Control.DefaultForeColor), tabSpace, tabTitleFormat);
+			using (StringFormat tabTitleFormat = new StringFormat())
+			using (SolidBrush titleBrush = new SolidBrush(Control.DefaultForeColor))
+			{
+				tabTitleFormat.Alignment = StringAlignment.Center;
+				tabTitleFormat.LineAlignment = StringAlignment.Center;
+				// Only the selected page's title is drawn, centred in the strip. With no selection
+				// (-1), the strip stays empty.
+				if(SelectedIndex != -1) e.Graphics.DrawString(TabPages[SelectedIndex].Text, this.Font, titleBrush, tabSpace, tabTitleFormat);
+			}
 		}
 
 		protected override void WndProc(ref Message m)
