@@ -104,6 +104,10 @@ namespace RentaZo.Controls.MailBox
 
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing && !DesignHelper.IsDesigning())
+			{
+				MailBox.Instance.MailBoxStatusChanged -= new EventHandler(MailBox_MailBoxStatusChanged);
+			}
 			if (disposing && components != null)
 			{
 				components.Dispose();
