@@ -249,7 +249,7 @@ namespace RentaZo.Controls.MailBox
 			this.lblMsg.TextAlign = ContentAlignment.MiddleCenter;
 			this.lblMsg.MouseClick += new MouseEventHandler(this.pnlText_MouseClick);
 			this.lblMsg.MouseEnter += new EventHandler(this.MailBoxPopupForm_MouseEnter);
-			this.lblMsg.MouseHover += new EventHandler(this.MailBoxPopupForm_MouseLeave);
+			this.lblMsg.MouseLeave += new EventHandler(this.MailBoxPopupForm_MouseLeave);
 			// 
 			// btnClose
 			// 
