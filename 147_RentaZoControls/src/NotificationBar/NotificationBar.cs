@@ -28,6 +28,11 @@ namespace RentaZo.Controls.NotificationBar
                 // Null or empty arrays are ignored, and the previous buttons stay.
                 if (value == null || value.Length <= 0)
                     return;
+                if (this.buttons != null)
+                {
+                    foreach (NotificationButton oldButton in this.buttons)
+                        this.Controls.Remove(oldButton.Button);
+                }
                 this.buttons = value;
                 this.updateButtons();
             }
@@ -44,6 +49,12 @@ namespace RentaZo.Controls.NotificationBar
             {
                 if (value == null)
                     return;
+                if (this.text != null)
+                {
+                    this.Controls.Remove(text.LinkLabel);
+                    this.Controls.Remove(text.BoldLabel);
+                    this.Controls.Remove(text.RegularLabel);
+                }
                 this.text = value;
                 // Layout starts again at x = 20 each time text is assigned. Labels go link, bold,
                 // regular, with 4, 4 and 5 pixel gaps.
