@@ -139,13 +139,13 @@ namespace RentaZo.ApplicationFramework
 
     /// <summary>
     /// Link panel captions change only when link text is given; otherwise the ribbon binding, if
-    /// any, is updated. The link caption is set to the menu text, not the link text.
+    /// any, is updated. The link takes the link text and the context menu item the menu text.
     /// </summary>
     public void SetCaption(string id, string menuText, string linkText = "")
     {
       if (!string.IsNullOrEmpty(linkText) && this.uiMode == CommandBindingHelper.CommandBindingUIMode.LinkPanel)
       {
-        this.linkCommandControl.Commands[id].SetCaptions(menuText, (string) null);
+        this.linkCommandControl.Commands[id].SetCaptions(linkText, (string) null);
         if (!this.contextMenuItems.ContainsKey(id))
           return;
         this.contextMenuItems[id].Text = menuText;
