@@ -156,7 +156,7 @@ namespace RentaZo.Controls.ResFx
         /// </summary>
         protected void setCommandCaptions(string commandId, string menuText, string linkText)
         {
-            commandBindingHelper.SetCaption(commandId, linkText, menuText);
+            commandBindingHelper.SetCaption(commandId, menuText, linkText);
         }
 
         /// <summary>
