@@ -798,7 +798,7 @@ namespace RentaZo.Project.RibbonLayout {
 			}
 			if (ddTooltipBottom != string.Format("{0}.DropDown.LowerTooltip", basicResourceString) && isSplitButton) {
 				barItem.DropDownSuperTip = new SuperToolTip();
-				mainTooltip.AllowHtmlText = DefaultBoolean.True;
+				barItem.DropDownSuperTip.AllowHtmlText = DefaultBoolean.True;
 				barItem.DropDownSuperTip.Items.AddTitle(mainTooltipTitle);
 				barItem.DropDownSuperTip.Items.Add(ddTooltipBottom);
 			}
