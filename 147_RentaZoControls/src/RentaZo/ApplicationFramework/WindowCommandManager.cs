@@ -234,7 +234,7 @@ namespace RentaZo.ApplicationFramework
 							// Item names carry a two-character prefix before the command id, for
 							// example "m_Save" gives "Save". Items whose command is unknown do not
 							// count as content.
-							string commandId = item.Name.Substring(2);
+							string commandId = item.Name.Substring(2).TrimEnd('_');
 							if (commandTable.Contains(commandId) && !commandTable[commandId].IsHidden)
 								prevWasForSure = true;
 						}
