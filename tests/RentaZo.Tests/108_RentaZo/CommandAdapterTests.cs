@@ -20,5 +20,13 @@ namespace RentaZo.Tests
             command.IsEnabled = false;
             Assert.False(item.Enabled);
         }
+
+        [Fact]
+        public void LoadingEmptyShortcutListFinishes()
+        {
+            var stream = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes("<KeyboardShortcuts/>"));
+            var load = System.Threading.Tasks.Task.Run(() => new KeyboardShortcutsResourceHandler().LoadDataContent(stream, null));
+            Assert.True(load.Wait(10000));
+        }
     }
 }
