@@ -154,6 +154,7 @@ namespace RentaZo.TAUS
                                           + String.Format(" {0} {1}", (int)endpointResponse.StatusCode,
                                                           endpointResponse.StatusDescription);
                     }
+                    endpointResponse.Close();
                 }
                 else if (ex.Status == WebExceptionStatus.ConnectFailure)
                 {
