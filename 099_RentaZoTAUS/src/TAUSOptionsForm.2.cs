@@ -132,8 +132,8 @@ namespace RentaZo.TAUS
 		private void lnkTestLogin_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
 			HttpWebRequest req = (HttpWebRequest)WebRequest.Create(TAUSHelper.ApiUrl + "/auth_key.json?action=login");
-			// no proxy
-			req.Proxy = null;
+			// The default proxy follows the configured system proxy setting.
+			req.Proxy = WebRequest.DefaultWebProxy;
 			// login with user credentials
 			req.Credentials = new NetworkCredential(this.tbUserName.Text, this.tbPassword.Text);
 			// With a zero length, the POST is sent with no request body.
