@@ -121,8 +121,9 @@ namespace RentaZo.Controls.Application.GlobalSettings
 			{
 				if( fileWatcherInited ) return;
 
-				// Watches only the preferences file itself; its directory must exist or the
-				// constructor throws.
+				// Watches only the preferences file itself; its directory is created first, since
+				// the watcher's constructor throws if it does not exist yet.
+				Directory.CreateDirectory(Path.GetDirectoryName(filePathAppPreferences));
 				fileWatcher = new FileSystemWatcher(Path.GetDirectoryName(filePathAppPreferences), Path.GetFileName(filePathAppPreferences));
 
 				fileWatcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.Attributes | NotifyFilters.Size | 
