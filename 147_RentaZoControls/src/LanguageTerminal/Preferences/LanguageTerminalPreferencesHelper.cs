@@ -244,8 +244,10 @@ namespace RentaZo.Controls.LanguageTerminal.Preferences
                 return null;
             }
             LTLocalLanguageCache localLanguages = LTLocalCacheManager.LoadLanguages();
-            // Unlike clients and subjects, a null LanguagePairs list is not replaced and would
-            // throw here.
+            if (localLanguages.LanguagePairs == null)
+            {
+                localLanguages.LanguagePairs = new List<LTLanguagePair>();
+            }
             LTLanguagePair pair = localLanguages.LanguagePairs.FirstOrDefault(l => l.SourceLanguage == source && l.TargetLanguage == target);
             if (pair == null)
             {
