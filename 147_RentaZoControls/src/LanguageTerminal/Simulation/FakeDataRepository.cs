@@ -23,7 +23,7 @@ namespace RentaZo.Controls.LanguageTerminal.Simulation
 
 			lock ( classSyncRoot )
 			{
-				if ( !Directory.Exists( devLTDb ) )
+				if ( !Directory.Exists( devDirectory ) )
 				{
 					Directory.CreateDirectory( devDirectory );
 				}
