@@ -74,8 +74,15 @@ namespace IxviRix
 
         public override Image DisplayIcon
         {
-            // A new Bitmap copy is made on every read, so each caller gets its own image.
-            get { return new System.Drawing.Bitmap(Properties.Resources.iconsmall); }
+            // A new Bitmap copy is made on every read, so each caller gets its own image; the
+            // bitmap that the resource getter builds for the copy is disposed.
+            get
+            {
+                using (var resourceIcon = Properties.Resources.iconsmall)
+                {
+                    return new System.Drawing.Bitmap(resourceIcon);
+                }
+            }
         }
 
 
