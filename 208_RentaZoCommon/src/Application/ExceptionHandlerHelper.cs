@@ -128,7 +128,8 @@ namespace RentaZo.Common.Application
 			{
 				msg += e.Message;
 				// For an app exception its own message is already in msg, so the description
-				// continues from its inner exception.
+				// continues from its inner exception; without one, the details describe the app
+				// exception itself.
 				chain = e.InnerException;
 				if (chain is IdentifiedException)
 				{
@@ -149,6 +150,8 @@ namespace RentaZo.Common.Application
 						msg += "\r\n";
 						msg += GetLocalizedExceptionInfoBasedOnType(chain);
 					}
+					else
+						chain = e;
 				}
 			}
 			else if (e is IdentifiedException)
