@@ -455,6 +455,8 @@ namespace RentaZo.Controls.Application.UserSettings
 				if ( hklm == null) return null;
 				lang = hklm.GetValue("RentaZoInstallLanguage") as string;
 			} catch {
+			} finally {
+				if (hklm != null) hklm.Close();
 			}
 			if (lang == null) lang = "";
 			return lang;
