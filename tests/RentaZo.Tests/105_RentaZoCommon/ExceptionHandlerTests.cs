@@ -32,5 +32,15 @@ namespace RentaZo.Tests
             Assert.True(ExceptionHandler.Instance.ProcessException(ex, true).ContinueBatch);
             Assert.Same(ex, told);
         }
+
+        [Fact]
+        public void AnAppExceptionWithoutACauseIsDescribedInTheDetails()
+        {
+            ProgramStart.Resources();
+            var ex = new RentaZo.Common.Application.RentazoAppException("Saving failed");
+            new RentaZo.Common.Application.ExceptionHandler().GetMessageAndDetailedMessage(ex, out _, out var details, out var innermost);
+            Assert.Same(ex, innermost);
+            Assert.Contains("Saving failed", details);
+        }
     }
 }
