@@ -556,9 +556,8 @@ namespace Bridarix.Utils.Serialization
         public virtual void Write(byte[] data)
         {
             // Grows to the exact size needed plus 256 bytes, because a large block could exceed
-            // the doubling done in write(). Throws NullReferenceException if no array has been
-            // set.
-            if (current + data.Length > puf.Length)
+            // the doubling done in write(). An array is allocated if none has been set.
+            if (puf == null || current + data.Length > puf.Length)
             {
                 reallocBuf(current + data.Length + 256);
             }
@@ -586,7 +585,7 @@ namespace Bridarix.Utils.Serialization
         virtual protected void write(params byte[] bytes)
         {
             // Grows by doubling until the write fits.
-            while (current + bytes.Length > puf.Length)
+            while (puf == null || current + bytes.Length > puf.Length)
             {
                 reallocBuf();
             }
@@ -618,9 +617,8 @@ namespace Bridarix.Utils.Serialization
 
         private void reallocBuf(int exactSize)
         {
-            // A null puf throws NullReferenceException here before the null check below is
-            // reached.
-            if (exactSize <= puf.Length)
+            // A null puf has no size to compare against, so any requested size is accepted.
+            if (puf != null && exactSize <= puf.Length)
             {
                 throw new ArgumentException();
             }
