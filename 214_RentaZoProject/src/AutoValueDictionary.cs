@@ -85,10 +85,8 @@ namespace RentaZo.Project
         /// <returns>True if the found value is not null.</returns>
         public bool TryGetValue(TKey key, out TValue value)
         {
-            // A stored null counts as not found; for value types TryGetValue returns true even
-            // when the key is absent.
-            this.data.TryGetValue(key, out value);
-            if(value != null)
+            // A stored null counts as not found, and so does an absent key of a value type.
+            if(this.data.TryGetValue(key, out value) && value != null)
             {
                 return true;
             }
@@ -112,10 +110,10 @@ namespace RentaZo.Project
         private TValue getValue(TKey index)
         {
             TValue value;
-            this.data.TryGetValue(index, out value);
+            bool found = this.data.TryGetValue(index, out value);
             // A key that holds null is treated like a missing key, and its null is replaced by a
             // new item.
-            if(value == null)
+            if(!found || value == null)
             {
                 return addValue(index);
             }
