@@ -63,7 +63,15 @@ namespace RentaZo.Framework
 
             foreach (FileInfo finfo in files)
             {
-                Assembly assembly = Assembly.LoadFrom(finfo.FullName);
+                Assembly assembly;
+                try
+                {
+                    assembly = Assembly.LoadFrom(finfo.FullName);
+                }
+                catch (BadImageFormatException)
+                {
+                    continue;
+                }
 
                 bool isMTAddin;
                 try
@@ -106,8 +114,9 @@ namespace RentaZo.Framework
                     {
                         ModuleInfo moduleInfo = null;
                         moduleInfo = new ModuleInfo(moduleAttribute.ClassName, assemblyPath, assembly);
-                        this.module = ModuleManager.CreateModule(moduleInfo);
-                        this.module.Initialize();
+                        IModule created = ModuleManager.CreateModule(moduleInfo);
+                        created.Initialize();
+                        this.module = created;
                         this.moduleInfo = moduleInfo;
                     }
                     catch (System.Exception e)
