@@ -173,7 +173,7 @@ namespace RentaZo.Migration.Document
 
 
         /// <summary>
-        /// The notEditable flag is not copied to the clone.
+        /// Copies each attribute, so the clone and the original share no attribute instances.
         /// </summary>
         public LegacyITag Clone()
         {
@@ -182,6 +182,7 @@ namespace RentaZo.Migration.Document
             o.Type = this.Type;
             o.Position = this.Position;
             o.PlaceHolder = this.PlaceHolder;
+            o.NotEditable = this.NotEditable;
             o.Name = this.Name;
             if (this.attributes != null)
             {
@@ -242,6 +243,9 @@ namespace RentaZo.Migration.Document
 
             if (t.type != type)
                 return 1;
+
+            if (this.attributes == null && t.attributes == null)
+                return 0;
 
             if ((this.attributes == null && t.attributes != null) ||
                 (this.attributes != null && t.attributes == null) ||
