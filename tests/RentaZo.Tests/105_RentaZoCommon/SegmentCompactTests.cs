@@ -26,5 +26,13 @@ namespace RentaZo.Tests
 			SubSegmentLookupInfo info = Assert.Single(back.SubSegmentLookupInfos);
 			Assert.Equal((14, 6, "TB#main-TB#7"), (info.StartPos, info.Length, info.ID));
 		}
+
+		[Fact]
+		public void SegmentSavesIntoABufferMadeWithoutAnArray()
+		{
+			var buf = new ByteBuffer();
+			Segment.CreateSegmentWithText("Press").CompactSave(buf);
+			Assert.True(buf.Position > 0);
+		}
 	}
 }
