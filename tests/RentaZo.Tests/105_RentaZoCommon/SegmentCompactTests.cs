@@ -34,5 +34,13 @@ namespace RentaZo.Tests
 			Segment.CreateSegmentWithText("Press").CompactSave(buf);
 			Assert.True(buf.Position > 0);
 		}
+
+		[Fact]
+		public void ClonedSegmentKeepsANotEditableTag()
+		{
+			Segment s = Segment.CreateSegmentWithText("Press");
+			s.Tags.Insert(0, new ITag(ITagType.OpenClose, 2) { Name = "b", NotEditable = true });
+			Assert.True(((ITag)s.Clone().Tags[0]).IsNonEditable());
+		}
 	}
 }
