@@ -54,6 +54,13 @@ namespace RentaZo.Project
 
         static public void StopSplash(Form f)
         {
+            // Waits while the splash thread is still creating the form and its window.
+            while (SplashThread != null && SplashThread.IsAlive &&
+                (SplashForm == null || !SplashForm.IsHandleCreated))
+            {
+                Thread.Sleep(10);
+            }
+
             if (SplashForm != null)
             {
                 // Synchronized invocation of close method
