@@ -136,6 +136,13 @@ namespace RentaZo.Common.GUI
 		{
 			try
 			{
+				// Waits while the splash thread is still creating the form and its window.
+				while ( SplashThread != null && SplashThread.IsAlive &&
+					( SplashForm == null || false == SplashForm.IsHandleCreated ) )
+				{
+					Thread.Sleep( 10 );
+				}
+
 				Splash mySplash = SplashForm;
 				if ( mySplash == null || false == mySplash.IsHandleCreated )
 				{
