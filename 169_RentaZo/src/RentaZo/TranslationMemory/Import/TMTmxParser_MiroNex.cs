@@ -111,9 +111,9 @@ namespace RentaZo.TranslationMemory.Import
             // The patterns allow whitespace around the equals sign and either quote style, but the
             // value itself cannot contain a quote.
             Regex rxSrc = new Regex("srclang[ \t\n\r]*=[ \t\n\r]*[\"\']([^\"\']+)[\"\']"); // srclang or srclang
-            // Requiring a space or colon before "lang" keeps "srclang" from matching here, while
-            // still matching xml:lang.
-            Regex rxLang = new Regex("[ :]lang[ \t\n\r]*=[ \t\n\r]*[\"\']([^\"\']+)[\"\']"); // lang, tuv:lang, xml:lang
+            // Requiring whitespace or a colon before "lang" keeps "srclang" from matching here,
+            // while still matching xml:lang.
+            Regex rxLang = new Regex("[ \t\n\r:]lang[ \t\n\r]*=[ \t\n\r]*[\"\']([^\"\']+)[\"\']"); // lang, tuv:lang, xml:lang
             bool srcLangFound = false;
 
             // Disposing the reader also closes the stream passed to the constructor.
@@ -191,6 +191,7 @@ namespace RentaZo.TranslationMemory.Import
                 return line;
             }
             StringBuilder sb = new StringBuilder(line);
+            sb.Append('\n');
             for (int i = tr.Read(); i != -1; i = tr.Read())
             {
                 sb.Append((char)i);
