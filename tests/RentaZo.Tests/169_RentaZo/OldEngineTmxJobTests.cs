@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Common.Dependencies;
@@ -61,5 +62,17 @@ namespace RentaZo.Tests
                 TMEngineCollection.UnInit();
             }
         });
+
+        // The TM's target language is found in a TMX whose tuv tags are broken over lines, lang at the next line's start.
+        [Fact]
+        public void TuvLangOnTheNextLineIsFound()
+        {
+            string tmx = Path.GetTempFileName();
+            File.WriteAllText(tmx, "<?xml version=\"1.0\"?>\n<tmx version=\"1.1\"><header srclang=\"en-US\"/><body>\n<tu><tuv\nlang=\"en-US\"><seg>Open</seg></tuv><tuv\n"
+                + "lang=\"de-DE\"><seg>Offnen</seg></tuv></tu>\n</body></tmx>");
+            var parser = new TMTmxParser(new TMGlobalInfo { LangCodePair = new LangCodePair("eng", "ger") }, new TMMetaScheme(), tmx, false);
+            Assert.True(parser.Init());
+            Assert.Equal(new[] { "de-de" }, parser.TargetLang.Cast<string>());
+        }
     }
 }
