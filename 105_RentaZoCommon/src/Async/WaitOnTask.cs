@@ -15,6 +15,7 @@ namespace RentaZo.Common.Async
         /// </summary>
         volatile bool ready;
         volatile Task[] tasks;
+        readonly object sync = new object();
 
         public WaitOnTask()
         {
@@ -43,15 +44,23 @@ namespace RentaZo.Common.Async
                 return;
             }
 
-            ready = false;
-            tasks = new [] { task };
+            var current = new [] { task };
+            lock (sync)
+            {
+                ready = false;
+                tasks = current;
+            }
 
-            // Sets ready on any outcome, faulted or cancelled included. If a newer SetTask or
-            // SetTasks call comes first, the older continuation can reset its state.
+            // Sets ready on any outcome, faulted or cancelled included. The state of a newer
+            // SetTask or SetTasks call is left alone by the older continuation.
             task.ContinueWith(t =>
             {
-                ready = true;
-                tasks = null;
+                lock (sync)
+                {
+                    if (tasks != current) return;
+                    ready = true;
+                    tasks = null;
+                }
             });
         }
 
@@ -72,14 +81,21 @@ namespace RentaZo.Common.Async
                 return;
             }
 
-            ready = false;
-            // The caller's array is kept as it is, not copied.
-            this.tasks = tasks;
-
-            Task.Factory.ContinueWhenAll(this.tasks, _ =>
+            lock (sync)
             {
-                ready = true;
-                this.tasks = null;
+                ready = false;
+                // The caller's array is kept as it is, not copied.
+                this.tasks = tasks;
+            }
+
+            Task.Factory.ContinueWhenAll(tasks, _ =>
+            {
+                lock (sync)
+                {
+                    if (this.tasks != tasks) return;
+                    ready = true;
+                    this.tasks = null;
+                }
             });
         }
 
