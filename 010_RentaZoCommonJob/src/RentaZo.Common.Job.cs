@@ -727,6 +727,8 @@ namespace RentaZo.Common.Async
 
         private volatile DelayedTask task;
 
+        private readonly object sync = new object();
+
         public DelayedTaskAwaiter()
         {
             ready = true;
@@ -745,12 +747,15 @@ namespace RentaZo.Common.Async
             if (task.Task.IsCompleted) ready = true;
             else
             {
-                ready = false;
-                this.task = task;
+                lock (sync)
+                {
+                    ready = false;
+                    this.task = task;
+                }
                 // When the task ends, ready is set first and the reference is dropped second. A
                 // caller that reads ready as false may therefore still find task null, and the
-                // methods below check for that.
-                task.Task.ContinueWith(t => { ready = true; this.task = null; });
+                // methods below check for that. A newer task set in the meantime is left alone.
+                task.Task.ContinueWith(t => { lock (sync) { if (this.task != task) return; ready = true; this.task = null; } });
             }
         }
 
@@ -890,11 +895,16 @@ namespace RentaZo.Common.Async
             }
             else
             {
-                ready = false;
-                tasks = new []{task};
+                var current = new []{task};
+                lock (sync)
+                {
+                    ready = false;
+                    tasks = current;
+                }
                 // The continuation sets ready before it clears tasks. Wait treats a null tasks
-                // array as finished for exactly this reason.
-                task.ContinueWith(t => { ready = true; tasks = null; });
+                // array as finished for exactly this reason. Newer tasks set in the meantime are
+                // left alone.
+                task.ContinueWith(t => { lock (sync) { if (tasks != current) return; ready = true; tasks = null; } });
             }
         }
 
@@ -910,11 +920,14 @@ namespace RentaZo.Common.Async
             }
             else
             {
-                ready = false;
-                this.tasks = tasks;
+                lock (sync)
+                {
+                    ready = false;
+                    this.tasks = tasks;
+                }
                 // ContinueWhenAll fires after the tasks finish in any state, so faulted or
                 // cancelled tasks still make the object ready.
-                Task.Factory.ContinueWhenAll(this.tasks, antecentents => { ready = true; this.tasks = null; });
+                Task.Factory.ContinueWhenAll(tasks, antecentents => { lock (sync) { if (this.tasks != tasks) return; ready = true; this.tasks = null; } });
             }
         }
 
@@ -935,6 +948,7 @@ namespace RentaZo.Common.Async
 
         private volatile bool ready;
         private volatile Task[] tasks;
+        private readonly object sync = new object();
 
         [Conditional("DEBUG")]
         public void AssertIsReady()
