@@ -14,13 +14,11 @@ namespace RentaZo.Common.WCFCommunication
 	{
 		private RSACryptoServiceProvider rsaProvider;
 		private bool isDisposed;
-		/// <summary>
-		/// This property is never assigned here, so it stays at its default.
-		/// </summary>
 		public RSAParameters ServerPublicKey { get; private set; }
 
 		public ParameterEncryptor(RSAParameters serverPublicKey)
 		{
+			ServerPublicKey = serverPublicKey;
 			rsaProvider = new RSACryptoServiceProvider();
 			rsaProvider.ImportParameters(serverPublicKey);
 		}
