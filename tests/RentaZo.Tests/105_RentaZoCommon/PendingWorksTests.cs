@@ -1,5 +1,7 @@
 using System;
 using System.Threading;
+using System.Threading.Tasks;
+using RentaZo.Common.Async;
 using RentaZo.Common.AsyncWorkUnit;
 using Xunit;
 
@@ -51,6 +53,28 @@ namespace RentaZo.Tests
 			Assert.Null(OnOtherThread(() => works.GetNextWorkForCurrentThread(CancellationToken.None, 50)));
 			// Asking again frees "a" for this thread.
 			Assert.Same(a2, works.GetNextWorkForCurrentThread(CancellationToken.None, 0));
+		}
+
+		[Fact]
+		public void StatusFilterMatchesOnlyUnitsOfThatStatus()
+		{
+			var filter = new ListWorkUnitsSimpleFilter { Status = PersistentWorkUnitMeta.Statuses.Finished };
+			Assert.True(filter.IsMatch(new Unit { Status = PersistentWorkUnitMeta.Statuses.Finished }));
+			Assert.False(filter.IsMatch(new Unit { Status = PersistentWorkUnitMeta.Statuses.Queued }));
+		}
+
+		[Fact]
+		public void WaitOnTaskStaysBusyWhileANewerTaskRuns()
+		{
+			var first = new TaskCompletionSource<bool>();
+			var second = new TaskCompletionSource<bool>();
+			var wait = new WaitOnTask(first.Task);
+			wait.SetTask(second.Task);
+			first.SetResult(true);
+			Thread.Sleep(300);
+			Assert.False(wait.IsReady);
+			second.SetResult(true);
+			wait.Wait();
 		}
 	}
 }
