@@ -1936,13 +1936,12 @@ namespace RentaZo.Common
                 {
                     HighLight cf = this.HighLights[i];
 
-                    // Highlights use <= and > here, unlike char formats, so one ending exactly on
-                    // the split character stays in the first half.
-                    if (cf.Start + cf.Length - 1 <= splitBeforeCharIdx)
+                    // Highlights are split the same way as char formats.
+                    if (cf.Start + cf.Length - 1 < splitBeforeCharIdx)
                     {
                         temp1.Add(cf);
                     }
-                    else if (cf.Start <= splitBeforeCharIdx && cf.Start + cf.Length - 1 > splitBeforeCharIdx)
+                    else if (cf.Start <= splitBeforeCharIdx && cf.Start + cf.Length - 1 >= splitBeforeCharIdx)
                     {
                         HighLight spCF = new HighLight(); // new one for second half
                         HighLight fpCF = new HighLight(); // new one for first half
@@ -2053,13 +2052,18 @@ namespace RentaZo.Common
                 for (int i = 0; i < this.subSegmentLookupInfos.Count; i++)
                 {
                     if ((this.subSegmentLookupInfos[i].StartPos <= splitBeforeCharIdx) && (this.subSegmentLookupInfos[i].StartPos + this.subSegmentLookupInfos[i].Length >= splitBeforeCharIdx))
+                    {
                         this.subSegmentLookupInfos.RemoveAt(i);
+                        i--;
+                        continue;
+                    }
 
                     if (this.subSegmentLookupInfos[i].StartPos > splitBeforeCharIdx)
                     {
                         SubSegmentLookupInfo info = new SubSegmentLookupInfo();
                         info = this.subSegmentLookupInfos[i];
                         this.subSegmentLookupInfos.RemoveAt(i);
+                        i--;
                         // this.text has already been cut to the first half, so its length equals
                         // splitBeforeCharIdx at this point.
                         info.StartPos -= this.text.Length;
@@ -2284,13 +2288,13 @@ namespace RentaZo.Common
 
             string starttws = "";
 
-            // These loops assume the text has at least one non-whitespace character.
-            // All-whitespace or empty text runs past the ends.
-            for (int i = 0; Char.IsWhiteSpace(this.text[i]); i++)
+            // These loops stop at the text ends, so an all-whitespace text goes wholly into the
+            // starting part.
+            for (int i = 0; i < this.text.Length && Char.IsWhiteSpace(this.text[i]); i++)
                 starttws += rawText[i];
 
             string endtws = "";
-            for (int i = rawText.Length - 1; Char.IsWhiteSpace(rawText[i]); i--)
+            for (int i = rawText.Length - 1; i >= starttws.Length && Char.IsWhiteSpace(rawText[i]); i--)
                 endtws = rawText[i] + endtws;
 
             newSeg = this.text.Trim();
@@ -2958,7 +2962,11 @@ namespace RentaZo.Common
                 for (int idx = 0; idx < this.subSegmentLookupInfos.Count; idx++)
                 {
                     if ((this.subSegmentLookupInfos[idx].StartPos >= insertionpoz) && (subSegmentLookupInfos[idx].StartPos + subSegmentLookupInfos[idx].Length <= insertionpoz + len))
+                    {
                         this.subSegmentLookupInfos.RemoveAt(idx);
+                        idx--;
+                        continue;
+                    }
 
                     if (insertionpoz < this.subSegmentLookupInfos[idx].StartPos)
                     {
@@ -2977,7 +2985,7 @@ namespace RentaZo.Common
 
         public void MatchCapitalisationAndTailPunctuation(Segment sourceseg)
         {
-            if (this.Text.Length == 0)
+            if (this.Text.Length == 0 || sourceseg.Text.Length == 0)
                 return;
             bool bold, underline, italic;
             // Walks back over trailing punctuation of the source. The first non-punctuation
@@ -3062,6 +3070,13 @@ namespace RentaZo.Common
                     for (int i = 0; i < secondSegment.highLights.Length; i++)
                     {
                         secondSegment.highLights[i].Start += secondSegment.startingws.Length;
+                    }
+                }
+                if (secondSegment.rightToLeftRuns != null)
+                {
+                    for (int i = 0; i < secondSegment.rightToLeftRuns.Length; i++)
+                    {
+                        secondSegment.rightToLeftRuns[i].Start += secondSegment.startingws.Length;
                     }
                 }
 
@@ -3215,9 +3230,8 @@ namespace RentaZo.Common
                 for (int i = 0; i < secondSegment.SubSegmentLookupInfos.Count; i++)
                 {
                     SubSegmentLookupInfo ssinfo = secondSegment.subSegmentLookupInfos[i];
-                    // this.Text is already the joined text at this point, so the offset is the
-                    // full joined length.
-                    ssinfo.StartPos += this.Text.Length;
+                    // The offset is the join point, where the second segment's text begins.
+                    ssinfo.StartPos += splitPos;
                     infos.Add(ssinfo);
                 }
             }
@@ -3435,7 +3449,7 @@ namespace RentaZo.Common
                 {
                     // Tags at or after the end of the replaced text shift by the change in length.
                     // Example: replacing 3 chars with 5 moves them by +2.
-                    if (t.pos >= replaceFrom + replaceLength - 1)
+                    if (t.pos >= replaceFrom + replaceLength)
                         t.pos += (replacement.Length - replaceLength);
                     this.AddTag(t);
                 }
@@ -3456,10 +3470,14 @@ namespace RentaZo.Common
                 for (int idx = 0; idx < this.subSegmentLookupInfos.Count; idx++)
                 {
                     if (this.subSegmentLookupInfos[idx].StartPos <= replaceFrom && this.subSegmentLookupInfos[idx].StartPos + this.subSegmentLookupInfos[idx].Length >= replaceFrom)
+                    {
                         this.subSegmentLookupInfos.RemoveAt(idx);
+                        idx--;
+                        continue;
+                    }
 
                     if (this.subSegmentLookupInfos[idx].StartPos > replaceFrom)
-                        this.subSegmentLookupInfos[idx].StartPos += replaceLength;
+                        this.subSegmentLookupInfos[idx].StartPos += replacement.Length - replaceLength;
                 }
             }
 
@@ -4663,7 +4681,7 @@ namespace RentaZo.Common
             foreach (char c in str)
             {
                 int ic = c;
-                if (ic >= 0xFF10 && ic <= 0xFF19)
+                if (char.IsDigit(c) && (ic < '0' || ic > '9'))
                 {
                     hasWideDigit = true;
                     break;
@@ -4676,11 +4694,12 @@ namespace RentaZo.Common
             for (int i = 0; i != result.Length; i++)
             {
                 int ic = result[i];
-                if (ic >= 0xFF10 && ic <= 0xFF19)
+                if (char.IsDigit(result[i]) && (ic < '0' || ic > '9'))
                 {
-                    // Full-width digits U+FF10..U+FF19 map to ASCII '0'..'9' (48..57); for example
-                    // U+FF13 becomes 51, '3'. int.Parse then gets plain digits.
-                    ic = ic - 0xFF10 + 48;
+                    // Other decimal digits, such as full-width U+FF10..U+FF19, map to ASCII
+                    // '0'..'9' (48..57); for example U+FF13 becomes 51, '3'. int.Parse then gets
+                    // plain digits.
+                    ic = (int)char.GetNumericValue(result[i]) + 48;
                     result[i] = (char)ic;
                 }
             }
@@ -5219,7 +5238,10 @@ namespace RentaZo.Common
                     if (this.subSegmentLookupInfos[idx].StartPos > insertionpoz)
                         this.subSegmentLookupInfos[idx].StartPos += str.Length;
                     if (this.subSegmentLookupInfos[idx].StartPos <= insertionpoz && this.subSegmentLookupInfos[idx].StartPos + this.subSegmentLookupInfos[idx].Length >= insertionpoz)
+                    {
                         this.subSegmentLookupInfos.RemoveAt(idx);
+                        idx--;
+                    }
                 }
             }
 
@@ -5379,7 +5401,10 @@ namespace RentaZo.Common
                     if (this.subSegmentLookupInfos[idx].StartPos > insertionpoz)
                         this.subSegmentLookupInfos[idx].StartPos += str.Length;
                     if (this.subSegmentLookupInfos[idx].StartPos <= insertionpoz && this.subSegmentLookupInfos[idx].StartPos + this.subSegmentLookupInfos[idx].Length >= insertionpoz)
+                    {
                         this.subSegmentLookupInfos.RemoveAt(idx);
+                        idx--;
+                    }
                 }
             }
 
@@ -5524,7 +5549,10 @@ namespace RentaZo.Common
                     if (this.subSegmentLookupInfos[idx].StartPos > start + len)
                         this.subSegmentLookupInfos[idx].StartPos -= len;
                     if (this.subSegmentLookupInfos[idx].StartPos < start + len && this.subSegmentLookupInfos[idx].StartPos + this.subSegmentLookupInfos[idx].Length >= start)
+                    {
                         this.subSegmentLookupInfos.RemoveAt(idx);
+                        idx--;
+                    }
                 }
             }
 
@@ -5654,7 +5682,10 @@ namespace RentaZo.Common
                     if (this.subSegmentLookupInfos[idx].StartPos > start + len)
                         this.subSegmentLookupInfos[idx].StartPos -= len;
                     if (this.subSegmentLookupInfos[idx].StartPos < start + len && this.subSegmentLookupInfos[idx].StartPos + this.subSegmentLookupInfos[idx].Length >= start)
+                    {
                         this.subSegmentLookupInfos.RemoveAt(idx);
+                        idx--;
+                    }
                 }
             }
 
