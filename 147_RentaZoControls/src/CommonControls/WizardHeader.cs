@@ -89,6 +89,7 @@ namespace RentaZo.Controls.CommonControls
                 fontTitle.Dispose();
                 fontMessage.Dispose();
                 brush.Dispose();
+                brushBg.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -127,6 +128,7 @@ namespace RentaZo.Controls.CommonControls
         {
             set
             {
+                brush.Dispose();
                 brush = new SolidBrush(value);
                 this.Invalidate();
             }
@@ -137,6 +139,7 @@ namespace RentaZo.Controls.CommonControls
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             this.Invalidate();
         }
 

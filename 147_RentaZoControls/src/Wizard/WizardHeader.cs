@@ -57,6 +57,7 @@ namespace RentaZo.Controls.Wizard
                 fontTitle.Dispose();
                 fontMessage.Dispose();
                 brush.Dispose();
+                brushBg.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -81,6 +82,7 @@ namespace RentaZo.Controls.Wizard
         {
             set
             {
+                brush.Dispose();
                 brush = new SolidBrush(value);
                 Invalidate();
             }
@@ -91,6 +93,7 @@ namespace RentaZo.Controls.Wizard
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             Invalidate();
         }
 
