@@ -42,5 +42,28 @@ namespace RentaZo.Tests
 			s.Tags.Insert(0, new ITag(ITagType.OpenClose, 2) { Name = "b", NotEditable = true });
 			Assert.True(((ITag)s.Clone().Tags[0]).IsNonEditable());
 		}
+
+		[Fact]
+		public void JoinedSegmentKeepsLookupPartsOfTheSecondSegmentOnTheirWords()
+		{
+			Segment first = Segment.CreateSegmentWithText("Press the ");
+			Segment second = Segment.CreateSegmentWithText("red button");
+			second.SubSegmentLookupInfos = new List<SubSegmentLookupInfo> { new SubSegmentLookupInfo { StartPos = 4, Length = 6, ID = "TB#main-TB#7" } };
+
+			first.AddSegment(second, true);
+
+			Assert.Equal("Press the red button", first.Text);
+			Assert.Equal(14, Assert.Single(first.SubSegmentLookupInfos).StartPos);
+		}
+
+		[Fact]
+		public void BlankSegmentGoesThroughTagAttributeTransform()
+		{
+			Segment s = Segment.CreateSegmentWithText("  ");
+
+			s.TransformITagAttValText();
+
+			Assert.Equal("", s.Text.Trim());
+		}
 	}
 }
