@@ -24,7 +24,7 @@ namespace RentaZo.Common
 
         /// <summary>
         /// Called from the listener thread's finally block and from callers, so it can run more
-        /// than once; it checks for null and clears both fields afterwards.
+        /// than once; each field is taken and cleared before its pipe is closed.
         /// </summary>
         public virtual void Stop()
         {
@@ -42,8 +42,6 @@ namespace RentaZo.Common
                 pipeOutToClose.Close();
                 pipeOutToClose.Dispose();
             }
-            pipeIn = null;
-            pipeOut = null;
         }
 
         protected void initialize(PipeStream pipeIn, PipeStream pipeOut)
