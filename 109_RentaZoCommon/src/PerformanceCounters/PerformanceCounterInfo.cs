@@ -122,7 +122,7 @@ namespace RentaZo.Common.PerformanceCounters
         /// <param name="obj">Object to compare with.</param><filterpriority>2</filterpriority>
         public override bool Equals(object obj)
         {
-            return base.Equals(obj as PerformanceCounterInfo);
+            return Equals(obj as PerformanceCounterInfo);
         }
 
         /// <summary>
