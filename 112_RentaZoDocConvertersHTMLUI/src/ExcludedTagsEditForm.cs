@@ -115,7 +115,7 @@ namespace RentaZo.DocConverters.HTML.UI
 			if (selectedIndex < 0)
 				return;
 
-			this.excludedTagNames.Remove((string)lbExcludedTags.Items[lbExcludedTags.SelectedIndex]);
+			this.excludedTagNames.Remove(this.excludedTagNames.Find(t => t.ToLower(CultureInfo.InvariantCulture) == (string)lbExcludedTags.Items[selectedIndex]));
 			fillList();
 
 			updateControlStates();
