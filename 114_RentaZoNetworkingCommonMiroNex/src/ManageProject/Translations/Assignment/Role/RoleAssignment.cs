@@ -13,6 +13,7 @@ namespace RentaZo.Networking.Common.MiroNex.ManageProject.Translations.Assignmen
   [KnownType(typeof(ChaotsourcingAssignment))]
   [KnownType(typeof(BiddingAssignment))]
   [KnownType(typeof(SubvendorAssignment))]
+  [KnownType(typeof(DistributeAssignment))]
   public abstract class RoleAssignment
   {
     [DataMember]
