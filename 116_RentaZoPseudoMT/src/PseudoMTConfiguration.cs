@@ -321,7 +321,7 @@ namespace RentaZo.PseudoMT
             {
                 string segment;
                 if (Name.Length + Description.Length < 70) segment = str + Name + "\u2003(" + Description + ")";
-                else segment = str + Name + "\u2003(" + Description.Substring(0, 70 - Name.Length) + "...)";
+                else segment = str + Name + "\u2003(" + Description.Substring(0, Math.Max(0, 70 - Name.Length)) + "...)";
 
                 return segment;
             }
