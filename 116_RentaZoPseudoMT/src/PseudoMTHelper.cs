@@ -174,8 +174,8 @@ namespace RentaZo.PseudoMT
             supportedSrcLangs.Add("spa-DO");
             supportedTrgLangs.Add("spa-DO");
 
-            supportedSrcLangs.Add("spa-ec");
-            supportedTrgLangs.Add("spa-ec");
+            supportedSrcLangs.Add("spa-EC");
+            supportedTrgLangs.Add("spa-EC");
 
             supportedSrcLangs.Add("spa-SV");
             supportedTrgLangs.Add("spa-SV");
