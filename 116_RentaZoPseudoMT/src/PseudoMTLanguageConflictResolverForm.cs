@@ -150,7 +150,8 @@ namespace RentaZo.PseudoMT
             unresolvedConflicts = codeConflicts;
             // -1 means no row is hovered, the same value IndexFromPoint returns for no match.
             hoveredIndex = -1;
-            toolTip = new ToolTip();
+            components = new Container();
+            toolTip = new ToolTip(components);
         }
 
         /// <summary>
@@ -370,22 +371,24 @@ namespace RentaZo.PseudoMT
         {
             ListBox listBox = sender as ListBox;
             int itemLoc = listBox.IndexFromPoint(e.Location);
-            // The tooltip is reset only when the hovered row changes, not on every mouse move.
+            // The tooltip is reset only when its text changes or it is inactive, not on every mouse move.
             // IndexFromPoint returns -1 when the pointer is over no item.
-            if (hoveredIndex != itemLoc)
+            if (itemLoc > -1)
             {
                 hoveredIndex = itemLoc;
+                string displayText = getDisplayText(listBox);
 
-                if (hoveredIndex > -1)
+                if (!toolTip.Active || displayText != toolTip.GetToolTip(listBox))
                 {
                     toolTip.Active = false;
-                    toolTip.SetToolTip(listBox, getDisplayText(listBox));
+                    toolTip.SetToolTip(listBox, displayText);
                     toolTip.Active = true;
                 }
-                else
-                {
-                    toolTip.Active = false;
-                }
+            }
+            else if (hoveredIndex != itemLoc)
+            {
+                hoveredIndex = itemLoc;
+                toolTip.Active = false;
             }
         }
 
