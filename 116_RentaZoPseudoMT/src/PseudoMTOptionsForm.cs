@@ -281,7 +281,7 @@ namespace RentaZo.PseudoMT
                 if (!SubstitutionOK) message = string.Join("\n", message, RentaZo.Common.RentaZoResourceManager.Instance.GetString("MTPlugin.PseudoMT.ErrorInConfigurationCustomReplace"));
                 if (cmbSourceScript.SelectedIndex == -1) message = string.Join("\n", message, RentaZo.Common.RentaZoResourceManager.Instance.GetString("MTPlugin.PseudoMT.ErrorInConfigurationSourceScript"));
                 if (cmbTargetScript.SelectedIndex == -1) message = string.Join("\n", message, RentaZo.Common.RentaZoResourceManager.Instance.GetString("MTPlugin.PseudoMT.ErrorInConfigurationTargetScript"));
-                if (txtConfigurationName.Text.Length == 0) message = string.Join("\n", message, RentaZo.Common.RentaZoResourceManager.Instance.GetString("MTPlugin.PseudoMT.ErrorInConfigurationName"));
+                if (string.IsNullOrWhiteSpace(txtConfigurationName.Text)) message = string.Join("\n", message, RentaZo.Common.RentaZoResourceManager.Instance.GetString("MTPlugin.PseudoMT.ErrorInConfigurationName"));
                 MessageBox.Show(this, message, RentaZo.Common.RentaZoResourceManager.Instance.GetString("MTPlugin.PseudoMT.ErrorInConfigurationCaption"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
@@ -327,13 +327,19 @@ namespace RentaZo.PseudoMT
                     currentViewStateConfig = config.Clone();
                     currentViewStateConfig.Name = oldConfigName;
                     currentViewStateConfig.LanguageCodePairs = pairs;
-                    // The fallback follows the rename. It is updated before the save.
+                    // The fallback follows the rename. It is updated before the save and restored if
+                    // the save fails.
+                    string oldFallbackName = Settings.GeneralSettings.FallbackConfigurationName;
                     if (oldConfigName.Equals(Settings.GeneralSettings.FallbackConfigurationName))
                     {
                         Settings.GeneralSettings.FallbackConfigurationName = newConfigName;
                     }
 
                     bool success = Settings.ConfigManager.SaveConfigurationWithNewName(currentViewStateConfig, newConfigName);
+                    if (!success)
+                    {
+                        Settings.GeneralSettings.FallbackConfigurationName = oldFallbackName;
+                    }
                     refreshConfigurationsList();
 
                     if (success)
@@ -426,6 +432,8 @@ namespace RentaZo.PseudoMT
         private void trackBar_MouseEnter(object sender, EventArgs e)
         {
             TrackBar trackBar = sender as TrackBar;
+            if (trackBar == null)
+                return;
             this.toolTip.SetToolTip(trackBar, getToolTipTextForExpansionRatio(trackBar.Value));
         }
 
@@ -1125,7 +1133,7 @@ namespace RentaZo.PseudoMT
             Control child = c.GetChildAtPoint(e.Location);
             if (child != null)
             {
-                if (child == btnSave && lbConf.SelectedIndex != -1 && toolTip.Tag == null && !isToolTipShown)
+                if (child == btnSave && lbConf.SelectedIndex != -1 && (lbConf.SelectedItem as PseudoMTConfiguration).ReadOnly && toolTip.Tag == null && !isToolTipShown)
                 {
                     string text = RentaZo.Common.RentaZoResourceManager.Instance.GetString("MTPlugin.PseudoMT.ReadOnlyConfiguration");
                     toolTip.Show(text, child, child.Width / 2, child.Height / 2);
@@ -1217,8 +1225,9 @@ namespace RentaZo.PseudoMT
             ImportResult result = importSettingsFromFile(ImportType.ImportConfig);
             handleImportResult(result);
 
-            // Cancel and error also clear the flag; only a loaded draft stays unsaved.
-            if (result != ImportResult.LoadedAsDraft)
+            // Error also clears the flag; a cancelled import leaves it as it is, and a loaded draft
+            // stays unsaved.
+            if (result != ImportResult.LoadedAsDraft && result != ImportResult.Cancelled)
                 Settings.ConfigManager.unsavedChanges = false;
         }
 
@@ -1288,16 +1297,18 @@ namespace RentaZo.PseudoMT
                         newConfig.LanguageCodePairs.Remove(lcp);
                     }
 
-                    PseudoMTLanguageConflictResolverForm resolveConflict = new PseudoMTLanguageConflictResolverForm(Settings, newConfig, conflicts, true);
-                    resolveConflict.ShowDialog();
-                    if (resolveConflict.DialogResult == System.Windows.Forms.DialogResult.OK)
+                    using (PseudoMTLanguageConflictResolverForm resolveConflict = new PseudoMTLanguageConflictResolverForm(Settings, newConfig, conflicts, true))
                     {
-                        newConfig = resolveConflict.ModifiedConfig;
-                        Settings.ConfigManager.SaveConfiguration(newConfig);
-                    }
-                    else 
-                    {
-                        return ImportResult.Cancelled;
+                        resolveConflict.ShowDialog();
+                        if (resolveConflict.DialogResult == System.Windows.Forms.DialogResult.OK)
+                        {
+                            newConfig = resolveConflict.ModifiedConfig;
+                            Settings.ConfigManager.SaveConfiguration(newConfig);
+                        }
+                        else 
+                        {
+                            return ImportResult.Cancelled;
+                        }
                     }
                 }
                 else
