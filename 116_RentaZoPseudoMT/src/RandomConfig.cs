@@ -83,6 +83,7 @@ namespace RentaZo.PseudoMT {
 		
 		public override bool Equals(object obj) {
 			WordLengthChangerConfig eq = obj as WordLengthChangerConfig;
+			if(eq == null) return false;
 			if(MinNrOfChars != eq.MinNrOfChars) return false;
 			if(MaxNrOfChars != eq.MaxNrOfChars) return false;
 			// Compares the derived, rounded ratio, so two configs with the same normalized step
@@ -153,6 +154,7 @@ namespace RentaZo.PseudoMT {
         public override bool Equals(object obj)
         {
             LengthChangerSettings eq = obj as LengthChangerSettings;
+            if (eq == null) return false;
             if (ChangeSegmentLength != eq.ChangeSegmentLength)
             {
                 return false;
@@ -217,6 +219,7 @@ namespace RentaZo.PseudoMT {
 
 		public override bool Equals(object obj) {
 			SplitJoinSettings eq = obj as SplitJoinSettings;
+			if (eq == null) return false;
             if (SplitWords != eq.SplitWords)
             {
 				return false;
@@ -267,6 +270,7 @@ namespace RentaZo.PseudoMT {
 
 		public override bool Equals(object obj) {
 			ReversionSettings eq = obj as ReversionSettings;
+			if (eq == null) return false;
             if (SpellWordsBackwards != eq.SpellWordsBackwards)
             {
 				return false;
@@ -319,6 +323,7 @@ namespace RentaZo.PseudoMT {
 
 		public override bool Equals(object obj) {
 			CustomReplacement eq = obj as CustomReplacement;
+			if (eq == null) return false;
             if (SubstituteCharacters != eq.SubstituteCharacters)
             {
 				return false;
@@ -395,6 +400,7 @@ namespace RentaZo.PseudoMT {
 
 		public override bool Equals(object obj) {
 			MarkPseuzensaDexdSegment eq = obj as MarkPseuzensaDexdSegment;
+			if (eq == null) return false;
             if (AddToEndOfSegment != eq.AddToEndOfSegment)
             {
 				return false;
