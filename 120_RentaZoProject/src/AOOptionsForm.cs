@@ -57,9 +57,9 @@ namespace RentaZo.Project
 			this.aoOptionsControl.Initialize(serverUrl, config);
 			this.aoOptionsControl.SetLanguagePair(langPair);
 			this.aoOptionsControl.SettingsChanged += aoOptionsControl_SettingsChanged;
-			// At start only the domain combination and the project id enable the button. The
-			// row-type options are first taken into account when SettingsChanged fires.
-			this.btnSubmit.Enabled = (aoOptionsControl.DomainCombination != null && aoOptionsControl.ProjectId.HasValue);
+			// At start the same rule as in the SettingsChanged handler decides whether the button
+			// is enabled.
+			aoOptionsControl_SettingsChanged(this, EventArgs.Empty);
 
 			// if we don't have language pair do not show the language pair-based options tab.
 			if(langPair == null || langPair.Source == null || langPair.Target == null)
