@@ -121,7 +121,7 @@ namespace RentaZo.Project
 		{
 			if (!need2ConvertLightResources)
 			{
-				// Each hidden group is cut by the distance from the top of the resource group.
+				// Each hidden group is cut by the distance from its top to the top of the next group.
 				// With the designer layout, hiding the resource group removes 156 - 100 = 56
 				// pixels. btnOK and btnCancel are anchored to the bottom, so they move up as the
 				// form shrinks.
@@ -134,7 +134,7 @@ namespace RentaZo.Project
 
 			if (!Need2MigrateCorpora)
 			{
-				int heightToCut = this.gbBackup.Top - this.gbResourcePath.Top;
+				int heightToCut = this.gbBackup.Top - this.gbCorpusMigration.Top;
 				gbBackup.Top -= heightToCut;
 				gbCorpusMigration.Visible = false;
 				this.Height -= heightToCut;
@@ -294,7 +294,7 @@ namespace RentaZo.Project
 
 				// From here on, this field holds the user's choice rather than the value passed to
 				// the constructor.
-				this.Need2MigrateCorpora = cbCorpusMigration.Checked;
+				this.Need2MigrateCorpora = this.Need2MigrateCorpora && cbCorpusMigration.Checked;
 
 				Close();
 			}
@@ -533,9 +533,11 @@ namespace RentaZo.Project
 			{
 				// WMI expects the device id in the form "C:", so only the drive letter is passed
 				// in.
-				ManagementObject diskDrive = new ManagementObject(string.Format("win32_logicaldisk.deviceid=\"{0}:\"", drive));
-				diskDrive.Get();
-				diskFreeSpace = (ulong)diskDrive["FreeSpace"];
+				using (ManagementObject diskDrive = new ManagementObject(string.Format("win32_logicaldisk.deviceid=\"{0}:\"", drive)))
+				{
+					diskDrive.Get();
+					diskFreeSpace = (ulong)diskDrive["FreeSpace"];
+				}
 			}
 			catch
 			{
