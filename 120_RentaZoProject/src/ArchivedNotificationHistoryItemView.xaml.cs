@@ -57,7 +57,7 @@ namespace RentaZo.Project
                     case RentaZo.Security.EMailMessageStatus.Sent:
                         // The stored send date is converted to local time and shown with the short
                         // date and time patterns, e.g. "3/5/2021 2:07 PM" under en-US.
-                        return ArchivedEmailHistoryInfo.SendDate.Value.ToLocalTime().ToString(dateTimeFormat);
+                        return ArchivedEmailHistoryInfo.SendDate.Value.ToLocalTime().ToString(dateTimeFormat, formatInfo);
                     default:
                         return notSent;
                 }
