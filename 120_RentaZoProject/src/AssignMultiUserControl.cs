@@ -1322,8 +1322,11 @@ namespace RentaZo.Project
                 {
                     if (rbBidding.Checked || rbChaotsourcing.Checked)
                     { 
-                        string message = RentaZoResourceManager.Instance.GetString("AssignMultiUserControl.CalculatedDeadlineWithFirstAcceptOrGroupSourcing.Text");
-                        MessageBox.Show(ParentForm, message, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        if (showWarnings)
+                        {
+                            string message = RentaZoResourceManager.Instance.GetString("AssignMultiUserControl.CalculatedDeadlineWithFirstAcceptOrGroupSourcing.Text");
+                            MessageBox.Show(ParentForm, message, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        }
                         return false;
                     }
                 }
