@@ -917,7 +917,7 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
     /// </summary>
     private void lnkCalculationMethod_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-        var form = new DeadlineCalculationForm();
+        using var form = new DeadlineCalculationForm();
         if (calculatedDeadlines != null)
         {
             form.Deadlines = calculatedDeadlines;
