@@ -19,6 +19,7 @@ namespace RentaZo.Project
 	{
 		private Guid? oldUserGuid = null;
 		private DateTime oldDeadline = DateTime.MinValue;
+		private bool deadlineModeEnabled = true;
 
 		[Category( "Appearance" )]
 		[Description( "Check box text" )]
@@ -201,9 +202,10 @@ namespace RentaZo.Project
 
 		private void cbAssingThisRole_CheckedChanged( object sender, EventArgs e )
 		{
-			// Checking the box enables the picker again even if UpdateControlsByDeadlineMode
-			// disabled it.
-			cbUsers.Enabled = dtpDeadline.Enabled = cbAssingThisRole.Checked;
+			// Checking the box enables the picker only if UpdateControlsByDeadlineMode
+			// allows it.
+			cbUsers.Enabled = cbAssingThisRole.Checked;
+			dtpDeadline.Enabled = cbAssingThisRole.Checked && deadlineModeEnabled;
 		}
 
 		/// <summary>
@@ -271,6 +273,7 @@ namespace RentaZo.Project
 		/// <param name="fixDeadline">The status of the FixDeadline checkbox</param>
 		public void UpdateControlsByDeadlineMode( bool fixDeadline )
 		{
+			deadlineModeEnabled = fixDeadline;
 			dtpDeadline.Enabled = fixDeadline;
 		}
 	}
