@@ -176,9 +176,9 @@ namespace RentaZo.Project
       this.cbReviewer2User.DataSource = new List<string>(reviewer2s);
 
       // This must come after the DataSource assignments, or the items would not exist yet.
-      this.cbTranslatorUser.SelectedItem = translator;
-      this.cbReviewer1User.SelectedItem = reviewer1;
-      this.cbReviewer2User.SelectedItem = reviewer2;
+      this.cbTranslatorUser.SelectedItem = translator ?? RentaZoResourceManager.Instance.GetString(notAssigned);
+      this.cbReviewer1User.SelectedItem = reviewer1 ?? RentaZoResourceManager.Instance.GetString(notAssigned);
+      this.cbReviewer2User.SelectedItem = reviewer2 ?? RentaZoResourceManager.Instance.GetString(notAssigned);
 
       // DropDown lets users type a name that is not in the list, while DropDownList limits the
       // choice to listed names.
