@@ -412,8 +412,10 @@ namespace RentaZo.Project
                 string projectmprFileName = GetNameIfProjectExists(record);
                 ProjectInfo pi = new ProjectInfo();
                 XmlSerializer serializer = new XmlSerializer(pi.GetType());
-                StreamReader reader = new StreamReader(projectmprFileName);
-                pi = (ProjectInfo)serializer.Deserialize(reader);
+                using (StreamReader reader = new StreamReader(projectmprFileName))
+                {
+                    pi = (ProjectInfo)serializer.Deserialize(reader);
+                }
                 List<CorpusInfo> corporaList = pi.RDProjectInfos.CorpusList;
                 foreach (CorpusInfo corpusOneRecord in corporaList)
                 {
@@ -432,8 +434,10 @@ namespace RentaZo.Project
         {
             ProjectInfo pi = new ProjectInfo();
             XmlSerializer serializer = new XmlSerializer(pi.GetType());
-            StreamReader reader = new StreamReader(projectMprFileFullPath);
-            pi = (ProjectInfo)serializer.Deserialize(reader);
+            using (StreamReader reader = new StreamReader(projectMprFileFullPath))
+            {
+                pi = (ProjectInfo)serializer.Deserialize(reader);
+            }
             List<CorpusInfo> corporaList = pi.RDProjectInfos.CorpusList;
             backupInfo.corporaInfos = new List<ExtendedCorpusInfo>();
             TimeStamp dateOfLastModification;
@@ -500,8 +504,10 @@ namespace RentaZo.Project
                 string projectmprFileName = GetNameIfProjectExists(record);
                 ProjectInfo pi = new ProjectInfo();
                 XmlSerializer serializer = new XmlSerializer(pi.GetType());
-                StreamReader reader = new StreamReader(projectmprFileName);
-                pi = (ProjectInfo)serializer.Deserialize(reader);
+                using (StreamReader reader = new StreamReader(projectmprFileName))
+                {
+                    pi = (ProjectInfo)serializer.Deserialize(reader);
+                }
                 TMProjectInfoCollection listOfTMs = new TMProjectInfoCollection();
                 listOfTMs = pi.TMProjectInfos;
                 foreach (TMProjectInfo TMoneRecord in listOfTMs)
@@ -540,8 +546,10 @@ namespace RentaZo.Project
         {
             ProjectInfo pi = new ProjectInfo();
             XmlSerializer serializer = new XmlSerializer(pi.GetType());
-            StreamReader reader = new StreamReader(projectMprFileFullPath);
-            pi = (ProjectInfo)serializer.Deserialize(reader);
+            using (StreamReader reader = new StreamReader(projectMprFileFullPath))
+            {
+                pi = (ProjectInfo)serializer.Deserialize(reader);
+            }
 
             backupInfo.translationInfos = pi.TranslationInfos;
 
@@ -616,8 +624,10 @@ namespace RentaZo.Project
                 string projectmprFileName = GetNameIfProjectExists(record);
                 ProjectInfo pi = new ProjectInfo();
                 XmlSerializer serializer = new XmlSerializer(pi.GetType());
-                StreamReader reader = new StreamReader(projectmprFileName);
-                pi = (ProjectInfo)serializer.Deserialize(reader);
+                using (StreamReader reader = new StreamReader(projectmprFileName))
+                {
+                    pi = (ProjectInfo)serializer.Deserialize(reader);
+                }
                 TBProjectInfoCollection listOfTBs = new TBProjectInfoCollection();
                 listOfTBs = pi.TBProjectInfos;
                 foreach (TBProjectInfo TboneRecord in listOfTBs)
@@ -654,8 +664,10 @@ namespace RentaZo.Project
         {
             ProjectInfo pi = new ProjectInfo();
             XmlSerializer serializer = new XmlSerializer(pi.GetType());
-            StreamReader reader = new StreamReader(projectMprFileFullPath);
-            pi = (ProjectInfo)serializer.Deserialize(reader);
+            using (StreamReader reader = new StreamReader(projectMprFileFullPath))
+            {
+                pi = (ProjectInfo)serializer.Deserialize(reader);
+            }
             TBProjectInfoCollection listOfTBs = new TBProjectInfoCollection();
             listOfTBs = pi.TBProjectInfos;
             ExtendedTBInfo extTBInfo;
