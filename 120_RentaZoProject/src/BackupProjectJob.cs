@@ -296,8 +296,10 @@ namespace RentaZo.Project
             //load from the mpr to get all the necessary informations of TMs
             ProjectInfo projectInfoFromXML = new ProjectInfo();
             XmlSerializer serializer = new XmlSerializer(projectInfoFromXML.GetType());
-            StreamReader sr = new StreamReader(projectMprFileFullPath);
-            projectInfoFromXML = (ProjectInfo)serializer.Deserialize(sr);
+            using (StreamReader sr = new StreamReader(projectMprFileFullPath))
+            {
+                projectInfoFromXML = (ProjectInfo)serializer.Deserialize(sr);
+            }
 
             int numberOfDocuments = projectInfoFromXML.ViewInfos.Count;
 
@@ -365,8 +367,10 @@ namespace RentaZo.Project
             //load from the mpr to get all the necessary informations of TBs
             ProjectInfo projectInfoFromXML = new ProjectInfo();
             XmlSerializer serializer = new XmlSerializer(projectInfoFromXML.GetType());
-            StreamReader sr = new StreamReader(projectMprFileFullPath);
-            projectInfoFromXML = (ProjectInfo)serializer.Deserialize(sr);
+            using (StreamReader sr = new StreamReader(projectMprFileFullPath))
+            {
+                projectInfoFromXML = (ProjectInfo)serializer.Deserialize(sr);
+            }
 
             TBProjectInfoCollection tbPrIC = new TBProjectInfoCollection();
             tbPrIC = projectInfoFromXML.TBProjectInfos;
@@ -433,8 +437,10 @@ namespace RentaZo.Project
             //load from the mpr to get all the necessary informations of corpora
             ProjectInfo projectInfoFromXML = new ProjectInfo();
             XmlSerializer serializer = new XmlSerializer(projectInfoFromXML.GetType());
-            StreamReader sr = new StreamReader(projectMprFileFullPath);
-            projectInfoFromXML = (ProjectInfo)serializer.Deserialize(sr);
+            using (StreamReader sr = new StreamReader(projectMprFileFullPath))
+            {
+                projectInfoFromXML = (ProjectInfo)serializer.Deserialize(sr);
+            }
 
             List<CorpusInfo> corpora = projectInfoFromXML.RDProjectInfos.CorpusList;
             backupInfo.corporaInfos = new List<ExtendedCorpusInfo>();
@@ -499,8 +505,10 @@ namespace RentaZo.Project
             //load from the mpr to get all the necessary informations of Muses
             ProjectInfo projectInfoFromXML = new ProjectInfo();
             XmlSerializer serializer = new XmlSerializer(projectInfoFromXML.GetType());
-            StreamReader sr = new StreamReader(projectMprFileFullPath);
-            projectInfoFromXML = (ProjectInfo)serializer.Deserialize(sr);
+            using (StreamReader sr = new StreamReader(projectMprFileFullPath))
+            {
+                projectInfoFromXML = (ProjectInfo)serializer.Deserialize(sr);
+            }
 
             List<Guid> museGuids = new List<Guid>(projectInfoFromXML.MuseProjectInfos.MuseGuids);
             backupInfo.ExtMuseInfos = new List<ExtendedMuseInfo>();
