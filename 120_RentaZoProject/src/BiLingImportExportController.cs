@@ -67,6 +67,7 @@ namespace RentaZo.Project
             System.IO.FileStream inputStream = null;
             System.IO.FileStream sourceStream = null;
             System.IO.FileStream inputXMLStream = null;
+            System.IO.FileStream outputFileStream = null;
 
             try
             {
@@ -89,7 +90,8 @@ namespace RentaZo.Project
 
                     // The target name was chosen by the user in ExportBilingualDocuments, one slot
                     // per document. Every slot must be filled before this runs.
-                    ZipOutputStream outputStream = new ZipOutputStream(System.IO.File.Create(biLingFileNames[i]));
+                    outputFileStream = System.IO.File.Create(biLingFileNames[i]);
+                    ZipOutputStream outputStream = new ZipOutputStream(outputFileStream);
                     outputStream.SetLevel(9);
 
 
@@ -201,6 +203,8 @@ namespace RentaZo.Project
                 if (inputStream != null)
                     inputStream.Close();
 
+                CloseQuietly(outputFileStream);
+
                 operationFailed = true;
             }
 
@@ -273,6 +277,19 @@ namespace RentaZo.Project
             }
         }
 
+        private static void CloseQuietly(Stream stream)
+        {
+            if (stream == null)
+                return;
+            try
+            {
+                stream.Close();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
         private static bool IsInsideFolder(string folder, string path)
         {
             // Both paths are made absolute and the folder gets exactly one trailing separator, so
@@ -313,6 +330,13 @@ namespace RentaZo.Project
             this.setMaxProgressForAll(biLingFileNames.Length);  // we have as many steps, as bilingual files are available
             this.setMaxProgress(4);                             // for each bilingual file, we should step 4 times
 
+            ZipInputStream inputStream = null;
+            FileStream tmpStream = null;
+            FileStream outStreamXlf = null;
+            FileStream outStreamMrd = null;
+            string createdXlfPath = null;
+            string createdMrdPath = null;
+
             try
             {
                 resetProgress(true);
@@ -329,7 +353,7 @@ namespace RentaZo.Project
                     int bufferSize = 65536;
                     byte[] buffer = new byte[bufferSize];
 
-                    ZipInputStream inputStream = new ZipInputStream(System.IO.File.OpenRead(path));
+                    inputStream = new ZipInputStream(System.IO.File.OpenRead(path));
 
 
                     // we unpack the documentinfo first
@@ -340,7 +364,7 @@ namespace RentaZo.Project
 
                     // Document info goes to a fixed temporary name and is deserialized from there.
                     // Each imported file overwrites this temporary file.
-                    FileStream tmpStream = System.IO.File.Open(projectDocument.ProjectDirectory + "\\" + workingDir + "\\BilingualImport.tmp", FileMode.Create, FileAccess.Write);
+                    tmpStream = System.IO.File.Open(projectDocument.ProjectDirectory + "\\" + workingDir + "\\BilingualImport.tmp", FileMode.Create, FileAccess.Write);
 
                     int bytesRead;
 
@@ -384,7 +408,8 @@ namespace RentaZo.Project
 
                     // CreateNew makes the import fail rather than overwrite a translation file of
                     // the same name already in the working directory.
-                    FileStream outStreamXlf = System.IO.File.Open(projectDocument.ProjectDirectory + "\\" + workingDir + "\\" + entryxlf.Name, FileMode.CreateNew, FileAccess.Write);
+                    outStreamXlf = System.IO.File.Open(projectDocument.ProjectDirectory + "\\" + workingDir + "\\" + entryxlf.Name, FileMode.CreateNew, FileAccess.Write);
+                    createdXlfPath = projectDocument.ProjectDirectory + "\\" + workingDir + "\\" + entryxlf.Name;
 
                     while (!cancelled)
                     {
@@ -412,7 +437,8 @@ namespace RentaZo.Project
 
                         // As for the .mtd entry, an existing .mrd of the same name makes the
                         // import fail instead of being overwritten.
-                        FileStream outStreamMrd = System.IO.File.Open(projectDocument.ProjectDirectory + "\\" + workingDir + "\\" + entryMrd.Name, FileMode.CreateNew, FileAccess.Write);
+                        outStreamMrd = System.IO.File.Open(projectDocument.ProjectDirectory + "\\" + workingDir + "\\" + entryMrd.Name, FileMode.CreateNew, FileAccess.Write);
+                        createdMrdPath = projectDocument.ProjectDirectory + "\\" + workingDir + "\\" + entryMrd.Name;
 
                         while (!cancelled)
                         {
@@ -437,6 +463,10 @@ namespace RentaZo.Project
                         importSucceeded = false;
                         return;
                     }
+
+                    // Both files are fully unpacked; they now belong to the imported document.
+                    createdXlfPath = null;
+                    createdMrdPath = null;
 
                     // The document name is made unique within the project, while the files on disk
                     // keep the name stored in the package.
@@ -465,6 +495,25 @@ namespace RentaZo.Project
                 // the project.
                 operationFailed = true;
                 importSucceeded = false;
+            }
+            finally
+            {
+                CloseQuietly(tmpStream);
+                CloseQuietly(outStreamXlf);
+                CloseQuietly(outStreamMrd);
+                CloseQuietly(inputStream);
+
+                // Files unpacked for a document that was not fully imported are removed.
+                try
+                {
+                    if (createdXlfPath != null)
+                        System.IO.File.Delete(createdXlfPath);
+                    if (createdMrdPath != null)
+                        System.IO.File.Delete(createdMrdPath);
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
