@@ -123,21 +123,23 @@ namespace RentaZo.Project
 			{
 				if (fileExt.ToUpper(CultureInfo.InvariantCulture) == ".XLZ")
 				{
-					ICSharpCode.SharpZipLib.Zip.ZipInputStream zis =
-						new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read));
-					// Only the first entry of the zip archive is read as the XLIFF document.
-					zis.GetNextEntry();
-					MemoryStream stream = new MemoryStream();
-					byte[] buf = new byte[65536];
-					while (true)
+					using (ICSharpCode.SharpZipLib.Zip.ZipInputStream zis =
+						new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read)))
 					{
-						int bytesNum = zis.Read(buf, 0, buf.Length);
-						if (bytesNum <= 0)
-							break;
-						stream.Write(buf, 0, bytesNum);
+						// Only the first entry of the zip archive is read as the XLIFF document.
+						zis.GetNextEntry();
+						MemoryStream stream = new MemoryStream();
+						byte[] buf = new byte[65536];
+						while (true)
+						{
+							int bytesNum = zis.Read(buf, 0, buf.Length);
+							if (bytesNum <= 0)
+								break;
+							stream.Write(buf, 0, bytesNum);
+						}
+						stream.Position = 0;
+						xtr = new XmlTextReader(stream);
 					}
-					stream.Position = 0;
-					xtr = new XmlTextReader(stream);
 				}
 				else
 				{
@@ -199,20 +201,22 @@ namespace RentaZo.Project
 			{
 				if (fileExt.ToUpper(CultureInfo.InvariantCulture) == ".XLZ")
 				{
-					ICSharpCode.SharpZipLib.Zip.ZipInputStream zis =
-						new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read));
-					zis.GetNextEntry();
-					MemoryStream stream = new MemoryStream();
-					byte[] buf = new byte[65536];
-					while (true)
+					using (ICSharpCode.SharpZipLib.Zip.ZipInputStream zis =
+						new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read)))
 					{
-						int bytesNum = zis.Read(buf, 0, buf.Length);
-						if (bytesNum <= 0)
-							break;
-						stream.Write(buf, 0, bytesNum);
+						zis.GetNextEntry();
+						MemoryStream stream = new MemoryStream();
+						byte[] buf = new byte[65536];
+						while (true)
+						{
+							int bytesNum = zis.Read(buf, 0, buf.Length);
+							if (bytesNum <= 0)
+								break;
+							stream.Write(buf, 0, bytesNum);
+						}
+						stream.Position = 0;
+						xtr = new XmlTextReader(stream);
 					}
-					stream.Position = 0;
-					xtr = new XmlTextReader(stream);
 				}
 				else
 				{
@@ -263,45 +267,50 @@ namespace RentaZo.Project
 			XmlTextReader xmlReader = null;
 			if (fileExt.ToUpper(CultureInfo.InvariantCulture) == ".XLZ")
 			{
-				ICSharpCode.SharpZipLib.Zip.ZipInputStream zis =
-					new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read));
-				zis.GetNextEntry();
-				MemoryStream stream = new MemoryStream();
-				byte[] buf = new byte[65536];
-				while (true)
+				using (ICSharpCode.SharpZipLib.Zip.ZipInputStream zis =
+					new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read)))
 				{
-					int bytesNum = zis.Read(buf, 0, buf.Length);
-					if (bytesNum <= 0)
-						break;
-					stream.Write(buf, 0, bytesNum);
+					zis.GetNextEntry();
+					MemoryStream stream = new MemoryStream();
+					byte[] buf = new byte[65536];
+					while (true)
+					{
+						int bytesNum = zis.Read(buf, 0, buf.Length);
+						if (bytesNum <= 0)
+							break;
+						stream.Write(buf, 0, bytesNum);
+					}
+					stream.Position = 0;
+					xmlReader = new XmlTextReader(stream);
 				}
-				stream.Position = 0;
-				xmlReader = new XmlTextReader(stream);
 			}
 			else
 			{
 				xmlReader = new XmlTextReader(new StreamReader(filepath));
 			}
 			xmlReader.XmlResolver = null;
-			while (!xmlReader.EOF)
+			using (xmlReader)
 			{
-				xmlReader.Read();
-				switch (xmlReader.Name)
+				while (!xmlReader.EOF)
 				{
-					case "file":
-						if (xmlReader.NodeType == XmlNodeType.Element)
-						{
-							if (xmlReader.MoveToAttribute("original"))
+					xmlReader.Read();
+					switch (xmlReader.Name)
+					{
+						case "file":
+							if (xmlReader.NodeType == XmlNodeType.Element)
 							{
-								// Only the file name without folder or extension is kept, for
-								// example "docs/a.docx" gives "a".
-								docNames.Add(Path.GetFileNameWithoutExtension(xmlReader.Value));
+								if (xmlReader.MoveToAttribute("original"))
+								{
+									// Only the file name without folder or extension is kept, for
+									// example "docs/a.docx" gives "a".
+									docNames.Add(Path.GetFileNameWithoutExtension(xmlReader.Value));
+								}
 							}
-						}
-						break;
+							break;
+					}
 				}
+				xmlReader.Close();
 			}
-			xmlReader.Close();
 			return docNames;
 		}
 
@@ -317,20 +326,22 @@ namespace RentaZo.Project
 			XmlTextReader xmlReader = null;
 			if (fileExt.ToUpper(CultureInfo.InvariantCulture) == ".XLZ")
 			{
-				ICSharpCode.SharpZipLib.Zip.ZipInputStream zis =
-					new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read));
-				zis.GetNextEntry();
-				MemoryStream stream = new MemoryStream();
-				byte[] buf = new byte[65536];
-				while (true)
+				using (ICSharpCode.SharpZipLib.Zip.ZipInputStream zis =
+					new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read)))
 				{
-					int bytesNum = zis.Read(buf, 0, buf.Length);
-					if (bytesNum <= 0)
-						break;
-					stream.Write(buf, 0, bytesNum);
+					zis.GetNextEntry();
+					MemoryStream stream = new MemoryStream();
+					byte[] buf = new byte[65536];
+					while (true)
+					{
+						int bytesNum = zis.Read(buf, 0, buf.Length);
+						if (bytesNum <= 0)
+							break;
+						stream.Write(buf, 0, bytesNum);
+					}
+					stream.Position = 0;
+					xmlReader = new XmlTextReader(stream);
 				}
-				stream.Position = 0;
-				xmlReader = new XmlTextReader(stream);
 			}
 			else
 			{
