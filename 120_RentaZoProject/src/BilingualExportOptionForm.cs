@@ -101,6 +101,8 @@ namespace RentaZo.Project {
         {
             InitializeComponent();
 
+            //localize text
+            Localize.Instance.SetAllTexts(Assembly.GetExecutingAssembly(),this);
             sourceLangCode = projectSourceLandCode;
 
             this.multiplefiles = multiplefiles;
@@ -444,89 +446,97 @@ namespace RentaZo.Project {
                         rep = new RelativeExportPathProblemForm(exportableDocInfos.ToArray(), Options.ExportMode, folderDialog.SelectedPath);
                     }
 
-                    // Each conflict form is shown only when it has something to report, and with
-                    // no conflicts of either kind no dialog appears. After the user confirms, a
-                    // problem still unresolvable in either form stops the export.
-                    if (afe.HasAlreadyExistsProblems && !rep.HasRelativePathProblems)
+                    try
                     {
-                        if (afe.ShowDialog() != DialogResult.OK)
+                        // Each conflict form is shown only when it has something to report, and with
+                        // no conflicts of either kind no dialog appears. After the user confirms, a
+                        // problem still unresolvable in either form stops the export.
+                        if (afe.HasAlreadyExistsProblems && !rep.HasRelativePathProblems)
                         {
-                            return false;
+                            if (afe.ShowDialog() != DialogResult.OK)
+                            {
+                                return false;
+                            }
+                            else if (afe.HasUnresolvableProblems || rep.HasUnresolvableProblems)
+                            {
+                                return false;
+                            }
                         }
-                        else if (afe.HasUnresolvableProblems || rep.HasUnresolvableProblems)
-                        {
-                            return false;
-                        }
-                    }
 
-                    if (!afe.HasAlreadyExistsProblems && rep.HasRelativePathProblems)
+                        if (!afe.HasAlreadyExistsProblems && rep.HasRelativePathProblems)
+                        {
+                            if (rep.ShowDialog() != DialogResult.OK)
+                            {
+                                return false;
+                            }
+                            else if (afe.HasUnresolvableProblems || rep.HasUnresolvableProblems)
+                            {
+                                return false;
+                            }
+                        }
+
+                        // With both kinds of conflict, existing files are resolved first, then
+                        // relative paths. Unresolvable problems are checked only after both dialogs
+                        // were confirmed.
+                        if (afe.HasAlreadyExistsProblems && rep.HasRelativePathProblems)
+                        {
+                            if (afe.ShowDialog() != DialogResult.OK)
+                            {
+                                return false;
+                            }
+
+                            if (rep.ShowDialog() != DialogResult.OK)
+                            {
+                                return false;
+                            }
+                            else if (afe.HasUnresolvableProblems || rep.HasUnresolvableProblems)
+                            {
+                                return false;
+                            }
+                        }
+                        // The overwrite choice from the existing-file form is passed on to the
+                        // relative-path form when its results are taken.
+                        if (afe.OverwriteChecked)
+                        {
+                            overwriteChecked = true;
+                        }
+                        //set properties
+                        if (items != null)
+                        {
+                            // Paths and documents are appended in the same order, existing-file
+                            // results first, so each path stays at the index of its document.
+                            List<string> targetFilePathList = new List<string>();
+                            IExportableDocumentInfo[] resultItems = afe.GetResultingDocInfos(out string[] afeFilePaths);
+                            IExportableDocumentInfo[] resultItems2 = rep.GetResultingDocInfos(out string[] repFilePaths, overwriteChecked);
+                            foreach (string x in afeFilePaths) { targetFilePathList.Add(x); }
+                            foreach (string x in repFilePaths) { targetFilePathList.Add(x); }
+
+                            targetFilePaths = targetFilePathList.ToArray();
+                            items = new List<DocumentInfo>();
+                            foreach (IExportableDocumentInfo x in resultItems) { items.Add((DocumentInfo)x); }
+                            foreach (IExportableDocumentInfo x in resultItems2) { items.Add((DocumentInfo)x); }
+                        }
+                        else
+                        {
+                            List<string> targetFilePathList = new List<string>();
+                            this.exportableDocInfos = new List<IExportableDocumentInfo>(afe.GetResultingDocInfos(out string[] outputPaths));
+                            List<IExportableDocumentInfo> resultItems2 = new List<IExportableDocumentInfo>(rep.GetResultingDocInfos(out string[] repFilePaths, overwriteChecked));
+                            foreach (IExportableDocumentInfo eachDocInfo in resultItems2) { this.exportableDocInfos.Add(eachDocInfo); }
+
+                            foreach (string x in outputPaths) { targetFilePathList.Add(x); }
+                            foreach (string x in repFilePaths) { targetFilePathList.Add(x); }
+
+                            this.targetFilePaths = targetFilePathList.ToArray();
+                        }
+
+
+                        return true;
+                    }
+                    finally
                     {
-                        if (rep.ShowDialog() != DialogResult.OK)
-                        {
-                            return false;
-                        }
-                        else if (afe.HasUnresolvableProblems || rep.HasUnresolvableProblems)
-                        {
-                            return false;
-                        }
+                        afe.Dispose();
+                        rep.Dispose();
                     }
-
-                    // With both kinds of conflict, existing files are resolved first, then
-                    // relative paths. Unresolvable problems are checked only after both dialogs
-                    // were confirmed.
-                    if (afe.HasAlreadyExistsProblems && rep.HasRelativePathProblems)
-                    {
-                        if (afe.ShowDialog() != DialogResult.OK)
-                        {
-                            return false;
-                        }
-
-                        if (rep.ShowDialog() != DialogResult.OK)
-                        {
-                            return false;
-                        }
-                        else if (afe.HasUnresolvableProblems || rep.HasUnresolvableProblems)
-                        {
-                            return false;
-                        }
-                    }
-                    // The overwrite choice from the existing-file form is passed on to the
-                    // relative-path form when its results are taken.
-                    if (afe.OverwriteChecked)
-                    {
-                        overwriteChecked = true;
-                    }
-                    //set properties
-                    if (items != null)
-                    {
-                        // Paths and documents are appended in the same order, existing-file
-                        // results first, so each path stays at the index of its document.
-                        List<string> targetFilePathList = new List<string>();
-                        IExportableDocumentInfo[] resultItems = afe.GetResultingDocInfos(out string[] afeFilePaths);
-                        IExportableDocumentInfo[] resultItems2 = rep.GetResultingDocInfos(out string[] repFilePaths, overwriteChecked);
-                        foreach (string x in afeFilePaths) { targetFilePathList.Add(x); }
-                        foreach (string x in repFilePaths) { targetFilePathList.Add(x); }
-
-                        targetFilePaths = targetFilePathList.ToArray();
-                        items = new List<DocumentInfo>();
-                        foreach (IExportableDocumentInfo x in resultItems) { items.Add((DocumentInfo)x); }
-                        foreach (IExportableDocumentInfo x in resultItems2) { items.Add((DocumentInfo)x); }
-                    }
-                    else
-                    {
-                        List<string> targetFilePathList = new List<string>();
-                        this.exportableDocInfos = new List<IExportableDocumentInfo>(afe.GetResultingDocInfos(out string[] outputPaths));
-                        List<IExportableDocumentInfo> resultItems2 = new List<IExportableDocumentInfo>(rep.GetResultingDocInfos(out string[] repFilePaths, overwriteChecked));
-                        foreach (IExportableDocumentInfo eachDocInfo in resultItems2) { this.exportableDocInfos.Add(eachDocInfo); }
-
-                        foreach (string x in outputPaths) { targetFilePathList.Add(x); }
-                        foreach (string x in repFilePaths) { targetFilePathList.Add(x); }
-
-                        this.targetFilePaths = targetFilePathList.ToArray();
-                    }
-
-
-                    return true;
                 }
                 else
                 {
