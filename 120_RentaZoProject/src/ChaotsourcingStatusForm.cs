@@ -154,6 +154,13 @@ namespace RentaZo.Project
             }
         }
 
+        internal DateTime? DocTakenDate {
+            get
+            {
+                return userStatus.DocumentTaken;
+            }
+        }
+
         public string DocTaken {
             get
             {
@@ -193,7 +200,7 @@ namespace RentaZo.Project
                 case "UserName":
                     return adjust * x.UserName.CompareTo(y.UserName);
                 case "DocTaken":
-                    return adjust * x.DocTaken.CompareTo(y.DocTaken);
+                    return adjust * Nullable.Compare(x.DocTakenDate, y.DocTakenDate);
                 default:
                     return -2;
             }
