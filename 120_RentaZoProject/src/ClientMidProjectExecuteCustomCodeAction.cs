@@ -336,16 +336,17 @@ namespace RentaZo.Project
                     WindowStyle = ProcessWindowStyle.Hidden
                 };
 
-                Process process = Process.Start(startInfo);
-
-                // A timeout of 0 or less does not wait at all: the process is killed at once if it
-                // has not already exited.
-                if (!process.WaitForExit(timeout * 1000))
+                using (Process process = Process.Start(startInfo))
                 {
-                    process.Kill();
-                }
+                    // A timeout of 0 or less does not wait at all: the process is killed at once if it
+                    // has not already exited.
+                    if (!process.WaitForExit(timeout * 1000))
+                    {
+                        process.Kill();
+                    }
 
-                exitCode = process.ExitCode;
+                    exitCode = process.ExitCode;
+                }
             }
             catch (Exception e)
             {
