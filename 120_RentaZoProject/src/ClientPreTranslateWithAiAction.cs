@@ -37,6 +37,8 @@ namespace RentaZo.Project
 				return new ClientAutomatedActionResult(isSuccessful: false, exception: null, documentCount: 0);
 			}
 
+			// MT resources must finish loading before the plugins are used.
+			context.ProjectDocument.WaitForAsyncResourceLoading(waitForMT: true);
 			List<Guid> agtAvailableDocumentGuids = GetAgtAvailableDocumentGuids(context);
 			// Success or failure is still reported against all selected documents, including the
 			// skipped ones.
@@ -45,9 +47,6 @@ namespace RentaZo.Project
 				string businessError = RentaZoResourceManager.Instance.GetString("AutomatedAction.BusinessError.PreTranslateWithAI_NoAGTConfigured");
 				return new ClientAutomatedActionResult(isSuccessful: false, exception: new Exception(businessError), documentCount: context.DocumentGuids.Count);
 			}
-
-			// MT resources must finish loading before the plugins are used.
-			context.ProjectDocument.WaitForAsyncResourceLoading(waitForMT: true);
 
 			using (IServiceScope scope = MSDependencyContainer.Instance.ServiceProvider.CreateScope())
 			{
