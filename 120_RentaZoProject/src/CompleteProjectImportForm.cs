@@ -37,6 +37,7 @@ namespace RentaZo.Project
 		public string openFilePath = "";
 		public string projectPath = "";
 		public string projectName = "";
+		private bool validationFailed = false;
 
 		/// <summary>
 		/// An empty or null path makes the form ask for a file when it loads, and closing that file
@@ -268,8 +269,9 @@ namespace RentaZo.Project
 			
 			string fileName = openFilePath;
 			// Strips the extension and then the folder part, for example "C:\Docs\job.xpr" gives
-			// "job". A path with no '.' makes LastIndexOf return -1 and Remove throws.
-			fileName = fileName.Remove( fileName.LastIndexOf('.'), fileName.Length-fileName.LastIndexOf('.') );
+			// "job". A path with no '.' keeps its whole text before the folder part is removed.
+			if ( fileName.LastIndexOf('.') >= 0 )
+				fileName = fileName.Remove( fileName.LastIndexOf('.'), fileName.Length-fileName.LastIndexOf('.') );
 			fileName = fileName.Remove( 0, fileName.LastIndexOf('\\')+1 );
 			tbProjectName.Text = projectName = fileName;
 		}
@@ -330,15 +332,18 @@ namespace RentaZo.Project
 		/// <summary>
 		/// The Leave handlers run again here because clicking OK through AcceptButton does not
 		/// always move focus out of the boxes. If validation fails they restore the last text and
-		/// refocus, but projectPath and projectName keep their earlier values, and the check below
-		/// uses those.
+		/// refocus, and the dialog stays open.
 		/// </summary>
 		private void bOK_Click(object sender, System.EventArgs e)
 		{
 			// Check if we have to create a new directory.
 			// If some error occured, change the DialogResult to cancel.
+			validationFailed = false;
 			tbProjectPath_Leave(null, null);
-			tbProjectName_Leave( null, null );
+			if ( !validationFailed )
+				tbProjectName_Leave( null, null );
+			if ( validationFailed )
+				return;
 
 			// Refuses an existing folder and keeps the dialog open instead of importing over it.
 			if ( Directory.Exists( projectPath + "\\" + projectName ) )
@@ -375,6 +380,7 @@ namespace RentaZo.Project
 				string caption = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Project.CompleteProject.ProjectNoName.Caption" );
 				string ok = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Project.CompleteProject.ProjectNoName.Text" );
 				MessageBox.Show(this, ok, caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				validationFailed = true;
 				// Undo only goes back to the text before the last edit, which may also be invalid.
 				tbProjectName.Undo();
 				tbProjectName.Focus();
@@ -399,6 +405,7 @@ namespace RentaZo.Project
 				string caption = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Project.CompleteProject.ProjectNoPath.Caption" );
 				string ok = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Project.CompleteProject.ProjectNoPath.Text" );
 				MessageBox.Show(this, ok, caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				validationFailed = true;
 				tbProjectPath.Undo();
 				tbProjectPath.Focus();
 				return;
