@@ -424,16 +424,20 @@ namespace RentaZo.Project.ConcordanceUI {
         public void InitCurrentContext(ISegmentPairSourceControlEx segmentPairSourceControl,
             LanguagePair languagePair, bool? sourceSide)
         {
-            // Called each time the form is shown, so these handlers are added again on every call.
-            Activated += ConcordanceForm_Activated;            
+            // Called each time the form is shown, so these handlers are removed first and then added once.
+            Activated -= ConcordanceForm_Activated;
+            Activated += ConcordanceForm_Activated;
+            Deactivate -= ConcordanceForm_Deactivate;
             Deactivate += ConcordanceForm_Deactivate;
-            this.FormClosing += ( a, b ) => 
-            {
-                cancellationToken.Cancel( );
-            };
+            this.FormClosing -= ConcordanceForm_FormClosing;
+            this.FormClosing += ConcordanceForm_FormClosing;
+            txtSource.GotFocus -= textBox_GotFocus;
             txtSource.GotFocus += textBox_GotFocus;
+            txtOtherSideFilter.GotFocus -= textBox_GotFocus;
             txtOtherSideFilter.GotFocus += textBox_GotFocus;
+            txtSource.LostFocus -= textBox_LostFocus;
             txtSource.LostFocus += textBox_LostFocus;
+            txtOtherSideFilter.LostFocus -= textBox_LostFocus;
             txtOtherSideFilter.LostFocus += textBox_LostFocus;
 
             // Without a translation editor there is nowhere to insert, so insert stays disabled
@@ -1094,7 +1098,7 @@ namespace RentaZo.Project.ConcordanceUI {
             segmentPairSourceControl.ActiveColumn = SourceOrTarget.Target;
 
             //The source may become active here, so it needs a refresh as the target text may change
-            (segmentPairSourceControl.EbSource as Control).Refresh();
+            (segmentPairSourceControl.EbSource as Control)?.Refresh();
             (eb as Control).Refresh();
 
             // Closing goes through the static method, which closes the shared instance.
@@ -2271,6 +2275,11 @@ namespace RentaZo.Project.ConcordanceUI {
                 return;
             var heyRentaZoService = DependencyCollector.GetDependency<IHeyRentaZoService>( "HeyRentaZoService" );
             await heyRentaZoService.SetDictationTarget( null );
+        }
+
+        private void ConcordanceForm_FormClosing( object sender, FormClosingEventArgs e )
+        {
+            cancellationToken.Cancel( );
         }
 
         private async void ConcordanceForm_Activated( object sender, EventArgs e )
