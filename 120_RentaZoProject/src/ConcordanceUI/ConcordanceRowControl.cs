@@ -206,10 +206,10 @@ namespace RentaZo.Project.ConcordanceUI
 
 
 		/// <summary>
-		/// Disposing is always treated as explicit, including when called from a finalizer path.
+		/// Managed members are released only on explicit disposal, not from a finalizer path.
 		/// </summary>
 		protected override void Dispose( bool disposing ) {
-			dispose( true );
+			dispose( disposing );
 		}
 
 		private void dispose( bool disposing ) {
@@ -295,11 +295,11 @@ namespace RentaZo.Project.ConcordanceUI
 		}
 
 		public bool OnMouseWheelEvent( MouseEventArgs e ) {
-			// The wheel goes to the first box whose bounds contain the pointer; hidden boxes keep
-			// their bounds, so the check order decides which box handles the wheel.
-			if( ( (Control) ebSource ).Bounds.Contains( this.PointToClient( e.Location ) ) ) {
+			// The wheel goes to the first box whose bounds contain the pointer; hidden source and
+			// target boxes keep their bounds, so they are skipped when not visible.
+			if( ( (Control) ebSource ).Visible && ( (Control) ebSource ).Bounds.Contains( this.PointToClient( e.Location ) ) ) {
 				return ebSource.HandleWheel( e );
-			} else if( ( (Control) ebTarget ).Bounds.Contains( this.PointToClient( e.Location ) ) ) {
+			} else if( ( (Control) ebTarget ).Visible && ( (Control) ebTarget ).Bounds.Contains( this.PointToClient( e.Location ) ) ) {
 				return ebTarget.HandleWheel( e );
 			} else if( ( (Control) ebPrefix ).Bounds.Contains( this.PointToClient( e.Location ) ) ) {
 				return ebPrefix.HandleWheel( e );
@@ -424,12 +424,12 @@ namespace RentaZo.Project.ConcordanceUI
 						} else {
 							switch( GetActiveColumn() ) {
 								case ConcordanceSettings.ColumnField.Src:
-									( ebTarget as Control ).Visible = true;
-									( ebSource as Control ).Visible = true;
+									( ebTarget as Control ).Visible = false;
+									( ebSource as Control ).Visible = false;
 									break;
 								case ConcordanceSettings.ColumnField.Trgt:
-									( ebSource as Control ).Visible = true;
-									( ebTarget as Control ).Visible = true;
+									( ebSource as Control ).Visible = false;
+									( ebTarget as Control ).Visible = false;
 									break;
 							}
 
