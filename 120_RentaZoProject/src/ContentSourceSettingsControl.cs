@@ -82,7 +82,8 @@ namespace RentaZo.Project
 
 		public void UpdateControls()
 		{
-			// Checking boxes below fires their handlers, which still write to the options, but the
+			// Checking boxes below fires their handlers, which still write to the options (except
+			// the unambiguous-match box), but the
 			// enabled-state pass is suppressed until every value is loaded. It then runs once at
 			// the end.
 			disableChangedEvent = true;
@@ -169,6 +170,10 @@ namespace RentaZo.Project
 		private void cbOnlyUnambiguousMatches_CheckedChanged(object sender, EventArgs e)
 		{
 			setLookupEnabledStates();
+
+			// The loaded value is kept as stored while UpdateControls runs.
+			if (disableChangedEvent)
+				return;
 
 			// Stored as true only for the exact acceptance levels. For example, with Good match
 			// selected this stores false even when the box is checked.
