@@ -226,6 +226,7 @@ namespace RentaZo.Project
 			this.rb_newStatusR1Confirmed.TabIndex = 3;
 			this.rb_newStatusR1Confirmed.Text = "Reviewer 1 confirmed";
 			this.rb_newStatusR1Confirmed.UseVisualStyleBackColor = true;
+			this.rb_newStatusR1Confirmed.CheckedChanged += new System.EventHandler(this.rb_NewStatus_CheckedChanged);
 			// 
 			// rb_NewStatusSameAsBefore
 			// 
