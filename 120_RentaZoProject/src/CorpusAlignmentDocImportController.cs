@@ -251,6 +251,8 @@ namespace RentaZo.Project
                 false,
                 true);
 
+            try
+            {
             if (this.convertController.NotSupportedFile)
             {
                 ProcessingNoncriticalException.ThrowWithResID("DocConverterFramework.ConvertController.ConverterNotFound.Caption");
@@ -292,13 +294,16 @@ namespace RentaZo.Project
                 }
             }
 
-            // Releases the converter on success only; on an exception the controller is still held
-            // and is cleared when the next file is processed.
-            docConverter = null;
-            if (this.convertController != null)
+            }
+            finally
             {
-                this.convertController.ClearAndReleaseDocConverter();
-                this.convertController = null;
+                // Releases the converter whether the import succeeded or not.
+                docConverter = null;
+                if (this.convertController != null)
+                {
+                    this.convertController.ClearAndReleaseDocConverter();
+                    this.convertController = null;
+                }
             }
         }
 
@@ -381,7 +386,10 @@ namespace RentaZo.Project
         /// </summary>
         protected override void finalizeOperationInMainThread()
         {
-            docAdder.Finish();
+            if (docAdder != null)
+            {
+                docAdder.Finish();
+            }
             docAdder = null;
         }
 
@@ -390,7 +398,7 @@ namespace RentaZo.Project
             // Even indices start a new pair, so the document must be created before its source is
             // converted.
             bool newAlignmentFile = (fileIndex & 1) == 0;
-            if (newAlignmentFile)
+            if (newAlignmentFile && this.openOrImport == OpenOrImportEnum.Import)
             {
                 CreateNewRefDoc(fileIndex / 2);
             }
