@@ -84,23 +84,27 @@ namespace RentaZo.Project {
         private void OnCorpusHitReadyInBackground(
             Segment text, CorpusHit[] corphits, LSCHit[] lschits, int lookupSessionId) {
             // With no subscribers, the event is dropped.
-            if (HitReady != null)
-                HitReady(text, corphits, lschits, lookupSessionId);
+            CorpusHitDelegate handler = HitReady;
+            if (handler != null)
+                handler(text, corphits, lschits, lookupSessionId);
         }
 
         private void OnCorpusLookupStartedInBackground(object sender, EventArgs e) {
-            if (LookupStarted != null)
-                LookupStarted(sender, e);
+            EventHandler handler = LookupStarted;
+            if (handler != null)
+                handler(sender, e);
         }
 
         private void OnCorpusLookupEndedInBackground(int lookupSessionId) {
-            if (LookupEnded != null)
-                LookupEnded(lookupSessionId);
+            CorpusLookupEndedDelegate handler = LookupEnded;
+            if (handler != null)
+                handler(lookupSessionId);
         }
 
         private void OnLookupErrorInBackground(Exception e) {
-            if (LookupError != null)
-                LookupError(e);
+            CorpusLookupErrorDelegate handler = LookupError;
+            if (handler != null)
+                handler(e);
         }
 
         public event CorpusHitDelegate HitReady;
