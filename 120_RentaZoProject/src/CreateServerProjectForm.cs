@@ -208,10 +208,10 @@ namespace RentaZo.Project
 				return false;
 			}
 			// The import runs only after the creation job has finished without an exception. It
-			// uses the project GUID from the job's result.
+			// uses the project GUID reported by the job.
 			if (this.pGeneralInfo.ConnectToContentSource && this.pContentSource.ImportInitialContent)
 			{
-				ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose<IGuiContextProgressForm>(new ServerProjectImportFromCCController(this.serverAddress, (serverProjectModificationJob.Result as DocumentImportResult).ServerProjectGuid, false), this);
+				ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose<IGuiContextProgressForm>(new ServerProjectImportFromCCController(this.serverAddress, serverProjectModificationJob.ServerProjectGuid, false), this);
 			}
 			this.CreatedProjectGuid = serverProjectModificationJob.ServerProjectGuid;
 			return true;
