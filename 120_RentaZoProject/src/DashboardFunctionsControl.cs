@@ -94,6 +94,8 @@ namespace RentaZo.Project
 
 		private Boolean doKeepWindowActive = false;
 
+		private Boolean isColorSchemeRemoved = false;
+
 		private Window windowSearching;
 
 		private Window windowSorting;
@@ -103,6 +105,13 @@ namespace RentaZo.Project
 		private void onLoaded( Object sender, RoutedEventArgs e )
 		{
 			WPFDesignHelper.IsDesigning();
+
+			if ( this.isColorSchemeRemoved )
+			{
+				WpfColorSchemeRepository.AddSettings( controlId, this.gridRoot.Resources, null );
+				this.isColorSchemeRemoved = false;
+				this.SizeChanged += this.onSizeChanged;
+			}
 		}
 
 		private void onRestoreSearchBox()
@@ -192,8 +201,7 @@ namespace RentaZo.Project
 		private void onUnloaded( Object sender, RoutedEventArgs e )
 		{
 			WpfColorSchemeRepository.RemoveEntry( controlId );
-			this.Unloaded -= this.onUnloaded;
-			this.Loaded -= this.onLoaded;
+			this.isColorSchemeRemoved = true;
 			this.SizeChanged -= this.onSizeChanged;
 		}
 
@@ -338,7 +346,7 @@ namespace RentaZo.Project
 
 			Point buttonLocation = button.PointToScreen( new Point( 0, 0 ) );
 
-			if ( buttonLocation.X + detachedWindow.ActualWidth < this.ActualWidth )
+			if ( buttonLocation.X + detachedWindow.Width < this.PointToScreen( new Point( this.ActualWidth, 0 ) ).X )
 			{
 				detachedWindow.Left = buttonLocation.X;
 			}
