@@ -1244,8 +1244,11 @@ namespace RentaZo.Project
     
     private bool onServerSelected(string serverAddress)
     {
-      // Saved while serverAddress still holds the previous server.
-      saveSortPreferences();
+      // Saved only while serverAddress still holds the previous server.
+      if (this.serverAddress != serverAddress)
+      {
+        saveSortPreferences();
+      }
       this.serverAddress = serverAddress;
       applyFilteringPreferences();
 
