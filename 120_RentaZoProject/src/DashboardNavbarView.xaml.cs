@@ -324,9 +324,9 @@ namespace RentaZo.Project {
 
             // turn menu according to button and screen position
             Point buttonTopLeft = button.PointToScreen(new Point(0, 0));
-            // The window is not shown yet, so ActualWidth is still 0 and this check uses only the
-            // button's screen X.
-            if (buttonTopLeft.X + window.ActualWidth < ActualWidth) {
+            // The window is not shown yet, so its set Width is compared against the view's right
+            // edge in screen coordinates.
+            if (buttonTopLeft.X + window.Width < PointToScreen(new Point(ActualWidth, 0)).X) {
                 window.Left = buttonTopLeft.X;
             } else {
                 // Otherwise the window's right edge lines up with the button's right edge.
