@@ -72,7 +72,7 @@ namespace RentaZo.Project
             // the label's left margin.
             txtSerialVal.Width = this.Width - txtSerialVal.Left - margin;
             txtSerialVal.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
-            txtSerialVal.Width = txtSerialVal.PreferredSize.Width;
+            txtSerialVal.Width = Math.Max(txtSerialVal.Width, txtSerialVal.PreferredSize.Width);
 
             lblEditionLabel.Width = lblEditionLabel.PreferredWidth;
 
@@ -314,8 +314,10 @@ namespace RentaZo.Project
             // again.
             btnCloseUpgradeWarning.Visible = false;
             pnlUpdate.Visible = true;
+            pnlWarning.Visible = true;
+            pnlUpgrade.Visible = true;
 
-            if (UpgradeManager.Instance.IsUpgradeAvailable && !settings.SkipUpgradeWarning)
+            if (UpgradeManager.Instance.IsUpgradeAvailable && (settings == null || !settings.SkipUpgradeWarning))
             {
                 btnCloseUpgradeWarning.Visible = true;
                 pnlHelp.Visible = false;
