@@ -82,6 +82,7 @@ namespace RentaZo.Project.Dialogs.AGT
             OpenUrlCommand = new RelayCommand(OpenUrl);
             AGTConfigUrl = agtConfigUrl;
             AGTDocumentationUrl = agtDocumentationUrl;
+            SettingsHelpUrl = settingsHelpUrl;
         }
 
         /// <summary>
@@ -101,6 +102,7 @@ namespace RentaZo.Project.Dialogs.AGT
             OpenUrlCommand = new RelayCommand(OpenUrl);
             AGTConfigUrl = agtConfigUrl;
             AGTDocumentationUrl = agtDocumentationUrl;
+            SettingsHelpUrl = settingsHelpUrl;
         }
 
         public List<string> MaxMatchesErrors { get => maxMatchesErrors; set => Set(ref maxMatchesErrors, value); }
