@@ -131,7 +131,10 @@ namespace RentaZo.Project.Dialogs
 			if (this.rbDeadlineCalculate.Checked && !this.hasCustomCalculateDeadliesSettings)
 				llDeadlineCalculationOptions_LinkClicked(this, null);
 
-			runAutoAssign();
+			if (this.rbDeadlineSimple.Checked)
+				fixedDeadlinesChanged(sender, e);
+			else
+				runAutoAssign();
 		}
 
 		/// <summary>
@@ -243,16 +246,17 @@ namespace RentaZo.Project.Dialogs
 		}
 
 		/// <summary>
-		/// Replaces all three deadlines with the picker values, whichever radio button is checked.
+		/// Replaces all three deadlines with the picker values when simple deadlines are chosen.
 		/// </summary>
 		private void fixedDeadlinesChanged(object sender, EventArgs e)
 		{
-			this.deadlines = new Dictionary<AutoAssignRoleType, AutoAssignDeadline>()
-			{
-				{ AutoAssignRoleType.Translator, AutoAssignDeadline.CreateFixed(dtpTranslatorDeadline.Value) },
-				{ AutoAssignRoleType.Reviewer1, AutoAssignDeadline.CreateFixed(dtpReviewer1Deadline.Value) },
-				{ AutoAssignRoleType.Reviewer2, AutoAssignDeadline.CreateFixed(dtpReviewer2Deadline.Value) }
-			};
+			if (this.rbDeadlineSimple.Checked)
+				this.deadlines = new Dictionary<AutoAssignRoleType, AutoAssignDeadline>()
+				{
+					{ AutoAssignRoleType.Translator, AutoAssignDeadline.CreateFixed(dtpTranslatorDeadline.Value) },
+					{ AutoAssignRoleType.Reviewer1, AutoAssignDeadline.CreateFixed(dtpReviewer1Deadline.Value) },
+					{ AutoAssignRoleType.Reviewer2, AutoAssignDeadline.CreateFixed(dtpReviewer2Deadline.Value) }
+				};
 
 			this.runAutoAssign();
 		}
@@ -460,7 +464,7 @@ namespace RentaZo.Project.Dialogs
 			// btnHelp
 			// 
 			this.btnHelp.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.btnHelp.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.btnHelp.DialogResult = System.Windows.Forms.DialogResult.None;
 			this.btnHelp.Location = new System.Drawing.Point(566, 396);
 			this.btnHelp.Name = "btnHelp";
 			this.btnHelp.Size = new System.Drawing.Size(88, 23);
