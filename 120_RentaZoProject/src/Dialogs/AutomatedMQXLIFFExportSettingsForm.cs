@@ -90,6 +90,7 @@ namespace RentaZo.Project.Dialogs
 			// line runs. When ExportAsCompressed is false nothing changes here, because the
 			// designer default Postfix ".mqxliff" already matches an unchecked box.
 			cbExportAsCompressed.Checked = settings.ExportAsCompressed;
+			updateCheckBoxStates();
 
 			// Any settings object that is not MQXLIFFExportSettings must be
 			// ServerMQXLIFFExportSettings. Otherwise the cast yields null and the path rule setup
