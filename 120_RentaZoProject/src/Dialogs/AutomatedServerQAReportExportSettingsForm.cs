@@ -23,6 +23,7 @@ namespace RentaZo.Project.Dialogs
 
         private readonly ServerQAReportExportSettings settings;
         private readonly PlaceholderResolver placeholderResolver;
+        private bool placeholderListInitialized;
         private System.ComponentModel.IContainer components;
         private TableLayoutPanel tableLayoutPanel;
         private Button btnHelp;
@@ -215,7 +216,9 @@ namespace RentaZo.Project.Dialogs
                 placeholderList.Add(ProjectTemplatePlaceholderType.Translator);
             }
 
-            phcExportPathRule.Initialize(settings.ExportPathRule, ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(placeholderList, placeholderResolver));
+            string namingRule = placeholderListInitialized ? phcExportPathRule.NamingRule : settings.ExportPathRule;
+            phcExportPathRule.Initialize(namingRule, ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(placeholderList, placeholderResolver));
+            placeholderListInitialized = true;
         }
 
         /// <summary>
