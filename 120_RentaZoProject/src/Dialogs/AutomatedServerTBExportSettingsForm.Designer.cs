@@ -189,7 +189,7 @@ partial class AutomatedServerTBExportSettingsForm
 		this.tlpExportPathRules.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 33.33333F));
 		this.tlpExportPathRules.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 33.33333F));
 		this.tlpExportPathRules.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 33.33333F));
-		this.tlpExportPathRules.Controls.Add(this.rbExportAsXLSX, 0, 1);
+		this.tlpExportPathRules.Controls.Add(this.rbExportAsXLSX, 1, 1);
 		this.tlpExportPathRules.Controls.Add(this.rbExportAsMultiTermXML, 2, 1);
 		this.tlpExportPathRules.Controls.Add(this.rbExportAsCSV, 0, 1);
 		this.tlpExportPathRules.Controls.Add(this.phcExportPathRule, 0, 0);
