@@ -107,7 +107,7 @@ namespace RentaZo.Project.Dialogs
             // from the designer default (unchecked). That event is what enables the dependent
             // checkbox.
             this.cbExportTwoTargetColumns.Checked = settings.ExportTwoTargetColumn;
-            this.cbLeaveSecondTargetColEmpty.Checked = settings.SecondTargetColumnEmpty;
+            this.cbLeaveSecondTargetColEmpty.Checked = settings.SecondTargetColumnEmpty && settings.ExportTwoTargetColumn;
             this.cbFormatTagsWithStyle.Checked = settings.FormatTagsWithStyle;
             this.cbExportITagFullText.Checked = settings.ExportITagsFullText;
             // In server mode, checking this box can fire
