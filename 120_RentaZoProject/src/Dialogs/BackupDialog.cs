@@ -240,9 +240,25 @@ namespace RentaZo.Project.Dialogs
             backupDialogOptions.Remark = txtRemarksForOnlineBackup.Text;
 
             // FileInfo throws for an empty or malformed path, even when local backup is unchecked.
-            FileInfo fileInfoForTextPath = new FileInfo(txtBLocalBackupPath.Text);
+            FileInfo fileInfoForTextPath = null;
+            try
+            {
+                fileInfoForTextPath = new FileInfo(txtBLocalBackupPath.Text);
+            }
+            catch (Exception ex)
+            {
+                if (txtBLocalBackupPath.Enabled)
+                {
+                    MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    DialogResult = DialogResult.None;
+                    return;
+                }
+            }
             
-            backupDialogOptions.DirectoryPath = fileInfoForTextPath.DirectoryName;
+            if (fileInfoForTextPath != null)
+            {
+                backupDialogOptions.DirectoryPath = fileInfoForTextPath.DirectoryName;
+            }
             backupDialogOptions.Save();
             
             // Enabled follows the local checkbox. Without a local backup, SelectedPath stays null
@@ -263,7 +279,7 @@ namespace RentaZo.Project.Dialogs
                 {
                     string messageString = RentaZoResourceManager.Instance.GetString("BackupDialog.NoStoredLanguageTerminalCredentialsError.Text");
                     string messageCaptionString = RentaZoResourceManager.Instance.GetString("Generic.LanguageTerminal");
-                    MessageBox.Show(this, messageString, messageCaptionString, MessageBoxButtons.OK, MessageBoxIcon.Question);
+                    MessageBox.Show(this, messageString, messageCaptionString, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     backupDialogOptions.OnlineBackup = false;
                     if (txtBLocalBackupPath.Enabled == false)
                     {
