@@ -65,6 +65,7 @@ namespace RentaZo.Project.Dialogs
 
         private void btnOK_Click(object sender, EventArgs e)
         {
+            this.btnOK.Enabled = false;
             ProgressForm progressForm = new ProgressForm();
             progressForm.Show(this);
             try
