@@ -178,13 +178,12 @@ namespace RentaZo.Project.Dialogs.ExportPath
 		}
 
 		/// <summary>
-		/// The empty-name check uses the raw text, while the invalid-character check trims it
-		/// first; a name of only spaces passes the first check and then gets trimmed to empty for
-		/// the second.
+		/// The empty-name check and the invalid-character check both trim the text first, so a
+		/// name of only spaces is rejected as empty.
 		/// </summary>
 		protected override bool ValidateContentOnChange()
 		{
-			if(this.tbName.Text.Length==0)
+			if(this.tbName.Text.Trim().Length==0)
 				return false;
 
 			if(TextTools.HasInvalidCharsOrReservedNames(this.tbName.Text.Trim()))
@@ -354,7 +353,7 @@ namespace RentaZo.Project.Dialogs.ExportPath
             this.cbReadOnly.Size = new System.Drawing.Size(146, 20);
             this.cbReadOnly.TabIndex = 5;
             this.cbReadOnly.Text = "R&ead-only";
-            this.cbReadOnly.TextChanged += new EventHandler(ContentChanged);
+            this.cbReadOnly.CheckedChanged += new EventHandler(ContentChanged);
             // 
             // label1
             // 
