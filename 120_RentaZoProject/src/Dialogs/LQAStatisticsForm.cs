@@ -233,7 +233,7 @@ namespace RentaZo.Project.Dialogs {
 				result.SeparateFiles = expRejOptions.ActualExportMode == ExportReportMode.SeparateFiles;
 				exportResultHandler.SetLQAStatisticsResultAndSave(result);
 			} else {
-				ServerLQAExportRejectedSegmentsController job = new ServerLQAExportRejectedSegmentsController(scopeSelectionControl1.Scope, serverProjectDoc, expRejOptions);
+				ServerLQAExportRejectedSegmentsController job = new ServerLQAExportRejectedSegmentsController(scopeSelectionControl2.Scope, serverProjectDoc, expRejOptions);
 				object res = ClientJobExecuter.ExecuteWithProgressForm(job, this, false, false);
 				byte[] data = (byte[])job.Result;
 				ByteBuffer bf = new ByteBuffer(data);
@@ -351,7 +351,7 @@ namespace RentaZo.Project.Dialogs {
 					if (dlg.ShowDialog(this) == DialogResult.OK) {
 						// The name is date, project or document name, and caption joined by
 						// hyphens, e.g. D, Alpha and C give "D-Alpha-C.html".
-						string saveFileName = todayDate + "-" + projectOrDocName + "-" + reportNameCaption + ".html";
+						string saveFileName = todayDate + "-" + groupName + "-" + reportNameCaption + ".html";
 						// The copied file is the last preview, so it reflects the settings of the
 						// last Update preview, not the current controls.
 						File.Copy(Path.Combine(AppDefines.TempDirForUser, "LQAExportRejected.html"), Path.Combine(dlg.SelectedPath, saveFileName), true);
