@@ -23,6 +23,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
         {
             this.startDate = startDate;
             this.freeBrowsing = false;
+            this.deadline = null;
             UpdateRoleAndDeadline(deadline, role);
         }
 
