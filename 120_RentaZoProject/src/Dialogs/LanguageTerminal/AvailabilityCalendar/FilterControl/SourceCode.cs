@@ -280,6 +280,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar.FilterCo
 				}
 
 				_isHidden = value;
+				OnPropertyChanged("IsHidden");
 			}
 		}
 
@@ -302,7 +303,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar.FilterCo
 			// ordered by display name with the current culture's string comparison.
 			if (x.AllSelector)
 			{
-				return -1;
+				return y.AllSelector ? 0 : -1;
 			}
 
 			if (y.AllSelector)
