@@ -145,7 +145,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal
             {
 				saveDialog.InitialDirectory = isPathValid(txtReturnPackagePath.Text) 
                     ? Path.GetDirectoryName(txtReturnPackagePath.Text) 
-	                : Path.GetDirectoryName(defaultReturnPackagePath);
+	                : defaultReturnPackagePath;
                 saveDialog.Filter = string.Format("{0}|*{1}", RentaZoResourceManager.Instance.GetString("DeliverToLT.ReturnPackage"), packageExtension);
                 saveDialog.FilterIndex = 1;
                 saveDialog.DefaultExt = packageExtension;
@@ -169,6 +169,9 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal
 				return false;
 
             if ((Uri.IsWellFormedUriString(path, UriKind.Absolute)))
+                return false;
+
+            if (path != null && path.IndexOfAny(Path.GetInvalidPathChars()) >= 0)
                 return false;
 
             if (string.IsNullOrWhiteSpace(Path.GetFileName(path)))
