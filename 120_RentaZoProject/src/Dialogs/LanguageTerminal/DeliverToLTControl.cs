@@ -19,6 +19,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal
         private Label lblMessage;
         private TableLayoutPanel tableLayoutPanel1;
         private CheckBox cbReturnPackage;
+        private bool returnPackageOptionVisible = true;
 
         public DeliverToLTControl()
         {
@@ -91,15 +92,16 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal
         {
             get
             {
-                return cbReturnPackage.Visible;
+                return returnPackageOptionVisible;
             }
             set
             {
-                if (cbReturnPackage.Visible == value)
+                if (returnPackageOptionVisible == value)
                 {
                     return;
                 }
 
+                returnPackageOptionVisible = value;
                 cbReturnPackage.Visible = value;
                 if (value)
                 {
