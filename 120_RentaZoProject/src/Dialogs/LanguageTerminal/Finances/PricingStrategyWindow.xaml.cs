@@ -89,6 +89,10 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.Finances
 				}
 			});
 
+			// Keep whatever is selected now, so a choice made during the refresh survives it
+			var selectedOfferId = priceOfferSelector.GetSelectedPriceOfferId();
+			LTFlatFee selectedFlatFee = priceOfferSelector.GetFlatFeeOffer();
+
 			// Re-populate source list with locally cached pricings if now there are more
 			LTLocalPricingStrategyCache cache = LTLocalCacheManager.LoadPricingStrategies();
 			if (cache != null)
@@ -96,12 +100,12 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.Finances
 				priceOfferSelector.InitializePriceOffers(cache.PricingStrategies, client, activity, languagePair);
 			}
 
-			// select offer according to currently set pricing strategy, or flat fee if none is set
-			priceOfferSelector.SetSelectedPriceOfferId(pricingStrategyId);
+			// select offer according to the current selection, or flat fee if none is set
+			priceOfferSelector.SetSelectedPriceOfferId(selectedOfferId);
 			// An empty id means no strategy is set, so the flat fee is shown instead.
-			if (pricingStrategyId == Guid.Empty)
+			if (selectedOfferId == Guid.Empty)
 			{
-				priceOfferSelector.SetFlatFeeOffer(flatFee);
+				priceOfferSelector.SetFlatFeeOffer(selectedFlatFee);
 			}
 		}
 
