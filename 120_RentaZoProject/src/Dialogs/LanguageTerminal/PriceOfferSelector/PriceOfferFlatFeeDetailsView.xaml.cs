@@ -31,11 +31,12 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
                     {
                         // User only able to enter the localized decimal separator character.
                         var decimalSeparator = Thread.CurrentThread.CurrentCulture.NumberFormat.CurrencyDecimalSeparator;
-                        // The separator is always appended at the end of the text, whatever the
-                        // caret position or selection, and the caret is then moved to the end.
-                        var text = tbPrice.Text + decimalSeparator;
+                        // The separator replaces the selection (if any) at the caret position,
+                        // and the caret is then moved just after the inserted separator.
+                        var start = tbPrice.SelectionStart;
+                        var text = tbPrice.Text.Remove(start, tbPrice.SelectionLength).Insert(start, decimalSeparator);
                         tbPrice.Text = text;
-                        tbPrice.CaretIndex = text.Length;
+                        tbPrice.CaretIndex = start + decimalSeparator.Length;
                         // Handled stops the key's own character from being inserted as well.
                         e.Handled = true;
                     }
