@@ -151,7 +151,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
             // The weights must come in the same order as they are passed to the details view
             // model.
             Details = new PriceOfferDetailsViewModel(client, activity, ltLanguagePairDisplayed, xTranslated, contextMatch, repetition, exactMatch, match50, match75, match85, match95, noMatch, analysisSettings);
-            Details.AreAnalysisOptionsVisible = areAnalysisOptionsVisible;
+            AreAnalysisOptionsVisible = areAnalysisOptionsVisible;
         }
 
         /// <summary>
