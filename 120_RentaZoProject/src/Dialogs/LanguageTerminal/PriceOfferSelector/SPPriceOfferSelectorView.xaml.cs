@@ -66,7 +66,11 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
       DataContext = viewModel;
       if (lvPriceOffers.SelectedItem != null)
       {
-        Keyboard.Focus((ListViewItem)lvPriceOffers.SelectedItem);
+        ListViewItem selectedContainer = lvPriceOffers.ItemContainerGenerator.ContainerFromItem(lvPriceOffers.SelectedItem) as ListViewItem;
+        if (selectedContainer != null)
+        {
+          Keyboard.Focus(selectedContainer);
+        }
       }
     }
 
