@@ -195,6 +195,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
 		{
 			this.activity = activity;
 			this.vendorLTId = vendorLTId;
+			this.vendorLTType = vendorLTType;
 			this.languagePair = languagePair;
 
 			foreach (SPPriceOfferViewModel offer in this.AllPriceOffers)
@@ -254,7 +255,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
 					{
 						// Index 4 puts an offer from outside the top four right after them, ahead
 						// of the flat fee and "other".
-						this.PriceOffers.Insert(4, priceOffer);
+						this.PriceOffers.Insert(Math.Min(4, this.PriceOffers.Count), priceOffer);
 					}
 					this.Offer = priceOffer;
 				}
@@ -272,7 +273,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
 				return null;
 			}
 
-			return new FlatFee(this.Offer.FlatFeeDetails.Price, this.Offer.FlatFeeDetails.Currency.Code);
+			return new FlatFee(this.Offer.FlatFeeDetails.Price, this.Offer.FlatFeeDetails.Currency == null ? null : this.Offer.FlatFeeDetails.Currency.Code);
 		}
 
 		/// <summary>
