@@ -21,7 +21,10 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
             if (this.DropDownStyle == ComboBoxStyle.Simple && !this.Focused && m.Msg == 0xF/*WM_PAINT*/)
             {
                 Rectangle rect = new Rectangle(0, 0, this.Width, this.Height);
-                ControlPaint.DrawBorder(Graphics.FromHwnd(Handle), rect, color, border);
+                using (Graphics g = Graphics.FromHwnd(Handle))
+                {
+                    ControlPaint.DrawBorder(g, rect, color, border);
+                }
             }
         }
     }
