@@ -405,6 +405,10 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestCombobox
                 _suggLb.MouseLeave -= _suggLb_MouseLeave;
                 _suggLb.DrawItem -= _suggLb_DrawItem;
                 ParentChanged -= OnParentChanged;
+                ForegroundBrushSelected.Dispose();
+                ForegroundBrush.Dispose();
+                BackgroundBrushSelected.Dispose();
+                BackgroundBrush.Dispose();
             }
             base.Dispose(disposing);
         }
