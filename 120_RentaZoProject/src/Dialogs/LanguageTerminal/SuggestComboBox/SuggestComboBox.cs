@@ -250,7 +250,8 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
         {
             changeLocation();
             _suggLb.Width = Width;
-            // Throws if Parent becomes null, for example when the box is removed from its parent.
+            // Nothing to attach to when the box is removed from its parent.
+            if (Parent == null) return;
             Parent.Controls.Add(_suggLb);
             // Index 0 puts the list on top of the parent's z-order.
             Parent.Controls.SetChildIndex(_suggLb, 0);
@@ -379,6 +380,10 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
                 _suggLb.MouseLeave -= _suggLb_MouseLeave;
                 _suggLb.DrawItem -= _suggLb_DrawItem;
                 ParentChanged -= OnParentChanged;
+                ForegroundBrushSelected.Dispose();
+                ForegroundBrush.Dispose();
+                BackgroundBrushSelected.Dispose();
+                BackgroundBrush.Dispose();
             }
             base.Dispose(disposing);
         }
