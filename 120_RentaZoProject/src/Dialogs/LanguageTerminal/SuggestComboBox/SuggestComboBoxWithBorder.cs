@@ -71,9 +71,11 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
             // drawn.
             if (DropDownStyle == ComboBoxStyle.Simple && !Focused && m.Msg == WM_PAINT)
             {
-                Graphics g = Graphics.FromHwnd(Handle);
-                Rectangle rect = new Rectangle(0, 0, Width, Height);
-                ControlPaint.DrawBorder(g, rect, borderColor, borderWidth, borderStyle, borderColor, borderWidth, borderStyle, borderColor, borderWidth, borderStyle, borderColor, borderWidth, borderStyle);
+                using (Graphics g = Graphics.FromHwnd(Handle))
+                {
+                    Rectangle rect = new Rectangle(0, 0, Width, Height);
+                    ControlPaint.DrawBorder(g, rect, borderColor, borderWidth, borderStyle, borderColor, borderWidth, borderStyle, borderColor, borderWidth, borderStyle, borderColor, borderWidth, borderStyle);
+                }
             }
         }
     }
