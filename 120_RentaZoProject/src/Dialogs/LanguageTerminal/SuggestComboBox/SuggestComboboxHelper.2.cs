@@ -318,7 +318,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestCombobox
                         }
                         else
                         {
-                            if (item.SourceLanguage.LangCode.Substring(0, 3) == sourceLangCode.Substring(0, 3))
+                            if (item.SourceLanguage.LangCode.Substring(0, Math.Min(3, item.SourceLanguage.LangCode.Length)) == sourceLangCode.Substring(0, Math.Min(3, sourceLangCode.Length)))
                             {
                                 sourceMatch = true;
                             }
@@ -337,7 +337,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestCombobox
                             }
                             else
                             {
-                                if (item.TargetLanguage.LangCode.Substring(0, 3) == targetLangCode.Substring(0, 3))
+                                if (item.TargetLanguage.LangCode.Substring(0, Math.Min(3, item.TargetLanguage.LangCode.Length)) == targetLangCode.Substring(0, Math.Min(3, targetLangCode.Length)))
                                 {
                                     targetMatch = true;
                                 }
@@ -355,7 +355,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestCombobox
                                 }
                                 else
                                 {
-                                    if (item.TargetLanguage.LangCode.Substring(0, 3) == selectedTarget.LangCode.Substring(0, 3))
+                                    if (item.TargetLanguage.LangCode.Substring(0, Math.Min(3, item.TargetLanguage.LangCode.Length)) == selectedTarget.LangCode.Substring(0, Math.Min(3, selectedTarget.LangCode.Length)))
                                     {
                                         targetMatch = true;
                                     }
