@@ -20,7 +20,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject.Converters
                 return string.Empty;
             }
 
-            if (value is LTPricingStrategy)
+            if (value is LTPricingStrategy.Activities)
             {
                 // If parsing fails, TryParse sets the enum's default (its first member, Any), so an
                 // unknown name looks up the key ending in "Any".
