@@ -89,16 +89,24 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
         {
             // A new client or language pair is uploaded first so that its Id, not an unsaved one,
             // goes into the pricing link.
-            if (this.viewModel.Client != null && this.viewModel.Client.IsNew)
+            try
             {
-                LTClient newClient = LanguageTerminalPreferencesHelper.UploadClientIfUnknownByLT(this.viewModel.Client.Name);
-                this.viewModel.Client.Id = newClient.Id;
-            }
+                if (this.viewModel.Client != null && this.viewModel.Client.IsNew)
+                {
+                    LTClient newClient = LanguageTerminalPreferencesHelper.UploadClientIfUnknownByLT(this.viewModel.Client.Name);
+                    this.viewModel.Client.Id = newClient.Id;
+                }
 
-            if (this.viewModel.LanguagePair != null && this.viewModel.LanguagePair.IsNew)
+                if (this.viewModel.LanguagePair != null && this.viewModel.LanguagePair.IsNew)
+                {
+                    LTLanguagePair lp = LanguageTerminalPreferencesHelper.UploadLanguagePairIfUnknownByLT(this.viewModel.LanguagePair.SourceLanguage.LangCode, this.viewModel.LanguagePair.TargetLanguage.LangCode);
+                    this.viewModel.LanguagePair.Id = lp.Id;
+                }
+            }
+            catch (Exception)
             {
-                LTLanguagePair lp = LanguageTerminalPreferencesHelper.UploadLanguagePairIfUnknownByLT(this.viewModel.LanguagePair.SourceLanguage.LangCode, this.viewModel.LanguagePair.TargetLanguage.LangCode);
-                this.viewModel.LanguagePair.Id = lp.Id;
+                MessageBox.Show(RentaZoResourceManager.Instance.GetString("LanguageTerminal.UnexpectedErrorInLTCommunication"), RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.CommunicationError"), MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
             }
 
             UserServiceWrapper.LinkParam param = new UserServiceWrapper.LinkParam();
@@ -130,10 +138,17 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
         {
             string projectName = (this.tbProjectName?.Text ?? string.Empty).ToString();
             bool exists = false;
-            await Task.Factory.StartNew(() => 
+            try
             {
-                exists = ProjectServiceWrapper.DoesNameExist(projectName);
-            });
+                await Task.Factory.StartNew(() => 
+                {
+                    exists = ProjectServiceWrapper.DoesNameExist(projectName);
+                });
+            }
+            catch (Exception)
+            {
+                return;
+            }
 
             if (exists)
             {
