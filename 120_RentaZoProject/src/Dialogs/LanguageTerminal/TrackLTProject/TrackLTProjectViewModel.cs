@@ -376,11 +376,11 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
             });
             // These assignments run after the continuation whether or not creation succeeded, so
             // the local project takes the chosen deadline, client and subject in both cases.
-            // Client and subject are null here when the choice was a project-specific entry marked
-            // IsNew.
+            // Client and subject are taken by name, so a project-specific entry marked IsNew is
+            // kept as well.
             projectDoc.Deadline = Deadline;
-            projectDoc.ClientID = ltProjectCreateInfo.Client?.Name;
-            projectDoc.Subject = ltProjectCreateInfo.Subject?.Value;
+            projectDoc.ClientID = Client?.Name;
+            projectDoc.Subject = Subject?.Name;
             IsTrackingInProgress = false;
 
             // Close the project creation window 
@@ -661,11 +661,15 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
         }
 
         /// <summary>
-        /// Assumes a language pair is selected. A null LanguagePair, or a side with no language,
-        /// throws here.
+        /// Returns null when no language pair is selected. A side with no language throws here.
         /// </summary>
         private LTLanguagePair LanguagePairToLTFormat()
         {
+            if (LanguagePair == null)
+            {
+                return null;
+            }
+
             var lp = new LTLanguagePair();
             lp.Id = LanguagePair.Id;
             lp.SourceLanguage = LanguagePair.SourceLanguage.LangCode;
