@@ -198,15 +198,16 @@ public class PreTranslateAndStatisticsNewForm : Form
 		Bitmap iconOri = new Bitmap(iconSized.Width, iconSized.Height);
 
 		using (Graphics g = Graphics.FromImage(iconOri))
+		using (Bitmap warningBitmap = SystemIcons.Warning.ToBitmap())
 		{
 			g.InterpolationMode = InterpolationMode.HighQualityBicubic;
-			g.DrawImage(SystemIcons.Warning.ToBitmap(), new Rectangle(Point.Empty, iconSized));
+			g.DrawImage(warningBitmap, new Rectangle(Point.Empty, iconSized));
 		}
 
-		Icon iconSm = Icon.FromHandle(iconOri.GetHicon());
-		warningIcon.Image = iconSm.ToBitmap();
+		warningIcon.Image = iconOri;
 
-		ToolTip warningToolTip = new ToolTip();
+		components ??= new Container();
+		ToolTip warningToolTip = new ToolTip(components);
 		warningToolTip.AutoPopDelay = 5000;
 		warningToolTip.ReshowDelay = 500;
 		warningToolTip.ShowAlways = true;
@@ -395,7 +396,7 @@ public class PreTranslateAndStatisticsNewForm : Form
 		viewModel.CbPerformStatisticsIsChecked = cbPerformStatistics.Checked;
 		// The analysis options stay usable while either report checkbox is checked.
 		viewModel.GbAnalysisIsEnabled = gbAnalysis.Enabled = gbTagMashup.Enabled
-			= gbWordCounts.Enabled = cbPerformStatistics.Checked || cbPerformStatisticsWithMt.Checked;
+			= gbWordCounts.Enabled = cbPerformStatistics.Checked || (cbPerformStatisticsWithMt.Checked && viewModel.IsAutoAction);
 	}
 
 	private void cbPerformStatisticsWithMt_CheckedChanged(object sender, EventArgs e)
@@ -1670,6 +1671,7 @@ public class PreTranslateAndStatisticsNewForm : Form
 		this.Controls.Add(this.btnOk);
 		this.Controls.Add(this.tabControl);
 		this.FormBorderStyle = FormBorderStyle.FixedDialog;
+		this.KeyPreview = true;
 		this.MaximizeBox = false;
 		this.MinimizeBox = false;
 		this.Name = "PreTranslateAndStatisticsNewForm";
