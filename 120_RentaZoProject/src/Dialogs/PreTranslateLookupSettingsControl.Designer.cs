@@ -51,7 +51,7 @@ namespace RentaZo.Project.Dialogs {
 		protected override void Dispose( bool disposing ) {
 			if ( disposing ) {
 				components?.Dispose();
-				this.preTranslateViewModel.Dispose();
+				this.preTranslateViewModel?.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -81,12 +81,14 @@ namespace RentaZo.Project.Dialogs {
 			Bitmap bmp = new Bitmap( warningSize.Width, warningSize.Height );
 			using ( Graphics graphics = Graphics.FromImage( bmp ) ) {
 				graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-				graphics.DrawImage( SystemIcons.Warning.ToBitmap(), new Rectangle( Point.Empty, warningSize ) );
+				using ( Bitmap warningBitmap = SystemIcons.Warning.ToBitmap() ) {
+					graphics.DrawImage( warningBitmap, new Rectangle( Point.Empty, warningSize ) );
+				}
 			}
 
-			Icon warningIcon = Icon.FromHandle( bmp.GetHicon() );
-			warningBox.Image = warningIcon.ToBitmap();
-			ToolTip tooltip = new ToolTip() {
+			warningBox.Image = bmp;
+			warningBox.Disposed += ( s, e ) => bmp.Dispose();
+			ToolTip tooltip = new ToolTip( this.components ) {
 				AutoPopDelay = 5000,
 				ReshowDelay = 500,
 				ShowAlways = true
