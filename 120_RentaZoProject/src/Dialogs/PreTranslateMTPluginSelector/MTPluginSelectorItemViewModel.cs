@@ -59,7 +59,7 @@ namespace RentaZo.Project.Dialogs.PreTranslateMTPluginSelector
                 SelectedAIQEProvider = AIQEProviders.None;
             }
             else IsAIQEEnabled = true;
-            if (!IsAIQEConfigured || selectedAIQEProvider.Equals(AIQEProviders.None))
+            if (!IsAIQEConfigured || SelectedAIQEProvider.Equals(AIQEProviders.None))
             {
                 // Without AIQE, a selection of more than one plugin is cleared entirely.
                 AssureMaxOneCheckedProvider();
