@@ -147,7 +147,7 @@ namespace RentaZo.Project.Dialogs.PreTranslateMTPluginSelector
 
             TelemetryLogger?.TrackEvent(new PreTranslateMTPluginSelectorEvent()
             {
-                IsServerProject = this.ProjectIsLocal.ToString(),
+                IsServerProject = (!this.ProjectIsLocal).ToString(),
                 MostUsedPlugin = mostUsedEngine,
                 MTEngineCount = this.selectorControl.MTPlugins.Count(mtPlugin => mtPlugin.IsChecked && !mtPlugin.SelectedMTPlugins.Contains(CommonConstants.QuavaFenProvider))
             });
