@@ -84,7 +84,8 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
                 this.viewModel.Client = client;
                 // ReCalculatePriceOfferPoints takes no arguments, so the client just set is not
                 // passed to it here.
-                this.viewModel.PriceOfferSelectorViewModel.ReCalculatePriceOfferPoints();
+                if (this.viewModel.PriceOfferSelectorViewModel != null)
+                    this.viewModel.PriceOfferSelectorViewModel.ReCalculatePriceOfferPoints();
             }
         }
 
@@ -109,7 +110,8 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
                 this.viewModel.LanguagePair = languagePair;
                 // As in setClient, the recalculation is called without the new language pair as an
                 // argument.
-                this.viewModel.PriceOfferSelectorViewModel.ReCalculatePriceOfferPoints();
+                if (this.viewModel.PriceOfferSelectorViewModel != null)
+                    this.viewModel.PriceOfferSelectorViewModel.ReCalculatePriceOfferPoints();
             }
         }
 
