@@ -617,7 +617,7 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
 					{
 						this.buttonFinish.Enabled = true;
 					}
-					else if (this.isGeneralInfoConfigOK() &&
+					else if (this.isGeneralInfoConfigOK(false) &&
 						(this.pGeneralInfo.ConnectToContentSource == false
 						|| this.pContentSource.LanguagesOK(false) && this.pContentSource.ConfigurationOK))
 					{
@@ -635,25 +635,25 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
 					break;
 				case NewProjectType.SDLProject:
 					this.buttonFinish.Enabled = this.pageNum == 1;
-					this.btnNext.Enabled = this.pageNum == 0 ? this.isGeneralInfoConfigOK() : false;
+					this.btnNext.Enabled = this.pageNum == 0 ? this.isGeneralInfoConfigOK(false) : false;
 					break;
 				case NewProjectType.TransitProject:
 					this.buttonFinish.Enabled = this.pageNum == 3;
-					this.btnNext.Enabled = this.pageNum == 0 ? this.isGeneralInfoConfigOK() : this.pageNum < 3;
+					this.btnNext.Enabled = this.pageNum == 0 ? this.isGeneralInfoConfigOK(false) : this.pageNum < 3;
 					break;
 				case NewProjectType.TIPPProject:
 					// The reference-files page exists only when the package imports references,
 					// which makes it the last page (2). Otherwise the last page is 1.
 					int maxPageNum = this.tippCtrlr.ImportReference ? 2 : 1;
 					this.buttonFinish.Enabled = this.pageNum == maxPageNum;
-					this.btnNext.Enabled = this.pageNum == 0 ? this.isGeneralInfoConfigOK() : this.pageNum < maxPageNum;
+					this.btnNext.Enabled = this.pageNum == 0 ? this.isGeneralInfoConfigOK(false) : this.pageNum < maxPageNum;
 					break;
 				case NewProjectType.WorldServerProject:
 					this.buttonFinish.Enabled = this.pageNum == 1;
 					// The first branch of the ternary already covers page 0, so the right-hand
 					// side only sees later pages. There, Next is enabled only when the package
 					// holds a TM and the user chose to import it.
-					this.btnNext.Enabled = this.pageNum == 0 ? this.isGeneralInfoConfigOK() : (this.pageNum == 0 || (this.worldServerCtrlr.PackageInfo.ContainsTM && this.worldServerCtrlr.ImportTM));
+					this.btnNext.Enabled = this.pageNum == 0 ? this.isGeneralInfoConfigOK(false) : (this.pageNum == 0 || (this.worldServerCtrlr.PackageInfo.ContainsTM && this.worldServerCtrlr.ImportTM));
 					break;
 			}
 		}
@@ -784,7 +784,7 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
 				}
 			}
 
-			else if (pageNum == 2)   // translation memories page
+			if (pageNum == 2)   // translation memories page
 			{
 				if (this.npType == NewProjectType.TransitProject)
 				{
