@@ -251,7 +251,7 @@ public partial class NpContentSourceControl : UserControl
             }
 
             // Removes the trailing ", " left by the loop: "a,b" becomes "A, B, " and then "A, B".
-            row.Cells[3].Value = targetLanguages.Substring(0, targetLanguages.Length - 2);
+            row.Cells[3].Value = targetLanguages.Length >= 2 ? targetLanguages.Substring(0, targetLanguages.Length - 2) : targetLanguages;
         }
     }
 
