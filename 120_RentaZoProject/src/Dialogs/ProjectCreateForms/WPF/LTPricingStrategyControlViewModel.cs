@@ -96,8 +96,8 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms.WPF
             }
             set
             {
-                this.ClientText = (this.ltClient != null ? this.ltClient.Name : string.Empty);
                 this.Set(() => this.Client, ref this.ltClient, value);
+                this.ClientText = (this.ltClient != null ? this.ltClient.Name : string.Empty);
             }
         }
 
