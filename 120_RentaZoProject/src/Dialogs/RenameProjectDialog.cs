@@ -68,10 +68,11 @@ namespace RentaZo.Project.Dialogs
         private void onFormClosing(object sender, FormClosingEventArgs e)
         {
             // Only OK is validated. Setting e.Cancel keeps the dialog open so the user can correct
-            // the name. The duplicate check runs before the name is trimmed, so it sees the raw
+            // the name. The name is trimmed before the duplicate check, so it sees the trimmed
             // text.
             if (this.DialogResult == System.Windows.Forms.DialogResult.OK)
             {
+                this.ProjectName = this.ProjectName.Trim();
                 try
                 {
                     if (!this.validateProjectExistsWithName())
@@ -130,7 +131,7 @@ namespace RentaZo.Project.Dialogs
             }
             else
             {
-                // The server is asked without prompting the user, and it receives the untrimmed
+                // The server is asked without prompting the user, and it receives the trimmed
                 // text, including an empty name.
                 var serverProjectManager = RemotingObjectFactory.GetServerProjectManager(this.ServerUrl, RentaZo.Common.Remoting.RemotingGuiBehavior.NeverPromptUser);
                 if (serverProjectManager.CheckIfProjectExistsWithName(this.tbProjectName.Text))
