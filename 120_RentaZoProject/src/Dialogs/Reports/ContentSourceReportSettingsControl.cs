@@ -111,22 +111,24 @@ namespace RentaZo.Project.Dialogs.Reports
 				textBox.Text = result.ToString("F2");
 				if (textBox == txtTagCharWeight)
 				{
-					// SettingsChanged is raised before the new weight is stored, so a listener
-					// reading options still sees the old weight. It is raised whatever
+					// SettingsChanged is raised after the new weight is stored, so a listener
+					// reading options sees the new weight. It is raised whatever
 					// isUserChange holds.
-					if (options.TagCharWeight != result && this.SettingsChanged != null)
+					bool charChanged = options.TagCharWeight != result;
+					options.TagCharWeight = result;
+					if (charChanged && this.SettingsChanged != null)
 					{
 						this.SettingsChanged(this, null);
 					}
-					options.TagCharWeight = result;
 				}
 				else if (textBox == txtTagWordWeight)
 				{
-					if (options.TagWordWeight != result && this.SettingsChanged != null)
+					bool wordChanged = options.TagWordWeight != result;
+					options.TagWordWeight = result;
+					if (wordChanged && this.SettingsChanged != null)
 					{
 						this.SettingsChanged(this, null);
 					}
-					options.TagWordWeight = result;
 				}
 			}
 			else if (textBox == txtTagCharWeight)
