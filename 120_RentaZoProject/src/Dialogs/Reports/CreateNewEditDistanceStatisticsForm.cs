@@ -73,11 +73,13 @@ namespace RentaZo.Project.Dialogs.Reports
             this.automatedActionSettings = automatedActionSettings;
             
             // This runs after loadPreviousSettings in the chained constructor, so the user's
-            // stored choice was applied with this option still enabled. updateControls below then
-            // overrides it.
+            // stored choice was applied with this option still enabled; a selection of it moves to
+            // the distance comparison here.
             this.rBInsertedMatchesVsCurrent.Enabled = !reviewerEditDist;
+            if (!this.rBInsertedMatchesVsCurrent.Enabled && this.rBInsertedMatchesVsCurrent.Checked)
+                this.rBCalcDistance.Checked = true;
             
-            this.cbShowResultsForEachFile.Enabled = !reviewerEditDist;
+            this.cbShowResultsForEachFile.Enabled = !reviewerEditDist && this.cbShowResultsForEachFile.Enabled;
             // Stays unchecked whenever the checkbox is disabled, whatever the stored setting says.
             this.cbShowResultsForEachFile.Checked = this.cbShowResultsForEachFile.Enabled && automatedActionSettings.ShowResultsForEachFile;
 
@@ -374,9 +376,9 @@ namespace RentaZo.Project.Dialogs.Reports
         }
 
         /// <summary>
-        /// Unlike loadPreviousSettings, the custom-version cases do not check Enabled. An
-        /// unrecognised word-count mode selects the Trados-like option here, whereas
-        /// loadPreviousSettings would select the other option.
+        /// Like loadPreviousSettings, the custom-version cases check Enabled, but keep the loaded
+        /// selection when it is off. An unrecognised word-count mode selects the Trados-like option
+        /// here, whereas loadPreviousSettings would select the other option.
         /// </summary>
         private void updateControls(short wordCountMode, short customVersions, short distMeasurement, string comment)
         {
@@ -398,16 +400,20 @@ namespace RentaZo.Project.Dialogs.Reports
                         rBInsertedMatchesVsCurrent.Checked = true;
                     break;
                 case (short)StatisticsHelperEx.VMType.LastDeliveryCurrentText:
-                    rBLastDeliveryCurrentText.Checked = true;
+                    if (rBCalcDistance.Enabled)
+                        rBLastDeliveryCurrentText.Checked = true;
                     break;
                 case (short)StatisticsHelperEx.VMType.R1R2:
-                    rBR1R2.Checked = true;
+                    if (rBCalcDistance.Enabled)
+                        rBR1R2.Checked = true;
                     break;
                 case (short)StatisticsHelperEx.VMType.TR1:
-                    rBTR1.Checked = true;
+                    if (rBCalcDistance.Enabled)
+                        rBTR1.Checked = true;
                     break;
                 case (short)StatisticsHelperEx.VMType.TR2:
-                    rBTR2.Checked = true;
+                    if (rBCalcDistance.Enabled)
+                        rBTR2.Checked = true;
                     break;
                 default:
                     rBInsertedMatchesVsCurrent.Checked = true;
