@@ -106,16 +106,18 @@ namespace RentaZo.Project.Dialogs.Reports
              new ReportSettings(double.Parse(txtTagCharWeight.Text), double.Parse(txtTagWordWeight.Text), cbIncludeSpacesInCharCounts.Checked, rbRentaZo.Checked ? (short)1 : (short)2, true, (short)0, (short)0, false, false);
 
         /// <summary>
-        /// On OK the tag weights are already on the stored object, written by txtTagWeight_Leave,
-        /// so only the word-count mode is copied here before saving. The automated branch instead
-        /// copies every field, including the comment, from the controls. Cancel changes nothing
-        /// here.
+        /// On OK txtTagWeight_Leave is run on both weight boxes so the tag weights reach the stored
+        /// object, then the word-count mode and space setting are copied here before saving. The
+        /// automated branch instead copies every field, including the comment, from the controls.
+        /// Cancel changes nothing here.
         /// </summary>
         protected override void OnClosing(CancelEventArgs e)
 		{
 			base.OnClosing (e);
 			if ( DialogResult == DialogResult.OK )
             {
+                txtTagWeight_Leave(txtTagCharWeight, EventArgs.Empty);
+                txtTagWeight_Leave(txtTagWordWeight, EventArgs.Empty);
                 if (statisticsPref != null)
                 {
                     if (rbRentaZo.Checked)
@@ -126,6 +128,7 @@ namespace RentaZo.Project.Dialogs.Reports
                     {
                         statisticsPref.WordCountMode = 2;
                     }
+                    statisticsPref.IncludeWhitespaceCharCounts = cbIncludeSpacesInCharCounts.Checked;
                     StatisticsPreferences.Save(statisticsPref);
                 }
                 else
