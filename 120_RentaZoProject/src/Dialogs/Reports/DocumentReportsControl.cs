@@ -43,8 +43,8 @@ namespace RentaZo.Project.Dialogs.Reports
 			{
 				projectDocument = value;
 				// Column 0 is the Pinned image column, given the column order in
-				// InitializeComponent. Every assignment hides it, null included.
-				dgwReports.Columns[0].Visible = false;
+				// InitializeComponent. It is shown only while a document is assigned.
+				dgwReports.Columns[0].Visible = value != null;
 			}
 		}
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
