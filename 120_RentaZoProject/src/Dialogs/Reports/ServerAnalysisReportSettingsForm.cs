@@ -169,6 +169,9 @@ namespace RentaZo.Project.Dialogs.Reports
 		}
 
 		private void initializePlaceholderList()
+			=> initializePlaceholderList(analysisReportSettings.ExportPathRule);
+
+		private void initializePlaceholderList(string exportPathRule)
 		{
 			var resolver = PlaceholderResolverFactory.Create(templateData);
 
@@ -177,7 +180,7 @@ namespace RentaZo.Project.Dialogs.Reports
 				: DefaultPlaceholderTypes;
 
 			var descriptors = ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(placeholderTypes, resolver);
-			phcExportPathRule.Initialize(analysisReportSettings.ExportPathRule, descriptors);
+			phcExportPathRule.Initialize(exportPathRule, descriptors);
 		}
 
 		private void setExportControlsEnabledStates(bool enabled)
@@ -264,7 +267,7 @@ namespace RentaZo.Project.Dialogs.Reports
 			|| rule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.CurrentTargetLangWithSpaces));
 
 		private void chxSeparateFile_CheckedChanged(object sender, EventArgs e)
-			=> initializePlaceholderList();
+			=> initializePlaceholderList(Created ? phcExportPathRule.NamingRule : analysisReportSettings.ExportPathRule);
 
 		private static List<ProjectTemplatePlaceholderType> createPlaceholderListForSeparateFiles()
 		{
