@@ -180,6 +180,7 @@ namespace RentaZo.Project.Dialogs {
             }
             else {
                 this.registerSuccess = false;
+                enableMove();
                 string userMessage = null;
                 FaultException<RegistrationException> faultException = registerAccountResult.Exception as FaultException<RegistrationException>;
 
@@ -271,7 +272,7 @@ namespace RentaZo.Project.Dialogs {
         }
 
         private void showActivationProgress() {
-            ltAccountDetailsControl.Enabled = lnkCreateAccount.Enabled = true;
+            ltAccountDetailsControl.Enabled = lnkCreateAccount.Enabled = false;
             progressBar.Style = ProgressBarStyle.Marquee;
             progressBar.Visible = true;
             disableMove();
