@@ -49,7 +49,7 @@ namespace RentaZo.Project.Dialogs
                 return;
 
             // These are attached before init, so a stored custom path checks rbCustom and fires
-            // the handler. That leaves hasChanged true right after init.
+            // the handler. init clears hasChanged again afterwards.
             btnBrowse.Click += new EventHandler(btnBrowse_Click);
             rbCustom.CheckedChanged += new EventHandler(rbCustom_CheckedChanged);
 
@@ -69,6 +69,7 @@ namespace RentaZo.Project.Dialogs
                 rbDefault.Checked = true;
             else
                 rbCustom.Checked = true;
+            hasChanged = false;
 
             lblTopText.Text = RentaZoResourceManager.Instance.GetString("StartupWizard.Locations.Text");
             rbDefault.Text = string.Format(RentaZoResourceManager.Instance.GetString("StartupWizard.Locations.DefaultText"),
@@ -115,6 +116,8 @@ namespace RentaZo.Project.Dialogs
                     // appended folder is created in FinalSave.
                     customRootDir = Path.Combine(folderBrowseDlg.SelectedPath, AppDefines.AppName);
                     hasChanged = true;
+                    // Set after the root so the CheckedChanged handler sees the new non-empty root.
+                    rbCustom.Checked = true;
                     if (checkPath(folderBrowseDlg.SelectedPath))
                     {
                         enableMove();
@@ -122,8 +125,6 @@ namespace RentaZo.Project.Dialogs
                     }
                     else
                         disableMove();
-                    // Set last so the CheckedChanged handler sees the new non-empty root.
-                    rbCustom.Checked = true;
                 }
             }
         }
