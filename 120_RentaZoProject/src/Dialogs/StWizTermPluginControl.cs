@@ -179,7 +179,6 @@ namespace RentaZo.Project.Dialogs
         {
             InitializeComponent();
 
-            chkTBAddinEnabled.CheckedChanged += new EventHandler(chkTBAddinEnabled_CheckedChanged);
             pctLogo.Click += new EventHandler(pctLogo_Click);
 
             if (DesignHelper.IsDesigning())
@@ -192,6 +191,7 @@ namespace RentaZo.Project.Dialogs
             lblName.Text = tbInfo.Director.FriendlyName + " " + RentaZoResourceManager.Instance.GetString("StartupWizard.TBPluginInfo.Type");
 
             chkTBAddinEnabled.Checked = this.wasEnabled = tbInfo.Enabled;
+            chkTBAddinEnabled.CheckedChanged += new EventHandler(chkTBAddinEnabled_CheckedChanged);
         }
 
         private void pctLogo_Click(object sender, EventArgs e)
@@ -219,6 +219,8 @@ namespace RentaZo.Project.Dialogs
                 // Left 24) the logo moves to X = 29.
                 pctLogo.Location = new Point(pctLogo.Location.X - pctLogo.Left + chkTBAddinEnabled.Right + 5, pctLogo.Location.Y);
             }
+
+            base.OnLoad(e);
         }
 
         private void chkTBAddinEnabled_CheckedChanged(object sender, EventArgs e)
