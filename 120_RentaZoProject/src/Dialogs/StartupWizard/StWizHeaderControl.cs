@@ -64,6 +64,7 @@ namespace RentaZo.Project.Dialogs.StartupWizard {
 
 		public Color TextColor {
 			set {
+				this.brush.Dispose();
 				this.brush = new SolidBrush(value);
 				this.Invalidate();
 			}
@@ -82,6 +83,8 @@ namespace RentaZo.Project.Dialogs.StartupWizard {
 				this.pctCartoon.Dispose();
 				this.bgImage.Dispose();
 				this.brush.Dispose();
+				this.brushBg.Dispose();
+				this.fontTitle.Dispose();
 				if (this.components != null) {
 					this.components.Dispose();
 				}
@@ -99,7 +102,7 @@ namespace RentaZo.Project.Dialogs.StartupWizard {
 			// The 100 px cartoon box is scaled by DPI; for example, 144 DPI gives 150x150.
 			this.pctCartoon.Size = new Size((int) (100f * (dpiX / 96f)), (int) (100f * (dpiY / 96f)));
 			// The box is placed at the bottom-right, 2 px above the bottom edge.
-			this.pctCartoon.Location = new Point(this.Right - this.pctCartoon.Width, this.Bottom - this.pctCartoon.Height - 2);
+			this.pctCartoon.Location = new Point(this.Width - this.pctCartoon.Width, this.Height - this.pctCartoon.Height - 2);
 
 			if (dpiX > 96f || dpiY > 96f) {
 				//For HiDpi displays we need to scale the image
@@ -127,12 +130,15 @@ namespace RentaZo.Project.Dialogs.StartupWizard {
 			// The font is reduced in 2-point steps until the title fits left of the cartoon with a
 			// 10 px margin.
 			while( g.MeasureString(this.pageTitle, font).Width > this.pctCartoon.Left - 10) {
-				font = new Font("Segoe UI", font.Size - 2, FontStyle.Regular); //keep decreasing the font size until it fits
+				Font smaller = new Font("Segoe UI", font.Size - 2, FontStyle.Regular); //keep decreasing the font size until it fits
+				if (font != this.fontTitle) font.Dispose();
+				font = smaller;
 			}
 
 			// The layout rectangle height uses the original title font height, not the reduced
 			// font.
 			g.DrawString(this.pageTitle, font, this.brush, new Rectangle(10, 30, pctCartoon.Left - 10, this.fontTitle.Height));
+			if (font != this.fontTitle) font.Dispose();
 		}
 
 		private void InitializeComponent() {
