@@ -122,6 +122,11 @@ namespace RentaZo.Project.Dialogs
             {
                 this.resultHandler = new TrackedChangesAnalysisResultHandler(result);
             }
+            else
+            {
+                this.resultHandler = null;
+                this.btnExport.Enabled = false;
+            }
 
             // The event is tracked whenever a job ran, whether or not it produced a result.
             IRentazoTelemetryLogger telemetryLogger = MSDependencyContainer.Instance.ServiceProvider.GetService<IRentazoTelemetryLogger>();
@@ -187,6 +192,8 @@ namespace RentaZo.Project.Dialogs
         {
             this.options.AreLockedRowsIncluded = false;
             this.options.AreWhitespacesIncluded = true;
+            this.parseTagWeight(this.txtTagWeightForCharacters);
+            this.parseTagWeight(this.txtTagWeightForWords);
             this.options.TagWeightForChars = Convert.ToDouble(this.txtTagWeightForCharacters.Text);
             this.options.TagWeightForWords = Convert.ToDouble(this.txtTagWeightForWords.Text);
         }
@@ -377,7 +384,7 @@ namespace RentaZo.Project.Dialogs
             // btnHelp
             // 
             this.btnHelp.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            this.btnHelp.DialogResult = DialogResult.Cancel;
+            this.btnHelp.DialogResult = DialogResult.None;
             this.btnHelp.Location = new System.Drawing.Point(660, 113);
             this.btnHelp.Name = "btnHelp";
             this.btnHelp.Size = new System.Drawing.Size(135, 23);
