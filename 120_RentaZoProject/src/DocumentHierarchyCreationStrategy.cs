@@ -133,8 +133,8 @@ namespace RentaZo.Project
                             nodeChildList.Add(dictionaryKey, new FolderNode() { Name = currentPathPart });
                         }
 
-                        // A document key always ends in a counter value, so a lookup by a plain
-                        // lower-cased folder name here finds a folder node.
+                        // A document key always holds a null character after its counter value, so a
+                        // lookup by a plain lower-cased folder name here finds a folder node.
                         FolderNode currentNode = nodeChildList[dictionaryKey] as FolderNode;
                         nodeChildList = currentNode.SubNodes;
                     }
@@ -169,7 +169,7 @@ namespace RentaZo.Project
         {
             // There is no workaround for duplicate key if the project (package) has two documents with the same name.
             // For that reason the key must be decorated by the counter value.
-            currentTreeLevelDictionary.Add(directoryName + counter++, new DocumentNode() { Name = directoryName, RealDocument = document });
+            currentTreeLevelDictionary.Add(counter++ + "\0" + directoryName, new DocumentNode() { Name = directoryName, RealDocument = document });
         }
 
         /// <summary>
