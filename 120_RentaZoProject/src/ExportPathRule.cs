@@ -60,10 +60,12 @@ namespace RentaZo.Project
                 if (matches[i].Success)
                 {
                     invalidTokens.Add(matches[i].Value);
-                    // Stops at the first unknown token, so invalidTokens holds at most one entry.
-                    return false;
+                    // Every unknown token is collected into invalidTokens.
                 }
             }
+
+            if (invalidTokens.Count > 0)
+                return false;
 
             return PathIsValid(usedRule);
         }
