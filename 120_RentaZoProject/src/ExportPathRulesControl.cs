@@ -172,6 +172,7 @@ namespace RentaZo.Project
 
 					defaultLVI = SelectedLVI;
 					selectedRuleList.DefaultRuleName = ( SelectedLVI.Tag as ExportPathRule ).Name;
+					SetButtonsStatus();
 				}
 			}
 		}
