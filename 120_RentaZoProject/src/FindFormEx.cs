@@ -805,6 +805,7 @@ namespace RentaZo.Project
                 // When no searchable document is active, the buttons are disabled and the
                 // controller is not set up again.
                 this.btnFind.Enabled = this.btnReplace.Enabled = this.btnReplaceAll.Enabled = this.btnFind.Enabled = this.btnMarkAll.Enabled = false;
+                this.blockUpdateLayout = false;
                 return;
             }
 
