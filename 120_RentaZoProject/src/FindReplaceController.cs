@@ -504,10 +504,14 @@ namespace RentaZo.Project
         /// </summary>
         private void finishedActualISearchable()
         {
-            // Without an open project nothing is saved or closed, and the current document stays
-            // set.
+            // Without an open project nothing is saved or closed, and the current document is
+            // cleared.
             if (RentaZoApp.Instance.CurrentProject == null)
+            {
+                needToCloseActualTrdoc = false;
+                currentlySearched = null;
                 return;
+            }
 
             currentlySearched.EndOfFindReplaceOperation();
 
