@@ -896,13 +896,16 @@ namespace RentaZo.Project.GlobalSettings
 
   /// <summary>
   /// Pages are disposed from resourcePages, which also holds pages no longer in the layout. The
-  /// active page is deactivated first. All of this happens only when components is not null.
+  /// active page is deactivated first. All of this happens only when disposing is true.
   /// </summary>
   protected override void Dispose( bool disposing )
   {
-   if ( disposing && ( components != null ) )
+   if ( disposing )
    {
-    components.Dispose();
+    if ( components != null )
+    {
+     components.Dispose();
+    }
     if ( activeResourcePage != null )
     {
      activeResourcePage.OnDeactivated();
