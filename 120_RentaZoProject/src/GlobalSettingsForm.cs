@@ -192,6 +192,15 @@ namespace RentaZo.Project
 					}
 				}
 			}
+
+			// The tab page is one inside the selected config page, such as a tab of LocationControl.
+			if (!string.IsNullOrEmpty(selectedTabPage) && tabControl.SelectedTab != null)
+			{
+				foreach (TabPage tabPage in tabControl.SelectedTab.Controls.Find(selectedTabPage, true).OfType<TabPage>())
+				{
+					(tabPage.Parent as TabControl)?.SelectTab(tabPage);
+				}
+			}
 		}
 
 		protected override void OnFormClosing(FormClosingEventArgs e)
