@@ -179,6 +179,7 @@ namespace RentaZo.Project
 					else
 					{
 						// Skip options page
+						optionsPageShown = false;
 						pageNum++;
 					}
 				}
