@@ -56,6 +56,8 @@ namespace RentaZo.Project.ImageLocalization
 
         private DisplayedImage displayedImage;
 
+        private int imageLoadVersion;
+
         private Control controlToScroll = null;
 
         #region ISB
@@ -586,8 +588,27 @@ namespace RentaZo.Project.ImageLocalization
         /// </summary>
         private async Task loadAndDisplayImage()
         {
-            DisplayedImage image = await getImageFromFile(dataBinder[grid.ActiveRowNum].FilePath);
+            int version = ++imageLoadVersion;
+            DisplayedImage image;
+            try
+            {
+                image = await getImageFromFile(dataBinder[grid.ActiveRowNum].FilePath);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is ArgumentException)
+            {
+                image = null;
+            }
+            // A newer load has started meanwhile, so this result no longer belongs to the active row.
+            if (version != imageLoadVersion)
+            {
+                image?.Release();
+                return;
+            }
             setImageAndDisposePrevious(image);
+            if (image == null)
+            {
+                return;
+            }
 
             imageHeight = pbImage.Image.Height;
             imageWidth = pbImage.Image.Width;
@@ -909,8 +930,8 @@ namespace RentaZo.Project.ImageLocalization
             int resizeHeight = 100 * pnlScroll.Height / imageHeight;
 
             // TrackBar.Value throws when set outside Minimum..Maximum, so the fit value is capped
-            // at 150.
-            tbZoom.Value = Math.Min(resizeWidth, resizeHeight) > 150 ? 150 : Math.Min(resizeWidth, resizeHeight);
+            // at 150 and raised to the trackbar minimum.
+            tbZoom.Value = Math.Max(tbZoom.Minimum, Math.Min(resizeWidth, resizeHeight) > 150 ? 150 : Math.Min(resizeWidth, resizeHeight));
         }
 
         /// <summary>
