@@ -86,7 +86,7 @@ namespace RentaZo.Project.ImageLocalization
                 tig => new ImageItem(new ImageTranscriptAccessor(projectDoc, tig.First().DocumentInfo), tig.Select(i => i.DocumentInfo))).ToList().ForEach(img => OriginalImages.Add(img));
 
             Images = new BindingList<ImageItem>(OriginalImages.Where(oi =>
-                !HideLockedRows || oi.Locked).ToList());
+                !HideLockedRows || !oi.Locked).ToList());
 
             ((IAppModel)RentaZo.Application.ClientApplication.Instance).WindowManager.OnShowDocument(this, true);
         }
