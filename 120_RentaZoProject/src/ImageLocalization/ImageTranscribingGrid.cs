@@ -365,11 +365,11 @@ namespace RentaZo.Project.ImageLocalization
                     {
                         GetRow(i).TranscriptGraphicsProvider = TheGridGraphicsProvider.GetProvider(
                                                             srcLang,
-                                                            null,
+                                                            srcLang,
                                                             TheGridGraphicsProvider.Targets.Source);
 
                         GetRow(i).InstructionGraphicsProvider = TheGridGraphicsProvider.GetProvider(
-                                                           null,
+                                                           srcLang,
                                                            srcLang,
                                                            TheGridGraphicsProvider.Targets.Source);
                     }
@@ -447,7 +447,8 @@ namespace RentaZo.Project.ImageLocalization
                         // editor.
                         if ((e.Button == MouseButtons.Middle) && ((Control.MouseButtons & MouseButtons.Left) == 0))
                         {
-                            ActiveEditBox.SetFocus();
+                            if (ActiveEditBox != null)
+                                ActiveEditBox.SetFocus();
                             return true;
                         }
 
