@@ -245,14 +245,15 @@ namespace RentaZo.Project.ImageLocalization
         /// </returns>
         bool prepareSegmentation(IEnumerable<string> segmentationLangCodes)
         {
-            // Built anew on each call; when a language fails, entries added so far stay in the
-            // dictionary.
+            // Built anew on each call; when a language fails, the dictionary is reset to null so
+            // a later call prepares again.
             segmentMatchers = new Dictionary<string, ISegmentMatcher>();
             foreach (var lang in segmentationLangCodes)
             {
                 // Returning false on the first failing language stops loading the rest.
                 if (!projectDoc.TranslationEnvironments[lang].PrepareSegmentationHandlerForSourceAndTarget(projectDoc.SegmentationRuleResources))
                 {
+                    segmentMatchers = null;
                     return false;
                 }
                 // Add throws on a duplicate language code; callers pass a set, so codes are
