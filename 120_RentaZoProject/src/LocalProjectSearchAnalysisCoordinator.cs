@@ -36,6 +36,7 @@ internal class LocalProjectSearchAnalysisCoordinator : DefaultAnalysisCoordinato
             // A matching keyword is taken out of the token list so it does not act as a search
             // term. Clearing the flag also skips the 30-day prefilter below.
             analyzed.RemoveAt(i);
+            i--;
             noDateRestriction = false;
         }
 
