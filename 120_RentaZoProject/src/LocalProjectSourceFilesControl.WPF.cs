@@ -1191,11 +1191,17 @@ namespace RentaZo.Project
             }
 			else
 			{
-				// Access is checked for each selected item, and divisions are checked through
-				// their own DivisionInfo.
+				// Access is checked for each document being opened: through its selected items,
+				// divisions through their own DivisionInfo, else through the document itself.
 				List<string> doesntHaveAccess = new List<string>();
+                var selectedItems = translationDocumentsViewModel.SelectionManager.SelectedDocumentsOrDivisions;
 
-                foreach (SelectedLocalTranslationItem selectedItem in translationDocumentsViewModel.SelectionManager.SelectedDocumentsOrDivisions)
+                foreach (ProjectTranslationDocumentInfo tdi in documents.Where(d => !selectedItems.Any(item => item.DocInfo.DocumentGuid == d.DocumentGuid)))
+                {
+                    if (!tdi.UserIsActiveUser(projectDocument.CreatedBy))
+                        doesntHaveAccess.Add(tdi.Name);
+                }
+                foreach (SelectedLocalTranslationItem selectedItem in selectedItems.Where(item => documents.Any(d => d.DocumentGuid == item.DocInfo.DocumentGuid)))
                 {
                     if (!selectedItem.IsDocumentDivision && !selectedItem.DocInfo.UserIsActiveUser(projectDocument.CreatedBy))
                     {
@@ -2125,7 +2131,10 @@ namespace RentaZo.Project
 
                 // The event may come from a progress-mode change, so the menu checks are read
                 // again.
-                setProgressCalculationMode();
+                if (InvokeRequired)
+                    Invoke(new MethodInvoker(setProgressCalculationMode));
+                else
+                    setProgressCalculationMode();
                 return;
             }
 
