@@ -71,6 +71,7 @@ namespace RentaZo.Project
             {
                 JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Transit.PXFImport.ImportWizard.AddingMTContent"));
                 importReferenceMaterialIntoTM(tmForMachineTranslatedContent.Guid, enumerateMachineTranslatedContent(tmForMachineTranslatedContent.GlobalInfo.LanguagePair, ProjectTMManager.Instance.EntryInfo));
+                if (JobInfo.IsCancelled) return;
                 createTMSettingsAndAddToProject();
             }
         }
