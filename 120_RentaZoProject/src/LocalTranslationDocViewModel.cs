@@ -146,7 +146,7 @@ namespace RentaZo.Project
 		public override Boolean BindUserRoleColumn { get { return this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.OnlineProject && (this.DocInfo.AssignedDivisions==null || this.DocInfo.AssignedDivisions.Length == 0); } }
 		public override Boolean BindDeadlineColumn { get { return this.DocInfo.IsDeadlineApplicable && this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.OnlineProject && !this.projectDocument.UserIsPMInOnlineProject && (this.DocInfo.AssignedDivisions==null || this.DocInfo.AssignedDivisions.Length == 0); } }
 		public override Boolean BindHandoffRoleColumn { get { return this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.WordCount || this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Split;} }
-		public override Boolean BindDeliveryDeadlineColumn { get { return this.DocInfo.IsDeadlineApplicable && this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.WordCount || this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Split; } }
+		public override Boolean BindDeliveryDeadlineColumn { get { return this.DocInfo.IsDeadlineApplicable && (this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.WordCount || this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Split); } }
 		public override Boolean BindTranslatorColumn 
 		{ 
 			get { return this.projectDocument.ProjectInfo.CoreInfo.Type != ProjectType.OnlineProject 
@@ -676,7 +676,7 @@ namespace RentaZo.Project
 					}
                     if (UserApplicationData.Instance.UseWeightedCounts)
 					{
-						return String.Format(RentaZoResourceManager.Instance.GetTrickyString("WeightedWordNumber.View.Tooltip", null), this.DocInfo.DocumentInfo.AnalyzedSize.WeightedCounts.CountsAvailable ? this.DocInfo.DocumentInfo.AnalyzedSize.WeightedCounts.Chars.ToString("0") : "?");
+						return String.Format(RentaZoResourceManager.Instance.GetTrickyString("WeightedCharacterNumber.View.Tooltip", null), this.DocInfo.DocumentInfo.AnalyzedSize.WeightedCounts.CountsAvailable ? this.DocInfo.DocumentInfo.AnalyzedSize.WeightedCounts.Chars.ToString("0") : "?");
 					}
 					return String.Format(RentaZoResourceManager.Instance.GetTrickyString("CharacterNumber.View.Tooltip", null), this.DocInfo.DocumentInfo.SegmentStatistics.CharsAll);
 				}
