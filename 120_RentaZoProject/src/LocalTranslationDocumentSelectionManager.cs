@@ -551,6 +551,6 @@ internal class LocalTranslationDocumentSelectionManager : IDisposable
 
     public void Dispose()
     {
-        documentsViewModel?.Dispose();
+        Reset();
     }
 }
