@@ -44,10 +44,9 @@ namespace RentaZo.Project
             pd.AddQualifierReference(new RentaZo.Controls.WPF.Common.Legacy.QualifierReference(this.qualifierCollection.GetQualifier("SegmentQ"), "SegmentsQ"));
             base.AddPropertyDefinition(pd, (RentaZo.Controls.WPF.Common.Legacy.ReferenceContext) 3);
             pd = new RentaZo.Controls.WPF.Common.Legacy.PropertyDefiniton("ProgressP", typeof(int), this.typeRegistry.GetDataType(typeof(int)), delegate (ParameterExpression p) {
-                // Progress is SortableProgress converted to int and multiplied by 100, so a query
-                // value is on a percent scale; a stored 0.45 becomes 45 only if the conversion
-                // keeps the fraction, because Convert truncates before the multiply.
-                return new RentaZo.Controls.WPF.Common.FullExpression(Expression.Multiply(Expression.Convert(Expression.PropertyOrField(p, "SortableProgress"), typeof(int)), Expression.Constant(100, typeof(int))));
+                // Progress is SortableProgress multiplied by 100 and then converted to int, so a
+                // query value is on a percent scale: a stored 0.45 becomes 45.
+                return new RentaZo.Controls.WPF.Common.FullExpression(Expression.Convert(Expression.Multiply(Expression.PropertyOrField(p, "SortableProgress"), Expression.Constant(100.0)), typeof(int)));
             }, false, RentaZo.Controls.WPF.Common.EditGridCellTypeEnum.Default, (RentaZo.Controls.WPF.Common.Legacy.ReferenceContext) 3);
             pd.AddElements(new List<string> { ">", "<", "=" }, this.operatorCollection, (RentaZo.Controls.WPF.Common.Legacy.ReferenceContext) 3);
             base.AddPropertyDefinition(pd, (RentaZo.Controls.WPF.Common.Legacy.ReferenceContext) 3);
