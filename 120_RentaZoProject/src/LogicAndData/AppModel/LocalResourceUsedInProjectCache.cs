@@ -102,7 +102,7 @@ namespace RentaZo.Project.LogicAndData.AppModel
         {
             // Before the first refresh there is no union and resourcesByProject may still be null,
             // so nothing is recorded; the first refresh reads every project file anyway.
-            if (allUsedResources == null)
+            if (resourcesByProject == null)
             {
                 return;
             }
