@@ -373,9 +373,9 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
           }
         } else seg.AddTag(tag);
       }
-      // Sorts by descending position. The reverse loop below therefore inserts at the lowest
+      // Sorts by ascending position. The reverse loop below therefore inserts at the highest
       // position first.
-      extra.Sort(delegate(ITag a, ITag b) { return -a.pos.CompareTo(b.pos); });
+      extra.Sort(delegate(ITag a, ITag b) { return a.pos.CompareTo(b.pos); });
 
       // Unresolvable text tags are written back into the text as literal markers: Open gives
       // "[x}", Close gives "{x]", others give "[x]".
