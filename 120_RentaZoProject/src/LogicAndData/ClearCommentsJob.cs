@@ -132,12 +132,12 @@ namespace RentaZo.Project.LogicAndData
 
                         foreach (var comment in scopeItem.Decoration.Comments)
                         {
-                            // Cancelling inside a row returns before that row's deletion, so its
-                            // collected comments remain; earlier rows stay deleted, and updateUI
-                            // and the summary still run.
+                            // Cancelling inside a row stops collecting, but the comments already
+                            // collected in that row are still deleted; earlier rows stay deleted,
+                            // and updateUI and the summary still run.
                             if (JobInfo.IsCancelled)
                             {
-                                return;
+                                break;
                             }
 
                             // Categories are matched by their byte value; comments already deleted
