@@ -111,11 +111,10 @@ namespace RentaZo.Project.LogicAndData.ContentSource
                     alreadyIncludedDocsInView.Add(docToDelete.DocumentGuid);
                 }
             }
-             // This step reuses the confirmation callback rather than HandleDocsIncludedInViews
-             // and ignores its return value, so documents in a view are never deleted, whatever
-             // the answer.
-             if (alreadyIncludedDocsInView.Count > 0 && HandleConfirmRemoveDoc != null)
-                HandleConfirmRemoveDoc(alreadyAsigenedDocs.ToString()); 
+             // This step only warns through HandleDocsIncludedInViews, so documents in a view
+             // are never deleted.
+             if (alreadyIncludedDocsInView.Count > 0 && HandleDocsIncludedInViews != null)
+                HandleDocsIncludedInViews(alreadyAsigenedDocs.ToString()); 
 
             // This slimy construct is here because we are called from the EmbeddableApplication, and
             //  the UI of the embedded project is not available at this point. If I created a 
