@@ -98,7 +98,7 @@ namespace RentaZo.Project.LogicAndData
             this.JobInfo.MaxGlobalProgress = 5;
 
             // Any failure is only logged to the job, so the caller's HadException check does not
-            // see it. On failure the cleanup call is skipped and the temporary zip stays on disk.
+            // see it. The temporary zip is removed whether the job succeeds or fails.
             try
             {
                 using (RentazoWSClientEx proxyForEVService = LTServiceProvider.GetEVService())
@@ -243,12 +243,15 @@ namespace RentaZo.Project.LogicAndData
                     this.JobInfo.CurrentGlobalProgress += 1;
                 }
                 
-                cleanup();
 
             }
             catch (Exception e)
             {
                 this.JobInfo.LogError(e.Message);
+            }
+            finally
+            {
+                cleanup();
             }
         }
 
@@ -276,13 +279,15 @@ namespace RentaZo.Project.LogicAndData
 
             tempEntry.DateTime = DateTime.Now;
 
-            FileStream fileStream = new FileStream(sourceFile, FileMode.Open);
+            byte[] filebuffer;
+            using (FileStream fileStream = new FileStream(sourceFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                filebuffer = new byte[fileStream.Length];
 
-            byte[] filebuffer = new byte[fileStream.Length];
-
-            fileStream.Read(filebuffer, 0, filebuffer.Length);
-            tempEntry.Size = fileStream.Length;
-            fileStream.Close();
+                fileStream.Read(filebuffer, 0, filebuffer.Length);
+                tempEntry.Size = fileStream.Length;
+                fileStream.Close();
+            }
             crc.Reset();
             crc.Update(filebuffer);
             tempEntry.Crc = crc.Value;
