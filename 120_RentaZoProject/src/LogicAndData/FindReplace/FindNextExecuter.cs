@@ -85,10 +85,14 @@ namespace RentaZo.Project.LogicAndData.FindReplace
         /// </summary>
         private FindResult FindInRow(string text, FindSettings settings)
         {
-            // A row with no searchable items yields NotFound; currentPosition is then not moved to
+            // A row with no searchable items yields NotFound; currentPosition is then moved to
             // the next row.
             var searchableItems = currentDocument.GetSearchableItems(currentPosition.RowIx);
-            if (searchableItems is null) return FindResult.NotFound;
+            if (searchableItems is null)
+            {
+                currentPosition = new FindPosition(currentPosition.RowIx + 1, 0, CharIndex.Zero, settings.ExpandedTags ? 0 : -1);
+                return FindResult.NotFound;
+            }
             // Only the first row visited starts at a non-zero item index; later rows start at 0
             // because the position is reset below.
             for (int j = currentPosition.SearchableIndex; j < searchableItems.Count; j++)
