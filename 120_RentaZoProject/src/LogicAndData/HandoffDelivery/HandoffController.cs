@@ -144,13 +144,16 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
 
             // somebody might apply check handoffs only once and reassign the project so - the old given 
             // handoff users must be handled as well - the languages the same as well
+            List<string> addedHandoffLangs = new List<string>();
             foreach(HandoffDocumentInfo doc in projectDoc.HandoffInfo.CurrentState)
             {
                 // Handoff languages that are no longer project languages are added so that old
                 // handoffs can still be shown.
-                if(!projectDoc.TargetLangCodes.Exists(lang => lang == doc.LanguageShortName))
+                if(!projectDoc.TargetLangCodes.Exists(lang => lang == doc.LanguageShortName) &&
+                    !addedHandoffLangs.Contains(doc.LanguageShortName))
                 {
                     // the language is not a project language
+                    addedHandoffLangs.Add(doc.LanguageShortName);
                     languages.Add(new Language(doc.LanguageShortName));
                 }
 
