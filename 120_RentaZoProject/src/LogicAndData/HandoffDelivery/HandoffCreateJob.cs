@@ -195,6 +195,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
 
             this.config = config;
             actionsPerUser = new Dictionary<string, HandoffActionsForUser>();
+            documentsHandedOff.Clear();
             // Add throws if the same user name is selected twice.
             foreach(string user in config.Users)
                 actionsPerUser.Add(user, new HandoffActionsForUser());
@@ -965,7 +966,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
                         bilingualExporter.Export();
 
                     //check if the current document was a child of a join/split
-                    if(scope.Document.DocumentInfo.DynamicInfo.NoSplitJoin && packageInfo.DocumentsJoinSplitAllowed.Contains(projDocInfo.DocumentGuid))
+                    if(scope.Document.DocumentInfo.DynamicInfo.NoSplitJoin && packageInfo.DocumentsJoinSplitAllowed.Contains(projDocInfo.DocumentInfo.StaticInfo.BirthId))
                         packageInfo.DocumentsJoinSplitAllowed.Remove(projectDocument.TranslationInfos[projDocInfo.DocumentGuid].DocumentInfo.StaticInfo.BirthId);
                 }
                 // Integer division: with 3 documents each adds 66, so the phase ends at 198 of
