@@ -205,10 +205,10 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery {
 									}
 									//Is the document assigned to the correct user in this handoff state according to handoff history? (maybe unassigned since then)
 									if (dt.HandoffHistoryDocumentInfo == null) {	//find handoff history document
-										// Searches every history entry of the delivering role, not
-										// only the one matched by version, for this document
+										// Searches every history entry of the delivering role, the
+										// one matched by version first, for this document
 										// assigned to the delivering user.
-										foreach (HandoffHistoryEntry hhe in this.projectDoc.HandoffInfo.History) {
+										foreach (HandoffHistoryEntry hhe in this.projectDoc.HandoffInfo.History.OrderBy(h => h.HandoffVersion != deliveryInfo.HandoffVersion)) {
 											if (dt.HandoffHistoryDocumentInfo != null) break;
 											if (hhe.Role == deliveryInfo.HandoffRole) {
 												foreach (HandoffHistoryDocumentInfo hhd in hhe.Documents) {
