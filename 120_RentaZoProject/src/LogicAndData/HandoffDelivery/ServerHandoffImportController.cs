@@ -398,9 +398,9 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
 
             // Set global progress max value (initialization for end of job)
             // + Another one for the newly created projects, and the one for the overall progres
-            JobInfo.MaxGlobalProgress = (int)createPackagesResult.PackageGuids.Length + 2;
-            // Global progress starts at 1 and reaches its maximum of package count plus 2 after
-            // one step per download and one per import; with 3 packages the maximum is 5.
+            JobInfo.MaxGlobalProgress = (int)createPackagesResult.PackageGuids.Length * 2 + 2;
+            // Global progress starts at 1 and advances one step per download and one per import;
+            // with 3 packages it reaches 7 of a maximum of 8.
             JobInfo.CurrentGlobalProgress = 1;
             JobInfo.StatusNewPhase(RentaZoResourceManager.Instance.GetString("ServerHandoffImportController.DownloadingPackages"));
             this.JobInfo.LogInfo(CommonProgressTexts.Start);
@@ -440,6 +440,10 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
                                                         this.JobInfo.CurrentProgress = (int)offset;
                                                         return bytesRead;
                                                     }, () => this.JobInfo.IsCancelled);
+                }
+                if (this.JobInfo.IsCancelled)
+                {
+                    return false;
                 }
                 // The server is told about each package only after its whole file has been written
                 // and the stream closed.
