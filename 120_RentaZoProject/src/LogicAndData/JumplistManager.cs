@@ -157,8 +157,7 @@ namespace RentaZo.Project.LogicAndData
 
 
         /// <summary>
-        /// Removes every "Open recent" entry whose arguments contain projectinfo as a substring, so
-        /// other projects whose info contains this text are removed as well.
+        /// Removes every "Open recent" entry whose arguments refer to exactly this projectinfo.
         /// </summary>
         public void RemoveRecentProject(string projectinfo)
         {
@@ -185,9 +184,8 @@ namespace RentaZo.Project.LogicAndData
                 JumpTask task = item as JumpTask;
                 if (task != null)
                 {
-                    // Arguments hold "/jl \"<info>\"", which is why a Contains check is used here
-                    // instead of an equality test.
-                    if (task.CustomCategory == "Open recent" && task.Arguments.Contains(projectinfo))
+                    // Arguments hold "/jl \"<info>\"", so they are compared with that exact text.
+                    if (task.CustomCategory == "Open recent" && task.Arguments == string.Format("/jl \"{0}\"", projectinfo))
                     {
                         removed_items.Add(task);
                     }
