@@ -29,7 +29,12 @@ namespace RentaZo.Project.LogicAndData
 			LQAExportRejectedSegmentsOptions lqaRejectedExportOpt = null;
 
 			if ( SafeSaveLoadFileStream.FileExists( fullDataFileName() ) ) {
-				lqaRejectedExportOpt = (LQAExportRejectedSegmentsOptions)SerializationHelper.DeserializeXML( typeof( LQAExportRejectedSegmentsOptions ), fullDataFileName() );
+				try {
+					lqaRejectedExportOpt = (LQAExportRejectedSegmentsOptions)SerializationHelper.DeserializeXML( typeof( LQAExportRejectedSegmentsOptions ), fullDataFileName() );
+				}
+				catch ( Exception ) {
+					lqaRejectedExportOpt = null;
+				}
 			}
 
 			if ( lqaRejectedExportOpt == null ) {
