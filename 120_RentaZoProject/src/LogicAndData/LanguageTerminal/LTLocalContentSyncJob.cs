@@ -222,8 +222,8 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
             // Both of these need to be transformed to handled by ContentSyncEngine
             logInfo("LanguageTerminal.ContentSync.ProcessingDownloadResults");
             this.outActions = new DocActions(uncheckedActions.RemovableDocs,
-                uncheckedActions.NewContent.Select(nc => { var ci = serverContentInfo.Single(i => i.ContentId == nc.ContentId); string path = null; contentIdPathMapping.TryGetValue(nc.ContentId, out path); return new NewContentInfo(new ContentInfo(nc.ContentId, ci.Version, ci.Name, path, null, false, false), nc.TargetLangCodes); }).ToArray(),
-                uncheckedActions.ChangedContent.Select(cc => { var ci = serverContentInfo.Single(i => i.ContentId == cc.ContentId); string path = null; contentIdPathMapping.TryGetValue(cc.ContentId, out path); return new ChangedContentInfo(new ContentInfo(cc.ContentId, ci.Version, ci.Name, path, null, false, false), cc.DocumentGuids, cc.TargetLangCodes); }).ToArray(),
+                uncheckedActions.NewContent.Where(nc => serverContentInfo.Any(i => i.ContentId == nc.ContentId)).Select(nc => { var ci = serverContentInfo.Single(i => i.ContentId == nc.ContentId); string path = null; contentIdPathMapping.TryGetValue(nc.ContentId, out path); return new NewContentInfo(new ContentInfo(nc.ContentId, ci.Version, ci.Name, path, null, false, false), nc.TargetLangCodes); }).ToArray(),
+                uncheckedActions.ChangedContent.Where(cc => serverContentInfo.Any(i => i.ContentId == cc.ContentId)).Select(cc => { var ci = serverContentInfo.Single(i => i.ContentId == cc.ContentId); string path = null; contentIdPathMapping.TryGetValue(cc.ContentId, out path); return new ChangedContentInfo(new ContentInfo(cc.ContentId, ci.Version, ci.Name, path, null, false, false), cc.DocumentGuids, cc.TargetLangCodes); }).ToArray(),
                 uncheckedActions.SkippedDocs);
         }
 
@@ -330,8 +330,8 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
             {
                 this.downloadables = client.getSpecifiedProjectDocuments(this.LTProjectId, contentIds);
             }
-            if (this.downloadables.Count() <= 0)
-                return null;
+            if (this.downloadables == null || this.downloadables.Count() <= 0)
+                return new List<ContentLangInfo>();
 
             // Documents are grouped by uploaded file so that each file gives one ContentLangInfo.
             // Name, size and change time come from the first document of the group. The size is
