@@ -123,12 +123,13 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			{
 				this.JobInfo.LogError(RentaZoResourceManager.Instance.GetString("LanguageTerminal.Import.JobInfo.UnexpectedError"));
 				Bridarix.Utils.Log.WriteError("LT import failed. " + exception.Message);
+				this.IsSuccessful = false;
 			}
 			finally
 			{
-				// Cleanup runs on success as well; the link is therefore dropped from the online
-				// service after every run of the job.
-				this.Cleanup();
+				// Cleanup runs only after a failed run; a successful run keeps the link to the
+				// online service.
+				if (!this.IsSuccessful) this.Cleanup();
 			}
 		}
 		public void AcceptInvitation()
