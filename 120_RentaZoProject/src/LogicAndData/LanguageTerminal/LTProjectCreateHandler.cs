@@ -48,9 +48,10 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
             // If the token is already cancelled the task never runs, and the continuation then
             // sees IsCanceled and does nothing.
             var task = Task<LTConnectedProjectInfo>.Factory.StartNew(createLTProject, ltCommCancellationToken);
-            // The continuation has no scheduler given, so it may run off the UI thread even though
-            // it shows dialogs.
-            task.ContinueWith(projectCreated);
+            // The continuation runs on the caller's synchronization context when there is one,
+            // since it shows dialogs.
+            task.ContinueWith(projectCreated, SynchronizationContext.Current != null
+                ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Current);
         }
 
         private void projectCreated(Task<LTConnectedProjectInfo> task)
@@ -76,8 +77,8 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
             }
             else
             {
-                // Only a duplicate-name fault and invalid credentials are handled here; any other
-                // fault is dropped without calling the callback.
+                // A duplicate-name fault and invalid credentials are handled apart; any other
+                // fault is reported and the callback receives null.
                 if (task.Exception.InnerException as FaultException<AuthenticatedRentazoProjectService.DuplicateProjectNameException>
                     != null)
                 {
@@ -120,6 +121,15 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
                     ExceptionHandler.Instance.ProcessException(task.Exception.InnerException, true);
 
                     // do not continue as project could not be created in LT
+                    if (projectCreatedCallback != null)
+                    {
+                        projectCreatedCallback(null);
+                    }
+                }
+                else
+                {
+                    ExceptionHandler.Instance.ProcessException(task.Exception.InnerException, true);
+
                     if (projectCreatedCallback != null)
                     {
                         projectCreatedCallback(null);
