@@ -241,7 +241,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
       base.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("LanguageTerminal.ContentSync.ProcessingDownloadResults"));
       this.outActions = new DocActions(
         removableDocs: docActions.RemovableDocs,
-        newContent: docActions.NewContent.Select(
+        newContent: docActions.NewContent.Where(nc => serverContentInfo != null && serverContentInfo.Any(i => i.ContentId == nc.ContentId)).Select(
           nc =>
           {
             // Single needs exactly one detailed entry per content id. Each id appears once because
@@ -261,7 +261,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
             return new NewContentInfo(contentInfo, nc.TargetLangCodes);
           }
         ).ToArray(),
-        changedContent: docActions.ChangedContent.Select(
+        changedContent: docActions.ChangedContent.Where(cc => serverContentInfo != null && serverContentInfo.Any(i => i.ContentId == cc.ContentId)).Select(
           cc =>
           {
             ContentLangInfo matchingInfo = serverContentInfo.Single(i => i.ContentId == cc.ContentId);
@@ -318,7 +318,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 
       // If the portal returns no matching documents, the caller gets null, just as when there is
       // nothing to fetch.
-      if (downloadables.Count() <= 0)
+      if (downloadables == null || downloadables.Count() <= 0)
       {
         return null;
       }
