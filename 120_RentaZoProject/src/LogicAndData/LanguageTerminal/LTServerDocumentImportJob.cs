@@ -44,9 +44,8 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			{
 				return false;
 			}
-			// Builds one task per downloaded file, including any dropped by checkFilenames, since
-			// it iterates downloadedFiles rather than SourceFiles.
-			this.importTasks = downloadedFiles.Select(sourceFile => {
+			// Builds one task per downloaded file that checkFilenames kept in SourceFiles.
+			this.importTasks = downloadedFiles.Where(f => this.SourceFiles.Contains(f.Path)).Select(sourceFile => {
 				string sourceLangCode = this.projectDocument.SourceLangCode;
 				// The relative path is taken against the file's own folder, so it reduces to the
 				// bare file name; e.g. "C:\t\a.docx" gives "a.docx".
