@@ -74,8 +74,8 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 					this.docImportReports = documentImportJob.Reports;
 					this.JobInfo.CurrentGlobalProgress++;
 				}
-				// Runs only when nothing threw; after an exception the temp folder helper is not
-				// disposed here.
+				// Runs only when nothing threw; after an exception the catch below releases the temp
+				// folder.
 				cleanup();
 			}
 			catch (Exception ex)
@@ -83,6 +83,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 				// Errors are logged, not rethrown, so ImportContents still runs and
 				// docImportReports stays null if import never ran.
 				this.JobInfo.LogError(ex.Message);
+				tempPathHelper.Dispose();
 			}
 			finally
 			{
