@@ -175,11 +175,13 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
                             };
                             proxy_client.updateProject(prj);
                         }
-                        catch
+                        catch (Exception ex)
                         {
-                            // Every failure is only logged; the user is not notified and the
-                            // returned task always completes without fault.
-                            Log.WriteWarning("Synchronization with Language Terminal has failed.");
+                            // Every failure is logged and the user is told through the mailbox;
+                            // the returned task always completes without fault.
+                            Log.WriteWarning("Synchronization with Language Terminal has failed.", ex);
+                            MailBox.Instance.AddNewMessage(
+                                RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.SyncFailedText"));
                         }
                 }
             });
