@@ -38,11 +38,11 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.LocalCopy
             lock (storageFileLock)
             {
                 persistedData = ProjectDataHelper.LoadLocalCopyData(projectDirectory);
+                // The cache gets an independent copy, so callers may edit the returned object without
+                // changing the cached view.
+                var readOnlyData = createReadonlyCopy(persistedData);
+                setData(projectId, readOnlyData);
             }
-            // The cache gets an independent copy, so callers may edit the returned object without
-            // changing the cached view.
-            var readOnlyData = createReadonlyCopy(persistedData);
-            setData(projectId, readOnlyData);
 
             return persistedData;
         }
@@ -56,11 +56,11 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.LocalCopy
             lock (storageFileLock)
             {
                 ProjectDataHelper.SaveLocalCopyData(data, projectDirectory);
+
+                var readonlyCopy = createReadonlyCopy(data);
+
+                setData(projectId, readonlyCopy);
             }
-
-            var readonlyCopy = createReadonlyCopy(data);
-
-            setData(projectId, readonlyCopy);
         }
 
         /// <summary>
@@ -77,10 +77,10 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.LocalCopy
 
             var persistedData = LoadData(projectId, projectDirectory);
 
-            // LoadData has already cached a copy. This second copy and set replaces it, and also
-            // covers the missing-directory case.
+            // LoadData has already cached a copy. This second copy is only added when nothing is
+            // cached, which covers the missing-directory case.
             readonlyData = createReadonlyCopy(persistedData);
-            setData(projectId, readonlyData);
+            readonlyData = data.GetOrAdd(projectId, readonlyData);
 
             return readonlyData;
         }
@@ -136,7 +136,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.LocalCopy
         }
 
         /// <summary>
-        /// Last writer wins, so concurrent Load and Save calls may leave either snapshot cached.
+        /// Last writer wins; Load and Save call it under the storage lock, so the cache follows file order.
         /// </summary>
         public static void setData(Guid projectId, LTLocalCopyReadonlyData item)
         {
