@@ -101,8 +101,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
                 if (this.JobInfo.IsCancelled)
                     throw new ProcessingCancelledException();
                 this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("DeliverToLT.JobInfo.CreatingDelivery"));
-				// Cancellation is checked before each step; a cancelled job skips cleanup, so the
-				// temporary zip may be left behind.
+				// Cancellation is checked before each step; cleanup still runs for a cancelled job.
 				this.createDeliveryPackage();
 				this.JobInfo.CurrentGlobalProgress++;
 
@@ -111,8 +110,9 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
                     throw new ProcessingCancelledException();
                 this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("DeliverToLT.JobInfo.UploadingPackageToLT"));
 				// If no delivery part was produced, createDeliveryPackage writes no zip and the
-				// upload reads a file that does not exist.
-				this.upload();
+				// upload is skipped.
+				if (File.Exists(this.temporaryZipFile))
+					this.upload();
 				this.JobInfo.CurrentGlobalProgress++;
 
                 this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("DeliverToLT.JobInfo.CleaningUp"));
@@ -125,9 +125,13 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			}
 			catch (Exception ex)
 			{
-				// Any other failure is logged as an error and cleanup is skipped.
+				// Any other failure is logged as an error; cleanup still runs.
 				this.JobInfo.LogError(ex.Message);
 				return;
+			}
+			finally
+			{
+				this.cleanup();
 			}
 		}
 
