@@ -50,6 +50,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			bool anyDocumentTypeChanged = false;
 			// Info updates and document/application GUI events stay suspended for the whole sync;
 			// the finally block always lifts them, even on failure.
+			projectDocument.blockSaving = true;
 			projectDocument.blockTranslationDocInfoUpdate = true;
 			RentaZo.Controls.GUIChangeTracker.Instance.SuspendEvent(RentaZo.Controls.GUIRefreshCategories.Document);
 			RentaZo.Controls.GUIChangeTracker.Instance.SuspendEvent(RentaZo.Controls.GUIRefreshCategories.Application);
@@ -222,9 +223,10 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 				RentaZo.Controls.GUIChangeTracker.Instance.ResumeEvent(RentaZo.Controls.GUIRefreshCategories.Application);
 
 				// The document list is refreshed only after events have resumed, and only when a
-				// document was removed.
+				// document was removed; the removal's save, blocked during the sync, is made here.
 				if (anyDocumentTypeChanged)
 				{
+					projectDocument.AutoSave();
 					RentaZo.Controls.GUIChangeTracker.Instance.FireGUIChangedEvent(RentaZo.Controls.GUIRefreshCategories.Document, projectDocument.ProjectGuid);
 					projectDocument.DocumentControl.ReInitTranslationLists();
 				}
