@@ -146,7 +146,8 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 							// This blocks until the download job finishes. The offline copy's GUID
 							// is only read once the job is done.
 							ClientJobManager.Instance.WaitForJobToFinish(offlineTMController.JobInfo.JobId, true, false);
-							originalToNewGuids.Add(tmMetaData.Guid, offlineTMController.OfflineTMInfo.Guid);
+							if (!originalToNewGuids.ContainsKey(tmMetaData.Guid))
+								originalToNewGuids.Add(tmMetaData.Guid, offlineTMController.OfflineTMInfo.Guid);
 							projectDocument.TMProjectInfos.Add(TMProjectInfo.CreateNewBasedOnGlobalInfo("", "", offlineTMController.OfflineTMInfo, tm.LanguageCode));
 						}
 					}
