@@ -70,8 +70,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			this.projectDocument = projectDocument;
 
 			// The exception names "spdi" rather than the parameter name; importOptions is not
-			// checked here, yet DoJob and prepareProjectDocument read ReadOnlyCheckOut from it
-			// without a null check.
+			// checked here and may be null, which is treated as a connected checkout.
 			if (importParams == null)
 				throw new ArgumentNullException("spdi");
 			this.importParams = importParams;
@@ -96,7 +95,8 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 		private void cleanupOnCancelAndError()
 		{
 			// Cancel import.
-			projectDocument.StorageService.Dispose();
+			if (projectDocument.StorageService != null)
+				projectDocument.StorageService.Dispose();
 
 			// Unregister TMs.
 			foreach (TranslationMemory.Common.TMProjectInfo tmpi in this.projectDocument.TMProjectInfos)
@@ -206,7 +206,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 
 				// A read-only checkout drops every server link and becomes a plain local project
 				// whose master project is itself.
-				if (importOptions.ReadOnlyCheckOut)
+				if (importOptions != null && importOptions.ReadOnlyCheckOut)
 				{
 					// Setting server connections to `null`.
 					projectDocument.ProjectInfo.ServerProjectConnectInfo = null;
@@ -224,7 +224,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 				// is never persisted.
 				projectDocument.blockSaving = false;
 
-				if (!importOptions.ReadOnlyCheckOut)
+				if (importOptions == null || !importOptions.ReadOnlyCheckOut)
 				{
 					// Connected copies are linked only after all resources are in place.
 					projectDocument.ConnectProject(false);
@@ -327,7 +327,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			// Roles are fetched even for read-only copies; only the connection and admin-right
 			// check are skipped.
 			projectDocument.UpdateUserRolesInOnlineProject(serverProjectManager.GetUserRoleInServerProject(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid, userSid));
-			if (!importOptions.ReadOnlyCheckOut)
+			if (importOptions == null || !importOptions.ReadOnlyCheckOut)
 			{
 				serverProjectManager.ConnectProject(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid);
 
@@ -355,7 +355,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			lcsj.UploadOfflineChanges = false;
 			lcsj.PrintDetailedActions = false;
 			lcsj.SyncProjectSettings = false;
-			lcsj.ReadOnlyCheckOut = this.importOptions.ReadOnlyCheckOut;
+			lcsj.ReadOnlyCheckOut = this.importOptions != null && this.importOptions.ReadOnlyCheckOut;
 			lcsj.TalkToServerUsingJobs = true;
 
 			// Runs as a child of this job and blocks until it finishes, so cancellation and
