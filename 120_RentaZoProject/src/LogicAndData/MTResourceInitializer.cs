@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Bridarix.Utils;
 using RentaZo.Common.Framework.Modules;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls.ResFx;
@@ -43,18 +44,30 @@ namespace RentaZo.Project.LogicAndData
                 List<ModuleInfo> modules = ModuleManager.Instance.ModuleInfos;
                 foreach (ModuleInfo module in modules)
                 {
-                    // The first type whose name ends with GlobalInitializationData is used; its
-                    // GlobalInitialization method receives a list holding one list of
-                    // plugin-settings lists.
-                    Type module_gid = module.Assembly.GetTypes().FirstOrDefault(type => type.Name.EndsWith("GlobalInitializationData"));
-                    if (module_gid == null) continue;
+                    try
+                    {
+                        // The first type whose name ends with GlobalInitializationData is used; its
+                        // GlobalInitialization method receives a list holding one list of
+                        // plugin-settings lists.
+                        Type module_gid = module.Assembly.GetTypes().FirstOrDefault(type => type.Name.EndsWith("GlobalInitializationData"));
+                        if (module_gid == null) continue;
 
-                    MethodInfo global_initializer = module_gid.GetMethod("GlobalInitialization");
-                    List<List<PluginSettings>> plugins = new List<List<PluginSettings>>(availableMemoMTClouds.Select(mtsd => mtsd.MTSettings.Select(mts => mts.PluginSettings.ToMT()).ToList()));
-                    global_initializer.Invoke(module_gid, new object[] { new List<object>() { plugins } });
+                        MethodInfo global_initializer = module_gid.GetMethod("GlobalInitialization");
+                        List<List<PluginSettings>> plugins = new List<List<PluginSettings>>(availableMemoMTClouds.Select(mtsd => mtsd.MTSettings.Select(mts => mts.PluginSettings.ToMT()).ToList()));
+                        global_initializer.Invoke(module_gid, new object[] { new List<object>() { plugins } });
+                    }
+                    catch (Exception ex)
+                    {
+                        // One module's failure is logged and the remaining modules are still
+                        // initialized.
+                        Log.WriteError("MT resource initialization failed for module " + module.ModuleClassName, ex);
+                    }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Log.WriteError("MT resource initialization failed.", ex);
+            }
         }
     }
 }
