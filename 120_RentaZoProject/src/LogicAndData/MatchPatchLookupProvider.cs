@@ -349,7 +349,11 @@ namespace RentaZo.Project.LogicAndData
 					&& match.GetText2 != null
 					&& match.SourceSegment.GetHashCode() != previousSrcHash
 					&& match.TargetSegment.GetHashCode() != previousTrgHash)
+				{
 					uniqueMatches.Add((IFuzzyHit)match);
+					previousSrcHash = match.SourceSegment.GetHashCode();
+					previousTrgHash = match.TargetSegment.GetHashCode();
+				}
 			}
 
 
@@ -403,7 +407,7 @@ namespace RentaZo.Project.LogicAndData
 
 			if (async)
 			{
-				ThreadPool.QueueUserWorkItem(doLookupAsync, new object[3] { inputPatch, uniqueMatches, filteredFuzzyHits });
+				ThreadPool.QueueUserWorkItem(doLookupAsync, new object[4] { inputPatch, uniqueMatches, filteredFuzzyHits, langPair });
 				return null;
 			}
 
@@ -418,13 +422,14 @@ namespace RentaZo.Project.LogicAndData
 			MatchPatchInput mpi = (MatchPatchInput)((object[])state)[0];
 			IEnumerable<IFuzzyHit> uniques = (IEnumerable<IFuzzyHit>)((object[])state)[1];
 			List<IFuzzyHit> filteredMatches = (List<IFuzzyHit>)((object[])state)[2];
+			LanguagePair langPair = (LanguagePair)((object[])state)[3];
 
 			// A failure for one match is reported and the next match is still patched.
 			foreach (var fhit in uniques) //match patcher
 			{
 				try
 				{
-					doLookupsForOneSegment(mpi, fhit, lookupSession.LanguagePair);
+					doLookupsForOneSegment(mpi, fhit, langPair);
 				}
 				catch (AggregateException exs)
 				{
@@ -437,14 +442,14 @@ namespace RentaZo.Project.LogicAndData
 
 			try
 			{
-				IEnumerable<IFuzzyHit> patchedHits = doMatchPatch(mpi, filteredMatches, lookupSession.LanguagePair); //this function checks if any of the matches has match rate over 95% and if true, then no matchpatch will be done
+				IEnumerable<IFuzzyHit> patchedHits = doMatchPatch(mpi, filteredMatches, langPair); //this function checks if any of the matches has match rate over 95% and if true, then no matchpatch will be done
 				onHitsReady(patchedHits, mpi.LookupSessionId);
 			}
 			catch (Exception ex)
 			{ onLookupError(ex); }
 
 			// The end check runs even after an error, so LookupEnded is not lost.
-			if (lookupSession.OnEndAsyncLookup())
+			if (mpi.LookupSessionId == lookupSession.LookupSessionId && lookupSession.OnEndAsyncLookup())
 				onLookupEnded(mpi.LookupSessionId);
 		}
 
@@ -889,7 +894,7 @@ namespace RentaZo.Project.LogicAndData
 			{
 				lock (syncRoot)
 				{
-					if (ongoingPrimaryQueries == 0 && --ongoingAsyncLookups == 0)
+					if (--ongoingAsyncLookups == 0 && ongoingPrimaryQueries == 0)
 						return !primaryHits.AnyHitsToPatch;
 					return false;
 				}
