@@ -83,9 +83,12 @@ namespace RentaZo.Project.LogicAndData
                     ClientID = project.ClientID,
                     Domain = project.Domain,
                     Subject = project.Subject,
-                    DocumentID = projDoc.DocumentGuid,
                     ProjectGuid = project.ProjectGuid
                 };
+                if (projDoc != null)
+                {
+                    reqInfo.DocumentID = projDoc.DocumentGuid;
+                }
 
                 mtHits = mth.Lookup(new MTLookupOptions(projectLanguagePair,
                     mtLookupSegs, mtProviderId, reqInfo), out exceptions);
@@ -105,6 +108,12 @@ namespace RentaZo.Project.LogicAndData
             for (int aj = 0; aj < mtHits.Length; ++aj)
             {
                 MachineTranslatableHit mthit = mtHits[aj];
+
+                if (segmentPartsToLookup[aj].Start == -1 || segmentPartsToLookup[aj].Length == 0)
+                {
+                    mtUnitedHitArray[aj] = null;
+                    continue;
+                }
 
                 // Ranges are given in plain-text positions; the UnitedHit needs positions in the
                 // formatted segment, which can differ when the segment holds formatting.
@@ -135,9 +144,11 @@ namespace RentaZo.Project.LogicAndData
                         // Found the suggestion on the target - locate this in the target segment plain text
                         mtUnitedHit.StartPosInAssembledSegment = targetSegm.FinalPlainTextPos2FinalPos(
                             suggestionStartPlainText, PositionSelectionPolicy.Smallest);
-                        // The length is taken from the suggestion segment, while the start was
-                        // mapped from plain text to final positions.
-                        mtUnitedHit.LengthInAssembledSegment = mthit.GetText2.Length;
+                        // The end is mapped from plain text to final positions like the start.
+                        int suggestionEndFinal = targetSegm.FinalPlainTextPos2FinalPos(
+                            suggestionStartPlainText + mthit.GetText2.FinalPlainText.Length,
+                            PositionSelectionPolicy.Smallest);
+                        mtUnitedHit.LengthInAssembledSegment = suggestionEndFinal - mtUnitedHit.StartPosInAssembledSegment;
                     }
                     else
                     {
