@@ -80,12 +80,12 @@ namespace RentaZo.Project.LogicAndData.POVReports
 							wordCounts2 = CoreStructures.WordCounter.CountSegmentWordsForStatistics(translationRow.Source, CoreStructures.WordCountOptions.CreateTrados(), reportSettings.IncludeSpacesInCharCount);
 						}
 						// Tags add to the counts by weight. For example, 3 tags with a character
-						// weight of 2 add 6 characters. The weights are cast to int, so any
-						// fractional part is dropped.
-						wordCounts.CharCount += (int)reportSettings.TagWeightChar * translationRow.Target.FinalView.NumberOfTags;
-						wordCounts.WordCount += (int)reportSettings.TagWeightWord * translationRow.Target.FinalView.NumberOfTags;
-						wordCounts2.CharCount += (int)reportSettings.TagWeightChar * translationRow.Source.FinalView.NumberOfTags;
-						wordCounts2.WordCount += (int)reportSettings.TagWeightWord * translationRow.Source.FinalView.NumberOfTags;
+						// weight of 2 add 6 characters. Each weighted total is cast to int, so any
+						// fractional part of the total is dropped.
+						wordCounts.CharCount += (int)(reportSettings.TagWeightChar * translationRow.Target.FinalView.NumberOfTags);
+						wordCounts.WordCount += (int)(reportSettings.TagWeightWord * translationRow.Target.FinalView.NumberOfTags);
+						wordCounts2.CharCount += (int)(reportSettings.TagWeightChar * translationRow.Source.FinalView.NumberOfTags);
+						wordCounts2.WordCount += (int)(reportSettings.TagWeightWord * translationRow.Source.FinalView.NumberOfTags);
 						editingTimeFileResult.Step(translationState, num2, wordCounts.CharCount, wordCounts.WordCount, num3, wordCounts2.CharCount, wordCounts2.WordCount, num);
 						// Every row is added twice, once to its file result and once to the
 						// summary, so the summary equals the sum of the file results.
