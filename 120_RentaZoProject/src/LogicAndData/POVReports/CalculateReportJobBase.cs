@@ -137,6 +137,8 @@ namespace RentaZo.Project.LogicAndData.POVReports
             // for all langs
             foreach (string langCode in langCodes)
             {
+                if (JobInfo.IsCancelled)
+                    break;
                 doCalculateForLanguage(langCode);
                 ++JobInfo.CurrentGlobalProgress;    // next
             }
@@ -153,6 +155,8 @@ namespace RentaZo.Project.LogicAndData.POVReports
 
             // A fresh controller per language; the field keeps the current one so Cancel and
             // doDispose reach the controller that is actually running.
+            if (statCtrl != null)
+                statCtrl.Dispose();
             statCtrl = createStatisticsController();
 
             statCtrl.WorkingLanguageCode = langCode;
@@ -323,8 +327,8 @@ namespace RentaZo.Project.LogicAndData.POVReports
         /// </summary>
         protected override void doDispose()
         {
-            // Disposes only the controller of the last language processed, since each language
-            // replaces the field.
+            // Disposes the controller of the last language processed; earlier ones are disposed
+            // when the next language replaces the field.
             if (statCtrl != null)
                 statCtrl.Dispose();
 
