@@ -176,7 +176,7 @@ namespace RentaZo.Project.LogicAndData
       QAConfigurations config = (QAConfigurations) null;
       try
       {
-        IQANumberRecognitionPatternStore qaConfigurationManager = this.projDoc.TranslationEnvironments[this.TMInfo.LanguagePair.Target.LangCode].QAConfigurationManager;
+        IQANumberRecognitionPatternStore qaConfigurationManager = this.projDoc != null && this.projDoc.ProjectInfo.CoreInfo.TargetLangCodes.Contains(this.TMInfo.LanguagePair.Target.LangCode) ? (IQANumberRecognitionPatternStore) this.projDoc.TranslationEnvironments[this.TMInfo.LanguagePair.Target.LangCode].QAConfigurationManager : (IQANumberRecognitionPatternStore) null;
         int allCountStoredOnClient = this.TMDirectEditHandler.GetAllCountStoredOnClient();
         // First pass: every entry is fed to the two-phase checkers so they can gather data across
         // the whole TM before any segment is judged in the second pass.
@@ -362,7 +362,15 @@ namespace RentaZo.Project.LogicAndData
       }
       if (this.scope == Scope.TM)
       {
-        this.doExecTM();
+        try
+        {
+          this.doExecTM();
+        }
+        catch
+        {
+          TMDirectEditHelper.UnInitTMDirectEditHandler(this.TMInfo, this.TMDirectEditHandler);
+          throw;
+        }
         // After a failed TM run the direct-edit handler is released here. It stays initialised
         // after a successful run.
         if (!QARunJob.successful)
