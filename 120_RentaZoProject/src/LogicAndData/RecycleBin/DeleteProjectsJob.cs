@@ -115,7 +115,7 @@ namespace RentaZo.Project.LogicAndData.RecycleBin
 
                         base.JobInfo.LogWarningLocalized(ExceptionMessageSources.RentaZo, "ArchiveProjectController.ProjectNotFound");
 
-                        if (!doForAll)
+                        if (!doForAll || (command == ProjectNotFoundForm.ProjectNotFoundCommand.NewFolder && project.AbsolutePath == projPath))
                         {
                             // The dialog must be shown on the UI thread while the job runs on a
                             // worker thread.
