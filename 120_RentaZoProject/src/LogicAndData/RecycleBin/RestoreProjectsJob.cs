@@ -106,6 +106,7 @@ namespace RentaZo.Project.LogicAndData.RecycleBin
 				if (!files.Any())
 				{
 					base.JobInfo.LogWarningLocalized(ExceptionMessageSources.General, "ArchiveProjectController.Restore.ProjectFileNotFound");
+					cleanUp(project, targetPath);
 					return;
 				}
 				string[] array = files;
@@ -121,6 +122,7 @@ namespace RentaZo.Project.LogicAndData.RecycleBin
 				if (projectInfo == null)
 				{
 					base.JobInfo.LogWarningLocalized(ExceptionMessageSources.General, "ArchiveProjectController.Restore.ProjectFileNotFound");
+					cleanUp(project, targetPath);
 					return;
 				}
 				foreach (TBProjectInfo tb in projectInfo.TBProjectInfos)
@@ -349,6 +351,7 @@ namespace RentaZo.Project.LogicAndData.RecycleBin
 				base.JobInfo.LogInfo(string.Format(RentaZoResourceManager.Instance.GetString("ProjectManager.Restoring"), project.Name));
 				bool skip = false;
 				bool remove = false;
+				useDefaultPath = false;
 				string projectPath = project.ProjectInfo.ProjectFolderFullPath;
 				string defaultFolder = UserApplicationData.Instance.ProjectsPath;
 				if (!IOHelper.IsNetworkPath(projectPath))
@@ -367,8 +370,8 @@ namespace RentaZo.Project.LogicAndData.RecycleBin
 						}
 						else
 						{
-							// useDefaultPath is never reset, so once set it also applies to every
-							// later project in this run.
+							// useDefaultPath is reset for each project, so it applies only to this
+							// project.
 							useDefaultPath = true;
 						}
 					}
@@ -400,8 +403,8 @@ namespace RentaZo.Project.LogicAndData.RecycleBin
 					}
 					base.JobInfo.LogWarningLocalized(ExceptionMessageSources.General, "ArchiveProjectController.ProjectNotFound");
 					// With "do for all", the previous answer and path are reused without showing
-					// the dialog again.
-					if (!doForAll)
+					// the dialog again, except a new folder that did not hold this project.
+					if (!doForAll || (doForAllCommand == ProjectNotFoundForm.ProjectNotFoundCommand.NewFolder && project.AbsolutePath == projPath))
 					{
 						UIThreadInvokeService.InvokeActionInAppMainFormThread(delegate
 						{
