@@ -185,15 +185,17 @@ private void RestoreAllProjectsFromBackup()
             {
                 foreach(BackupInfo backupInfo in backupXMLfile_extProjInfoList)
                 {
+                    int restoreIndex = projectGUIDsToExport.IndexOf(backupInfo.paib.CoreInfo.ID);
+                    bool folderExistedBefore = restoreIndex < 0 || Directory.Exists(Path.Combine(currentlyUsedPath, projectNames[restoreIndex]));
                     try
                     {
                        restoreOneProject(backupInfo, ref progressForAllValue);
                     }
                     catch(Exception ex)
                     {
-                        // Only the project folder is removed here. Resources already restored for
-                        // this project stay in place.
-                        string restoredProjectFolder = combineInside(currentlyUsedPath, backupInfo.paib.CoreInfo.Name);
+                        // Only a project folder created by this run is removed here. Resources
+                        // already restored for this project stay in place.
+                        string restoredProjectFolder = folderExistedBefore ? null : combineInside(currentlyUsedPath, projectNames[restoreIndex]);
                         if(Directory.Exists(restoredProjectFolder))
                         {
                             Directory.Delete(restoredProjectFolder,true);
@@ -400,6 +402,11 @@ private void RestoreAllProjectsFromBackup()
                                                                                     , combineInside(currentlyUsedPath, ProjectNames[index]));
 
 
+                string oldProjectFileName = Path.Combine(currentlyUsedPath, ProjectNames[index], backupInfoFromXML.paib.CoreInfo.Name + ".mpr");
+                if (backupInfoFromXML.paib.CoreInfo.Name != ProjectNames[index] && !File.Exists(getNewProjectFileName(index)) && File.Exists(oldProjectFileName))
+                {
+                    IOHelper.MoveFileRetry(oldProjectFileName, getDeprecatedProjectFileName(index));
+                }
                 string projectFileName = getProjectFileName(index);
                 ProjectInfo projectInfo = getProjectInfo(projectFileName);
                 projectInfo.CoreInfo.Name = ProjectNames[index];
@@ -416,7 +423,6 @@ private void RestoreAllProjectsFromBackup()
 
                 if (backupInfoFromXML.paib.CoreInfo.Name != ProjectNames[index])
                 {
-                    IOHelper.MoveFileRetry(getProjectFileName(index), getProjectFileName(index));
                     backupInfoFromXML.paib.CoreInfo.Name = ProjectNames[index];
                 }
 
@@ -495,7 +501,7 @@ private void RestoreAllProjectsFromBackup()
             {
                 if(Directory.Exists(projectFolder))
                 {
-                    Directory.Delete(projectFolder);
+                    Directory.Delete(projectFolder, true);
                 }
                 IOHelper.RecursiveCopyFolderWithoutReadonlyFlagKeepOriginalWriteTime(Path.Combine(temporaryLocation, "Rollback"),
                                                       projectFolder);
@@ -517,16 +523,16 @@ private void RestoreAllProjectsFromBackup()
 
             // Re-read from disk because the folder copy replaced the project file with the
             // backed-up one, which still carries the old name.
+            string oldProjectFileName = Path.Combine(currentlyUsedPath, ProjectNames[index], backupInfoFromXML.paib.CoreInfo.Name + ".mpr");
+            if (backupInfoFromXML.paib.CoreInfo.Name != ProjectNames[index] && !File.Exists(getNewProjectFileName(index)) && File.Exists(oldProjectFileName))
+            {
+                IOHelper.MoveFileRetry(oldProjectFileName, getDeprecatedProjectFileName(index));
+            }
             ProjectInfo actualProjectInfo = SerializationHelper.DeserializeXML<ProjectInfo>(getProjectFileName(index));
 
             actualProjectInfo.CoreInfo.Name = ProjectNames[index];
 
             SerializationHelper.SerializeXML(actualProjectInfo, getProjectFileName(index));
-
-            if (backupInfoFromXML.paib.CoreInfo.Name != ProjectNames[index])
-            {
-                IOHelper.MoveFileRetry(getProjectFileName(index), getProjectFileName(index));
-            }
         }
 
         /// <summary>
@@ -684,7 +690,7 @@ private void RestoreAllProjectsFromBackup()
 
                 List<MuseInfo.TrainingSource> m_trainingSources = new List<MuseInfo.TrainingSource>();
  
-               IEnumerable<XElement> trainingSourceNodeList = from mInfos in backupXML.Descendants("TrainingSource")
+               IEnumerable<XElement> trainingSourceNodeList = from mInfos in mInfoNode.Descendants("TrainingSource")
                                   select mInfos;
 
                foreach (XElement trainingSourceNode in trainingSourceNodeList)
@@ -770,8 +776,8 @@ private void RestoreAllProjectsFromBackup()
                     // >= is used, so an equal timestamp also asks. restoreCorpora stamps restored
                     // files with the backup time, so a corpus restored earlier from the same
                     // backup compares equal.
-                    if (actualCorporaTimeStamp >= extCoporaInfo.timestamp
-                        && !alwaysSkip && !alwaysOverwrite)
+                    if ((alwaysSkip || actualCorporaTimeStamp >= extCoporaInfo.timestamp)
+                        && !alwaysOverwrite)
                     {
                         if (alwaysSkip)
                         {
@@ -1151,8 +1157,8 @@ private void RestoreAllProjectsFromBackup()
 
         /// <summary>
         /// Replaces the termbase folder using the same Rollback scheme as projects, then registers
-        /// it and repoints the project's references. A failed copy is rolled back but, unlike the
-        /// project restore, does not set problemsOccured.
+        /// it and repoints the project's references. A failed copy is rolled back, sets
+        /// problemsOccured and leaves the termbase unregistered.
         /// </summary>
         private void restoreTB(ExtendedTBInfo extTBInfo, ProjectInfo projectInfo)
         {
@@ -1163,6 +1169,7 @@ private void RestoreAllProjectsFromBackup()
             TBFunctions.TryToUnloadTB(extTBInfo.termBaseInfo.Guid);
 
             IOHelper.MoveCurrentContentToTempDirectory(tbFolder, temporaryLocation);
+            bool copyFailed = false;
             try
             {
                 IOHelper.RecursiveCopyFolderWithoutReadonlyFlagKeepOriginalWriteTime(backupTBFolder
@@ -1170,9 +1177,11 @@ private void RestoreAllProjectsFromBackup()
             }
             catch
             {
+                copyFailed = true;
+                problemsOccured = true;
                 if (Directory.Exists(tbFolder))
                 {
-                    Directory.Delete(tbFolder);
+                    Directory.Delete(tbFolder, true);
                 }
                 IOHelper.RecursiveCopyFolderWithoutReadonlyFlagKeepOriginalWriteTime(Path.Combine(temporaryLocation, "Rollback"),
                                                              tbFolder);
@@ -1187,6 +1196,9 @@ private void RestoreAllProjectsFromBackup()
                 }
                 catch { }
             }
+
+            if (copyFailed)
+                return;
 
             extTBInfo.termBaseInfo.GlobalInfo.Directory = Path.Combine(RentaZoApp.Instance.AppPreferences.TBPath, extTBInfo.termBaseInfo.GlobalInfo.Name);
             try
@@ -1387,7 +1399,7 @@ private void RestoreAllProjectsFromBackup()
             {
                 if (Directory.Exists(resourceFolder))
                 {
-                    Directory.Delete(resourceFolder);
+                    Directory.Delete(resourceFolder, true);
                 }
                 IOHelper.RecursiveCopyFolderWithoutReadonlyFlagKeepOriginalWriteTime(Path.Combine(temporaryLocation, "Rollback")
                                                                               , resourceFolder);
@@ -1545,9 +1557,9 @@ private void RestoreAllProjectsFromBackup()
                 File.Delete(desiredLocation);
             }
 
-            // A freshly constructed registry is used for the same-name cleanup, separate from the
-            // instance that ResourceManager returns further down.
-            var resourceRegistry = new ResourceRegistry(simpleExportPathInfo.typeOfResource);
+            // The same-name cleanup works on the registry instance that ResourceManager returns,
+            // the same one used further down.
+            var resourceRegistry = ResourceManager.Instance.GetResourceRegistry(simpleExportPathInfo.typeOfResource);
 
             //Remove the resource with the same name, if there is any
             List<Guid> resourcesToDeleteGuids = new List<Guid>();
@@ -1579,7 +1591,7 @@ private void RestoreAllProjectsFromBackup()
             {
                 if (Directory.Exists(resourceFolder))
                 {
-                    Directory.Delete(resourceFolder);
+                    Directory.Delete(resourceFolder, true);
                 }
                 IOHelper.RecursiveCopyFolderWithoutReadonlyFlagKeepOriginalWriteTime(Path.Combine(temporaryLocation, "Rollback")
                                                                  , resourceFolder);
@@ -1611,7 +1623,7 @@ private void RestoreAllProjectsFromBackup()
                                                     simpleExportPathInfo.desciption, simpleExportPathInfo.isReadOnly,
                                                     simpleExportPathInfo.isDefault);
             ExportPathResourceInfo.FileName = simpleExportPathInfo.fileName;
-            ExportPathResourceInfo.Directory = simpleExportPathInfo.directory;
+            ExportPathResourceInfo.Directory = resourceFolder;
             ExportPathResourceInfo.TimeStamp = simpleExportPathInfo.timestamp.AsUtcDateTime();
 
             RentaZo.Project.ExportPath.ExportPathResourceHandler resoourceHandler = new RentaZo.Project.ExportPath.ExportPathResourceHandler();
@@ -1738,6 +1750,7 @@ private void RestoreAllProjectsFromBackup()
                     default:
                         break;
                 }
+                Bridarix.Utils.InvokeHelper.SyncInvoke(progressForm, delegate() { customMBox.Dispose(); });
             }
         }
 
