@@ -238,7 +238,7 @@ namespace RentaZo.Project.LogicAndData.TIPPPackage
                         // Date
                         var creatorDateElem = creatorElem.GetElementsByTagName("Date").Item(0) as XmlElement;
                         // Creator date is written in UTC, e.g. 2000-01-31T13:05:00Z.
-                        creatorDateElem.InnerText = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ");
+                        creatorDateElem.InnerText = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
 
                         // Tool
                         var toolElement = creatorElem.GetElementsByTagName("Tool").Item(0) as XmlElement;
@@ -365,7 +365,7 @@ namespace RentaZo.Project.LogicAndData.TIPPPackage
                     tdi.ExportPath = targetPath;
                 }
                 ))
-                return;
+                throw new OperationCanceledException("The bilingual export was not prepared.");
             ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish((IJob)this, (IJob)localExportController, true, true, false);
             this.JobInfo.MaxProgress = 1;
         }
