@@ -470,7 +470,7 @@ namespace RentaZo.Project.LogicAndData.TIPPPackage
 					base.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("TIPPPackageImport.JobInfo.ImportReference"));
 					importReferenceFiles(text);
 					JobInfo obj9 = base.JobInfo;
-					obj9.CurrentGlobalProgress++;
+					obj9.CurrentGlobalProgress += resReference.Count;
 				}
 			}
 			ProjectDocument.AutoSave();
@@ -637,7 +637,7 @@ namespace RentaZo.Project.LogicAndData.TIPPPackage
 			{
 				throw new TIPPPackageImportException(RentaZoResourceManager.Instance.GetString("TIPPPackageImport.Error.MissingResources"));
 			}
-			using (FileStream baseInputStream2 = new FileStream(PackagePath, FileMode.Open))
+			using (FileStream baseInputStream2 = new FileStream(PackagePath, FileMode.Open, FileAccess.Read))
 			{
 				using (ZipInputStream zipInputStream2 = new ZipInputStream(baseInputStream2))
 				{
@@ -897,7 +897,7 @@ namespace RentaZo.Project.LogicAndData.TIPPPackage
 								responseData.Comment = "The target language code in the manifest file is unknown.";
 								flag = true;
 							}
-							else
+							else if (isoCode3LetterFromLanguageCode2 != null)
 							{
 								TargetLangCodes.Add(isoCode3LetterFromLanguageCode2);
 							}
@@ -1060,7 +1060,7 @@ namespace RentaZo.Project.LogicAndData.TIPPPackage
 			xmlWriter.WriteStartElement("Creator");
 			xmlWriter.WriteElementString("Name", Environment.UserName);
 			xmlWriter.WriteElementString("ID", Environment.UserName);
-			xmlWriter.WriteElementString("Date", DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ"));
+			xmlWriter.WriteElementString("Date", DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture));
 			xmlWriter.WriteStartElement("Tool");
 			xmlWriter.WriteElementString("ToolName", "rentaZo");
 			xmlWriter.WriteElementString("ToolID", "http://toolvendor.example");
