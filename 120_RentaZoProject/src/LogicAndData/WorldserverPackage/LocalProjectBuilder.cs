@@ -157,6 +157,7 @@ namespace RentaZo.Project.LogicAndData.WorldserverPackage
 
             if (addToProject)
             {
+                bool isFirstForLanguage = ProjectDocument.TMProjectInfos.Cast<TMProjectInfo>().Count(t => t.LanguageCode == tmInfo.LanguagePair.Target.LangCode) == 0;
                 this.ProjectDocument.TMProjectInfos.Add(
                     TMProjectInfo.CreateNewBasedOnGlobalInfo(
                         null,
@@ -164,8 +165,8 @@ namespace RentaZo.Project.LogicAndData.WorldserverPackage
                         tmInfo,
                         tmInfo.LanguagePair.Target.LangCode));
                 TranslationMemory.ProjectTMManager.Instance.AddToProject(tmInfo, tmInfo.LanguagePair.Target.LangCode);
-                // Counts project TMs for the target language after this TM has been added.
-                if (ProjectDocument.TMProjectInfos.Cast<TMProjectInfo>().Count(t => t.LanguageCode == tmInfo.LanguagePair.Target.LangCode) == 0)
+                // Counts project TMs for the target language before this TM has been added.
+                if (isFirstForLanguage)
                 {
                     TranslationMemory.ProjectTMManager.Instance.SetPrimary(tmInfo, tmInfo.LanguagePair.Target.LangCode);
                 }
