@@ -32,8 +32,12 @@ namespace RentaZo.Project.LogicAndData.WorldserverPackage {
         public WorldserverPackageLocalImportController(string packageFilePath)
             : base(packageFilePath, "local client") {
             ProjectBuilder = new LocalProjectBuilder();
-            ProjectBuilder.ProjectDocument.Name = PackageInfo.ProjectName;
-            ProjectBuilder.ProjectDocument.ProjectDirectory = Path.Combine(UserSettings.UserApplicationData.Instance.ProjectsPath, ProjectBuilder.ProjectDocument.Name);
+            // A name that is empty or only dots gives no folder of its own: the wizard's first page
+            // asks for the name then.
+            if (PackageInfo.ProjectName.Trim(' ', '.').Length > 0) {
+                ProjectBuilder.ProjectDocument.Name = PackageInfo.ProjectName;
+                ProjectBuilder.ProjectDocument.ProjectDirectory = Path.Combine(UserSettings.UserApplicationData.Instance.ProjectsPath, ProjectBuilder.ProjectDocument.Name);
+            }
             ProjectBuilder.ProjectDocument.ProjectInfo.CoreInfo.SourceLangCode = PackageInfo.SourceLangCode;
         }
 
