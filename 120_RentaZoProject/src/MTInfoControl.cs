@@ -76,11 +76,13 @@ namespace RentaZo.Project
 		{
 			base.OnPaint(e);
 			Graphics g = e.Graphics;
-			Pen myPen = new Pen(Color.LightGray);
-			myPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
-			// Height - 1 is the last pixel row inside the control, where the dotted separator is
-			// drawn.
-			g.DrawLine(myPen, new Point(0, Height - 1), new Point(Width, Height - 1));
+			using (Pen myPen = new Pen(Color.LightGray))
+			{
+				myPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
+				// Height - 1 is the last pixel row inside the control, where the dotted separator is
+				// drawn.
+				g.DrawLine(myPen, new Point(0, Height - 1), new Point(Width, Height - 1));
+			}
 		}
 
 		private void updateRedLabels()
