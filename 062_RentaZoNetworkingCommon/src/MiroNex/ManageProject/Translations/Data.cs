@@ -56,7 +56,7 @@ public class GetDocumentsRequest {
 
 /// <summary>
 /// Each concrete subclass that crosses the wire must be listed as a KnownType, or the serializer
-/// rejects it when sent as a RoleAssignment. DistributeAssignment is not in the list.
+/// rejects it when sent as a RoleAssignment.
 /// </summary>
 [DataContract]
 [KnownType(typeof(NoUserAssignment))]
@@ -64,6 +64,7 @@ public class GetDocumentsRequest {
 [KnownType(typeof(ChaotsourcingAssignment))]
 [KnownType(typeof(BiddingAssignment))]
 [KnownType(typeof(SubvendorAssignment))]
+[KnownType(typeof(DistributeAssignment))]
 public abstract class RoleAssignment {
   [DataMember]
   public AssignmentRole Role;
