@@ -2,8 +2,11 @@ using System;
 using System.IO;
 using System.Runtime.Serialization;
 using RentaZo.Networking.Common.MiroNex.ManageProject.Common.Enums;
+using RentaZo.Networking.Common.MiroNex.ManageProject.Enums;
 using RentaZo.Networking.Common.MiroNex.ManageProject.Settings.AutomatedActions;
 using RentaZo.Networking.Common.MiroNex.ManageProject.Settings.AutomatedActions.Enums;
+using RentaZo.Networking.Common.MiroNex.ManageProject.Translations;
+using RentaZo.Networking.Common.MiroNex.ManageProject.Translations.Assignment.Role;
 using Xunit;
 
 namespace RentaZo.Tests
@@ -33,6 +36,20 @@ namespace RentaZo.Tests
             Assert.Equal(ReportExportFormat.Html, settings.ExportFormat);
             Assert.Equal("{ProjectName}.html", settings.ExportPathRule);
             Assert.Equal(ReportCalculationMode.Words, settings.ReportCalculationMode);
+        }
+
+        [Fact]
+        public void DistributeAssignmentTravelsAsBaseTypeThroughDataContract()
+        {
+            var users = new[] { Guid.NewGuid(), Guid.NewGuid() };
+            var sent = new DocumentInfo { Name = "a.docx", TrAssignment = new DistributeAssignment { Role = AssignmentRole.Translator, AssignedUsers = users } };
+            var serializer = new DataContractSerializer(typeof(DocumentInfo));
+            var ms = new MemoryStream();
+            serializer.WriteObject(ms, sent);
+            ms.Position = 0;
+
+            var got = (DocumentInfo)serializer.ReadObject(ms);
+            Assert.Equal(users, Assert.IsType<DistributeAssignment>(got.TrAssignment).AssignedUsers);
         }
     }
 }
