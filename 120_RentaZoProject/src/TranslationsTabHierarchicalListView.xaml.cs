@@ -262,7 +262,7 @@ namespace RentaZo.Project
 				windowSortBy.Show();
 
 				Point location = tbSortBy.PointToScreen(new Point(0, 0));
-				if (location.X + windowSortBy.ActualWidth < this.ActualWidth)
+				if (location.X + windowSortBy.ActualWidth < this.PointToScreen(new Point(this.ActualWidth, 0)).X)
 				{
 					// Align the popup's left edge with the button when it fits inside this
 					// control's width; otherwise right-align it to the button's right edge so it
