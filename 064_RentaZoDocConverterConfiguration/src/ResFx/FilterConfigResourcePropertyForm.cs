@@ -226,7 +226,7 @@ namespace RentaZo.DocConverterConfiguration.ResFx
         protected override bool ValidateContentOnChange()
         {
             // name must be filled
-            if (tbName.Text.Length == 0)
+            if (tbName.Text.Trim().Length == 0)
             {
                 return false;
             }
