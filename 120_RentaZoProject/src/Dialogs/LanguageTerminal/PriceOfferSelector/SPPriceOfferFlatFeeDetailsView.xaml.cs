@@ -29,11 +29,12 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
                 case Key.OemComma:
                     {
                         string decimalSeparator = Thread.CurrentThread.CurrentCulture.NumberFormat.CurrencyDecimalSeparator;
-                        // The separator is always appended at the end of the text, wherever the
-                        // caret or selection was, and the caret is then moved to the end.
-                        string templateString = this.tbPrice.Text + decimalSeparator;
+                        // The separator replaces the selection (if any) at the caret position,
+                        // and the caret is then moved just after the inserted separator.
+                        int start = this.tbPrice.SelectionStart;
+                        string templateString = this.tbPrice.Text.Remove(start, this.tbPrice.SelectionLength).Insert(start, decimalSeparator);
                         this.tbPrice.Text = templateString;
-                        this.tbPrice.CaretIndex = templateString.Length;
+                        this.tbPrice.CaretIndex = start + decimalSeparator.Length;
                         // Stops the pressed character itself from also being inserted.
                         e.Handled = (true);
                         break;
