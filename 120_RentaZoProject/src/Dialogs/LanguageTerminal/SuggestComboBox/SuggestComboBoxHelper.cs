@@ -512,7 +512,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
                         {
                             isSrcEqualLanguage = true;
                         }
-                        else if (pair.SourceLanguage.LangCode.Substring(0, 3) == selectedSrcLanguageCode.Substring(0, 3))
+                        else if (pair.SourceLanguage.LangCode.Substring(0, Math.Min(3, pair.SourceLanguage.LangCode.Length)) == selectedSrcLanguageCode.Substring(0, Math.Min(3, selectedSrcLanguageCode.Length)))
                         {
                             isSrcEqualPartialLanguage = true;
                         }
@@ -525,7 +525,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
                             {
                                 isTargetEqualLanguage = true;
                             }
-                            else if (pair.TargetLanguage.LangCode.Substring(0, 3) == selectedTargetLanguageCode.Substring(0, 3))
+                            else if (pair.TargetLanguage.LangCode.Substring(0, Math.Min(3, pair.TargetLanguage.LangCode.Length)) == selectedTargetLanguageCode.Substring(0, Math.Min(3, selectedTargetLanguageCode.Length)))
                             {
                                 isTargetEqualPartialLanguage = true;
                             }
@@ -542,7 +542,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
                                 {
                                     isTargetEqualLanguage = true;
                                 }
-                                else if (pair.TargetLanguage.LangCode.Substring(0, 3) == language.LangCode.Substring(0, 3))
+                                else if (pair.TargetLanguage.LangCode.Substring(0, Math.Min(3, pair.TargetLanguage.LangCode.Length)) == language.LangCode.Substring(0, Math.Min(3, language.LangCode.Length)))
                                 {
                                     isTargetEqualPartialLanguage = true;
                                 }
