@@ -187,5 +187,44 @@ namespace RentaZo.Tests
                 Assert.Equal(new[] { "StWizLocationsControl", "StWizAppearanceControl", "StWizLayoutControl", "StWizTermPluginControl", "StWizMTControl", "StWizIgnoreListControl" }, drawn.Distinct());
             }
         });
+
+        // Rename of a local project: the name of an existing project folder, typed with spaces around it, is refused as taken
+        // (a box says so) and the dialog stays open, to be cancelled.
+        [Fact]
+        public void RenameProject_TakenNameWithSpaces_IsRefused() => ProgramStart.InNewProgram(() =>
+        {
+            using (ProgramStart.Program())
+            using (var dialog = new Project.Dialogs.RenameProjectDialog { ProjectName = "Mine", IsLocal = true })
+            {
+                var user = Controls.Application.UserSettings.UserApplicationData.Instance;
+                user.ProjectsCustomPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                Directory.CreateDirectory(Path.Combine(user.ProjectsPath, "Taken"));
+                var boxes = new List<string>();
+                int step = 0;
+                EventHandler idle = (s, e) =>
+                {
+                    var shown = System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f != dialog && f.Visible && f.Modal).ToList();
+                    foreach (var box in shown)
+                    {
+                        boxes.Add(box.Text);
+                        box.Close();
+                    }
+                    if (shown.Count > 0 || !dialog.Visible)
+                        return;
+                    if (step++ == 0)
+                    {
+                        Field<TextBox>(dialog, dialog.GetType(), "tbProjectName").Text = " Taken ";
+                        Field<Button>(dialog, dialog.GetType(), "btnOk").PerformClick();
+                    }
+                    else
+                        Field<Button>(dialog, dialog.GetType(), "btnCancel").PerformClick();
+                };
+                System.Windows.Forms.Application.Idle += idle;
+                try { Assert.Equal(DialogResult.Cancel, dialog.ShowDialog()); }
+                finally { System.Windows.Forms.Application.Idle -= idle; }
+                Assert.Equal(Common.RentaZoResourceManager.Instance.GetString("Project.NewProjectForm.ProjectAlreadyExists.Caption"), Assert.Single(boxes));
+                Directory.Delete(user.ProjectsPath, true);
+            }
+        });
     }
 }
