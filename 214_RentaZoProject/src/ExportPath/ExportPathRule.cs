@@ -78,8 +78,8 @@ namespace RentaZo.Project.ExportPath
 
 		/// <summary>
 		/// Known tokens are matched ignoring case and replaced by "X". Any angle-bracket word left
-		/// after that counts as an unknown token; only the first one is reported, and the method
-		/// then returns false.
+		/// after that counts as an unknown token; all of them are reported, and the method then
+		/// returns false.
 		/// </summary>
 		public bool IsValid(bool includeExportTokens, bool includeDriveTokens, bool includeExportDriveTokens, bool includeImportFolderTokens, out List<string> invalidTokens)
 		{
@@ -98,9 +98,10 @@ namespace RentaZo.Project.ExportPath
 				if (coll[i].Success)
 				{
 					invalidTokens.Add(coll[i].Value);
-					return false;
 				}
 			}
+			if (invalidTokens.Count > 0)
+				return false;
 
 			// The path check runs on the rule with its tokens replaced by "X", not on real values.
 			return PathIsValid(rule);
