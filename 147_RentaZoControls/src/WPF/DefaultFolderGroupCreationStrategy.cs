@@ -100,7 +100,7 @@ namespace RentaZo.Controls.WPF
         private void addDocumentNodeToDictionary(Dictionary<string, NodeBase> currentTreeLevelDictionary, 
             string directoryName, HierarchicalListViewItemViewModelBase document)
         {
-            currentTreeLevelDictionary.Add(directoryName + counter++, 
+            currentTreeLevelDictionary.Add(counter++ + "\0" + directoryName, 
                 new DocumentNode() { Name = directoryName, RealDocument = document });
         }
 
