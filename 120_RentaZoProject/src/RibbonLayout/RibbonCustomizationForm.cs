@@ -1984,7 +1984,7 @@ namespace RentaZo.Project.RibbonLayout
             this.cmsItemMoveDown.Size = new System.Drawing.Size(159, 22);
             this.cmsItemMoveDown.Text = "Move Down";
             this.cmsItemMoveDown.Click += new System.EventHandler(this.cmsItemMoveDown_Click);
-            this.btnHelp.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btnHelp.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnHelp.Location = new System.Drawing.Point(552, 590);
             this.btnHelp.Name = "btnHelp";
             this.btnHelp.Size = new System.Drawing.Size(88, 24);
