@@ -108,6 +108,45 @@ namespace RentaZo.Tests
             Assert.Contains("lnkReportShowHide_" + analysis.ID.ToString("N"), html(tab));
         });
 
+        // The progress report's dialog, accepted with Enter while the typed weight's box still has the focus (its Leave does
+        // not run) and the spaces box toggled: the statistics preferences it saves keep both choices.
+        [Fact]
+        public void ProgressReportDialog_SavesTheTypedWeightAndSpacesChoice() => ProgramStart.InProgramFolder(progressReport);
+
+        static void progressReport() => inProgram((mainWindow, project) =>
+        {
+            var stored = RentaZo.Project.LogicAndData.StatisticsPreferences.Load();
+            bool spaces = !stored.IncludeWhitespaceCharCounts;
+            double weight = stored.TagCharWeight == 2 ? 3 : 2;
+            var others = new List<string>();
+            EventHandler idle = (s, e) =>
+            {
+                foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f != mainWindow && f.Visible && !(f is RentaZo.Common.ProgressForm)).ToList())
+                {
+                    if (form is RentaZo.Project.Dialogs.Reports.CreateNewReportForm)
+                    {
+                        System.Windows.Forms.Control find(string name) => form.Controls.Find(name, true).Single();
+                        ((System.Windows.Forms.CheckBox)find("cbIncludeSpacesInCharCounts")).Checked = spaces;
+                        find("txtTagCharWeight").Focus();
+                        find("txtTagCharWeight").Text = weight.ToString();
+                        ((System.Windows.Forms.Button)find("btnOK")).PerformClick();
+                    }
+                    else
+                    {
+                        others.Add(form.GetType().Name + ": " + form.Text);
+                        form.Close();
+                    }
+                }
+            };
+            System.Windows.Forms.Application.Idle += idle;
+            try { reportsTab(project).HandleLinkClick("lnkCreateNewReportProgress", null); }
+            finally { System.Windows.Forms.Application.Idle -= idle; }
+            Assert.Empty(others);
+            var saved = RentaZo.Project.LogicAndData.StatisticsPreferences.Load();
+            Assert.Equal(weight, saved.TagCharWeight);
+            Assert.Equal(spaces, saved.IncludeWhitespaceCharCounts);
+        });
+
         // The edit distance report made from the Reports tab with its dialog's defaults (character-based: typed
         // LevenshteinEditDistance) is listed there, and its Show link shows it (no "Cannot show" box); the document's
         // reports page shows it too.
