@@ -120,19 +120,19 @@ namespace RentaZo.Project {
 				"SegmentsQ"));
 			AddPropertyDefinition(sizeP, ReferenceContext.All);
 
-			// Progress is SortableProgress cast to int and multiplied by 100, so users type
-			// percentages; a stored 0.45 becomes 45 and "> 40" matches it.
+			// Progress is SortableProgress multiplied by 100 and then converted to int, so users
+			// type percentages; a stored 0.45 becomes 45 and "> 40" matches it.
 			PropertyDefiniton progressP = new PropertyDefiniton(
 				"ProgressP", typeof(int), typeRegistry.GetDataType(typeof(int)),
 				delegate(ParameterExpression p)
 				{
 					return new FullExpression(
-						Expression.Multiply(
-							Expression.Convert(
+						Expression.Convert(
+							Expression.Multiply(
 								Expression.PropertyOrField(
 									p, "SortableProgress"),
-								typeof(int)),
-							Expression.Constant(100)));
+								Expression.Constant(100.0)),
+							typeof(int)));
 				},
 				false, EditGridCellTypeEnum.None, ReferenceContext.All);
 			progressP.AddElements(new List<string>() { ">", "<", "=" },
