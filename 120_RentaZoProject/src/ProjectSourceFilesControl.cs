@@ -1731,9 +1731,10 @@ namespace RentaZo.Project
                     this.ReInitDocumentList();
                 }
 
-				// This runs on the calling thread, even when the reload above was marshalled to
-				// the UI thread.
-				this.setProgressCalculationMode();
+				if (this.InvokeRequired)
+					this.Invoke(new MethodInvoker(this.setProgressCalculationMode));
+				else
+					this.setProgressCalculationMode();
 			}
 			else
 			{
