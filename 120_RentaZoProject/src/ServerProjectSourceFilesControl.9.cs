@@ -223,7 +223,10 @@ namespace RentaZo.Project
           this.Invoke((Delegate) new MethodInvoker((() => { this.ReInitDocumentList(); })));
         else
           this.ReInitDocumentList(true);
-        this.setProgressCalculationMode();
+        if (this.InvokeRequired)
+          this.Invoke((Delegate) new MethodInvoker(this.setProgressCalculationMode));
+        else
+          this.setProgressCalculationMode();
       }
       else
         this.updateNeeded = true;
