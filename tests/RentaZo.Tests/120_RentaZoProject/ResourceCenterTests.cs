@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -51,6 +52,27 @@ namespace RentaZo.Tests
                         Assert.Contains(name, grid.Rows.Cast<DataGridViewRow>().Select(r => ((DisplayedRecordBase)r.DataBoundItem).Name));
                     }
                 }
+            }
+        });
+
+        // The TMs that projects use, as the program asks before it exchanges or deletes a TM: the TMs of two projects closed
+        // one after the other between two look-ups (a closing project hands its resources to the cache) are both in use.
+        [Fact]
+        public void TMsOfProjectsClosedBetweenTwoLookups_AreInUse() => ProgramStart.InNewProgram(() =>
+        {
+            using (ProgramStart.Program())
+            {
+                var cache = RentaZo.Project.LogicAndData.AppModel.LocalResourceUsedInProjectCache.Instance;
+                cache.GetTMsUsedInProjects();
+                var tms = new HashSet<Guid> { Guid.NewGuid(), Guid.NewGuid() };
+                foreach (Guid tm in tms)
+                {
+                    var project = new RentaZo.Project.ProjectInfo();
+                    project.CoreInfo.ID = Guid.NewGuid();
+                    project.TMProjectInfos.Add(new TMProjectInfo { GlobalInfo = new TMGlobalInfo { Guid = tm } });
+                    cache.UpdateResourceInfos(project);
+                }
+                Assert.Superset(tms, cache.GetTMsUsedInProjects());
             }
         });
     }
