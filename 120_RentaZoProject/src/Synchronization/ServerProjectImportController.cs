@@ -124,7 +124,8 @@ namespace RentaZo.Project.Synchronization
         /// </summary>
         private void cleanupOnCancelAndError()
         {
-            projectDocument.StorageService.Dispose();
+            if (projectDocument.StorageService != null)
+                projectDocument.StorageService.Dispose();
 
             foreach (RentaZo.TranslationMemory.Common.TMProjectInfo tmProjectInfo in projectDocument.TMProjectInfos)
             {
