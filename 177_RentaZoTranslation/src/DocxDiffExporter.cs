@@ -1362,7 +1362,7 @@ namespace RentaZo.Translation
         {
             // The local time is written with a literal Z suffix, so the time shown is the local
             // clock time marked as UTC.
-            return ts.AsLocalDateTime().ToString("yyyy-MM-ddTHH:mm:ssZ");
+            return ts.AsLocalDateTime().ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private static List<SegmentVersionGroup> GroupSegmentVersionUnits(List<SegmentVersionUnit> units)
