@@ -221,7 +221,7 @@ namespace RentaZo.DocConverters.DOCX
 
                 XmlAttribute dateAttr = commentFileDoc.CreateAttribute("w", "date", wNamespace);
                 // Local time is formatted with a literal Z suffix.
-                dateAttr.Value = info.Value.Comment.CreationTime.AsLocalDateTime().ToString("yyyy-MM-ddTHH:mm:ssZ");
+                dateAttr.Value = info.Value.Comment.CreationTime.AsLocalDateTime().ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture);
                 newCommentNode.Attributes.Append(dateAttr);
 
                 XmlAttribute initialsAttr = commentFileDoc.CreateAttribute("w", "initials", wNamespace);
