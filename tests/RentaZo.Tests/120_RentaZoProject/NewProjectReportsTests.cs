@@ -147,6 +147,31 @@ namespace RentaZo.Tests
             Assert.Equal(spaces, saved.IncludeWhitespaceCharCounts);
         });
 
+        // The editing time report counts a row's tags by the report's tag weights, a fractional weight too: at half a
+        // character and half a word a tag, the tags of a row with a bold and an italic word add to its source counts.
+        [Fact]
+        public void EditingTimeReport_CountsFractionalTagWeights() => ProgramStart.InProgramFolder(editingTimeTagWeights);
+
+        static void editingTimeTagWeights() => inProgram((mainWindow, project) =>
+        {
+            string src = Path.Combine(Path.GetTempPath(), "et" + Guid.NewGuid(), "b.html");
+            Directory.CreateDirectory(Path.GetDirectoryName(src));
+            File.WriteAllText(src, "<html><body><p><b>Hello</b> <i>world</i>.</p></body></html>");
+            project.GetType().GetMethods(Hidden).Single(m => m.Name == "ImportDocuments" && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(string[]))
+                .Invoke(project, new object[] { new[] { src } });
+            EditingTimeFileResultItem counts(double tagWeight)
+            {
+                var job = new CalculateReportsJob(project, new ReportJobParams { Languages = new[] { "ger" }, ReportTypes = ReportTypes.EditingTime,
+                    CreationMethod = ReportCreationMethod.Manual, Settings = new ReportSettings(tagWeight, tagWeight, false, 1, true, 0, 0) });
+                RentaZo.Controls.Job.ClientJobExecuter.ExecuteWithProgressForm(job, mainWindow, false, false);
+                Assert.True(job.JobInfo.IsFinishedsuccessfully, job.JobInfo.Exception?.ToString());
+                return ((EditingTimeReport)job.EditTimeReport.CreateAggregated(new[] { "ger" })).Summary.All;
+            }
+            EditingTimeFileResultItem none = counts(0), half = counts(0.5);
+            Assert.True(half.SourceCharCount > none.SourceCharCount, half.SourceCharCount + " characters");
+            Assert.True(half.SourceWordCount > none.SourceWordCount, half.SourceWordCount + " words");
+        });
+
         // The edit distance report made from the Reports tab with its dialog's defaults (character-based: typed
         // LevenshteinEditDistance) is listed there, and its Show link shows it (no "Cannot show" box); the document's
         // reports page shows it too.
