@@ -402,11 +402,7 @@ private void RestoreAllProjectsFromBackup()
                                                                                     , combineInside(currentlyUsedPath, ProjectNames[index]));
 
 
-                string oldProjectFileName = Path.Combine(currentlyUsedPath, ProjectNames[index], backupInfoFromXML.paib.CoreInfo.Name + ".mpr");
-                if (backupInfoFromXML.paib.CoreInfo.Name != ProjectNames[index] && !File.Exists(getNewProjectFileName(index)) && File.Exists(oldProjectFileName))
-                {
-                    IOHelper.MoveFileRetry(oldProjectFileName, getDeprecatedProjectFileName(index));
-                }
+                moveOldProjectFile(backupInfoFromXML, index, ProjectNames);
                 string projectFileName = getProjectFileName(index);
                 ProjectInfo projectInfo = getProjectInfo(projectFileName);
                 projectInfo.CoreInfo.Name = ProjectNames[index];
@@ -477,6 +473,19 @@ private void RestoreAllProjectsFromBackup()
         }
 
         /// <summary>
+        /// A project restored under another name keeps an old-format project file named after the
+        /// backup's name; it is renamed after the new name, where getProjectFileName looks for it.
+        /// </summary>
+        private void moveOldProjectFile(BackupInfo backupInfoFromXML, int index, List<string> ProjectNames)
+        {
+            string oldProjectFileName = Path.Combine(currentlyUsedPath, ProjectNames[index], backupInfoFromXML.paib.CoreInfo.Name + ".mpr");
+            if (backupInfoFromXML.paib.CoreInfo.Name != ProjectNames[index] && !File.Exists(getNewProjectFileName(index)) && File.Exists(oldProjectFileName))
+            {
+                IOHelper.MoveFileRetry(oldProjectFileName, getDeprecatedProjectFileName(index));
+            }
+        }
+
+        /// <summary>
         /// Replaces an existing project folder with the backup copy. The current content is moved
         /// to the temporary "Rollback" folder first and copied back if the copy fails, so a failure
         /// leaves the old project in place and sets problemsOccured instead of throwing.
@@ -523,11 +532,7 @@ private void RestoreAllProjectsFromBackup()
 
             // Re-read from disk because the folder copy replaced the project file with the
             // backed-up one, which still carries the old name.
-            string oldProjectFileName = Path.Combine(currentlyUsedPath, ProjectNames[index], backupInfoFromXML.paib.CoreInfo.Name + ".mpr");
-            if (backupInfoFromXML.paib.CoreInfo.Name != ProjectNames[index] && !File.Exists(getNewProjectFileName(index)) && File.Exists(oldProjectFileName))
-            {
-                IOHelper.MoveFileRetry(oldProjectFileName, getDeprecatedProjectFileName(index));
-            }
+            moveOldProjectFile(backupInfoFromXML, index, ProjectNames);
             ProjectInfo actualProjectInfo = SerializationHelper.DeserializeXML<ProjectInfo>(getProjectFileName(index));
 
             actualProjectInfo.CoreInfo.Name = ProjectNames[index];
