@@ -146,9 +146,13 @@ namespace RentaZo.Tests
                 if (form == null || !form.Visible || done)
                     return;
                 done = true;
-                onDialog(form);
-                if (!form.IsDisposed)
-                    form.Close();
+                // Closed even when the action throws: a dialog left open would keep the run waiting.
+                try { onDialog(form); }
+                finally
+                {
+                    if (!form.IsDisposed)
+                        form.Close();
+                }
             };
             System.Windows.Forms.Application.Idle += idle;
             try { Assert.True(mainWindow.WindowCommandManager.GetCommand(id).Execute()); }
