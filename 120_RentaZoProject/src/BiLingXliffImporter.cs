@@ -109,6 +109,32 @@ namespace RentaZo.Project
         }
 
 		/// <summary>
+		/// A reader over the XLIFF document: for an .xlz package, the first entry of the zip
+		/// archive, read into memory; otherwise the file itself.
+		/// </summary>
+		private static XmlTextReader openXliffReader(string filepath, string fileExt)
+		{
+			if (fileExt.ToUpper(CultureInfo.InvariantCulture) != ".XLZ")
+				return new XmlTextReader(new StreamReader(filepath));
+			using (ICSharpCode.SharpZipLib.Zip.ZipInputStream zis =
+				new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read)))
+			{
+				zis.GetNextEntry();
+				MemoryStream stream = new MemoryStream();
+				byte[] buf = new byte[65536];
+				while (true)
+				{
+					int bytesNum = zis.Read(buf, 0, buf.Length);
+					if (bytesNum <= 0)
+						break;
+					stream.Write(buf, 0, bytesNum);
+				}
+				stream.Position = 0;
+				return new XmlTextReader(stream);
+			}
+		}
+
+		/// <summary>
 		/// Every "file" element must carry both language attributes equal to the mapped codes. A
 		/// missing attribute, a mismatch or any read error gives false.
 		/// </summary>
@@ -121,30 +147,7 @@ namespace RentaZo.Project
 			XmlTextReader xtr = null;
 			try
 			{
-				if (fileExt.ToUpper(CultureInfo.InvariantCulture) == ".XLZ")
-				{
-					using (ICSharpCode.SharpZipLib.Zip.ZipInputStream zis =
-						new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read)))
-					{
-						// Only the first entry of the zip archive is read as the XLIFF document.
-						zis.GetNextEntry();
-						MemoryStream stream = new MemoryStream();
-						byte[] buf = new byte[65536];
-						while (true)
-						{
-							int bytesNum = zis.Read(buf, 0, buf.Length);
-							if (bytesNum <= 0)
-								break;
-							stream.Write(buf, 0, bytesNum);
-						}
-						stream.Position = 0;
-						xtr = new XmlTextReader(stream);
-					}
-				}
-				else
-				{
-					xtr = new XmlTextReader(new StreamReader(filepath));
-				}
+				xtr = openXliffReader(filepath, fileExt);
 				xtr.XmlResolver = null;
 				// Passing the end of the stream ends the loop; a file with no "file" element
 				// counts as a match.
@@ -199,29 +202,7 @@ namespace RentaZo.Project
 			XmlTextReader xtr = null;
 			try
 			{
-				if (fileExt.ToUpper(CultureInfo.InvariantCulture) == ".XLZ")
-				{
-					using (ICSharpCode.SharpZipLib.Zip.ZipInputStream zis =
-						new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read)))
-					{
-						zis.GetNextEntry();
-						MemoryStream stream = new MemoryStream();
-						byte[] buf = new byte[65536];
-						while (true)
-						{
-							int bytesNum = zis.Read(buf, 0, buf.Length);
-							if (bytesNum <= 0)
-								break;
-							stream.Write(buf, 0, bytesNum);
-						}
-						stream.Position = 0;
-						xtr = new XmlTextReader(stream);
-					}
-				}
-				else
-				{
-					xtr = new XmlTextReader(new StreamReader(filepath));
-				}
+				xtr = openXliffReader(filepath, fileExt);
 				xtr.XmlResolver = null;
 				while (!xtr.EOF)
 				{
@@ -265,29 +246,7 @@ namespace RentaZo.Project
 		{
 			List<string> docNames = new List<string>();
 			XmlTextReader xmlReader = null;
-			if (fileExt.ToUpper(CultureInfo.InvariantCulture) == ".XLZ")
-			{
-				using (ICSharpCode.SharpZipLib.Zip.ZipInputStream zis =
-					new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read)))
-				{
-					zis.GetNextEntry();
-					MemoryStream stream = new MemoryStream();
-					byte[] buf = new byte[65536];
-					while (true)
-					{
-						int bytesNum = zis.Read(buf, 0, buf.Length);
-						if (bytesNum <= 0)
-							break;
-						stream.Write(buf, 0, bytesNum);
-					}
-					stream.Position = 0;
-					xmlReader = new XmlTextReader(stream);
-				}
-			}
-			else
-			{
-				xmlReader = new XmlTextReader(new StreamReader(filepath));
-			}
+			xmlReader = openXliffReader(filepath, fileExt);
 			xmlReader.XmlResolver = null;
 			using (xmlReader)
 			{
@@ -324,29 +283,7 @@ namespace RentaZo.Project
 		{
 			List<KeyValuePair<Guid, string>> docNamesAndGuids = new List<KeyValuePair<Guid, string>>();
 			XmlTextReader xmlReader = null;
-			if (fileExt.ToUpper(CultureInfo.InvariantCulture) == ".XLZ")
-			{
-				using (ICSharpCode.SharpZipLib.Zip.ZipInputStream zis =
-					new ICSharpCode.SharpZipLib.Zip.ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read)))
-				{
-					zis.GetNextEntry();
-					MemoryStream stream = new MemoryStream();
-					byte[] buf = new byte[65536];
-					while (true)
-					{
-						int bytesNum = zis.Read(buf, 0, buf.Length);
-						if (bytesNum <= 0)
-							break;
-						stream.Write(buf, 0, bytesNum);
-					}
-					stream.Position = 0;
-					xmlReader = new XmlTextReader(stream);
-				}
-			}
-			else
-			{
-				xmlReader = new XmlTextReader(new StreamReader(filepath));
-			}
+			xmlReader = openXliffReader(filepath, fileExt);
 			xmlReader.XmlResolver = null;
 			using (xmlReader)
 			{
