@@ -512,7 +512,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
                         {
                             isSrcEqualLanguage = true;
                         }
-                        else if (pair.SourceLanguage.LangCode.Substring(0, Math.Min(3, pair.SourceLanguage.LangCode.Length)) == selectedSrcLanguageCode.Substring(0, Math.Min(3, selectedSrcLanguageCode.Length)))
+                        else if (langPrefix(pair.SourceLanguage.LangCode) == langPrefix(selectedSrcLanguageCode))
                         {
                             isSrcEqualPartialLanguage = true;
                         }
@@ -525,7 +525,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
                             {
                                 isTargetEqualLanguage = true;
                             }
-                            else if (pair.TargetLanguage.LangCode.Substring(0, Math.Min(3, pair.TargetLanguage.LangCode.Length)) == selectedTargetLanguageCode.Substring(0, Math.Min(3, selectedTargetLanguageCode.Length)))
+                            else if (langPrefix(pair.TargetLanguage.LangCode) == langPrefix(selectedTargetLanguageCode))
                             {
                                 isTargetEqualPartialLanguage = true;
                             }
@@ -542,7 +542,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
                                 {
                                     isTargetEqualLanguage = true;
                                 }
-                                else if (pair.TargetLanguage.LangCode.Substring(0, Math.Min(3, pair.TargetLanguage.LangCode.Length)) == language.LangCode.Substring(0, Math.Min(3, language.LangCode.Length)))
+                                else if (langPrefix(pair.TargetLanguage.LangCode) == langPrefix(language.LangCode))
                                 {
                                     isTargetEqualPartialLanguage = true;
                                 }
@@ -612,6 +612,12 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
                 }
             }
             return null;
+        }
+
+        /// <summary>The first three characters of a language code, or the whole code when it is shorter.</summary>
+        private static string langPrefix(string langCode)
+        {
+            return langCode.Substring(0, Math.Min(3, langCode.Length));
         }
 
         /// <summary>

@@ -318,7 +318,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestCombobox
                         }
                         else
                         {
-                            if (item.SourceLanguage.LangCode.Substring(0, Math.Min(3, item.SourceLanguage.LangCode.Length)) == sourceLangCode.Substring(0, Math.Min(3, sourceLangCode.Length)))
+                            if (langPrefix(item.SourceLanguage.LangCode) == langPrefix(sourceLangCode))
                             {
                                 sourceMatch = true;
                             }
@@ -337,7 +337,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestCombobox
                             }
                             else
                             {
-                                if (item.TargetLanguage.LangCode.Substring(0, Math.Min(3, item.TargetLanguage.LangCode.Length)) == targetLangCode.Substring(0, Math.Min(3, targetLangCode.Length)))
+                                if (langPrefix(item.TargetLanguage.LangCode) == langPrefix(targetLangCode))
                                 {
                                     targetMatch = true;
                                 }
@@ -355,7 +355,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestCombobox
                                 }
                                 else
                                 {
-                                    if (item.TargetLanguage.LangCode.Substring(0, Math.Min(3, item.TargetLanguage.LangCode.Length)) == selectedTarget.LangCode.Substring(0, Math.Min(3, selectedTarget.LangCode.Length)))
+                                    if (langPrefix(item.TargetLanguage.LangCode) == langPrefix(selectedTarget.LangCode))
                                     {
                                         targetMatch = true;
                                     }
@@ -419,6 +419,12 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestCombobox
 
 			return null;
 		}
+
+        /// <summary>The first three characters of a language code, or the whole code when it is shorter.</summary>
+        private static string langPrefix(string langCode)
+        {
+            return langCode.Substring(0, Math.Min(3, langCode.Length));
+        }
 
         /// <summary>
         /// Follows ActiveControl down through nested containers and returns the innermost control.
