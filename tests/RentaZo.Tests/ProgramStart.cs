@@ -52,7 +52,9 @@ namespace RentaZo.Tests
 
         /// <summary>
         /// Runs <paramref name="run"/> on a new domain of <paramref name="setup"/>, its shadow copies in a folder of the domain's
-        /// own, removed with it (Mono leaves them).
+        /// own, removed with it (Mono leaves them). It runs on a thread of its own: Mono 6.8 keeps, on a thread that lost a race
+        /// to initialize a class, that class's address as still being initialized, so the same thread in a later domain would
+        /// take a new class at that freed address for a recursive type definition (TypeLoadException).
         /// </summary>
         private static void InDomainOf(System.AppDomainSetup setup, System.Action<System.AppDomain> run)
         {
@@ -60,7 +62,13 @@ namespace RentaZo.Tests
             var domain = System.AppDomain.CreateDomain("program", null, setup);
             try
             {
-                run(domain);
+                System.Exception failure = null;
+                var thread = new System.Threading.Thread(() => { try { run(domain); } catch (System.Exception e) { failure = e; } });
+                thread.SetApartmentState(System.Threading.Thread.CurrentThread.GetApartmentState());
+                thread.Start();
+                thread.Join();
+                if (failure != null)
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
             }
             finally
             {
