@@ -77,7 +77,8 @@ namespace RentaZo.Tests
                 CorpusInfo corpus = NewCorpus("NoProject", new List<string>());
                 string dir = Documents("en", "de", "The house is red.", "Das Haus ist rot.", "The garden is green.");
                 // A box the import shows, and its progress form left open on an error or warnings (the import waits on its own thread),
-                // are noted with their texts and closed on a second look (once the job's executer waits for them), so that the test ends.
+                // are noted with their texts and closed on a second look, the progress form once the job's executer waits for it (the
+                // executer gives the main window back then), so that the test ends.
                 var boxes = new List<string>();
                 var seen = new HashSet<Form>();
                 var watch = new System.Threading.Timer(_ =>
@@ -85,7 +86,7 @@ namespace RentaZo.Tests
                     foreach (Form box in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.IsHandleCreated).ToList())
                         box.BeginInvoke(new Action(() =>
                         {
-                            if (box != mainWindow && box.Visible && (!box.GetType().Name.Contains("Progress") || ProgramStart.Descendants(box).Any(c => c.Visible
+                            if (box != mainWindow && box.Visible && (!box.GetType().Name.Contains("Progress") || mainWindow.Enabled && ProgramStart.Descendants(box).Any(c => c.Visible
                                 && (c.Text.Contains("could not be completed") || c.Text.Contains("there were warnings")))) && !seen.Add(box))
                             {
                                 boxes.Add(string.Join(" ", new[] { box }.Concat(ProgramStart.Descendants(box)).Select(c => c.Text)));
