@@ -54,27 +54,31 @@ namespace RentaZo.Tests
         /// Runs <paramref name="run"/> on a new domain of <paramref name="setup"/>, its shadow copies in a folder of the domain's
         /// own, removed with it (Mono leaves them). It runs on a thread of its own: Mono 6.8 keeps, on a thread that lost a race
         /// to initialize a class, that class's address as still being initialized, so the same thread in a later domain would
-        /// take a new class at that freed address for a recursive type definition (TypeLoadException).
+        /// take a new class at that freed address for a recursive type definition (TypeLoadException). The pool's threads
+        /// serve every domain, so a run that fails with a TypeLoadException runs once more, in a new domain: one that the
+        /// program's own code gives fails again.
         /// </summary>
-        private static void InDomainOf(System.AppDomainSetup setup, System.Action<System.AppDomain> run)
+        private static void InDomainOf(System.AppDomainSetup setup, System.Action<System.AppDomain> run, bool once = false)
         {
             setup.CachePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "program-" + System.Guid.NewGuid().ToString("N"));
             var domain = System.AppDomain.CreateDomain("program", null, setup);
+            System.Exception failure = null;
             try
             {
-                System.Exception failure = null;
                 var thread = new System.Threading.Thread(() => { try { run(domain); } catch (System.Exception e) { failure = e; } });
                 thread.SetApartmentState(System.Threading.Thread.CurrentThread.GetApartmentState());
                 thread.Start();
                 thread.Join();
-                if (failure != null)
-                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
             }
             finally
             {
                 System.AppDomain.Unload(domain);
                 try { System.IO.Directory.Delete(setup.CachePath, true); } catch (System.IO.IOException) { }
             }
+            if (failure != null && !once && failure.Message.Contains(typeof(System.TypeLoadException).FullName))
+                InDomainOf(setup, run, true);
+            else if (failure != null)
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
         }
 
         /// <summary>
