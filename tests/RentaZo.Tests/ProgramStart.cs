@@ -208,6 +208,8 @@ namespace RentaZo.Tests
                 user.WcfUseReliableSessionAsDefault, user.WcfChannelInactivityTimeout, RentaZo.Controls.PathHelper.UserDataDir);
             var mainWindow = new RentaZo.MainWindow();
             mainWindow.Disposed += (sender, e) => RentaZo.ActivatorStartupController.UnInitialize();   // Main's end, once the window is gone
+            var nudge = new ScrollWaitNudge();
+            mainWindow.Disposed += (sender, e) => nudge.Dispose();
             RentaZo.Controls.ThreadParentFormHelper.RegisterApplicationMainForm(mainWindow);
             RentaZo.Controls.PreviewFramework.ExternalPreview.PreviewToolManager.Init(RentaZo.Controls.Application.UserSettings.PreviewToolSettings.Instance);
             RentaZo.Controls.PreviewFramework.PreviewDispatcher.Init(mainWindow, RentaZo.Controls.PreviewFramework.ExternalPreview.PreviewToolManager.Instance,
@@ -246,6 +248,75 @@ namespace RentaZo.Tests
             try { RentaZo.Project.LogicAndData.JumplistManager.Initialize(); }
             catch (System.Exception ex) when (ex is System.IO.FileNotFoundException || ex is System.TypeLoadException) { }
             return mainWindow;
+        }
+
+        /// <summary>
+        /// Mono's X11 driver, having scrolled a window, waits on the UI thread for the X server's NoExpose event of that window;
+        /// a second thread that pumps messages meanwhile (a job's worker waiting for a nested job, as a local project made from
+        /// a template imports its files) can take that event off the shared connection, and the UI thread then waits forever.
+        /// While the program runs, each window of the display is sent that event every two seconds from a connection of its
+        /// own; the driver drops one that nothing waits for.
+        /// </summary>
+        private sealed class ScrollWaitNudge : System.IDisposable
+        {
+            [System.Runtime.InteropServices.DllImport("libX11")] private static extern System.IntPtr XOpenDisplay(System.IntPtr name);
+            [System.Runtime.InteropServices.DllImport("libX11")] private static extern int XCloseDisplay(System.IntPtr display);
+            [System.Runtime.InteropServices.DllImport("libX11")] private static extern int XFlush(System.IntPtr display);
+            [System.Runtime.InteropServices.DllImport("libX11")] private static extern int XFree(System.IntPtr data);
+            [System.Runtime.InteropServices.DllImport("libX11")] private static extern System.IntPtr XDefaultRootWindow(System.IntPtr display);
+            [System.Runtime.InteropServices.DllImport("libX11")]
+            private static extern int XQueryTree(System.IntPtr display, System.IntPtr window, out System.IntPtr root, out System.IntPtr parent, out System.IntPtr children, out int count);
+            [System.Runtime.InteropServices.DllImport("libX11")]
+            private static extern int XSendEvent(System.IntPtr display, System.IntPtr window, bool propagate, System.IntPtr mask, long[] xevent);
+
+            private const int NoExpose = 14;
+            private System.IntPtr display;
+            private readonly System.Threading.Timer timer;
+
+            public ScrollWaitNudge()
+            {
+                if (System.Environment.OSVersion.Platform == System.PlatformID.Unix && (display = XOpenDisplay(System.IntPtr.Zero)) != System.IntPtr.Zero)
+                    timer = new System.Threading.Timer(_ =>
+                    {
+                        lock (this)
+                            if (display != System.IntPtr.Zero)
+                            {
+                                sendBelow(XDefaultRootWindow(display));
+                                XFlush(display);
+                            }
+                    }, null, 2000, 2000);
+            }
+
+            private void sendBelow(System.IntPtr window)
+            {
+                if (XQueryTree(display, window, out _, out _, out System.IntPtr children, out int count) == 0)
+                    return;
+                var windows = new System.IntPtr[count];
+                if (count > 0)
+                    System.Runtime.InteropServices.Marshal.Copy(children, windows, 0, count);
+                if (children != System.IntPtr.Zero)
+                    XFree(children);
+                foreach (var child in windows)
+                {
+                    // An XEvent of 24 words: the type first, the drawable that the driver waits on fifth.
+                    var xevent = new long[24];
+                    xevent[0] = NoExpose;
+                    xevent[4] = (long)child;
+                    XSendEvent(display, child, false, System.IntPtr.Zero, xevent);
+                    sendBelow(child);
+                }
+            }
+
+            public void Dispose()
+            {
+                lock (this)
+                {
+                    timer?.Dispose();
+                    if (display != System.IntPtr.Zero)
+                        XCloseDisplay(display);
+                    display = System.IntPtr.Zero;
+                }
+            }
         }
 
         /// <summary>
