@@ -126,10 +126,21 @@ namespace RentaZo.Tests
         {
             private readonly System.CrossAppDomainDelegate test;
             public InDomain(System.CrossAppDomainDelegate test) { this.test = test; }
+            /// <summary>
+            /// A failure's text begins with the false recursive type definition (see InDomainOf) that the program logged
+            /// meanwhile, as when a pool thread met it making a service that the program then lacks, so that the run goes again.
+            /// </summary>
             public void Run()
             {
+                string falseRecursion = "";
+                Bridarix.Utils.Log.LogWrite += entry =>
+                {
+                    for (var e = entry.Exception; e != null && falseRecursion == ""; e = e.InnerException)
+                        if (e is System.TypeLoadException && e.Message.StartsWith("Recursive type definition detected"))
+                            falseRecursion = e.GetType().FullName + ": " + e.Message + System.Environment.NewLine;
+                };
                 try { test(); }
-                catch (System.Exception e) { throw new System.Exception(e.ToString()); }
+                catch (System.Exception e) { throw new System.Exception(falseRecursion + e.ToString()); }
             }
         }
 
