@@ -54,9 +54,10 @@ namespace RentaZo.Tests
         /// Runs <paramref name="run"/> on a new domain of <paramref name="setup"/>, its shadow copies in a folder of the domain's
         /// own, removed with it (Mono leaves them). It runs on a thread of its own: Mono 6.8 keeps, on a thread that lost a race
         /// to initialize a class, that class's address as still being initialized, so the same thread in a later domain would
-        /// take a new class at that freed address for a recursive type definition (TypeLoadException). The pool's threads
-        /// serve every domain, so a run that fails with a TypeLoadException runs once more, in a new domain: one that the
-        /// program's own code gives fails again.
+        /// take a new class at that freed address for a recursive type definition (TypeLoadException), or look in it for a
+        /// field or method that the class it stood for has (MissingFieldException, MissingMethodException). The pool's threads
+        /// serve every domain, so a run that fails with one of these runs once more, in a new domain: one that the program's
+        /// own code gives fails again.
         /// </summary>
         private static void InDomainOf(System.AppDomainSetup setup, System.Action<System.AppDomain> run, bool once = false)
         {
@@ -75,7 +76,9 @@ namespace RentaZo.Tests
                 System.AppDomain.Unload(domain);
                 try { System.IO.Directory.Delete(setup.CachePath, true); } catch (System.IO.IOException) { }
             }
-            if (failure != null && !once && failure.Message.Contains(typeof(System.TypeLoadException).FullName))
+            if (failure != null && !once && System.Linq.Enumerable.Any(
+                    new[] { typeof(System.TypeLoadException), typeof(System.MissingFieldException), typeof(System.MissingMethodException) },
+                    type => failure.Message.Contains(type.FullName)))
                 InDomainOf(setup, run, true);
             else if (failure != null)
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
