@@ -131,19 +131,23 @@ namespace RentaZo.Tests
             public InDomain(System.CrossAppDomainDelegate test) { this.test = test; }
             /// <summary>
             /// A failure's text begins with the false recursive type definition (see InDomainOf) that the program logged
-            /// meanwhile, as when a pool thread met it making a service that the program then lacks, so that the run goes again.
+            /// meanwhile, as when a pool thread met it making a service that the program then lacks, so that the run goes again,
+            /// and ends with the logged failures of the program's jobs, as the job that a progress form showed failing.
             /// </summary>
             public void Run()
             {
-                string falseRecursion = "";
+                string falseRecursion = "", failedJobs = "";
                 Bridarix.Utils.Log.LogWrite += entry =>
                 {
                     for (var e = entry.Exception; e != null && falseRecursion == ""; e = e.InnerException)
                         if (e is System.TypeLoadException && e.Message.StartsWith("Recursive type definition detected"))
                             falseRecursion = e.GetType().FullName + ": " + e.Message + System.Environment.NewLine;
+                    if (entry.TraceLevel == System.Diagnostics.TraceLevel.Error && entry.Message.StartsWith("Execution of job"))
+                        lock (test)
+                            failedJobs += System.Environment.NewLine + entry;
                 };
                 try { test(); }
-                catch (System.Exception e) { throw new System.Exception(falseRecursion + e.ToString()); }
+                catch (System.Exception e) { throw new System.Exception(falseRecursion + e.ToString() + failedJobs); }
             }
         }
 
@@ -224,6 +228,28 @@ namespace RentaZo.Tests
             mainWindow.Disposed += (sender, e) => RentaZo.ActivatorStartupController.UnInitialize();   // Main's end, once the window is gone
             var nudge = new ScrollWaitNudge();
             mainWindow.Disposed += (sender, e) => nudge.Dispose();
+            // A job's progress form that shows the job's failure waits for the user's Close (JobWithProgressFormExecuter): one
+            // still shown after 30 s is closed, so that its test fails, with the job's logged exception (see InDomain), and does
+            // not wait forever.
+            var hasError = typeof(RentaZo.Common.ProgressForm).GetField("hasError", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var shownWithError = new System.Collections.Generic.Dictionary<RentaZo.Common.ProgressForm, System.DateTime>();
+            var errorCloser = new System.Threading.Timer(_ =>
+            {
+                // The form list changed meanwhile, or the form went (InvalidOperationException, ObjectDisposedException): the next tick looks again.
+                try
+                {
+                    lock (shownWithError)
+                        foreach (var form in System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<RentaZo.Common.ProgressForm>(System.Windows.Forms.Application.OpenForms)))
+                            if (!form.Visible || !(bool)hasError.GetValue(form))
+                                shownWithError.Remove(form);
+                            else if (!shownWithError.ContainsKey(form))
+                                shownWithError[form] = System.DateTime.Now;
+                            else if (System.DateTime.Now - shownWithError[form] > System.TimeSpan.FromSeconds(30))
+                                form.BeginInvoke(new System.Action(form.Close));
+                }
+                catch (System.InvalidOperationException) { }
+            }, null, 2000, 2000);
+            mainWindow.Disposed += (sender, e) => errorCloser.Dispose();
             RentaZo.Controls.ThreadParentFormHelper.RegisterApplicationMainForm(mainWindow);
             RentaZo.Controls.PreviewFramework.ExternalPreview.PreviewToolManager.Init(RentaZo.Controls.Application.UserSettings.PreviewToolSettings.Instance);
             RentaZo.Controls.PreviewFramework.PreviewDispatcher.Init(mainWindow, RentaZo.Controls.PreviewFramework.ExternalPreview.PreviewToolManager.Instance,
