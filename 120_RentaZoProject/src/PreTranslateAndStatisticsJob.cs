@@ -93,6 +93,7 @@ namespace RentaZo.Project
         private WordCountOptions wordCountingOptions;
         private CountInfo docCountInfo;
         private readonly List<CountInfo> docCountInfos = new List<CountInfo>();
+        private readonly StatisticsResult.UserCounts userCounts = new StatisticsResult.UserCounts();
         private AnalysisInfo docAnalysisInfo;
         private readonly List<AnalysisInfo> docAnalysisInfos = new List<AnalysisInfo>();
         private HashSet<Segment> seenSources;
@@ -802,6 +803,19 @@ namespace RentaZo.Project
                     docCountInfo.Proofread.Step(source, sourceTags, target, targetTags);
                     break;
             }
+
+            // the progress by user (214's StatisticsJob): the row once under the document's translator, reviewer 1 and reviewer 2,
+            // each in its role's state, under ProgressByUserReportItem.UnassignedUserName where the role has no user
+            if (statisticsOptions.CalculatePerUserProgress)
+            {
+                ushort state = item.Decoration.TranslationState;
+                bool proofread = state == TranslationStates.ProofreadSegmentTranslationState;
+                bool confirmed = proofread || state == TranslationStates.ConfirmedSegmentTranslationState || state == TranslationStates.ConfirmedByTranslatorSegmentTranslationState;
+                string user(string name) => string.IsNullOrEmpty(name) ? ProgressByUserReportItem.UnassignedUserName : name;
+                userCounts.Step(user(item.DocumentInfo.TranslatorName), TranslationStates.PretranslatedSegmentTranslationState, source, sourceTags, target, targetTags, confirmed, item.Decoration.Locked);
+                userCounts.Step(user(item.DocumentInfo.Reviewer1Name), TranslationStates.ReadSegmentTranslationState, source, sourceTags, target, targetTags, confirmed, item.Decoration.Locked);
+                userCounts.Step(user(item.DocumentInfo.Reviewer2Name), TranslationStates.ConfirmedSegmentTranslationState, source, sourceTags, target, targetTags, proofread, item.Decoration.Locked);
+            }
         }
 
         private StatisticsResult.StatInfo buildResult()
@@ -827,6 +841,7 @@ namespace RentaZo.Project
                 projectAnalysisInfo = projectAnalysisInfo.Add(docAnalysisInfos[i]);
                 ret.DocumentInfos[i] = sdi;
             }
+            ret.UserCounts = userCounts;
             ret.SummaryInfo = new StatisticsResult.SummaryInfo();
             ret.SummaryInfo.AnalysisGroup.CountInfo = StatisticsResult.CountInfo.FromRawCountInfo(projectCountInfo, statisticsOptions.StatusReport, statisticsOptions.CountTarget, scope.ToString(), scope.ToString());
             ret.SummaryInfo.AnalysisGroup.TMAnalysisInfo = StatisticsResult.TMAnalysisInfo.FromRawAnalysisInfo(projectAnalysisInfo, scope.ToString(), scope.ToString(), analysedResources);

@@ -109,7 +109,8 @@ namespace RentaZo.Tests
         });
 
         // The progress report's dialog, accepted with Enter while the typed weight's box still has the focus (its Leave does
-        // not run) and the spaces box toggled: the statistics preferences it saves keep both choices.
+        // not run) and the spaces box toggled: the statistics preferences it saves keep both choices, and the progress report
+        // it makes (with the progress by user) is stored.
         [Fact]
         public void ProgressReportDialog_SavesTheTypedWeightAndSpacesChoice() => ProgramStart.InProgramFolder(progressReport);
 
@@ -145,6 +146,7 @@ namespace RentaZo.Tests
             var saved = RentaZo.Project.LogicAndData.StatisticsPreferences.Load();
             Assert.Equal(weight, saved.TagCharWeight);
             Assert.Equal(spaces, saved.IncludeWhitespaceCharCounts);
+            Assert.Contains(reports(project), r => r.ReportType == ReportType.Progress);
         });
 
         // The editing time report counts a row's tags by the report's tag weights, a fractional weight too: at half a
