@@ -331,14 +331,16 @@ namespace RentaZo.Project
                 if (spForm.WindowState == FormWindowState.Normal && UserApplicationData.Instance.OnlineProjectWindowLocation.X != -1 && UserApplicationData.Instance.OnlineProjectWindowLocation.Y != -1)
                 {
                     spForm.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
-                    // Clamps only the right and bottom edges. For example, with a virtual screen
-                    // 1920 wide, a 1200-wide form and a saved X of 1000, X becomes min(1000, 720)
-                    // = 720.
+                    // Clamps all four edges to the virtual screen. For example, with a virtual screen
+                    // starting at 0 and 1920 wide, a 1200-wide form and a saved X of 1000, X becomes
+                    // min(1000, 720) = 720.
                     spForm.Location = new System.Drawing.Point(
-                        Math.Min(UserApplicationData.Instance.OnlineProjectWindowLocation.X,
-                                 System.Windows.Forms.SystemInformation.VirtualScreen.Width - spForm.Width),
-                        Math.Min(UserApplicationData.Instance.OnlineProjectWindowLocation.Y,
-                                 System.Windows.Forms.SystemInformation.VirtualScreen.Height - spForm.Height));
+                        Math.Max(System.Windows.Forms.SystemInformation.VirtualScreen.Left,
+                                 Math.Min(UserApplicationData.Instance.OnlineProjectWindowLocation.X,
+                                          System.Windows.Forms.SystemInformation.VirtualScreen.Right - spForm.Width)),
+                        Math.Max(System.Windows.Forms.SystemInformation.VirtualScreen.Top,
+                                 Math.Min(UserApplicationData.Instance.OnlineProjectWindowLocation.Y,
+                                          System.Windows.Forms.SystemInformation.VirtualScreen.Bottom - spForm.Height)));
                 }
             }
 
