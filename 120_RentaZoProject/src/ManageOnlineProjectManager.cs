@@ -205,7 +205,6 @@ namespace RentaZo.Project
                 // FormClosed, which removes the document from the dictionary.
                 openedForm.SyncInvoke(() =>
                 {
-                    MainWindowManager.Instance.OnCloseDocumentInSeparateWindow(serverProjectDocument);
                     openedForm.Close();
                 });
             }
@@ -255,9 +254,13 @@ namespace RentaZo.Project
         /// <param name="projectGuid"></param>
         private void onlineProjectForm_FormClosed(Guid projectGuid)
         {
-            // Reads the entry before it is removed below, so the Guid must still be registered and
-            // its form still findable.
-            MainWindowManager.Instance.OnCloseDocumentInSeparateWindow(documents[projectGuid]);
+            // Reads the entry before it is removed below; the close notification is sent only if
+            // the Guid is still registered. Its form must still be findable.
+            ServerProjectDocument closedDocument;
+            if (documents.TryGetValue(projectGuid, out closedDocument))
+            {
+                MainWindowManager.Instance.OnCloseDocumentInSeparateWindow(closedDocument);
+            }
             ManageOnlineProjectForm spForm = (ManageOnlineProjectForm)(ParentFormManager.GetOpenedForm(projectGuid).AsForm());
             spForm.FormClosed -= this.onlineProjectForm_FormClosed;
             
@@ -268,7 +271,7 @@ namespace RentaZo.Project
             }
 
             ServerProjectDocument projectDocument;
-            if (!documents.TryRemove(projectGuid, out projectDocument))
+            if (!documents.TryRemove(projectGuid, out projectDocument) && closedDocument != null)
             {
                 // Reached only if the entry disappeared between the read above and this removal.
                 throw new ApplicationException("rentaZo was not able to remove a ServerProjectDocument.");
