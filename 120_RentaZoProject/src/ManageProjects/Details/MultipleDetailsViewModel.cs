@@ -58,13 +58,13 @@ namespace RentaZo.Project.ManageProjects.Details
         }
 
         /// <summary>
-        /// This handler does not compare serverAddress with the current projects' server, so any
-        /// download completion refreshes the panel.
+        /// This handler compares serverAddress with the current projects' server, so only a
+        /// download completion for that server refreshes the panel.
         /// </summary>
         private void onAlertsDownloaded(string serverAddress, Exception exception = null)
         {
             // projects refers to the most recent projects, let's find out whether a completion of the async task is still relevant
-            if (projects == null)
+            if (projects == null || projects.FirstOrDefault()?.ServerAddress != serverAddress)
             {
                 return;
             }
