@@ -88,6 +88,8 @@ namespace RentaZo.Project.ManageProjects.Details
                     }
                 }
 
+                if (cancellationToken.IsCancellationRequested) { return; }
+
                 // These Apply calls run on the pool thread, not the dispatcher thread.
                 this.ProjectViewModel.Apply(project, model);
                 this.ProgressTabViewModel.Apply(project, model, alerts);
