@@ -24,9 +24,9 @@ namespace RentaZo.Project.ManageProjects.Details
 
         public void Apply(ProjectItemViewModel project, HandoffInfo handoffInfo)
         {
-            // Resetting the field skips the change notification. Each append below goes through
-            // the setter and does raise one.
-            this.packages = "";
+            // The reset and each append below go through the setter, so each raises the change
+            // notification.
+            this.Packages = "";
             foreach (HandoffHistoryEntry entry in handoffInfo.History)
             {
                 foreach (string fn in entry.PackageFileNames)
