@@ -119,6 +119,11 @@ namespace RentaZo.Project.ManageProjects.Details
                         ChildViewModel = offlineViewModel;
                     }
                 }
+                else
+                {
+                    ChildViewModel = null;
+                    return;
+                }
             }
             else
             {
