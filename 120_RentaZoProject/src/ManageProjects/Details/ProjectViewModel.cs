@@ -122,18 +122,21 @@ namespace RentaZo.Project.ManageProjects.Details
 			else
 			{
 				ProjectInfo info = ProjectDocument.LoadProjectInfo(System.IO.Path.Combine(project.Location, "project.mprx"));
-				// When the project file cannot be read, the method stops here. Counts and
-				// languages keep the values from the previously applied project, and every text
-				// field stays empty.
+				// When the project file cannot be read, Type stays empty and the document count
+				// is reset. The other counts and languages are still filled from the model below.
 				if (info == null)
-					return;
-				fillType(project, info);
+					NumOfDocs = 0;
+				else
+				{
+					fillType(project, info);
 
-				NumOfDocs = info.NumOfDocuments;
+					NumOfDocs = info.NumOfDocuments;
+				}
 
-				// Written to the backing field, so no change notification is raised. Any binding
-				// showing "not available" is not told to hide.
-				progressNotAvailableVisibility = Visibility.Collapsed;
+				// Progress is shown only for server projects with dashboard info, so both the
+				// progress bars and the "not available" text are hidden here.
+				ProgressVisibility = Visibility.Collapsed;
+				ProgressNotAvailableVisibility = Visibility.Collapsed;
 			}
 
 			NumOfSegments = model.TotalNumberOfSegments;
@@ -214,6 +217,7 @@ namespace RentaZo.Project.ManageProjects.Details
 		private void fillType(ProjectItemViewModel project, DashboardProjectDetailedInfo projectDetailedInfo)
 		{
 			TypeVisibility = Visibility.Visible;
+			TypeDetailsVisibility = Visibility.Visible;
 			if (project.Model.RemoteProjectInfo.IsContentConnected)
 				Type = RentaZoResourceManager.Instance.GetString("ManageProjects.Details.Project.OnlineProjectConnected");
 			else if (project.Model.RemoteProjectInfo.IsCGConnected)
