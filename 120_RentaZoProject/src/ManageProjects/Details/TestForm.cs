@@ -64,9 +64,10 @@ namespace RentaZo.Project.ManageProjects.Details
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
-			// Cleanup runs on both disposal paths, including finalization, before the designer
+			// Cleanup runs only on explicit disposal, before the designer
 			// components are disposed.
-			Cleanup();
+			if (disposing)
+				Cleanup();
 			if (disposing && (components != null))
 			{
 				components.Dispose();
