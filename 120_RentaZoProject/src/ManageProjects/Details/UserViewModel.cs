@@ -228,8 +228,7 @@ namespace RentaZo.Project.ManageProjects.Details
 
                             // Without size info, the leading " + " of the first type is removed by
                             // Substring(3) so the text starts with the type name. If no Accept or
-                            // Groupsourcing type is present, allocated is empty and Substring(3)
-                            // throws.
+                            // Groupsourcing type is present, allocated stays empty.
                             var allocated = "";
 
                             foreach (var typeOfAssign in loopVariable.AssignmentTypes)
@@ -247,7 +246,7 @@ namespace RentaZo.Project.ManageProjects.Details
                                 }
                             }
 
-                            allocated = allocated.Substring(3);
+                            allocated = allocated.Length > 0 ? allocated.Substring(3) : allocated;
                             RoleSummary += allocated;
                             RoleSummary += ")";
                         }
