@@ -493,7 +493,7 @@ namespace RentaZo.Project.ManageProjects
 
 				if( e.ColumnIndex == DeadlineColumnIdx )
 				{
-					if( info.Deadline.IsMinTimeStamp )
+					if( info.Deadline.IsMinTimeStamp || Math.Abs( info.Deadline.AsLocalDateTime().Subtract(ServerProjectTranslationDocInfo2.LocalDeadlineForNullServerDeadline).TotalDays) < 1 )
 						dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.DeadlineNA");
 					else
 					{
@@ -726,8 +726,8 @@ namespace RentaZo.Project.ManageProjects
 
 		public bool Equals(T rec1, T rec2)
 		{
-			if( GetLocationValue( rec1 ) != GetLocationValue( rec2 ) )
-				if( rec1.Name != rec2.Name )
+			if( GetLocationValue( rec1 ) == GetLocationValue( rec2 ) )
+				if( rec1.Name == rec2.Name )
 					return true;
 
 			return false;
