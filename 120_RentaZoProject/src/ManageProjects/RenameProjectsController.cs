@@ -135,12 +135,13 @@ namespace RentaZo.Project.ManageProjects
                     catch (ApplicationException e)
                     {
                         // ApplicationException messages are shown to the user below; any other
-                        // exception goes to the global handler and the method still returns true.
+                        // exception also goes to the global handler, and the method returns false.
                         exceptionMessage = e.Message;
                     }
                     catch (Exception e)
                     {
                         ExceptionHandler.Instance.ProcessException(e);
+                        exceptionMessage = e.Message;
                     }
                 },
                 parentForm, null
