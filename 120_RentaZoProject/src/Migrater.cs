@@ -434,14 +434,16 @@ namespace RentaZo.Project.Legacy
             // so the converter sees a project without the dropped resources.
             if (bNeedCreatingTM || bNeedCreatingTD || tmfuture)
             {
-                // Offline term bases with another version stay in the project on this path; only
-                // memories and newer term bases are taken out.
+                // Offline memories and term bases with another version, newer memories and newer
+                // term bases are taken out.
                 foreach (TMProjectInfo tmi in tmofflineinfos)
                     projectInfo.TMProjectInfos.Remove(tmi);
                 foreach (TMProjectInfo tmi in tmfutureinfos)
                     projectInfo.TMProjectInfos.Remove(tmi);
                 foreach (TBProjectInfo tbi in tbfutureinfos)
                     projectInfo.TBProjectInfos.Remove(tbi);
+                foreach (TBProjectInfo tbi in tbnullinfos)
+                    projectInfo.TBProjectInfos.Remove(tbi.Guid);
 
 
 

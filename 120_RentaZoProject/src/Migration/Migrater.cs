@@ -820,7 +820,7 @@ namespace RentaZo.Project.Migration
 					// remove light TBs from the project
 					foreach (TBProjectInfo tbpi in tbProjectInfosToDelete2)
 					{
-						// Light TBs are removed by guid in this branch only.
+						// Light TBs are removed by guid here.
 						projectInfo.TBProjectInfos.Remove(tbpi.Guid);
 					}
 
