@@ -182,14 +182,20 @@ namespace RentaZo.Project.Migration
 
             ProjectTranslationDocumentInfoCollection converted = new ProjectTranslationDocumentInfoCollection();
 
-            // The database is opened once for all views; if a conversion throws, CloseProjectDB is
-            // not reached.
+            // The database is opened once for all views; CloseProjectDB runs even if a conversion
+            // throws.
             Translation2SQLCeSerialiser.OpenProjectDB(oldDbPath);
-            foreach (LegacyTranslationViewInfo item in ((List<LegacyTranslationViewInfo>)coll))
+            try
             {
-                converted.Add(ConvertProjectViewInfo(item, oldDbPath, sourceDocMapping));
+                foreach (LegacyTranslationViewInfo item in ((List<LegacyTranslationViewInfo>)coll))
+                {
+                    converted.Add(ConvertProjectViewInfo(item, oldDbPath, sourceDocMapping));
+                }
             }
-            Translation2SQLCeSerialiser.CloseProjectDB();
+            finally
+            {
+                Translation2SQLCeSerialiser.CloseProjectDB();
+            }
 
             return converted;
         }
