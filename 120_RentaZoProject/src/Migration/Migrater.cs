@@ -801,6 +801,10 @@ namespace RentaZo.Project.Migration
 					{
 						projectInfo.TBProjectInfos.Remove(tbpi);
 					}
+					foreach (TBProjectInfo tbpi in tbProjectInfosToDelete2)
+					{
+						projectInfo.TBProjectInfos.Remove(tbpi);
+					}
 
 					// The last argument makes the background run also convert project light
 					// resources when the project file is older.
