@@ -154,6 +154,9 @@ namespace RentaZo.Project.Migration
 				case Resource.TB:
 					sb.Append(RentaZoResourceManager.Instance.GetString("Migrater.TermBase") + "\r\n");
 					break;
+				case Resource.RD:
+					sb.Append(RentaZoResourceManager.Instance.GetString("Project.Category.ReferenceDocuments") + "\r\n");
+					break;
 			}
 			sb.Append(RentaZoResourceManager.Instance.GetString("Migrater.Name") + " ");
 			sb.Append(this.name + "\r\n");
@@ -252,6 +255,9 @@ namespace RentaZo.Project.Migration
 					break;
 				case MigrationResult.UntRemote:
 					result = RentaZoResourceManager.Instance.GetString("Migrater.UntouchedRemote") + "\r\n";
+					break;
+				case MigrationResult.Partial:
+					result = RentaZoResourceManager.Instance.GetString("Migrater.Partial") + "\r\n";
 					break;
 			}
 			return result;
