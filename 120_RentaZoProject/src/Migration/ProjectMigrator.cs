@@ -205,9 +205,8 @@ namespace RentaZo.Project.Migration
 			CheckRDProjectInfos( projInfV6, ref convertNeeded, ref futureResourcesIncluded, corpusinfos2convert, corporaToRemove );
 			// check ProjectInfoCore version
 			bool forceVersionChange = false;
-			// Version is dereferenced here without a null check, even though the line above allows
-			// it to be null.
-			if ( !projInfV6.CoreInfo.Version.IsVersionMinimum( new RentaZoVersion( 6, 0, 0 ) ) )
+			// A missing version, which the line above allows, is treated as below 6.0.0.
+			if ( projInfV6.CoreInfo.Version == null || !projInfV6.CoreInfo.Version.IsVersionMinimum( new RentaZoVersion( 6, 0, 0 ) ) )
 			{
 				projInfV6.CoreInfo.Version = ActivationHandler.GetMainProductVersion();
 				forceVersionChange = true;
@@ -318,7 +317,7 @@ namespace RentaZo.Project.Migration
 					}
 
 					// remove old project file, and handoff files of project
-					File.Delete( Path.Combine( NewProjectDirectory, projInfV6.CoreInfo.Name + ".mpr" ) );
+					File.Delete( Path.Combine( NewProjectDirectory, Path.GetFileName( mprPath ) ) );
 					if ( File.Exists( Path.Combine( NewProjectDirectory, "TermExtract.xml" ) ) ) File.Delete( Path.Combine( NewProjectDirectory, "TermExtract.xml" ) );
 					if ( Directory.Exists( Path.Combine( NewProjectDirectory, "TEX" ) ) ) Directory.Delete( Path.Combine( NewProjectDirectory, "TEX" ), true );
 				}
