@@ -578,11 +578,14 @@ namespace RentaZo.Project.Migration
                 for (int i = 0; i < this.languageSpecOptions.Count; i++)
                 {
                     // The constructor has already made an empty list for the copy, so the entries
-                    // are added to it. If the source list is null, the clone still gets an empty
-                    // list, and lookups in the clone then use list mode instead of the
-                    // source/target options.
+                    // are added to it. If the source list is null, the clone's list is set to null
+                    // too, so lookups in the clone use the source/target options.
                     returnMe.languageSpecOptions.Add(this.languageSpecOptions[i].Clone());
                 }
+            }
+            else
+            {
+                returnMe.languageSpecOptions = null;
             }
 
             return returnMe;
