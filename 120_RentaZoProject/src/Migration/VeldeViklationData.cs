@@ -72,7 +72,7 @@ namespace RentaZo.Project.Migration
 			metricsConverterList.Add(mc);
 			mc = new MetricConverter("°F","°C",0.555555,-17.777778,false,false);
 			metricsConverterList.Add(mc);
-			mc = new MetricConverter("°C","°F",1.81,32, false,false);
+			mc = new MetricConverter("°C","°F",1.8,32, false,false);
 			metricsConverterList.Add(mc);
 		}
 		public void CreateTestData()
