@@ -148,6 +148,11 @@ namespace RentaZo.Project.Migration
 			{
 				XmlSegmentInfoProviderOptions opt =
 					getDeserializedGlobal();
+				if (opt == null)
+				{
+					opt = new XmlSegmentInfoProviderOptions();
+					opt.setDefaults();
+				}
 				opt.serializeBinary(filepath);
 				return opt;
 			}
@@ -166,6 +171,7 @@ namespace RentaZo.Project.Migration
 						new XmlSegmentInfoProviderOptions();
 					def.setDefaults();
 					op.o02011 = def.o02011;
+					op.version = XmlSegmentInfoProviderOptions.Version;
 					stream.Close();
 					op.serializeBinary(filepath);
 					return op;
@@ -178,6 +184,7 @@ namespace RentaZo.Project.Migration
 						new XmlSegmentInfoProviderOptions();
 					def.setDefaults();
 					op.o02011 = def.o02011;
+					op.version = XmlSegmentInfoProviderOptions.Version;
 					stream.Close();
 					op.serializeBinary(filepath);
 					return op;
@@ -212,6 +219,7 @@ namespace RentaZo.Project.Migration
 				XmlSegmentInfoProviderOptions opt =
 					new XmlSegmentInfoProviderOptions();
 				opt.setDefaults();
+				Directory.CreateDirectory(hidden);
 				opt.serializeBinary(filepath);
 				return (opt);
 			}
