@@ -188,7 +188,7 @@ namespace RentaZo.Project
             while (index >= 0)
             {
                 FormattedChar whiteSpace = eWS[index--];
-                if (e < 0)
+                if (e < s)
                 {
                     break;
                 }
