@@ -71,6 +71,7 @@ namespace RentaZo.Project
                     if (cellBackground.Color.A == 255 && rectangle2.Width > 0 && rectangle2.Height > 0)
                         graphics.FillRectangle(cellBackground, rectangle2);
                 }
+                cellBackground.Dispose();
                 if (cellStyle.Padding != Padding.Empty)
                 {
                     Padding padding = cellStyle.Padding;
@@ -105,6 +106,7 @@ namespace RentaZo.Project
                     if (cellBackground.Color.A == 255 && rectangle.Width > 0 && rectangle.Height > 0)
                         graphics.FillRectangle(cellBackground, rectangle);
                 }
+                cellBackground.Dispose();
                 if (cellStyle.Padding != Padding.Empty)
                 {
                     Padding padding = cellStyle.Padding;
@@ -132,6 +134,7 @@ namespace RentaZo.Project
             }
             else
             {
+                buttonBounds = Rectangle.Empty;
                 base.Paint(graphics, clipBounds, cellBounds, rowIndex, elementState, value,
                 formattedValue, errorText, cellStyle, advancedBorderStyle, paintParts);
             }
