@@ -704,6 +704,8 @@ namespace RentaZo.Project
 				// ProjectDirectory and revalidates. This happens before updateProjectData copies
 				// those values.
 				textProjectName.Text = textProjectName.Text.Trim();
+				if (!buttonNext.Enabled)
+					return;
 				updateProjectData();
 				updateTMData();
 			}
