@@ -283,6 +283,10 @@ namespace RentaZo.Project
             }
             else
             {
+                if (wb.Document == null)
+                {
+                    return;
+                }
                 HtmlElement scroller = wb.Document.GetElementById("scroller");
                 if (scroller == null)
                 {
