@@ -46,7 +46,8 @@ namespace RentaZo.Project {
         req.Timeout = 20000;
         WebResponse response = req.GetResponse();
 
-        // The response is never read or closed.
+        // The response is never read; it is closed at once.
+        response.Close();
         Log.WriteVerbose(ProxyHelper.GetLogForWebRequest(req));
       } catch (Exception exc) {
         // Failures never reach the caller; only web errors are logged, any other exception is
