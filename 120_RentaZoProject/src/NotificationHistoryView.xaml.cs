@@ -22,6 +22,7 @@ namespace RentaZo.Project
         }
 
         System.Windows.Controls.ScrollViewer scrollViewer;
+        System.Windows.Controls.ScrollViewer inactiveScrollViewer;
 
 		/// <summary>
 		/// Same header width sync as the document history view, without the clamp at zero.
@@ -45,21 +46,20 @@ namespace RentaZo.Project
 
 		private void lvInactiveNotifications_ScrollChanged(object sender, System.Windows.Controls.ScrollChangedEventArgs e)
 		{
-			// The shared cached viewer comes from lvItems, so the inactive header is sized from
-			// the active list's viewport.
-			if (scrollViewer == null)
+			// The inactive header is sized from the inactive list's own viewport.
+			if (inactiveScrollViewer == null)
 			{
-				System.Windows.DependencyObject firstChild = System.Windows.Media.VisualTreeHelper.GetChild(lvItems, 0);
-				scrollViewer = (System.Windows.Controls.ScrollViewer)System.Windows.Media.VisualTreeHelper.GetChild(firstChild, 0);
+				System.Windows.DependencyObject firstChild = System.Windows.Media.VisualTreeHelper.GetChild(lvInactiveNotifications, 0);
+				inactiveScrollViewer = (System.Windows.Controls.ScrollViewer)System.Windows.Media.VisualTreeHelper.GetChild(firstChild, 0);
 			}
 
 			if (e.ViewportWidthChange == 0)
 				return;
 
-			if (scrollViewer.ComputedVerticalScrollBarVisibility == System.Windows.Visibility.Visible)
-				inactiveNotificationsHeader.Width = scrollViewer.ActualWidth - 4 - System.Windows.SystemParameters.VerticalScrollBarWidth;
+			if (inactiveScrollViewer.ComputedVerticalScrollBarVisibility == System.Windows.Visibility.Visible)
+				inactiveNotificationsHeader.Width = inactiveScrollViewer.ActualWidth - 4 - System.Windows.SystemParameters.VerticalScrollBarWidth;
 			else
-				inactiveNotificationsHeader.Width = scrollViewer.ActualWidth - 4;
+				inactiveNotificationsHeader.Width = inactiveScrollViewer.ActualWidth - 4;
 		}
 
 		/// <summary>
