@@ -155,6 +155,7 @@ namespace RentaZo.Project
         private void refreshItems()
         {
             IsBusy = true;
+            int pendingLoads = 2;
             TaskScheduler scheduler = TaskScheduler.FromCurrentSynchronizationContext();
             Task.Factory.StartNew(() => _document.EnsureEMailHistoryIsSet())
                 .ContinueWith(t =>
@@ -174,7 +175,8 @@ namespace RentaZo.Project
                         RaisePropertyChanged(string.Empty);
                     }
 
-                    IsBusy = false;
+                    if (--pendingLoads == 0)
+                        IsBusy = false;
                 }, scheduler);
 
             Task.Factory.StartNew(() => _document.EnsureArchivedEmailHistoryIsSet())
@@ -196,7 +198,8 @@ namespace RentaZo.Project
                         RaisePropertyChanged(string.Empty);
                     }
 
-                    IsBusy = false;
+                    if (--pendingLoads == 0)
+                        IsBusy = false;
                 }, scheduler);
         }
     }
