@@ -31,6 +31,8 @@ namespace RentaZo.Project
 
 		private string sourceLangCodeToSelect;
 
+		private bool selectionPending;
+
 		private IContainer components;
 
 		private RentaZo.Controls.Grids.DataGridViewEx dgvConnections;
@@ -130,13 +132,20 @@ namespace RentaZo.Project
 		{
 			this.connectionIdToSelect = connectionIdToSelect;
 			this.sourceLangCodeToSelect = sourceLangCodeToSelect;
-			dgvConnections.DataSource = new SortableBindingList<CGConnectionViewModel>((await Task.Factory.StartNew(() => serverConfigManager.ListCGConnections())).Select((CGConnectionInfo c) => new CGConnectionViewModel(c)).ToList());
+			List<CGConnectionViewModel> list = (await Task.Factory.StartNew(() => serverConfigManager.ListCGConnections())).Select((CGConnectionInfo c) => new CGConnectionViewModel(c)).ToList();
+			selectionPending = true;
+			dgvConnections.DataSource = new SortableBindingList<CGConnectionViewModel>(list);
 		}
 
 		private void dgvConnections_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
 		{
 			// This keeps the grid's default first-row selection from standing in for a connection
 			// that was not requested.
+			if (!selectionPending)
+			{
+				return;
+			}
+			selectionPending = false;
 			dgvConnections.ClearSelection();
 			if (connectionIdToSelect.HasValue)
 			{
