@@ -173,8 +173,8 @@ namespace RentaZo.Project
 			if (rbFromCMSGateway.Checked)
 				return cmsGatewayStateCheckerControl.SourceLangCode != null;
 
-			// Local files never pass this check.
-			return false;
+			// Local files have no connection languages to check.
+			return true;
 		}
 
 		public String SourceLanguage
