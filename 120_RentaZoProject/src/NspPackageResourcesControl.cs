@@ -36,6 +36,8 @@ namespace RentaZo.Project
         public void InitializeControl(HandoffPackageCheckResult checkResult)
         {
             resources = new SortableBindingList<PackageResourceDisplayedRecord>();
+            projectTMGuid = Guid.Empty;
+            projectTBGuid = Guid.Empty;
 
             // Without PackageInfo the list stays empty, so PackageContainsResources is false.
             if (checkResult.PackageInfo != null)
