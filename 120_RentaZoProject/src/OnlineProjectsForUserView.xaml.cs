@@ -44,6 +44,7 @@ namespace RentaZo.Project
 		{
 			// Registered with handledEventsToo set to true so the wheel still reaches this handler
 			// after the ListView marks the event handled.
+			lvProjects.RemoveHandler(ContentControl.MouseWheelEvent, new RoutedEventHandler(OnMouseWheel));
 			lvProjects.AddHandler(ContentControl.MouseWheelEvent, new RoutedEventHandler(OnMouseWheel), true);
 		}
 
