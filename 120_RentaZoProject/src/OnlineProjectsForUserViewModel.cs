@@ -50,7 +50,7 @@ namespace RentaZo.Project
 			{
 				// Only one item shows a sort arrow at a time, so the previous choice is reset
 				// before the new one is set.
-				if (this.orderBy != null)
+				if (this.orderBy != null && this.orderBy != value)
 				{
 					this.orderBy.SortDirection = SortDirection.None;
 				}
@@ -143,7 +143,7 @@ namespace RentaZo.Project
 			}
 			else
 			{
-				this.OrderByItems.Add(new SortedByComboBoxItemViewModel(SortColumn.Name, SortDirection.Ascending, this.Sort));
+				this.OrderByItems.Add(new SortedByComboBoxItemViewModel(SortColumn.Name, SortDirection.None, this.Sort));
 				this.OrderByItems.Add(new SortedByComboBoxItemViewModel(SortColumn.CreationTime, SortDirection.None, this.Sort));
 				this.OrderByItems.Add(new SortedByComboBoxItemViewModel(SortColumn.Deadline, SortDirection.None, this.Sort));
 				this.OrderBy = this.OrderByItems[0];
