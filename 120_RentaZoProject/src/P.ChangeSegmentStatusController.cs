@@ -170,9 +170,12 @@ namespace RentaZo.Project
                         }
                         else
                         {
-                            // This branch does not check IsReadonlyWithoutLocking, unlike the
+                            // This branch checks IsReadonlyWithoutLocking, like the
                             // filtered branch and the proofread branch.
-                            this.changeSegmentStatus(item.TranslationDocument, item.RowIndex);
+                            if (!item.TranslationDocument.Accessor.IsReadonlyWithoutLocking(item.RowIndex, null))
+                            {
+                                this.changeSegmentStatus(item.TranslationDocument, item.RowIndex);
+                            }
                         }
                     }
                 }
