@@ -454,6 +454,8 @@ namespace RentaZo.Project
 						return projectListManager.CheckServerCompatibility(serverAddress);
 					}
 				}
+
+				return false;
 			}
 
 			return true;
