@@ -548,9 +548,9 @@ namespace RentaZo.Project
                     // Tag weights use two fixed decimals; for example, 0.5 is rendered as "0.50".
                     snippetVars["edittime-reportSettings-tagWord"] = editTimeReports.Settings.TagWeightWord.ToString("0.00");
                     snippetVars["edittime-reportSettings-tagChar"] = editTimeReports.Settings.TagWeightChar.ToString("0.00");
-                    // The note is escaped here because the snippet variable is plain text inserted
-                    // into HTML.
-                    snippetVars["edittime-reportInfo-comment"] = HTMLEncodingHelper.EscapeHtml(reportInfo.Note ?? "");
+                    // The note is passed as plain text, which the renderer escapes when it inserts
+                    // the snippet variable into HTML.
+                    snippetVars["edittime-reportInfo-comment"] = reportInfo.Note ?? "";
                     sbHtml.Append(GetSnippet("pov_reports_edittime"));
                 }
             }
@@ -1045,12 +1045,14 @@ namespace RentaZo.Project
             // The dialog edits this settings object in place. The same object is then wrapped into
             // the job parameters.
             ChangeTrackReportSettings settings = new ChangeTrackReportSettings(ChangeTrackedReportComparedVersions.SourceWithProjectHistory, ChangeTrackedReportDocumentGrouping.NoGrouping, langCode);
-            ChangeTrackReportSettingsForm frm = new ChangeTrackReportSettingsForm(settings);
-            frm.ShowDialog();
-
-            if (frm.DialogResult != DialogResult.OK)
+            using (ChangeTrackReportSettingsForm frm = new ChangeTrackReportSettingsForm(settings))
             {
-                return true;
+                frm.ShowDialog();
+
+                if (frm.DialogResult != DialogResult.OK)
+                {
+                    return true;
+                }
             }
 
             projectDoc.ReportController.CreateReport(new ReportJobParams
