@@ -41,10 +41,10 @@ namespace RentaZo.Project.PackageImport.Importers
 
         /// <summary>
         /// A new dictionary is built on every access, so each lookup gets fresh lambdas that
-        /// capture the current controller and registry. Keys use the default case-sensitive
-        /// comparer, so "a.SDLPPX" is not matched.
+        /// capture the current controller and registry. Keys are compared ignoring case,
+        /// so "a.SDLPPX" is matched.
         /// </summary>
-        protected override Dictionary<string, CreatePackageImporter> CreatorFunctions => new Dictionary<string, CreatePackageImporter>
+        protected override Dictionary<string, CreatePackageImporter> CreatorFunctions => new Dictionary<string, CreatePackageImporter>(StringComparer.OrdinalIgnoreCase)
         {
             {".sdlppx", packagePath => new LocalSDLPackageImporter(importController, projectRegistry, packagePath)},
             {".mqout", packagePath => new LocalHandoffPackageImporter(importController, projectRegistry, packagePath)}
