@@ -69,6 +69,10 @@ namespace RentaZo.Project.PackageImport.ProjectSelector
                 // state is rechecked.
                 OkCommand.RaiseCanExecuteChanged();
             }
+            else if (e.PropertyName == nameof(SelectedProject))
+            {
+                OkCommand.RaiseCanExecuteChanged();
+            }
         }
     }
 }
