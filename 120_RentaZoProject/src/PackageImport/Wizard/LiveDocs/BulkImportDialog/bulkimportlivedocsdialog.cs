@@ -103,11 +103,13 @@ namespace RentaZo.Project.PackageImport.Wizard.LiveDocs.BulkImportDialog
 		}
 
 		/// <summary>
-		/// Filtering may hide the selected item, so OK state is rechecked when the keyword changes.
+		/// Filtering may hide the selected item, so OK state is rechecked when the keyword or the
+		/// selection changes.
 		/// </summary>
 		private void ControlViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
 		{
-			if (e.PropertyName == nameof(ImportLiveDocsControlViewModel.SearchKeyword))
+			if (e.PropertyName == nameof(ImportLiveDocsControlViewModel.SearchKeyword)
+				|| e.PropertyName == nameof(ImportLiveDocsControlViewModel.SelectedLD))
 			{
 				OkCommand.RaiseCanExecuteChanged();
 			}
