@@ -1,6 +1,8 @@
 using GalaSoft.MvvmLight.Command;
 using RentaZo.Controls.WPF.Common;
+using System;
 using System.Linq;
+using System.Windows.Input;
 
 namespace RentaZo.Project.PackageImport.Wizard.TermBases.ImportDialog
 {
@@ -13,7 +15,13 @@ namespace RentaZo.Project.PackageImport.Wizard.TermBases.ImportDialog
 			// OK stays disabled until a target term base is selected, so CloseDialogWithResult
 			// always has a target.
 			OkCommand = new RelayCommand<IImportTermbaseDialog>(CloseDialogWithResult, _ => ImportTermbaseControlViewModel.SelectedTB != null);
+
+			// RequerySuggested holds handlers weakly, so the handler is kept in a field.
+			_requerySuggestedHandler = (s, e) => OkCommand.RaiseCanExecuteChanged();
+			CommandManager.RequerySuggested += _requerySuggestedHandler;
 		}
+
+		private readonly EventHandler _requerySuggestedHandler;
 
 		public ImportTermbaseControlViewModel ImportTermbaseControlViewModel { get; }
 		public RelayCommand<IImportTermbaseDialog> OkCommand { get; }
