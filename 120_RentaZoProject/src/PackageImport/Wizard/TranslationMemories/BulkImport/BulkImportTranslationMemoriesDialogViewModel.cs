@@ -56,9 +56,9 @@ namespace RentaZo.Project.PackageImport.Wizard.TranslationMemories.BulkImport
 
 		private void ControlViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			// The re-check runs on search changes; this handler does not listen for changes to
-			// SelectedTM itself.
-			if (e.PropertyName != nameof(ImportTranslationMemoryControlViewModel.SearchKeyword))
+			// The re-check runs on search changes and on changes to SelectedTM itself.
+			if (e.PropertyName != nameof(ImportTranslationMemoryControlViewModel.SearchKeyword) &&
+				e.PropertyName != nameof(ImportTranslationMemoryControlViewModel.SelectedTM))
 				return;
 			OkCommand.RaiseCanExecuteChanged();
 		}
