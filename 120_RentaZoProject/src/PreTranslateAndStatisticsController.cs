@@ -993,20 +993,19 @@ namespace RentaZo.Project
                             return false;
                         }
                     }
+                }
 
-                    // The corpus count does not depend on the language, so each pass of the loop
-                    // stores the same value.
-                    corpusCount = CorpusManager.ProjectCorpusManager.Instance.ProjectCorpusList.CorpusList.Where(c => matchCorpusFilter(c.Guid)).Count();
-                    List<CorpusInfo> corporaWithoutImportRights = CorpusManager.ProjectCorpusManager.Instance.CheckPermissionsProject(CorpusPCR.Permissions.Lookup);
-                    if (corporaWithoutImportRights != null && corporaWithoutImportRights.Count > 0 && corporaWithoutImportRights.Any(e => matchCorpusFilter(e.Guid)))
+                // The corpus count does not depend on the language, so it is stored once.
+                corpusCount = CorpusManager.ProjectCorpusManager.Instance.ProjectCorpusList.CorpusList.Where(c => matchCorpusFilter(c.Guid)).Count();
+                List<CorpusInfo> corporaWithoutImportRights = CorpusManager.ProjectCorpusManager.Instance.CheckPermissionsProject(CorpusPCR.Permissions.Lookup);
+                if (corporaWithoutImportRights != null && corporaWithoutImportRights.Count > 0 && corporaWithoutImportRights.Any(e => matchCorpusFilter(e.Guid)))
+                {
+                    string message = RentaZoResourceManager.Instance.GetString("Project.StatisticsController.RDRightsProblem");
+
+                    // Anything but Yes aborts. Yes goes on without removing the corpora.
+                    if (GuiContextHelper.ShowMessageBoxFromBackgroundThread(GuiContext, String.Format(message, String.Join(", ", corporaWithoutImportRights.Select(ci => ci.Name).ToArray())), AppDefines.AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
                     {
-                        string message = RentaZoResourceManager.Instance.GetString("Project.StatisticsController.RDRightsProblem");
-
-                        // Anything but Yes aborts. Yes goes on without removing the corpora.
-                        if (GuiContextHelper.ShowMessageBoxFromBackgroundThread(GuiContext, String.Format(message, String.Join(", ", corporaWithoutImportRights.Select(ci => ci.Name).ToArray())), AppDefines.AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
-                        {
-                            return false;
-                        }
+                        return false;
                     }
                 }
             }
