@@ -112,7 +112,7 @@ namespace RentaZo.Project
             rbChangeContext.Checked = (options.ConfirmLockPretranslated == StateToConfirmAndLock.ExactMatchContext);
             rbChangeExact.Checked = (options.ConfirmLockPretranslated == StateToConfirmAndLock.ExactMatch);
             cbChangeOnlyUnambiguous.Checked = options.ConfirmLockUnambiguousMatchesOnly;
-            cbStatusLocked.Enabled = true;
+            cbStatusLocked.Enabled = !rbNoStatusChange.Checked;
             cbStatusLocked.Checked = options.LockPretranslated;
             // For a local copy with no admin right on the server project, locking is forced off.
             // This comes after the enable above, so it wins.
@@ -187,6 +187,8 @@ namespace RentaZo.Project
                 options.FinalTranslationState = ExpectedFinalTranslationState.Confirmed;
             if (rbStatusProofread.Checked)
                 options.FinalTranslationState = ExpectedFinalTranslationState.Proofread;
+            if (rbNoStatusChange.Checked)
+                options.FinalTranslationState = ExpectedFinalTranslationState.NoChange;
 
             options.CreateSnapShotBeforePretranslate = cbMinorVersionBefore.Checked;
             options.NoteToSnapShotBeforePretranslate = txtNoteBefore.Text;
@@ -988,7 +990,9 @@ namespace RentaZo.Project
             rbStatusConfirmed.Enabled = !rbNoStatusChange.Checked;
             rbStatusPretrans.Enabled = !rbNoStatusChange.Checked;
             rbStatusProofread.Enabled = !rbNoStatusChange.Checked;
-            cbStatusLocked.Enabled = !rbNoStatusChange.Checked;
+            cbStatusLocked.Enabled = !rbNoStatusChange.Checked
+                && !(RentaZoApp.Instance.CurrentProject != null && RentaZoApp.Instance.CurrentProject.IsLocalCopyProject
+                     && !RentaZoApp.Instance.CurrentProject.ProjectInfo.ServerProjectConnectInfo.HasAdminRightOnServerProject);
         }
 
         private void cbMinorVersionBefore_CheckedChanged(object sender, EventArgs e)
