@@ -369,10 +369,9 @@ namespace RentaZo.Project
                 {
                     return 2;
                 }
-                // With the nested counts filled in by the server constructor this sum can pass the
-                // total even when all are done, so an equality test can miss completion; the
-                // result depends on how the counts were filled.
-                if (ConfirmedSegments + Reviewer1ConfirmedSegments + LockedSegments == TotalNumberOfSegments)
+                // ConfirmedSegments already includes reviewer-1 confirmed and proofread segments,
+                // so together with the locked ones it equals the total when all are done.
+                if (ConfirmedSegments + LockedSegments == TotalNumberOfSegments)
                 {
                     return 1;
                 }
