@@ -84,12 +84,12 @@ namespace RentaZo.Project.ProjectArchives
         }
 
         /// <summary>
-        /// Integer division by 1024 drops the remainder, so 1500 bytes filter as 1 KB, while the
-        /// megabyte value keeps its fraction.
+        /// Division by 1024 keeps the remainder as a fraction, so 1500 bytes filter as about
+        /// 1.46 KB, just as the megabyte value keeps its fraction.
         /// </summary>
         public double FilterableSizeInKiloBytes
         {
-            get { return FilesystemEntry.FileSizeBytes / (long)Math.Pow(1024, 1); }
+            get { return FilesystemEntry.FileSizeBytes / Math.Pow(1024, 1); }
         }
 
         public double FilterableSizeInMegaBytes
