@@ -270,6 +270,16 @@ namespace RentaZo.Project.ProjectArchives
                         return;
                     }
                 }
+                catch (TimeoutException)
+                {
+                    this.IndicateFatalError(RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("Dashboard.ErrorMessages.FilteringTimedOut", null));
+                    return;
+                }
+                catch (Exception)
+                {
+                    this.IndicateFatalError(RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("Dashboard.ErrorMessages.CouldNotGetProjectListFromServer", null));
+                    return;
+                }
 
                 // This is set before the empty check, so an empty result also counts as loaded. It
                 // is not fetched again on every expand or search.
@@ -365,10 +375,18 @@ namespace RentaZo.Project.ProjectArchives
                 // UpdateFileList call inside onStartToSearch would hit the DownloadingContent
                 // guard.
                 this.DownloadingContent = false;
-                if (this.searchFinishedCallback != null)
+                SearchBoxControl.SearchFinishedDelegate pendingCallback = this.searchFinishedCallback;
+                this.searchFinishedCallback = null;
+                if (pendingCallback != null)
                 {
-                    this.onStartToSearch(this.searchFinishedCallback);
-                    this.searchFinishedCallback = null;
+                    if (this.fullContentIsAvailable)
+                    {
+                        this.onStartToSearch(pendingCallback);
+                    }
+                    else
+                    {
+                        pendingCallback(true);
+                    }
                 }
             }
         }
