@@ -616,7 +616,10 @@ namespace RentaZo.Project
                 ProjectTranslationDocumentInfo activeDocumentInfo =
                     this.TranslationInfos[this.ProjectInfo.StateInfo.ActiveDocumentGuid.Value] ??
                     this.ViewInfos[this.ProjectInfo.StateInfo.ActiveDocumentGuid.Value];
-                ((IAppModel)Application.ClientApplication.Instance).WindowManager.OnShowDocument(activeDocumentInfo.Document, true);
+                if (activeDocumentInfo != null)
+                    ((IAppModel)Application.ClientApplication.Instance).WindowManager.OnShowDocument(activeDocumentInfo.Document, true);
+                else
+                    ((IAppModel)Application.ClientApplication.Instance).WindowManager.OnShowDocument(this, true);
             }
             else
             {
