@@ -197,6 +197,7 @@ namespace RentaZo.Project
                         {
                             return false;
                         }
+                        return true;
                     }
                 }
             }
