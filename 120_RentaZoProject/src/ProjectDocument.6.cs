@@ -34,7 +34,7 @@ namespace RentaZo.Project
 
                 // Folder counts mean nothing in the flat view, so that item is hidden there and
                 // its text is left as it was.
-                StatusbarHelper.UpdateStatusStripItemVisible((ToolStripItem)statusStripItemSelectedFoldersSize, !isFlatView);
+                StatusbarHelper.UpdateStatusStripItemVisible((ToolStripItem)statusStripItemSelectedFoldersSize, visible && !isFlatView);
                 if (!isFlatView)
                 {
                     text = RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("StatusBar.SelectedFoldersSize", null);
