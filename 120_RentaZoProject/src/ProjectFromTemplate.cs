@@ -186,7 +186,8 @@ namespace RentaZo.Project
                 }
                 else
                 {
-                    ClientResourceManager.Instance.ListRemoteResources("FilterConfigs").Any(r => r.Guid.Equals(resource.Guid));
+                    if (ClientResourceManager.Instance.ListRemoteResources("FilterConfigs").Any(r => r.Guid.Equals(resource.Guid)))
+                        resource.RemoteInfo = new RemoteResourceInfo(url);
                 }
             }
 
