@@ -959,7 +959,7 @@ namespace RentaZo.Project
             var newCollection = new TBProjectInfoCollection();
 
             var newRank = 1;
-            var primaryAdded = false;
+            var primaryAdded = new HashSet<string>();
 
             foreach (var tb in tbProjectInfos.Cast<TBProjectInfo>().OrderBy(t => t.Rank).GroupBy(t => t.Guid).Select(g => g.First()))
             {
@@ -968,12 +968,12 @@ namespace RentaZo.Project
                     var cloneTB = tb.Clone();
                     cloneTB.TargetLanguage = lang;
                     cloneTB.Rank = newRank;
-                    // Only the first clone flagged primary keeps the flag, so across all languages
-                    // at most one entry is primary, not one per language.
-                    cloneTB.IsPrimary = !primaryAdded && cloneTB.IsPrimary;
+                    // Only the first clone flagged primary in each language keeps the flag, so
+                    // every language has at most one primary entry.
+                    cloneTB.IsPrimary = !primaryAdded.Contains(lang) && cloneTB.IsPrimary;
                     newCollection.Add(cloneTB);
                     if (cloneTB.IsPrimary)
-                        primaryAdded = true;
+                        primaryAdded.Add(lang);
                 }
                 ++newRank;
             }
@@ -1060,16 +1060,15 @@ namespace RentaZo.Project
                     else if (!primaryFound && tb.IsPrimary)
                     {
                         existingTBs[tb.TBGuid].IsPrimary = true;
+                        primaryFound = true;
                     }
                 }
 
                 // ha egyik sem volt primary
                 if (!primaryFound)
                 {
-                    // This sets the flag on the first record of the unsorted group, not on the
-                    // lowest-ranked one. The record that gets it may also be a duplicate that was
-                    // left out of the returned list.
-                    infoByLang.First().IsPrimary = true;
+                    // This sets the flag on the lowest-ranked record kept in the returned list.
+                    existingTBs.Values.First(t => t.Rank == 1).IsPrimary = true;
                 }
             }
 
