@@ -221,10 +221,10 @@ namespace RentaZo.Project
 				{           
           allLogs += e.Message + "\n";
 
-					// The exception is rethrown after its message is collected, so one failing TMX
-					// stops the loop and later paths are never imported; the finally block still
+					// The failure is recorded after its message is collected, so one failing TMX
+					// does not stop the loop and later paths are still imported; the finally block
 					// logs and cleans up.
-					throw;
+					result[i] = false;
 				}
 				finally
 				{
@@ -235,7 +235,7 @@ namespace RentaZo.Project
 					try
 					{
 						// The temporary file is deleted on every path, and a failure to delete is
-						// ignored so it cannot replace an exception already being rethrown.
+						// ignored so it cannot stop the remaining imports.
 						File.Delete(tmpFilePath);
 					}
 					catch
