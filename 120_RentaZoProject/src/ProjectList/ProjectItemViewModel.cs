@@ -601,7 +601,7 @@ namespace RentaZo.Project.ProjectList
 			set
 			{
 				areExportableDocumentsAvailable = value;
-				RaisePropertyChanged("AreExportableDocumentsPresent");
+				RaisePropertyChanged("AreExportableDocumentsAvailable");
 			}
 		}
 
@@ -638,7 +638,7 @@ namespace RentaZo.Project.ProjectList
 			set
 			{
 				filter = value;
-				RaisePropertyChanged("IsVisible");
+				RaisePropertyChanged("Visible");
 			}
 		}
 
@@ -783,12 +783,13 @@ namespace RentaZo.Project.ProjectList
 			if (commandHandler != null && commandHandler.Rename(this, newName))
 			{
 				Name = newName;
-				// When the folder path already ends with the new name, Location is reassigned to
-				// the same text, which raises its change notification.
+				// The handler has already moved the folder and set its path on the model. When the
+				// folder path ends with the new name, Location is reassigned to the same text, which
+				// raises its change notification.
 				if (model.ProjectFolderFullPath != null)
 				{
 					int num = model.ProjectFolderFullPath.Length - newName.Length;
-					if (model.ProjectFolderFullPath.Substring(num) == newName)
+					if (num >= 0 && model.ProjectFolderFullPath.Substring(num) == newName)
 					{
 						Location = model.ProjectFolderFullPath.Substring(0, num) + newName;
 					}
