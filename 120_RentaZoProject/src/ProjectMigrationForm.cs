@@ -250,7 +250,7 @@ public class ProjectMigrationForm : Form
 		txtTMBackupFolder.Enabled = (btnBrowseTMFolder.Enabled = cbTMTBMigration.Checked && cbCreateBackups.Checked);
 		txtTBBackupFolder.Enabled = (btnBrowseTBFolder.Enabled = cbTMTBMigration.Checked && cbCreateBackups.Checked);
 		txtCorpusBackupFolder.Enabled = (btnBrowseCorpusFolder.Enabled = cbCorpusMigration.Checked && cbCreateBackups.Checked);
-		cbCreateBackups.Enabled = txtTMBackupFolder.Enabled || txtTBBackupFolder.Enabled || txtCorpusBackupFolder.Enabled;
+		cbCreateBackups.Enabled = cbTMTBMigration.Checked || cbCorpusMigration.Checked;
 	}
 
 	private void btnOK_Click(object sender, EventArgs e)
