@@ -288,7 +288,7 @@ namespace RentaZo.Project
                 string op = "Contains";
                 // An optional leading operator keyword. Without one, the target languages are
                 // matched with Contains.
-                Keyword keyword = scope.GetAllMatchingKeywords(words[pos].Text).FirstOrDefault(e => e.KeywordType == KeywordType.Property);
+                Keyword keyword = scope.GetAllMatchingKeywords(words[pos].Text).FirstOrDefault(e => e.ID == "Equals" || e.ID == "NotEquals" || e.ID == "Contains" || e.ID == "NotContains");
                 if (keyword != null)
                 {
                     pos++;
@@ -323,9 +323,9 @@ namespace RentaZo.Project
                 // is the exact negation. "de fr" matches a project targeting de, fr and it, but
                 // not one targeting de alone.
                 if (op == "Contains")
-                    lambda = (Expression<Func<ProjectItemViewModel, bool>>)(sp => strList.All(a => sp.Model.CoreInfo.TargetLangCodes.Contains(a)));
+                    lambda = (Expression<Func<ProjectItemViewModel, bool>>)(sp => strList.All(a => sp.Model.CoreInfo.TargetLangCodes.Contains(a, StringComparer.OrdinalIgnoreCase)));
                 else if (op == "NotContains")
-                    lambda = (Expression<Func<ProjectItemViewModel, bool>>)(sp => !strList.All(a => sp.Model.CoreInfo.TargetLangCodes.Contains(a)));
+                    lambda = (Expression<Func<ProjectItemViewModel, bool>>)(sp => !strList.All(a => sp.Model.CoreInfo.TargetLangCodes.Contains(a, StringComparer.OrdinalIgnoreCase)));
                 else
                 {
                     if (op == "Equals")
