@@ -200,7 +200,7 @@ namespace RentaZo.Project
 					}	
 					return this.projectGeneralSettingControl;
 				}
-				if (category == "ContentSourceConnection")
+				if (category == "ContentSourceConnection" && this.contentSourceSettingsControl != null)
 				{
 					this.contentSourceSettingsControl.UpdateControls();
 					this.projectGeneralSettingControl.Visible = false;	
