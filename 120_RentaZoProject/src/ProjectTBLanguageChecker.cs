@@ -37,9 +37,10 @@ namespace RentaZo.Project
 						// Lazy support is checked against the major language. For example, a lazy
 						// major-language entry can cover a regional code that is not listed
 						// exactly.
-						foundLazyTB |= !containsLanguage && 
+						var lazyLanguage = !containsLanguage && 
 									   termBase.ContainsLazyLanguage(Languages.Language.GetMajorLang(languageCode));
-						if (!containsLanguage && !foundLazyTB)
+						foundLazyTB |= lazyLanguage;
+						if (!containsLanguage && !lazyLanguage)
 						{
 							missingLanguages.Add(languageCode);
 						}
@@ -47,7 +48,7 @@ namespace RentaZo.Project
 
 					if (missingLanguages.Any())
 					{
-						autoAddLanguages.Add(new Tuple<TBGlobalInfo, List<string>>(termBase, addedLanguages));
+						autoAddLanguages.Add(new Tuple<TBGlobalInfo, List<string>>(termBase, missingLanguages));
 					}
 				}
 			}
