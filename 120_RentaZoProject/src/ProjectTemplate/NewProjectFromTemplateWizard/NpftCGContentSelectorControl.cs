@@ -107,6 +107,10 @@ namespace RentaZo.Project.ProjectTemplate.NewProjectFromTemplateWizard
             {
                 components.Dispose();
             }
+            if (disposing && (areInitialized != null))
+            {
+                areInitialized.Dispose();
+            }
             base.Dispose(disposing);
         }
 
