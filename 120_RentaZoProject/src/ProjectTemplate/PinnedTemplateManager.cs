@@ -158,8 +158,8 @@ namespace RentaZo.Project.ProjectTemplate
           Thread.Sleep(30000);
           var removedTemplates = new List<PinnedTemplate>();
 
-          var groupsInServers = PinnedTemplateManager.Instance.Templates
-            .Where(pt => !Defines.IsMyComputerUrl(pt.ServerAddress)).GroupBy(pt => pt.ServerAddress);
+          var groupsInServers = PinnedTemplateManager.Instance.Templates.ToList()
+            .Where(pt => !Defines.IsMyComputerUrl(pt.ServerAddress)).GroupBy(pt => pt.ServerAddress).ToList();
           foreach (var remoteTemplatesPerServer in groupsInServers)
           {
             try
