@@ -499,7 +499,10 @@ namespace RentaZo.Project
 			SizeF sizeF = graphics.MeasureString(itemName, font);
 			if (sizeF.Width <= (float)bounds.Width)
 			{
-				graphics.DrawString(itemName, font, new System.Drawing.SolidBrush(fontColor), bounds);
+				using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(fontColor))
+				{
+					graphics.DrawString(itemName, font, brush, bounds);
+				}
 				return;
 			}
 			string text = string.Format("{0}...", itemName);
@@ -508,7 +511,10 @@ namespace RentaZo.Project
 				itemName = itemName.Substring(0, itemName.Length - 1).Trim();
 				text = string.Format("{0}...", itemName);
 			}
-			graphics.DrawString(text, font, new System.Drawing.SolidBrush(fontColor), bounds);
+			using (System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(fontColor))
+			{
+				graphics.DrawString(text, font, textBrush, bounds);
+			}
 		}
 
 		protected override void Dispose(bool disposing)
