@@ -109,7 +109,7 @@ namespace RentaZo.Project
 			else
 			{
 				this.cbScriptSelector.Visible = false;
-				this.tlpCustomCodeExecutionSettingsControl.RowStyles[4].Height = 0;
+				this.tlpCustomCodeExecutionSettingsControl.RowStyles[this.tlpCustomCodeExecutionSettingsControl.GetRow(this.cbScriptSelector)].Height = 0;
 				this.tlpCustomCodeExecutionSettingsControl.Controls.Remove(this.cbScriptSelector);
 			}
 		}
@@ -180,9 +180,9 @@ namespace RentaZo.Project
 
 		private void updateButtonStates()
 		{
-			// Update needs an existing row, while Add needs administrator rights. Both need
+			// Update needs a selected row, while Add needs administrator rights. Both need
 			// filter, name and command or tool set.
-			this.btnUpdate.Enabled = this.dgvScripts.RowCount > 0
+			this.btnUpdate.Enabled = this.dgvScripts.SelectedRows.Count > 0
 				&& !string.IsNullOrEmpty(this.currentItem.FileNameFilter)
 				&& !string.IsNullOrEmpty(this.currentItem.ScriptName)
 				&& !string.IsNullOrEmpty(this.currentItem.CommandOrToolId);
