@@ -198,7 +198,7 @@ namespace RentaZo.Project
 
               foreach (var s in executionSettings.FileNames)
               {
-                if (Environment.GetEnvironmentVariable("PATHEXT").IndexOf(Path.GetExtension(s), StringComparison.InvariantCultureIgnoreCase) != -1)
+                if (!string.IsNullOrEmpty(Path.GetExtension(s)) && Environment.GetEnvironmentVariable("PATHEXT").Split(';').Contains(Path.GetExtension(s), StringComparer.InvariantCultureIgnoreCase))
                 {
                   executables.Add(s);
                 }
