@@ -437,6 +437,8 @@ namespace RentaZo.Project
         private void dgvFilterConfigurations_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             // e.RowIndex is -1 when we click on the column header
+            if (e.RowIndex < 0)
+                return;
 
             if (e.ColumnIndex == 4) // move up
             {
