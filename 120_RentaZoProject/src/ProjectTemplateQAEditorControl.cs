@@ -148,10 +148,10 @@ namespace RentaZo.Project
                 }
             }
 
-            // The indexer needs a selection entry for every language kept, coming from a project
-            // resource or a default. Languages are ordered by display name.
+            // A language kept without a project resource or a default gets an empty selection.
+            // Languages are ordered by display name.
             return new ResourceSelectorContentInfo(langRes.Where(lr => lr.Value.Any()).Select(lr => new ResourceSelectorLanguageInfo(lr.Key, lr.Value,
-                selectedResourcesByLang[lr.Key])).OrderBy(lr => new Language(lr.LanguageCode).DisplayName).ToList());
+                selectedResourcesByLang.ContainsKey(lr.Key) ? selectedResourcesByLang[lr.Key] : new List<Guid>())).OrderBy(lr => new Language(lr.LanguageCode).DisplayName).ToList());
         }
 
         /// <summary>
