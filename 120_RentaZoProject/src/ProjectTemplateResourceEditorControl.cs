@@ -83,7 +83,9 @@ namespace RentaZo.Project
             // DPI factor. At 144 DPI the factor is 1.5 and 198 becomes 297 pixels. Minimum and
             // maximum are both set to that value to pin the width, so the docked selector cannot
             // grow or shrink.
-            float dpiX = CreateGraphics().DpiX / 96f;
+            float dpiX;
+            using (Graphics graphics = CreateGraphics())
+                dpiX = graphics.DpiX / 96f;
             int size = (int)(198 * dpiX);
             this.mainCatsCtrl.MaximumSize = new Size(size, mainCatsCtrl.MaximumSize.Height);
             this.mainCatsCtrl.MinimumSize = new Size(size, mainCatsCtrl.MinimumSize.Height);
