@@ -431,7 +431,7 @@ namespace RentaZo.Project
 
 		private void initTooltips()
 		{
-			var tooltip = new ToolTip();
+			var tooltip = new ToolTip(components ?? (components = new Container()));
 			tooltip.AutoPopDelay = 20000;
 			tooltip.InitialDelay = 1000;
 			tooltip.ReshowDelay = 500;
@@ -447,10 +447,13 @@ namespace RentaZo.Project
 			{
 				// So that the tooltip don't jump around a bit depending on instantly or lazily resizing a tooltip. It might be better to make it really multi-line
 				// in the resx, but I'm not sure then the passage text would reflow if we resize the tooltip.
-				var textSize = TextRenderer.MeasureText(Graphics.FromHwnd(cbAddMissingLanguages.Handle),
-					RentaZoResourceManager.Instance.GetString("ProjectTemplateTBEditorControl.AddMissingLanguages.Tooltip"), System.Windows.Forms.Control.DefaultFont,
-					new Size(640, Int32.MinValue), TextFormatFlags.Internal | TextFormatFlags.WordBreak);
-				e.ToolTipSize = textSize;
+				using (var graphics = Graphics.FromHwnd(cbAddMissingLanguages.Handle))
+				{
+					var textSize = TextRenderer.MeasureText(graphics,
+						RentaZoResourceManager.Instance.GetString("ProjectTemplateTBEditorControl.AddMissingLanguages.Tooltip"), System.Windows.Forms.Control.DefaultFont,
+						new Size(640, Int32.MinValue), TextFormatFlags.Internal | TextFormatFlags.WordBreak);
+					e.ToolTipSize = textSize;
+				}
 			}
 		}
 
