@@ -80,7 +80,7 @@ namespace RentaZo.Project
             // 
             // lblAutoAddTMWithMetaMatch
             // 
-            this.tlpReferenceTMs.SetColumnSpan(this.lblAutoAddTMWithMetaMatch, 4);
+            this.tlpReferenceTMs.SetColumnSpan(this.lblAutoAddTMWithMetaMatch, 3);
             this.lblAutoAddTMWithMetaMatch.Dock = System.Windows.Forms.DockStyle.Fill;
             this.lblAutoAddTMWithMetaMatch.Location = new System.Drawing.Point(0, 0);
             this.lblAutoAddTMWithMetaMatch.Margin = new System.Windows.Forms.Padding(0);
@@ -102,7 +102,8 @@ namespace RentaZo.Project
             // 
             // toolTipCbIncludeReverseLookupTMs
             // 
-            this.toolTipCbIncludeReverseLookupTMs = new System.Windows.Forms.ToolTip();
+            this.components = new System.ComponentModel.Container();
+            this.toolTipCbIncludeReverseLookupTMs = new System.Windows.Forms.ToolTip(this.components);
             this.toolTipCbIncludeReverseLookupTMs.SetToolTip(this.cbIncludeReverseLookupTMs, "Add all TMs with the reversed language pair (for example, English-German instead of" +
         Environment.NewLine + "German-English) which have the “Allow reverse lookup” setting enabled.");
             // 
