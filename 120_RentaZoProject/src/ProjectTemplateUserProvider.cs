@@ -270,9 +270,13 @@ namespace RentaZo.Project
 
    form.InitForm (serverUrl, projectUsers, templateData.Users.Subvendors, serverUsersAndGroups, serverSubvendorGroups, autoAssignInfo, icrUserIds);
    if (form.ShowDialog() != DialogResult.OK)
+   {
+    form.Dispose();
     return false;
+   }
 
    List<ProjectMemberAutoAssignInfoForRoleAndLang> assignInfos = form.GetAssignInfos();
+   form.Dispose();
    foreach (ProjectMemberAutoAssignInfoForRoleAndLang item in assignInfos)
    {
     // Each returned role fully replaces the stored setting and member links for this language; the
