@@ -152,10 +152,10 @@ namespace RentaZo.Project
         /// <returns></returns>
         public ProjectTranslationDocumentInfo GetParentDocument(ProjectTranslationDocumentInfo ptdi)
         {
-            // SingleOrDefault throws if two documents share the parent's BirthId, for example the
-            // same parent added once per target language; there is no Guid.Empty guard here,
+            // If two documents share the parent's BirthId, for example the same parent added once
+            // per target language, the first one is returned; there is no Guid.Empty guard here,
             // unlike IsEmbeddedDocument.
-            return this.SingleOrDefault(possibleParent => possibleParent.DocumentInfo.StaticInfo.BirthId == ptdi.DocumentInfo.StaticInfo.ParentDocumentBirthId);
+            return this.FirstOrDefault(possibleParent => possibleParent.DocumentInfo.StaticInfo.BirthId == ptdi.DocumentInfo.StaticInfo.ParentDocumentBirthId);
         }
 
         /// <summary>
