@@ -100,6 +100,10 @@ namespace RentaZo.Project
 
     protected override void Dispose( bool disposing )
     {
+			if(disposing && document != null)
+			{
+				document.DocumentInfosChanged -= new EventHandler(document_DocumentInfosChanged);
+			}
 			if(disposing && components != null)	
       {
 				components.Dispose();	
@@ -128,6 +132,10 @@ namespace RentaZo.Project
 			{
 				// Assigned before the child controls and the event subscription, because the
 				// deleted-tab check below reads this.document and must not see null.
+				if(document != null)
+				{
+					document.DocumentInfosChanged -= new EventHandler(document_DocumentInfosChanged);
+				}
 				document = value;
 
         translationProjectSettingsControl1.Document = value;
@@ -145,8 +153,8 @@ namespace RentaZo.Project
         
 				viewsProjectSettingsControl1.ProjectDocument = value;
 
-				// Subscribed on every assignment, so each project document that is set adds one
-				// handler that refills all lists.
+				// Subscribed on every assignment; the previous document's handler is removed above,
+				// so only the current document refills all lists.
 				this.document.DocumentInfosChanged += new EventHandler(document_DocumentInfosChanged);
 
         // With no deleted documents the tab is removed at once, and the flag hands disposal of its
@@ -175,11 +183,15 @@ namespace RentaZo.Project
 		{
 			get
 			{
-				// Any tab other than the first is reported as Views, including the
-				// deleted-documents tab.
+				// The deleted-documents tab is reported as DeletedDocuments; any other tab
+				// than the first is reported as Views.
 				if(tabControlTranslationView.SelectedIndex == 0)
 				{
 					return DocumentsOrViews.Documents;
+				}
+				else if(tabControlTranslationView.SelectedTab == tpDeletedDocuments)
+				{
+					return DocumentsOrViews.DeletedDocuments;
 				}
 				else
 				{
