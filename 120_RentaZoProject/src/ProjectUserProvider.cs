@@ -210,9 +210,9 @@ namespace RentaZo.Project
             }
 
 
-            // The skip set uses exact names from the assignments while this compares the names
-            // passed in, so a declined user given in another case is still removed.
-            List<string> usersToRemove = users.Where(u => !usersToSkip.Contains(u)).Select(u => u).ToList();
+            // The skip set uses exact names from the assignments, so the names passed in are
+            // compared with it ignoring case.
+            List<string> usersToRemove = users.Where(u => !usersToSkip.Any(s => s.Equals(u, StringComparison.InvariantCultureIgnoreCase))).Select(u => u).ToList();
             if (usersToRemove.Count > 0)
             {
                 // remove the selected user
@@ -257,11 +257,13 @@ namespace RentaZo.Project
             AddUsersToRolesForm dlg = new AddUsersToRolesForm(projectDocument.ProjectInfo.ProjectUsers, languageCode);
             if (dlg.ShowDialog() != DialogResult.OK)
             {
+                dlg.Dispose();
                 return false;
             }
 
             List<ProjectMemberAutoAssignInfoForRoleAndLang> modifiedAutoAssignInfo = dlg.ModifiedAutoAssignInfo;
             List<string> users = dlg.SelectedUserNames;
+            dlg.Dispose();
             foreach (string userName in users)
             {
                 if (!projectDocument.ProjectInfo.ProjectUsers.Any(u => u.UserName.Equals(userName, StringComparison.InvariantCultureIgnoreCase)))
