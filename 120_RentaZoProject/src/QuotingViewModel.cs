@@ -615,8 +615,15 @@ namespace RentaZo.Project
 		private async void executeRefresh()
 		{
 			IsRefreshInProgress = true;
-			await Task.Factory.StartNew(() => refreshData());
-			refreshPage();
+			try
+			{
+				await Task.Factory.StartNew(() => refreshData());
+				refreshPage();
+			}
+			catch (Exception e)
+			{
+				ErrorMessage = RentaZoResourceManager.Instance.GetTrickyString("QuotingView.FailedToCommunicateWithLT") + "\r\n" + e.Message;
+			}
 			IsRefreshInProgress = false;
 		}
 
@@ -691,7 +698,7 @@ namespace RentaZo.Project
 			if ((ltQuotingStatus == quotingStatus.QuoteRequest)                ||
 				(ltQuotingStatus == quotingStatus.PriceOfferRejectedByClient)                     ||
 				(ltQuotingStatus == quotingStatus.NoVendors)                          ||
-				((ltPriceOfferInfo == null) && (model.Origin == TranslationEnvironment.LTConnectedProjectOrigin.LTWP)))
+				((ltPriceOfferInfo == null) || (model.Origin == TranslationEnvironment.LTConnectedProjectOrigin.LTWP)))
 			{
 				LTClientCommon.OpenWebPage(model.LTProjectGuid.ToString());
 			}
