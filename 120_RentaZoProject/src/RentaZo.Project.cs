@@ -59,7 +59,9 @@ namespace RentaZo.Project {
 				if ( languageMode != value ) {
 					languageMode = value;
 
+					this.blockColumnWidthChangedEvent = true;
 					dataGridViewFormatter.CreateColumns();
+					this.blockColumnWidthChangedEvent = false;
 					dataSourceManager.CreateRows();
 				}
 			}
@@ -482,7 +484,7 @@ namespace RentaZo.Project {
 			}
 			set {
 				// Ensure that the cell used for the template is a DateTimeCell.
-				if ( value != null && !value.GetType().IsAssignableFrom( typeof( UserDeadlineCell ) ) ) {
+				if ( value != null && !typeof( UserDeadlineCell ).IsAssignableFrom( value.GetType() ) ) {
 					throw new InvalidCastException( "Must be a DateTimeCell" );
 				}
 				base.CellTemplate = value;
