@@ -576,6 +576,7 @@ namespace RentaZo.Application
 			{	
 				this.cmbKoreanFontFamily.Items.Add(ff.Name);
 			}
+			installedFontCollection.Dispose();
 
 			if(this.cmbKoreanFontFamily.Items.Contains(RichTextAdapter.TextFontFamilyKorean))
 			{
@@ -660,7 +661,7 @@ namespace RentaZo.Application
 					Language lang = new Language(lng);
 					this.cmbUILanguage.Items.Add(lang.LongName);
 				}
-				else if (lng=="hun")
+				else if (lng!="jpn")
 				{
 					Language lang = new Language(lng);
 					this.cmbUILanguage.Items.Add(lang.LongName);
