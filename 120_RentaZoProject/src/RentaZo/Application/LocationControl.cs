@@ -146,7 +146,7 @@ namespace RentaZo.Application
                     this.currentTab = (sender as TabControl).SelectedIndex;
                 }
             }
-            else if (this.currentTab != 1)
+            else
             {
                 this.currentTab = (sender as TabControl).SelectedIndex;
             }
@@ -1034,6 +1034,10 @@ namespace RentaZo.Application
             {
                 // The custom recycle folder may not be the projects folder itself, compared in
                 // full-path form and ignoring case.
+                if (!checkPath(txtCustomArchivedPath.Text))
+                {
+                    return false;
+                }
                 var newArchivedProject = Path.GetFullPath(txtCustomArchivedPath.Text);
                 if (newArchivedProject.Equals(userAppData.ProjectsPath, StringComparison.OrdinalIgnoreCase))
                 {
