@@ -136,7 +136,7 @@ namespace RentaZo.Application
             }
 
             // function found for the whole command e.g.: projectcheckout
-            string wholeCommandString = urlParts[0] + urlParts[1];
+            string wholeCommandString = urlParts[0] + urlParts[1].Split('?')[0];
 
             if (!supportedFunctions.ContainsKey(wholeCommandString))
             {
@@ -157,8 +157,13 @@ namespace RentaZo.Application
             {
                 foreach (ParameterUnit unit in currentParams)
                 {
-                    // A name that appears twice in the query makes Dictionary.Add throw, e.g.
+                    // A name that appears twice in the query rejects the whole link, e.g.
                     // "?projectid=a&projectid=b".
+                    if (paramDictionary.ContainsKey(unit.ParamName))
+                    {
+                        ShowNotSupportedOperationMessageBox();
+                        return false;
+                    }
                     paramDictionary.Add(unit.ParamName, unit.ParamValue);
                 }
             }
@@ -167,6 +172,11 @@ namespace RentaZo.Application
             var functionToInvoke = this.GetType().GetMethod(supportedFunctions[wholeCommandString].FunctionName);
 
             // add named parameters to the function (based on the dictionary)
+            if (functionToInvoke.GetParameters().Any(p => !paramDictionary.ContainsKey(p.Name)))
+            {
+                ShowNotSupportedOperationMessageBox();
+                return false;
+            }
             var parameters = functionToInvoke.GetParameters().Select(p => paramDictionary[p.Name]).ToArray();
 
             // invocation of the necesssary function 
