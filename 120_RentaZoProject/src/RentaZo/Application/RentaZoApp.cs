@@ -2077,8 +2077,8 @@ namespace RentaZo.Application
 		#endregion
 
 		/// <summary>
-		/// Closing the project tab closes the whole project first; the document is then closed only
-		/// if the close manager allows it.
+		/// Closing the project tab closes the whole project; any other document is closed only if
+		/// the close manager allows it.
 		/// </summary>
 		private void OnTabClose(int tabIX)
 		{
@@ -2094,6 +2094,7 @@ namespace RentaZo.Application
 		private void safeCloseDocument( Document doc ) {
 			if ( doc == currentProject ) {
 				OnCloseProject();
+				return;
 			}
 
 			TranslationDocument translationDoc = doc as TranslationDocument;
