@@ -206,7 +206,7 @@ namespace RentaZo.Application
 
         private void buttonAdd_Click(object sender, EventArgs e)
         {
-            NewServerLoginForm form = new NewServerLoginForm();
+            using (NewServerLoginForm form = new NewServerLoginForm())
             if (form.ShowDialog() == DialogResult.OK)
             {
                 // A URL that is already present is refused with a message, and neither the
@@ -246,19 +246,29 @@ namespace RentaZo.Application
                 form.PasswordHash = passwordHash;
                 if (form.ShowDialog() == DialogResult.OK)
                 {
-                    Guid userSid = this.serverInfos[key].UserSid;
-                    // The entry is removed and added again because the URL, which is the key, may
-                    // have been changed in the dialog.
-                    this.serverInfos.Remove(key);
-                    this.listView.Items.RemoveAt(this.listView.SelectedIndices[0]);
-                    // If the password was not changed, the hash passed into the form is reused
-                    // instead of hashing again.
-                    ServerInfo info = form.PasswordChanged ? new ServerInfo(form.ServerURL, form.UserName, CryptoHelper.HashPassword(form.Password), SessionKey.InvalidSessionKey, Guid.Empty, null) : new ServerInfo(form.ServerURL, form.UserName, form.PasswordHash, SessionKey.InvalidSessionKey, Guid.Empty, null);
-                    this.serverInfos.Add(form.ServerURL, info);
-                    ListViewItem item = new ListViewItem(new string[] { form.ServerURL, form.UserName }, -1);
-                    this.listView.Items.Add(item);
-                    base.setChanged();
+                    if ((form.ServerURL != key) && this.serverInfos.ContainsKey(form.ServerURL))
+                    {
+                        string message = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Project.UserInformationControl.buttonAdd_Click.Message");
+                        string str2 = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Project.UserInformationControl.buttonAdd_Click.Caption");
+                        MessageBox.Show(this, message, str2);
+                    }
+                    else
+                    {
+                        Guid userSid = this.serverInfos[key].UserSid;
+                        // The entry is removed and added again because the URL, which is the key, may
+                        // have been changed in the dialog.
+                        this.serverInfos.Remove(key);
+                        this.listView.Items.RemoveAt(this.listView.SelectedIndices[0]);
+                        // If the password was not changed, the hash passed into the form is reused
+                        // instead of hashing again.
+                        ServerInfo info = form.PasswordChanged ? new ServerInfo(form.ServerURL, form.UserName, CryptoHelper.HashPassword(form.Password), SessionKey.InvalidSessionKey, Guid.Empty, null) : new ServerInfo(form.ServerURL, form.UserName, form.PasswordHash, SessionKey.InvalidSessionKey, Guid.Empty, null);
+                        this.serverInfos.Add(form.ServerURL, info);
+                        ListViewItem item = new ListViewItem(new string[] { form.ServerURL, form.UserName }, -1);
+                        this.listView.Items.Add(item);
+                        base.setChanged();
+                    }
                 }
+                form.Dispose();
             }
         }
 
