@@ -36,9 +36,9 @@ namespace RentaZo.Controls.FancyControls
             // Skips the fill when the invalidated area lies outside the client rectangle.
             if( !e.ClipRectangle.IntersectsWith( rectangle ) )
                 return;
-            // Fills from the static scheme shared by every instance, and base painting is never
+            // Fills from this panel's own scheme, and base painting is never
             // called, so BackColor is not drawn.
-            using( SolidBrush brush = new SolidBrush( colorScheme.MainBgColor ) )
+            using( SolidBrush brush = new SolidBrush( _colorScheme.MainBgColor ) )
                 e.Graphics.FillRectangle( brush, rectangle );
         }
     }
