@@ -94,10 +94,9 @@ namespace RentaZo.QA
 
 			updateCreateViewUIState();			
 			// Built from LastUsedQAReportFolder, the project name and the current minute, e.g.
-			// "Demo" at 14:05 on a given day gives "<folder>\Demo_QA_yyyy-MM-dd_14-05.html". This
-			// line dereferences CurrentProjectDocument even when the constructor took the
-			// no-project branch above.
-			tbSaveLocation.Text = UserApplicationData.Instance.LastUsedQAReportFolder + @"\" + ClientApplication.Instance.CurrentProjectDocument.Name + "_QA_" +
+			// "Demo" at 14:05 on a given day gives "<folder>\Demo_QA_yyyy-MM-dd_14-05.html". With
+			// no project open the name part is left empty.
+			tbSaveLocation.Text = UserApplicationData.Instance.LastUsedQAReportFolder + @"\" + (ppdoc != null ? ppdoc.Name : "") + "_QA_" +
 				DateTime.Now.ToString("yyyy-MM-dd_HH-mm") + ".html";
 
             // Subscribed last, so setting up the controls above does not raise ScopeChanged and
@@ -304,11 +303,19 @@ namespace RentaZo.QA
 		private void bCancel_Click(object sender, System.EventArgs e)
 		{
 			// release the resources
-			if (tmInfo != null && tmDirectEditHandler != null)
-                TMDirectEditHelper.UnInitTMDirectEditHandler(tmInfo, tmDirectEditHandler);
+			uninitTMHandler();
 
 			this.DialogResult = DialogResult.Cancel;
 			this.Close();
+		}
+
+		protected override void OnFormClosed(FormClosedEventArgs e)
+		{
+			base.OnFormClosed(e);
+
+			// release the resources when the dialog is left without OK
+			if (this.DialogResult != DialogResult.OK)
+				uninitTMHandler();
 		}
 
 		private void bOK_Click(object sender, System.EventArgs e)
@@ -318,7 +325,7 @@ namespace RentaZo.QA
             // ReportConfig.ReportPath through TextChanged.
             if(this.tbSaveLocation.Text.Equals(""))
             {
-                this.tbSaveLocation.Text = UserApplicationData.Instance.LastUsedQAReportFolder + @"\" + ClientApplication.Instance.CurrentProjectDocument.Name + "_QA_" +
+                this.tbSaveLocation.Text = UserApplicationData.Instance.LastUsedQAReportFolder + @"\" + ClientApplication.Instance.CurrentProjectDocument?.Name + "_QA_" +
                 DateTime.Now.ToString("yyyy-MM-dd_HH-mm") + ".html";
             }
 
