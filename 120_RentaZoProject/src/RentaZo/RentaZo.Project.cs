@@ -70,7 +70,7 @@ namespace RentaZo {
                     SPAlertsViewModel.PathInfo resultData;
                     // A document without a path entry yields an empty string rather than null, so
                     // bindings always get text.
-                    if ((!this.pathData.TryGetValue(this.details.Documents[0].DocumentOrDivisionGuid, out resultData))) {
+                    if (((this.details.Documents.Count == 0) || !this.pathData.TryGetValue(this.details.Documents[0].DocumentOrDivisionGuid, out resultData))) {
                         return string.Empty;
                     }
                     return resultData.FullPath;
@@ -80,7 +80,7 @@ namespace RentaZo {
             public override string FirstAlertSourceRelativePath {
                 get {
                     SPAlertsViewModel.PathInfo resultData;
-                    if ((!this.pathData.TryGetValue(this.details.Documents[0].DocumentOrDivisionGuid, out resultData))) {
+                    if (((this.details.Documents.Count == 0) || !this.pathData.TryGetValue(this.details.Documents[0].DocumentOrDivisionGuid, out resultData))) {
                         return string.Empty;
                     }
                     return resultData.RelativePath;
