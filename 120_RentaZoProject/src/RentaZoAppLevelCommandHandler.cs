@@ -320,7 +320,7 @@ namespace RentaZo.Project
 			{
 				GlobalSettingsForm.CreateAndShowOnOwnThread("", "", "", () =>
 				{
-					(MainWindowManager.Instance.ActiveDocument.DocumentControl as TranslationControl).DoScanSegment();
+					(MainWindowManager.Instance.ActiveDocument?.DocumentControl as TranslationControl)?.DoScanSegment();
 				});
 			}
 			else
@@ -388,14 +388,16 @@ namespace RentaZo.Project
 				// case.
 				serverRegKey = RegistryHelper.OpenSoftwareBridarix(AppDefines.ServerAppDirName, false);
 
-				var activatorProcess = new Process
+				using (var activatorProcess = new Process
 				{
 					StartInfo = new ProcessStartInfo(Path.Combine((string)serverRegKey.GetValue("InstallPath"), "RentaZoServerActivator.exe"))
 					{
 						UseShellExecute = false
 					}
-				};
-				activatorProcess.Start();
+				})
+				{
+					activatorProcess.Start();
+				}
 			}
 			catch
 			{
@@ -720,8 +722,10 @@ namespace RentaZo.Project
 			if (ConfigBase<CustomConfig>.Instance.ProfilerAvailable)
 			{
 				var profileInfo = RentaZo.TMEngineWrapper.TranslationMemory.GetNativeProfileInfo();
-				NativeProfileViewerForm profileViewer = new NativeProfileViewerForm(profileInfo);
-				profileViewer.ShowDialog(mainWindow);
+				using (NativeProfileViewerForm profileViewer = new NativeProfileViewerForm(profileInfo))
+				{
+					profileViewer.ShowDialog(mainWindow);
+				}
 				return true;
 			}
 
