@@ -307,10 +307,10 @@ namespace RentaZo.Project.Legacy
             }
 
             // 2. adatok frissitese
+            this.IsTMResolve = newDoc.IsTMResolve;
             this.SegmentInfoCollection = newDoc.SegmentInfoCollection;
             this.shownSegmentInfos = null;
             this.MoreUndisplayed = newDoc.MoreUndisplayed;
-            this.IsTMResolve = newDoc.IsTMResolve;
             if ( this.IsTMResolve)
             {
                 this.tmDirectEditHandler = newDoc.tmDirectEditHandler;
@@ -449,10 +449,14 @@ namespace RentaZo.Project.Legacy
                 }
             }
             // If the run reaches the last row, or the key is not present at all, end becomes
-            // Count. With no match start stays -1, and the search loops below then begin at -1.
+            // Count. With no match start is also set to Count, so new items are appended.
             if (end == -1)
             {
                 end = this.segmentInfoCollection.Count;
+            }
+            if (start == -1)
+            {
+                start = end;
             }
 
             // if there are new segment infos update collection...
