@@ -148,10 +148,11 @@ namespace RentaZo.Project
 		{
 			var form = ThreadParentFormHelper.ApplicationMainForm;
 			// The main form is disabled and shows a wait cursor while collecting. It is re-enabled
-			// only at the end of this method, so an exception part way through leaves the form
-			// disabled.
+			// when this method finishes, also when an exception is thrown part way through.
 			form.Enabled = false;
 			form.Cursor = Cursors.WaitCursor;
+			try
+			{
 
 			// The list and counter are reset first, so running again on the same controller starts
 			// from empty.
@@ -196,8 +197,12 @@ namespace RentaZo.Project
 			
 			
 			OpenResolveErrorsWarnigTab(doc);
-			form.Enabled = true;
-			form.Cursor = Cursors.Default;
+			}
+			finally
+			{
+				form.Enabled = true;
+				form.Cursor = Cursors.Default;
+			}
 		}
 
 
