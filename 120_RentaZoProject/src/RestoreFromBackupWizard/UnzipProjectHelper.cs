@@ -172,8 +172,9 @@ namespace RentaZo.Project.RestoreFromBackupWizard
                         progressForm.SafeSetProgressesAndMaxProgress(100, currentProgress);
                     }
                     zipInputStream.Close();
-                    // This is the only place success is set; every other exit leaves it false.
-                    successfulUnzip = true;
+                    // This is the only place success is set, and only when the run was not
+                    // cancelled; every other exit leaves it false.
+                    successfulUnzip = !progressForm.IsCancelled;
 
                     progressForm.SafeAppendLine(RentaZoResourceManager.Instance.GetString("RestoreFromBackupWizardForm.UnzipHelper.PFEndText"));
                 }
