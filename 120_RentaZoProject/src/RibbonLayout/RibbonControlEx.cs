@@ -122,6 +122,17 @@ namespace RentaZo.Project.RibbonLayout
             // Removing a handler that was never added is harmless, so this works even when
             // BuildRibbon never ran.
             Toolbar.LinksChanged -= new LinksChangedEventHandler(Toolbar_LinksChanged);
+            if (disposing)
+            {
+                if (tooltipTimer != null)
+                {
+                    tooltipTimer.Dispose();
+                }
+                if (toolTipController != null)
+                {
+                    toolTipController.Dispose();
+                }
+            }
             base.Dispose(disposing);
         }
 
@@ -241,8 +252,8 @@ namespace RentaZo.Project.RibbonLayout
                 }
 
                 // Visibility is reset for every link on each show, because the menu and its links
-                // are reused between openings; only the add-to-toolbar entry of a filtered command
-                // stays hidden.
+                // are reused between openings; only the preset entry and the add-to-toolbar entry
+                // of a filtered command stay hidden.
                 if ((e.Link is BarButtonItemLink) && (e.Link.Item is BarButtonItem)
                     && (RibbonLayoutStoreHandler.IsFilteredCommand(e.Link.Item.Name))
                     && barItemLink.Caption.Equals(RentaZoResourceManager.Instance.GetString("Ribbon.RibbonToolbarAdd"))
@@ -250,7 +261,7 @@ namespace RentaZo.Project.RibbonLayout
                 {// Hide menu item from filtered commands.
                     barItemLink.Visible = false;
                 }
-                else 
+                else if (barItemLink.Caption != "&Show Quick Access Toolbar Below the Ribbon")
                 {
                     barItemLink.Visible = true;
                 }
