@@ -155,7 +155,8 @@ namespace RentaZo.Project
                         if (!storedLayout.QuickAccessToolBar.Items.Contains("r_HeyRentaZo") && !storedLayout.HeyRentaZoButtonForceAdded)
                         {
                             storedLayout.QuickAccessToolBar.Items.Add("r_HeyRentaZo");
-                            SaveLayoutToFile(fileName, storedLayout);
+                            if (fileName.Equals(customRibbonLayoutPath, StringComparison.InvariantCultureIgnoreCase))
+                                SaveLayoutToFile(fileName, storedLayout);
                         }
                     }
                 }
@@ -183,11 +184,9 @@ namespace RentaZo.Project
                 onlinePmRibbonControl = new OnlinePMRibbonControl();
                 onlinePmRibbonControl.BuildRibbonWithoutCommandBindings(false);
                 // Passing the new ribbon as its own reference type stops applyCustomizedLayout
-                // from calling back into this method and recursing. The ribbon is disposed before
-                // it is returned, so callers only read its items.
+                // from calling back into this method and recursing. The caller disposes the
+                // ribbon once it has finished reading its items.
                 applyCustomizedLayout(onlinePmRibbonControl, CurrentCustomLayout, onlinePmRibbonControl);
-                onlinePmRibbonControl.CleanUp();
-                onlinePmRibbonControl.Dispose();
             }
             return onlinePmRibbonControl;
         }
@@ -405,6 +404,7 @@ namespace RentaZo.Project
             if (DesignHelper.IsDesigning())
                 return;
 
+            RibbonControl onlinePmReference = null;
             try
             {
                 // Set so that toolbar change events fired while rebuilding are ignored by
@@ -417,7 +417,8 @@ namespace RentaZo.Project
                 // Reference ribbons searched for commands missing from the target: the main ribbon
                 // first, then an open online PM ribbon. If no such ribbon is open, a temporary
                 // customized one is built.
-                var types = new List<RibbonControl>() { ((IAppModel)ClientApplication.Instance).RibbonControl, onlinePmRibbonType ?? getOnlinePmRibbonForCustomization() };
+                onlinePmReference = onlinePmRibbonType ?? getOnlinePmRibbonForCustomization();
+                var types = new List<RibbonControl>() { ((IAppModel)ClientApplication.Instance).RibbonControl, onlinePmReference };
                 var ribbonBuilder = new RibbonLayoutBuilder(ribbon);
                 if (ribbon.Parent != null)
                     ribbonBuilder.Initialize(ribbon.Parent as RentaZo.ApplicationFramework.RibbonCommandForm);
@@ -434,6 +435,12 @@ namespace RentaZo.Project
             finally
             {
                 ribbon.IsCustomizationInProgress = false;
+                var temporaryOnlinePmRibbon = onlinePmReference as OnlinePMRibbonControl;
+                if (onlinePmRibbonType == null && temporaryOnlinePmRibbon != null && !RibbonRegistry.Instance.GetOpenedRibbonControls().Contains(temporaryOnlinePmRibbon))
+                {
+                    temporaryOnlinePmRibbon.CleanUp();
+                    temporaryOnlinePmRibbon.Dispose();
+                }
             }
         }
 
@@ -604,6 +611,8 @@ namespace RentaZo.Project
         private static void restoreToolbarItems(RibbonLayoutBuilder ribbonBuilder, List<RibbonControl> ribbonTypes, Group storedToolbar)
         {
             var ribbon = ribbonBuilder.Ribbon;
+            if (storedToolbar?.Items == null)
+                return;
             // The toolbar is cleared first, so the stored list fully replaces the current items
             // and their order.
             ribbon.Toolbar.ItemLinks.Clear();
