@@ -128,10 +128,9 @@ namespace RentaZo.Project
 							}
 							break;
 						case ProjectTemplatePlaceholderType.CurrentDateAndTime:
-							// Both date-time placeholders use UTC with a trailing Z, for example
-							// 2024-03-05T14:07:09Z, so the local and UTC variants give the same
-							// value.
-							resolvedUsedPlaceholderTypes[placeholder] = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ");
+							// The local date-time placeholder uses the local time without a trailing Z,
+							// for example 2024-03-05T14:07:09; the UTC variant adds a trailing Z.
+							resolvedUsedPlaceholderTypes[placeholder] = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss");
 							break;
 						case ProjectTemplatePlaceholderType.CurrentDateTimeUTC:
 							resolvedUsedPlaceholderTypes[placeholder] = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ");
