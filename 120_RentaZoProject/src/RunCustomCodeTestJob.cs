@@ -142,7 +142,7 @@ namespace RentaZo.Project
 			int exitCode = -1;
 			try
 			{
-				Process p = Process.Start(new ProcessStartInfo(command, arguments) { CreateNoWindow = false, WindowStyle = ProcessWindowStyle.Hidden });
+				using (Process p = Process.Start(new ProcessStartInfo(command, arguments) { CreateNoWindow = false, WindowStyle = ProcessWindowStyle.Hidden }))
 				// Timeout is in seconds; WaitForExit takes milliseconds, so a timeout of 30 waits
 				// 30000 ms.
 				if (!p.WaitForExit(timeout * 1000))
