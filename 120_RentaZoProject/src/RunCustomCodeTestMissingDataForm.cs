@@ -106,7 +106,8 @@ namespace RentaZo.Project
           && cbSourceLanguage.SelectedLanguage.LangCode == selectedLanguageCode)
         cbSourceLanguage.SelectedLanguage = null;
 
-      btnOK.Enabled = !string.IsNullOrEmpty(selectedLanguageCode) && (!cbSourceLanguage.Visible || cbSourceLanguage.SelectedLanguage != null);
+      btnOK.Enabled = !string.IsNullOrEmpty(selectedLanguageCode) && (!cbSourceLanguage.Visible || cbSourceLanguage.SelectedLanguage != null)
+                      && (!clbTargetLanguages.Visible || clbTargetLanguages.CheckedItems.Count > 0);
     }
     private void clbTargetLanguages_ItemCheck(object sender, ItemCheckEventArgs e)
     {
@@ -115,15 +116,17 @@ namespace RentaZo.Project
       {
         if (cbSourceLanguage.Visible && cbSourceLanguage.SelectedLanguage != null  && cbSourceLanguage.SelectedLanguage.Equals(selectedLanugage))
           cbSourceLanguage.SelectedLanguage = null; // If the currently selected source language is the same then deselect it
-        // The item becomes checked, so the list cannot be empty and only the source selector
-        // decides.
-        btnOK.Enabled = !cbSourceLanguage.Visible || cbSourceLanguage.SelectedLanguage != null;
+        // The item becomes checked, so the list cannot be empty and only the single selectors
+        // decide.
+        btnOK.Enabled = (!cbSourceLanguage.Visible || cbSourceLanguage.SelectedLanguage != null)
+                        && (!cbTargetLanguage.Visible || cbTargetLanguage.SelectedLanguage != null);
       }
       else
       {
         // ItemCheck fires before the state changes, so CheckedItems still counts the item being
         // unchecked. For example, 2 checked minus 1 leaves 1, so OK stays enabled.
-        btnOK.Enabled =  clbTargetLanguages.CheckedItems.Count - 1 > 0 && (!cbSourceLanguage.Visible || cbSourceLanguage.SelectedLanguage != null);
+        btnOK.Enabled =  clbTargetLanguages.CheckedItems.Count - 1 > 0 && (!cbSourceLanguage.Visible || cbSourceLanguage.SelectedLanguage != null)
+                         && (!cbTargetLanguage.Visible || cbTargetLanguage.SelectedLanguage != null);
       }
     }
 
