@@ -64,11 +64,21 @@ namespace RentaZo.Project
         {
             IsBusy = true;
             Dictionary<Guid, PathInfo> pathData = calculateRelativePathsForDocuments();
-            // The continuation runs only when the load ran to completion and on the captured
-            // synchronization context, so the ObservableCollection is changed on the UI thread; a
-            // faulted or canceled load leaves IsBusy true.
+            // The continuation runs on the captured synchronization context, so the
+            // ObservableCollection is changed on the UI thread; a faulted or canceled load keeps
+            // the current alerts and clears IsBusy, and a fault is reported.
             document.EnsureAlertsAreSetAsync().ContinueWith(x =>
             {
+                if (x.IsFaulted || x.IsCanceled)
+                {
+                    if (x.IsFaulted)
+                    {
+                        Bridarix.Utils.Application.ExceptionHandler.Instance.ProcessException(x.Exception.InnerException, true);
+                    }
+                    RaisePropertyChanged(string.Empty);
+                    IsBusy = false;
+                    return;
+                }
                 // Clearing inside the continuation rather than before the load keeps the old
                 // alerts visible while the new ones load.
                 AlertViewModels.Clear();
@@ -163,7 +173,7 @@ namespace RentaZo.Project
                 // ShowAlerts after the collection changed.
                 RaisePropertyChanged(string.Empty);
                 IsBusy = false;
-            }, CancellationToken.None, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.FromCurrentSynchronizationContext());
+            }, CancellationToken.None, TaskContinuationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
         }
         /// <summary>
         /// Maps each document GUID to its full path, a shortened path relative to the longest
