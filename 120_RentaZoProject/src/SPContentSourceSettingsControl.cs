@@ -70,12 +70,12 @@ namespace RentaZo.Project
 				this.lblDescription.Text = this.ccConnectionInfo.Description;
 				this.lblUrl.Text = this.ccConnectionInfo.ProviderAddress;
 				this.nudPollingFrequency.Value = this.ccConnectionInfo.PollingFrequency;
-				bool flag2 = !this.ccConnectionInfo.IsActive;
+				bool flag2 = this.ccConnectionInfo.IsActive;
 				if (flag2)
 				{
 					// The decimal constructor with low word 1 and scale 1 gives 0.1, so an
-					// inactive connection can be polled no more often than every 0.1 hours. An
-					// active one keeps the designer minimum of 0. Raising Minimum above the
+					// active connection can be polled no more often than every 0.1 hours. An
+					// inactive one keeps the designer minimum of 0. Raising Minimum above the
 					// current Value pulls Value up and raises ValueChanged while isUserChange is
 					// false, so the new value is written back without marking the document.
 					this.nudPollingFrequency.Minimum = new decimal(1, 0, 0, false, 1);
