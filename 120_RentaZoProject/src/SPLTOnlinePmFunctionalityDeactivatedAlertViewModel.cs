@@ -33,7 +33,7 @@ namespace RentaZo.Project
 
         public override string Timestamp
         {
-            get { return alert.TimeStamp.ToString(); }
+            get { return string.Format("{0:g}", alert.TimeStamp.ToLocalTime()); }
         }
 
         public override bool HasSource
