@@ -507,9 +507,8 @@ namespace RentaZo.Project
                 }
 
                 // Entries recording that work started on the project concern the whole project, so
-                // they have no document name. The name is escaped here and then escaped again in
-                // the row format.
-                var docDivisionName = details.HistoryItemType != DocumentHistoryItemType.WorkStartedOnProject ? HTMLEncodingHelper.EscapeHtml(historyItem.DocumentOrDivisionName) : string.Empty;
+                // they have no document name. The name is escaped in the row format.
+                var docDivisionName = details.HistoryItemType != DocumentHistoryItemType.WorkStartedOnProject ? historyItem.DocumentOrDivisionName : string.Empty;
 
                 var firstColumn = "";
                 if (historyItem.ModifierUserGuid != null)
