@@ -160,7 +160,7 @@ namespace RentaZo.Project
         // The div id embeds the phase name so that each phase's show/hide link toggles only its
         // own table.
         string wrapperSnippet = @"  <div class='showhide sh-pos1'><a href='#' id ='{0}' onclick='{1}'>{2}</a></div>
-  <div class='indented-table-pad' id='completenessDiv" + wf.ToString() + "'' style='display: none;'>\r\n" +
+  <div class='indented-table-pad' id='completenessDiv" + wf.ToString() + "' style='display: none;'>\r\n" +
 "    <table>\r\n" +
 "      <tr class='row-first'>\r\n" +
 "        <td valign='top' width='20%'>{3}</td>\r\n" +
