@@ -298,10 +298,14 @@ namespace RentaZo.Project
 			}).ContinueWith(t =>
 			{
 				// On a fault the old HTML stays and no notification is raised; the exception is
-				// not observed here.
+				// reported.
 				if (!t.IsFaulted)
 				{
 					RaisePropertyChanged("ProjectSettingsAsHTML");
+				}
+				else
+				{
+					Bridarix.Utils.Application.ExceptionHandler.Instance.ProcessException(t.Exception.InnerException, true);
 				}
 			}, uiTaskScheduler);
 		}
