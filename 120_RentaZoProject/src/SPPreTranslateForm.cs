@@ -415,6 +415,11 @@ namespace RentaZo.Project
                 this.pretransOptions.FinalTranslationState = ExpectedFinalTranslationState.Confirmed1;
             }
 
+            if (this.rbNoStatusChange.Checked)
+            {
+                this.pretransOptions.FinalTranslationState = ExpectedFinalTranslationState.Nothing;
+            }
+
             this.pretransOptions.CreateSnapShotBeforePretranslate = this.cbMinorVersionBefore.Checked;
             this.pretransOptions.NoteToSnapShotBeforePretranslate = this.txtNoteBefore.Text;
 
@@ -457,8 +462,15 @@ namespace RentaZo.Project
                 this.statisticsOptions.WordCountMode = 2;
             }
 
-            this.statisticsOptions.TagCharWeight = Convert.ToDouble(this.tbTagCharWeight.Text);
-            this.statisticsOptions.TagWordWeight = Convert.ToDouble(this.tbTagWordWeight.Text);
+            if (double.TryParse(this.tbTagCharWeight.Text, out double tagCharWeight))
+            {
+                this.statisticsOptions.TagCharWeight = tagCharWeight;
+            }
+
+            if (double.TryParse(this.tbTagWordWeight.Text, out double tagWordWeight))
+            {
+                this.statisticsOptions.TagWordWeight = tagWordWeight;
+            }
         }
 
         /// <summary>
@@ -582,7 +594,10 @@ namespace RentaZo.Project
             this.rbStatusPretrans.Enabled = !this.rbNoStatusChange.Checked;
             this.rbStatusProofread.Enabled = !this.rbNoStatusChange.Checked;
             this.rbStatusRev1Confirmed.Enabled = !this.rbNoStatusChange.Checked;
-            this.cbStatusLocked.Enabled = !this.rbNoStatusChange.Checked;
+            this.cbStatusLocked.Enabled = !this.rbNoStatusChange.Checked &&
+                !(RentaZoApp.Instance.CurrentProject != null &&
+                  RentaZoApp.Instance.CurrentProject.IsLocalCopyProject &&
+                  !RentaZoApp.Instance.CurrentProject.ProjectInfo.ServerProjectConnectInfo.HasAdminRightOnServerProject);
         }
 
         /// <summary>
