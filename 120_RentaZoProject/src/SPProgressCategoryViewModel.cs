@@ -404,7 +404,8 @@ namespace RentaZo.Project
 				BiddingDocumentAssignmentDetailsInfo specAssignment =
 							(assignmentInfo as BiddingDocumentAssignmentDetailsInfo);
 
-				if (specAssignment.AssignedUserGuid.HasValue)
+				if (specAssignment.AssignedUserGuid.HasValue &&
+					!specAssignment.AssignedUserGuid.Value.Equals(ServerProjectTranslationDocInfo2.MultipleUserGuid))
 				{
 					if (specAssignment.Deadline < DateTime.UtcNow && !users.Contains(specAssignment.AssignedUser.UserGuid))
 					{
