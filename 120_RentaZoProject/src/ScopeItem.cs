@@ -41,7 +41,16 @@ namespace RentaZo.Project.Legacy
         public int IndexOfSegment
         {
             get { return indexOfSegment; }
-            set { indexOfSegment = value; }
+            set
+            {
+                if (indexOfSegment != value)
+                {
+                    sourceSegment = null;
+                    targetSegment = null;
+                    status = null;
+                }
+                indexOfSegment = value;
+            }
         }
 
         /// <summary>
