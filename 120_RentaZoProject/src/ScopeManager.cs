@@ -426,7 +426,7 @@ namespace RentaZo.Project
 				// Don't sort scopeDescription.DocumentInfos, we copy it from another enumerator
 				this.segmEndIndex = this.lastSegmEndIndex = scopeDescription.SegmEndIndex;
 				this.segmIndexesForSelectionScope = this.lastSegmIndexesForSelectionScope = scopeDescription.SegmIndexesForSelectionScope;
-				this.segmStartIndex = this.lastSegmIndex = scopeDescription.SegmStartIndex;
+				this.segmStartIndex = this.segmIndex = this.lastSegmIndex = scopeDescription.SegmStartIndex;
 				// This early return skips the sort, so NumberOfCharactersIncurrentScope stays 0
 				// and TargetLanguagesInCurrentScope stays empty.
 				return;
@@ -892,11 +892,10 @@ namespace RentaZo.Project
 				List<int> indexes = new List<int>(this.segmIndexesForSelectionScope.Length);
 				foreach (var index in this.segmIndexesForSelectionScope)
 				{
-					indexes.Add(index > this.segmIndex ? index - 1 : index);
-				}
-				if (indexes.Contains(this.segmIndex + 1))
-				{
-					indexes.Remove(this.segmIndex + 1);
+					if (index != this.segmIndex + 1)
+					{
+						indexes.Add(index > this.segmIndex ? index - 1 : index);
+					}
 				}
 
 				this.segmIndexesForSelectionScope = new int[indexes.Count];
