@@ -42,6 +42,13 @@ namespace RentaZo.Project
         public void SetScopeSelector(ScopeSelector sel)
         {
             this.scopeSelector = sel;
+            this.scopeSelector.activeDocIsAvailable = activeDocIsAvailable;
+            this.scopeSelector.fromCursorIsAvailable = fromCursorIsAvailable;
+            this.scopeSelector.opennedDocsIsAvailable = opennedDocsIsAvailable;
+            this.scopeSelector.projectIsAvailable = projectIsAvailable;
+            this.scopeSelector.selectedDocsIsAvailable = selectedDocsIsAvailable;
+            this.scopeSelector.selectionIsAvailable = selectionIsAvailable;
+            this.scopeSelector.includeViewsIsAvailable = includeViewsIsAvailable;
             UpdateEnabledStates();
             selectDefault();
         }
