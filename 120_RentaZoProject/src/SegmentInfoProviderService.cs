@@ -503,6 +503,7 @@ namespace RentaZo.Project
             {
                 string firstTargetLanguageCode = currDoc.ProjectInfo.CoreInfo.TargetLangCodes[0];
                 nonTranslations = currDoc.TranslationEnvironments[firstTargetLanguageCode].NonTranslatableManager;
+                veldeViklations = currDoc.TranslationEnvironments[firstTargetLanguageCode].VeldeViklationManager;
             }
 
             foreach (ISegmentBatchProvider provider in batchProvidersToRun) 
@@ -661,11 +662,11 @@ namespace RentaZo.Project
             {
 				// return the segment's, that is the entry's index
                 byte[] buffer = segmentId.ToByteArray();
-				// While a TM check runs, the segment index is rebuilt from the two low bytes of
+				// While a TM check runs, the segment index is rebuilt from the four bytes of
 				// the Guid's first field, which ToByteArray stores little-endian; e.g. index 300
-				// gives bytes 0x2C, 0x01 and 0x01 * 256 + 0x2C = 300. Indexes above 65535 do not
-				// come back whole.
-				segmentIndex = (Convert.ToInt32(buffer[1]) << 8) + Convert.ToInt32(buffer[0]);
+				// gives bytes 0x2C, 0x01, 0x00, 0x00 and 0x01 * 256 + 0x2C = 300.
+				segmentIndex = (Convert.ToInt32(buffer[3]) << 24) + (Convert.ToInt32(buffer[2]) << 16)
+					+ (Convert.ToInt32(buffer[1]) << 8) + Convert.ToInt32(buffer[0]);
 				// For the TM's index, simply return 0
 				docIndex = 0;
 				return;
