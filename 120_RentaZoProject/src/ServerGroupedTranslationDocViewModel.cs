@@ -76,7 +76,7 @@ namespace RentaZo.Project
 				parentFolderIdentifier = null;
 				// Walks up through ancestor items until it meets a folder, which supplies the
 				// identifier, or a package or package root, which ends the search and leaves null.
-				for (ServerTranslationItemViewModelBase serverTranslationItemViewModelBase = this.parent as ServerTranslationItemViewModelBase; serverTranslationItemViewModelBase != null; serverTranslationItemViewModelBase = (serverTranslationItemViewModelBase as ServerGroupedTranslationDocViewModel).parent as ServerGroupedTranslationDocViewModel)
+				for (ServerTranslationItemViewModelBase serverTranslationItemViewModelBase = this.parent as ServerTranslationItemViewModelBase; serverTranslationItemViewModelBase != null; serverTranslationItemViewModelBase = (serverTranslationItemViewModelBase as ServerGroupedTranslationDocViewModel).parent as ServerTranslationItemViewModelBase)
 				{
 					if (serverTranslationItemViewModelBase.NodeType == NodeTypeEnum.Folder)
 					{
