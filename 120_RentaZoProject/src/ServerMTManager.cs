@@ -119,13 +119,14 @@ namespace RentaZo.Project
 
 					try
 					{
-						// If engine creation fails, the entry is still stored with a null Engine
-						// and the pair still counts as supported.
+						// If engine creation fails, the pair is stored as unsupported.
 						mt.Engine = pd.CreateEngine(lp.Source.LangCode, lp.Target.LangCode);
 					}
 					catch (Exception)
 					{
-						// we ignore the exception, but we don't initalize the engine.
+						// we ignore the exception and record the pair as unsupported.
+						this.ActiveEngines.Add(this.GenerateKey(lp), null);
+						return false;
 					}
 
 					mt.PluginName = pd.FriendlyName;
@@ -156,8 +157,7 @@ namespace RentaZo.Project
             {
                 if (kvp.Value != null)
                 {
-                    // An entry whose engine creation failed has a null Engine and would throw
-                    // here.
+                    // Stored entries always hold a created engine.
                     kvp.Value.Engine.Dispose();
                 }
             }
