@@ -127,9 +127,9 @@ namespace RentaZo.Project.ServerProject
 			}
 			if (automationSettings.ProjectId != null)
 			{
-				// On servers older than 6.2.14 no list is bound, so this needs a server that
-				// supplies project IDs.
-				if (((int[])cbProjectId.DataSource).Contains(automationSettings.ProjectId.Value))
+				// On servers older than 6.2.14 no list is bound, so the selection is cleared.
+				if (cbProjectId.DataSource != null &&
+					((int[])cbProjectId.DataSource).Contains(automationSettings.ProjectId.Value))
 				{
 					cbProjectId.SelectedItem = automationSettings.ProjectId.Value;
 				}
