@@ -124,15 +124,18 @@ namespace RentaZo.Project.ServerProject
             ServerData data;
             // Dismissed alerts are removed from every cached project of the server so the cache
             // matches without a new download.
-            if (dataByServer.TryGetValue(serverAddress, out data))
+            lock (syncRoot)
             {
-                // A hash set keeps the per-alert lookup constant time across all projects.
-                HashSet<Guid> alertsHashSet = new HashSet<Guid>(alertIds);
-
-                foreach (var projectData in data.ProjectData)
+                if (dataByServer.TryGetValue(serverAddress, out data))
                 {
-                    // Projects whose Alerts is null are skipped.
-                    projectData.Value.Alerts?.RemoveAll(alert => alertsHashSet.Contains(alert.Id));
+                    // A hash set keeps the per-alert lookup constant time across all projects.
+                    HashSet<Guid> alertsHashSet = new HashSet<Guid>(alertIds);
+
+                    foreach (var projectData in data.ProjectData)
+                    {
+                        // Projects whose Alerts is null are skipped.
+                        projectData.Value.Alerts?.RemoveAll(alert => alertsHashSet.Contains(alert.Id));
+                    }
                 }
             }
         }
@@ -326,11 +329,9 @@ namespace RentaZo.Project.ServerProject
             catch (Exception ex)
             {
                 // Serves as a cache for invalid responses, only automatic refresh will renew this
-                dataByServer[serverAddress] = new ServerData()
-                {
-                    LastUpdate = DateTime.UtcNow,
-                    LastUpdateSuccessful = false
-                };
+                ServerData failedServerData = dataByServer[serverAddress];
+                failedServerData.LastUpdate = DateTime.UtcNow;
+                failedServerData.LastUpdateSuccessful = false;
 
                 throw ex;
             }
