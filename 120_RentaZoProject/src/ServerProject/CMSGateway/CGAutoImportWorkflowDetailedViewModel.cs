@@ -110,10 +110,22 @@ namespace RentaZo.Project.ServerProject.CMSGateway
             {
                 // The lookup runs off the UI thread; ConfigureAwait(true) resumes on the UI
                 // context so property-change events are raised there. This is async void, so an
-                // exception from getTemplateData is not observed by any caller.
-                templateData =
-                    await Task.Factory.StartNew(() => getTemplateData(projectTemplate.Guid)).ConfigureAwait(true);
-                setTemplateSpecificData(templateData);
+                // exception from getTemplateData is caught here and the patterns stay cleared.
+                ResourceInfo requestedTemplate = projectTemplate;
+                try
+                {
+                    templateData =
+                        await Task.Factory.StartNew(() => getTemplateData(requestedTemplate.Guid)).ConfigureAwait(true);
+                }
+                catch (Exception)
+                {
+                    templateData = null;
+                }
+
+                if (requestedTemplate == projectTemplate)
+                {
+                    setTemplateSpecificData(templateData);
+                }
             }
 
             RaisePropertyChanged("TemplateCommandsAreEnabled");
@@ -174,8 +186,8 @@ namespace RentaZo.Project.ServerProject.CMSGateway
 			set
 			{
 				projectTemplate = value;
-                // Each change starts a new load; when an earlier load finishes after a later one,
-                // its results overwrite the newer ones.
+                // Each change starts a new load; results of a load whose template is no longer
+                // selected are dropped.
                 updateTemplateInfo();
 			}
 		}
