@@ -222,9 +222,9 @@ namespace RentaZo.Project.ServerProject.CMSGateway
 				}
 				else if (this.TimestampFilter == CGEventsViewModel.todayItem)
 				{
-					// Time since UTC midnight: at 14:30 UTC this gives 14:30, covering events
-					// since the start of the UTC day, not the local day.
-					value = new TimeSpan?(DateTime.UtcNow.TimeOfDay);
+					// Time elapsed since local midnight, covering events since the start of the
+					// local day.
+					value = new TimeSpan?(DateTime.UtcNow - DateTime.Today.ToUniversalTime());
 				}
 				else if (this.TimestampFilter == CGEventsViewModel.inADayItem)
 				{
