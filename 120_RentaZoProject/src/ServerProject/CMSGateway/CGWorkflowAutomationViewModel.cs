@@ -318,6 +318,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
             this.serverUrl = serverUrl;
             currentUser = null;
             projectManagers = new List<UserInfo>();
+            projectTemplates = new List<ResourceInfo>();
             connections = new List<CGConnectionWithAutoImportSettingsViewModel>();
             CGConnectionWithAutoImportSettingsViewModel newSelectedConnection = null;
             CGAutoImportWorkflowViewModel newSelectedWorkflow = null;
@@ -435,12 +436,12 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
                         ExceptionHandler.Instance.ProcessException(exc, true);
                     }
                 }).ConfigureAwait(true);
-                // Initialize is async void and not awaited. IsBusy is cleared here while
-                // Initialize may still be loading and has set it again.
-                Initialize(serverUrl, true);
             } finally {
                 IsBusy = false;
             }
+            // Initialize is async void and not awaited. IsBusy is cleared before it runs, and
+            // Initialize sets it again while loading.
+            Initialize(serverUrl, true);
         }
 
         AutoImportWorkflowTemplateData getTemplateData(Guid templateGuid) {
