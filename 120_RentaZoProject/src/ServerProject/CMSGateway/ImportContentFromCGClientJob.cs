@@ -52,7 +52,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
 
                 if (selectedJobs.Length > 0)
                 {
-                    ImportContentFromCGClientJob importContentFromCGClientJob = new ImportContentFromCGClientJob(serverUrl, new ImportContentFromCGRequest(projectInfo.Guid, model.Jobs.SelectedJobs));
+                    ImportContentFromCGClientJob importContentFromCGClientJob = new ImportContentFromCGClientJob(serverUrl, new ImportContentFromCGRequest(projectInfo.Guid, selectedJobs));
                     ClientJobExecuter.ExecuteWithProgressForm(importContentFromCGClientJob, parentForm, false, false);
                 }
             }
