@@ -91,7 +91,7 @@ namespace RentaZo.Project.ServerProject.ContentProvider
 
                 MessageBox.Show(ccErrorMsg, ccErrorCapt, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-                Close();
+                Load += (sender, e) => Close();
                 return;
             }
 
