@@ -37,7 +37,7 @@ namespace RentaZo.Project.ServerProject.Finances
 
             // A null result means failure or an empty server list; fall back to whatever the cache
             // holds.
-            return downloaded ?? LTOnlineCacheManager.LoadMiscellaneous(serverUrl).Currencies;
+            return downloaded ?? LTOnlineCacheManager.LoadMiscellaneous(serverUrl)?.Currencies;
         }
 
         private async Task<List<LTCurrency>> downloadCurrenciesAsync(string serverUrl)
