@@ -121,6 +121,10 @@ namespace RentaZo.Project.ServerProject.Finances
 			}
 			private set
 			{
+				if (this.projectDocument.ProjectInfo.LTConnectedProjectInfo == null)
+				{
+					return;
+				}
 				this.projectDocument.ProjectInfo.LTConnectedProjectInfo.IsFrozen = value;
 				this.projectDocument.SaveDocument(this.projectDocument);
 			}
