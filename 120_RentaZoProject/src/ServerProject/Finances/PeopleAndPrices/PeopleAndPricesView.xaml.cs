@@ -37,7 +37,7 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
 
 		public static void SetIsOverlayVisible(DependencyObject element, string value)
 		{
-			element.SetValue(IsOverlayVisibleProperty, value);
+			element.SetValue(IsOverlayVisibleProperty, Convert.ToBoolean(value));
 		}
 
 		public bool IsOverlayVisible
@@ -57,7 +57,7 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
 
 		public static void SetIsHoverVisible(DependencyObject element, string value)
 		{
-			element.SetValue(IsHoverVisibleProperty, value);
+			element.SetValue(IsHoverVisibleProperty, Convert.ToBoolean(value));
 		}
 
 		public bool IsHoverVisible
