@@ -404,17 +404,17 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
 				{
 					// Flat fees use the fee amount; a missing strategy counts as zero and
 					// therefore as 2 decimals.
-					numberOfDecimals = getPriceDecimals(item.Reviewer1.IsFlatFee ? item.Reviewer1.FlatFeeAmount : item.Reviewer1.PricingStrategy == null ? decimal.Zero : item.Reviewer1.PricingStrategy.UnitPrice);
+					numberOfDecimals = Math.Max(numberOfDecimals, getPriceDecimals(item.Reviewer1.IsFlatFee ? item.Reviewer1.FlatFeeAmount : item.Reviewer1.PricingStrategy == null ? decimal.Zero : item.Reviewer1.PricingStrategy.UnitPrice));
 				}
 				
 				if (item.Reviewer2 != null && item.Reviewer2.PriceAvailability != PriceAvailabilities.NoPrice)
 				{
-					numberOfDecimals = getPriceDecimals(item.Reviewer2.IsFlatFee ? item.Reviewer2.FlatFeeAmount : item.Reviewer2.PricingStrategy == null ? decimal.Zero : item.Reviewer2.PricingStrategy.UnitPrice);
+					numberOfDecimals = Math.Max(numberOfDecimals, getPriceDecimals(item.Reviewer2.IsFlatFee ? item.Reviewer2.FlatFeeAmount : item.Reviewer2.PricingStrategy == null ? decimal.Zero : item.Reviewer2.PricingStrategy.UnitPrice));
 				}
 
 				if (item.Translator != null && item.Translator.PriceAvailability != PriceAvailabilities.NoPrice)
 				{
-					numberOfDecimals = getPriceDecimals(item.Translator.IsFlatFee ? item.Translator.FlatFeeAmount : item.Translator.PricingStrategy == null ? decimal.Zero : item.Translator.PricingStrategy.UnitPrice);
+					numberOfDecimals = Math.Max(numberOfDecimals, getPriceDecimals(item.Translator.IsFlatFee ? item.Translator.FlatFeeAmount : item.Translator.PricingStrategy == null ? decimal.Zero : item.Translator.PricingStrategy.UnitPrice));
 				}
 
 				if (numberOfDecimals > 2)
@@ -437,13 +437,13 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
 
 			try
 			{
-				decimal divider = 10.0m;
+				decimal divider = 1.0m;
 
 				if (number > 0.0m)
 				{
-					// numberOfDecimals is one less than the real count, since the first check
-					// already multiplies by 10: 0.125 leaves the loop at divider 10000 with a
-					// count of 2.
+					// numberOfDecimals is the real count of decimal places, since the first check
+					// multiplies by 1: 0.125 leaves the loop at divider 1000 with a
+					// count of 3.
 					while ((number * divider) % 1 != 0.0m)
 					{
 						divider *= 10.0m;
