@@ -145,7 +145,6 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
             get { return this.priceAvailability; }
             set
             {
-                this.priceAvailability = value;
                 this.Set(() => this.PriceAvailability, ref this.priceAvailability, value);
             }
 
@@ -160,7 +159,6 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
             get { return this.userId; }
             set
             {
-                this.userId = value;
                 this.Set(() => this.UserId, ref this.userId, value);
             }
         }
@@ -173,7 +171,6 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
             get { return this.username; }
             set
             {
-                this.username = value;
                 this.Set(() => this.Username, ref this.username, value);
             }
         }
