@@ -48,6 +48,10 @@ namespace RentaZo.Project.ServerProject.Finances
             {
                 return newDouble.Value;
             }
+            catch (FormatException)
+            {
+                return newDouble.Value;
+            }
 
             // Only absolute-sized Grid columns are adjusted
             if (!newDouble.Value.IsAbsolute)
