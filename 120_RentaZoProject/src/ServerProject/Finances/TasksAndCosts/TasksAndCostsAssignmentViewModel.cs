@@ -107,6 +107,6 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
             return UserId.Equals(other.UserId) && ItemViewModel.Equals(other.ItemViewModel);
         }
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked((UserId.GetHashCode() * 397) ^ (ItemViewModel?.GetHashCode() ?? 0));
     }
 }
