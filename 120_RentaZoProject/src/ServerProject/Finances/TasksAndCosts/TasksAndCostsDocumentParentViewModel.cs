@@ -947,7 +947,7 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
         /// Returns a hash code for this view model instance.
         /// </summary>
         /// <returns>A hash code for this viewmodel instance.</returns>
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => this.documentGroupId.GetHashCode();
         #endregion
 
         #region Private methods
