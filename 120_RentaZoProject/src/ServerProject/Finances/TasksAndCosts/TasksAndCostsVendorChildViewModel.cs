@@ -80,6 +80,8 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
                 size = value;
                 RaisePropertyChanged(nameof(Size));
                 RaisePropertyChanged(nameof(DisplaySize));
+                RaisePropertyChanged(nameof(DisplayPrice));
+                RaisePropertyChanged(nameof(DisplayPriceInDefaultCurrency));
             }
         }
 
@@ -95,7 +97,7 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
         }
 
         /// <summary>
-        /// Unlike the other setters, this raises no display change.
+        /// Like the other setters, this also raises its matching Display property.
         /// </summary>
         public decimal? PriceInDefaultCurrency
         {
@@ -104,6 +106,7 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
             {
                 priceInDefaultCurrency = value;
                 RaisePropertyChanged(nameof(PriceInDefaultCurrency));
+                RaisePropertyChanged(nameof(DisplayPriceInDefaultCurrency));
             }
         }
 
@@ -157,6 +160,6 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
             return Language == other.Language && Role.Equals(other.Role) && Parent.Equals(other.Parent);
         }
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked(((language?.GetHashCode() ?? 0) * 397) ^ role.GetHashCode());
     }
 }
