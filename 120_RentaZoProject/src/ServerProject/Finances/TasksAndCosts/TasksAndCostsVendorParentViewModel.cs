@@ -61,10 +61,10 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
         public int? Size => Unit == null ? null : (int?)Children.Sum(i => i.Size);
         public decimal? Price => string.IsNullOrEmpty(Currency) ? null : (decimal?)Children.Sum(i => i.Price);
         /// <summary>
-        /// Default-currency prices are always summed, and Sum skips nulls, so a child with an
-        /// unknown price adds nothing and raises no flag.
+        /// Default-currency prices are summed only when every child has one; a child with an
+        /// unknown price gives null, which hides the total.
         /// </summary>
-        public decimal? PriceInDefaultCurrency => !HasItems ? null : (decimal?)Children.Sum(i => i.PriceInDefaultCurrency);
+        public decimal? PriceInDefaultCurrency => !HasItems || Children.Any(i => i.PriceInDefaultCurrency == null) ? null : (decimal?)Children.Sum(i => i.PriceInDefaultCurrency);
 
         public string DisplaySize => Size == null ? string.Empty : TasksAndCostsHelper.SizeToText(Size, TimeCalculationBase, IsEstimation, TasksAndCostsGroupBy.Vendor, true, Unit);
         public string DisplayPrice => Price == null ? string.Empty : TasksAndCostsHelper.PriceToText(Price, TimeCalculationBase, IsEstimation, TasksAndCostsGroupBy.Vendor, true, Currency);
@@ -105,6 +105,6 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
             return Username == other.Username;
         }
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => username?.GetHashCode() ?? 0;
     }
 }
