@@ -37,7 +37,7 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
 			DependencyProperty.Register("IsEstimation",
 					typeof(bool),
 					typeof(TasksAndCostsView),
-					new PropertyMetadata(null));
+					new PropertyMetadata(false));
 
 		#endregion
 
