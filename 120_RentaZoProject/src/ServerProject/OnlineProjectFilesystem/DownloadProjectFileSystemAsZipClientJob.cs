@@ -121,8 +121,9 @@ namespace RentaZo.Project.ServerProject.OnlineProjectFilesystem
 					// the order of calls.
 					fileWriter.Seek(offset, System.IO.SeekOrigin.Begin);
 					fileWriter.Write(buffer, 0, bytesReceived);
-					this.JobInfo.MaxProgress = (int)fileSize;
-					this.JobInfo.CurrentProgress = (int)offset;
+					Int64 progressScale = fileSize / Int32.MaxValue + 1;
+					this.JobInfo.MaxProgress = (int)(fileSize / progressScale);
+					this.JobInfo.CurrentProgress = (int)(offset / progressScale);
 					return bytesReceived;
 				},
 				() => this.JobInfo.IsCancelled);
