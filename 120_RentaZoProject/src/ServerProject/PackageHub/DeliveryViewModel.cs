@@ -60,7 +60,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
 			{
 				// Delivered only when every assigned document has been delivered at least once so
 				// far; e.g. 3 of 4 gives PartiallyDelivered.
-				if (currentDocuments.AlreadyDeliveredDocuments.SetEquals(currentDocuments.AssignedDocuments))
+				if (currentDocuments.AlreadyDeliveredDocuments.IsSupersetOf(currentDocuments.AssignedDocuments))
 				{
 					this.packageStatus = PackageStatus.Delivered;
 				}
