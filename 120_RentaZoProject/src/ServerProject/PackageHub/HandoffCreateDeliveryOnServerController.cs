@@ -108,6 +108,8 @@ namespace RentaZo.Project.ServerProject.PackageHub
             // A null result means the job ended without setting Result.
             var jobResult = ClientJobExecuter.ExecuteWithProgressForm(controller, owner);
 
+            try
+            {
             if (jobResult == null)
                 return false;
             switch ((JobResult)jobResult)
@@ -144,6 +146,11 @@ namespace RentaZo.Project.ServerProject.PackageHub
                     }
                 default:
                     return false;
+            }
+            }
+            finally
+            {
+                IOHelper.DeleteFileRetry(controller.deliveryFilePath);
             }
         }
 
@@ -295,10 +302,15 @@ namespace RentaZo.Project.ServerProject.PackageHub
                 }
 
                 Result = JobResult.SaveLocally;
-                // Downloads here on the UI thread, inside the invoke, so the job thread waits
-                // until the file is complete.
-                downloadFile(jobId);
             });
+            // Downloads on the job thread after the dialog closes, so the progress form stays
+            // responsive.
+            if (Equals(Result, JobResult.SaveLocally))
+            {
+                downloadFile(jobId);
+                if (JobInfo.IsCancelled)
+                    Result = JobResult.Cancel;
+            }
         }
 
         /// <summary>
@@ -318,7 +330,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
 
             downloadFile(jobId);
 
-            Result = JobResult.SaveLocally;
+            Result = JobInfo.IsCancelled ? JobResult.Cancel : JobResult.SaveLocally;
         }
 
         private void downloadFile(Guid jobId)
