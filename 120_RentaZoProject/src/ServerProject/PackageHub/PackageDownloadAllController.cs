@@ -50,8 +50,8 @@ namespace RentaZo.Project.ServerProject.PackageHub
             this.targetFolderPath = downloadFolderPath;
 
             JobInfo.Description = RentaZoResourceManager.Instance.GetString("PackageDownloadController.Description");
-            // Only the preparation step and each package increment the global counter, so with
-            // more than one package the count exceeds this maximum.
+            // Only the preparation step and each package increment the global counter; the
+            // maximum is raised once the number of packages is known.
             JobInfo.MaxGlobalProgress = 2;
         }
 
@@ -78,6 +78,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
                         beginGuid,
                         false, false, false);
 
+            JobInfo.MaxGlobalProgress = 1 + result.PackageGuids.Count();
             JobInfo.CurrentGlobalProgress++;
             JobInfo.LogInfo(CommonProgressTexts.Done);
 
@@ -131,8 +132,11 @@ namespace RentaZo.Project.ServerProject.PackageHub
                     );
                 }
 
-                // Reported even when cancellation cut the transfer short, since cancelling ends
-                // Download without an exception here.
+                // Cancelling ends Download without an exception, so stop here before reporting
+                // a package that may be incomplete.
+                if (JobInfo.IsCancelled)
+                    return;
+
                 serverProjectManager.HandoffPackageDownloaded(projectGuid,packageId);
 
                 JobInfo.CurrentGlobalProgress++;
