@@ -141,6 +141,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
             {
                 Result = new PackageDownloadResult()
                 {
+                    Cancelled = true,
                     PackageExists = true,
                     Success = false
                 };
@@ -181,8 +182,20 @@ namespace RentaZo.Project.ServerProject.PackageHub
                     );
             }
 
-            // Runs after the stream is closed, but also after a cancelled transfer, which still
-            // ends with Success set to true.
+            // A cancelled transfer leaves an incomplete file, which is removed.
+            if (JobInfo.IsCancelled)
+            {
+                File.Delete(path);
+                Result = new PackageDownloadResult()
+                {
+                    Cancelled = true,
+                    PackageExists = true,
+                    Success = false
+                };
+                return;
+            }
+
+            // Runs after the stream is closed, only for a completed transfer.
             serverProjectManager.HandoffPackageDownloaded(projectGuid,packageId);
 
             JobInfo.CurrentGlobalProgress++;
