@@ -99,7 +99,7 @@ namespace RentaZo.Project.ServerProject.PublishProject
                 // first TM gets cbPPR0 and the second cbPPR1, and term bases, corpora and Muses
                 // continue the numbering from there.
                 checkboxToResourceMap.Add(checkboxToResourceMap.Count, tm.Guid);
-                bool wasChecked = resources.LocalResourcesToPublish.ContainsKey(tm.Guid);
+                bool wasChecked = resources.LocalResourcesToPublish.ContainsKey(tm.Guid) && resources.LocalResourcesToPublish[tm.Guid];
                 emitted += String.Format("<tr><td><input type=\"checkbox\" id=\"cbPPR{1}\" {3}/>{0} ({2})</td></tr>\r\n",
                     WebUtility.HtmlEncode(tm.Name),
                     checkboxToResourceMap.Count - 1,
@@ -109,7 +109,7 @@ namespace RentaZo.Project.ServerProject.PublishProject
             foreach (TBGlobalInfo tb in resources.LocalTBs)
             {
                 checkboxToResourceMap.Add(checkboxToResourceMap.Count, tb.Guid);
-                bool wasChecked = resources.LocalResourcesToPublish.ContainsKey(tb.Guid);
+                bool wasChecked = resources.LocalResourcesToPublish.ContainsKey(tb.Guid) && resources.LocalResourcesToPublish[tb.Guid];
 
                 emitted += String.Format("<tr><td><input type=\"checkbox\" id=\"cbPPR{1}\" {3}/>{0} ({2})</td></tr>\r\n",
                     WebUtility.HtmlEncode(tb.Name),
@@ -120,7 +120,7 @@ namespace RentaZo.Project.ServerProject.PublishProject
             foreach (CorpusInfo rd in resources.LocalRDs)
             {
                 checkboxToResourceMap.Add(checkboxToResourceMap.Count, rd.Guid);
-                bool wasChecked = resources.LocalResourcesToPublish.ContainsKey(rd.Guid);
+                bool wasChecked = resources.LocalResourcesToPublish.ContainsKey(rd.Guid) && resources.LocalResourcesToPublish[rd.Guid];
 
                 emitted += String.Format("<tr><td><input type=\"checkbox\" id=\"cbPPR{1}\" {3}/>{0} ({2})</td></tr>\r\n",
                     WebUtility.HtmlEncode(rd.Name),
@@ -131,7 +131,7 @@ namespace RentaZo.Project.ServerProject.PublishProject
             foreach (MuseInfo hr in resources.LocalMuses)
             {
                 checkboxToResourceMap.Add(checkboxToResourceMap.Count, hr.Guid);
-                bool wasChecked = resources.LocalResourcesToPublish.ContainsKey(hr.Guid);
+                bool wasChecked = resources.LocalResourcesToPublish.ContainsKey(hr.Guid) && resources.LocalResourcesToPublish[hr.Guid];
 
                 emitted += String.Format("<tr><td><input type=\"checkbox\" id=\"cbPPR{1}\" {3}/>{0} ({2})</td></tr>\r\n",
                     WebUtility.HtmlEncode(hr.Name),
@@ -157,7 +157,7 @@ namespace RentaZo.Project.ServerProject.PublishProject
                 if (!emittedResources.Contains(light.ResourceRef.Guid))
                 {
                     checkboxToResourceMap.Add(checkboxToResourceMap.Count, light.ResourceRef.Guid);
-                    bool wasChecked = resources.LocalResourcesToPublish.ContainsKey(light.ResourceRef.Guid);
+                    bool wasChecked = resources.LocalResourcesToPublish.ContainsKey(light.ResourceRef.Guid) && resources.LocalResourcesToPublish[light.ResourceRef.Guid];
                     emitted += String.Format("<tr><td><input type=\"checkbox\" id=\"cbPPR{1}\" {3}/>{0} ({2})</td></tr>\r\n",
                      WebUtility.HtmlEncode(light.ResourceRef.Name),
                      checkboxToResourceMap.Count - 1,
