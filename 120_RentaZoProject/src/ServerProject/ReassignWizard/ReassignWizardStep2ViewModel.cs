@@ -110,6 +110,7 @@ namespace RentaZo.Project.ServerProject.ReassignWizard
                         }
 
                         Roles = RoleAndProjectsViewModel.SortProjectsByRole(ps, OnChanged);
+                        if (!String.IsNullOrEmpty(this.SearchText)) filterProjects();
                         // An empty name tells bindings that every property has changed, including
                         // Roles and SelectedProjects.
                         RaisePropertyChanged(String.Empty);
