@@ -36,9 +36,8 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 
 		public static void ExportPackage(ServerProjectDocument projectDocument, Guid[] documentsToExport, ExportUnfinishedDocumentOptions unfinishedExportOptions, Form ParentForm)
 		{
-			// The job is created with null unfinished-document options, so the
-			// unfinishedExportOptions argument is never used by the export.
-			ServerSDLPackageExportController job = new ServerSDLPackageExportController(projectDocument, documentsToExport, null);
+			// The job is created with the caller's unfinished-document options.
+			ServerSDLPackageExportController job = new ServerSDLPackageExportController(projectDocument, documentsToExport, unfinishedExportOptions);
 			Dictionary<string, Guid[]> exportPaths;
 			if (!GetExportPaths(projectDocument, documentsToExport, out exportPaths))
 			{
