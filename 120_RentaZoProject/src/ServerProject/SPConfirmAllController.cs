@@ -279,7 +279,7 @@ namespace RentaZo.Project.ServerProject
                 ButtonOkText = RentaZoResourceManager.Instance.GetString("ServerProjectDocument.CheckPackageAssignmentInProgress.Continue"),
                 Caption = "rentaZo",
                 Message = RentaZoResourceManager.Instance.GetString("ServerProjectDocument.CheckPackageAssignmentInProgress.ConfirmAllPreTranslateAll"),
-                Details = RentaZoResourceManager.Instance.GetString(sb.ToString())
+                Details = sb.ToString()
             };
 
             var dialog = new DetailedMessageDialog(dialogViewModel);
