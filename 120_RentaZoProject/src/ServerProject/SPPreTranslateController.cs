@@ -288,7 +288,7 @@ namespace RentaZo.Project.ServerProject
                                     {
                                         foreach (DocDivisionInfo2 divInfo in sptdi.Divisions)
                                         {
-                                            if (docsOrDivisionsToOperateOn.Contains(divInfo.StaticInfo.DivisionGuid))
+                                            if (selectedDocOrDivisionGuids.Contains(divInfo.StaticInfo.DivisionGuid))
                                             {
                                                 if (packageAssignments.Any(pa => pa.DocumentId == sptdi.DocumentGuid))
                                                 {
@@ -305,7 +305,7 @@ namespace RentaZo.Project.ServerProject
                                 // Even when no selected document is in progress, the list is still
                                 // rebuilt from affectedDocs. Selected GUIDs that are not in
                                 // affectedDocs drop out here.
-                                if (askForConfirmationForDocsInProgress(serverProjectDoc.ServerProjectDetailedInfo.Documents, docsWithPackagesAlreadyOpen, ownerForm))
+                                if (docsWithPackagesAlreadyOpen.Any() && askForConfirmationForDocsInProgress(serverProjectDoc.ServerProjectDetailedInfo.Documents, docsWithPackagesAlreadyOpen, ownerForm))
                                 {
                                     docsOrDivisionsToOperateOn.AddRange(docsWithPackagesAlreadyOpen);
                                 }
@@ -623,7 +623,7 @@ namespace RentaZo.Project.ServerProject
                 ButtonOkText = RentaZoResourceManager.Instance.GetString("ServerProjectDocument.CheckPackageAssignmentInProgress.Continue"),
                 Caption = "rentaZo",
                 Message = RentaZoResourceManager.Instance.GetString("ServerProjectDocument.CheckPackageAssignmentInProgress.ConfirmAllPreTranslateAll"),
-                Details = RentaZoResourceManager.Instance.GetString(message.ToString()),
+                Details = message.ToString(),
             };
 
             DetailedMessageDialog warningMessageDialog = new DetailedMessageDialog(vm);
