@@ -123,6 +123,10 @@ namespace RentaZo.Project.ServerProject
 			});
 			ClientJobManager.Instance.RegisterServerJob(serverUrl, jobGuid, false);
 			ClientJobManager.Instance.WaitForJobToFinish(jobGuid, false, false, () => JobInfo.IsCancelled);
+			if(JobInfo.IsCancelled)
+			{
+				return;
+			}
 			using(TempFileStream str = TempFileStream.Create(Bridarix.Utils.TempPathHelper.GetTempFileNameC()))
 			{
 				JobInfo.LogInfoLocalized(ExceptionMessageSources.GeneralExceptionMessage, "ServerProject.ExportDocAsHTML.JobLogInfoDownloading");
@@ -301,7 +305,7 @@ namespace RentaZo.Project.ServerProject
 				sbRows.Append("<span class=\"greycolumn\">");
 				foreach (var comment in row.Decoration.Comments.Where(c => !c.IsDeleted))
 				{						
-					sbRows.Append(comment.Text);
+					sbRows.Append(System.Net.WebUtility.HtmlEncode(comment.Text));
 					sbRows.Append("<br/>");											
 				}
 				sbRows.Append("</span>");
