@@ -147,9 +147,9 @@ namespace RentaZo.Project.ServerProject.Transit
 
             JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Transit.PXFImport.DocumentImport"));
 
-            // Progress counts one step per document plus a final step after the loop, so it can
-            // end at Count + 1, one past this maximum.
-            JobInfo.MaxGlobalProgress = documentList.Count;
+            // Progress counts one step per document plus a final step after the loop, so it
+            // ends at Count + 1, which is this maximum.
+            JobInfo.MaxGlobalProgress = documentList.Count + 1;
             if (documentList.Count == 0)
                 JobInfo.LogWarningLocalized(ExceptionMessageSources.CombinedMessage, "Transit.PXFImport.NoImportDocuments");
 
