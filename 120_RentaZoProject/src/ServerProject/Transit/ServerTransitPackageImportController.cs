@@ -235,6 +235,10 @@ namespace RentaZo.Project.ServerProject.Transit
                 {
                     // We want the job to be completeted before cleaning, but we don't want to change the job state (for the ui message in this is later.)
                     importReferenceFilesJob.CleanUp();
+                    // A failed reference import fails this job as well, so no project is reported as published.
+                    if (importReferenceFilesJob.JobInfo.HadException)
+                        throw importReferenceFilesJob.JobInfo.Exception;
+                    return;
                 }
                 JobInfo.LogInfoLocalized(ExceptionMessageSources.CombinedMessage, "ManagerServerProjectJob.Steps.ServerApply");
 
