@@ -88,7 +88,10 @@ namespace RentaZo.Project.ServerProject.Transit
 				// before it, so exactly one TM in the list is primary.
 				bool isPrimaryMaster2 = !list.Any();
 				TMGlobalInfo mtTM = importTMs(entries2, "MT - " + projectInfo.Name, list, isPrimaryMaster2);
-				createTMSettingsAnddAddToProject(mtTM);
+				if (mtTM != null)
+				{
+					createTMSettingsAnddAddToProject(mtTM);
+				}
 			}
 			// TMChanges is left untouched when nothing was imported, keeping whatever the request
 			// already held.
@@ -197,6 +200,7 @@ namespace RentaZo.Project.ServerProject.Transit
 									}
 									TBGlobalInfo tBGlobalInfo = createTB(Path.GetFileNameWithoutExtension(current), list2);
 									guid = tBGlobalInfo.Guid;
+									guid2 = tBGlobalInfo.Guid;
 									// Upload identifier for the temporary zip; the server import
 									// job refers to the file by this value.
 									Guid guid3 = Guid.NewGuid();
@@ -390,6 +394,7 @@ namespace RentaZo.Project.ServerProject.Transit
 				}
 				break;
 			}
+			createdTMs.Add(tmGlobalInfo.Guid);
 			return tmGlobalInfo;
 		}
 
