@@ -176,6 +176,10 @@ namespace RentaZo.Project.ServerProject.WorldserverPackage
                     localTempZip.SetLevel(9);
                     Prepare();
                     ImportIntoTB();
+                    if (tbEntries.Count > 0)
+                    {
+                        serializeEntries();
+                    }
                     localTempZip.Flush();
                     localTempZip.Finish();
                     localTempZip.Close();
