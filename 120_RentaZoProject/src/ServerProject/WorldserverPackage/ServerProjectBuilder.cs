@@ -234,11 +234,12 @@ namespace RentaZo.Project.ServerProject.WorldserverPackage
         }
 
         /// <summary>
-        /// The TM is not removed from createdTMs, so Cleanup and Finish will still use its guid.
+        /// The TM is removed from createdTMs, so Cleanup and Finish do not use its guid.
         /// </summary>
         public void UnregisterTM(TMGlobalInfo tmGlobalInfo)
         {
             TMFunctions.DeleteTM(ServerAddress, tmGlobalInfo);
+            createdTMs.Remove(tmGlobalInfo.Guid);
         }
 
         /// <summary>
