@@ -157,8 +157,8 @@ namespace RentaZo.Project.ServerProject.WorldserverPackage
 
         protected override void setTMReadonly(TMGlobalInfo tmGlobalInfo)
         {
-            // This sets ReadOnly to false, not true, before pushing the properties to the server.
-            tmGlobalInfo.ReadOnly = false;
+            // This sets ReadOnly to true before pushing the properties to the server.
+            tmGlobalInfo.ReadOnly = true;
             TMFunctions.UpdateRemoteProperties(ServerAddress, tmGlobalInfo.Guid, tmGlobalInfo);
         }
     }
