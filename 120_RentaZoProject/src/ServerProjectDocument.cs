@@ -433,9 +433,8 @@ namespace RentaZo.Project
 			{
 				foreach (ResourceRef item2 in list2)
 				{
-					// The whole list is passed on every pass through the loop, so the list is
-					// added once for each item it contains.
-					IgnoreListsResources.AddToProject(list2, newLangCode);
+					// Each ignore list is added to the project once for the new language.
+					IgnoreListsResources.AddToProject(item2, newLangCode);
 				}
 			}
 			DocumentControl.ReInitResourcePage("IgnoreLists");
