@@ -223,7 +223,7 @@ namespace RentaZo.Project
 			});
 			this.tsmiInCountryReviewEditConfigForRoles.Name = "tsmiInCountryReviewEditConfigForRoles";
 			this.tsmiInCountryReviewEditConfigForRoles.Size = new Size(181, 22);
-			this.tsmiInCountryReviewEditConfigForRoles.Text = "Edit configuration";
+			this.tsmiInCountryReviewEditConfigForRoles.Text = "Edit configuration for roles";
 			this.tsmiInCountryReviewEditConfigForRolesRev1.Name = "tsmiInCountryReviewEditConfigForRolesRev1";
 			this.tsmiInCountryReviewEditConfigForRolesRev1.Size = new Size(181, 22);
 			this.tsmiInCountryReviewEditConfigForRolesRev1.Text = "Reviewer 1";
