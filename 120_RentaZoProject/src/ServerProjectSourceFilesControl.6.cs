@@ -321,7 +321,7 @@ namespace RentaZo.Project
                 ButtonOkText = RentaZoResourceManager.Instance.GetString("ServerProjectDocument.CheckPackageAssignmentInProgress.Continue"),
                 Caption = "rentaZo",
                 Message = RentaZoResourceManager.Instance.GetString("ServerProjectDocument.CheckPackageAssignmentInProgress.ChangeWorkflowStatus"),
-                Details = RentaZoResourceManager.Instance.GetString(messageBuilder.ToString()),
+                Details = messageBuilder.ToString(),
             };
             var dialog = new DetailedMessageDialog(vm);
             dialog.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
