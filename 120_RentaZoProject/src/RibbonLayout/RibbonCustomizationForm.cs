@@ -504,6 +504,7 @@ namespace RentaZo.Project.RibbonLayout
 
         private void buildLeftTreeOnlineProjectRibbonTabs()
         {
+            this.leftTreeOnlyShowsCommands = false;
             this.buildLeftTreePageFromFullRibbonLayoutStore("rpOnlineProject");
             this.buildLeftTreePageFromFullRibbonLayoutStore("rpOnlinePreparation");
             this.buildLeftTreePageFromFullRibbonLayoutStore("rpOnlineView");
