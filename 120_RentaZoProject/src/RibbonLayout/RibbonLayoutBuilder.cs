@@ -79,7 +79,7 @@ namespace RentaZo.Project.RibbonLayout {
 			this.parentForm = parentForm;
 			isCustomizating = false;
 			// Items already on the ribbon are indexed by name so that links and clones can find
-			// them. A duplicate name among them makes Dictionary.Add throw.
+			// them. A name that is already indexed keeps its existing entry.
 			collectExistingElements();
 		}
 
@@ -217,6 +217,9 @@ namespace RentaZo.Project.RibbonLayout {
 			var checkItem = new BarCheckItem();
 			// The "r_" prefix matches the default naming, so AddLinkToCommand can find this item.
 			checkItem.Name = string.Format("r_{0}", commandId);
+			if (!large) {
+				checkItem.RibbonStyle = RibbonItemStyles.SmallWithText | RibbonItemStyles.SmallWithoutText;
+			}
 			storeAndInitAppearance(checkItem, new CreateButtonParams(commandId, checkItem.Name));
 			checkItem.AccessibleDescription = checkItem.Name;
 			parentGroup.ItemLinks.Add(checkItem);
@@ -598,7 +601,7 @@ namespace RentaZo.Project.RibbonLayout {
 		private void collectExistingElements() {
 			foreach (BarItem item in this.ribbon.Items) {
 				// Unnamed items are skipped because they cannot be looked up by name.
-				if (!string.IsNullOrEmpty(item.Name)) {
+				if (!string.IsNullOrEmpty(item.Name) && !elements.ContainsKey(item.Name)) {
 					elements.Add(item.Name, item);
 				}
 			}
