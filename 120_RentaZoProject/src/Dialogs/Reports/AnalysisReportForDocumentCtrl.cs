@@ -63,9 +63,9 @@ namespace RentaZo.Project.Dialogs.Reports
 
 			// This key is always set to an empty string here.
 			this.snippetVars["analysis-reportinfo-fullhtml"] = "";
-			// A null Note becomes an empty string so that escaping always gets a value. The
-			// comment is HTML-escaped because it is user text inserted into markup.
-			this.snippetVars["analysis-reportInfo-comment"] = HTMLEncodingHelper.EscapeHtml((reportInfo.Note ?? ""));
+			// A null Note becomes an empty string. The comment is passed as plain text, which the
+			// renderer escapes when it inserts it into markup.
+			this.snippetVars["analysis-reportInfo-comment"] = reportInfo.Note ?? "";
 
 			// The setting holds the negation. DisableCrossFileRepetition == true is shown as "No".
 			this.snippetVars["analysis-reportSettings-crossFileRepetition"] = HTMLEncodingHelper.EscapeHtml(

@@ -41,9 +41,9 @@ namespace RentaZo.Project.Dialogs.Reports
         /// </summary>
         protected override string EmitHtml()
         {
-            // The note is HTML-escaped and a null note becomes empty, so the comment cell never
-            // receives raw markup.
-            snippetVars["editdistance-reportInfo-comment"] = HTMLEncodingHelper.EscapeHtml(this.reportInfo.Note ?? string.Empty);
+            // A null note becomes empty; the renderer escapes the plain-text note when it inserts
+            // it, so the comment cell never receives raw markup.
+            snippetVars["editdistance-reportInfo-comment"] = this.reportInfo.Note ?? string.Empty;
 
             // A VersionsToUse value outside the listed cases leaves versionString empty rather
             // than failing.

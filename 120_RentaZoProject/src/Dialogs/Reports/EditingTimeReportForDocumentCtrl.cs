@@ -42,7 +42,7 @@ namespace RentaZo.Project.Dialogs.Reports
             snippetVars["edittime-reportSettings-tagWord"] = this.settings.TagWeightWord.ToString("0.00");
             snippetVars["edittime-reportSettings-tagChar"] = this.settings.TagWeightChar.ToString("0.00");
 
-            snippetVars["edittime-reportInfo-comment"] = HTMLEncodingHelper.EscapeHtml(this.reportInfo.Note ?? string.Empty);
+            snippetVars["edittime-reportInfo-comment"] = this.reportInfo.Note ?? string.Empty;
 
             html.Append(base.GetSnippet("pov_reports_edittime"));
 

@@ -66,9 +66,9 @@ namespace RentaZo.Project.Dialogs.Reports
       // The settings and note variables are reset for every item because each block repeats the
       // settings and note section of its snippet.
       snippetVars["posttran-reportSettings-wordCount"] = WordCountModes.GetWordCountModeString(reportSettings.WordCountMode);
-      // A null note is shown as an empty string, and the note is HTML-escaped because it is
-      // inserted into the page markup.
-      snippetVars["posttran-reportInfo-comment"] = HTMLEncodingHelper.EscapeHtml(reportInfo.Note ?? "");
+      // A null note is shown as an empty string; the renderer escapes the plain-text note when it
+      // inserts it into the page markup.
+      snippetVars["posttran-reportInfo-comment"] = reportInfo.Note ?? "";
       snippetVars["posttran-reportSettings-repetitionPreferenceOver100"] = HTMLEncodingHelper.EscapeHtml(RentaZoResourceManager.Instance.GetTrickyString(reportSettings.RepetitionPreferenceOver100 ? "Project.POV.ReportsCtrl.Yes" : "Project.POV.ReportsCtrl.No"));
       // Tag weights are shown with two decimals, for example 0.5 becomes "0.50".
       snippetVars["posttran-reportSettings-tagWord"] = reportSettings.TagWeightWord.ToString("0.00");

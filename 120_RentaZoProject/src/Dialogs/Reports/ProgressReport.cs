@@ -82,9 +82,9 @@ namespace RentaZo.Project.Dialogs.Reports
       this.snippetVars["progress-reportSettings-tagWord"] = this.reportSettings.TagWeightWord.ToString("0.00");
       this.snippetVars["progress-reportSettings-tagChar"] = this.reportSettings.TagWeightChar.ToString("0.00");
 
-      // The note is user text, so it is escaped before it goes into the page; a null note becomes
-      // an empty string rather than failing.
-      this.snippetVars["progress-reportInfo-comment"] = WebHelper.EscapeHtml(this.reportInfo.Note ?? string.Empty);
+      // The note is user text, which the renderer escapes when it goes into the page; a null note
+      // becomes an empty string rather than failing.
+      this.snippetVars["progress-reportInfo-comment"] = this.reportInfo.Note ?? string.Empty;
 
       if (this.reportSettings.IncludeSpacesInCharCount)
         this.snippetVars["progress-reportSettings-includeSpacesInCharCount"] = WebHelper.EscapeHtml(RentaZoResourceManager.Instance.GetTrickyString("Project.POV.ReportsCtrl.Included"));
