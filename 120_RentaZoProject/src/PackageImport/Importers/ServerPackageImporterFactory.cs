@@ -21,10 +21,10 @@ internal class ServerPackageImporterFactory : PackageImporterFactory<ServerProje
     }
 
     /// <summary>
-    /// Maps a package file extension to the importer that handles it; a new dictionary is built on
-    /// each access.
+    /// Maps a package file extension, compared ignoring case, to the importer that handles it; a new
+    /// dictionary is built on each access.
     /// </summary>
-    protected override Dictionary<string, CreatePackageImporter> CreatorFunctions => new()
+    protected override Dictionary<string, CreatePackageImporter> CreatorFunctions => new(StringComparer.OrdinalIgnoreCase)
     {
         { ".sdlppx", (packagePath) => new ServerSDLPackageImporter(this.importController, this.projectRegistry, packagePath, this.serverUrl) },
         { ".mqout", (packagePath) => new ServerHandoffPackageImporter(this.importController, this.projectRegistry, RemotingObjectFactory.GetServerProjectManager(this.serverUrl, RemotingGuiBehavior.RemotingGUIBehaviors_BlockingMessageBox), packagePath, this.serverUrl) }
