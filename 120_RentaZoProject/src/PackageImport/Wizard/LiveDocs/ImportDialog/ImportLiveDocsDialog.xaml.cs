@@ -59,6 +59,12 @@ namespace RentaZo.Project.PackageImport.Wizard.LiveDocs.ImportDialog
 			this.OkCommand = new RelayCommand<IImportLiveDocsDialog>(
 				this.CloseDialogWithResult,
 				_ => this.ImportLiveDocsControlViewModel.SelectedLD != null);
+			// The command does not requery on its own, so OK is rechecked when the selection changes.
+			this.ImportLiveDocsControlViewModel.PropertyChanged += (s, e) =>
+			{
+				if (e.PropertyName == nameof(ImportLiveDocsControlViewModel.SelectedLD))
+					this.OkCommand.RaiseCanExecuteChanged();
+			};
 		}
 
 		/// <summary>

@@ -118,8 +118,9 @@ namespace RentaZo.Project.PackageImport.Wizard.TermBases.BulkImportDialog
         private void ControlViewModel_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             // Changing the search keyword can change which term base is selected, so the OK state
-            // is re-evaluated.
-            if (e.PropertyName == nameof(ImportTermbaseControlViewModel.SearchKeyword))
+            // is re-evaluated on search changes and on changes to SelectedTB itself.
+            if (e.PropertyName == nameof(ImportTermbaseControlViewModel.SearchKeyword)
+                || e.PropertyName == nameof(ImportTermbaseControlViewModel.SelectedTB))
             {
                 OkCommand.RaiseCanExecuteChanged();
             }

@@ -19,6 +19,12 @@ namespace RentaZo.Project.PackageImport.Wizard.TranslationMemories.ImportDialog
 			// OK stays disabled until a memory is selected, so the dialog result is never null on
 			// OK.
 			OkCommand = new RelayCommand<IImportTranslationMemoryDialog>(CloseDialogWithResult, _ => ImportTranslationMemoryControlViewModel.SelectedTM != null);
+			// The command does not requery on its own, so OK is rechecked when the selection changes.
+			ImportTranslationMemoryControlViewModel.PropertyChanged += (s, e) =>
+			{
+				if (e.PropertyName == nameof(ImportTranslationMemoryControlViewModel.SelectedTM))
+					OkCommand.RaiseCanExecuteChanged();
+			};
 		}
 
 		private void CloseDialogWithResult(IImportTranslationMemoryDialog dialog)
