@@ -101,9 +101,9 @@ namespace RentaZo.Project
 				}
 			}
 
-			// Analysis only: memories and corpora are checked per target language, so a project
-			// with three targets can show the memory prompt up to three times. A No on any prompt
-			// ends the run with false before analysis starts.
+			// Analysis only: memories are checked per target language, so a project with three
+			// targets can show the memory prompt up to three times; corpora are checked once. A No
+			// on any prompt ends the run with false before analysis starts.
 			if (this.StatisticsOptions.Analysis)
 			{
 				foreach (string targetLanguageCode in projectDocument.TargetLangCodes)
@@ -155,23 +155,23 @@ namespace RentaZo.Project
 							return false;
 						}
 					}
+				}
 
-					// The corpus count does not depend on the language and is overwritten on each
-					// pass, so the last value is the one kept.
-					corpusCount = CorpusManager.ProjectCorpusManager.Instance.ProjectCorpusList.CorpusList.Count;
+				// The corpus count and the corpus rights do not depend on the language, so they are
+				// checked once.
+				corpusCount = CorpusManager.ProjectCorpusManager.Instance.ProjectCorpusList.CorpusList.Count;
 
-					List<CorpusInfo> unauthorizedCorpora = CorpusManager.ProjectCorpusManager.Instance.CheckPermissionsProject(CorpusPCR.Permissions.Lookup);
-					if (unauthorizedCorpora != null && unauthorizedCorpora.Count > 0)
-					{
-						string messageTemplate = RentaZoResourceManager.Instance.GetString("Project.StatisticsController.RDRightsProblem");
+				List<CorpusInfo> unauthorizedCorpora = CorpusManager.ProjectCorpusManager.Instance.CheckPermissionsProject(CorpusPCR.Permissions.Lookup);
+				if (unauthorizedCorpora != null && unauthorizedCorpora.Count > 0)
+				{
+					string messageTemplate = RentaZoResourceManager.Instance.GetString("Project.StatisticsController.RDRightsProblem");
 
-						DialogResult result = MessageBox.Show(GuiContext.OwnerForm, String.Format(messageTemplate,
-							String.Join(", ", unauthorizedCorpora.Select((CorpusInfo ci) => { return ci.Name; }).ToArray())),
-				AppDefines.AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
-						// Corpora are never removed here; the user can only choose to go on or
-						// stop the run.
-						if (result != DialogResult.Yes) return false;
-					}
+					DialogResult result = MessageBox.Show(GuiContext.OwnerForm, String.Format(messageTemplate,
+						String.Join(", ", unauthorizedCorpora.Select((CorpusInfo ci) => { return ci.Name; }).ToArray())),
+			AppDefines.AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+					// Corpora are never removed here; the user can only choose to go on or
+					// stop the run.
+					if (result != DialogResult.Yes) return false;
 				}
 			}
 
