@@ -55,6 +55,7 @@ namespace RentaZo.Controls.WPF.CategorySelector
         {
             // The ListView would otherwise consume the wheel, so the outer ScrollViewer is
             // scrolled by hand.
+            lvCategories.RemoveHandler(ListView.MouseWheelEvent, new RoutedEventHandler(OnCategoriesMouseWheel));
             lvCategories.AddHandler(ListView.MouseWheelEvent, new RoutedEventHandler(OnCategoriesMouseWheel), true);
             lvCategories.AddHandler
                 (

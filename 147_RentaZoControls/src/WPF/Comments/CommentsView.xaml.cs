@@ -37,6 +37,7 @@ namespace RentaZo.Controls.WPF.Comments
         {
             // handledEventsToo keeps these firing after the list has already marked the event
             // handled.
+            lvComments.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(OnMouseWheel));
             lvComments.AddHandler(MouseWheelEvent, new RoutedEventHandler(OnMouseWheel), handledEventsToo: true);
             lvComments.AddHandler(MouseEnterEvent, new RoutedEventHandler((s, a) => { if (MouseEnter != null) MouseEnter(s, System.EventArgs.Empty); }), handledEventsToo: true);
             lvComments.AddHandler(MouseLeaveEvent, new RoutedEventHandler((s, a) => { if (MouseLeave != null) MouseLeave(s, System.EventArgs.Empty); }), handledEventsToo: true);

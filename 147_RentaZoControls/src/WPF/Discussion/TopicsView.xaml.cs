@@ -60,6 +60,7 @@ namespace RentaZo.Controls.WPF.Discussion
         {
             // overriding the native behaviour of the list view wheel scroll
             // the itemslist wants to scroll but it should measure with the scrollviewer (to avoid the scroll viewers' default bounce effect)
+            lvTopics.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(OnMouseWheel));
             lvTopics.AddHandler(MouseWheelEvent, new RoutedEventHandler(OnMouseWheel), true);
         }
 

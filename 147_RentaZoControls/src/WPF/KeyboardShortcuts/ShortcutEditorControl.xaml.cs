@@ -98,6 +98,7 @@ namespace RentaZo.Controls.WPF.KeyboardShortcuts
         /// </summary>
         private void svShortcutResources_Loaded(object sender, RoutedEventArgs e)
         {
+            icShortcutResources.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(OnMouseWheel));
             icShortcutResources.AddHandler(MouseWheelEvent, new RoutedEventHandler(OnMouseWheel), true);
 
             icShortcutResources.AddHandler(MouseEnterEvent, new RoutedEventHandler((s, a) =>

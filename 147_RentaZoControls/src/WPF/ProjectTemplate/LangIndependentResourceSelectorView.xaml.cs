@@ -34,6 +34,7 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
             // The ListView sits inside an outer ScrollViewer; handling the wheel here with
             // handledEventsToo set scrolls the outer viewer even after the list has marked the
             // event handled.
+            this.lvResources.RemoveHandler(Control.MouseWheelEvent, new System.Windows.RoutedEventHandler(this.OnResourcesMouseWheel));
             this.lvResources.AddHandler(Control.MouseWheelEvent, new System.Windows.RoutedEventHandler(this.OnResourcesMouseWheel), true);
 
             // Re-raises mouse enter and leave as this control's own events, also for events
@@ -53,6 +54,7 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
 
         private void svProjectResources_Loaded(object sender, RoutedEventArgs e)
         {
+            this.lvProjectResources.RemoveHandler(Control.MouseWheelEvent, new System.Windows.RoutedEventHandler(this.OnProjectResourcesMouseWheel));
             this.lvProjectResources.AddHandler(Control.MouseWheelEvent, new System.Windows.RoutedEventHandler(this.OnProjectResourcesMouseWheel), true);
 
             this.lvProjectResources.AddHandler(ListView.MouseEnterEvent, new System.Windows.RoutedEventHandler((s, a) =>

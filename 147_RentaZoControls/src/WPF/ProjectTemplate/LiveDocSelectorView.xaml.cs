@@ -49,6 +49,7 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
         {
             // Registered with handledEventsToo, so the wheel still scrolls the outer ScrollViewer
             // after the ListView has marked the event handled.
+            lvLiveDocs.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(this.OnLiveDocsMouseWheel));
             lvLiveDocs.AddHandler(MouseWheelEvent, new RoutedEventHandler(this.OnLiveDocsMouseWheel), true);
             // These re-raise the routed enter and leave events through the plain EventHandler
             // events, which hide the UIElement events of the same name.
