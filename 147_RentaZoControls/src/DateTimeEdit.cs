@@ -84,7 +84,7 @@ namespace RentaZo.Controls
 			set
 			{
 				// Ensure that the cell used for the template is a DateTimeCell.
-				if (value != null && !value.GetType().IsAssignableFrom(typeof(DateTimeCell)))
+				if (value != null && !typeof(DateTimeCell).IsAssignableFrom(value.GetType()))
 				{
 					throw new InvalidCastException("Must be a DateTimeCell");
 				}

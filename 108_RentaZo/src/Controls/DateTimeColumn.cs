@@ -18,9 +18,8 @@ namespace RentaZo.Controls
 			}
 			set
 			{
-				// Only DateTimeCell itself, or a base type of it, passes this check; subclasses of
-				// DateTimeCell are rejected.
-				if (value != null && !value.GetType().IsAssignableFrom(typeof(DateTimeCell)))
+				// Only DateTimeCell itself, or a subclass of it, passes this check.
+				if (value != null && !typeof(DateTimeCell).IsAssignableFrom(value.GetType()))
 					throw new InvalidCastException("Must be a DateTimeCell");
 
 				base.CellTemplate = value;
