@@ -405,7 +405,7 @@ namespace RentaZo.Project
             if (checkState != null )
             {
                 string divHtml = "  <div class='showhide sh-pos2'><a href='#' id ='{0}' onclick='{1}'>{2}</a></div>\r\n" +
-                "  <div class='indented-table-pad' id='completenessDiv" + wf.ToString() + "'' style='display: none;'>\r\n" +
+                "  <div class='indented-table-pad' id='completenessDiv" + wf.ToString() + "' style='display: none;'>\r\n" +
                 "    <table>\r\n" +
                 "      <tr class='row-first'>\r\n" +
                 "        <td valign='top' width='20%'>{3}</td>\r\n" +
@@ -498,7 +498,7 @@ namespace RentaZo.Project
             if (checkState != null)
             {
                 string divHtml = "  <div class='showhide sh-pos2'><a href='#' id ='{0}' onclick='{1}'>{2}</a></div>\r\n" +
-                "  <div class='indented-table-pad' id='conflictsDiv" + wf.ToString() + "'' style='display: none;'>\r\n" +
+                "  <div class='indented-table-pad' id='conflictsDiv" + wf.ToString() + "' style='display: none;'>\r\n" +
                 "    <table>\r\n" +
                 "      <tr class='row-first'>\r\n" +
                 "        <td valign='top' width='20%'>{3}</td>\r\n" +
@@ -633,7 +633,7 @@ namespace RentaZo.Project
                     row = String.Format(row, "warning", message);                    
                     
                     string divHtml = "  <div class='showhide sh-pos2'><a href='#' id ='{0}' onclick='{1}'>{2}</a></div>\r\n" +
-                    "  <div class='indented-table-pad' id='handoffSatusDiv" + wf.ToString() + "'' style='display: none;'>\r\n" +
+                    "  <div class='indented-table-pad' id='handoffSatusDiv" + wf.ToString() + "' style='display: none;'>\r\n" +
                     "    <table>\r\n" +
                     "      <tr class='row-first'>\r\n" +
                     "        <td valign='top'>{3}</td>\r\n" +
