@@ -158,8 +158,8 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
         }
 
         /// <summary>
-        /// The hash stays the base one, so it may not agree with this Equals in hashed collections.
+        /// The hash uses the document ID only, since the parent is attached after construction.
         /// </summary>
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => documentId.GetHashCode();
     }
 }
