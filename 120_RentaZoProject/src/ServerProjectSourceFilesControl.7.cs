@@ -467,7 +467,7 @@ namespace RentaZo.Project {
                     ButtonOkText = RentaZoResourceManager.Instance.GetString("ServerProjectDocument.CheckPackageAssignmentInProgress.Continue"),
                     Caption = "rentaZo",
                     Message = RentaZoResourceManager.Instance.GetString("ServerProjectDocument.CheckPackageAssignmentInProgress.ChangeWorkflowStatus"),
-                    Details = RentaZoResourceManager.Instance.GetString(sb.ToString())
+                    Details = sb.ToString()
                 };
             var dialog = new DetailedMessageDialog(detailedMessageDialogViewModel);
 
