@@ -337,9 +337,11 @@ namespace RentaZo.Project
                 serverIcrGroupUserIds);
             if (form.ShowDialog() != DialogResult.OK)
             {
+                form.Dispose();
                 return false;
             }
             var newAutoAssignInfo = form.GetAssignInfos();
+            form.Dispose();
             foreach (ProjectMemberAutoAssignInfoForRoleAndLang ai in newAutoAssignInfo)
             {
                 // Each returned entry replaces the stored entry for this language and its role.
