@@ -40,10 +40,10 @@ namespace RentaZo.Project {
         public double FilterableSizeInBytes => FilesystemEntry.FileSizeBytes;
 
         /// <summary>
-        /// This uses integer division if FileSizeBytes is an integral type, so 1536 bytes becomes 1
-        /// KB here while Size shows 1.5.
+        /// Division by 1024 keeps the remainder as a fraction, so 1536 bytes filter as 1.5 KB, just
+        /// as the megabyte value keeps its fraction.
         /// </summary>
-        public double FilterableSizeInKiloBytes => (FilesystemEntry.FileSizeBytes / 1024);
+        public double FilterableSizeInKiloBytes => (FilesystemEntry.FileSizeBytes / 1024.0);
 
         public double FilterableSizeInMegaBytes => (FilesystemEntry.FileSizeBytes / Math.Pow(1024, 2));
 
