@@ -130,12 +130,17 @@ namespace RentaZo.Project.TabDocuments.Finances
                 return (localInfo != null && localInfo.IsFrozen);
             }
 
-            // No null check on the connection here. The only caller is FreezeOrReanimateProject,
-            // and when there is no connection IsFrozen reads false, so a toggle on an unconnected
-            // project would dereference null.
+            // Without a connection the setter does nothing, so a toggle on an unconnected project
+            // leaves it as it is.
             private set
             {
-                this.projectDocument.ProjectInfo.LTConnectedProjectInfo.IsFrozen = value;
+                var localInfo = this.projectDocument.ProjectInfo.LTConnectedProjectInfo;
+                if (localInfo == null)
+                {
+                    return;
+                }
+
+                localInfo.IsFrozen = value;
                 // Freezing uses a full SaveDocument rather than AutoSave, so the change is written
                 // straight away.
                 this.projectDocument.SaveDocument(this.projectDocument);
