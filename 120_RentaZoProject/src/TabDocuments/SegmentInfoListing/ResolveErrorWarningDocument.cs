@@ -199,8 +199,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
             int firstIndex = -1;
             int lastIndex = -1;
             // Finds the first index showing this row and the first index after it, which assumes
-            // all infos for one row sit next to each other. If the row is not found, firstIndex
-            // stays -1.
+            // all infos for one row sit next to each other.
             for (int i = 0; i != segmentcheckDisplayInfos.Count; ++i)
             {
                 if (firstIndex == -1 && segmentcheckDisplayInfos[i].DiplayedRowNumber == tmRow)
@@ -212,9 +211,12 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
                 }
             }
             // If the row's infos run to the end of the list, or the row has none, the end of the
-            // range is the end of the list.
+            // range is the end of the list. A row with none also starts there, so its infos are
+            // appended.
             if (lastIndex == -1)
                 lastIndex = segmentcheckDisplayInfos.Count;
+            if (firstIndex == -1)
+                firstIndex = lastIndex;
 
             // Errors go in before warnings, in the same order resultInfos uses. The |= makes sure
             // both calls run even when the first one already reports a change.
