@@ -83,6 +83,11 @@ namespace RentaZo.Project
             if (!f.Exists)
             {
                 val= getDeserializedGlobal();
+                if (val == null)
+                {
+                    val = new XmlSegmentInfoProviderOptions();
+                    val.setDefaults();
+                }
                 val.serializeBinary(filepath);
                 return val;
             }
@@ -94,22 +99,23 @@ namespace RentaZo.Project
                 Object obj = f1.Deserialize(strm);
                 val = (XmlSegmentInfoProviderOptions)obj;
                 // Files from before versioning, or with an older version, only get O02011 reset to
-                // its default and are rewritten; the other flags keep their stored values.
+                // its default and are rewritten with the current version; the other flags keep
+                // their stored values.
                 if (val.version == null)
                 {
                     XmlSegmentInfoProviderOptions tu = new XmlSegmentInfoProviderOptions();
                     tu.setDefaults(); val.o02011 = tu.o02011;
+                    val.version = Version;
                     // The read stream is closed first because serializeBinary reopens the same
                     // path with FileMode.Create.
                     strm.Close(); val.serializeBinary(filepath);
                     return val;
                 }                
-                // Version is not raised on upgrade, so an old file is upgraded again on every
-                // load.
                 if (val.version.CompareTo(Version)<0)
                 {
                     XmlSegmentInfoProviderOptions tu = new XmlSegmentInfoProviderOptions();
                     tu.setDefaults(); val.o02011 = tu.o02011;
+                    val.version = Version;
                     strm.Close(); val.serializeBinary(filepath);
                     return val;
                 }
@@ -132,6 +138,7 @@ namespace RentaZo.Project
             {
                 XmlSegmentInfoProviderOptions o = new XmlSegmentInfoProviderOptions();
                 o.setDefaults(); 
+                Directory.CreateDirectory(cDir);
                 o.serializeBinary(pth);
                 return o;
             }
