@@ -54,12 +54,37 @@ namespace RentaZo.Tests
             Assert.Equal(new[] { "Hallo Welt.", "Hallo, Welt!" }, targets(reopened));
         });
 
+        // A project whose file names, as its active document, a document that the project no longer holds (the document
+        // gone since the project was saved): opening it again (RentaZoApp.openProject) makes it the current project and shows
+        // the project itself, as it does when no document was active, with no error box.
+        [Fact]
+        public void ReopenedProject_WhoseActiveDocumentIsGone_Opens()
+        {
+            ProgramStart.InProgramFolder(activeDocumentGone);
+        }
+
+        private static void activeDocumentGone() => inReopenedProject("doc.md", "# Title\n\nHello world.\n", (mainWindow, reopened) =>
+        {
+            Assert.NotNull(reopened);
+            Assert.Same(reopened, RentaZoApp.Instance.WindowManager.ActiveDocument);
+            Assert.Empty(System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f != mainWindow && f.Visible).Select(f => f.GetType().Name + ": " + f.Text));
+        }, projectFile =>
+        {
+            // The saved state of the closed project: its active document names a document that the project does not hold.
+            var file = System.Xml.Linq.XDocument.Load(projectFile);
+            var active = file.Root.Element("StateInfo").Element("ActiveDocumentGuid");
+            active.RemoveAttributes();
+            active.Value = Guid.NewGuid().ToString();
+            file.Save(projectFile);
+        });
+
         // The program's start, behind its activation check (no key: the program stays unactivated); the plug-ins its folder
         // holds are unsigned: approved by the program's development switch, as a developer sets it. A project made from the
         // default template (en->de, its working TM a name of this run) with one document of this name and text, the TM
         // holding "Hello world." -> "Hallo Welt.", saved as the program saves a new project, closed and opened again from its
-        // file, as the recent-project list and File > Open open it; the test runs on it, and it is then removed.
-        private static void inReopenedProject(string name, string text, Action<RentaZo.MainWindow, ProjectDocument> test)
+        // file, as the recent-project list and File > Open open it (its file, once closed, first handed to
+        // closed, where given); the test runs on it, and it is then removed.
+        private static void inReopenedProject(string name, string text, Action<RentaZo.MainWindow, ProjectDocument> test, Action<string> closed = null)
         {
             RentaZo.Project.Services.ClientDevConfig.Instance.LoadUnsignedPlugins = true;
             using (var mainWindow = ProgramStart.Program())
@@ -78,6 +103,7 @@ namespace RentaZo.Tests
                 var block = document.RefreshProjectAdminInfoBlock();
                 string projectFile = ProjectDocument.GetProjectFilePath(document.ProjectDirectory);
                 Assert.True(RentaZoApp.Instance.TryCloseCurrentlyOpenProject());
+                closed?.Invoke(projectFile);
                 Assert.True(RentaZoApp.Instance.openProject(projectFile));
                 test(mainWindow, RentaZoApp.Instance.CurrentProject);
 
