@@ -154,9 +154,15 @@ namespace RentaZo.Tests
                         form.Close();
                 }
             };
-            System.Windows.Forms.Application.Idle += idle;
-            try { Assert.True(mainWindow.WindowCommandManager.GetCommand(id).Execute()); }
-            finally { System.Windows.Forms.Application.Idle -= idle; }
+            // Also on a timer: Mono raises Idle once before its modal loop waits, and a dialog that shows after it would wait on.
+            using (var tick = new System.Windows.Forms.Timer { Interval = 1000 })
+            {
+                tick.Tick += idle;
+                tick.Start();
+                System.Windows.Forms.Application.Idle += idle;
+                try { Assert.True(mainWindow.WindowCommandManager.GetCommand(id).Execute()); }
+                finally { System.Windows.Forms.Application.Idle -= idle; }
+            }
             Assert.Empty(others);
             Assert.True(done);
         }
