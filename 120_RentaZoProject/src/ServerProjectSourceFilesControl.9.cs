@@ -554,11 +554,13 @@ namespace RentaZo.Project
       foreach (ServerProjectTranslationDocInfo2 selectedDocument in selectedDocumentInfos)
       {
         // Each file is named "{Name}_{TargetLangCode}". A name already taken earlier in this
-        // selection gets " (n)" appended, where n counts earlier entries with exactly that base
-        // name. For example, two documents "Intro" with target "de" become "Intro_de" and
-        // "Intro_de (1)".
+        // selection gets " (n)" appended, where n starts at the count of earlier entries with
+        // exactly that base name and is raised until the name is unused. For example, two
+        // documents "Intro" with target "de" become "Intro_de" and "Intro_de (1)".
         string name = string.Format("{0}_{1}", (object) selectedDocument.Name, (object) selectedDocument.TargetLangCode);
         int existNameCount = resultingNames.Values.Count<string>((Func<string, bool>) (n => n == name));
+        while (existNameCount > 0 && resultingNames.Values.Contains<string>(string.Format("{0} ({1})", (object) name, (object) existNameCount)))
+          ++existNameCount;
         string countPostfix = string.Format(" ({0})", (object) existNameCount);
         string str = existNameCount > 0 ? string.Format("{0}{1}", (object) name, (object) countPostfix) : string.Format("{0}", (object) name);
         // Keyed by DocumentInfo.DocumentGuid. Add throws if two selected entries share that guid.
