@@ -171,7 +171,7 @@ namespace RentaZo.Project
         {
             // Exactly one selected file means a single download without opening. Any other
             // selection, including items that are not files, goes to the multi-item download.
-            if (this.viewModel.GetLogicallySelectedFileIds().Length == 1)
+            if (this.viewModel.GetLogicallySelectedFileIds().Length == 1 && this.viewModel.GetLogicallySelectedItemIds().Length == 1)
             {
                 this.viewModel.DownloadSelectedFile(false);
             }
