@@ -509,7 +509,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
             else if (col.DataPropertyName == "Reviewer1AssignmentStatus")
                 col.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("Reviewer1AssignmentStatus.Tooltip", null);
             else if (col.DataPropertyName == "Reviewer2AssignmentStatus")
-                col.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("Reviewer1AssignmentStatus.Tooltip", null);
+                col.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("Reviewer2AssignmentStatus.Tooltip", null);
         }
     }
 
