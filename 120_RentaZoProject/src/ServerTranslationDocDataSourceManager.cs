@@ -325,9 +325,9 @@ namespace RentaZo.Project
             }
             ServerTranslationDocDisplayedRecord rowRecord = this.dataSource[rowIndex];
             // One user may hold only one of translator, reviewer 1 and reviewer 2 on a row.
-            if ((!string.IsNullOrEmpty(userName) && !dataPropertyName.Equals("Translator") && userName.Equals(rowRecord.Translator)) ||
+            if (!string.IsNullOrEmpty(userName) && ((!dataPropertyName.Equals("Translator") && userName.Equals(rowRecord.Translator)) ||
                 (!dataPropertyName.Equals("Reviewer1") && userName.Equals(rowRecord.Reviewer1)) ||
-                (!dataPropertyName.Equals("Reviewer2") && userName.Equals(rowRecord.Reviewer2)))
+                (!dataPropertyName.Equals("Reviewer2") && userName.Equals(rowRecord.Reviewer2))))
             {
                 return new TranslationDocDataGridView.CellValueCheckResult(
                     RentaZoResourceManager.Instance.GetString("ServerProject.SameUserInMultipleRoles.Caption"),
