@@ -79,8 +79,10 @@ namespace RentaZo.Project
 				{ return ImageProvider.GetImage(ImageName.WorkflowDocumentReviewer1WorkInProgress); }
 				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == WorkflowStatuses.R2NotStarted)
 				{ return ImageProvider.GetImage(ImageName.WorkflowDocumentReviewer1WorkCommitted); }
-				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == WorkflowStatuses.R2NotStarted)
+				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == WorkflowStatuses.R2InProgress)
 				{ return ImageProvider.GetImage(ImageName.WorkflowDocumentReviewer2Assigned); }
+				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == WorkflowStatuses.Completed)
+				{ return ImageProvider.GetImage(ImageName.WorkflowDocumentReviewer1WorkCommitted); }
 				else
 				{ throw new InvalidOperationException("Forgotten workflow status: " + DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus.ToString()); }
 			}
