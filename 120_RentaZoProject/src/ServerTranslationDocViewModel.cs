@@ -409,10 +409,10 @@ namespace RentaZo.Project
 
             set
             {
-                // value.Value throws when the picker clears the date. A null deadline is never
+                // A cleared date from the picker is ignored. A null deadline is never
                 // written. The setter raises change notices and marks the document changed only
                 // when the value actually differs.
-                if (this.DocInfo.Assignments[DocumentUserRoles.Translator].Deadline != value.Value)
+                if (value.HasValue && this.DocInfo.Assignments[DocumentUserRoles.Translator].Deadline != value.Value)
                 {
                     this.DocInfo.Assignments[DocumentUserRoles.Translator].Deadline = value.Value;
                     this.OnAssignmentOrDeadlineChanged(DocumentUserRoles.Translator);
@@ -449,7 +449,7 @@ namespace RentaZo.Project
         /// <summary>
         /// Reviewer 1 deadline cell
         /// </summary>
-        public virtual bool Reviewer1DeadlineIsDisabled { get { return this.DocInfo.Reviewer1Id == null || this.IsLocked; } }
+        public virtual bool Reviewer1DeadlineIsDisabled { get { return this.getDeadlineIsDisabledInSVProject(DocumentUserRoles.Reviewer1) || (this.DocInfo.Reviewer1Id == null || this.IsLocked); } }
 
         /// <summary>
         /// Reviewer 1 deadline cell
@@ -471,7 +471,7 @@ namespace RentaZo.Project
 
             set
             {
-                if (this.DocInfo.Assignments[DocumentUserRoles.Reviewer1].Deadline != value.Value)
+                if (value.HasValue && this.DocInfo.Assignments[DocumentUserRoles.Reviewer1].Deadline != value.Value)
                 {
                     this.DocInfo.Assignments[DocumentUserRoles.Reviewer1].Deadline = value.Value;
                     this.OnAssignmentOrDeadlineChanged(DocumentUserRoles.Reviewer1);
@@ -527,7 +527,7 @@ namespace RentaZo.Project
 
             set
             {
-                if (this.DocInfo.Assignments[DocumentUserRoles.Reviewer2].Deadline != value.Value)
+                if (value.HasValue && this.DocInfo.Assignments[DocumentUserRoles.Reviewer2].Deadline != value.Value)
                 {
                     this.DocInfo.Assignments[DocumentUserRoles.Reviewer2].Deadline = value.Value;
                     this.OnAssignmentOrDeadlineChanged(DocumentUserRoles.Reviewer2);
