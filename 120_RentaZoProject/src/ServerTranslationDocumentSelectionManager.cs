@@ -377,6 +377,11 @@ internal class ServerTranslationDocumentSelectionManager
                         parentDocs.Add(docInfo.DocumentGuid);
                     }
 
+                    if (docInfo.PackageId.HasValue)
+                    {
+                        docsImportedFromPackage.Add(docInfo.DocumentGuid);
+                    }
+
                     selectedDocumentsOrDivisions.Add(new SelectedServerTranslationItem(docInfo.Name, docInfo));
                     selectedDocumentOrDivisionGuids.Add(docInfo.DocumentGuid);
                 }
