@@ -895,7 +895,7 @@ namespace RentaZo.Project
 			{
 				SetRowNumberForItem(item, ref index);
 				SuspendableObservableCollection.Add(item);
-				if (!CurrentViewIsGrouped && item.NodeType == NodeTypeEnum.Document)
+				if (!CurrentViewIsGrouped && (item.NodeType == NodeTypeEnum.Document || item.NodeType == NodeTypeEnum.ChildDocument))
 				{
 					var doc = item as ServerTranslationDocViewModel;
 					if (divisionItemsByDocGuid.ContainsKey(doc.DocInfo.DocumentGuid))
@@ -1231,6 +1231,7 @@ namespace RentaZo.Project
                     }
                 }
             }
+            onSelectionChanged(null);
         }
 
         private void onSelectionChanged(SelectionChangedEventArgs e)
