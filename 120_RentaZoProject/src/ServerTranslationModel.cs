@@ -367,9 +367,9 @@ namespace RentaZo.Project
 		}
 
 		/// <summary>
-		/// The completed and total counts are summed over all children. The three assigned flags
-		/// are passed straight into each child's call, so they end up holding whatever the last
-		/// child reported. With no children everything stays 0 and false.
+		/// The completed and total counts are summed over all children. Each of the three assigned
+		/// flags is true if any child reports that role as assigned. With no children everything
+		/// stays 0 and false.
 		/// </summary>
 		public virtual void GetProgressValues(out int trCompletedItems, out int trTotalItems, out int r1CompletedItems, out int r1TotalItems,
 			out int r2CompletedItems, out int r2TotalItems, out bool hasTrAssigned, out bool hasR1Assigned, out bool hasR2Assigned)
@@ -386,8 +386,12 @@ namespace RentaZo.Project
 			foreach(ServerTranslationItemViewModelBase child in Items)
 			{
 				int childTrCompleted, childTrTotal, childR1Completed, childR1Total, childR2Completed, childR2Total;
+				bool childTrAssigned, childR1Assigned, childR2Assigned;
 				child.GetProgressValues(out childTrCompleted, out childTrTotal, out childR1Completed, out childR1Total, out childR2Completed, out childR2Total,
-					out hasTrAssigned, out hasR1Assigned, out hasR2Assigned);
+					out childTrAssigned, out childR1Assigned, out childR2Assigned);
+				hasTrAssigned |= childTrAssigned;
+				hasR1Assigned |= childR1Assigned;
+				hasR2Assigned |= childR2Assigned;
 				trCompletedItems += childTrCompleted;
 				trTotalItems += childTrTotal;
 				r1CompletedItems += childR1Completed;
