@@ -42,6 +42,7 @@ namespace RentaZo.Project
 				{
 					graphics.FillRectangle(cachedBrush, valBounds);
 				}
+				cachedBrush.Dispose();
 			}
 			else
 			{
