@@ -16,6 +16,8 @@ namespace RentaZo.Project
         private System.ComponentModel.Container components = null;
 		private static Thread SplashThread;
 		private static Splash SplashForm = null;
+		private static bool CloseRequested = false;
+		private static readonly object SplashLock = new object();
 		public Splash()
 		{
 			InitializeComponent();
@@ -33,10 +35,25 @@ namespace RentaZo.Project
 		}
 		private static void DoSplash()
 		{
-			SplashForm=new Splash();
+			Splash form=new Splash();
+			form.Shown += new System.EventHandler(OnSplashShown);
 			// ShowDialog runs a message loop on the splash thread, so the splash keeps painting
 			// while startup occupies the main thread.
-			SplashForm.ShowDialog();
+			form.ShowDialog();
+		}
+
+		private static void OnSplashShown(object sender, System.EventArgs e)
+		{
+			lock (SplashLock)
+			{
+				if (CloseRequested)
+				{
+					CloseRequested = false;
+					((Form)sender).Close();
+				}
+				else
+					SplashForm = (Splash)sender;
+			}
 		}
 
 		/// <summary>
@@ -45,10 +62,13 @@ namespace RentaZo.Project
 		/// </summary>
 		static public void StartSplash()
 		{
-			if (SplashForm==null)
+			lock (SplashLock)
 			{
-				SplashThread=new Thread(new ThreadStart(Splash.DoSplash));
-				SplashThread.Start();
+				if (SplashThread==null)
+				{
+					SplashThread=new Thread(new ThreadStart(Splash.DoSplash));
+					SplashThread.Start();
+				}
 			}
 		}
 
@@ -61,12 +81,19 @@ namespace RentaZo.Project
                 Thread.Sleep(10);
             }
 
-            if (SplashForm != null)
+            Splash form;
+            lock (SplashLock)
+            {
+                form = SplashForm;
+                SplashForm = null;
+                if (form == null && SplashThread != null)
+                    CloseRequested = true;
+                SplashThread = null;
+            }
+            if (form != null)
             {
                 // Synchronized invocation of close method
-                SplashForm.Invoke(new SipmleDelegate(SplashForm.Close));
-
-                SplashForm = null;
+                form.Invoke(new SipmleDelegate(form.Close));
                 // Focus is handed back to the given form once the splash window from the other
                 // thread closes.
                 if (f != null)
