@@ -236,10 +236,13 @@ namespace RentaZo.Project
 		{
 			// With no handler, a cancelled or failed run leaves Export and Project TM disabled
 			// when updateUi runs.
+			StatisticsResultHandler previousHandler = this.resultHandler;
 			this.resultHandler = null;
 			this.setUrl("about:blank");
 			this.saveOptions();
 
+			if (previousHandler != null)
+				previousHandler.CleanupFiles();
 			this.resultHandler = null;
 
 			try
