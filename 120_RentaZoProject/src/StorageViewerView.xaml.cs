@@ -18,6 +18,7 @@ using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common.Telemetry;
 using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
 
 namespace RentaZo.Project {
     /// <summary>
@@ -29,6 +30,7 @@ namespace RentaZo.Project {
         private const string tempFilename = "temp.zip";
 
         string tempFolder;
+        private readonly ConditionalWeakTable<StorageDownloadJob, string> jobTempFolders = new ConditionalWeakTable<StorageDownloadJob, string>();
         private StorageViewerViewModel viewModel;
 
         public StorageViewerView() {
@@ -64,6 +66,7 @@ namespace RentaZo.Project {
 
             StorageDownloadJob downloadJob = createDownloadJob(viewModel);
             if(downloadJob == null){ return; }
+            IDisposable jobDisposableTempFolder = disposableTempFolder;
 
             VirtualFileDataObject virtualFileDataObject = new VirtualFileDataObject(vfdo =>
             {
@@ -78,9 +81,12 @@ namespace RentaZo.Project {
                 // holding the archive and releases the job's phase-two wait.
                 downloadJob.JobInfo.LogInfo("Cleaning up...");
 
-                if (disposableTempFolder != null)
+                if (jobDisposableTempFolder != null)
                 {
-                    disposableTempFolder.Dispose();
+                    jobDisposableTempFolder.Dispose();
+                }
+                if (disposableTempFolder == jobDisposableTempFolder)
+                {
                     disposableTempFolder = null;
                     tempFolder = null;
                 }
@@ -152,6 +158,7 @@ namespace RentaZo.Project {
             FilesystemEntryId[] logicallySelectedItemIds = viewModel.GetLogicallySelectedItemIds();
 
             StorageDownloadJob downloadJob = new StorageDownloadJob(viewModel.Document.OnlineProjectFilesystemManager, Path.Combine(tempFolder,tempFilename), logicallySelectedItemIds);
+            jobTempFolders.Add(downloadJob, tempFolder);
             return downloadJob;
         }
         private void doDragDropOrClipboardSetDataObject(MouseButton button, DependencyObject dragSource, VirtualFileDataObject virtualFileDataObject, DragDropEffects allowedEffects)
@@ -193,9 +200,11 @@ namespace RentaZo.Project {
 
         private void extractFile(StorageDownloadJob downloadJob, string path, Stream stream)
         {
-            // This relies on the instance field tempFolder, which a newer drag or the cleanup
-            // callback may have replaced or set to null.
-            string downloadedFilePath = Path.Combine(tempFolder, tempFilename);
+            // This uses the temp folder recorded for this job, which a newer drag or the cleanup
+            // callback does not replace.
+            string jobTempFolder;
+            jobTempFolders.TryGetValue(downloadJob, out jobTempFolder);
+            string downloadedFilePath = Path.Combine(jobTempFolder, tempFilename);
 
             if (!File.Exists(downloadedFilePath))
             {
