@@ -194,9 +194,9 @@ namespace RentaZo.Project.Synchronization
 			IServerProjectManager serverProjectManager = RemotingObjectFactory.GetServerProjectManager(this.serverAddress, RemotingGuiBehavior.Interactive);
 			this.projectResourceInfo = serverProjectManager.GetProjectResources(this.projectId);
 
-			// The batch result replaces the earlier info, so the muses must be given this server's
-			// address again.
-			this.updateServerAddressInMuses();
+			// The batch result replaces the earlier info, so the corpora and muses must be given
+			// this server's address again.
+			this.updateServerAddresses();
 
 			// One batch call returns every resource kind, so all four flags are set; later
 			// Download calls for other kinds then return the same result without another round
