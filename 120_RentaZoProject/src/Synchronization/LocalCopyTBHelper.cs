@@ -162,9 +162,9 @@ namespace RentaZo.Project.Synchronization {
 							remoteLocalGuidPairs.Add(globalInfo.Guid, downloadTB.OfflineTBInfo.Guid);
 						}
 
-						// A freshly downloaded sample always gets rank 0 instead of the server
-						// rank; sortTBs recalculates ranks afterwards.
-						TBProjectInfo tbInfo = this.createTBProjectInfo(downloadTB.OfflineTBInfo, tb.TargetLanguage, 0, tb.IsPrimary, tb.ExcludeFromQA);
+						// A freshly downloaded sample keeps the server rank; sortTBs
+						// recalculates ranks afterwards.
+						TBProjectInfo tbInfo = this.createTBProjectInfo(downloadTB.OfflineTBInfo, tb.TargetLanguage, tb.Rank, tb.IsPrimary, tb.ExcludeFromQA);
 						tbInfo.FilterGuid = tb.FilterId;
 						localList.Add(tbInfo);
 					}
@@ -172,13 +172,15 @@ namespace RentaZo.Project.Synchronization {
 			}
 
 			// Also visits termbases that were already in the project; a primary whose guid differs
-			// from the recorded server guid for its language loses the flag. For a sample copy the
-			// local guid differs from the server guid, so the flag is cleared there too.
+			// from the recorded server guid for its language loses the flag. A sample copy is
+			// matched through the local guid mapped from that server guid.
 			foreach (TBProjectInfo info in localList) {
 				Guid primaryTBForTarget;
+				Guid localPrimaryTB;
 
 				if (info.IsPrimary && primaryTBExists.TryGetValue(info.TargetLanguage, out primaryTBForTarget)) {
-					if (primaryTBForTarget != info.Guid) {
+					if (primaryTBForTarget != info.Guid
+						&& !(remoteLocalGuidPairs.TryGetValue(primaryTBForTarget, out localPrimaryTB) && localPrimaryTB == info.Guid)) {
 						info.IsPrimary = false;
 					}
 				}
