@@ -197,9 +197,9 @@ namespace RentaZo.Project.Synchronization {
 							projectInfo = pi;
 						}
 					} else {
-						// The indexer throws if the server guid has no mapping, for example when
-						// an unpublished or info-less entry is also flagged as master.
-						if (remoteLocalGuidPairs[tm.GlobalInfo.Guid] == pi.Guid && pi.LanguageCode == tm.LanguageCode) {
+						// Entries without a mapping, for example an unpublished or info-less entry
+						// also flagged as master, are skipped.
+						if (tm.GlobalInfo != null && remoteLocalGuidPairs.ContainsKey(tm.GlobalInfo.Guid) && remoteLocalGuidPairs[tm.GlobalInfo.Guid] == pi.Guid && pi.LanguageCode == tm.LanguageCode) {
 							projectInfo = pi;
 						}
 					}
@@ -222,8 +222,8 @@ namespace RentaZo.Project.Synchronization {
 							projectInfo = pi;
 						}
 					} else {
-						// The indexer throws for a primary server TM that was never mapped.
-						if (remoteLocalGuidPairs[tm.GlobalInfo.Guid] == pi.Guid && pi.LanguageCode == tm.LanguageCode) {
+						// A primary server TM that was never mapped is skipped.
+						if (tm.GlobalInfo != null && remoteLocalGuidPairs.ContainsKey(tm.GlobalInfo.Guid) && remoteLocalGuidPairs[tm.GlobalInfo.Guid] == pi.Guid && pi.LanguageCode == tm.LanguageCode) {
 							projectInfo = pi;
 						}
 					}
