@@ -146,8 +146,8 @@ namespace RentaZo.Project.TabDocuments.Dashboard
 
         private void onProjectListLayoutChanged(ProjectListLayouts oldLayout, ProjectListLayouts newLayout)
         {
-            // Only the navbar is null-checked; a navbar without a view model would throw here.
-            navbar?.ViewModel.AdaptToProjectListLayout(newLayout);
+            // Both the navbar and its view model are null-checked.
+            navbar?.ViewModel?.AdaptToProjectListLayout(newLayout);
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard
         private void onProjectListSortDirectiveChanged(string propertyName, ListSortDirection direction)
         {
             saveSortPreferences(propertyName, direction);
-            navbar?.ViewModel.RefreshSortingControl(propertyName, direction);
+            navbar?.ViewModel?.RefreshSortingControl(propertyName, direction);
         }
 
         private void onNavbarSortDirectiveChanged(string propertyName, ListSortDirection direction)
