@@ -75,11 +75,11 @@ namespace RentaZo.Project.TabDocuments.Dashboard
                 var dashboardControl = item.Value;
                 if (string.IsNullOrEmpty(serverUrl) || serverUrl.Equals(dashboardControl.ServerURL, System.StringComparison.InvariantCultureIgnoreCase))
                 {
-                    // Off the UI thread the refresh is posted asynchronously and passes null, so
-                    // the selected project name is dropped in that path.
+                    // Off the UI thread the refresh is posted asynchronously with the same
+                    // selected project name.
                     if (dashboardControl.InvokeRequired)
                     {
-                        InvokeHelper.AsyncInvoke(dashboardControl, () => dashboardControl.InitializeProjects(null));
+                        InvokeHelper.AsyncInvoke(dashboardControl, () => dashboardControl.InitializeProjects(selectedProjectName));
                     }
                     else
                     {
