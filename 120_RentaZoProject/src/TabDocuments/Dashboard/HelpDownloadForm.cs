@@ -63,7 +63,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard
                 webClient.DownloadProgressChanged += webClinet_DownloadProgressChanged;
                 webClient.DownloadFileCompleted += webClinet_DownloadFileCompleted;
 
-                webClient.DownloadFileAsync(new Uri(url), fileName);
+                webClient.DownloadFileAsync(new Uri(url), fileName + ".temp", fileName);
             }
             catch (WebException ex)
             {
@@ -88,13 +88,14 @@ namespace RentaZo.Project.TabDocuments.Dashboard
         {
             if (e.Error == null)
             {
-				FileInfo fi = new FileInfo(HelpHelper.FullHelpFileName + ".temp");
+				string targetFileName = (string)e.UserState;
+				FileInfo fi = new FileInfo(targetFileName + ".temp");
 
-                if (fi.Exists && fi.Length != 0)
+                if (!e.Cancelled && fi.Exists && fi.Length != 0)
                 {
                     try
                     {
-                        fi.MoveTo(HelpHelper.FullHelpFileName);
+                        fi.MoveTo(targetFileName);
                     }
                     catch (System.IO.IOException ex)
                     {
