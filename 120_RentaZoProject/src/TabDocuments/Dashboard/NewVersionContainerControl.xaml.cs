@@ -39,8 +39,8 @@ namespace RentaZo.Project.TabDocuments.Dashboard
                 return;
             }
 
-            // The storyboards hold Height, so a later direct assignment such as HideUpdates may
-            // not override it while an animation still holds the value.
+            // The storyboards hold Height, so HideUpdates removes the held animation before it
+            // assigns the height directly.
             if (this.ctrlNewVersion.ViewModel.Visible)
             {
                 this.gridRoot.RowDefinitions[0].BeginStoryboard((Storyboard)this.Resources["expandStoryboard"]);
@@ -58,6 +58,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard
 
         public void HideUpdates()
         {
+            this.gridRoot.RowDefinitions[0].BeginAnimation(RowDefinition.HeightProperty, null);
             this.gridRoot.RowDefinitions[0].Height = new GridLength(0);
             this.ctrlNewVersion.Visibility = Visibility.Collapsed;
         }
