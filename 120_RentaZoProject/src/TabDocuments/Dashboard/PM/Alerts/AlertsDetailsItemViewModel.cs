@@ -157,9 +157,11 @@ namespace RentaZo.Project.TabDocuments.Dashboard.PM.Alerts
 
             // The project id is passed both as the source set and the target set, so the
             // replacement stays within this one project.
-            ReplaceUserForm form = new ReplaceUserForm(projectData.ServerAddress, new[] { projectData.Id }, userOrSubvendorId.Value,
-                new[] { projectData.Id });
-            form.ShowDialog();
+            using (ReplaceUserForm form = new ReplaceUserForm(projectData.ServerAddress, new[] { projectData.Id }, userOrSubvendorId.Value,
+                new[] { projectData.Id }))
+            {
+                form.ShowDialog();
+            }
         }
 
         public bool CanSendMail
