@@ -349,7 +349,8 @@ namespace RentaZo.Project.TabDocuments.Dashboard.PM.Alerts
 
 		private void SetFaultedState()
 		{
-			alerts = null ;
+			lock( syncRoot )
+			{ alerts = null ; }
 			// The clear is queued on the UI thread because this can run from a download callback.
 			myHackedDispatcher.BeginInvoke( new Action( () => CurrentItems.Clear() ) ) ;
 			IsFaulted = true ;
