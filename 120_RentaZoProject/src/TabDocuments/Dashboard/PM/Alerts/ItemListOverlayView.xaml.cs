@@ -16,8 +16,8 @@ namespace RentaZo.Project.TabDocuments.Dashboard.PM.Alerts
     public partial class ItemListOverlayView : Window
     {
         /// <summary>
-        /// These are raw values from the caller, in device pixels; Window_Loaded converts them to
-        /// device-independent units.
+        /// The location is a raw screen point from the caller, in device pixels; Window_Loaded
+        /// converts it to device-independent units. The height is already in device-independent units.
         /// </summary>
         private Point originalReferenceLocation;
         private double originalReferenceHeight;
@@ -125,11 +125,9 @@ namespace RentaZo.Project.TabDocuments.Dashboard.PM.Alerts
             // the same way.
             bottomRightLimit = toDpiTarget.Transform( new Point( actualParent.Right, actualParent.Bottom ) );
             
-            // The height is scaled with the device transform
-            Matrix toDpiDevice = PresentationSource.FromVisual( this ).CompositionTarget.TransformToDevice;
-            // The height is multiplied by TransformToDevice, not divided like the location, so at
-            // 150% scaling a height of 20 becomes 30.
-            referenceHeight = originalReferenceHeight * toDpiDevice.M22;
+            // The height is the caller's ActualHeight, already in device independent units, so it
+            // is used unscaled like the width.
+            referenceHeight = originalReferenceHeight;
         }
     }
 }
