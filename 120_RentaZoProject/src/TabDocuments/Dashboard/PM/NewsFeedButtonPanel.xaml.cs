@@ -27,6 +27,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard.PM
 			}
 			{
 				NewsLoader.Instance.NewPieceOfNews += Instance_NewPieceOfNews;
+				Loaded += (s, e) => { NewsLoader.Instance.NewPieceOfNews -= Instance_NewPieceOfNews; NewsLoader.Instance.NewPieceOfNews += Instance_NewPieceOfNews; };
 			}
 		}
 
