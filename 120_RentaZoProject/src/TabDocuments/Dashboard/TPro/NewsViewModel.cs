@@ -71,8 +71,13 @@ namespace RentaZo.Project.TabDocuments.Dashboard.TPro
 
 			Items = new ObservableCollection<NewsItem>();
 
-			// The loader's current state is checked first because loading may already have
-			// finished before this view model was created. In that case the events below would
+			// These subscriptions keep this instance referenced by the singleton loader until
+			// UnsubscribeFromEvents or Cleanup runs.
+			NewsLoader.Instance.NewsLoadedEvent += newsLoaded;
+			NewsLoader.Instance.NewsLoadingFailedEvent += newsLoadingFailed;
+
+			// The loader's current state is checked after subscribing because loading may already
+			// have finished before this view model was created. In that case the events above would
 			// never fire for it.
 			if (NewsLoader.Instance.NewsLoaded)
 			{
@@ -82,11 +87,6 @@ namespace RentaZo.Project.TabDocuments.Dashboard.TPro
 			{
 				showFailedMessage();
 			}
-
-			// These subscriptions keep this instance referenced by the singleton loader until
-			// UnsubscribeFromEvents or Cleanup runs.
-			NewsLoader.Instance.NewsLoadedEvent += newsLoaded;
-			NewsLoader.Instance.NewsLoadingFailedEvent += newsLoadingFailed;
 		}
 
 		void newsLoaded()
@@ -115,7 +115,8 @@ namespace RentaZo.Project.TabDocuments.Dashboard.TPro
 			}
 			this.NoNewsTextVisibility = Visibility.Collapsed;
 
-			// Items is appended to without clearing, so each call adds the loader's whole list.
+			// Items is cleared first, so each call shows the loader's whole list exactly once.
+			Items.Clear();
 			foreach (var item in NewsLoader.Instance.Items)
 			{
 				Items.Add(item);
