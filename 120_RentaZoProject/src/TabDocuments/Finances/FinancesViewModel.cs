@@ -70,6 +70,12 @@ namespace RentaZo.Project.TabDocuments.Finances
         private LTQuote quote;
 
         /// <summary>
+        /// The dispatcher of the thread that created this view model and reads <see cref="quote"/>;
+        /// the background download sets the field through it.
+        /// </summary>
+        private readonly System.Windows.Threading.Dispatcher dispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+
+        /// <summary>
         /// <see cref="IFinancesModel.SynchronizationTime"/>
         /// </summary>
         private string synchronizedAtString;
@@ -914,16 +920,17 @@ namespace RentaZo.Project.TabDocuments.Finances
             {
                 try
                 {
-                    quote = ProjectServiceWrapper.DownloadQuote(model.LTProjectGuid);
+                    LTQuote downloaded = ProjectServiceWrapper.DownloadQuote(model.LTProjectGuid);
+                    dispatcher.Invoke(new Action(() => { quote = downloaded; }));
                     // Saved so the next Refresh can show it before contacting the service.
-                    model.SaveQuote(quote);
+                    model.SaveQuote(downloaded);
                 }
                 catch (Exception ex)
                 {
                     Log.WriteWarning("Failed to get financing information from Language Terminal." + ex.Message);
                     // A null quote makes refreshDisplayedData return early, so the values already
                     // on screen stay until a later download succeeds.
-                    quote = null;
+                    dispatcher.Invoke(new Action(() => { quote = null; }));
                 }
             }
         }
