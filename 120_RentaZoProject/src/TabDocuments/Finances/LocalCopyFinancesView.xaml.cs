@@ -39,6 +39,8 @@ namespace RentaZo.Project.TabDocuments.Finances
             viewModel.GetSelectedDocumentsCallback = this.getSelectedDocuments;
 
             DataContext = viewModel;
+
+            this.Dispatcher.ShutdownStarted += new EventHandler(this.onShutdownStarted);
         }
 
         public void ShowHistory(RentaZo.CoreStructures.DocumentInfo documentInfo, Guid reportId)
