@@ -170,6 +170,11 @@ namespace RentaZo.Project.TabDocuments.Finances
             get
             {
                 LTLocalCopyReadonlyData ltData = this.projectDocument.GetLTData();
+                if (ltData == null)
+                {
+                    return String.Empty;
+                }
+
                 // LastSyncTime is converted to local time before being formatted into the
                 // localized template.
                 return String.Format(this.synchronizedAtString, ltData.LastSyncTime.ToLocalTime());
@@ -192,9 +197,9 @@ namespace RentaZo.Project.TabDocuments.Finances
                 var numberFormatInfo = CultureInfo.CurrentCulture.NumberFormat;
 
                 // Groups by currency so amounts in different currencies are never added together;
-                // a document whose TotalPrice is null fails here, because ToVm returns null for a
+                // a document whose TotalPrice is null is left out, because ToVm returns null for a
                 // missing price.
-                IEnumerable<IGrouping<string, LocalCopyDocumentViewModel>> documentGroupsSortedByCurrency = this.Documents.GroupBy(d => d.TotalPrice.Currency);
+                IEnumerable<IGrouping<string, LocalCopyDocumentViewModel>> documentGroupsSortedByCurrency = this.Documents.Where(d => d.TotalPrice != null).GroupBy(d => d.TotalPrice.Currency);
                 // The query is deferred, so Count and the loop below each enumerate Documents; the
                 // count decides where the " + " separators go.
                 var countOfGroups = documentGroupsSortedByCurrency.Count();
