@@ -208,6 +208,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 				commandBindingTable[AppCommands.FRLMoveNext].IsEnabled = false;
 				commandBindingTable[AppCommands.FRLMovePrevious].IsEnabled = false;
 				commandBindingTable[AppCommands.FRLConfirm].IsEnabled = false;
+				commandBindingTable[AppCommands.FRLConfirmWithoutUpdate].IsEnabled = false;
 			}
 			else
 			{
@@ -507,6 +508,19 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 				{
 					MessageBox.Show(RentaZoResourceManager.Instance.GetString("FindReplaceListing.Replace.TMEntryChanged"), RentaZoResourceManager.Instance.GetString("FindReplace.Caption"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
+				if (replaceResult3 == ReplaceResult.Successful)
+				{
+					if (infoByRowIndex.SegmentCheckInfo.IsSourceSideRelated)
+					{
+						tMEntry.Entry.SourceSegment = segm;
+					}
+					else
+					{
+						tMEntry.Entry.TargetSegment = segm;
+					}
+					tMEntry.Entry.Modified = DateTime.UtcNow;
+					Document.TMEntryModified(tMEntry.Entry, key);
+				}
 				// TM edits are kept in memory until committed, so the commit button is enabled
 				// here.
 				Document.NeedToCommitTM = (btnCommitTM.Enabled = true);
@@ -736,9 +750,12 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 							if (shownSegmentInfo.SegmentCheckInfo.IsSourceSideRelated)
 							{
 								segm = translationRow.Source;
-								// The SegmentChanged result is not collected for source-side
-								// matches, so these do not trigger the final message.
-								doReplaceInSegment(shownSegmentInfo, ref segm, silent: false, docById.TranslationEnv.LanguagePair);
+								// A SegmentChanged result for source-side matches also triggers
+								// the final message.
+								if (doReplaceInSegment(shownSegmentInfo, ref segm, silent: false, docById.TranslationEnv.LanguagePair) == ReplaceResult.SegmentChanged)
+								{
+									result = true;
+								}
 								docById.Accessor.SetSource(index, segm, true);
 							}
 							else
