@@ -441,10 +441,10 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 					if( other.HasSelection )
 						other.ClearSelection();
 				}
-				if( null != this.translationRow )
+				if( null != this.tmEditRow )
 				{
 					// clear other
-					IEditBox other = i.IsSourceSideRelated ? this.translationRow.TargetCell : this.translationRow.SourceCell;
+					IEditBox other = i.IsSourceSideRelated ? this.tmEditRow.TargetCell : this.tmEditRow.SourceCell;
 					if( other.HasSelection )
 						other.ClearSelection();
 				}
@@ -520,7 +520,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 					{
 						// An attribute whose value is translated in a separate row is shown as @
 						// instead of its value.
-						sb.Append( " " + pair.Name + "=\"" + ( pair.IsSeparateRowTranslatable ? "@" : pair.ValueString + "\"" ) );
+						sb.Append( " " + pair.Name + "=\"" + ( pair.IsSeparateRowTranslatable ? "@" : pair.ValueString ) + "\"" );
 					}
 				}
 			}
@@ -604,7 +604,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 					this.onSegmentInfoSelected( true );
 				}
 			}
-			else
+			else if( !data.IsError && data.IsSegmentPairAvailable )
 			{
 				row.DefaultCellStyle.BackColor = this.dgvInfoList.BackgroundColor;
 			}
@@ -1012,6 +1012,8 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 			if( !this.Document.IsTMResolve )
 			{
 				TranslationDocument d = this.Document.GetDocById( info.DocumentId );
+				if( null == d )
+					return false;
 				int index;
 				d.GetRowBySegmentId( info.RowId, out index );
 
@@ -1187,7 +1189,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 			// Ctrl+PageDown go to the base handler.
 			KeyEventArgs e = new KeyEventArgs( (Keys)(int)m.WParam | Control.ModifierKeys );
 
-			if ( e.Modifiers != Keys.Control )
+			if ( e.Modifiers != Keys.Control && m.Msg == 0x0100 /* WM_KEYDOWN */ )
 			{
 				switch ( e.KeyCode )
 				{
