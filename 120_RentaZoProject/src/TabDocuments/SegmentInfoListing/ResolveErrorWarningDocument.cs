@@ -220,8 +220,8 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 
             // Errors go in before warnings, in the same order resultInfos uses. The |= makes sure
             // both calls run even when the first one already reports a change.
-            bool changed = ResolveErrorWarningControlEx.AddNewItemsFromList(errorInfos, shownSegmentInfos, firstIndex, lastIndex);
-            changed |= ResolveErrorWarningControlEx.AddNewItemsFromList(warningInfos, shownSegmentInfos, firstIndex, lastIndex);
+            bool changed = ResolveErrorWarningControlEx.AddNewItemsFromList(errorInfos, segmentcheckDisplayInfos, firstIndex, lastIndex);
+            changed |= ResolveErrorWarningControlEx.AddNewItemsFromList(warningInfos, segmentcheckDisplayInfos, firstIndex, lastIndex);
             if (!changed)
                 return false;
 
@@ -322,6 +322,9 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
             {
                 // By document ID.
                 var document = ClientApplication.Instance.CurrentProjectDocument.GetTranslationDocumentOrViewInfo(resultsWithDocumentGuid.Key);
+                // Documents that can no longer be found in the project are skipped.
+                if (document == null)
+                    continue;
                 bool isMulticheckoutDocument;
                 // The name list may be empty. The flag is true only when the names come from a
                 // multi-user assignment.
@@ -358,13 +361,13 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
                         // name.
                         if (sliceInfo != null)
                         {
-                            if (!string.IsNullOrEmpty(translatorName))
+                            if (!string.IsNullOrEmpty(sliceInfo.TranslatorName))
                             {
                                 // In a multi-check out doc, the assigned user names contain all translators who can check
                                 // out a row.
                                 translatorsWithDocErrors.Add(sliceInfo.TranslatorName);
+                                translatorName = sliceInfo.TranslatorName;
                             }
-                            translatorName = sliceInfo.TranslatorName;
                         }
                         if (separateReportsPerTranslator)
                         {
