@@ -255,8 +255,8 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
         List<Guid> guidList = new List<Guid>();
         foreach (SegmentCheckDisplayInfo segmentCheckDiplayInfo in (Collection<SegmentCheckDisplayInfo>)this.Document.SegmentCheckDiplayInfos)
         {
-          int index;
-          this.Document.GetDocById(segmentCheckDiplayInfo.DocumentId).GetRowBySegmentId(segmentCheckDiplayInfo.RowId, out index);
+          int index = -1;
+          this.Document.GetDocById(segmentCheckDiplayInfo.DocumentId)?.GetRowBySegmentId(segmentCheckDiplayInfo.RowId, out index);
           if (index != -1)
           {
             TranslationDocument docById = this.Document.GetDocById(segmentCheckDiplayInfo.DocumentId);
@@ -392,7 +392,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
       SegmentInfoData data = gatherInfoData(document, info, committing);
       // Without a translation document, as in TM resolve, Decoration cannot be read, so the
       // review-specific state is skipped.
-      if (data.HasTranslationDocument)
+      if (data.HasTranslationDocument && data.RowIndex != -1)
       {
         // For review changes, removed means the change mark has been cleared. This replaces the
         // removed state computed by gatherInfoData.
