@@ -106,15 +106,16 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
                 /// </summary>
                 public void CloseDocument(bool closeDirectEditHandler)
                 {
-                    if(closeDirectEditHandler)
-                    {
-                        TMDirectEditHelper.UnInitTMDirectEditHandler(tmInfo, tmDirectEditHandler);
-                    }
-
                     // The timer is disposed here, so it does not touch the handler again after the
                     // tab closes.
                     timerForTouchingDirectEditHandler.Stop();
                     timerForTouchingDirectEditHandler.Dispose();
+
+                    if(closeDirectEditHandler)
+                    {
+                        TMDirectEditHelper.UnInitTMDirectEditHandler(tmInfo, tmDirectEditHandler);
+                        tmDirectEditHandler = null;
+                    }
 
                     // Goes through the setter. In document mode the empty list unregisters every
                     // current document and closes those not shown in their own tab.
