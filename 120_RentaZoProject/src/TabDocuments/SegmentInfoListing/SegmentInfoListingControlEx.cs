@@ -108,6 +108,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 
         private LanguagePair previousLangPair;
         private int visibleDgvInfoListRows;
+        private ContextMenuStrip documentNameMenu;
 
         protected ChangeTrackingEnabledStates changeTrackingEnabledState;
         protected TrackChangesViewStates changeTrackingViewState;
@@ -175,6 +176,8 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 
                 doDisposeTranslationRow(false);
                 doDisposeTMEditRow(false);
+
+                documentNameMenu?.Dispose();
 
                 uninitSplitContainer();
             }
@@ -327,7 +330,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
         public override void TabPageChanged()
         {
             // If a load is already in progress, re-entry is ignored.
-            if(LoadingControl.isCurrentlyShown())
+            if(LoadingControl.isCurrentlyShown() && !loading)
             {
                 return;
             }
@@ -725,7 +728,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
                 if (changeTrackingEnabledState == value) return;
                 // Edits are flushed without resetting the confirmation state, because only the
                 // tracking mode changes.
-                flushTranslationRow(currentTrDoc, currentSegmentId, true);
+                flushTranslationRow(currentTrDoc, currentSegmentId, false);
                 changeTrackingEnabledState = value;
                 onSegmentInfoSelected(true);
             }
@@ -775,7 +778,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
             set
             {
                 if (changeTrackingViewState == value || isMinorVersionDiffTurnedOn()) return;
-                flushTranslationRow(currentTrDoc, currentSegmentId, true);
+                flushTranslationRow(currentTrDoc, currentSegmentId, false);
                 changeTrackingViewState = value;
                 onSegmentInfoSelected(true);
             }
@@ -1216,7 +1219,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
             Int32 firstDisplayedRowIndex = dgvInfoList.FirstDisplayedScrollingRowIndex;
             // The visible row count is cached on resize, because DisplayedRowCount changes as the
             // grid scrolls.
-            Int32 rowDisplayCount = visibleDgvInfoListRows;
+            Int32 rowDisplayCount = visibleDgvInfoListRows > 0 ? visibleDgvInfoListRows : dgvInfoList.DisplayedRowCount(false);
 
             // Page Up with the selection inside the visible page, but not on its first row, moves
             // to the top visible row without scrolling.
@@ -1265,7 +1268,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 
             Int32 index = dgvInfoList.SelectedCells[0].RowIndex;
 
-            Int32 rowDisplayCount = visibleDgvInfoListRows;
+            Int32 rowDisplayCount = visibleDgvInfoListRows > 0 ? visibleDgvInfoListRows : dgvInfoList.DisplayedRowCount(false);
             Int32 firstDisplayedRowIndex = dgvInfoList.FirstDisplayedScrollingRowIndex;
 
             // Page Down with the selection above the last visible row moves to the last visible
@@ -2017,7 +2020,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 
             // Only the selection is copied into the target selection, and focus then moves to the
             // target.
-            if (!ebSource.HasSelection)
+            if (ebSource == null || !ebSource.HasSelection)
             {
                 return true;
             }
@@ -2378,7 +2381,12 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
             string absolutePath = selectedInfo.FullPath;
             string relativePath = selectedInfo.DocumentName;
 
+            if (documentNameMenu != null)
+            {
+                documentNameMenu.Dispose();
+            }
             ContextMenuStrip menu = new ContextMenuStrip();
+            documentNameMenu = menu;
             // The lambdas capture the local strings, so the menu copies the paths of the row it
             // was opened on.
             menu.Items.Add(string.Format(copyAbsolute, absolutePath), null, (_, __) => { Clipboard.SetText(absolutePath); });
@@ -2433,6 +2441,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
             dgvInfoList.Refresh();
             // Sorting moves items under the selected row index, so the editor is rebuilt for
             // whatever item is now at that index.
+            flushCurrentRow();
             onSegmentInfoSelected(true); // when one of the columns is sorted the TM/TERM main control must synchronize with the currently selected row e.g.
         }
 
