@@ -94,6 +94,8 @@ namespace RentaZo.Project.TermbaseServices
         /// </summary>
         public event LabelEnabledChanged OnUpdateFromConcordanceLinkLabelEnabledChanged;
 
+        private TranslationControl subscribedTranslationControl;
+
         /// <summary>
         /// Public startup method (after setting event handlers).
         /// </summary>
@@ -128,6 +130,7 @@ namespace RentaZo.Project.TermbaseServices
             if (null != tc)
             {
                 tc.TargetCellEmptyChanged += targetCellEmptyChanged;
+                subscribedTranslationControl = tc;
             }
             GuiEventSources.ConcordanceFormVisibleChanged.Subscribe(concordanceFormVisibleChanged);
             GuiEventSources.ConcordanceHitSelectionChanged.Subscribe(concordanceHitSelectionChanged);
@@ -236,7 +239,8 @@ namespace RentaZo.Project.TermbaseServices
         /// </summary>
         public void Dispose()
         {
-            TranslationControl tc = getTranslationControl();
+            TranslationControl tc = subscribedTranslationControl;
+            subscribedTranslationControl = null;
             if (null != tc)
             {
                 tc.TargetCellEmptyChanged -= targetCellEmptyChanged;
