@@ -335,7 +335,7 @@ namespace RentaZo.Project.Test
                         PriceInActualCurrency = priceActual,
                         UserId = personAndPrice.UserId,
                         User = personAndPrice.Username,
-                        ActualCurrency = getRandomItem(currencies),
+                        ActualCurrency = currency,
                         IsHourBased = unit == UC3Units.Hours,
                         ActualUnit = unit,
                         TimeCalculationBase = timeCalculationBase,
