@@ -263,6 +263,11 @@ namespace RentaZo.Project.Test
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
