@@ -82,9 +82,9 @@ namespace RentaZo.Project {
 		[GridColumn(ColumnType.TextBox, true)]
 		public virtual string StatusPercent {
 			get {
-				// -1 marks a percentage that is not available. If either of the first two is -1
+				// -1 marks a percentage that is not available. If any of the three is -1
 				// the whole cell reads n/a.
-				if (this.statusConfirmedPercent == -1 || this.rev1ConfirmedPercent == -1) {
+				if (this.statusConfirmedPercent == -1 || this.rev1ConfirmedPercent == -1 || this.rev2ConfirmedPercent == -1) {
 					return "n/a";
 				} else {
 					// The cast truncates rather than rounds, so 99.9 shows as "99%". A stage only
@@ -676,7 +676,7 @@ namespace RentaZo.Project {
 				} else if (gc.DataPropertyName == "Reviewer1AssignmentStatus") {
 					gc.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("Reviewer1AssignmentStatus.Tooltip");
 				} else if (gc.DataPropertyName == "Reviewer2AssignmentStatus") {
-					gc.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("Reviewer1AssignmentStatus.Tooltip");
+					gc.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("Reviewer2AssignmentStatus.Tooltip");
 				}
 			}
 
