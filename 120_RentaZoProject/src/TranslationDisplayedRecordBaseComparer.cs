@@ -137,11 +137,14 @@ namespace RentaZo.Project
                         byStatus = x.Name.CompareTo(y.Name);
                     return reverseOrder * byStatus;
                 case "UserRole":
-                    // The `as` casts are not checked in this case. A record of another type yields
-                    // null, and accessing UserRoleValue on it throws.
-                    TranslationDocDisplayedRecord xUserRole = x as TranslationDocDisplayedRecord;
-                    TranslationDocDisplayedRecord yUserRole = y as TranslationDocDisplayedRecord;
-                    return reverseOrder * xUserRole.UserRoleValue.CompareTo(yUserRole.UserRoleValue);
+                    // Only document records carry a user role; other combinations fall through.
+                    if (x is TranslationDocDisplayedRecord && y is TranslationDocDisplayedRecord)
+                    {
+                        TranslationDocDisplayedRecord xUserRole = x as TranslationDocDisplayedRecord;
+                        TranslationDocDisplayedRecord yUserRole = y as TranslationDocDisplayedRecord;
+                        return reverseOrder * xUserRole.UserRoleValue.CompareTo(yUserRole.UserRoleValue);
+                    }
+                    break;
                 case "Comments":
                     if (x  is TranslationDocDisplayedRecord && y  is TranslationDocDisplayedRecord ) {
                         TranslationDocDisplayedRecord xDocument = x as TranslationDocDisplayedRecord;
@@ -164,8 +167,8 @@ namespace RentaZo.Project
                 default:
                     break;
             }
-            //signalizing that we do not have a compare appropriate for the combination of properties
-            return -2;
+            //we do not have a compare appropriate for the combination of properties, so treat them as equal
+            return 0;
         }
 
         /// <summary>
