@@ -931,7 +931,7 @@ namespace RentaZo.Project
                         // - Segments   40
                         // - Progress   60
                         // - TargetLanguage
-                        otherColumnsWidth = (gridWidth - progressColumnWidth - segmentsColumnWidth);
+                        otherColumnsWidth = (gridWidth - progressColumnWidth - nameColumnWidth - segmentsColumnWidth);
 
                         switch (propertyName)
                         {
@@ -1390,7 +1390,7 @@ namespace RentaZo.Project
                     }
                     else if (ws == Networking.Common.ServerProject.UserWorkflowStatus.StT_Processed || ws == Networking.Common.ServerProject.UserWorkflowStatus.Translator_InProgress)
                     {
-                        if (disp.localCopyTrDeadline.AsLocalDateTime() < DateTime.Now)
+                        if (disp.localCopyTrDeadline != null && disp.localCopyTrDeadline.AsLocalDateTime() < DateTime.Now)
                         {
                             DataGridViewCellStyle t = row.Cells["Status"].Style;
                             row.Cells["WorkflowStatus"].Style.BackColor = rowColor = row.Cells["Name"].Style.BackColor = cUserOverdue;
@@ -1421,7 +1421,7 @@ namespace RentaZo.Project
                     }
                     else if (ws == Networking.Common.ServerProject.UserWorkflowStatus.Translator_Delivered || ws == Networking.Common.ServerProject.UserWorkflowStatus.Reviewer1_InProgress)
                     {
-                        if (disp.localCopyR1Deadline.AsLocalDateTime() < DateTime.Now)
+                        if (disp.localCopyR1Deadline != null && disp.localCopyR1Deadline.AsLocalDateTime() < DateTime.Now)
                         {
                             DataGridViewCellStyle t = row.Cells["Status"].Style;
                             row.Cells["WorkflowStatus"].Style.BackColor = rowColor = row.Cells["Name"].Style.BackColor = cUserOverdue;
@@ -1458,7 +1458,7 @@ namespace RentaZo.Project
                     }
                     else if (ws == Networking.Common.ServerProject.UserWorkflowStatus.Reviewer1_Delivered || ws == Networking.Common.ServerProject.UserWorkflowStatus.Reviewer2_InProgress)
                     {
-                        if (disp.localCopyR2Deadline.AsLocalDateTime() < DateTime.Now)
+                        if (disp.localCopyR2Deadline != null && disp.localCopyR2Deadline.AsLocalDateTime() < DateTime.Now)
                         {
                             DataGridViewCellStyle t = row.Cells["Status"].Style;
                             row.Cells["WorkflowStatus"].Style.BackColor = rowColor = row.Cells["Name"].Style.BackColor = cUserOverdue;
