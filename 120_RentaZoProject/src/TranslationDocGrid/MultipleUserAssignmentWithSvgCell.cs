@@ -93,6 +93,7 @@ namespace RentaZo.Project.TranslationDocGrid
 
                 if ((paintParts & DataGridViewPaintParts.Background) != DataGridViewPaintParts.None && cellBackground.Color.A == 255 && rectangle2.Width > 0 && rectangle2.Height > 0)
                     graphics.FillRectangle(cellBackground, rectangle2);
+                cellBackground.Dispose();
 
                 //  If the cell needs to paint the contents,
                 //  it adjusts the bounds for the content area by the 
