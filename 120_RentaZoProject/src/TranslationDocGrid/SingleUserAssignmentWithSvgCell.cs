@@ -103,6 +103,7 @@ namespace RentaZo.Project.TranslationDocGrid
 				{
 					graphics.FillRectangle(cachedBrush, valBounds);
 				}
+				cachedBrush.Dispose();
 				// Padding is applied only to the text area, after the background was filled over
 				// the full inner bounds.
 				if (cellStyle.Padding != Padding.Empty)
