@@ -505,7 +505,7 @@ namespace RentaZo.Project.TranslationDocImportExport
                 return "The specified root does not exist.";
             }
 
-            string text = (!exportAllFilesHere) ? Path.GetDirectoryName(path) : path;
+            string text = (!exportAllFilesHere) ? (Path.GetDirectoryName(path) ?? path) : path;
             // Windows drops trailing spaces in folder names, so such segments are rejected.
             string[] array = text.Split('\\');
             foreach (string text2 in array)
@@ -558,6 +558,11 @@ namespace RentaZo.Project.TranslationDocImportExport
             }
             else
             {
+                if (this.currentDocIndex > 0 && this.allDocs[this.currentDocIndex - 1] is MultilingualExportUnit)
+                {
+                    this.AppendLangCode = this.isMultilingualProject;
+                }
+
                 this.IsAppendLangCodeEnabled = true;
             }
 
