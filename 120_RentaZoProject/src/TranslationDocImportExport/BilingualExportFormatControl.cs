@@ -90,6 +90,7 @@ namespace RentaZo.Project.TranslationDocImportExport
             // Simple formatting is forced if any document is a view, has no skeleton, or came
             // through a converter other than the Trados bilingual RTF or MS Word one. With no
             // documents, Any is false and the loop below has nothing to scan.
+            this.showTradosBilingualWarning = false;
             this.tradosBilingMustUseSimpleFormatting =
                 documents.Any(doc =>
                     doc.IsView ||
