@@ -62,7 +62,7 @@ namespace RentaZo.Project.TranslationDocImportExport
             var filesWithWhoIsLocking = FilesToMonitor
                 .Where(file => ImportCheckSourceFileAvailable.IsFileLocked(file.FileFullPath))
                 .Select(file => new { FileName = file.DisplayAs, LockedBy = FileBeingLocked.WhoIsLocking(file.FileFullPath) })
-                .GroupBy(file => file.LockedBy?.MainWindowTitle ?? UnknownLockingProcess).ToList();
+                .GroupBy(file => string.IsNullOrEmpty(file.LockedBy?.MainWindowTitle) ? UnknownLockingProcess : file.LockedBy.MainWindowTitle).ToList();
 
             if (!filesWithWhoIsLocking.Any())
             {
