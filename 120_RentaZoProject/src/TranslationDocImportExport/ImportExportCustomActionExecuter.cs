@@ -124,21 +124,22 @@ namespace RentaZo.Project.TranslationDocImportExport
             try
             {
                 var processStartInfo = new ProcessStartInfo(command, arguments) { CreateNoWindow = false, WindowStyle = ProcessWindowStyle.Hidden };
-                var process = Process.Start(processStartInfo);
-
-                // WaitForExit takes milliseconds while the configured timeout is in seconds, so 30
-                // becomes 30000. A timeout of zero returns at once unless the process has already
-                // exited.
-                if (!process.WaitForExit(timeout * 1000))
+                using (var process = Process.Start(processStartInfo))
                 {
-                    // Killing the process leaves whatever it wrote in the work folder; the input
-                    // file is not copied back because a timed-out result is returned.
-                    process.Kill();
-                    return ImportExportCustomCodeExecutionResult.TimedOutResult();
-                }
-                else
-                {
-                    exitCode = process.ExitCode;
+                    // WaitForExit takes milliseconds while the configured timeout is in seconds, so 30
+                    // becomes 30000. A timeout of zero returns at once unless the process has already
+                    // exited.
+                    if (!process.WaitForExit(timeout * 1000))
+                    {
+                        // Killing the process leaves whatever it wrote in the work folder; the input
+                        // file is not copied back because a timed-out result is returned.
+                        process.Kill();
+                        return ImportExportCustomCodeExecutionResult.TimedOutResult();
+                    }
+                    else
+                    {
+                        exitCode = process.ExitCode;
+                    }
                 }
             }
             catch (Exception ex)
