@@ -438,6 +438,10 @@ namespace RentaZo.Project.TranslationDocImportExport
 		protected void exportPlainText(ReadOnlyDocumentCore doc, string targetPath, IProgressContext progress)
 		{
 			Encoding encoding = GetEncodingToUseAtPlainTextExport(targetPath);
+			if (encoding == null)
+			{
+				return;
+			}
 			var dei = new DocumentExportInfo(doc.DocumentInfo.Name, doc.DocumentInfo.DocumentGuid, doc.DocumentInfo.StaticInfo.BirthId,
 				new LanguagePair(this.projectDoc.SourceLangCode, doc.DocumentInfo.TargetLangCode),
 				new DocumentExportInfo.ExportAdditionalInfo(DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
@@ -710,7 +714,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 					|| (exportMode == ExportModes.TableDocx && bilingOptions.TableDocx.ExportAllDocToSingleDocx))
 				{
 					// A merged export produces one file, so only the first entry's path is opened.
-					if (System.IO.File.Exists(exportedFiles[0].Path))
+					if (exportedFiles.Count > 0 && System.IO.File.Exists(exportedFiles[0].Path))
 					{
 						Bridarix.Utils.ShellHelper.OpenFileThroughShell(exportedFiles[0].Path, new Bridarix.Utils.ShellHelper.FileOpenParams()
 						{
