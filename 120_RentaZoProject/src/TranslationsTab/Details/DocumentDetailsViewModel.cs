@@ -416,9 +416,9 @@ namespace RentaZo.Project.TranslationsTab.Details
                             sr.ReadToEnd(),
                             "RentaZo.DocConverters.ChainedConverter.ChainedConverter") as IChainedConfig;
 
-                        if (chainedConfig != null)
+                        if (chainedConfig != null && chainedConfig.FirstFilterConfigurationConverterName == filterName)
                         {
-                            docConvConfig = chainedConfig as DocumentConverterConfigurationBase;
+                            docConvConfig = chainedConfig.GetFirstFilterConfiguration();
                         }
                     }
                 }
@@ -440,6 +440,9 @@ namespace RentaZo.Project.TranslationsTab.Details
                     }
                 }
             }
+
+            if (docConvConfig == null)
+                return;
 
             // Custom wins over Default; only a repository configuration shows its own name.
             string description = isCustomFilterConfig ? LocalizedStrings.Custom : (isDefaultFilterConfig ? LocalizedStrings.Default : filterConfigName);
@@ -559,6 +562,7 @@ namespace RentaZo.Project.TranslationsTab.Details
         public void Apply(ProjectTranslationDocumentInfo model, ProjectTranslationDocumentInfo[] embeddedDocs, string projectDirectory, ProjectInfo.ServerProjectConnectInformation serverProjectInfo)
         {
             this.isOnlineProject = false;
+            this.asyncCancellationSource?.Cancel();
 
             Name = model.Name;
             fillType(model.DocumentInfo);
@@ -757,6 +761,10 @@ namespace RentaZo.Project.TranslationsTab.Details
                     }
 
                     var responseItemType = serverProjectManager.GetDocumentDetails(projectGuid, model.DocumentGuid);
+                    if (token.IsCancellationRequested)
+                    {
+                        return;
+                    }
 
                     // A missing response is shown as the default configuration.
                     if (responseItemType == null)
