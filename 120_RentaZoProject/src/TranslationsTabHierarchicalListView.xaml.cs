@@ -60,7 +60,7 @@ namespace RentaZo.Project
 					listView,
 					grpDocsView.tbShowDetails.IsChecked.HasValue && grpDocsView.tbShowDetails.IsChecked.Value);
 
-				Panel.SetZIndex(grpDocsView, 2);
+				Panel.SetZIndex(listView, 2);
 			}
 		}
 
@@ -214,8 +214,8 @@ namespace RentaZo.Project
 			// changing the columns again.
 			changingAssignmentColumnVisibility = true;
 
-			// If any of the columns are visible, then the toggle should be checked. If, in addition, any hidden column
-			// is used in the current view, then the toggle is shown as intermediate.
+			// If any of the columns are visible, then the toggle should be checked. If, in addition, any visible column
+			// is not used in the current view, then the toggle is shown as intermediate.
 
 			bool isAnyColumnVisible = false;
 			bool areAllVisibleColumnsUsed = true;
@@ -232,16 +232,16 @@ namespace RentaZo.Project
 				if (c.IsVisible)
 				{
 					isAnyColumnVisible = true;
-				}
-				else if (c.IsUsedInCurrentView)
-				{
-					areAllVisibleColumnsUsed = false;
+					if (!c.IsUsedInCurrentView)
+					{
+						areAllVisibleColumnsUsed = false;
+					}
 				}
 			}
 
 			tbShowAssignmentColumns.IsChecked = isAnyColumnVisible;
 			// Half opacity marks the intermediate state: some assignment columns are shown, but a
-			// hidden one holds data in the current view.
+			// shown one holds no data in the current view.
 			tbShowAssignmentColumns.Opacity = isAnyColumnVisible && !areAllVisibleColumnsUsed ? 0.5 : 1;
 
 			changingAssignmentColumnVisibility = false;
