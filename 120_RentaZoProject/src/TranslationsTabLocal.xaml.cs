@@ -56,9 +56,10 @@ namespace RentaZo.Project
 			}
 			else
 			{
-				// When the container is null here, keyboard focus stays where it was.
+				// When the container is null here, keyboard focus falls back to the list itself.
 				var item = this.DocumentControl.ListView.ItemContainerGenerator.ContainerFromIndex(this.DocumentControl.ListView.SelectedIndex) as IInputElement;
 				if (item != null) Keyboard.Focus(item);
+				else Keyboard.Focus(this.DocumentControl.ListView);
 			}
 		}
 	}
