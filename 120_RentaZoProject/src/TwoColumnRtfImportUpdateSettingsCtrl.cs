@@ -17,8 +17,8 @@ namespace RentaZo.Project
             settings = new BiLingualImportSettingsCollection();
 
             Dictionary<string, List<object>> fg = importInfo.FileGroups[0];
-            foreach (string filePath in fg.Keys)
-                settings.AddOrUpdateSettings(filePath, new BiLingualImportSettings(importInfo.TargetLangIsoCode, false));
+            foreach (KeyValuePair<string, List<object>> kvp in fg)
+                settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Languages.Language).LangCode, false));
 
             // Unmatched files with a valid language default to creating a new document, each under
             // a fresh Guid.
