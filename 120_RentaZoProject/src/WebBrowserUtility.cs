@@ -33,7 +33,8 @@ namespace RentaZo.Project
         {
             // The cast throws if the property is attached to anything other than a WebBrowser.
             var webBrowser = (WebBrowser)o;
-            webBrowser.NavigateToString((string)e.NewValue);
+            // NavigateToString rejects null and empty text, so those show a blank page instead.
+            webBrowser.NavigateToString(string.IsNullOrEmpty((string)e.NewValue) ? " " : (string)e.NewValue);
         }
     }
 }
