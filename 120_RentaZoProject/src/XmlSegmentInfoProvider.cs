@@ -34,6 +34,7 @@ namespace RentaZo.Project
 			if (lastdocname != trDocName)
 			{
 				td = RentaZoApp.Instance.CurrentProject.GetDocumentOrViewByName(trDocName, false, false);
+				config = null;
 				if (td != null)
 				{
 					if (td.HasValidXMLConfig)
@@ -52,7 +53,7 @@ namespace RentaZo.Project
 			bool isXml = (config != null) && ((config == null) || (config.Name != "DummyConfigForBilingualRTFs"));
 			Segment s = (Segment)source;
 			Segment t = (Segment)target;
-			CodePageDetector cpd = td.CpDetector;
+			CodePageDetector cpd = td != null ? td.CpDetector : null;
 			bool checkDuringTrans = RentaZoApp.Instance.CurrentProject.XmlSIPOptions.CheckDuringTrans;
 			bool checkInITagList = RentaZoApp.Instance.CurrentProject.XmlSIPOptions.O02002;
 			bool XError = RentaZoApp.Instance.CurrentProject.XmlSIPOptions.O02003;
@@ -309,11 +310,11 @@ namespace RentaZo.Project
 								if (trxatt != null)
 								{
 									// Attributes the filter marks non-translatable raise an error
-									// when TextHolderSegment is -1. Attributes marked translatable
-									// raise a different error when it is not -1.
+									// when TextHolderSegment is not -1. Attributes marked translatable
+									// raise a different error when it is -1.
 									if (trxatt.Translatable == AttributeTranslatabilityType.no)
 									{
-										if (sitag.Attributes[j].TextHolderSegment == -1)
+										if (sitag.Attributes[j].TextHolderSegment != -1)
 										{
 											string st = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Project.XmlSegmentInfoProvider.02009_1");
 											st = st.Replace("{0}", (t.Tags[i] as ITag).Name);
@@ -327,7 +328,7 @@ namespace RentaZo.Project
 												trDocName));
 										}
 									}
-									else if (sitag.Attributes[j].TextHolderSegment != -1 && trxatt.Translatable == AttributeTranslatabilityType.yes)
+									else if (sitag.Attributes[j].TextHolderSegment == -1 && trxatt.Translatable == AttributeTranslatabilityType.yes)
 									{
 										string st = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Project.XmlSegmentInfoProvider.02009_2");
 										st = st.Replace("{0}", (t.Tags[i] as ITag).Name);
@@ -359,7 +360,7 @@ namespace RentaZo.Project
 				for (int i = 0; i < t.Tags.Count; i++)
 					if (t.Tags[i] is ITag)
 					{
-						sourceTAL.Add(new TransAttLocations(t.Tags[i] as ITag));
+						targetTAL.Add(new TransAttLocations(t.Tags[i] as ITag));
 					}
 
 				ArrayList errors = new ArrayList();
@@ -632,6 +633,7 @@ namespace RentaZo.Project
 						AttLoc al;
 						al.loc = tag.Attributes[i].TextHolderSegment;
 						al.name = tag.Attributes[i].Name;
+						attlocs.Add(al);
 					}
 				}
 			}
@@ -648,8 +650,8 @@ namespace RentaZo.Project
 					bool oneLocEquals = false;
 					for (int j = 0; j < reference.attlocs.Count; j++)
 					{
-						if (((AttLoc)this.attlocs[i]).name == ((AttLoc)reference.attlocs[i]).name &&
-							((AttLoc)this.attlocs[i]).loc == ((AttLoc)reference.attlocs[i]).loc)
+						if (((AttLoc)this.attlocs[i]).name == ((AttLoc)reference.attlocs[j]).name &&
+							((AttLoc)this.attlocs[i]).loc == ((AttLoc)reference.attlocs[j]).loc)
 						{
 							oneLocEquals = true;
 							break;
