@@ -41,7 +41,7 @@ namespace RentaZo.CommonControls.RegexAssistant
             // Must run before SelectedCount is set, because its setter walks
             // FilteredRegexLibraryItems and would fail on null.
             FilterRegexLibraryItems(RegexLibraryItems);
-            SelectedCount = RegexLibraryItems.Count;
+            SelectedCount = FilteredRegexLibraryItems.Count(x => x.IsSelected);
         }
 
         public EditRegexLibraryDialog EditRegexLibraryDialog { get; set; }
