@@ -55,7 +55,6 @@ namespace RentaZo.CommonControls.RegexAssistant
             var d1 = d as HighlightSupportedTextBlock;
             if (d1 != null)
             {
-                d1.HighlightBackground = args.NewValue as Brush;
                 // This callback and the SelectedText callback are the only places that rebuild the
                 // inlines; HighlightForeground registers no callback.
                 d1.OnTextChanged(d1.Text, d1.SelectedText);
