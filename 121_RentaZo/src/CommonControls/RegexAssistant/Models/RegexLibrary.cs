@@ -114,7 +114,7 @@ namespace RentaZo.CommonControls.RegexAssistant.Models
                 else
                     customRegex.Name += "(1)";
 
-                AddRegexToCustomLibrary(customRegex);
+                AddRegexToCustomLibrary(customRegex, toSave);
             }
         }
 
