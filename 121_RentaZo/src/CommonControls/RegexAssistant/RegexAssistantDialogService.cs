@@ -57,7 +57,7 @@ namespace RentaZo.CommonControls.RegexAssistant
         // If there's already an open Regex Assistant window for this RentaZo window
         if (openDialog.Value.ParentForm.ID == threadParentForm.ID)
         {
-          ConfigureRegexAssistantViewModel(viewModel, regexText, replacementText);
+          ConfigureRegexAssistantViewModel(dialog.ViewModel, regexText, replacementText);
 
           // If focusing or activating fails, execution falls through and the dialog is recreated.
           if (dialog.Focus() && dialog.Activate())
@@ -150,9 +150,9 @@ namespace RentaZo.CommonControls.RegexAssistant
       IThreadParentFormHelper threadParentFormHelper = GetThreadParentFormHelper();
       IParentForm currentParentForm = threadParentFormHelper.ThreadParentForm;
 
-      // The entry is cleared only when the stored owner matches this thread's parent form. The
-      // handler is detached either way only inside this branch.
-      if (openDialog?.ParentForm.ID == currentParentForm.ID)
+      // The entry is cleared only when it holds this dialog and its owner matches this thread's
+      // parent form. The handler is detached either way only inside this branch.
+      if (openDialog?.Dialog == dialog && openDialog?.ParentForm.ID == currentParentForm.ID)
       {
         openDialog = null;
         dialog.Closed -= OnRegexAssistantDialogClosed;
