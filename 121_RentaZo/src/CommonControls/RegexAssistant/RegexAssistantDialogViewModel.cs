@@ -207,6 +207,7 @@ namespace RentaZo.CommonControls.RegexAssistant
                 if (changed)
                 {
                     CopyRegexToClipboardCommand.RaiseCanExecuteChanged();
+                    AddToRegexLibraryCommand.RaiseCanExecuteChanged();
                     RaisePropertyChanged(nameof(IsValidRegex));
                     RaisePropertyChanged(nameof(IsRegexNotEmpty));
                     RecalculateHighlights();
@@ -253,7 +254,7 @@ namespace RentaZo.CommonControls.RegexAssistant
                 // Text over the limit is cut and stored here. The || below then short-circuits, so
                 // the full value is never stored. For example, a 5000-char paste keeps its first
                 // 4096 chars.
-                if (value.Length > CharacterLimit)
+                if ((value?.Length ?? 0) > CharacterLimit)
                 {
                     Set(ref testingGroundText, value.Substring(0, CharacterLimit));
                     changed = true;
