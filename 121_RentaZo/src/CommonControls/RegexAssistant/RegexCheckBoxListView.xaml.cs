@@ -290,6 +290,8 @@ namespace RentaZo.CommonControls.RegexAssistant
                 header.Column.Width = 120;
             }
 
+            if (listViewItemsPresenter == null) return;
+
             // Get width to calculate column width factors based on
             double otherColumnsWidth = listViewItemsPresenter.ActualWidth - checkboxColumnWidth;
 
