@@ -59,6 +59,10 @@ namespace RentaZo.CommonControls.RegexAssistant
                 else if (isRegexActive && !value && btn != null)
                 {
                     Controls.Remove(btn);
+                    var removedImage = btn.Image;
+                    btn.Dispose();
+                    removedImage?.Dispose();
+                    btn = null;
                     clearInsertLocation();
                 }
                 isRegexActive = value;
@@ -135,7 +139,9 @@ namespace RentaZo.CommonControls.RegexAssistant
             if(Multiline)
             {
                 size = HeightSmall;
-                var dpiX = CreateGraphics().DpiX;
+                float dpiX;
+                using (var graphics = CreateGraphics())
+                    dpiX = graphics.DpiX;
                 if (dpiX > 120)
                     size = HeightLarge;
                 else if (dpiX > 96)
@@ -152,7 +158,11 @@ namespace RentaZo.CommonControls.RegexAssistant
                 btn.Location = new Point(Width - btn.Width - 4, 0);
             }
             var imageResourceName = "RentaZo.CommonControls.RegexAssistant.Resources." + (size <= HeightSmall ? "regex-small-icon" : "regex-icon") + ".png";
-            btn.Image = new Bitmap(Image.FromStream(Assembly.GetExecutingAssembly().GetManifestResourceStream(imageResourceName)));
+            var previousImage = btn.Image;
+            using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(imageResourceName))
+            using (var image = Image.FromStream(stream))
+                btn.Image = new Bitmap(image);
+            previousImage?.Dispose();
             btn.SizeMode = PictureBoxSizeMode.StretchImage;
         }
 
