@@ -581,7 +581,12 @@ namespace RentaZo.DocConverters.WorldServer.Common
 							ImportTransUnitIdAsContextId = ContextOptions.IdAsContext;
 							break;
 						default:
-							throw new InvalidDataException("Filter configuration resource data file is corrupt or does not match filter.");
+							if (!Enum.IsDefined(typeof(ContextOptions), reader.Value))
+							{
+								throw new InvalidDataException("Filter configuration resource data file is corrupt or does not match filter.");
+							}
+							ImportTransUnitIdAsContextId = (ContextOptions)Enum.Parse(typeof(ContextOptions), reader.Value);
+							break;
 					}
 				}
 
