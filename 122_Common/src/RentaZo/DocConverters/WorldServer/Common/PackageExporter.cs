@@ -66,6 +66,7 @@ namespace RentaZo.DocConverters.WorldServer.Common
 						{
 							throw new Exception(RentaZoResourceManager.Instance.GetString("XLIFFConverter.XlzCouldNotBeExtracted"));
 						}
+						fileSystem.Directory.CreateDirectory(Path.Combine(tokenWSFolder, worldServerDir));
 					}
 
 					overWriteFiles(files, configs, tokenWSFolder, fileSystem);
@@ -115,6 +116,7 @@ namespace RentaZo.DocConverters.WorldServer.Common
 						{
 							throw new Exception(RentaZoResourceManager.Instance.GetString("XLIFFConverter.XlzCouldNotBeExtracted"));
 						}
+						fileSystem.Directory.CreateDirectory(Path.Combine(tokenWSFolder, worldServerDir));
 					}
 
 					overWriteFiles(files, configs, tokenWSFolder, fileSystem);
@@ -331,16 +333,22 @@ namespace RentaZo.DocConverters.WorldServer.Common
 
                             #endregion
                             break;
-                        // CDATA, entity, processing and comment nodes are not filtered by section.
+                        // Processing instructions and declarations are not filtered by section.
                         // Any such nodes inside the replaced section are still copied, next to the
                         // section content from the partial file.
                         case XmlNodeType.CDATA:
-                            xmlResult.WriteCData(xmlFile.Value);
+                            if (!hasHitFileTag || hasHitFileTag && configuration.FileInfo.TagNumber != fileTagNumber)
+                            {
+                                xmlResult.WriteCData(xmlFile.Value);
+                            }
                             break;
                         case XmlNodeType.EntityReference:
                             #region EntityReference
 
-                            xmlResult.WriteEntityRef(PackageImportHandler.GetProcessingSpecificName(xmlFile));
+                            if (!hasHitFileTag || hasHitFileTag && configuration.FileInfo.TagNumber != fileTagNumber)
+                            {
+                                xmlResult.WriteEntityRef(PackageImportHandler.GetProcessingSpecificName(xmlFile));
+                            }
 
                             #endregion
                             break;
@@ -355,7 +363,10 @@ namespace RentaZo.DocConverters.WorldServer.Common
                         case XmlNodeType.Comment:
                             #region Comments
 
-                            xmlResult.WriteComment(xmlFile.Value);
+                            if (!hasHitFileTag || hasHitFileTag && configuration.FileInfo.TagNumber != fileTagNumber)
+                            {
+                                xmlResult.WriteComment(xmlFile.Value);
+                            }
 
                             #endregion
                             break;
