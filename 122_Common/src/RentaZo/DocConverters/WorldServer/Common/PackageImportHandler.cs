@@ -216,7 +216,7 @@ namespace RentaZo.DocConverters.WorldServer.Common
             #region Archived file reading
 
             using (var fileStream = fileSystem.File.OpenRead(archivedFile))
-            using (var stream = new StreamReader(fileStream))
+            using (var stream = new StreamReader(fileStream, encodingUsed ?? Encoding.UTF8))
             using (var xmlFile = new XmlTextReader(stream))
             using (var outFileStream = fileSystem.File.Create(newFilePath))
             using (var xmlResult = new XmlTextWriter(outFileStream, encodingUsed))
