@@ -74,7 +74,8 @@ namespace RentaZo.DocConverters.WorldServer.Common
 			writer.WriteAttributeString(Att_TagNumber, tagNumber.ToString());
 			// The raw field is written, not the property, so a derived name is never saved and is
 			// rebuilt again after loading.
-			writer.WriteAttributeString(Att_OriginalFileName, originalFileName);
+			if (originalFileName != null)
+				writer.WriteAttributeString(Att_OriginalFileName, originalFileName);
 			writer.WriteFullEndElement();
 		}
 
@@ -102,8 +103,10 @@ namespace RentaZo.DocConverters.WorldServer.Common
 				// number.
 				this.tagNumber = Convert.ToInt32(reader.Value);
 
-				reader.MoveToAttribute(Att_OriginalFileName);
-				this.originalFileName = reader.Value;
+				if (reader.MoveToAttribute(Att_OriginalFileName))
+					this.originalFileName = reader.Value;
+				else
+					this.originalFileName = null;
 			}
 			else
 				throw new Exception("No file info found in config");
