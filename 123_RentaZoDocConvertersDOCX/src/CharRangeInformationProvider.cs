@@ -49,7 +49,7 @@ namespace RentaZo.DocConverters.DOCX
                     return true;
                 }
             }
-            return true;
+            return false;
         }
 
 
