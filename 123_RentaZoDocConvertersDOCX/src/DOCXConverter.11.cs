@@ -488,6 +488,7 @@ namespace RentaZo.DocConverters.DOCX
                         // element after the removal shifts the list.
                         list.RemoveAt(i);
                         lastIdx--;
+                        i--;
                     }
                 }
 
