@@ -474,7 +474,7 @@ namespace RentaZo.DocConverters.DOCX
 				rangeEndIdx += formatingInformationHandler.InsertStartFormatingTags(list, runBold, runItalic, runRtl, runUnderline && !insideTOC, runSubscript, runSuperscript, rPrIdx + 1);
 				rangeEndIdx += formatingInformationHandler.InsertCloseFormatingTags(list, rangeEndIdx);
 				// After the run's range closes, the paragraph-level formatting is reopened.
-				formatingInformationHandler.InsertStartFormatingTags(list, paraBold, paraItalic, paraRtl, paraUnderline, paraSubscript, paraSuperscript, rangeEndIdx + 1);
+				formatingInformationHandler.InsertStartFormatingTags(list, paraBold, paraItalic, paraRtl, paraUnderline && !insideTOC, paraSubscript, paraSuperscript, rangeEndIdx + 1);
 				// This mirrors the hyperlink handling at the start. The hidden close tag is placed
 				// after the hyperlink end unless the next token already closes hidden.
 				if (!hidden && runHidden && hyperlinkStartIdx < rPrIdx && hyperlinkStartIdx != -1)
