@@ -759,6 +759,7 @@ namespace RentaZo.DocConverters.DOCX
                             // nested placeholders with ids are expanded in turn.
                             list.RemoveAt(i);
                             list.InsertRange(i, stcElements);
+                            i--;
                         }
                     }
                 }
