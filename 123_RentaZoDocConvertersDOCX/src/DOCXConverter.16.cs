@@ -110,9 +110,10 @@ namespace RentaZo.DocConverters.DOCX
 						swap.AddFile(@"word" + Path.DirectorySeparatorChar + "footnotes.xml");
 					}
 				}
-				// Reads the pictures count without checking it, unlike charts, comments and the
-				// other collections, which throw when items are left over.
-				_ = pictures.Elements.Count;
+				// Checks the pictures count, like charts, comments and the other collections,
+				// which throw when items are left over.
+				if (pictures.Elements.Count > 0)
+					throw new Exception("Some pictures were not inserted.");
 				#endregion
 
 				#region Insert MathTexts
