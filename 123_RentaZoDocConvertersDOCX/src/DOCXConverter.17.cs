@@ -37,6 +37,9 @@ namespace RentaZo.DocConverters.DOCX
 			// same directory.
 			text = IOHelper.GetUniqueSubfolder(text, "oxcprs");
 			fileSystem.Directory.CreateDirectory(text);
+			bool sourceDeleted = false;
+			try
+			{
 			ZipIOHelper.ExtractFile(filename, text);
 			MemoryStream baseStream = new MemoryStream();
 			XmlTextWriter xmlTextWriter = new XmlTextWriter(new StreamWriter(baseStream));
@@ -115,12 +118,22 @@ namespace RentaZo.DocConverters.DOCX
 					streamWriter.Write(new StreamReader(baseStream).ReadToEnd());
 				}
 				// The source document is deleted before recompressing to the same path; if
-				// compression then fails, only the extracted folder still holds the content.
+				// compression then fails, only the extracted folder still holds the content, so
+				// the finally block keeps it.
 				fileSystem.File.Delete(filename);
+				sourceDeleted = true;
 				ZipIOHelper.CompressDirectory(text, filename, null, null, true, true, null);
-				// The temp folder is removed only on success; an exception earlier leaves it
-				// behind.
+				// The temp folder is removed here on success and in the finally block on an
+				// earlier failure.
 				fileSystem.Directory.Delete(text, recursive: true);
+			}
+			}
+			finally
+			{
+				if (!sourceDeleted && fileSystem.Directory.Exists(text))
+				{
+					fileSystem.Directory.Delete(text, recursive: true);
+				}
 			}
 		}
 
