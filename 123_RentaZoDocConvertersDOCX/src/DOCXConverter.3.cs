@@ -578,6 +578,8 @@ namespace RentaZo.DocConverters.DOCX
                         int commentTagId;
                         if (ex.Tagname == "cmt" && ex.Attributes.ContainsKey("id") && int.TryParse(ex.Attributes["id"], out commentTagId))
                             errorList.Add(new ErrorWarningDescription(2002, new CommentInInvalidContextError(commentTagId)));
+                        else
+                            throw;
                     }
 
 
