@@ -110,6 +110,7 @@ namespace RentaZo.DocConverters.DOCX
 				this.scOMathParaCatalog,
 				this.scRPrCatalog,
 				this.scRubyCatalog,
+				this.scSdtCatalog,
 				this.scIndexMidCatalog,
 				this.scDelInstrTextCatalog
 			};
