@@ -95,6 +95,7 @@ namespace RentaZo.DocConverters.DOCX
 						}
 					}
 				}
+				return;
 			}
 			// On export a w:pPr holding w:bidi is written for every element except tblPr. The
 			// value is "1" when the target language is right-to-left and "0" otherwise, so the
@@ -510,7 +511,7 @@ namespace RentaZo.DocConverters.DOCX
 				{
 					if (transUnitElement.IsEmpty)
 					{
-						break;
+						continue;
 					}
 					if (transUnitElement.IsSimpleToken)
 					{
