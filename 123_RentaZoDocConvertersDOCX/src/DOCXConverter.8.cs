@@ -298,7 +298,7 @@ namespace RentaZo.DocConverters.DOCX
 						}
 					}
 					else
-						NormalizeFontNames(tue.Childs);
+						DropUnusedFontDeclarations(tue.Childs);
 				}
 			}
 		}
@@ -621,9 +621,8 @@ namespace RentaZo.DocConverters.DOCX
 				}
 			}
 
-			// A range still open at the end of the list is flushed. The check is > 0, so a range
-			// that starts at index 0 and is never closed is not flushed here.
-			if (rangestart > 0)
+			// A range still open at the end of the list is flushed.
+			if (rangestart >= 0)
 			{
 				rangeend = list.Count - 1;
 				ChangeTagOrderInRanges(list, insideTagName, outsideTagname, rangestart, rangeend);
@@ -876,9 +875,9 @@ namespace RentaZo.DocConverters.DOCX
 				}
 			}
 
-			if (openStart > 0 && closeStart > 0 && closeEnd > 0)
+			if (openStart >= 0)
 			{
-				OrderCloseTagRange(list, closeStart, closeEnd, closeidstack);
+				OrderOpenTagRange(list, 0, openStart, closeidstack);
 			}
 		}
 
@@ -954,12 +953,12 @@ namespace RentaZo.DocConverters.DOCX
 					else
 					{
 						// If the id is not opened in this range, j moves to the next id. i is also
-						// decremented to cancel the loop's own decrement, so the same position is
+						// incremented to cancel the loop's own decrement, so the same position is
 						// tried again with the next id.
 						if (j < closeidstack.Count)
 						{
 							j++;
-							i--;
+							i++;
 						}
 						else
 						{
