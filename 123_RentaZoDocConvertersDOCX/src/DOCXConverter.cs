@@ -492,8 +492,8 @@ namespace RentaZo.DocConverters.DOCX
                 return false;
             }
             // For every other comment setting the base handling applies, and externalPreviewInfo
-            // is not passed on.
-            return base.PostProcessSegmentCollections(rows, embeddedMatches, labelTransformationDictionary);
+            // is passed on.
+            return base.PostProcessSegmentCollections(rows, embeddedMatches, labelTransformationDictionary, externalPreviewInfo);
         }
     }
 }
