@@ -513,7 +513,8 @@ namespace RentaZo.DocConverters.DOCX
 				noCommentRefTagIDs = new List<string>();
 			}
 
-			// Entries are appended to the existing list without clearing it first.
+			// The existing list is cleared before the entries are copied.
+			noCommentRefTagIDs.Clear();
 			noCommentRefTagIDs.AddRange(docxconfig.NoCommentRefTagIDs);
 
 			this.excludedStyles.Clear();
