@@ -68,7 +68,7 @@ namespace RentaZo.DocConverters.DOCX
 			// Extra destinations all pair with the last origin. For example, origins in parts 2
 			// and 5 with destinations in 3, 4 and 6 pair 2-3, 5-4 and 5-6, and parts 3 and 6 need
 			// preloading.
-			if (list3.Count > list2.Count)
+			if (list3.Count > list2.Count && list2.Count > 0)
 			{
 				DOCXMoveTrackChangeExportMoveFromDescriptor dOCXMoveTrackChangeExportMoveFromDescriptor = list2[list2.Count - 1];
 				for (int j = list2.Count; j < list3.Count; j++)
