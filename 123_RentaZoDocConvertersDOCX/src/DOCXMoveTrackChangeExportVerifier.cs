@@ -232,7 +232,7 @@ namespace RentaZo.DocConverters.DOCX
 
 		public ExportAction GetExportActionForMoveTrackChangeDuringObjectListProcessing(string moveTrackChangeId, string moveTagId, string transUnitId, bool isMoveTo)
 		{
-			if (!moveTrackChangeExportActionList.ContainsKey(moveTrackChangeId))
+			if (!moveTrackChangeExportActionList.ContainsKey(moveTrackChangeId) || !moveTrackChangeExportStore.ContainsKey(moveTrackChangeId))
 			{
 				return ExportAction.Remove;
 			}
