@@ -31,7 +31,8 @@ namespace RentaZo.DocConverters.DOCX
             List<string> currentPath = new List<string>();
             // Ids held back until a paragraph can take them. Starts are released after the next
             // w:pPr closes inside a w:p, and ends before the next w:r inside a w:p. Ids still
-            // pending at end of file are never written.
+            // pending at end of file are never written. A start is also released before the first
+            // other child of a w:p that has no w:pPr.
             List<string> pendingCommentStartTags = new List<string>();
             List<string> pendingCommentEndTags = new List<string>();
             bool changed = false;
@@ -41,6 +42,7 @@ namespace RentaZo.DocConverters.DOCX
             bool movedToElement = false;
             string tmpFile;
             using (var temoraryFileScope = TempPathHelper.GetTempFileForScope(out tmpFile))
+            {
             using (FileSystemStream orig = fs.File.OpenRead(fileName))
             using (XmlTextReader reader = new XmlTextReader(new StreamReader(orig)))
             using (FileSystemStream final = fs.File.Create(tmpFile))
@@ -91,6 +93,11 @@ namespace RentaZo.DocConverters.DOCX
                                                 }
                                                 // The marker is dropped from output here and only
                                                 // re-emitted later from the pending lists.
+                                                // Skip also passes any end tag of the marker and
+                                                // leaves the reader on the following node.
+                                                reader.MoveToElement();
+                                                reader.Skip();
+                                                movedToElement = true;
                                                 continue;
                                             }
 
@@ -137,6 +144,21 @@ namespace RentaZo.DocConverters.DOCX
                                 // Returns from any attribute the id check may have moved to, so
                                 // the checks below and CopyElement see the element node.
                                 reader.MoveToElement();
+                                if (pendingCommentStartTags.Any() &&
+                                    reader.LocalName != "pPr" &&
+                                    currentPath.LastOrDefault() == OpenXml.MainDocumentNsUri + ":p"
+                                    )
+                                {
+                                    foreach (string item in pendingCommentStartTags)
+                                    {
+                                        writer.WriteStartElement("w", "commentRangeStart", OpenXml.MainDocumentNsUri);
+                                        writer.WriteAttributeString("id", OpenXml.MainDocumentNsUri, item);
+                                        writer.WriteEndElement();
+                                    }
+
+                                    changed = true;
+                                    pendingCommentStartTags.Clear();
+                                }
                                 //try repare
                                 if (pendingCommentEndTags.Any() &&
                                     reader.LocalName == "r" &&
@@ -214,6 +236,7 @@ namespace RentaZo.DocConverters.DOCX
                 // file is still open when deleted or moved.
                 fs.File.Delete(fileName);
                 IOHelper.MoveFileRetry(tmpFile, fileName);
+            }
             }
         }
 
