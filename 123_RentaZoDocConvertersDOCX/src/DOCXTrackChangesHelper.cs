@@ -381,7 +381,7 @@ namespace RentaZo.DocConverters.DOCX
             bool change = tuetc.Name == TCInsertionIndicator  || tuetc.Name == TCDeletionIndicator;
             TransUnitElement returnTue;
             if (change)
-                returnTue = new TransUnitElement(tuetc.Name == TCInsertionIndicator ? "w:ins" : "w:del", OpenXml.MainDocumentNsUri, false, false, tuetc.IsSimpleToken);
+                returnTue = new TransUnitElement(tuetc.Name == TCInsertionIndicator ? "w:ins" : "w:del", OpenXml.MainDocumentNsUri, false, tuetc.IsClose, tuetc.IsSimpleToken, tuetc.Type);
             else
                 returnTue = new TransUnitElement(tuetc.Name, tuetc.NamespaceURI, tuetc.IsEmpty, tuetc.IsClose, tuetc.IsSimpleToken, tuetc.Type);
             foreach (TransUnitAttribute tua in tuetc.Attributes)
@@ -395,7 +395,7 @@ namespace RentaZo.DocConverters.DOCX
             }
             // An indicator without an id gets the next value of the shared counter. For example,
             // with id 5, two such tags get 5 and 6, leaving id at 7 for the caller.
-            if (change && !returnTue.HasAttribute("id"))
+            if (change && !tuetc.IsClose && !returnTue.HasAttribute("id"))
             {
                 returnTue.AddAttribute(new TransUnitAttribute("w:id", OpenXml.MainDocumentNsUri, id.ToString()));
                 id++;
