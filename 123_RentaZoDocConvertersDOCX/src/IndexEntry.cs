@@ -114,9 +114,9 @@ namespace RentaZo.DocConverters.DOCX
 
                 indexEntries.Add(idxId, newWholeIdxEntryElement);
 
-                // The search resumes from the end coordinates of the entry just handled; a result
+                // The search resumes just after the substitution element; a result
                 // of -1 ends the loop.
-                FindFirstIndexInstructionText(tue, ref instrTextR, ref instrTextChild, instrTextREnd, instrTextChildEnd);
+                FindFirstIndexInstructionText(tue, ref instrTextR, ref instrTextChild, instrTextR, instrTextChild + 1);
             }
 
             // The result is always false and callers ignore it.
@@ -285,9 +285,16 @@ namespace RentaZo.DocConverters.DOCX
                                         // The text before the XE marker and its opening quote is
                                         // dropped; the marker is five characters long, hence the
                                         // +5.
-                                        sbIndexValue.Append(((TransUnitText)tueIT.Childs[0]).Value.Substring(
+                                        string startValue = ((TransUnitText)tueIT.Childs[0]).Value.Substring(
                                             ((TransUnitText)tueIT.Childs[0]).Value.IndexOf(" XE \"") + 5
-                                            ));
+                                            );
+                                        // When the same piece also ends the entry, it is cut at its
+                                        // last quote as well.
+                                        if (i == instrTextREnd && j == instrTextChildEnd)
+                                        {
+                                            startValue = startValue.Substring(0, startValue.LastIndexOf('"'));
+                                        }
+                                        sbIndexValue.Append(startValue);
                                     }
                                     else if (i == instrTextREnd && j == instrTextChildEnd)
                                     {
