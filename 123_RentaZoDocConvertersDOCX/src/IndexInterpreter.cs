@@ -126,9 +126,9 @@ namespace RentaZo.DocConverters.DOCX
               currentFlagDetails.FlagIndexes.StartingIdx = i - 1; //-1 because "\"
               currentFlagDetails.FlagIndexes.EndingIdx = i;
               validFlags.TryGetValue(c.ToString().ToLower(), out currentFlagDetails.FlagType);
-              // Only the lowercase letters are checked here, so an uppercase T, F or R is recorded
-              // as a flag but no argument is read.
-              if (c == 't' || c == 'f' || c == 'r')
+              // The letter is compared in lowercase, so an uppercase T, F or R also reads an
+              // argument.
+              if ("tfr".IndexOf(char.ToLowerInvariant(c)) >= 0)
               {
                 //these flags take arguments
                 currentState = FlagRecognizerStates.ArgumentReading;
@@ -235,7 +235,7 @@ namespace RentaZo.DocConverters.DOCX
             if (isInsideDoubleQuote == false && validFlags.Keys.Contains(c.ToString().ToLower()))
             {
               reservedStr = string.Empty;
-              if (c == 't' || c == 'f' || c == 'r')
+              if ("tfr".IndexOf(char.ToLowerInvariant(c)) >= 0)
                 currentState = IndexTextRecognizerStates.FlagArgumentReading;
               else
                 currentState = IndexTextRecognizerStates.InitialState;
@@ -268,7 +268,7 @@ namespace RentaZo.DocConverters.DOCX
               char d = reservedStr[j];
               // Replays the held characters at their original positions, which end just before i.
               canReadMoreIndexText = idxTextReader.ReadChar(d, i - reservedStr.Length + j, currentIndexTextDetails.Indexes);
-              if (!canReadMoreIndexText || joinedInstrText.Length <= i + 1)
+              if (!canReadMoreIndexText)
               {
                 currentIndexTextDetails.IndexText = idxTextReader.TextBuilder.ToString();
                 idxTextDetails = currentIndexTextDetails.Clone();
