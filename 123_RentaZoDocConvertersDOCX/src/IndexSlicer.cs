@@ -96,11 +96,11 @@ namespace RentaZo.DocConverters.DOCX
 						List<IndexEntryPart> partsWithTextComponents = idxEntryPartList.Where(x => x.GetTextsForInstrTextIdx(i).Count > 0).ToList();
 						partsWithTextComponents.Add(currentPart);
 						int insertCounter = 0;
-						foreach (IndexEntryPart item in partsWithTextComponents.Where(x => x.IndexPartType == IndexEntryPartTypes.TranslatableText))
+						foreach (IndexEntryPart item in partsWithTextComponents.Where(x => x.IndexPartType == IndexEntryPartTypes.TranslatableText || x.IndexPartType == IndexEntryPartTypes.MiddleIdxTag))
 						{
 							foreach (string text in item.GetTextsForInstrTextIdx(i))
 							{
-								objectList.Insert(i + insertCounter, new TransUnitText(text));
+								objectList.Insert(i + insertCounter, new TransUnitText(item.IndexPartType == IndexEntryPartTypes.TranslatableText ? text : ""));
 								insertCounter++;
 							}
 						}
@@ -110,6 +110,7 @@ namespace RentaZo.DocConverters.DOCX
 						{
 							objectList.Insert(i, new TransUnitText(""));
 						}
+						fldEndIdx += Math.Max(insertCounter, 1) - 1;
 					}
 				}
 			}
@@ -146,8 +147,8 @@ namespace RentaZo.DocConverters.DOCX
 				{
 					scIndexHeadingAndTailCatalog.CatalogizeStructure(closeTransUnitText);
 				}
-				// fldEndIdx is still correct here because each replacement above kept the list
-				// length unchanged.
+				// fldEndIdx is still correct here because it was moved along with every text
+				// object added above.
 				objectList.RemoveAt(fldEndIdx);
 				objectList.Insert(fldEndIdx, scIndexHeadingAndTailCatalog.GetReplacementClosureForStructure(closeTransUnitText));
 			}
@@ -165,10 +166,11 @@ namespace RentaZo.DocConverters.DOCX
 					{ 
 						scIndexMidCatalog.CatalogizeStructure(middleTransUnitText);
 					}
-					// The middle tag replaces the first text object for that run, which holds the
-					// part's text when it is the first part inserted there.
-					objectList.RemoveAt(item.GetFirstComponentsIdx());
-					objectList.Insert(item.GetFirstComponentsIdx(), scIndexMidCatalog.GetReplacementTagForStructure(middleTransUnitText, true));
+					// The middle tag replaces the empty text object left for it in its first run,
+					// after the text objects of the parts before it in that run.
+					int middleIdx = item.GetFirstComponentsIdx() + idxEntryPartList.TakeWhile(x => !ReferenceEquals(x, item)).Where(x => x.IndexPartType == IndexEntryPartTypes.TranslatableText || x.IndexPartType == IndexEntryPartTypes.MiddleIdxTag).Sum(x => x.GetTextsForInstrTextIdx(item.GetFirstComponentsIdx()).Count);
+					objectList.RemoveAt(middleIdx);
+					objectList.Insert(middleIdx, scIndexMidCatalog.GetReplacementTagForStructure(middleTransUnitText, true));
 				}
 			}
 
