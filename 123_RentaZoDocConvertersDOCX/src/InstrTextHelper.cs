@@ -132,9 +132,9 @@ namespace RentaZo.DocConverters.DOCX
 				if (instrTextIdx >= 0)
 				{
 					string content = "";
-					// With fldEndIdx of -1 this condition is already false, so the loop body never
-					// runs and an empty string is returned.
-					while (content.Trim().Length < 2 && instrTextIdx < fldEndIdx && instrTextIdx >= 0)
+					// With fldEndIdx of -1 the field has no known end, so only the chain of
+					// instrText limits the loop.
+					while (content.Trim().Length < 2 && (fldEndIdx < 0 || instrTextIdx < fldEndIdx) && instrTextIdx >= 0)
 					{
 						TransUnitElement el = objectList[instrTextIdx] as TransUnitElement;
 						if (el.Childs.Count != 1)
