@@ -88,8 +88,12 @@ namespace RentaZo.DocConverters.DOCX
 				NumberingLevel abstractLevel = abstractNumbering2?.Levels.SingleOrDefault((NumberingLevel l) => l.Id == levelId);
 				if (abstractLevel == null)
 				{
-					// Reached also when the abstract numbering itself is missing; the cast then
-					// yields null and the member access throws.
+					// Reached also when the abstract numbering itself is missing; there is then
+					// no style reference to follow.
+					if (abstractNumbering2 == null)
+					{
+						return null;
+					}
 					NumberingBase referenceAbstractNumbering = GetAbstractNumberingByStyle((abstractNumbering2 as AbstractNumbering).AbstractNumberingStyleReferenced);
 					return referenceAbstractNumbering?.Levels.SingleOrDefault((NumberingLevel l) => l.Id == levelId);
 				}
