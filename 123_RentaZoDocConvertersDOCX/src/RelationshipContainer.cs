@@ -61,6 +61,12 @@ namespace RentaZo.DocConverters.DOCX
 							reader.MoveToElement();
 							relIdParent = reader.Name;
 							isTitle = true;
+							if (reader.IsEmptyElement)
+							{
+								id = string.Empty;
+								relIdParent = string.Empty;
+								isTitle = false;
+							}
 						}
 						else if (isTitle && reader.LocalName == "t" && reader.NamespaceURI == "http://schemas.openxmlformats.org/wordprocessingml/2006/main")
 						{
