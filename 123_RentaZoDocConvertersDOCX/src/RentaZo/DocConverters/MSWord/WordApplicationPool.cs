@@ -6,17 +6,21 @@ namespace RentaZo.DocConverters.MSWord
     public class WordApplicationPool : OfficeApplicationPool
     {
         private static WordApplicationPool _instance = null;
+        private static readonly object _instanceLock = new object();
         /// <summary>
         /// The pool is created on first access.
         /// </summary>
         public static WordApplicationPool Instance {
             get 
             { 
-                if (_instance == null) 
-                { 
-                    _instance = new WordApplicationPool(); 
-                } 
-                return _instance; 
+                lock (_instanceLock)
+                {
+                    if (_instance == null) 
+                    { 
+                        _instance = new WordApplicationPool(); 
+                    } 
+                    return _instance; 
+                }
             }
         }
 
