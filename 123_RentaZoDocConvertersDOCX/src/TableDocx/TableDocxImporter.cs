@@ -460,7 +460,7 @@ namespace RentaZo.DocConverters.DOCX.TableDocx
                 AppendFormatted(segmentBuilder, substring, font);
                 rtlList.AddRange(Enumerable.Repeat(bidi, substring.Length));
 
-                if (match.Value.Equals(structuralTagName))
+                if (match.Value.Equals(structuralTagName, StringComparison.OrdinalIgnoreCase))
                 {
                     HandleStructuralTag(segmentBuilder);
                 }
