@@ -6,20 +6,24 @@ namespace RentaZo.DocConverters.WordInteropWrappers;
 public class WordApplicationPool : OfficeApplicationPool
 {
     /// <summary>
-    /// Lazy creation without a lock, so two threads reaching it first at once can each build a
-    /// pool.
+    /// Lazy creation under a lock, so only one pool is built.
     /// </summary>
     private static WordApplicationPool _instance;
+
+    private static readonly object _instanceLock = new object();
 
     public static WordApplicationPool Instance
     {
         get
         {
-            if (_instance == null)
+            lock (_instanceLock)
             {
-                _instance = new WordApplicationPool();
+                if (_instance == null)
+                {
+                    _instance = new WordApplicationPool();
+                }
+                return _instance;
             }
-            return _instance;
         }
     }
 
