@@ -251,9 +251,8 @@ namespace RentaZo.DocConverters.Yaml
                 }
                 else
                 {
-                    // The cast keeps only the low 16 bits, so \U values above 0xFFFF do not
-                    // produce a surrogate pair.
-                    text.AppendString(char.ToString((char)result));
+                    // \U values above 0xFFFF produce a surrogate pair.
+                    text.AppendString(result > 0xFFFF ? char.ConvertFromUtf32(result) : char.ToString((char)result));
                 }
                 index += charNumber;
             }
