@@ -23,7 +23,15 @@ namespace RentaZo.DocConverters.Yaml
             // Both files are created or truncated; skeleton and preview are always rewritten from
             // scratch.
             skeletWriter = new StreamWriter(fs.File.Open(skeletPath, FileMode.Create));
-            htmlWriter = new StreamWriter(fs.File.Create(htmlPath));
+            try
+            {
+                htmlWriter = new StreamWriter(fs.File.Create(htmlPath));
+            }
+            catch
+            {
+                skeletWriter.Dispose();
+                throw;
+            }
         }
         #endregion
 
