@@ -172,9 +172,13 @@ namespace RentaZo.DocConverters.Yaml
             labelId = 0;
             this.yamlNode.SetAsStartNode();
             yamlPointer = this.yamlNode;
-            // Reads one character ahead. On an empty stream Read returns -1, which the cast turns
-            // into U+FFFF, and that character is then stored as the single line.
-            char chr = (char)reader.Read();
+            // Reads one character ahead. On an empty stream Read returns -1 and no line is stored.
+            int firstChar = reader.Read();
+            if (firstChar == -1)
+            {
+                return;
+            }
+            char chr = (char)firstChar;
             do
             {
                 // Every node that is followed by another line gets LastNode set to false; only the
@@ -232,7 +236,7 @@ namespace RentaZo.DocConverters.Yaml
                     }
                     else
                     {
-                        this.yamlPointer.Children.Add(new YamlNode(strBuilder.ToString(), this.yamlPointer.Indent, this.yamlPointer.Parent, this.yamlPointer.Children.Count(), endOfLineChar.ToString()));
+                        this.yamlPointer.Children.Add(new YamlNode(strBuilder.ToString(), 0, this.yamlPointer, this.yamlPointer.Children.Count(), endOfLineChar.ToString()));
                         this.yamlPointer = (this.yamlPointer.Children.Last());
                     }
                     
@@ -675,10 +679,10 @@ namespace RentaZo.DocConverters.Yaml
                     {
                         node.Value = indicator;
                         node.Set = true;
-                        // The indicator keeps everything before the first occurrence of the
-                        // value's first character, which is the "- " prefix with its spacing. For
+                        // The indicator keeps everything before the value, which is the "- "
+                        // prefix with its spacing. For
                         // "- hello" the indicator becomes "- " and Value "hello".
-                        node.Indicator = node.Indicator.Remove(node.Indicator.IndexOf(indicator[0]));
+                        node.Indicator = node.Indicator.Remove(node.Indicator.Length - indicator.Length);
                         stripQuotes(node, 0);
 
                         if (node.HasChildren)
@@ -901,13 +905,52 @@ namespace RentaZo.DocConverters.Yaml
             }
         }
 
+        private string[] splitOutsideQuotes(string text)
+        {
+            List<string> parts = new List<string>();
+            int start = 0;
+            char quote = '\0';
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (quote != '\0')
+                {
+                    if (quote == '"' && text[i] == '\\')
+                    {
+                        i++;
+                    }
+                    else if (text[i] == quote)
+                    {
+                        if (quote == '\'' && i + 1 < text.Length && text[i + 1] == '\'')
+                        {
+                            i++;
+                        }
+                        else
+                        {
+                            quote = '\0';
+                        }
+                    }
+                }
+                else if ((text[i] == '\'' || text[i] == '"') && text.Substring(start, i - start).Trim() == string.Empty)
+                {
+                    quote = text[i];
+                }
+                else if (text[i] == ',')
+                {
+                    parts.Add(text.Substring(start, i - start));
+                    start = i + 1;
+                }
+            }
+            parts.Add(text.Substring(start));
+            return parts.ToArray();
+        }
+
         /// <summary>
         /// Same layout as splitKeyedBranch without keys. For " a, 'b'" the Values are "a" and "b",
         /// the Quotes are None and SingleQuote, and the Indicators are " ", ", " and "".
         /// </summary>
         private void splitSeriesBranch(string indicator, YamlNode node, string type)
         {
-            string[] values = indicator.Split(',');
+            string[] values = splitOutsideQuotes(indicator);
             node.SetAsMultiple(type);
             node.Indicators.Add("");
             
@@ -1073,7 +1116,7 @@ namespace RentaZo.DocConverters.Yaml
                             int endIndex = indicator.IndexOf("#");
                             // Blanks in front of "#" are moved into the comment so the value ends
                             // at its last visible character.
-                            while(indicator[endIndex-1] == ' ' || indicator[endIndex - 1] == '\t')
+                            while(endIndex > 0 && (indicator[endIndex-1] == ' ' || indicator[endIndex - 1] == '\t'))
                             {
                                 endIndex--;
                                 if(endIndex == 0)
@@ -1546,8 +1589,8 @@ namespace RentaZo.DocConverters.Yaml
         {
             if (node.Parent.Children.Count() - 1 != node.Number)
             {
-                while (node.Parent.Children[node.Number + 1].Indicator == string.Empty ||
-                    node.Parent.Children.Count() - 1 == node.Number)
+                while (node.Parent.Children.Count() - 1 != node.Number &&
+                    node.Parent.Children[node.Number + 1].Indicator == string.Empty)
                 {
                     node.SetType("emptyLineNext");
                     node = (node.Parent.Children[node.Number + 1]);
@@ -1804,6 +1847,10 @@ namespace RentaZo.DocConverters.Yaml
                         this.skeletAndHtmlWriter.Write(node.Indicator + node.GetQuoteAsString() + node.Value + node.GetQuoteAsString() + node.Comment);
                         this.skeletAndHtmlWriter.WriteEndOfLineCharacters(node.EndOfLineChar);
                     }
+                }
+                else
+                {
+                    this.skeletAndHtmlWriter.WriteEndOfLineCharacters(node.EndOfLineChar);
                 }
             }
 
@@ -2173,9 +2220,8 @@ namespace RentaZo.DocConverters.Yaml
                             strBuilder.Append(node.Indicator.Substring(lastIndex, match.Index - lastIndex));
                             lastIndex = match.Index + match.Length;
                             // A match reads "labelId[" plus the digits plus "]", so removing the
-                            // first 8 characters leaves the number. Convert.ToInt16 throws for
-                            // labels above 32767.
-                            int labelId = Convert.ToInt16(match.Value.Remove(match.Value.IndexOf("]")).Remove(0,8));
+                            // first 8 characters leaves the number.
+                            int labelId = Convert.ToInt32(match.Value.Remove(match.Value.IndexOf("]")).Remove(0,8));
                             TranslatableSection sec = sections[index];
                             // Sections must be in the same order as on import. A label with no
                             // owning section runs past the end of the list and throws.
@@ -2265,7 +2311,7 @@ namespace RentaZo.DocConverters.Yaml
                     if (node.Children[i].Indicator.Contains("labelId["))
                     {
                         string id = node.Children[i].Indicator.Substring(node.Children[i].Indicator.IndexOf("labelId[") + 8);
-                        int labelId = Convert.ToInt16(id.Remove(id.IndexOf("]")));
+                        int labelId = Convert.ToInt32(id.Remove(id.IndexOf("]")));
                         if (first)
                         {
                             TranslatableSection sec = sections[sectionIndex];
@@ -2308,7 +2354,7 @@ namespace RentaZo.DocConverters.Yaml
                 {
                     nextNode.SetType("scalar");
                     string id = nextNode.Indicator.Substring(nextNode.Indicator.IndexOf("labelId[") + 8);
-                    int labelId = Convert.ToInt16(id.Remove(id.IndexOf("]")));
+                    int labelId = Convert.ToInt32(id.Remove(id.IndexOf("]")));
                     if (first)
                     {
                         TranslatableSection sec = sections[sectionIndex];
