@@ -288,8 +288,8 @@ namespace RentaZo.DocConverters.Yaml
             // Both code pages are checked before any field is set, so an unsupported value throws
             // and leaves this instance unchanged.
             string inputCodePage = setting.AutoDetectImportEncoding ? null : SupportedCodePage(setting.InputCodePage, nameof(setting.InputCodePage));
-            // The output code page is always checked, even when output follows input.
-            string outCodePage = SupportedCodePage(setting.OutputCodePage, nameof(setting.OutputCodePage));
+            // The output code page is checked only when output does not follow input.
+            string outCodePage = setting.OutputEncodingSameAsInput ? null : SupportedCodePage(setting.OutputCodePage, nameof(setting.OutputCodePage));
             MultilineScalarBlockImportOption multilineScalarBlockImportOption = FromDto(setting.MultilineScalarBlockImportOption);
 
             this.AutoDetectImportEncoding = setting.AutoDetectImportEncoding;
