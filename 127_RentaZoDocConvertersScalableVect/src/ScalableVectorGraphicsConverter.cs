@@ -86,7 +86,7 @@ namespace RentaZo.DocConverters.ScalableVectorGraphics
                                 // We are interested in this part.
                                 // Read it out to a variable.
                                 // If it has content x, continue to add it to the result.
-                                string allValue = "";
+                                string allValue = inputReader.FullValue;
                                 // The block is buffered rather than streamed so that it can still
                                 // be discarded once its end is reached.
                                 bool allContentIsSpace = true;
