@@ -25,7 +25,8 @@ namespace RentaZo.DocConverters.XLSX
             int fontId;
             // the fonts are substracted from the xf styles in the docmodel part into a separate list according to the
             // CellStyle design spec.
-            if (styleId != 0 && !int.TryParse(XfList[styleId].GetAttributeValue("applyFont", true), out int temp))
+            if (styleId != 0 && !int.TryParse(XfList[styleId].GetAttributeValue("applyFont", true), out int temp)
+                && !bool.TryParse(XfList[styleId].GetAttributeValue("applyFont", true), out bool tempBool))
                 return null;
             // A fontId that fails to parse or points past the end of FontList yields null rather
             // than throwing, so callers must handle a null result.
@@ -95,9 +96,9 @@ namespace RentaZo.DocConverters.XLSX
         /// <returns></returns>
         public int CreateStyle(int styleId, bool wrapText)
         {   
-            // Each source style is copied at most once: a repeated call returns the first new
-            // index even if wrapText differs from that first call.
-            if (xfIdMappings.ContainsKey(styleId))
+            // Each source style is copied at most once: a repeated call asking for the other wrap
+            // state returns the first new index.
+            if (xfIdMappings.ContainsKey(styleId) && GetWrapTextForStyle(styleId) != wrapText)
                 return xfIdMappings[styleId];
             else
             {
@@ -124,11 +125,16 @@ namespace RentaZo.DocConverters.XLSX
 
                     var openXmlNameSpaceUri = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
 
-                    // An existing applyAlignment is kept as it is; it is only added when missing,
-                    // taking the value of wrapText.
+                    // An existing applyAlignment is kept unless wrapping is requested, when it is set
+                    // to 1; it is added when missing, taking the value of wrapText.
                     if (!newXf.HasAttribute("applyAlignment", false))
                     {
                         newXf.AddAttribute(new TransUnitAttribute("applyAlignment", openXmlNameSpaceUri, wrapText ? "1" : "0"));
+                    }
+                    else if (wrapText)
+                    {
+                        newXf.Attributes.Remove(newXf.Attributes.First(a => a.LocalName == "applyAlignment"));
+                        newXf.AddAttribute(new TransUnitAttribute("applyAlignment", openXmlNameSpaceUri, "1"));
                     }
 
                     var alignment = xf.Childs.Where(c => c is TransUnitElement).Cast<TransUnitElement>().FirstOrDefault(c => c.Name == "alignment");
