@@ -58,23 +58,23 @@ namespace RentaZo.DocConverters.XLSX
                 {
                     case TnC:
                         sbw.Append("&C");
-                        // A region marker is still written while length equals MaxLength; its two
-                        // characters are not added to length.
-                        if (length <= HeaderFooterInformation.MaxLength)
+                        // A region marker is written only if its two characters still fit; they are
+                        // added to length.
+                        if (length + 2 <= HeaderFooterInformation.MaxLength)
                         {
                             sb.Append("&C");
                         }
                         break;
                     case TnR:
                         sbw.Append("&R");
-                        if (length <= HeaderFooterInformation.MaxLength)
+                        if (length + 2 <= HeaderFooterInformation.MaxLength)
                         {
                             sb.Append("&R");
                         }
                         break;
                     case TnL:
                         sbw.Append("&L");
-                        if (length <= HeaderFooterInformation.MaxLength)
+                        if (length + 2 <= HeaderFooterInformation.MaxLength)
                         {
                             sb.Append("&L");
                         }
@@ -82,8 +82,9 @@ namespace RentaZo.DocConverters.XLSX
                     default:
                         throw new ApplicationException();
                 }
-                // length counts only text and code values, so markers, '&' and quotes do not count
-                // toward the limit.
+                // length counts every character of the full text, including markers, '&' and
+                // quotes.
+                length += 2;
                 length += AppendExportableContent(o, sb, sbw, length);
             }
             rawInfo = sb.ToString();
@@ -112,6 +113,10 @@ namespace RentaZo.DocConverters.XLSX
                 {
                     string value = e.GetAttributeValue("val");
                     length += AppendExportableElement(sb, sbw, e.Name, sumLength + length, value);
+                }
+                else if (e.Name == "mq-ch")
+                {
+                    length += AppendExportableText(sb, sbw, sumLength + length, e.GetAttributeValue(AnVal));
                 }
                 else
                 {
@@ -144,13 +149,14 @@ namespace RentaZo.DocConverters.XLSX
         }
 
         /// <summary>
-        /// Only building-block codes are written. A code that would cross the limit is dropped
-        /// whole rather than cut. Font elements add only to the counted length.
+        /// Building-block codes and font specifications are written. A code that would cross the
+        /// limit is dropped whole rather than cut.
         /// </summary>
         private static int AppendExportableElement(StringBuilder sb, StringBuilder sbw, string name, int length, string value)
         {
-            int sumLength = length + value.Length;
-            if (name == HeaderFooterInformation.TnBB)
+            int written = value.Length + (name == HeaderFooterInformation.TnFont ? 3 : 1);
+            int sumLength = length + written;
+            if (name == HeaderFooterInformation.TnBB || name == HeaderFooterInformation.TnFont)
             {
                 if (length <= HeaderFooterInformation.MaxLength && sumLength <= HeaderFooterInformation.MaxLength)
                 {
@@ -158,7 +164,7 @@ namespace RentaZo.DocConverters.XLSX
                 }                
                 AppendElementValue(sbw, name, value);              
             }
-            return value.Length;
+            return written;
         }
 
         private static void AppendElementValue(StringBuilder sb, string name, string value)
@@ -240,8 +246,8 @@ namespace RentaZo.DocConverters.XLSX
         private IEnumerable<ITransUnitObject> SplitAlongSpecialChars(string text)
         {
             List<ITransUnitObject> result = new List<ITransUnitObject>();
-            // Splits only at tab characters. The element made for each tab is never added to the
-            // result, so the tab itself is dropped from the output.
+            // Splits only at tab characters. Each tab becomes a special-character element placed
+            // before the text that follows it.
             int last = text.LastIndexOf("\t");
             while (last >= 0)
             {
@@ -250,6 +256,7 @@ namespace RentaZo.DocConverters.XLSX
 
                 TransUnitElement e = new TransUnitElement("mq-ch", null, true, null);
                 e.AddAttribute(new TransUnitAttribute(AnVal, null, "\t"));                
+                result.Insert(0, e);
 
                 text = text.Substring(0, last);
                 last = text.LastIndexOf("\t");
@@ -294,7 +301,7 @@ namespace RentaZo.DocConverters.XLSX
                     string possibleSubscript = range.Substring(lastAmp + 1, 5);
                     // Five-character form: two hex digits, a '+' or '-' sign, then two more hex
                     // digits.
-                    bool InistializedWithSignal = (possibleSubscript[2] == '+') || (possibleSubscript[3] == '-');
+                    bool InistializedWithSignal = (possibleSubscript[2] == '+') || (possibleSubscript[2] == '-');
                     if (InistializedWithSignal)
                     {
                         for (int i = 0; i < 2 && InistializedWithSignal; ++i)
@@ -439,6 +446,11 @@ namespace RentaZo.DocConverters.XLSX
             }
 
             StringBuilder result = new StringBuilder();
+            // Text before the first marker belongs to the center region.
+            if (label == 'C')
+            {
+                result.Append(rawInfo.Substring(0, writePositions[0]));
+            }
             foreach (int lastPos in comparedPositions)
             {
                 int index = writePositions.IndexOf(lastPos) + 1;
