@@ -183,10 +183,11 @@ namespace RentaZo.DocConverters.XLSX
                 iterationList.Add(new Relationship(relation.Type, relation.Path, relation.RelationId));
             }
 
+            var expandedPaths = new HashSet<string> { sheetPath };
             for (int i = 0; i < iterationList.Count; i++)
             {
                 result.Add(new Relationship(iterationList[i].Type, iterationList[i].Path, iterationList[i].RelationId));
-                if (relationships.ContainsKey(iterationList[i].Path))
+                if (relationships.ContainsKey(iterationList[i].Path) && expandedPaths.Add(iterationList[i].Path))
                 {
                     iterationList.AddRange(relationships[iterationList[i].Path]);
                 }
