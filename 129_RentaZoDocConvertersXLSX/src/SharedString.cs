@@ -501,7 +501,7 @@ namespace RentaZo.DocConverters.XLSX
 
         /// <summary>
         /// The element is always removed, so a value such as "0" or "false" drops the property
-        /// entirely. A missing val means on; only "yes" in any case or "1" count as on.
+        /// entirely. A missing val means on; "yes", "true" or "on" in any case, or "1", count as on.
         /// </summary>
         private bool GetBoolFormatingProperty(TransUnitElement r, string tagname)
         {
@@ -516,7 +516,8 @@ namespace RentaZo.DocConverters.XLSX
                 return true;
             }
             string boldValue = bold.GetAttributeValue("val");
-            return boldValue.ToLowerInvariant() == "yes" || boldValue == "1";
+            string lowerValue = boldValue.ToLowerInvariant();
+            return lowerValue == "yes" || lowerValue == "true" || lowerValue == "on" || boldValue == "1";
         }
 
         internal string GetUnifiedString()
