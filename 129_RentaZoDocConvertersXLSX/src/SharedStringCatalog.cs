@@ -149,7 +149,7 @@ namespace RentaZo.DocConverters.XLSX
 			// Keys take the form "Table!Column", for example "Sales!Total", so equal column names
 			// in different tables stay apart.
 			string identHorizontal = String.Format("{0}!{1}", tableName, origValue);
-			string replHorzontal = replValue;
+			string replHorzontal = String.Format("{0}!{1}", tableName, replValue);
 			// Registering the same column twice is allowed only with the same replacement; a
 			// different one throws.
 			if (tableColumnNameReplacements.ContainsKey(identHorizontal))
@@ -163,7 +163,7 @@ namespace RentaZo.DocConverters.XLSX
 			{
 				tableColumnNameReplacements.Add(
 					identHorizontal,
-					replValue);
+					replHorzontal);
 			}
 		}
 
