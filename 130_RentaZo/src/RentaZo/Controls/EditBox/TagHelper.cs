@@ -54,7 +54,7 @@ namespace RentaZo.Controls.EditBox
                     p--;
                     if (p != tTags[i].Pos)
                     {
-                        startIx = i;
+                        startIx = i + 1;
                         break;
                     }
                 }
@@ -131,9 +131,9 @@ namespace RentaZo.Controls.EditBox
 
             while (again)
             {
-                // This is the same list as sourceTags, not a copy. Removals also reach the caller
-                // and any later pass of the loop.
-                List<EbTag> sTags = sourceTags;
+                // This is a copy of sourceTags, so each pass of the loop starts from the full list
+                // and removals do not reach the caller.
+                List<EbTag> sTags = new List<EbTag>(sourceTags);
                 if (tTags.Count == 0)
                 {
                     GetNextTagPair(sTags, 0, out start, out length);
@@ -155,7 +155,7 @@ namespace RentaZo.Controls.EditBox
                         p--;
                         if (p != tTags[i].Pos)
                         {
-                            startIx = i;
+                            startIx = i + 1;
                             break;
                         }
                     }
@@ -282,6 +282,7 @@ namespace RentaZo.Controls.EditBox
                         break;
                     }
                     foundLength++;
+                    i = allTags[t].Pos;
                     t++;
                     k++;
                 }
@@ -390,7 +391,7 @@ namespace RentaZo.Controls.EditBox
                 // by one step per nesting level.
                 start = ix - 1;
                 end = ix;
-                int posStart = tags[start].Pos;
+                int posStart = start >= 0 ? tags[start].Pos : 0;
                 int posEnd = tags[end].Pos;
 
                 while (start >= 0 & end < tags.Count)
@@ -644,7 +645,7 @@ namespace RentaZo.Controls.EditBox
                     p--;
                     if (p != tags[i].Pos)
                     {
-                        startIx = i;
+                        startIx = i + 1;
                         break;
                     }
                 }
