@@ -18,8 +18,8 @@ namespace RentaZo.WordfastCommon
             for (int i = 0; i < length; i++)
             {
                 // Next's upper bound is exclusive, so each character is a single uppercase digit
-                // from 0 to E.
-                string hexValue = rnd.Next(0, 15).ToString("X");
+                // from 0 to F.
+                string hexValue = rnd.Next(0, 16).ToString("X");
                 sb.Append(hexValue);
             }
             return sb.ToString();
