@@ -239,9 +239,12 @@ namespace RentaZo.WordfastCommon
 
                 // The refill and reselection below re-enter this handler, which returns early
                 // because activeProfile already holds a copy with the same Id.
-                var wasInEditMode = this.getOriginalProfile(this.activeProfile);
+                var wasInEditMode = this.getSavedProfile(this.activeProfile);
                 // If current profile was created new, it must be discarded
-                this.removeProfile(wasInEditMode);
+                if (wasInEditMode == null)
+                {
+                    this.removeProfile(this.getOriginalProfile(this.activeProfile));
+                }
 
                 // After possibly discarding we shouldn't 'update' the profiles.
                 this.activeProfile = curProfile;
@@ -348,11 +351,11 @@ namespace RentaZo.WordfastCommon
                 {
                     if (hasDiscardedImcompleteChanges)
                     {
-                        var wasInEditMode = this.getOriginalProfile(this.activeProfile);
+                        var wasInEditMode = this.getSavedProfile(this.activeProfile);
                         // If current profile was created new, it must be discarded
                         if (wasInEditMode == null)
                         {
-                            this.profiles.Remove(this.activeProfile);
+                            this.profiles.Remove(this.getOriginalProfile(this.activeProfile));
                         }
                         // Cleared so the selection below cannot commit the discarded copy;
                         // updateProfile returns early on null.
