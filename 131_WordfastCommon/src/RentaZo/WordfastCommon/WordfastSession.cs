@@ -70,6 +70,7 @@ namespace RentaZo.WordfastCommon
 				catch
 				{
 				}
+				connection.Dispose();
 				throw new WordfastException(response);
 			}
 		}
@@ -217,8 +218,8 @@ namespace RentaZo.WordfastCommon
 				if (sourceSegmentText[i] == '&')
 				{
 					// A four-character "&t?;" token needs i + 3 to be in range. Shorter tails, and
-					// any "&" that does not start a recognised token, are dropped from the output,
-					// not copied.
+					// any "&" that does not start a recognised token, are copied to the output
+					// as plain text.
 					if (i + 3 < sourceSegmentText.Length && sourceSegmentText[i + 1] == 't')
 					{
 						char tagType = sourceSegmentText[i + 2];
@@ -267,8 +268,10 @@ namespace RentaZo.WordfastCommon
 								i += attribLength;
 							}
 							else resultBuilder.AppendChar(sourceSegmentText[i]);
+							continue;
 						}
 					}
+					resultBuilder.AppendChar(sourceSegmentText[i]);
 				}
 				else
 				{
