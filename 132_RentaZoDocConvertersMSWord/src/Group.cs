@@ -835,9 +835,8 @@ namespace RentaZo.DocConverters.MSWord
                 }
                 else
                 {
-                    // This index comes from the groups list, not slots, but it is used to index
-                    // slots, so the two can point at different items.
-                    firstValidIndexAtGroup = current.parent.groups.IndexOf(current) + 1;
+                    // The search resumes in the parent just after the slot of the current group.
+                    firstValidIndexAtGroup = current.parent.slots.IndexOf(current) + 1;
                     current = current.parent;
                 }
             } while (found == null);
@@ -1113,7 +1112,7 @@ namespace RentaZo.DocConverters.MSWord
                     // this label's pre-shift value, so labels split across prelim ranges stay
                     // split in the final ranges. The current label is not folded into the closed
                     // range; it opens the next one below.
-                    if ((end != null) && (curSrbiPos < srbiAfterPrelimImport.RangeCount) && (srbiAfterPrelimImport.GetSortedRange(curSrbiPos + 1).StartingLabel <= orgShiftedLabel))
+                    if ((end != null) && (curSrbiPos + 1 < srbiAfterPrelimImport.RangeCount) && (srbiAfterPrelimImport.GetSortedRange(curSrbiPos + 1).StartingLabel <= orgShiftedLabel))
                     {
                         (srbiFinal).AddRange(start.Value, end.Value);
                         start = null;
