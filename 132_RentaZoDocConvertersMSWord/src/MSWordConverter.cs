@@ -3906,7 +3906,7 @@ namespace RentaZo.DocConverters.MSWord
 
 								// A Border row directly after the start row means the source is
 								// empty, so every row of the triple is dropped.
-								if (startRowIdx == middleRowIdx - 1)
+								if (changeInTradosRows && startRowIdx == middleRowIdx - 1)
 								{
 									// if the plaintext that belongs to the start tag is empty
 									for (int j = endRowIdx; j >= startRowIdx && j < rows.Count; j--)
@@ -4397,6 +4397,8 @@ namespace RentaZo.DocConverters.MSWord
 						{
 							if (base.Cancelled)
 							{
+								inputStream.Close();
+								mrdOutput.Close();
 								Cancel();
 								return;
 							}
@@ -4991,6 +4993,16 @@ namespace RentaZo.DocConverters.MSWord
 							fs.AddKeyword(new SmartKeyword(@"\cf12"));
 							fs.AddKeyword(new SmartKeyword(@"\sub"));
 							fs.AddPlainText(new BridarixStringBuilder(" tw4winMark;"), 0, false);
+							if (insertStaticBilingualtw4winInternalStyles)
+							{
+								Group fsi = actGroup.AddGroup();
+								fsi.AddKeyword(new SmartKeyword(@"\*"));
+								fsi.AddKeyword(new SmartKeyword(@"\cs" + cstw4winInternalCode.ToString()));
+								fsi.AddKeyword(new SmartKeyword(@"\additive"));
+								fsi.AddKeyword(new SmartKeyword(@"\f2"));
+								fsi.AddKeyword(new SmartKeyword(@"\cf6"));
+								fsi.AddPlainText(new BridarixStringBuilder(" tw4winInternal;"), 0, false);
+							}
 						}
 						else if (insertStaticBilingualtw4winInternalStyles && smk.KeywordBase == "stylesheet")
 						{
