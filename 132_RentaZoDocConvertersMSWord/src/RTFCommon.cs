@@ -397,10 +397,11 @@ namespace RentaZo.DocConverters.MSWord
 		internal void ReplaceKeywordNumber(int newNumber)
 		{
 			if (Whole == null) throw new InvalidOperationException("Keyword is not complete");
-			if (Number == -1) throw new InvalidOperationException("Keyword does not have number");
+			if (Number == Int32.MaxValue) throw new InvalidOperationException("Keyword does not have number");
 			// Replaces every occurrence of the number's text in Whole, so digits that also appear
 			// in the base would change as well.
-			Whole = Whole.Replace(Number.ToString(), newNumber.ToString());
+			string oldText = Whole.Contains((Number - 65536).ToString()) ? (Number - 65536).ToString() : Number.ToString();
+			Whole = Whole.Replace(oldText, newNumber.ToString());
 			Number = newNumber;
 		}
 	}
