@@ -1080,7 +1080,7 @@ namespace RentaZo.DocConverters.MSWord {
                     output.Add( FormatRTFFragmentWithDefault(RTFDocumentHelper.CreateStartingEndingWhitespaceRTFOutput(ep.segment, true, codepage, actGroup.UC, ArialUnicodeMSFont)));
 
                 // Normal case
-                int? langCode = LanguageInfo.ToMSLangId(LanguageData.GetLocaleCodeFromIsoCode3Letter(docExportInfo.LanguagePair.Source.LangCode));
+                int? langCode = LanguageInfo.ToMSLangId(LanguageData.GetLocaleCodeFromIsoCode3Letter(docExportInfo.LanguagePair.Target.LangCode));
                 if (langCode != null)
                     output.Add(new RTFFragment("{\\lang" + langCode + " "));
                 
