@@ -102,7 +102,7 @@ namespace RentaZo.Muse.GUI
                 GlobalInfo refreshed = RefreshInfo(info, out alreadyOpen, out usedByOthers, out removed, out published);
                 // A null result means the refresh failed, so that resource is left out.
                 if (refreshed != null)
-                    result.Add(info as MuseGlobalInfo);
+                    result.Add(refreshed as MuseGlobalInfo);
             }
             return result;
         }
