@@ -118,9 +118,13 @@ namespace RentaZo.Muse.GUI
             protected override IEnumerable<RefDocRetrainData> getAlignmentAndBilingualDocuments(System.Guid corpusGuid)
             {
 
-                // A corpus missing from the list gives null here, and GetCorpus is then called
-                // with null.
+                // A corpus missing from the list gives null here, and the job then stops with an
+                // error.
                 CorpusInfo currentCorpusInfo = localCorpusList.Find(x => x.Guid == corpusGuid);
+                if (currentCorpusInfo == null)
+                {
+                    throw new System.InvalidOperationException("Cannot find corpus with the specified guid.");
+                }
 
                 CorpusProxy cp = CorpusFunctions.GetCorpus(currentCorpusInfo);
                 // Only alignment and bilingual documents carry segment pairs for training, so
