@@ -201,6 +201,8 @@ namespace RentaZo.Muse.GUI
 
                 foreach (Common.MuseInfo museInfo in MuseManager.Instance.GetInfoList())
                 {
+                    if (ShowMode == ShowModeEnum.Properties && Equals(museInfo.Guid, ResourceInfo.Guid))
+                        continue;
                     // In Properties mode an unchanged name skips the check, so the resource does
                     // not collide with its own entry.
                     if (ShowMode == ShowModeEnum.Create ||
