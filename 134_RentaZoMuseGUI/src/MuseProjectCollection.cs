@@ -47,12 +47,15 @@ namespace RentaZo.Muse.GUI
 		public MuseInProject[] Muses
 		{
 			// Returns a copy, so changes to the array do not reach the list.
-			get { return _muses.ToArray(); }
+			get { lock (this) return _muses.ToArray(); }
 			set
 			{
-				// Replaces the whole list. Entries are taken as given, with no duplicate check.
-				_muses.Clear();
-				_muses.AddRange(value);
+				lock (this)
+				{
+					// Replaces the whole list. Entries are taken as given, with no duplicate check.
+					_muses.Clear();
+					_muses.AddRange(value);
+				}
 			}
 		}
 
