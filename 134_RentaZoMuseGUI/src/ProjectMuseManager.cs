@@ -125,6 +125,7 @@ namespace RentaZo.Muse.GUI
 				{
 					try
 					{
+						museInfo = null;
 						// Cancel is checked before each Muse, so a cancel takes effect between
 						// Muses rather than in the middle of one lookup.
 						if (cancelled)
@@ -154,19 +155,19 @@ namespace RentaZo.Muse.GUI
 					}
 					catch (MuseException exception)
 					{
-						Log.WriteError("Muse lookup error occurred (Muse name: " + museInfo.Name + ")", exception);
+						Log.WriteError("Muse lookup error occurred (Muse name: " + (museInfo?.Name ?? guid.ToString()) + ")", exception);
 						onProcessingError(exception);
 					}
 					catch (ResourceNotFoundException innerException)
 					{
-						UserException ex = new UserException(ExceptionMessageSources.LocalGui, "Lookup.LocalResourceDoesNotExist.Muse", new string[1] { museInfo.Name }, innerException);
-						Log.WriteError("Muse lookup error occurred (Muse name: " + museInfo.Name + ")", ex);
+						UserException ex = new UserException(ExceptionMessageSources.LocalGui, "Lookup.LocalResourceDoesNotExist.Muse", new string[1] { museInfo?.Name ?? guid.ToString() }, innerException);
+						Log.WriteError("Muse lookup error occurred (Muse name: " + (museInfo?.Name ?? guid.ToString()) + ")", ex);
 						onProcessingError(ex);
 					}
 					catch (Exception innerException2)
 					{
-						MuseException ex2 = new MuseException(string.Format(RentaZoResourceManager.Instance.GetLocalizedMessengerExceptionString(ExceptionMessageSources.ResourceUI, ResourceUI.GetMessageIdRT(ResourceUI.Msgs.Field, "Muse"), null), new string[1] { museInfo.Name }, innerException2));
-						Log.WriteError("Muse lookup error occurred (Muse name: " + museInfo.Name + ")", ex2);
+						MuseException ex2 = new MuseException(string.Format(RentaZoResourceManager.Instance.GetLocalizedMessengerExceptionString(ExceptionMessageSources.ResourceUI, ResourceUI.GetMessageIdRT(ResourceUI.Msgs.Field, "Muse"), null), new string[1] { museInfo?.Name ?? guid.ToString() }, innerException2));
+						Log.WriteError("Muse lookup error occurred (Muse name: " + (museInfo?.Name ?? guid.ToString()) + ")", ex2);
 						onProcessingError(ex2);
 					}
 				}
@@ -500,7 +501,7 @@ namespace RentaZo.Muse.GUI
 				try
 				{
 					updateProjectMuseInfosFromRemote();
-					UpdateProjectRemotePermissions(dontThrow: false);
+					UpdateProjectRemotePermissions(dontThrow: true);
 				}
 				catch
 				{
