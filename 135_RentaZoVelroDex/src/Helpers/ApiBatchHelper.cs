@@ -24,7 +24,7 @@ namespace RentaZo.VelroDex.Helpers
 		public static string[] Unpack(string results)
 		{
 			char[] splitter = { '\n' };
-			return results.Split(splitter, StringSplitOptions.RemoveEmptyEntries);
+			return results.Split(splitter, StringSplitOptions.None);
 		}
 	}
 }
