@@ -38,10 +38,15 @@ namespace RentaZo.VelroDex.Helpers
                 }
                 else
                 {
-                    // Only the rise or fall of the flag sum is passed on, so a change that keeps
-                    // the sum equal (bold on, italic off gives 2-1=1) writes an open tag for 1,
-                    // and a rise like plain to italic gives 2.
-                    stringBuilder.Append(getFormatMarkup(currentChar, getFormatFlags(segment[i].Formatting) - getFormatFlags(charFormat)));
+                    // Flags that turn off are closed first, then flags that turn on are opened,
+                    // so a switch from bold to italic writes a bold close and an italic open.
+                    int oldFlags = getFormatFlags(charFormat);
+                    int newFlags = getFormatFlags(segment[i].Formatting);
+                    if ((oldFlags & ~newFlags) != 0)
+                    {
+                        stringBuilder.Append(FormatHelper.FormatCloseTags[(byte)(oldFlags & ~newFlags)]);
+                    }
+                    stringBuilder.Append(getFormatMarkup(currentChar, newFlags & ~oldFlags));
                     if (currentChar.CharValue == '<')
                     {
                         // The '<' itself was already written by getFormatMarkup, so appending
@@ -160,9 +165,9 @@ namespace RentaZo.VelroDex.Helpers
                         closeTag = "";
                     }
 
-                    // SortedDictionary.Add throws if two matches record the same position, for
-                    // example two unclosed tags both ending at the builder length.
-                    deletables.Add(endIndex, closeTag.Length);
+                    // Two matches may record the same position, for example two unclosed tags
+                    // both ending at the builder length; the position is kept once.
+                    deletables[endIndex] = closeTag.Length;
                     //apply format change
                     switch (attrib)
                     {
