@@ -16,6 +16,7 @@ namespace RentaZo.VelroDex
         public VelroDexOptions Settings { get; private set; }
         private IEnvironment environment;
         private List<Domain> domainList = new List<Domain>();
+        private string fetchUrl;
 
         public VelroDexOptionsForm(VelroDexOptions settings, IEnvironment env)
         {
@@ -82,7 +83,7 @@ namespace RentaZo.VelroDex
             // Credentials and URL are filled in above this line on purpose. Their TextChanged
             // handler clears domainList, so setting them after the saved list is loaded would
             // empty it. AvailableDomains must not be null here, since Count is read directly.
-            domainList = Settings.GeneralSettings.AvailableDomains;
+            domainList = new List<Domain>(Settings.GeneralSettings.AvailableDomains);
             if (domainList.Count > 0)
             {
                 updateDomainList();
@@ -170,6 +171,7 @@ namespace RentaZo.VelroDex
             lbDomains.Items.Clear();
             updateSelectedDomainInfo();
             txtDomain.Text = LocalizationHelper.Instance.GetResourceString("RetrievingDomainsMessageText");
+            fetchUrl = txtUrl.Text;
             backgroundWorker.RunWorkerAsync(timeout);
         }
 
@@ -244,7 +246,7 @@ namespace RentaZo.VelroDex
 
         private void backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            domainList = ApiConnecter.GetDomains(txtUrl.Text);
+            e.Result = ApiConnecter.GetDomains(fetchUrl);
         }
 
         private void backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -277,6 +279,7 @@ namespace RentaZo.VelroDex
             else
             {
                 // Reselects the saved domain by name if the server still offers it.
+                domainList = (List<Domain>)e.Result;
                 updateDomainList();
             }
 
