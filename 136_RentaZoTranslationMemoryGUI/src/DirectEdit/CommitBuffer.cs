@@ -52,6 +52,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 		public void Reset()
 		{
 			this.innerCache.Clear();
+			this.innerCacheRecents.Clear();
 			this.dirtyCache.Clear();
 			this.newEntries.Clear();
 			this.deletedEntries.Clear();
