@@ -288,7 +288,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             int activeRow = dataBinder.RowCount <= newActiveRow ? dataBinder.RowCount - 1 : newActiveRow;
             tmEditGrid.Rebuild(dataBinder == null || dataBinder.RowCount == 0 ? -1 : activeRow);
             this.tmEditorFilterSortingControl1.SetSearchFieldsWidth(this.tmEditGrid.GetSourceWidth(), this.tmEditGrid.GetTargetWidth(), this.tmEditGrid.GetSourcePosition(), this.panelGrid.Width, this.panelGrid.Left);                        
-            tmEditGrid.ClearSelection(activeRow == -1 ? activeRow : 0);
+            tmEditGrid.ClearSelection(activeRow == -1 ? 0 : activeRow);
         }
 
         private void refreshDataFromWindowOnEdit(int rowIx)
@@ -555,7 +555,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
                 this.ActiveEditBox.ACKill();
             }
 
-            string selectedText = this.ActiveEditBox.SelectedContent.TagSplitText.Trim();
+            string selectedText = this.ActiveEditBox != null ? this.ActiveEditBox.SelectedContent.TagSplitText.Trim() : string.Empty;
             bool onSource = this.tmEditGrid.ActiveColumn == SourceOrTarget.Source;
             if (string.IsNullOrEmpty(selectedText) && (this.tmEditorFilterSortingControl1.SourceEmpty && onSource || (this.tmEditorFilterSortingControl1.TargetEmpty && (!onSource))))
             {
@@ -836,7 +836,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 
             // A match at or past the limit row and character ends the search, and the stored
             // replace state is dropped as well.
-            if (nextPos.Row > limit.Row || (nextPos.Row == limit.Row && pos.Range.Start >= limit.CharPos.Value))
+            if (nextPos.Row > limit.Row || (nextPos.Row == limit.Row && nextPos.CharPos.Value >= limit.CharPos.Value))
             {
                 this.replaceData = null;
                 return null;
