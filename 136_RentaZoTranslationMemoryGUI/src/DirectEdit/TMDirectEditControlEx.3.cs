@@ -161,8 +161,8 @@ public partial class TMDirectEditControlEx : AddTermEnabledControl, ISearchableC
 
 	private void m_TMRemoveAllTags_Click(object sender, EventArgs e)
 	{
-		// The EventArgs is cast to MouseEventArgs, and only a left click removes tags.
-		if (((MouseEventArgs)e).Button == MouseButtons.Left)
+		// For mouse clicks only a left click removes tags; other activations always remove them.
+		if (!(e is MouseEventArgs mouseEventArgs) || mouseEventArgs.Button == MouseButtons.Left)
 		{
 			onRemoveTags();
 		}
