@@ -261,7 +261,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
                     {
                         // Before a cluster head is deleted, the head flag moves to the next row,
                         // unless that row is already a head.
-                        if (selIxs[aIx] < tmEditGrid.RowCount && tmEditGrid.IsRowClusterHead(selIxs[aIx]) && !tmEditGrid.IsRowClusterHead(selIxs[aIx] + 1))
+                        if (selIxs[aIx] < tmEditGrid.RowCount - 1 && tmEditGrid.IsRowClusterHead(selIxs[aIx]) && !tmEditGrid.IsRowClusterHead(selIxs[aIx] + 1))
                         {
                             changeRowMergeData(selIxs[aIx] + 1, true);
                         }
