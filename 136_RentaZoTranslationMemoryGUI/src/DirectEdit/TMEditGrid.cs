@@ -400,7 +400,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             if (!test) originalActiveRow = ActiveRowNum;
 
             // Shift-ctrl-A: selects all rows in grid
-            if (e.Control && e.Shift && e.KeyCode == Keys.A) selectAllRows();
+            if (!test && e.Control && e.Shift && e.KeyCode == Keys.A) selectAllRows();
 
             // The base class may move the active row, so the keyboard selection is updated from
             // the row that was active before the move to the new one.
