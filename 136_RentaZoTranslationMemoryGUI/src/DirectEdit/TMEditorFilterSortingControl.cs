@@ -298,9 +298,12 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
         private void cmbSort_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Skips programmatic changes made while blockEvents is set. cmbSortPreviousIndex is
-            // not updated on this path.
+            // still updated on this path.
             if (blockEvents)
+            {
+                this.cmbSortPreviousIndex = cmbSort.SelectedIndex;
                 return;
+            }
 
             // Telemetry is recorded only when the index really moved, but SortDimensionChanged is
             // raised either way.
@@ -391,8 +394,8 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
                 txtSourceFilter.Width = sourceWidth;
 
                 // Caps the target box so it ends at the control's right edge, measured from the
-                // source box's current position.
-                int w = this.Width - txtSourceFilter.Left - txtSourceFilter.Width;
+                // source box's new position.
+                int w = this.Width - leftPos - txtSourceFilter.Width;
                 if (targetWidth > w)
                 {
                     txtTargetFilter.Width = w;
@@ -472,7 +475,6 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
                 this.btnAscDesc.ImageActiveBase = this.imgDesc;
                 this.ascSort = false;
                 this.btnAscDesc.TooltipText = RentaZoResourceManager.Instance.GetString("TranslationMemory.SortDescending");
-                filterActive = true;
             }
             else
             {
