@@ -591,8 +591,8 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             }
             flushNewEntries();
 
-            // With one row or none selected, only the active row changes. The refresh still uses
-            // the selection indexes, which may not include the active row.
+            // With one row or none selected, only the active row changes, and only that row is
+            // refreshed.
             if (tmEditGrid.SelM.Count < 2)
             {
                 Document.SetFlags(new int[] { tmEditGrid.ActiveRowNum }, tmEditGrid.RowCount, false);
@@ -601,7 +601,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             {
                 Document.SetFlags(tmEditGrid.SelM.SelectedRowIndexes, tmEditGrid.RowCount, false);
             }
-            refreshDataFromWindowOnEdits(tmEditGrid.SelM.SelectedRowIndexes);
+            refreshDataFromWindowOnEdits(tmEditGrid.SelM.Count < 2 ? new int[] { tmEditGrid.ActiveRowNum } : tmEditGrid.SelM.SelectedRowIndexes);
             return true;
         }
 
@@ -621,7 +621,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             { 
                 Document.SetFlags(tmEditGrid.SelM.SelectedRowIndexes, tmEditGrid.RowCount, true);
             }
-            refreshDataFromWindowOnEdits(tmEditGrid.SelM.SelectedRowIndexes);
+            refreshDataFromWindowOnEdits(tmEditGrid.SelM.Count < 2 ? new int[] { tmEditGrid.ActiveRowNum } : tmEditGrid.SelM.SelectedRowIndexes);
             return true;
         }
 
