@@ -23,6 +23,7 @@ namespace RentaZo.TranslationMemory.GUI.Import
         private Language targetLang;
         private readonly string importSettingsLinkText;
         private TMCSVImportSettingsForm _importSettingsWindow = null;
+        private readonly object _importSettingsWindowLock = new object();
         private bool importSettingsIsDefault = true;
         #endregion
 
@@ -60,6 +61,8 @@ namespace RentaZo.TranslationMemory.GUI.Import
             {
                 // Keeps an already built form in step with the new settings, so showing it later
                 // does not bring back the old configuration.
+                lock (_importSettingsWindowLock)
+                {
                 if (_importSettingsWindow != null) //The dialog could be already opened by importFileSettingsWindow property getter
                 {
                     _importSettingsWindow.SetConfigurationWithoutIsHeaderRowAndFields(value);
@@ -69,6 +72,7 @@ namespace RentaZo.TranslationMemory.GUI.Import
                 // From here on the form is created with the non-default flag, so it keeps the
                 // given settings instead of proposing defaults.
                 importSettingsIsDefault = false;
+                }
             }
         }
 
@@ -78,8 +82,10 @@ namespace RentaZo.TranslationMemory.GUI.Import
             get
             {
                 // This is a fallback for the case where the background initiation has not yet
-                // assigned the form. The check and the assignment are not synchronised with that
-                // task, so two forms can be built.
+                // assigned the form. The check and the assignment are synchronised with that
+                // task, so only one form is built.
+                lock (_importSettingsWindowLock)
+                {
                 if (_importSettingsWindow == null)
                 {
                     // Shows the busy cursor, since building the form reads the parser and can take
@@ -90,6 +96,7 @@ namespace RentaZo.TranslationMemory.GUI.Import
                 }
 
                 return _importSettingsWindow;
+                }
             }
         }
 
@@ -114,13 +121,26 @@ namespace RentaZo.TranslationMemory.GUI.Import
 
         private async void initiateFormAsync()
         {
-            await Task.Run(() => { initiateForm(); });
+            try
+            {
+                await Task.Run(() => { initiateForm(); });
+            }
+            catch (Exception)
+            {
+                // The form stays unbuilt; the property getter builds it when it is opened.
+            }
         }
         private void initiateForm()
         {
             // Runs on a thread-pool thread, so the Windows Forms form is created off the UI
             // thread.
-            _importSettingsWindow = new TMCSVImportSettingsForm(sourceLang.DisplayName, targetLang.DisplayName, Parser as TMCsvParserWithImportSettingsForm, importSettingsIsDefault);
+            lock (_importSettingsWindowLock)
+            {
+                if (_importSettingsWindow == null)
+                {
+                    _importSettingsWindow = new TMCSVImportSettingsForm(sourceLang.DisplayName, targetLang.DisplayName, Parser as TMCsvParserWithImportSettingsForm, importSettingsIsDefault);
+                }
+            }
             //The reading is finished once the settings form has been created.
             onReadingFinishedChangeOccurred();
         }
