@@ -37,9 +37,9 @@ namespace RentaZo.TranslationMemory.GUI.Import
         {
             this.Name = nameValue;
             // The name must contain at least one space. For example, "3 Folder" sorts as "Folder",
-            // while a name without a space throws IndexOutOfRangeException. Only the part between
-            // the first and second space is kept.
-            SortableName = nameValue.Split(new char[] { ' ' })[1]; //Extracting the value behind the first space character
+            // while a name without a space throws IndexOutOfRangeException. The part up to and including
+            // the first space is dropped; everything after it is kept.
+            SortableName = nameValue.Split(new char[] { ' ' }, 2)[1]; //Extracting the value behind the first space character
             Extension = "";
             Type = NodeTypeEnum.Folder;
         }
