@@ -163,7 +163,14 @@ namespace RentaZo.TranslationMemory.GUI.Import
 
         private async void initiateModelAsync()
         {
-            await Task.Run(() => { parseFile(); });
+            try
+            {
+                await Task.Run(() => { parseFile(); });
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         private void parseFile()
