@@ -790,7 +790,6 @@ namespace RentaZo.TranslationMemory.GUI.Import
             String index = name.Substring(3, name.Length - 3);
             String fld = tmScheme.FieldNames.ElementAt(int.Parse(index));
 
-            if (values.IsDefined(fld)) values.Remove(fld);
             if (!String.IsNullOrEmpty(txt.Text))
             {
                 DateTime dt;
@@ -809,13 +808,14 @@ namespace RentaZo.TranslationMemory.GUI.Import
                 dt = dt.AddMilliseconds(-dt.Millisecond);
                 dt = dt.AddSeconds(-dt.Second);
 
+                if (values.IsDefined(fld)) values.Remove(fld);
                 values.Add(new TMCustomProperty(TMPropertyTypes.Date, fld, dt), true);
                 onChanged(fld, TMPropertyTypes.Date, dt);
             }
             else if (values.IsDefined(fld))
             {
                 values.Remove(fld);
-                onChanged(null, TMPropertyTypes.FreeString, null);
+                onChanged(fld, TMPropertyTypes.Date, null);
             }
             txtChanged = false;
         }
