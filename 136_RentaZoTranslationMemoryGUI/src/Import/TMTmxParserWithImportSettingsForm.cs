@@ -106,7 +106,7 @@ public class TMTmxParserWithImportSettingsForm
             }
         }
 
-        TMXImportLanguageSelector sel = new TMXImportLanguageSelector(
+        using TMXImportLanguageSelector sel = new TMXImportLanguageSelector(
             parsedLanguagesFromTMX,
             srcIndex,
             targetIndex,
