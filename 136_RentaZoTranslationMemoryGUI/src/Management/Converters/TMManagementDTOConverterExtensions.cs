@@ -108,7 +108,7 @@ namespace RentaZo.TranslationMemory.GUI.Management.Converters
         }
 
         /// <summary>
-        /// Only Unknown and User are mapped; any other member throws, so a new member needs its own
+        /// Only Unknown, User and Group are mapped; any other member throws, so a new member needs its own
         /// case here.
         /// </summary>
         public static UserOrGroupDto ToDto(this UserOrGroup userOrGroup)
@@ -117,6 +117,7 @@ namespace RentaZo.TranslationMemory.GUI.Management.Converters
             {
                 case UserOrGroup.Unknown: return UserOrGroupDto.Unknown;
                 case UserOrGroup.User: return UserOrGroupDto.User;
+                case UserOrGroup.Group: return UserOrGroupDto.Group;
                 default: throw new ArgumentOutOfRangeException(nameof(userOrGroup), userOrGroup, null);
             }
         }
