@@ -33,12 +33,14 @@ namespace RentaZo.TranslationMemory.GUI.Management
 
 		private void buttonBrowse_Click(object sender, EventArgs e)
 		{
-			FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
-			folderBrowserDialog.SelectedPath = AppPreferences.Instance.TMPath;
-			folderBrowserDialog.ShowNewFolderButton = false;
-			if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
+			using (FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog())
 			{
-				this.textBoxPath.Text = folderBrowserDialog.SelectedPath;
+				folderBrowserDialog.SelectedPath = AppPreferences.Instance.TMPath;
+				folderBrowserDialog.ShowNewFolderButton = false;
+				if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
+				{
+					this.textBoxPath.Text = folderBrowserDialog.SelectedPath;
+				}
 			}
 		}
 
