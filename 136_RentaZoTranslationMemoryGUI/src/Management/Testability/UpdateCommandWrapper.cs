@@ -69,8 +69,8 @@ namespace RentaZo.TranslationMemory.GUI.Management.Testability
 
             if (isUpdateNeeded)
             {
-                // The record copy is shallow, so the info is cloned. UpdateGlobalInfo then writes
-                // to the clone and leaves the caller's info with its old values.
+                // The record copy is shallow, so the info is cloned. UpdateGlobalInfo writes to
+                // the clone first; the caller's info takes the new values once the server accepts them.
                 var packClone = pack with
                 {
                     updatableGlobalInfo = (TMGlobalInfo)pack.updatableGlobalInfo.Clone()
@@ -83,6 +83,7 @@ namespace RentaZo.TranslationMemory.GUI.Management.Testability
                 UpdateRemoteProperties(serverUrl,
                                        packClone.updatableGlobalInfo.Guid,
                                        packClone.updatableGlobalInfo);
+                pack.UpdateGlobalInfo();
             }
 
             if (metaSchemeChanged)
