@@ -99,9 +99,9 @@ namespace RentaZo.TranslationMemory.GUI.NGTMConvert
 					JobInfo.CurrentProgress = progress;
 					JobInfo.CurrentGlobalProgress = globalProgress + progress;
 					Thread.Sleep(500);
-					// Cancelling returns without waiting for the worker thread; the finally still
-					// runs cleanUp and sends telemetry.
-					if (JobInfo.IsCancelled) return;
+					// Cancelling waits for the worker thread to finish before returning; the finally
+					// still runs cleanUp and sends telemetry.
+					if (JobInfo.IsCancelled) { thread.Join(); return; }
 				}
 				while ((globalProgress < JobInfo.MaxGlobalProgress) && !completed && exception == null);
 
