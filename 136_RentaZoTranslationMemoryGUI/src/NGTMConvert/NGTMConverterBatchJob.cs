@@ -35,6 +35,7 @@ namespace RentaZo.TranslationMemory.GUI.NGTMConvert
         private ConcurrentDictionary<Guid, string> converted = new ConcurrentDictionary<Guid, string>();
         private ConcurrentDictionary<Guid, string> notConverted = new ConcurrentDictionary<Guid, string>();
         private ConcurrentDictionary<Guid, string> convertedWithWarning = new ConcurrentDictionary<Guid, string>();
+        private readonly object globalProgressLock = new object();
         
         public NGTMConverterBatchJob(IEnumerable<TMGlobalInfo> tms)
         {
@@ -79,10 +80,11 @@ namespace RentaZo.TranslationMemory.GUI.NGTMConvert
                 progressForOneItem.LogError(RentaZoResourceManager.Instance.GetString("HeavyResource.BatchExport.LanguageTerminal"));
             }
 
-            // This check runs after the branches above, so a converter may still be returned even
-            // though the item is already marked finished with an error.
+            // This check runs after the branches above, so it discards any converter prepared there
+            // once the item is marked finished with an error.
             if (!string.IsNullOrEmpty(tm.MasterServerUrl))
             {
+                actionJob = null;
                 progressForOneItem.MaxGlobalProgress = 1;
                 progressForOneItem.CurrentGlobalProgress = 1;
                 progressForOneItem.Finished = true;
@@ -98,10 +100,14 @@ namespace RentaZo.TranslationMemory.GUI.NGTMConvert
         /// </summary>
         protected bool runConvert(INameGuidProvider resource, ProgressForOneItem progressForFile)
         {
-            IJob jobToRunSync = prepareConvertJob(resource, progressForFile);
-
             try
             {
+                IJob jobToRunSync = prepareConvertJob(resource, progressForFile);
+                if (jobToRunSync == null)
+                {
+                    notConverted[resource.Guid] = resource.Name;
+                    return false;
+                }
                 ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, jobToRunSync, progressForFile);
                 // Expected errors are checked first, so a job that both failed and warned counts
                 // as not converted.
@@ -170,7 +176,10 @@ namespace RentaZo.TranslationMemory.GUI.NGTMConvert
             ensureProgressForFileFinished(singleConvertProgress);            
             // One global step per resource, matching MaxGlobalProgress set to the resource count
             // in DoJob.
-            this.JobInfo.CurrentGlobalProgress++;
+            lock (globalProgressLock)
+            {
+                this.JobInfo.CurrentGlobalProgress++;
+            }
         }
 
         /// <summary>
