@@ -33,6 +33,7 @@ namespace RentaZo.TranslationMemory.GUI.NGTMMigration
 		private ConcurrentDictionary<Guid, string> migrated = new ConcurrentDictionary<Guid, string>();
 		private ConcurrentDictionary<Guid, string> notMigrated = new ConcurrentDictionary<Guid, string>();
 		private ConcurrentDictionary<Guid, string> migratedWithWarning = new ConcurrentDictionary<Guid, string>();
+		private readonly object globalProgressLock = new object();
 
 		public NGTMMigrationBatchJob(IEnumerable<TMGlobalInfo> tms)
 		{
@@ -146,7 +147,10 @@ namespace RentaZo.TranslationMemory.GUI.NGTMMigration
 			runMigration(resource, progressForFile);
 			ensureProgressForFileFinished(progressForFile);
 			// One global step per TM, matching MaxGlobalProgress set from the TM count in DoJob.
-			JobInfo.CurrentGlobalProgress++;
+			lock (globalProgressLock)
+			{
+				JobInfo.CurrentGlobalProgress++;
+			}
 		}
 
 		private void logSummaryHelper(StringBuilder sb, ConcurrentDictionary<Guid, string> TMs, string title)
