@@ -220,11 +220,15 @@ namespace RentaZo.TranslationMemory
             byte[] oper = Bridarix.Utils.Serialization.ByteBuffer.CompactSaveAndGetBytes(operation);
             this.serverTMManager.DEAddOperation(this.editSessionId, oper);
 
-            // Only adds and updates refresh the stored count here, each costing one extra server
-            // round trip.
+            // Adds and updates refresh the stored count here, each costing one extra server
+            // round trip; other operations mark it to be fetched again on next use.
             if (operation.opType == TMOperation.OpTypes.OpAdd || operation.opType == TMOperation.OpTypes.OpUpdate)
             {
                 this.allCountStoredOnClient = AllCount;
+            }
+            else
+            {
+                this.allCountStoredOnClient = -1;
             }
         }
 
