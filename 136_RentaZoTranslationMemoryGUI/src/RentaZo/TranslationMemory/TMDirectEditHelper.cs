@@ -152,9 +152,9 @@ namespace RentaZo.TranslationMemory
 			{
 				int allCount = tmDirectEditHandler.GetAllCountStoredOnClient();
 
-				// idx equal to allCount passes this check, so the item lookup below may be asked
-				// for one slot past the last entry.
-				if (idx < 0 || idx > allCount)
+				// Only indexes of existing entries are read; anything from allCount upward is
+				// past the last entry.
+				if (idx < 0 || idx >= allCount)
 					return null;
 
 				int queryWindowBeginIndex = tmDirectEditHandler.QueryWindowBeginIndex;
@@ -183,15 +183,15 @@ namespace RentaZo.TranslationMemory
 						queryWindowBeginIndex = idx - windowSize/2;
 
 						// When allCount is less than windowSize, allCount - windowSize is
-						// negative; checking for below zero first keeps the begin index at 0 in
-						// that case.
+						// negative; checking for below zero after the upper clamp keeps the begin
+						// index at 0 in that case.
+						if (queryWindowBeginIndex > allCount - windowSize)
+						{
+							queryWindowBeginIndex = allCount - windowSize;
+						}
 						if (queryWindowBeginIndex < 0)
 						{
 							queryWindowBeginIndex = 0;
-						}
-						else if (queryWindowBeginIndex > allCount - windowSize)
-						{
-							queryWindowBeginIndex = allCount - windowSize;
 						}
 					}
 					else
