@@ -26,6 +26,8 @@ namespace RentaZo.TranslationMemory
 		private Button btnContinue;
 		private Thread workerThread;
 		private System.Timers.Timer timer;
+		private readonly object timerLock = new object();
+		private bool stopPolling;
 		private string strWorking, strFinishedWithSuccess, strFinishedWithError;
 		private System.Exception workerThreadException;
 
@@ -49,6 +51,15 @@ namespace RentaZo.TranslationMemory
 			if( disposing && components != null )
 			{
 				components.Dispose();
+			}
+			if( disposing && timer != null )
+			{
+				lock ( timerLock )
+				{
+					stopPolling = true;
+					timer.Elapsed -= new ElapsedEventHandler( onTimer );
+					timer.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
@@ -201,7 +212,11 @@ namespace RentaZo.TranslationMemory
 			{
 				// Stopping the timer keeps the poll from touching the page after onException
 				// closes the parent form.
-				timer.Stop();
+				lock ( timerLock )
+				{
+					stopPolling = true;
+					timer.Stop();
+				}
 				this.workerThreadException = ex;
 				// Invoke blocks the worker until onException has run on the UI thread, so
 				// workerThreadException is still set when it is read.
@@ -273,7 +288,11 @@ namespace RentaZo.TranslationMemory
 
 				// Restarted only in this branch; a finished or failed dump leaves the timer
 				// stopped, which ends polling.
-				timer.Start();
+				lock ( timerLock )
+				{
+					if ( !stopPolling )
+						timer.Start();
+				}
 			}
 			else
 			{
