@@ -47,11 +47,16 @@ namespace RentaZo.TranslationMemory.GUI
 			tmSettingsResourceControl.DisplayMode = ResourceControlDisplayMode.NoToolbars;
 			tmSettingsResourceControl.ServerURL = serverUrl;
 
-			// Defaults are in use when the registry holds no entries for this TM's GUID; changing
-			// Checked fires the handler that enables or disables the settings control.
-			cbUseProjectDefaults.Checked = tmProjectResourceReg.Count(tmGuid.ToString()) == 0;
-
 			tmSettingsResourceControl.SetSpecialFilteredForTMOperation(tmProjectResourceReg, tmGuid, serverProjectMode, serverUrl);
+
+			// Defaults are in use when the registry holds no entries for this TM's GUID; the
+			// handler that enables or disables the settings control runs even when Checked already
+			// has that value. It needs the registry set on the settings control just above.
+			bool useProjectDefaults = tmProjectResourceReg.Count(tmGuid.ToString()) == 0;
+			if (cbUseProjectDefaults.Checked == useProjectDefaults)
+				cbUseProjectDefaults_CheckedChanged(cbUseProjectDefaults, EventArgs.Empty);
+			else
+				cbUseProjectDefaults.Checked = useProjectDefaults;
 			// Texts are set a second time because the filtered setup above can add controls that
 			// still need localizing.
 			ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
@@ -79,7 +84,7 @@ namespace RentaZo.TranslationMemory.GUI
 		void tmProjectResourceReg_ListChanged(ProjectResourceRegistry sender, string objectId, ResourceRef changedResource, ProjectResourceRegistry.ResourceChangeEvent changeEvent)
 		{
 			// TM removed from the list
-			if (changeEvent == ProjectResourceRegistry.ResourceChangeEvent.RemovedFromList)
+			if (changeEvent == ProjectResourceRegistry.ResourceChangeEvent.RemovedFromList && objectId == tmGuid.ToString())
 			{
 				// Once the TM leaves the list, project defaults no longer apply to it, so the
 				// settings control is re-enabled.
