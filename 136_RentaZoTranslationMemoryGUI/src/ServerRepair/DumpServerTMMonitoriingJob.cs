@@ -91,8 +91,9 @@ namespace RentaZo.TranslationMemory.GUI.ServerRepair
                             // The scale is three times the file size, with the first two thirds
                             // counted as the server dump. Example: 1000 bytes with 400 read shows
                             // 2400 out of 3000.
-                            JobInfo.MaxProgress = (int)fileSize * 3; //we consider if the dump process is longer than the read, that's only for GUI
-                            JobInfo.CurrentProgress = (int)readFrom + (int)fileSize * 2; //we double with the file write, that also a great load, and we add the dump progress
+                            long progressDivisor = fileSize * 3 / int.MaxValue + 1;
+                            JobInfo.MaxProgress = (int)(fileSize * 3 / progressDivisor); //we consider if the dump process is longer than the read, that's only for GUI
+                            JobInfo.CurrentProgress = (int)((readFrom + fileSize * 2) / progressDivisor); //we double with the file write, that also a great load, and we add the dump progress
                         }
                         // Any successful read resets the retry budget, so only consecutive
                         // timeouts end the job.
