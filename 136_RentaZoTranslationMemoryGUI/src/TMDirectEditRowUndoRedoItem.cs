@@ -44,11 +44,11 @@ namespace RentaZo.TranslationMemory.GUI
 			if (ebUndoRedoList.Count != 1)
 				throw new InvalidOperationException("This is already a merged list");
 			TMDirectEditRowUndoRedoItem p = previous as TMDirectEditRowUndoRedoItem;
-			if (p == null)
+			if (p == null || p.sourceOrTarget != sourceOrTarget)
 				return false;
 
-		    // It merges with any previous record of this type unless its own action carries a
-		    // Mark, which ends the merge chain.
+		    // It merges with any previous record of this type for the same side unless its own
+		    // action carries a Mark, which ends the merge chain.
 		    return ! ebUndoRedoList[0].Mark;
         }
 
