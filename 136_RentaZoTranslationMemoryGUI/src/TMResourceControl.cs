@@ -979,6 +979,10 @@ namespace RentaZo.TranslationMemory.GUI
 						string text = RentaZoResourceManager.Instance.GetString("TranslationMemory.TMIsAlreadyInUse");
 						MessageBoxEx.ShowFromUIThread(text, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					}
+					else
+					{
+						ExceptionHandler.Instance.ProcessExceptionWithResId(ex, "Common.OperationFailed", false);
+					}
 				}
 			}
 		}
@@ -1209,13 +1213,13 @@ namespace RentaZo.TranslationMemory.GUI
 			{
 				return;
 			}
-			TMGlobalInfo info = CurrentRecord.GetInfo() as TMGlobalInfo;
+			TMGlobalInfo info = CurrentRecord?.GetInfo() as TMGlobalInfo;
 			// Offline and LangTerm TMs are not imported into here.
-			if (info.TMType == TMType.Offline)
+			if (info?.TMType == TMType.Offline)
 			{
 				return;
 			}
-			if (info.TMType == TMType.LangTerm)
+			if (info?.TMType == TMType.LangTerm)
 			{
 				return;
 			}
