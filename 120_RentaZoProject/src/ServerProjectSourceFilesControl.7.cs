@@ -269,7 +269,7 @@ namespace RentaZo.Project {
             }
 
             // After the loop, a missing role is filled from the first collected assignment.
-            if (role == null)
+            if (role == null && newAssignments.Any())
             {
                 // in this case only one can be selected
                 role = newAssignments.First().RoleId;
