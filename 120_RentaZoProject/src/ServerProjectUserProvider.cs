@@ -180,10 +180,10 @@ namespace RentaZo.Project
         {
             //1. Find the ones that are in use
             HashSet<Guid> usersToSkip = new HashSet<Guid>();
+            HashSet<Guid> assignedUsersToRemove = new HashSet<Guid>();
             // Documents are the outer loop and users the inner one. A user's yes or no answer is
-            // kept across documents through usersToSkip and, per document, through
-            // assignedUsersToRemove, so each user is asked at most once per document and never
-            // again once declined.
+            // kept across documents through usersToSkip and assignedUsersToRemove, so each user
+            // is asked at most once.
             foreach (var doc in document.ServerProjectDetailedInfo.Documents)
             {
                 foreach (var userGuid in userGuids)
@@ -197,12 +197,12 @@ namespace RentaZo.Project
                     {
                         foreach (var division in doc.Divisions)
                         {
-                            RemoveUserFromAssignments(division.WorkflowInfo.Assignments, usersToSkip, userGuid, userName);
+                            RemoveUserFromAssignments(division.WorkflowInfo.Assignments, assignedUsersToRemove, usersToSkip, userGuid, userName);
                         }
                     }
                     else
                     {
-                        RemoveUserFromAssignments(doc.Assignments, usersToSkip, userGuid, userName);
+                        RemoveUserFromAssignments(doc.Assignments, assignedUsersToRemove, usersToSkip, userGuid, userName);
                     }
                 }
             }
@@ -224,16 +224,11 @@ namespace RentaZo.Project
                 document.SetChangedFlag(document.ServerProjectDetailedInfo.AutoAssignInfo);
                 this.LanguagesAndRoles.RefreshData();
             }
-            // This returns true even when every user was skipped and nothing changed.
-            // AddProjectUsersFromTheServer therefore treats any removal call as a change.
-            return true;
+            return usersToRemove.Count > 0;
         }
 
-        private void RemoveUserFromAssignments(DocumentAssignmentInfoCollection2 assignments, HashSet<Guid> usersToSkip, Guid userGuid, string userName)
+        private void RemoveUserFromAssignments(DocumentAssignmentInfoCollection2 assignments, HashSet<Guid> assignedUsersToRemove, HashSet<Guid> usersToSkip, Guid userGuid, string userName)
         {
-            // This set is new for each document or division, so a user who agreed for one document
-            // is asked again for the next one where they are still assigned.
-            HashSet<Guid> assignedUsersToRemove = new HashSet<Guid>();
             foreach (ushort roleId in DocumentAssignmentRoles.RolesForAssignment)
             {
                 RemoveUserFromAssignment(assignments, assignedUsersToRemove, usersToSkip, userGuid, userName, roleId);
