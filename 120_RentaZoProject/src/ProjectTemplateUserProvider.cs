@@ -216,7 +216,7 @@ namespace RentaZo.Project
     templateData.Users.ProjectUsers.Remove (user);
    }
    LanguagesAndRoles.RefreshData();
-   return true;
+   return users.Count > 0;
   }
 
   public void OnProjectUserChanged (ProjectUserViewModel changedItem)
