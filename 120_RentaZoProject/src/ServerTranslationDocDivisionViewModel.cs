@@ -309,6 +309,8 @@ namespace RentaZo.Project
             // change notification so the edit is recorded.
             set
             {
+                if (!value.HasValue)
+                    return;
                 this.DivisionInfo.WorkflowInfo.Assignments[DocumentUserRoles.Translator].Deadline = value.Value;
                 this.OnAssignmentOrDeadlineChanged(DocumentUserRoles.Translator);
             }
@@ -373,6 +375,8 @@ namespace RentaZo.Project
 
             set
             {
+                if (!value.HasValue)
+                    return;
                 this.DivisionInfo.WorkflowInfo.Assignments[DocumentUserRoles.Reviewer1].Deadline = value.Value;
                 this.OnAssignmentOrDeadlineChanged(DocumentUserRoles.Reviewer1);
             }
@@ -437,6 +441,8 @@ namespace RentaZo.Project
 
             set
             {
+                if (!value.HasValue)
+                    return;
                 this.DivisionInfo.WorkflowInfo.Assignments[DocumentUserRoles.Reviewer2].Deadline = value.Value;
                 this.OnAssignmentOrDeadlineChanged(DocumentUserRoles.Reviewer2);
             }
