@@ -329,7 +329,7 @@ internal class LocalTranslationDocumentSelectionManager : IDisposable
                 }
                 // Each document info in the group is classified on its own, but the group's
                 // children decide parent status for all of them. Grouped items never add to
-                // docDivs or docsImportedFromPackage.
+                // docDivs.
                 LocalGroupedTranslationDocViewModel localGroupedTranslationDocViewModel = logicallySelectedItem as LocalGroupedTranslationDocViewModel;
                 foreach (ProjectTranslationDocumentInfo docInfo in localGroupedTranslationDocViewModel.DocInfos)
                 {
@@ -389,6 +389,10 @@ internal class LocalTranslationDocumentSelectionManager : IDisposable
                     if (!parentDocumentBirthId2.Equals(Guid.Empty) && projectDocumentBirthIds.Contains(parentDocumentBirthId2))
                     {
                         embeddedDocs.Add(docInfo.DocumentGuid);
+                    }
+                    if (docInfo.PackageId.HasValue)
+                    {
+                        docsImportedFromPackage.Add(docInfo.DocumentGuid);
                     }
                     // Grouped documents are added as whole documents, never as divisions.
                     selectedDocumentsOrDivisions.Add(new SelectedLocalTranslationItem(docInfo.Name, docInfo));
