@@ -1351,6 +1351,7 @@ namespace RentaZo.Project
 						item.IsSelected = true;
 				}
 			}
+			onSelectionChanged(null);
 		}
 
 		private void onSelectionChanged(SelectionChangedEventArgs e)
