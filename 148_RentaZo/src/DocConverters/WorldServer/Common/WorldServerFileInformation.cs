@@ -59,9 +59,10 @@ namespace RentaZo.DocConverters.WorldServer.Common
 
 			writer.WriteAttributeString(Att_SourceFileName, sourceFileName);
 			writer.WriteAttributeString(Att_TagNumber, tagNumber.ToString());
-			// A null originalFileName is written as an empty attribute, so after a reload the
-			// getter returns "" rather than the derived name.
-			writer.WriteAttributeString(Att_OriginalFileName, originalFileName);
+			// A null originalFileName is not written, so after a reload the getter derives the
+			// name again.
+			if (originalFileName != null)
+				writer.WriteAttributeString(Att_OriginalFileName, originalFileName);
 			writer.WriteAttributeString(Att_IsSDLXLIFF, isSDLXLIFF ? Val_Yes : Val_No);
 			writer.WriteFullEndElement();
 		}
@@ -76,8 +77,7 @@ namespace RentaZo.DocConverters.WorldServer.Common
 				// Throws FormatException if the attribute is missing or not an integer, since
 				// reader.Value is then empty or invalid.
 				tagNumber			= Convert.ToInt32(reader.Value);
-				reader.MoveToAttribute(Att_OriginalFileName);
-				originalFileName	= reader.Value;
+				originalFileName	= reader.MoveToAttribute(Att_OriginalFileName) ? reader.Value : null;
 
 				//if missing from the saved data use the default value
 				//i.e. the file has Tag_FileInfo element, but it does not have the Att_IsSDLXLIFF attribute
