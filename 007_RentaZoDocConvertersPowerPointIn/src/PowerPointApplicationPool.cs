@@ -8,19 +8,22 @@ namespace RentaZo.DocConverters.PowerPointInteropWrappers
     public class PowerPointApplicationPool : RentaZo.DocConverterFramework.Sdk.OfficeApplicationPool
     {
         private static PowerPointApplicationPool _instance;
+        private static readonly object _instanceLock = new object();
         /// <summary>
-        /// Lazy creation without a lock, so two threads racing here could each build their own
-        /// pool.
+        /// Lazy creation under a lock, so only one pool is built.
         /// </summary>
         public static PowerPointApplicationPool Instance
         {
             get
             {
-                if (_instance == null)
+                lock (_instanceLock)
                 {
-                    _instance = new PowerPointApplicationPool();
+                    if (_instance == null)
+                    {
+                        _instance = new PowerPointApplicationPool();
+                    }
+                    return _instance;
                 }
-                return _instance;
             }
         }
 

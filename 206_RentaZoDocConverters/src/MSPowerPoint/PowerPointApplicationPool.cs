@@ -5,18 +5,22 @@ namespace RentaZo.DocConverters.MSPowerPoint
 	public class PowerPointApplicationPool : OfficeApplicationPool
 	{
 		private static PowerPointApplicationPool _instance;
+		private static readonly object _instanceLock = new object();
 
 		public static PowerPointApplicationPool Instance
 		{
 			get
 			{
-				// Created on first access and reused after that.
-				if (_instance == null)
+				// Created on first access, under a lock, and reused after that.
+				lock (_instanceLock)
 				{
-					_instance = new PowerPointApplicationPool();
-				}
+					if (_instance == null)
+					{
+						_instance = new PowerPointApplicationPool();
+					}
 
-				return _instance;
+					return _instance;
+				}
 			}
 		}
 

@@ -5,20 +5,24 @@ using Word = Microsoft.Office.Interop.Word;
 namespace RentaZo.Translation.IgnoreLists.IgnoreListFromWord
 {
 	/// <summary>
-	/// Lazily created singleton pool of Word automation instances. The getter takes no lock.
+	/// Lazily created singleton pool of Word automation instances, created under a lock.
 	/// </summary>
 	class WordApplicationPool : OfficeApplicationPool
 	{
 		private static WordApplicationPool _instance = null;
+		private static readonly object _instanceLock = new object();
 
 		public static WordApplicationPool Instance
 		{
 			get
 			{
-				if (_instance == null)
-					_instance = new WordApplicationPool();
+				lock (_instanceLock)
+				{
+					if (_instance == null)
+						_instance = new WordApplicationPool();
 
-				return _instance;
+					return _instance;
+				}
 			}
 		}
 
