@@ -9,8 +9,7 @@ using RentaZo.Muse.Common.ResourceConsole;
 namespace RentaZo.Muse.GUI
 {
 	/// <summary>
-	/// The resources attached to a project, kept unique by GUID; member access is locked except the
-	/// serializer's Muses property.
+	/// The resources attached to a project, kept unique by GUID; all member access is locked.
 	/// </summary>
 	public class ProjectMuseCollection
 	{
@@ -52,12 +51,15 @@ namespace RentaZo.Muse.GUI
 		public MuseProjectInfo[] Muses
 		{
 			// Returns a copy, so changing the array does not change the collection.
-			get { return _muses.ToArray(); }
+			get { lock (syncRoot) return _muses.ToArray(); }
 			set
 			{
-				// Replaces all entries without duplicate checks and without the lock.
-				_muses.Clear();
-				_muses.AddRange(value);
+				lock (syncRoot)
+				{
+					// Replaces all entries without duplicate checks.
+					_muses.Clear();
+					_muses.AddRange(value);
+				}
 			}
 		}
 
