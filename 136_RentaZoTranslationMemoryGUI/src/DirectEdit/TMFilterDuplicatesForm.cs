@@ -170,8 +170,9 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 		private bool wasCaseSens = false;
 		/// <summary>
 		/// Target-based matching forces case sensitivity unless reverse lookup is allowed. The
-		/// previous check state is saved on check and restored on uncheck. The handler runs for
-		/// both target buttons, on check and on uncheck.
+		/// previous check state is saved on check and restored on uncheck; with reverse lookup
+		/// allowed the box is left as the user set it. The handler runs for both target buttons,
+		/// on check and on uncheck.
 		/// </summary>
 		private void rbTargets_CheckedChanged(object sender, EventArgs e)
 		{
@@ -181,7 +182,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 				chkCaseSensitive.Checked = true;
 				chkCaseSensitive.Enabled = false;
 			}
-			else
+			else if (!allowReverseLookup)
 			{
 				chkCaseSensitive.Checked = wasCaseSens;
 				chkCaseSensitive.Enabled = true;
@@ -192,8 +193,10 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 			: this()
 		{
 			// Runs after this() has already called initControls, so the handlers triggered while
-			// saved settings load see allowReverseLookup as false.
+			// saved settings load see allowReverseLookup as false; a box they disabled is freed here.
 			allowReverseLookup = reverseLookup;
+			if (allowReverseLookup && (rbTargetEquals.Checked || rbSTEquals.Checked))
+				chkCaseSensitive.Enabled = true;
 		}
 
 		private void initControls()
