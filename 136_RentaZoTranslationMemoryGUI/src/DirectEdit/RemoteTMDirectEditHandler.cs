@@ -166,10 +166,12 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
         {
             byte[] rgbOperation = ByteBuffer.CompactSaveAndGetBytes(operation);
             serverTMManager.DEAddOperation(editSessionId, rgbOperation);
-            // Only inserts and updates refresh the cached count; other operation types leave it
-            // unchanged.
+            // Inserts and updates refresh the cached count; other operation types mark it to be
+            // fetched again on next use.
             if (operation.opType == TranslationMemory.Common.TMOperation.OpTypes.OpAdd || operation.opType == TranslationMemory.Common.TMOperation.OpTypes.OpUpdate)
                 this.allCountStoredOnClient = this.AllCount;
+            else
+                this.allCountStoredOnClient = -1;
         }
 
         public void SetFlags(TranslationMemory.Common.TMOperation operation)
