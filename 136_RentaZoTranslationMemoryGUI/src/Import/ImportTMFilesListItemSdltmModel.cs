@@ -46,7 +46,14 @@ namespace RentaZo.TranslationMemory.GUI.Import
 
         private async void initiateModelAsync(BatchImportWizardTmHelper tmHelper)
         {
-            await Task.Run(() => { parseFile(tmHelper); });
+            try
+            {
+                await Task.Run(() => { parseFile(tmHelper); });
+            }
+            catch (Exception ex)
+            {
+                System.Windows.Forms.MessageBox.Show(ex.Message, Name, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+            }
         }
 
         private void parseFile(BatchImportWizardTmHelper tmHelper)
