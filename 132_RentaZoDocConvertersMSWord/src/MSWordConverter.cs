@@ -4041,7 +4041,7 @@ namespace RentaZo.DocConverters.MSWord
 			}
 			else
 			{
-				return docxConverter.PostProcessSegmentCollections(rows, embeddedMatches, labelTransformationDictionary);
+				return docxConverter.PostProcessSegmentCollections(rows, embeddedMatches, labelTransformationDictionary, externalPreviewInfo);
 			}
 		}
 
