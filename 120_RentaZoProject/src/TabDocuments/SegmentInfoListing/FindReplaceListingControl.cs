@@ -797,6 +797,17 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 				{
 					result = true;
 				}
+				else if (item2 == ReplaceResult.Successful)
+				{
+					if (shownSegmentInfo.SegmentCheckInfo.IsSourceSideRelated)
+					{
+						tMEntry.Entry.SourceSegment = segm2;
+					}
+					else
+					{
+						tMEntry.Entry.TargetSegment = segm2;
+					}
+				}
 				// The TM entry is stamped and reported as modified whatever the replace result
 				// was.
 				tMEntry.Entry.Modified = DateTime.UtcNow;
