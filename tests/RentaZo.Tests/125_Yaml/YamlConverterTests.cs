@@ -19,6 +19,17 @@ namespace RentaZo.Tests
             }
         });
 
+        // A quoted entry of a flow sequence is one row, the comma in it kept; the export keeps the quotes and the list layout.
+        [Fact]
+        public void KeepsQuotedCommaInFlowSequence() => ProgramStart.InNewProgram(() =>
+        {
+            using (ImportTask task = ImportJob.Run(H3Filters.Write("doc.yml", "items: ['a, b', c]\n"), out List<TranslationRowImpl> rows))
+            {
+                Assert.Equal(new[] { "a, b", "c" }, H3Filters.Sources(rows));
+                Assert.Equal("items: ['x, y', z]\n", H3Filters.Export(task, rows, "x, y", "z"));
+            }
+        });
+
         // A quoted value left open is the filter's own error.
         [Fact]
         public void RefusesUnclosedQuote() => ProgramStart.InNewProgram(() =>
