@@ -19,6 +19,21 @@ namespace RentaZo.Tests
         [Fact]
         public void ImportsTextAndExportsTranslatedDrawing() => ProgramStart.InNewProgram(RoundTrip);
 
+        // A private data block with content is kept whole, its start tag too, and its text is a row of its own.
+        [Fact]
+        public void KeepsFilledPgfBlock() => ProgramStart.InNewProgram(() =>
+        {
+            string src = H3Filters.Write("doc.svg", "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<!DOCTYPE svg [<!ENTITY ns_ai \"http://ns.adobe.com/AdobeIllustrator/10.0/\">]>\n"
+                + "<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:i=\"&ns_ai;\"><text x=\"1\">Hello</text><i:pgf id=\"adobe\">data</i:pgf></svg>");
+            using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows))
+            {
+                Assert.Equal(new[] { "Hello", "data" }, rows.Select(r => r.Source.FinalView.PlainText));
+                string outPath = Path.Combine(Path.GetDirectoryName(src), "out.svg");
+                ExportJob.Run(task, rows.Select(r => ImportJob.Translated(r, r.Source.FinalView.PlainText)).ToList(), outPath, "doc.svg");
+                Assert.Contains("<i:pgf id=\"adobe\">data</i:pgf>", File.ReadAllText(outPath));
+            }
+        });
+
         // A misspelt encoding in the XML declaration is refused, the error naming it.
         [Fact]
         public void RefusesUnknownEncoding() => ProgramStart.InNewProgram(() => Assert.Contains("'utf-9'", ImportJob.Refused(H3Filters.Write("doc.svg",
