@@ -114,6 +114,18 @@ namespace RentaZo.Tests
             }
         });
 
+        // A comment range that Word wrote between paragraphs is moved into the next paragraph, and the import goes on
+        // with the rewritten main part.
+        [Fact]
+        public void CommentRangeBetweenParagraphs_IsMovedAndTheDocumentImports() => ProgramStart.InNewProgram(() =>
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "docx" + Guid.NewGuid())).FullName;
+            string path = MakeDocx(dir, "<w:commentRangeStart w:id=\"0\"/><w:p><w:pPr><w:jc w:val=\"left\"/></w:pPr><w:r><w:t>Hello</w:t></w:r></w:p>"
+                + "<w:commentRangeEnd w:id=\"0\"/><w:p><w:r><w:t>World</w:t></w:r></w:p>");
+            using (ImportTask task = ImportJob.Run(path, out var rows))
+                Assert.Equal(new[] { "Hello", "World" }, H3Filters.Sources(rows));
+        });
+
         // The row as the translator types it: the source in capitals, each tag and formatting where it was.
         static TranslationRowImpl InCapitals(TranslationRowImpl row)
         {
