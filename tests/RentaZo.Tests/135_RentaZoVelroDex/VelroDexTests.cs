@@ -43,5 +43,34 @@ namespace RentaZo.Tests
                 }
             });
         }
+
+        // A bold run followed by an italic one: each keeps its formatting in the translation.
+        [Fact]
+        public void KeepsBoldThenItalicFormatting()
+        {
+            PluginHost.InNewProgram(() =>
+            {
+                using (var service = new LorvalorService.StandInServer(new Dictionary<string, string> { ["ann"] = "pw" }, new[] { new[] { "general", "General", "en", "de" } }))
+                using (PluginHost.Start())
+                {
+                    var pair = new RentaZo.Common.LanguagePair("eng", "ger");
+                    var manager = new ClientMTManager(ClientMTRegistry.Instance);
+                    manager.Setup(pair, new MTSettingsData { PreTranslationPluginId = "VelroDex", MTSettings = { new MTSettingsData.MTSetting { PluginId = "VelroDex",
+                        PluginSettings = new MTSettingsData.PluginSettings {
+                            GeneralSettings = "<VelroDexOptionsGeneral><Username>ann</Username><ServerUrl>" + service.Url + "</ServerUrl><DomainName>general</DomainName>"
+                                + "<DomainDescription>General</DomainDescription><SourceLanguage>en</SourceLanguage><TargetLanguage>de</TargetLanguage></VelroDexOptionsGeneral>",
+                            SecureSettings = "<VelroDexOptionsSecure><Password>pw</Password></VelroDexOptionsSecure>" } } } }, null);
+                    var sb = new SegmentBuilder();
+                    sb.AppendString("Hello ", true, false, false, false, false);
+                    sb.AppendString("world", false, true, false, false, false);
+                    var hits = manager.Lookup(new MTLookupOptions(pair, new[] { sb.ToSegment() }, "VelroDex"), out Exception[] errors);
+                    Assert.True(errors == null || errors.Length == 0);
+                    var text = hits.Single().GetText2.FinalView;
+                    Assert.Equal("[de] Hello world", text.PlainText);
+                    Assert.True(text.Text.ElementAt(5).IsFmtBold && !text.Text.ElementAt(5).IsFmtItalic);
+                    Assert.True(text.Text.ElementAt(11).IsFmtItalic && !text.Text.ElementAt(11).IsFmtBold);
+                }
+            });
+        }
     }
 }
