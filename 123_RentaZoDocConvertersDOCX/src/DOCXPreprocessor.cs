@@ -149,15 +149,8 @@ namespace RentaZo.DocConverters.DOCX
                                     currentPath.LastOrDefault() == OpenXml.MainDocumentNsUri + ":p"
                                     )
                                 {
-                                    foreach (string item in pendingCommentStartTags)
-                                    {
-                                        writer.WriteStartElement("w", "commentRangeStart", OpenXml.MainDocumentNsUri);
-                                        writer.WriteAttributeString("id", OpenXml.MainDocumentNsUri, item);
-                                        writer.WriteEndElement();
-                                    }
-
+                                    WritePendingMarkers(writer, "commentRangeStart", pendingCommentStartTags);
                                     changed = true;
-                                    pendingCommentStartTags.Clear();
                                 }
                                 //try repare
                                 if (pendingCommentEndTags.Any() &&
@@ -168,18 +161,11 @@ namespace RentaZo.DocConverters.DOCX
                                 {
                                     //add end comment range to just inside the parent
                                     //write all pendings
-                                    foreach (string item in pendingCommentEndTags)
-                                    {
-                                        // Ends are placed immediately before the first run of a
-                                        // paragraph, so the comment range closes at the start of
-                                        // that paragraph's content.
-                                        writer.WriteStartElement("w", "commentRangeEnd", OpenXml.MainDocumentNsUri);
-                                        writer.WriteAttributeString("id", OpenXml.MainDocumentNsUri, item);
-                                        writer.WriteEndElement();
-                                    }
-
+                                    // Ends are placed immediately before the first run of a
+                                    // paragraph, so the comment range closes at the start of
+                                    // that paragraph's content.
+                                    WritePendingMarkers(writer, "commentRangeEnd", pendingCommentEndTags);
                                     changed = true;
-                                    pendingCommentEndTags.Clear();
                                 }
                             }
 
@@ -207,15 +193,8 @@ namespace RentaZo.DocConverters.DOCX
                             {
                                 //add start comment range to end just after paragraph start tag
                                 //write all pendings
-                                foreach (string item in pendingCommentStartTags)
-                                {
-                                    writer.WriteStartElement("w", "commentRangeStart", OpenXml.MainDocumentNsUri);
-                                    writer.WriteAttributeString("id", OpenXml.MainDocumentNsUri, item);
-                                    writer.WriteEndElement();
-                                }
-
+                                WritePendingMarkers(writer, "commentRangeStart", pendingCommentStartTags);
                                 changed = true;
-                                pendingCommentStartTags.Clear();
                             }
                             break;
 
@@ -238,6 +217,21 @@ namespace RentaZo.DocConverters.DOCX
                 IOHelper.MoveFileRetry(tmpFile, fileName);
             }
             }
+        }
+
+        /// <summary>
+        /// Writes one empty w: marker element of the given name for each pending comment id, then
+        /// clears the pending list.
+        /// </summary>
+        private static void WritePendingMarkers(XmlTextWriter writer, string localName, List<string> commentIds)
+        {
+            foreach (string item in commentIds)
+            {
+                writer.WriteStartElement("w", localName, OpenXml.MainDocumentNsUri);
+                writer.WriteAttributeString("id", OpenXml.MainDocumentNsUri, item);
+                writer.WriteEndElement();
+            }
+            commentIds.Clear();
         }
 
         /// <summary>
