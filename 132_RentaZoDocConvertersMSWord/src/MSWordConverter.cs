@@ -4995,24 +4995,12 @@ namespace RentaZo.DocConverters.MSWord
 							fs.AddPlainText(new BridarixStringBuilder(" tw4winMark;"), 0, false);
 							if (insertStaticBilingualtw4winInternalStyles)
 							{
-								Group fsi = actGroup.AddGroup();
-								fsi.AddKeyword(new SmartKeyword(@"\*"));
-								fsi.AddKeyword(new SmartKeyword(@"\cs" + cstw4winInternalCode.ToString()));
-								fsi.AddKeyword(new SmartKeyword(@"\additive"));
-								fsi.AddKeyword(new SmartKeyword(@"\f2"));
-								fsi.AddKeyword(new SmartKeyword(@"\cf6"));
-								fsi.AddPlainText(new BridarixStringBuilder(" tw4winInternal;"), 0, false);
+								addTw4winInternalStyle(actGroup);
 							}
 						}
 						else if (insertStaticBilingualtw4winInternalStyles && smk.KeywordBase == "stylesheet")
 						{
-							Group fs = actGroup.AddGroup();
-							fs.AddKeyword(new SmartKeyword(@"\*"));
-							fs.AddKeyword(new SmartKeyword(@"\cs" + cstw4winInternalCode.ToString()));
-							fs.AddKeyword(new SmartKeyword(@"\additive"));
-							fs.AddKeyword(new SmartKeyword(@"\f2"));
-							fs.AddKeyword(new SmartKeyword(@"\cf6"));
-							fs.AddPlainText(new BridarixStringBuilder(" tw4winInternal;"), 0, false);
+							addTw4winInternalStyle(actGroup);
 						}
 						else
 						{
@@ -5240,6 +5228,20 @@ namespace RentaZo.DocConverters.MSWord
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// Adds the character style definition for tw4winInternal to the given stylesheet group.
+		/// </summary>
+		private void addTw4winInternalStyle(Group actGroup)
+		{
+			Group fs = actGroup.AddGroup();
+			fs.AddKeyword(new SmartKeyword(@"\*"));
+			fs.AddKeyword(new SmartKeyword(@"\cs" + cstw4winInternalCode.ToString()));
+			fs.AddKeyword(new SmartKeyword(@"\additive"));
+			fs.AddKeyword(new SmartKeyword(@"\f2"));
+			fs.AddKeyword(new SmartKeyword(@"\cf6"));
+			fs.AddPlainText(new BridarixStringBuilder(" tw4winInternal;"), 0, false);
 		}
 
 		private void helperInsertRangeAndUpdateParent(Group group, int index, IEnumerable<RTFDomItem> items)
