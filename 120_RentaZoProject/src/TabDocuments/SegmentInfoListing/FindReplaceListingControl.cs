@@ -510,14 +510,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 				}
 				if (replaceResult3 == ReplaceResult.Successful)
 				{
-					if (infoByRowIndex.SegmentCheckInfo.IsSourceSideRelated)
-					{
-						tMEntry.Entry.SourceSegment = segm;
-					}
-					else
-					{
-						tMEntry.Entry.TargetSegment = segm;
-					}
+					storeReplacedSegment(tMEntry, infoByRowIndex, segm);
 					tMEntry.Entry.Modified = DateTime.UtcNow;
 					Document.TMEntryModified(tMEntry.Entry, key);
 				}
@@ -799,14 +792,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 				}
 				else if (item2 == ReplaceResult.Successful)
 				{
-					if (shownSegmentInfo.SegmentCheckInfo.IsSourceSideRelated)
-					{
-						tMEntry.Entry.SourceSegment = segm2;
-					}
-					else
-					{
-						tMEntry.Entry.TargetSegment = segm2;
-					}
+					storeReplacedSegment(tMEntry, shownSegmentInfo, segm2);
 				}
 				// The TM entry is stamped and reported as modified whatever the replace result
 				// was.
@@ -814,6 +800,21 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 				Document.TMEntryModified(tMEntry.Entry, key);
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// Writes a replaced segment back to the side of the TM entry that the match is on.
+		/// </summary>
+		private static void storeReplacedSegment(EditedTMEntry tMEntry, SegmentCheckDisplayInfo info, Segment segm)
+		{
+			if (info.SegmentCheckInfo.IsSourceSideRelated)
+			{
+				tMEntry.Entry.SourceSegment = segm;
+			}
+			else
+			{
+				tMEntry.Entry.TargetSegment = segm;
+			}
 		}
 
 		private void FindReplaceListingControl_KeyDown(object sender, KeyEventArgs e)
