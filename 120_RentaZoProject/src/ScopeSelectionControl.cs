@@ -42,13 +42,7 @@ namespace RentaZo.Project
         public void SetScopeSelector(ScopeSelector sel)
         {
             this.scopeSelector = sel;
-            this.scopeSelector.activeDocIsAvailable = activeDocIsAvailable;
-            this.scopeSelector.fromCursorIsAvailable = fromCursorIsAvailable;
-            this.scopeSelector.opennedDocsIsAvailable = opennedDocsIsAvailable;
-            this.scopeSelector.projectIsAvailable = projectIsAvailable;
-            this.scopeSelector.selectedDocsIsAvailable = selectedDocsIsAvailable;
-            this.scopeSelector.selectionIsAvailable = selectionIsAvailable;
-            this.scopeSelector.includeViewsIsAvailable = includeViewsIsAvailable;
+            passAvailabilityToSelector();
             UpdateEnabledStates();
             selectDefault();
         }
@@ -238,6 +232,14 @@ namespace RentaZo.Project
             if (Bridarix.Utils.DesignHelper.IsDesigning()) return;
             ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
             blockScopeChangeEvent = false;
+            passAvailabilityToSelector();
+        }
+
+        /// <summary>
+        /// Hands the control's available scopes on to the scope selector.
+        /// </summary>
+        private void passAvailabilityToSelector()
+        {
             this.scopeSelector.activeDocIsAvailable = activeDocIsAvailable;
             this.scopeSelector.fromCursorIsAvailable = fromCursorIsAvailable;
             this.scopeSelector.opennedDocsIsAvailable = opennedDocsIsAvailable;
