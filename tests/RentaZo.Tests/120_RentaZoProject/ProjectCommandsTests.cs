@@ -152,6 +152,8 @@ namespace RentaZo.Tests
                 {
                     if (!form.IsDisposed)
                         form.Close();
+                    // Mono's modal loop sees the close only when a message comes in after it; a posted call is one.
+                    mainWindow.BeginInvoke(new Action(() => { }));
                 }
             };
             // Also on a timer: Mono raises Idle once before its modal loop waits, and a dialog that shows after it would wait on.
