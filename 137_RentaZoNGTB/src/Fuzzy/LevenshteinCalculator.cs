@@ -236,9 +236,9 @@ namespace RentaZo.NGTB.Fuzzy
             // Terms over 256 chars are never searched.
             if (termLen > MaxTermLength) return 0;
 
-            // Term is a prefix of segment → exact match starting at offset 0,
-            // full marks, no DP needed.
-            if (segment.StartsWith(term))
+            // Term is a prefix of segment and occurs nowhere later → exact match
+            // starting at offset 0, full marks, no DP needed.
+            if (segment.StartsWith(term) && segment.Slice(1).IndexOf(term) < 0)
             {
                 if (results.Length > 0)
                 {
@@ -407,9 +407,8 @@ namespace RentaZo.NGTB.Fuzzy
                 int rUp = r - 1;
                 int sIdx = c - 1;
                 int chosenR = rUp;
-                // At column 1, sIdx is 0, so the diagonal step stays in column 1 instead of
-                // reaching column 0.
-                int chosenC = sIdx > 0 ? sIdx : c;
+                // At column 0, sIdx is -1, so the diagonal step stays in column 0.
+                int chosenC = sIdx >= 0 ? sIdx : c;
                 int chosen = matrix[cols * chosenR + chosenC];
                 // Vertical preference.
                 if (r > 0 && matrix[cols * rUp + c] <= chosen)
