@@ -182,7 +182,7 @@ internal sealed class LevenshteinOptions
                 // Runs of spaces collapse to one, and a newline replaces a preceding space, so the
                 // newline, which delimits batched segments, is never lost.
                 if (buf[out_ - 1] == ' ' && c == ' ') continue;
-                if (buf[out_ - 1] == ' ' && c == '\n') { buf[out_ - 1] = c; continue; }
+                if (buf[out_ - 1] == ' ' && c == '\n') { buf[out_ - 1] = c; map[out_ - 1] = i; continue; }
                 if (buf[out_ - 1] == '\n' && c == ' ') continue;
                 if (buf[out_ - 1] != ' ' && buf[out_ - 1] != '\n')
                 {
@@ -198,8 +198,8 @@ internal sealed class LevenshteinOptions
                     {
                         // The same single-char removal when a newline follows, keeping the newline
                         // as the separator.
-                        if (out_ >= 2 && buf[out_ - 2] == ' ') { buf[out_ - 2] = c; out_--; continue; }
-                        if (out_ >= 2 && buf[out_ - 2] == '\n') { buf[out_ - 1] = c; continue; }
+                        if (out_ >= 2 && buf[out_ - 2] == ' ') { buf[out_ - 2] = c; map[out_ - 2] = i; out_--; continue; }
+                        if (out_ >= 2 && buf[out_ - 2] == '\n') { buf[out_ - 1] = c; map[out_ - 1] = i; continue; }
                     }
                 }
             }
