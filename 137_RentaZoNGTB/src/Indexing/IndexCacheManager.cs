@@ -30,38 +30,52 @@ namespace RentaZo.NGTB.Indexing
         public IWordIndex GetWordIndex(DbConnection conn, string lang)
         {
             string mainLang = IndexBuilder.GetMainLang(lang);
-            EnsureLoaded(conn, mainLang);
-            // Read outside the lock; an Invalidate running between EnsureLoaded and this read can
-            // remove the key and make the indexer throw.
-            return _wordIndexes[mainLang];
+            lock (_lock)
+            {
+                EnsureLoaded(conn, mainLang);
+                // Read under the lock so an Invalidate cannot remove the key between load and read.
+                return _wordIndexes[mainLang];
+            }
         }
 
         public IAffixLookup GetPrefixLookup(DbConnection conn, string lang)
         {
             string mainLang = IndexBuilder.GetMainLang(lang);
-            EnsureLoaded(conn, mainLang);
-            return _prefixTries[mainLang];
+            lock (_lock)
+            {
+                EnsureLoaded(conn, mainLang);
+                return _prefixTries[mainLang];
+            }
         }
 
         public AffixTrie GetSuffixTrie(DbConnection conn, string lang)
         {
             string mainLang = IndexBuilder.GetMainLang(lang);
-            EnsureLoaded(conn, mainLang);
-            return _suffixTries[mainLang];
+            lock (_lock)
+            {
+                EnsureLoaded(conn, mainLang);
+                return _suffixTries[mainLang];
+            }
         }
 
         public IFuzzyCandidateProvider GetFuzzyCandidateProvider(DbConnection conn, string lang)
         {
             string mainLang = IndexBuilder.GetMainLang(lang);
-            EnsureLoaded(conn, mainLang);
-            return _trigramIndexes[mainLang];
+            lock (_lock)
+            {
+                EnsureLoaded(conn, mainLang);
+                return _trigramIndexes[mainLang];
+            }
         }
 
         internal TermInfoCache GetTermInfoCache(DbConnection conn, string lang)
         {
             var mainLang = IndexBuilder.GetMainLang(lang);
-            EnsureLoaded(conn, mainLang);
-            return _termInfoCaches[mainLang];
+            lock (_lock)
+            {
+                EnsureLoaded(conn, mainLang);
+                return _termInfoCaches[mainLang];
+            }
         }
 
         /// <summary>Maximum term count per language across the selected languages, merged from the
@@ -74,8 +88,13 @@ namespace RentaZo.NGTB.Indexing
             {
                 if (string.IsNullOrEmpty(lang)) continue;
                 var mainLang = IndexBuilder.GetMainLang(lang);
-                EnsureLoaded(conn, mainLang);
-                foreach (var kv in _termInfoCaches[mainLang].GetMaxTermCountsByLanguage())
+                TermInfoCache cache;
+                lock (_lock)
+                {
+                    EnsureLoaded(conn, mainLang);
+                    cache = _termInfoCaches[mainLang];
+                }
+                foreach (var kv in cache.GetMaxTermCountsByLanguage())
                 {
                     // Keeps the largest count per language when several selected languages report
                     // the same key.
@@ -125,10 +144,15 @@ namespace RentaZo.NGTB.Indexing
             {
                 if (string.IsNullOrEmpty(lang)) continue;
                 var mainLang = IndexBuilder.GetMainLang(lang);
-                EnsureLoaded(conn, mainLang);
+                TermInfoCache cache;
+                lock (_lock)
+                {
+                    EnsureLoaded(conn, mainLang);
+                    cache = _termInfoCaches[mainLang];
+                }
                 // Materialize the lazy sort-key index now so the
                 // first search doesn't pay the full-corpus sort cost.
-                _termInfoCaches[mainLang].GetSortKeysByEntry();
+                cache.GetSortKeysByEntry();
             }
 
             WarmStatementCache(conn);
@@ -164,10 +188,8 @@ namespace RentaZo.NGTB.Indexing
 
                 // Build word index
                 var wordIndex = new InMemoryWordIndex();
-                // Kept in the dictionary before the other caches are built; if a later load
-                // throws, the marker stays set and the remaining dictionaries lack this language.
+                // Stored after the other caches are built, so a failed later load leaves no marker set.
                 wordIndex.Load(_store.LoadWordIndex(conn, mainLang));
-                _wordIndexes[mainLang] = wordIndex;
 
                 // Passed to both affix tries as their construction parameter.
                 int maxWords = 20;
@@ -207,6 +229,7 @@ namespace RentaZo.NGTB.Indexing
                 // Reuses the rows read for the stems instead of querying again.
                 termInfoCache.Load(termInfos);
                 _termInfoCaches[mainLang] = termInfoCache;
+                _wordIndexes[mainLang] = wordIndex;
             }
         }
     }
