@@ -19,8 +19,8 @@ namespace RentaZo.NGTB.Indexing
         // Lazy follow-ups, built on first access.
         private Dictionary<long, string>? _sortKeysByEntry;
         /// <summary>
-        /// The three lazy caches are never reset by Load, so a reload after first access keeps
-        /// serving results from the earlier rows.
+        /// The three lazy caches are reset by Load, so after a reload they are rebuilt from the
+        /// new rows on next access.
         /// </summary>
         private Dictionary<string, int>? _maxTermCountsByLang;
         private List<(TermId TermId, string TermText, EntryId EntryId, string Language, TokenizedText Tokenized)>? _manualCandidates;
@@ -69,6 +69,9 @@ namespace RentaZo.NGTB.Indexing
         {
             // Clearing first makes Load a full replace rather than a merge with earlier rows.
             _cache.Clear();
+            _sortKeysByEntry = null;
+            _maxTermCountsByLang = null;
+            _manualCandidates = null;
             foreach (var row in rows)
             {
                 _cache[row.Item1] = new TermInfo(
