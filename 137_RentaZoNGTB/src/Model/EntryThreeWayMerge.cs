@@ -131,6 +131,11 @@ internal static class EntryThreeWayMerge {
     {
         var builder = ImmutableArray.CreateBuilder<Term>();
         foreach (var uid in OrderedUids(o, s, m)) {
+            // Unassigned ids cannot be matched across sides, so every such term is carried over.
+            if (uid == uint.MaxValue) {
+                AddUnassignedTerms(builder, o, s, m);
+                continue;
+            }
             var t = FindTerm(o, uid);
             var u = FindTerm(s, uid);
             var v = FindTerm(m, uid);
@@ -345,6 +350,19 @@ internal static class EntryThreeWayMerge {
             if (string.Equals(l.Lang, code, StringComparison.OrdinalIgnoreCase))
                 return l;
         return null;
+    }
+
+    private static void AddUnassignedTerms(
+        ImmutableArray<Term>.Builder builder,
+        ImmutableArray<Term> o, ImmutableArray<Term> s, ImmutableArray<Term> m)
+    {
+        var ancestor = o.IsDefaultOrEmpty ? new List<Term>() : o.Where(t => t.UniqueId == uint.MaxValue).ToList();
+        if (!s.IsDefaultOrEmpty)
+            foreach (var t in s)
+                if (t.UniqueId == uint.MaxValue) builder.Add(t);
+        if (!m.IsDefaultOrEmpty)
+            foreach (var t in m)
+                if (t.UniqueId == uint.MaxValue && !ancestor.Any(x => TermContentEquals(x, t))) builder.Add(t);
     }
 
     private static Term? FindTerm(ImmutableArray<Term> terms, uint uid) {
