@@ -233,7 +233,7 @@ internal sealed class BulkEditSession : IBulkEditSession, IDisposable
     }
 
     /// <summary>
-    /// After a rollback _tx is null but _committed stays false, so later writes run outside any
+    /// After a rollback _tx is null but _committed stays false, so the next write begins a new
     /// transaction.
     /// </summary>
     public void Rollback()
@@ -318,5 +318,6 @@ internal sealed class BulkEditSession : IBulkEditSession, IDisposable
         {
             throw new InvalidOperationException("Cannot mutate after Commit; open a new BulkEditSession.");
         }
+        _tx ??= _conn.BeginTransaction();
     }
 }
