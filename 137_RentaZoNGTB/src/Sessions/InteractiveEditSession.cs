@@ -60,8 +60,8 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
         _user = user;
         _metaDefs = metaDefs;
         // The transaction opens here, so every mutation in the session's life shares it until
-        // Commit, Rollback or Dispose; Rollback clears it without setting _committed, so later
-        // mutations then run outside any transaction.
+        // Commit, Rollback or Dispose; Rollback clears it without setting _committed, so the next
+        // mutation opens a fresh one.
         _tx = conn.BeginTransaction();
     }
 
@@ -421,6 +421,7 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
         // Only Commit blocks later mutations; after Rollback the session still accepts them.
         if (_committed)
             throw new InvalidOperationException("Cannot mutate after Commit; open a new InteractiveEditSession.");
+        _tx ??= _conn.BeginTransaction();
     }
 
     private void RequireModeratorOrSystem(string action)
