@@ -1489,10 +1489,10 @@ internal sealed class ReadSession : IReadSession, IDisposable
         {
             return DateTime.MinValue;
         }
-        if (DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var parsed))
+        if (DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var parsed))
         {
-            // Values without zone info parse as Unspecified and ToUniversalTime treats them as
-            // local time. Only strings carrying 'Z' or an offset convert predictably.
+            // Values without zone info are taken as UTC; strings carrying 'Z' or an offset are
+            // adjusted to UTC.
             return parsed.Kind != DateTimeKind.Utc ? parsed.ToUniversalTime() : parsed;
         }
         return DateTime.MinValue;
