@@ -15,6 +15,7 @@ internal sealed class ConnectionPool : IDisposable
     private readonly string _dbPath;
     private readonly ConcurrentBag<DbConnection> _bag = new();
     private bool _disposed;
+    private readonly object _gate = new();
 
     public ConnectionPool(IDialect dialect, string dbPath)
     {
@@ -35,18 +36,24 @@ internal sealed class ConnectionPool : IDisposable
         if (conn == null) return;
         // A connection returned after Dispose is closed at once, so it is never added to a bag
         // that has already been drained.
-        if (_disposed)
+        lock (_gate)
         {
-            conn.Dispose();
-            return;
+            if (_disposed)
+            {
+                conn.Dispose();
+                return;
+            }
+            _bag.Add(conn);
         }
-        _bag.Add(conn);
     }
 
     public void Dispose()
     {
-        if (_disposed) return;
-        _disposed = true;
+        lock (_gate)
+        {
+            if (_disposed) return;
+            _disposed = true;
+        }
         while (_bag.TryTake(out var conn))
         {
             conn.Dispose();
