@@ -335,7 +335,7 @@ INSERT OR IGNORE INTO SchemaVersion (version) VALUES (1);
     public void RestoreDatabase(DbConnection target, string sourcePath)
     {
         var dst = (SqliteConnection)target;
-        using var src = new SqliteConnection($"Data Source={sourcePath}");
+        using var src = new SqliteConnection($"Data Source={sourcePath};Mode=ReadWrite");
         src.Open();
         src.BackupDatabase(dst);
     }
