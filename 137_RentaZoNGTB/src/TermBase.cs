@@ -222,6 +222,7 @@ public sealed class TermBase : ITermBase, IDisposable, IOfflineBaselineStore
     public void SetSetting(string key, string value)
     {
         ThrowIfDisposed();
+        ThrowIfReadOnly();
         var conn = _pool.Rent();
         try
         {
@@ -382,7 +383,7 @@ public sealed class TermBase : ITermBase, IDisposable, IOfflineBaselineStore
     // Reload the cached metadata from TermBaseInfo after a session has written it directly.
     internal void RefreshInfo()
     {
-        using (var conn = _pool.Rent())
+        var conn = _pool.Rent();
         {
             try
             {
