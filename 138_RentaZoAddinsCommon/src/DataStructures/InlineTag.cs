@@ -141,9 +141,9 @@ namespace RentaZo.Addins.Common.DataStructures
 
             if (it2 == null)
                 return false;
-            // A cheap hash mismatch rejects early, but the hash covers all attributes, so two tags
-            // that differ only in attributes fail here even with NoComparison.
-            if (it1.GetHashCode() != it2.GetHashCode())
+            // A cheap hash mismatch rejects early; the hash covers all attributes in order, so it
+            // is only used when attributes are compared by location.
+            if (compLevel == AttributeComparisonLevel.NameValueLocationComparison && it1.GetHashCode() != it2.GetHashCode())
                 return false;
 
             if (it1.tagType != it2.tagType)
@@ -164,12 +164,31 @@ namespace RentaZo.Addins.Common.DataStructures
                 if (it1.attrs.Length != it2.attrs.Length)
                     return false;
 
+                bool[] used = new bool[it2.attrs.Length];
                 for (int i = 0; i != it1.attrs.Length; i++)
                 {
-                    // Attributes are compared pairwise in order, so the same attributes listed in
-                    // a different order are not equal.
-                    if (!AttrValPair.Equals(it1.attrs[i], it2.attrs[i], compLevel))
-                        return false;
+                    // Attributes are compared pairwise in order only at the location level;
+                    // otherwise each attribute must match an unused attribute anywhere in the other tag.
+                    if (compLevel == AttributeComparisonLevel.NameValueLocationComparison)
+                    {
+                        if (!AttrValPair.Equals(it1.attrs[i], it2.attrs[i], compLevel))
+                            return false;
+                    }
+                    else
+                    {
+                        bool found = false;
+                        for (int j = 0; j != it2.attrs.Length; j++)
+                        {
+                            if (!used[j] && AttrValPair.Equals(it1.attrs[i], it2.attrs[j], compLevel))
+                            {
+                                used[j] = true;
+                                found = true;
+                                break;
+                            }
+                        }
+                        if (!found)
+                            return false;
+                    }
                 }
             }
 
