@@ -266,7 +266,7 @@ namespace RentaZo.Addins.Common.Utils
 						if (!(success = uint.TryParse(new string(json.ToCharArray(), index, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint uhex)))
 							return new JSONString() {Text = ""};
 
-						s.Append(char.ConvertFromUtf32((int) uhex));
+						s.Append((char) uhex);
 						index += 4;
 					}
 				}
