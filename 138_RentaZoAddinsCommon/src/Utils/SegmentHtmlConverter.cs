@@ -100,7 +100,15 @@ namespace RentaZo.Addins.Common.Utils
                 {
                     // Characters are encoded one at a time so that <, > and & in the text cannot
                     // be mistaken for markup by the reverse conversion.
-                    sb.Append(System.Net.WebUtility.HtmlEncode(ch.CharValue.ToString()));
+                    // Surrogate halves are kept as they are so that pairs stay intact.
+                    if (char.IsSurrogate(ch.CharValue))
+                    {
+                        sb.Append(ch.CharValue);
+                    }
+                    else
+                    {
+                        sb.Append(System.Net.WebUtility.HtmlEncode(ch.CharValue.ToString()));
+                    }
                 }
             }
 
