@@ -449,7 +449,9 @@ namespace RentaZo.Addins.Common.Utils
 		{
 			if (tagStack.Any())
 			{
-				var numberedInlineTag = tagStack.Pop();
+				// Pairs may overlap, so the open tag whose close tag comes first in the segment is taken.
+				var numberedInlineTag = tagStack.Where(t => t.Status == NumberedInlineTag.PairStatus.HasPair).OrderBy(t => t.TagPair.OrderNumber).FirstOrDefault() ?? tagStack.Peek();
+				tagStack = new Stack<NumberedInlineTag>(tagStack.Where(t => t != numberedInlineTag).Reverse());
 				if (numberedInlineTag.Status == NumberedInlineTag.PairStatus.HasPair)
 				{
 					return numberedInlineTag.TagPair;
