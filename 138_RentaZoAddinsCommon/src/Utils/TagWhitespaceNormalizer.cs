@@ -232,7 +232,7 @@ namespace RentaZo.Addins.Common.Utils
 					List<FormattedChar> whiteSpaces = GetSpacesToBeInserted(source, sourceTag, targetTag, false);
 
 					target = InsertCharactersAtPosToSegment(target, whiteSpaces,
-						targetTag.IsSeparationalPunctuationAfterTag ? targetTag.Position + 2 : targetTag.Position + 1);
+						targetTag.IsPunctuationAfterTag ? targetTag.Position + 2 : targetTag.Position + 1);
 					positionMove += whiteSpaces.Count;
 				}
 				else
@@ -240,7 +240,7 @@ namespace RentaZo.Addins.Common.Utils
 					// remove whitespaces
 					int removeCount = targetTag.NrOfWsAfterTag - sourceTag.NrOfWsAfterTag;
 					target = RemoveCharactersAtPosFromSegment(target, removeCount,
-						targetTag.IsSeparationalPunctuationAfterTag ? targetTag.Position + 1 + removeCount : targetTag.Position + removeCount);
+						targetTag.IsPunctuationAfterTag ? targetTag.Position + 1 + removeCount : targetTag.Position + removeCount);
 					positionMove -= removeCount;
 				}
 			}
@@ -371,7 +371,6 @@ namespace RentaZo.Addins.Common.Utils
                         for (int i = 1; i < firstNonWSCharIdx - tagIdx; i++)
                         {
                             segment = RemoveCharAtPosFromSegment(segment, tagIdx + 1);
-                            positionStepSize--;
                         }
                     }
                 }
@@ -480,13 +479,14 @@ namespace RentaZo.Addins.Common.Utils
             bool isFmtSub = false;
             // The new space takes the formatting of the neighbouring character on the given side,
             // or no formatting at the edges.
-            if (p == Position.Before && pos > 0 || (p == Position.After && target.Length > pos + 1))
+            int neighbourIdx = p == Position.Before ? pos - 1 : pos;
+            if (p == Position.Before && pos > 0 || (p == Position.After && target.Length > pos))
             {
-                isFmtBold = target.Text[pos + (int)p].IsFmtBold;
-                isFmtItalic = target.Text[pos + (int)p].IsFmtItalic;
-                isFmtUnderline = target.Text[pos + (int)p].IsFmtUnderline;
-                isFmtSuper = target.Text[pos + (int)p].IsFmtSuper;
-                isFmtSub = target.Text[pos + (int)p].IsFmtSub;
+                isFmtBold = target.Text[neighbourIdx].IsFmtBold;
+                isFmtItalic = target.Text[neighbourIdx].IsFmtItalic;
+                isFmtUnderline = target.Text[neighbourIdx].IsFmtUnderline;
+                isFmtSuper = target.Text[neighbourIdx].IsFmtSuper;
+                isFmtSub = target.Text[neighbourIdx].IsFmtSub;
             }
             target = SegmentBuilder.InsertString(
                 target, " ", pos, isFmtBold, isFmtItalic, isFmtUnderline, isFmtSuper, isFmtSub);
