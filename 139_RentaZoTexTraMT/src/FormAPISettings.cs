@@ -160,6 +160,7 @@ namespace RentaZo.TexTraMT
                         if (!CommonInfo.is_online(_settings, ref res_bean))
                         {
                             _settings.Reload();
+                            ServerAccessor._que_api_connect[_settings] = new BlockingCollection<int>(_settings.API_conection_number);
                             err_mes = mes_0307;
                             if (res_bean != null)
                             {
@@ -327,7 +328,11 @@ namespace RentaZo.TexTraMT
             // The await in check_and_save_api_settings can finish after the form has been closed,
             // and touching disposed controls would throw.
             if (IsDisposed)
+            {
+                if (result)
+                    _settings.Save();
                 return;
+            }
             ButtonSave.Enabled = true;
             PanelSettings.Enabled = true;
             pictureBoxWait.Image = null;
