@@ -47,6 +47,7 @@ namespace RentaZo.TexTraMT
 			// TimerFormActivate
 			//
 			this.TimerFormActivate.Interval = 500;
+			this.TimerFormActivate.Tick += new System.EventHandler(this.TimerFormActivate_Tick);
 			//
 			// ProgressBar
 			//
