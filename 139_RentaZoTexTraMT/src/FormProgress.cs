@@ -193,9 +193,9 @@ namespace RentaZo.TexTraMT
 		{
 			// The activation timer is paused so the 500 ms TopMost toggle does not push the
 			// progress window over the dialog.
-			TimerFormActivate.Stop();
-			frm_dialog.ShowDialog(this);
-			TimerFormActivate.Start();
+			_form_progress.TimerFormActivate.Stop();
+			frm_dialog.ShowDialog(_form_progress);
+			_form_progress.TimerFormActivate.Start();
 		}
 
 		private void FormProgress_Activated(object sender, EventArgs e)
