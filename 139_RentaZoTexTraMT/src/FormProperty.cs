@@ -484,13 +484,15 @@ namespace RentaZo.TexTraMT
             if (!string.IsNullOrWhiteSpace(_settings.API_form_password))
             {
                 //パスワード入力が必要な場合
-                FormAPISettings_Password formAPIP = new FormAPISettings_Password(true, _settings);
-                formAPIP.ShowDialog();
-
-                //認証失敗の場合
-                if (!formAPIP.succeeded)
+                using (FormAPISettings_Password formAPIP = new FormAPISettings_Password(true, _settings))
                 {
-                    return;
+                    formAPIP.ShowDialog();
+
+                    //認証失敗の場合
+                    if (!formAPIP.succeeded)
+                    {
+                        return;
+                    }
                 }
             }
             //認証完了の場合
