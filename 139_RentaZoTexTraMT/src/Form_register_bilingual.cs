@@ -171,7 +171,7 @@ namespace RentaZo.TexTraMT
 
 			// This only applies after a full successful run in this dialog; set_list_on_grid
 			// clears the flag when a new list is loaded.
-			if (_registed && MsgBoxResult.Yes != Interaction.MsgBox(ModuleUtils.get_message(1705), MsgBoxStyle.YesNo | MsgBoxStyle.Critical | MsgBoxStyle.Question, ModuleUtils.get_message(1229)))
+			if (_registed && MsgBoxResult.Yes != Interaction.MsgBox(ModuleUtils.get_message(1705), MsgBoxStyle.YesNo | MsgBoxStyle.Question, ModuleUtils.get_message(1229)))
 			{
 				return false;
 			}
