@@ -410,10 +410,9 @@ namespace RentaZo.TexTraMT
 				get
 				{
 					var proxy_url =ModuleText.trim(proxy);
-					// The port string is never empty, even when the port is invalid, so a set
-					// proxy host always gets ":" plus a port, which is ":-1" when the port is
-					// invalid.
-					var proxy_port_url=proxy_port.ToString();
+					// The port string is empty when the port is missing or invalid, so a set
+					// proxy host then gets no ":" and no port.
+					var proxy_port_url=proxy_port == -1 ? "" : proxy_port.ToString();
 					if ( !string.IsNullOrWhiteSpace(proxy_url) && !string.IsNullOrWhiteSpace(proxy_port_url))
 					{
 						proxy_url = proxy_url + ":" + proxy_port_url;
