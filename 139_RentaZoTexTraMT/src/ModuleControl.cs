@@ -43,6 +43,7 @@ namespace RentaZo.TexTraMT
         public static void open_combo_in_grid(object sender, DataGridViewCellEventArgs e)
         {
             DataGridView grid = (DataGridView)sender;
+            if (e.ColumnIndex < 0) return;
             DataGridViewColumn col = grid.Columns[e.ColumnIndex];
             // Only combo columns are handled, and header clicks (row index below 0) are skipped.
             if (!(col is DataGridViewComboBoxColumn)) return;
@@ -82,6 +83,7 @@ namespace RentaZo.TexTraMT
         public static void check_all_check_cell(object sender, DataGridViewCellEventArgs e)
         {
             DataGridView grid = (DataGridView)sender;
+            if (e.ColumnIndex < 0) return;
             if (!(grid.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn)) return;
             // A header click toggles the whole column. If any editable, non-new row is unchecked,
             // all of them are checked; otherwise all are unchecked.
@@ -94,7 +96,7 @@ namespace RentaZo.TexTraMT
                     if (row.IsNewRow) continue;
                     var cell = row.Cells[e.ColumnIndex];
                     if (cell.ReadOnly) continue;
-                    if (!(bool)cell.Value)
+                    if (!(cell.Value is bool && (bool)cell.Value))
                     {
                         bool_checked = true;
                         break;
@@ -163,7 +165,7 @@ namespace RentaZo.TexTraMT
 
             e.Handled = true;
             // BeginEdit(false) enters edit mode without selecting the whole text.
-            grid.BeginEdit(false);
+            if (!grid.BeginEdit(false)) return;
 
             //毎回テキストボックスのキャレットが先頭に行く問題を部分的に解決
             //ドロップダウンが解除されるたびに、BeginEditが解除されるため。
