@@ -119,10 +119,11 @@ namespace RentaZo.TexTraMT
 
             // エスケープされた文字列は複数行に渡ることがあるので、改めて行を再構成する。
             var tmp_str = new StringBuilder();
-            // Splits on "\n" only; a trailing "\r" stays on the line and is dealt with by the
-            // quote counts below.
-            foreach (string line in str_tsv.Split("\n"[0]))
+            // Splits on "\n" only; a trailing "\r" is removed from each line before the quote
+            // counts below.
+            foreach (string _line in str_tsv.Split("\n"[0]))
             {
+                string line = Regex.Replace(_line, "\\r$", "");
                 tmp_str.Append(line);
 
                 // 空行はスキップ
@@ -134,12 +135,12 @@ namespace RentaZo.TexTraMT
                     // A failed match counts as zero quotes.
                     string is_matched(Match match) => match.Success ? match.Value : "";
 
-                    cnt_quote_head = is_matched(Regex.Match(line, "^\"+")).Length;
+                    cnt_quote_head = is_matched(Regex.Match(tmp_str.ToString(), "^\"+")).Length;
                     cnt_quote_tail = is_matched(Regex.Match(line, "\"+$")).Length;
                 }
-                // A line is taken as a complete record only when both the leading and the trailing
-                // runs of quotes have odd length. Otherwise it is held in tmp_str with "\r\n" and
-                // treated as a continuation, although the next complete line is parsed on its own.
+                // The record held so far is complete only when the leading run of quotes of its
+                // first line and the trailing run of quotes of this line both have odd length.
+                // Otherwise "\r\n" is held after the line and the next line continues the record.
                 if (cnt_quote_head % 2 == 0 || cnt_quote_tail % 2 == 0)
                 {
                     tmp_str.Append("\r\n");
@@ -151,11 +152,12 @@ namespace RentaZo.TexTraMT
                 else
                 {
                     // 行を成形する。
+                    string record = tmp_str.ToString();
                     tmp_str.Clear();
 
                     var items = new List<string>();
                     // Strips one outer quote at each end, keeping any doubled quotes inside.
-                    string tmp_line = Regex.Replace(line, "^\"", "");
+                    string tmp_line = Regex.Replace(record, "^\"", "");
                     tmp_line = Regex.Replace(tmp_line, "\"$", "");
                     // The capture group keeps the quote-tab-quote delimiters in the result, so
                     // they can be told apart from the data pieces in the loop below.
