@@ -181,8 +181,15 @@ namespace RentaZo.TexTraMT
             // A localized string wins over the resource file. A lookup that returns the key itself
             // counts as not found.
             string locale_message = LocalizationHelper.Instance.GetResourceString(t1);
-            // When the localized text is used, args are not substituted into it.
-            if (!string.IsNullOrEmpty(locale_message) && locale_message != $"MTPlugin.TexTraMT.{t1}") return locale_message;
+            // When the localized text is used, args are substituted into it as well.
+            if (!string.IsNullOrEmpty(locale_message) && locale_message != $"MTPlugin.TexTraMT.{t1}")
+            {
+                for (int i = 0; i < args.Length; i++)
+                {
+                    locale_message = locale_message.Replace("{" + i + "}", args[i]);
+                }
+                return locale_message;
+            }
 
             string t2;
             t2 = RentaZo.TexTraMT.Properties.Resources.ResourceManager.GetString("mes_" + t1);
