@@ -73,7 +73,7 @@ namespace TexTra.Trados
                 var lstString2 = new List<string>();
                 foreach (string text in Enum.GetNames(typeof(ModuleConstants.Language)))
                     lstString2.Add(text);
-                settings.language_settings = string.Join("\n", lstString2.ToArray());
+                settings.language_settings = string.Join("\t", lstString2.ToArray());
             }
 
             var result = new List<ModuleConstants.Language>();
@@ -228,6 +228,7 @@ namespace TexTra.Trados
             KeyPreview = true;
             Name = "FormLanguageSettings";
             Shown += FormLanguageSettings_Shown;
+            FormClosing += FormLanguageSettings_FormClosing;
             ((ISupportInitialize)DataGridLanguage).EndInit();
             ResumeLayout(false);
         }
