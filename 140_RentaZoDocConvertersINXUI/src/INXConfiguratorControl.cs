@@ -65,20 +65,9 @@ namespace RentaZo.DocConverters.INX.UI {
             this.activeBackColor = this.checkedListInvisibleMasters.BackColor;
             this.inactiveBackColor = this.cbImportInvisibleMasters.BackColor;
             this.config = config;
-            // Only master pages and layers that are not visible are listed, and every one starts
-            // out checked for import.
-            List<MasterPage> mps = this.config.IEDCreator.MasterPages;
-            for (int i = 0; i < mps.Count; i++) {
-                if (!mps[i].Visible) {
-                    this.checkedListInvisibleMasters.Items.Add(mps[i], true);
-                }
-            }
-            List<Layer> lys = this.config.IEDCreator.Layers;
-            for (int i = 0; i < lys.Count; i++) {
-                if (!lys[i].Visible) {
-                    this.checkedListInvisibleLayers.Items.Add(lys[i].Name, true);
-                }
-            }
+            // Only master pages and layers that are not visible are listed, each checked
+            // according to its stored Import flag.
+            this.InitializeCheckLists();
             this.spcCharControl.InitializeCharList();
             this.LoadOptionsFromConfiguration();
             this.cb_CheckedChanged();
