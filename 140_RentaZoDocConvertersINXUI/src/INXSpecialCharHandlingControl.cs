@@ -84,7 +84,7 @@ namespace RentaZo.DocConverters.INX.UI
             {
                 // Commits an edit still open in a combo cell, so that a choice the user has made
                 // but not yet left is included in the returned settings.
-                dgvSplChars.CommitEdit(default(DataGridViewDataErrorContexts));
+                dgvSplChars.CommitEdit(DataGridViewDataErrorContexts.Commit);
 
                 List<CharAction> defaultcharactions = SpecialCharList.GetDefaultCharActions();
 
