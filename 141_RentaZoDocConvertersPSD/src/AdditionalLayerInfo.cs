@@ -54,7 +54,7 @@ namespace RentaZo.DocConverters.PSD
         public static void ReadAndWriteSection(BEBinaryReader reader, string path, long count)
         {
             IFileSystem fileSystem = DocConverterFileSystem.Default;
-            using (var outfile = fileSystem.FileStream.New(path, FileMode.OpenOrCreate))
+            using (var outfile = fileSystem.FileStream.New(path, FileMode.Create))
             {
                 using (BinaryWriter w = new BinaryWriter(outfile))
                 {
@@ -136,7 +136,7 @@ namespace RentaZo.DocConverters.PSD
                     layerExtraRecords[i].Export(writer, reader);
                     // Uses the bytes consumed from the source, not the bytes written, to decide
                     // how many zero bytes close the section.
-                    var bytesmissing = (StartPos - reader.Position) % 4;
+                    var bytesmissing = (reader.Position - StartPos) % 4;
                     if (i == layerExtraRecords.Count - 1 && bytesmissing != 0)
                     {
                         writer.WriteNullBytes((int)(4 - bytesmissing));
@@ -159,7 +159,7 @@ namespace RentaZo.DocConverters.PSD
         public static void ReadDataAndWrite(BEBinaryReader reader, string path, long length)
         {
             IFileSystem fileSystem = DocConverterFileSystem.Default;
-            using (var outfile = fileSystem.FileStream.New(path, FileMode.OpenOrCreate))
+            using (var outfile = fileSystem.FileStream.New(path, FileMode.Create))
             {
                 using (BinaryWriter w = new BinaryWriter(outfile))
                 {
