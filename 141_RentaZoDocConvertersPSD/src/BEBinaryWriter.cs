@@ -108,9 +108,9 @@ namespace RentaZo.DocConverters.PSD
                 {
                     long countToRead = r.BaseStream.Length;
                     // Copies in 50,000,000-byte chunks; e.g. 120,000,000 bytes gives chunks of
-                    // 50M, 50M and 20M, but numberOfBuffers is 2, so the progress ratio reaches
-                    // 1.5.
-                    int numberOfBuffers = (int)(countToRead / 50000000);
+                    // 50M, 50M and 20M, and numberOfBuffers is 3, so the progress ratio reaches
+                    // 1.
+                    int numberOfBuffers = (int)((countToRead + 49999999) / 50000000);
                     numberOfBuffers = (numberOfBuffers == 0) ? 1 : numberOfBuffers;
                     int counter = 0;
                     while (countToRead != 0)
