@@ -10,9 +10,9 @@ namespace RentaZo.DocConverters.PSD
         public static void WriteBytes(byte[] bytes, string path)
         {
             IFileSystem fileSystem = DocConverterFileSystem.Default;
-            // OpenOrCreate does not truncate, so writing fewer bytes than an existing file holds
-            // leaves its old tail in place.
-            using (var outfile = fileSystem.FileStream.New(path, FileMode.OpenOrCreate))
+            // Create truncates an existing file, so writing fewer bytes than it held leaves
+            // no old tail in place.
+            using (var outfile = fileSystem.FileStream.New(path, FileMode.Create))
             {
                 using (BinaryWriter w = new BinaryWriter(outfile))
                 {
