@@ -20,9 +20,9 @@ namespace RentaZo.DocConverters.PSD
             }
             this.NewLength = this.OriginalLength;
             this.ParentSection = psdSection;
-            // Seeks past the body. Because StartPos sits before the 4-byte length, this lands 4
-            // bytes short of the body end.
-            reader.Position = StartPos + OriginalLength;
+            // Seeks past the body. Because StartPos sits before the 4-byte length, those 4 bytes
+            // are counted as well.
+            reader.Position = StartPos + 4 + OriginalLength;
         }
 
         public override void Export(BEBinaryWriter writer, BEBinaryReader reader)
