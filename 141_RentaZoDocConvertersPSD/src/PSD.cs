@@ -86,6 +86,7 @@ namespace RentaZo.DocConverters.PSD
             catch (Exception)
             {
                 reader.BaseStream.Position = lay_info_stt_position;
+                throw;
             }
 
         }
@@ -102,7 +103,7 @@ namespace RentaZo.DocConverters.PSD
             int layerCount;
             long layerRecordsEndPosition;
 
-            layerCount = (int) reader.ReadInt16();
+            layerCount = Math.Abs((int) reader.ReadInt16());
             for (int i = 0; i < layerCount; i++)
             {
                 LayerRecord layer = new LayerRecord(reader);
@@ -112,7 +113,7 @@ namespace RentaZo.DocConverters.PSD
             layerRecordsEndPosition = reader.Position;
 
             //Write Layer Records
-            using (var stream = fileSys.FileStream.New(path + "LayerInfo_Records.txt", System.IO.FileMode.OpenOrCreate))
+            using (var stream = fileSys.FileStream.New(path + "LayerInfo_Records.txt", System.IO.FileMode.Create))
             {
                 using (BinaryWriter writer = new BinaryWriter(stream))
                 {
@@ -140,7 +141,7 @@ namespace RentaZo.DocConverters.PSD
                 reader.BaseStream.Position = layerInfoEndPosition;
             }
 
-            using (var stream = fileSys.FileStream.New(path + "Layers_LayerInfo_ChannelImageData.txt", System.IO.FileMode.OpenOrCreate))
+            using (var stream = fileSys.FileStream.New(path + "Layers_LayerInfo_ChannelImageData.txt", System.IO.FileMode.Create))
             {
                 using (BinaryWriter writer = new BinaryWriter(stream))
                 {
@@ -154,7 +155,7 @@ namespace RentaZo.DocConverters.PSD
         {
             IFileSystem fileSys = DocConverterFileSystem.Default;
 
-            using (var stream = fileSys.FileStream.New(path, System.IO.FileMode.OpenOrCreate))
+            using (var stream = fileSys.FileStream.New(path, System.IO.FileMode.Create))
             {
                 using (BinaryWriter writer = new BinaryWriter(stream))
                 {
@@ -545,7 +546,7 @@ namespace RentaZo.DocConverters.PSD
 
         public void Write(string path)
         {
-            using (var stream = fileSystem.FileStream.New(path, System.IO.FileMode.OpenOrCreate))
+            using (var stream = fileSystem.FileStream.New(path, System.IO.FileMode.Create))
             {
                 using (BinaryWriter writer = new BinaryWriter(stream))
                 {
@@ -1027,10 +1028,11 @@ namespace RentaZo.DocConverters.PSD
             value = Encoding.UTF8.GetString(bytesStr);
             for (int i = 0; i < paddingMultiply; i++)
             {
-                if ((lenght + 1 + i) % paddingMultiply != 0)
+                if ((lenght + 1 + i) % paddingMultiply == 0)
                 {
-                    reader.ReadByte();
+                    break;
                 }
+                reader.ReadByte();
             }
         }
 
@@ -1152,6 +1154,7 @@ namespace RentaZo.DocConverters.PSD
             byte[] final = new byte[4 + value.Length * 2];
 
             byte[] lprefix = BitConverter.GetBytes(length);
+            Array.Reverse(lprefix);
             Array.Copy(lprefix, final, 4);
 
             byte[] uniencod = Encoding.BigEndianUnicode.GetBytes(value);
@@ -1184,7 +1187,7 @@ namespace RentaZo.DocConverters.PSD
         public void Write(BEBinaryWriter writer)
         {
             writer.Write(length);
-            writer.Write(Data);
+            writer.Write(Data ?? Encoding.BigEndianUnicode.GetBytes(value));
         }
 
     }
