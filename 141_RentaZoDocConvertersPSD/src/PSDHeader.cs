@@ -92,9 +92,8 @@ namespace RentaZo.DocConverters.PSD
 
         public void Write(string path)
         {
-            // OpenOrCreate does not truncate. A longer existing file keeps its trailing bytes past
-            // the 26 written.
-            using (System.IO.Abstractions.FileSystemStream stream = this.fileSystem.FileStream.New(path, FileMode.OpenOrCreate))
+            // Create truncates an existing file, so only the 26 written bytes remain.
+            using (System.IO.Abstractions.FileSystemStream stream = this.fileSystem.FileStream.New(path, FileMode.Create))
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
                 writer.Write(this.Data);
