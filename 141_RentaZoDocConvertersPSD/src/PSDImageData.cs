@@ -19,9 +19,9 @@ namespace RentaZo.DocConverters.PSD
 
         public static void ReadAndWriteSection(BEBinaryReader reader, string path)
         {
-            // OpenOrCreate does not truncate an existing file. The remaining reader bytes
-            // overwrite it from offset 0.
-            using (System.IO.Abstractions.FileSystemStream stream = DocConverterFramework.Sdk.DocConverterFileSystem.Default.FileStream.New(path, FileMode.OpenOrCreate))
+            // Create truncates an existing file. The remaining reader bytes
+            // are written from offset 0.
+            using (System.IO.Abstractions.FileSystemStream stream = DocConverterFramework.Sdk.DocConverterFileSystem.Default.FileStream.New(path, FileMode.Create))
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
                 byte[] source = reader.ReadBytes((int)reader.BytesToEnd);
