@@ -73,7 +73,7 @@ namespace RentaZo.DocConverters.PSD
 
         public static void SimpleReadAndWrite(BEBinaryReader reader, string path)
         {
-            using (System.IO.Abstractions.FileSystemStream stream = DocConverterFramework.Sdk.DocConverterFileSystem.Default.FileStream.New(path, FileMode.OpenOrCreate))
+            using (System.IO.Abstractions.FileSystemStream stream = DocConverterFramework.Sdk.DocConverterFileSystem.Default.FileStream.New(path, FileMode.Create))
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
                 int length = reader.ReadInt32();
