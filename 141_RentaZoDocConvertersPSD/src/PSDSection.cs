@@ -56,7 +56,7 @@ namespace RentaZo.DocConverters.PSD
         /// </summary>
         public virtual void Write(BinaryWriter writer)
         {
-            byte[] bytes = BitConverter.GetBytes(this.OriginalLength);
+            byte[] bytes = BitConverter.GetBytes(this.Data.Length);
             if (BitConverter.IsLittleEndian)
             {
                 Array.Reverse(bytes);
@@ -67,7 +67,7 @@ namespace RentaZo.DocConverters.PSD
 
         public static void ReadDataAndWrite(BEBinaryReader reader, string path)
         {
-            using (FileSystemStream stream = DocConverterFramework.Sdk.DocConverterFileSystem.Default.FileStream.New(path, FileMode.OpenOrCreate))
+            using (FileSystemStream stream = DocConverterFramework.Sdk.DocConverterFileSystem.Default.FileStream.New(path, FileMode.Create))
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
                 int length = reader.ReadInt32();
