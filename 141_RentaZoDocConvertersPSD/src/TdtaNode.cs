@@ -290,15 +290,16 @@ namespace RentaZo.DocConverters.PSD
         public void WriteXml(XmlWriter writer)
         {
             char startChar = Name.First();
+            String elementName = Name;
             if (Char.IsDigit(startChar))
             {
-                Name = "NODE" + Name;
+                elementName = "NODE" + Name;
             }
 
             switch (nodeType)
             {
                 case TdtaNodeType.Composite:
-                    writer.WriteStartElement(Name);
+                    writer.WriteStartElement(elementName);
                     foreach (TdtaNode node in Children)
                     {
                         node.WriteXml(writer);
@@ -306,7 +307,7 @@ namespace RentaZo.DocConverters.PSD
                     writer.WriteEndElement();
                     break;
                 case TdtaNodeType.Array:
-                    writer.WriteStartElement(Name + "s");
+                    writer.WriteStartElement(elementName + "s");
                     foreach (TdtaNode node in Children)
                     {
                         node.WriteXml(writer);
@@ -314,7 +315,7 @@ namespace RentaZo.DocConverters.PSD
                     writer.WriteEndElement();
                     break;
                 case TdtaNodeType.ArrayElement:
-                    writer.WriteStartElement(Name);
+                    writer.WriteStartElement(elementName);
                     foreach (TdtaNode node in Children)
                     {
                         node.WriteXml(writer);
@@ -322,21 +323,21 @@ namespace RentaZo.DocConverters.PSD
                     writer.WriteEndElement();
                     break;
                 case TdtaNodeType.DataNode:
-                    writer.WriteStartElement(Name);
+                    writer.WriteStartElement(elementName);
                     writer.WriteString(Value);
                     writer.WriteEndElement();
                     break;
                 case TdtaNodeType.BinaryDataNode:
-                    writer.WriteStartElement(Name);
+                    writer.WriteStartElement(elementName);
                     byte[] header = { 0x28, 0xfe, 0xff };
                     var headerString = Encoding.BigEndianUnicode.GetString(header);
                     var valuesString = Encoding.BigEndianUnicode.GetString(ByteValues);
-                    writer.WriteRaw(headerString);
-                    writer.WriteRaw(valuesString);
+                    writer.WriteString(headerString);
+                    writer.WriteString(valuesString);
                     writer.WriteEndElement();
                     break;
                 case TdtaNodeType.None:
-                    writer.WriteStartElement(Name);
+                    writer.WriteStartElement(elementName);
                     writer.WriteEndElement();
                     break;
                 default:
@@ -370,7 +371,9 @@ namespace RentaZo.DocConverters.PSD
                 newNode.Children = new List<TdtaNode>();
                 foreach (TdtaNode child in Children)
                 {
-                    newNode.Children.Add(child.CloneNode());
+                    TdtaNode childClone = child.CloneNode();
+                    childClone.Parent = newNode;
+                    newNode.Children.Add(childClone);
                 }
             }
 
