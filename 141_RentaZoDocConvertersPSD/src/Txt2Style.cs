@@ -36,7 +36,7 @@ namespace RentaZo.DocConverters.PSD
             // The node is serialized followed by a single space.
             styleRunDataNode.Export(bw);
             bw.WriteString(" ");
-            byte[] array = ms.GetBuffer();
+            byte[] array = ms.ToArray();
             writer.WriteAttributeString("length", array.Length.ToString());
             writer.WriteBase64(array, 0, array.Length);
             writer.WriteEndElement();
