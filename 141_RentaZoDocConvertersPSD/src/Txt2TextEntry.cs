@@ -160,7 +160,8 @@ namespace RentaZo.DocConverters.PSD
         {
             List<string> paragraphs = this.SplitTextByParagraphs();
             string result = paragraphs.Aggregate((i, j) => i + "\n" + j);
-            result = result.Remove(result.Length - 1);
+            if (result.EndsWith("\r"))
+                result = result.Remove(result.Length - 1);
             return result;
         }
 
@@ -220,7 +221,7 @@ namespace RentaZo.DocConverters.PSD
             {
                 int length = paragraphs[i].Length;
                 sb.Append(paragraphs[i]);
-                char lastChar = sb.ToString().Last();
+                char lastChar = sb.Length > 0 ? sb[sb.Length - 1] : '\r';
                 if (!char.IsControl(lastChar) || lastChar == '\r')
                 {
                     sb.Append('\r');
@@ -236,6 +237,7 @@ namespace RentaZo.DocConverters.PSD
                 this.TextNode.ByteValues = bytedText;
                 this.BaseText = newTextWithParagraphs;
             }
+            this.paragraphTexts = this.SplitTextByParagraphs();
         }
 
         public void SaveParagraphText(String s, int i)
