@@ -52,6 +52,7 @@ namespace RentaZo.DocConverters.PSD
         {
             BaseText = t;
             Text = ConvertToMyFormat(t);
+            this.paragraphTexts = this.SplitTextByParagraphs();
         }
 
         public void SaveParagraphText(String s, int i)
