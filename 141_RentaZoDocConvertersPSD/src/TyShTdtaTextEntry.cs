@@ -50,6 +50,7 @@ namespace RentaZo.DocConverters.PSD
 
             string newText = t;
             this.BaseText = newText;
+            this.paragraphTexts = this.SplitTextByParagraphs();
             List<string> paragraphs = newText.Split('\r').ToList();
             if (paragraphs.Count != paragraphRunArrayNode.Children.Count)
             {
@@ -77,7 +78,7 @@ namespace RentaZo.DocConverters.PSD
             {
                 int length = paragraphs[i].Length;
                 sb.Append(paragraphs[i]);
-                char lastChar = sb.ToString().Last();
+                char lastChar = sb.Length > 0 ? sb[sb.Length - 1] : '\r';
                 if (!char.IsControl(lastChar) || lastChar == '\r')
                 {
                     sb.Append('\r');
