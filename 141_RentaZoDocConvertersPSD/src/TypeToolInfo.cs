@@ -91,6 +91,7 @@ namespace RentaZo.DocConverters.PSD
             this.warpVersion = reader.ReadInt16();
             this.descVersion2 = reader.ReadInt32();
             long descStart = reader.Position;
+            this.warpData = new Descriptor(reader, false);
             this.area = new Rect(reader);
             reader.Position = pos + this.dataLength;
             this.afterSignature = new SimplePSDSection(descStart, (int)(reader.Position - descStart));
@@ -187,7 +188,7 @@ namespace RentaZo.DocConverters.PSD
                     throw new Exception("Implement List type item");
                 case "doub":
                     long temp = reader.ReadInt64();
-                    this.Fields.Add(new Field("doubleValue", temp));
+                    this.Fields.Add(new Field("doubleValue", BitConverter.Int64BitsToDouble(temp)));
                     break;
                 case "UntF":
                     byte[] bytes = reader.ReadBytes(12);
