@@ -44,6 +44,7 @@ namespace RentaZo.WelvoTia
 			// Must follow InitializeComponent, because it writes to the controls and fills the
 			// localized status names used in comparisons and labels.
 			localizeControls();
+			bw.RunWorkerCompleted += bw_RunWorkerCompleted;
 		}
 
 		/// <summary>
@@ -67,9 +68,9 @@ namespace RentaZo.WelvoTia
 				{
 					cbAliases.Items.Clear();
 					cbAliases.Items.AddRange(Settings.GeneralSettings.AvailableClientAliases.ToArray());
-					// FindString returns -1 when the saved name is absent, which leaves nothing
+					// FindIndex returns -1 when the saved name is absent, which leaves nothing
 					// selected.
-					cbAliases.SelectedIndex = cbAliases.FindString(Settings.GeneralSettings.ClientAlias);
+					cbAliases.SelectedIndex = Settings.GeneralSettings.AvailableClientAliases.FindIndex(a => a.AliasName == Settings.GeneralSettings.ClientAlias);
 
 					selectedAlias = Settings.GeneralSettings.ClientAlias;
 
@@ -82,7 +83,7 @@ namespace RentaZo.WelvoTia
 				else
 				{
 					cbProfiles.Items.AddRange(Settings.GeneralSettings.AvailableClientProfiles.ToArray());
-					cbProfiles.SelectedIndex = cbProfiles.FindString(Settings.GeneralSettings.ClientProfile);
+					cbProfiles.SelectedIndex = Settings.GeneralSettings.AvailableClientProfiles.FindIndex(p => p.Name == Settings.GeneralSettings.ClientProfile);
 
 					selectedProfile = Settings.GeneralSettings.ClientProfile;
 
@@ -159,7 +160,7 @@ namespace RentaZo.WelvoTia
 					{
 						updateProfileControls();
 
-						if (apiStatus.Equals(offline, StringComparison.InvariantCultureIgnoreCase) || apiStatus.Equals(running, StringComparison.InvariantCultureIgnoreCase))
+						if (apiStatus.Equals("offline", StringComparison.InvariantCultureIgnoreCase) || apiStatus.Equals("running", StringComparison.InvariantCultureIgnoreCase))
 						{
 							if (bw.WorkerSupportsCancellation)
 							{
@@ -528,7 +529,7 @@ namespace RentaZo.WelvoTia
 			try
 			{
 
-				if (apiStatus.Equals(offline, StringComparison.InvariantCultureIgnoreCase))
+				if (apiStatus.Equals("offline", StringComparison.InvariantCultureIgnoreCase))
 				{
 					if (!string.IsNullOrEmpty(selectedProfile))
 					{
@@ -546,7 +547,7 @@ namespace RentaZo.WelvoTia
 						}
 					}
 				}
-				else if (apiStatus.Equals(running, StringComparison.InvariantCultureIgnoreCase))
+				else if (apiStatus.Equals("running", StringComparison.InvariantCultureIgnoreCase))
 				{
 					var title = LocalizationHelper.Instance.GetResourceString("ConnectorName");
 					var formattedMessage = LocalizationHelper.Instance.GetResourceString("ShutdownQuestionText");
@@ -705,16 +706,19 @@ namespace RentaZo.WelvoTia
 
 				try
 				{
-					if (rbProfiles.Checked)
+					bool useProfiles = false;
+					string token = null, profile = null, alias = null;
+					this.Invoke((Action)(() => { useProfiles = rbProfiles.Checked; token = tbApiToken.Text; profile = selectedProfile; alias = selectedAlias; }));
+					if (useProfiles)
 					{
-						result = WelvoTiaPluginServiceHelper.GetApiStatus(tbApiToken.Text, selectedProfile);
+						result = WelvoTiaPluginServiceHelper.GetApiStatus(token, profile);
 					}
 					else
 					{
 						// In alias mode the worker waits one second per pair between polls, so 4
 						// pairs give about 4 seconds. Cancellation is checked every second.
-						apiAliasStatuses = WelvoTiaPluginServiceHelper.GetApiStatusAlias(tbApiToken.Text, selectedAlias);
-						for (int i = 0; i < apiAliasStatuses.Count; i++)
+						var aliasStatuses = WelvoTiaPluginServiceHelper.GetApiStatusAlias(token, alias);
+						for (int i = 0; i < aliasStatuses.Count; i++)
 						{
 							if (worker.CancellationPending) break;
 							System.Threading.Thread.Sleep(1000);
@@ -734,6 +738,7 @@ namespace RentaZo.WelvoTia
 					{
 						handleException(ex);
 					}
+					break;
 				}
 
 
@@ -748,6 +753,14 @@ namespace RentaZo.WelvoTia
 			if (this.IsDisposed) return;
 
 			apiStatus = e.UserState.ToString();
+
+			updateControls();
+		}
+
+		private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		{
+			// A start requested while a cancelled worker was still finishing is made here.
+			if (this.IsDisposed || !this.Visible || !bw.CancellationPending) return;
 
 			updateControls();
 		}
