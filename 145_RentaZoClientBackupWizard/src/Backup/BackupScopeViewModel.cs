@@ -94,7 +94,11 @@ namespace RentaZo.ClientBackup.Wizard.Backup
         public bool BackUpRentaZoOptions
         {
             get => this.backUpRentaZoOptions;
-            set => this.Set(ref this.backUpRentaZoOptions, value);
+            set
+            {
+                if (this.Set(ref this.backUpRentaZoOptions, value))
+                    this.BackUpCommand?.RaiseCanExecuteChanged();
+            }
         }
 
         public string? BackupFilePath
@@ -105,7 +109,8 @@ namespace RentaZo.ClientBackup.Wizard.Backup
             }
             set
             {
-                this.Set(ref this.backupFilePath, value);
+                if (this.Set(ref this.backupFilePath, value))
+                    this.BackUpCommand?.RaiseCanExecuteChanged();
             }
         }
 
