@@ -139,6 +139,8 @@ namespace RentaZo.ClientBackup.Wizard
             {
                 currentWindowState = WindowState;
             }
+
+            base.OnStateChanged(e);
         }
 
         protected override void OnSourceInitialized(EventArgs e)
