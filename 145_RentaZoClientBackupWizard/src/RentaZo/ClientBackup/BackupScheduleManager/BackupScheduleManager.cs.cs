@@ -111,6 +111,9 @@ namespace RentaZo.ClientBackup.BackupScheduleManager
 					// With no time left the loop goes round again straight away.
 					if (delayTime > TimeSpan.Zero)
 					{
+						// A longer wait is split; the loop recalculates when this one ends.
+						if (delayTime.TotalMilliseconds > int.MaxValue)
+							delayTime = TimeSpan.FromMilliseconds(int.MaxValue);
 						Task.WaitAny(new[] { Task.Delay(delayTime), plannedTimeChanged.Task });
 					}
 				}
