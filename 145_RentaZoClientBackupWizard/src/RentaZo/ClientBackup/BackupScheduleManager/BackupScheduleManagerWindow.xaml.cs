@@ -117,11 +117,12 @@ namespace RentaZo.ClientBackup.BackupScheduleManager
 		internal static void CloseForm()
 		{
 			// Close only hides the window, so a hidden instance is closed again harmlessly.
-			if (instance != null && instance.Visibility != Visibility.Collapsed)
+			if (instance != null)
 			{
 				ThreadParentFormHelper.CurrentThreadsParentForm.SyncInvoke(() =>
 				{
-					instance.Close();
+					if (instance.Visibility != Visibility.Collapsed)
+						instance.Close();
 				});
 			}
 		}
