@@ -508,16 +508,23 @@ namespace RentaZo.ClientBackup.Wizard.Restore
       return viewModel.GetResolvedConflicts();
     }
 
-    public void NavigatedTo() { }
+    public void NavigatedTo()
+    {
+      if (fileWatchers == null)
+        InitFileWatchers();
+    }
 
     public void NavigatedFrom()
     {
-      foreach (var (watcher, handler) in fileWatchers)
+      foreach (var (watcher, handler) in fileWatchers ?? new())
       {
-        // Only the handlers are detached; the watchers keep EnableRaisingEvents set and are not
-        // disposed here.
+        // The handlers are detached and the watchers are stopped and disposed; NavigatedTo
+        // creates new ones.
         watcher.Changed -= handler;
+        watcher.EnableRaisingEvents = false;
+        watcher.Dispose();
       }
+      fileWatchers = null;
 
       // The page state is saved so that returning to the wizard restores the same file, content
       // and resolutions.
