@@ -710,8 +710,8 @@ namespace RentaZo.Controls
 								(link.Type==AlignmentLinkType.KeepOrderUser?
 								penKeepOrderUser:
 								penUser),
-							left==null?panAlignmentArea.Left+panAlignmentArea.Width/2:panAlignmentArea.Left+5,left==null?(link.SourceIndex<link.TargetIndex?0:Bottom):left.Top+left.Height/2,
-							right==null?panAlignmentArea.Left+panAlignmentArea.Width/2:panAlignmentArea.Right-5,right==null?(link.SourceIndex<link.TargetIndex?Bottom:0):right.Top+right.Height/2);
+							left==null?panAlignmentArea.Left+panAlignmentArea.Width/2:panAlignmentArea.Left+5,left==null?(link.SourceIndex<link.TargetIndex?0:Height):left.Top+left.Height/2,
+							right==null?panAlignmentArea.Left+panAlignmentArea.Width/2:panAlignmentArea.Right-5,right==null?(link.SourceIndex<link.TargetIndex?Height:0):right.Top+right.Height/2);
 						if (right!=null)
 						{
 							g.DrawLine(link.Type==AlignmentLinkType.AutoInsert?
@@ -805,8 +805,8 @@ namespace RentaZo.Controls
 						// otherwise a click would pick a different link than the one the user sees
 						// under the cursor.
 						double dist=DistToSegment(panAlignmentArea.Left+e.X,panAlignmentArea.Top+e.Y,
-							left==null?panAlignmentArea.Left+panAlignmentArea.Width/2:panAlignmentArea.Left+5,left==null?(link.SourceIndex<link.TargetIndex?0:Bottom):left.Top+left.Height/2,
-							right==null?panAlignmentArea.Left+panAlignmentArea.Width/2:panAlignmentArea.Right-5,right==null?(link.SourceIndex<link.TargetIndex?Bottom:0):right.Top+right.Height/2);
+							left==null?panAlignmentArea.Left+panAlignmentArea.Width/2:panAlignmentArea.Left+5,left==null?(link.SourceIndex<link.TargetIndex?0:Height):left.Top+left.Height/2,
+							right==null?panAlignmentArea.Left+panAlignmentArea.Width/2:panAlignmentArea.Right-5,right==null?(link.SourceIndex<link.TargetIndex?Height:0):right.Top+right.Height/2);
 						// The nearest visible link wins however far away it is; there is no
 						// distance threshold, so any click in the area with a visible link selects
 						// one.
