@@ -167,9 +167,9 @@ public class CompareBoxLayoutSettings
 
 		private string toColorString(int colorNumber)
 		{
-			// ToArgb of an opaque colour already has eight hex digits, so x6 only pads smaller
-			// numbers; "#0000FF" from 255 would be widened on assignment.
-			return $"#{colorNumber:x6}".ToUpper();
+			// Always eight hex digits, so the alpha byte is kept and a transparent colour is
+			// not widened to opaque on assignment.
+			return $"#{colorNumber:x8}".ToUpper();
 		}
 	}
 
