@@ -88,7 +88,7 @@ public class ConfigUsageSettings
 
 	public void IncreaseConfigUsage(Guid configResourceGuid, string configUrl, string filterName)
 	{
-		// Locking the dictionary serialises updates, but readers below take no lock.
+		// Locking the dictionary serialises updates; not every reader below takes the lock.
 		lock (ConfigUsageList)
 		{
 			if (!ConfigUsageList.ContainsKey(configResourceGuid))
@@ -106,6 +106,7 @@ public class ConfigUsageSettings
 	public Dictionary<string, List<Guid>> GetRecentlyUsedRemoteConfigs(string serverUrl)
 	{
 		Dictionary<string, List<Guid>> dictionary = new Dictionary<string, List<Guid>>();
+		lock (ConfigUsageList)
 		foreach (ConfigUsageHolder value in ConfigUsageList.Values)
 		{
 			if (value.ConfigUrl != null && value.ConfigUrl == serverUrl)
