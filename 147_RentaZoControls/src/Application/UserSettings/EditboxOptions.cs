@@ -500,10 +500,10 @@ namespace RentaZo.Controls.Application.UserSettings
 					}
 					catch (Exception)
 					{
-						// If HitOrder is null, this throws out of the catch block and the getter
-						// fails. An unknown HitOrderEnum value throws ArgumentOutOfRangeException
-						// from here as well.
-						fillHitOrderExListFromHitOrder();
+						// Falls back to the older HitOrder list only when there is one. An unknown
+						// HitOrderEnum value throws ArgumentOutOfRangeException from here.
+						if (HitOrder != null)
+							fillHitOrderExListFromHitOrder();
 					}
 
 					// Example: a saved "1,2,3" has 3 entries against the 8 in DefHitOrder, so the
