@@ -442,6 +442,9 @@ namespace RentaZo.Controls.Application.UserSettings
             deletionText6 = opts.GetColor(EditBoxColors.TrackedDeletionText6).ToArgb();
             deletionText7 = opts.GetColor(EditBoxColors.TrackedDeletionText7).ToArgb();
 
+            underlineInsertions = true;
+            strikeoutDeletions = true;
+
             // The grid settings are reset here in the same way as ResetGridSettings, but the
             // screen check and Save() are inlined so that saving happens once, at the end.
             this.ResetSegmentStatusColors();
