@@ -238,6 +238,7 @@ namespace RentaZo.Controls.Application.UserSettings
                                 contentComplexity != null &&
                                 requiredProperties != null &&
                                 enabled != null &&
+                                autoStartup != null &&
                                 acceptFocusChangeEvents != null)
                             {
                                 deserializedObject.previewTools.Add(new PersistedPreviewToolSettings
@@ -254,19 +255,20 @@ namespace RentaZo.Controls.Application.UserSettings
                                     AutoStartup = autoStartup.Value,
                                     AcceptFocusChangeEvents = acceptFocusChangeEvents.Value
                                 });
-
-                                // Reset so the next tool cannot inherit fields from this one.
-                                previewToolId = Guid.Empty;
-                                previewToolName = null;
-                                previewToolDescription = null;
-                                previewPartIdRegex = null;
-                                requiresWebPreviewBaseUrl = null;
-                                autoStartupCommand = null;
-                                contentComplexity = null;
-                                requiredProperties = null;
-                                enabled = null;
-                                acceptFocusChangeEvents = null;
                             }
+
+                            // Reset so the next tool cannot inherit fields from this one.
+                            previewToolId = Guid.Empty;
+                            previewToolName = null;
+                            previewToolDescription = null;
+                            previewPartIdRegex = null;
+                            requiresWebPreviewBaseUrl = null;
+                            autoStartupCommand = null;
+                            contentComplexity = null;
+                            requiredProperties = null;
+                            enabled = null;
+                            autoStartup = null;
+                            acceptFocusChangeEvents = null;
                         }
                     }
                 }
