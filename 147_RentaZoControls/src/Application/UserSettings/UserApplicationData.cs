@@ -1797,8 +1797,10 @@ namespace RentaZo.Controls.Application.UserSettings
 				if (d.findTermRecentReplaceTexts == null) d.findTermRecentReplaceTexts = new StringRecentList();
 				// Capacities are reapplied from the constants instead of kept from the file, so
 				// changing a length constant also applies to lists read from an existing file.
-				// recentProjects and recentServers get no empty-list fallback here, unlike the
-				// find lists above.
+				// recentProjects and recentServers get an empty-list fallback here as well, like
+				// the find lists above.
+				if (d.recentProjects == null) d.recentProjects = new StringRecentList();
+				if (d.recentServers == null) d.recentServers = new StringRecentList();
 				d.recentProjects.MaxItems = projectRecentListLength;
 				d.recentServers.MaxItems = serverRecentListLength;
 				d.findFormRecentFindTexts.MaxItems = findRecentListLength;
