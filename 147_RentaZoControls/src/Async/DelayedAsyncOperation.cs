@@ -23,7 +23,11 @@ namespace RentaZo.Controls.Async
                 {
                     // The work may have finished while the form was being built, so the dialog is
                     // skipped.
-                    if (task.IsCompleted) return;
+                    if (task.IsCompleted)
+                    {
+                        if (task.Exception != null) throw task.Exception;
+                        return;
+                    }
                     timeWhenProggressFormCanBeClosed = DateTime.Now.AddMilliseconds(millisecondsTimeOut);
                     // Runs on the calling thread's synchronization context, so Do must be called
                     // from the UI thread. The sleep there blocks the UI so the dialog stays up for
