@@ -61,9 +61,9 @@ namespace RentaZo.Controls
                     return null;
                 }
 
-                // Indexes the full list with a visible-item index, while the setter stores a
-                // full-list index; with no items this throws.
-                return items[selectedItemIndex].Id;
+                // Maps the visible-item index to its entry; with no visible item at that index
+                // this returns null.
+                return GetItem(selectedItemIndex).Id;
             }
 
             set
@@ -75,18 +75,23 @@ namespace RentaZo.Controls
 
                 // Matches by id and fires the selection event even if the item was already
                 // selected; an unknown id throws ArgumentException.
+                int visibleIndex = 0;
                 for (int i = 0; i < items.Count; ++i)
                 {
                     if (items[i].Id == value)
                     {
-                        selectedItemIndex = i;
+                        selectedItemIndex = visibleIndex;
                         this.Invalidate();
-                        ItemInfo itemInfo = GetItem(selectedItemIndex);
+                        ItemInfo itemInfo = items[i];
                         if (ResourceCategorySelected != null)
                         {
                             ResourceCategorySelected(itemInfo.Id, itemInfo.Name);
                         }
                         return;
+                    }
+                    if (items[i].Visible)
+                    {
+                        ++visibleIndex;
                     }
                 }
 
@@ -181,6 +186,7 @@ namespace RentaZo.Controls
                                 itemInfo.Image.Height,
                                 GraphicsUnit.Pixel,
                                 imageAttributes);
+                        imageAttributes.Dispose();
 
                         visibleItemIndex++;
                     }
@@ -229,6 +235,7 @@ namespace RentaZo.Controls
                                 itemInfo.Image.Height,
                                 GraphicsUnit.Pixel,
                                 imageAttributes);
+                        imageAttributes.Dispose();
                         visibleItemIndex++;
                     }
                 }
