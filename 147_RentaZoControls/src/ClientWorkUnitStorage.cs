@@ -162,8 +162,8 @@ namespace RentaZo.Controls.Legacy
 		{
 			List<PersistentWorkUnitInfo> result = new List<PersistentWorkUnitInfo>();
 			ListWorkUnitsSimpleFilter simpleFilter = null;
-			// IsMatch is only consulted for a ListWorkUnitsSimpleFilter. Any other filter type
-			// lists every work unit.
+			// IsMatch is consulted for every non-null filter. Simple filters are also pre-checked
+			// field by field.
 			if (filter != null && filter is ListWorkUnitsSimpleFilter)
 			{
 				simpleFilter = filter as ListWorkUnitsSimpleFilter;
@@ -181,7 +181,7 @@ namespace RentaZo.Controls.Legacy
 							wu.ConnectedObjectId != simpleFilter.ConnectedObjectId) continue;
 						if (simpleFilter.Status != null && wu.Status != simpleFilter.Status) continue;
 					}
-					if (simpleFilter != null && !filter.IsMatch(wu)) continue;
+					if (filter != null && !filter.IsMatch(wu)) continue;
 					result.Add(wu);
 				}
 			}
@@ -251,8 +251,8 @@ namespace RentaZo.Controls.Legacy
 			{
 				if (node1.Name.Equals("WorkUnitId"))
 				{
-					// A malformed value throws here. The catch in load() then stops reading, and
-					// the units already added are kept.
+					// A malformed value throws here. load() then logs it and skips this unit, and
+					// the other units are kept.
 					workUnitId = new Guid(node1.InnerText);
 				}
 				else if (node1.Name.Equals("Status"))
@@ -429,7 +429,15 @@ namespace RentaZo.Controls.Legacy
 						// Each child of the root element is one WorkUnit element.
 						foreach (XmlNode node in document.DocumentElement)
 						{
-							PersistentWorkUnitInfo wuinfo = createWorkUnitInfoFromXmlNode(node);
+							PersistentWorkUnitInfo wuinfo = null;
+							try
+							{
+								wuinfo = createWorkUnitInfoFromXmlNode(node);
+							}
+							catch (Exception ex)
+							{
+								Log.WriteError("ClientWorkUnitStorage.load error.", ex);
+							}
 							if (wuinfo != null) this.storage.Add(wuinfo);
 						}
 					}
