@@ -142,12 +142,12 @@ namespace RentaZo.Controls
 			pbButton.MouseEnter += pbButton_MouseEnter;
 			pbButton.MouseLeave += pbButton_MouseLeave;
 			loaded = true;
+			base.OnLoad(e);
 		}
 
 		protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
 		{
 			base.ScaleControl(factor, specified);
-			contentPanel.Scale(factor);
 		}
 
 		private void onSizeChanged(object sender, EventArgs e)
