@@ -104,12 +104,14 @@ namespace RentaZo.Controls
 
 		protected override void OnSizeChanged(EventArgs e)
 		{
+			base.OnSizeChanged(e);
 			arrangePanels();
 		}
 
 		protected override void OnLoad(EventArgs e)
 		{
 			arrangePanels();
+			base.OnLoad(e);
 		}
 
 		#endregion 
