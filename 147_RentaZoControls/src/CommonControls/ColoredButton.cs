@@ -27,7 +27,7 @@ namespace RentaZo.Controls.CommonControls
             UseVisualStyleBackColor = false;
         }
 
-        [DefaultValue(typeof(Color), "White")]
+        [DefaultValue(typeof(Color), "Yellow")]
         public override Color BackColor
         {
             get
