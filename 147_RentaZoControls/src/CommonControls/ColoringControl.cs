@@ -57,8 +57,9 @@ namespace RentaZo.Controls.CommonControls
 
             set
             {
+                var source = new Dictionary<string, ColorWithDescription>(value);
                 this.clearTable();
-                this.copyColorDictionary(value);
+                this.copyColorDictionary(source);
                 this.updateColorControls();
             }
         }
@@ -227,6 +228,7 @@ namespace RentaZo.Controls.CommonControls
             // reacts to layout events.
             this.tableLayoutPanel1.Layout -= this.tableLayoutPanel1_Layout;
             this.Controls.Remove(this.tableLayoutPanel1);
+            this.tableLayoutPanel1.Dispose();
             this.tableLayoutPanel1 = new TableLayoutPanel();
             this.tableLayoutPanel1.AutoScroll = true;
             this.tableLayoutPanel1.ColumnCount = 2;
