@@ -50,6 +50,8 @@ namespace RentaZo.Controls.CommonControls
 
         private void DropdownWindow_Deactivated(object sender, EventArgs e)
         {
+            // A press on the button itself is left to its click, which closes the window.
+            if (MouseButtons != System.Windows.Forms.MouseButtons.None && ClientRectangle.Contains(PointToClient(MousePosition))) return;
             HideDropdownWindow();
         }
 
@@ -59,6 +61,8 @@ namespace RentaZo.Controls.CommonControls
             {
                 isShowing = true;
                 IsChecked = true;
+                // Detaches the content from the previous window so it can be placed in the new one.
+                if (dropdownWindow != null) dropdownWindow.Content = null;
                 dropdownWindow = new Window();
                 // Lets the WPF window receive keyboard input while hosted inside a Windows Forms
                 // application.
