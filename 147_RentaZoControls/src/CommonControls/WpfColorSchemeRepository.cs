@@ -215,7 +215,7 @@ namespace RentaZo.Controls.CommonControls
         /// <returns>The Hex <see cref="string" />.</returns>
         private static string convertColorToHex(Color color)
         {
-            return "#" + color.R.ToString("X2") + color.G.ToString("X2") + color.B.ToString("X2");
+            return "#" + (color.A == 255 ? string.Empty : color.A.ToString("X2")) + color.R.ToString("X2") + color.G.ToString("X2") + color.B.ToString("X2");
         }
     }
 }
