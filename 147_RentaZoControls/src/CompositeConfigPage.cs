@@ -95,10 +95,10 @@ namespace RentaZo.Controls
 			{
 				foreach(IConfigPage cp in configPages)
 				{
-					if(cp.IsValid)
-						return true;
+					if(!cp.IsValid)
+						return false;
 				}
-				return false;
+				return true;
 			}
 		}
 
