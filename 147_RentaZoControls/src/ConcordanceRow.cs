@@ -176,7 +176,10 @@ namespace RentaZo.Controls
 				this.Source = ((ConcordanceGrid)this.Parent).Source[sourceIndex];
 
 			if (this.Source == null)
+			{
+				this.blockLayout = false;
 				return;
+			}
 			ITMorCorpusEntry z = this.source.Entry;
 			Segment seg;
 			if (this.source.ReverseLookup)
@@ -231,11 +234,12 @@ namespace RentaZo.Controls
 				{
 					int tagsLeft = 0;
 					int tagsMiddle = 0;
+					int boxStart = (r.Start < this.Source.StartPos) ? 0 : this.Source.StartPos + this.Source.Length;
 					foreach (int j in routins)
 					{
-						// Tags from the hit start up to the range start move the range start; tags
-						// inside the range widen its length.
-						if (j >= this.Source.StartPos && j <= r.Start)
+						// Tags from the start of the range's box up to the range start move the
+						// range start; tags inside the range widen its length.
+						if (j >= boxStart && j <= r.Start)
 							tagsLeft++;
 						if (j > r.Start && j < r.Start + r.Length)
 							tagsMiddle++;
