@@ -58,7 +58,7 @@ namespace RentaZo.Controls
 			}
 			set
 			{
-				this.alwaysApplyMode = true;
+				this.alwaysApplyMode = value;
 			}
 		}
 
@@ -70,7 +70,7 @@ namespace RentaZo.Controls
 			}
 			set
 			{
-				this.alwaysInitMode = true;
+				this.alwaysInitMode = value;
 			}
 		}
 
@@ -325,7 +325,7 @@ namespace RentaZo.Controls
 		protected bool handleIfChanged()
 		{
 			if ( !this.IsChanged )
-				return false;
+				return true;
 
 			DialogResult dr = System.Windows.Forms.MessageBox.Show(
 				this.ParentForm,
