@@ -69,7 +69,8 @@ namespace RentaZo.Controls
             ProgressForm.Show();
             ProgressForm.HeaderText = headerText;
             // The owner is disabled while the form is up; the Closed handler re-enables it.
-            ProgressForm.Owner.Enabled = false;
+            if (ProgressForm.Owner != null)
+                ProgressForm.Owner.Enabled = false;
             ProgressForm.SafeAppendLine(headerText);
         }
 
@@ -137,7 +138,8 @@ namespace RentaZo.Controls
 
         void progressForm_Closed(object sender, EventArgs e)
         {
-            ProgressForm.Owner.Enabled = true;
+            if (ProgressForm.Owner != null)
+                ProgressForm.Owner.Enabled = true;
             if (delayedShowTimer != null)
             {
                 delayedShowTimer.Tick -= showTimer_Tick;
