@@ -307,7 +307,7 @@ namespace RentaZo.Controls.Diagnostics.QAssert
 			{
 				ClassName = (string) hotMeth.DeclaringType.Name;
 			}
-			FullClassName = (string) hotMeth.DeclaringType.FullName;
+			FullClassName = (hotMeth.DeclaringType != null) ? (string) hotMeth.DeclaringType.FullName : "";
 			MethodName = ClassName + "." + hotMeth.Name;
 
 			FullFileName = HotFrame.GetFileName();
@@ -341,7 +341,7 @@ namespace RentaZo.Controls.Diagnostics.QAssert
 
 		private string GetLine()
 		{
-			int curLine = Line - 1;
+			int curLine = Line;
 			System.IO.TextReader f = null;
 			try
 			{
