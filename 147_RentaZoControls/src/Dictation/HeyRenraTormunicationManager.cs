@@ -121,6 +121,8 @@ namespace RentaZo.Controls.Dictation
 
         private HeyRentaZoMessageTypes? expectedMessage;
 
+        private readonly object syncObjectStatus = new object();
+
         /// <summary>
         /// The pending connect task is released either when the status leaves WebSocketConnected,
         /// or when WebSocketConnecting moves to any state other than WebSocketConnected. A move
@@ -133,7 +135,10 @@ namespace RentaZo.Controls.Dictation
             // whether the callback fires.
             var oldGlobalStatus = HeyRentaZoDictationStates.NotConnected;
             var newGlobalStatus = HeyRentaZoDictationStates.NotConnected;
+            TaskCompletionSource<bool> completedSource = null;
 
+            lock (syncObjectStatus)
+            {
             if (connectingTaskCompletionSource != null && currentStatus != newStatus)
             {
                 var wasConnected = currentStatus == HeyRenraTormunicationStatus.WebSocketConnected;
@@ -142,7 +147,7 @@ namespace RentaZo.Controls.Dictation
                     && newStatus != HeyRenraTormunicationStatus.WebSocketConnected;
                 if (wasConnected || connectingFailed)
                 {
-                    connectingTaskCompletionSource.TrySetResult(true);
+                    completedSource = connectingTaskCompletionSource;
 
                     connectingTaskCompletionSource = null;
                 }
@@ -160,6 +165,9 @@ namespace RentaZo.Controls.Dictation
             {
                 ConnectedDeviceName = deviceName;
             }
+            }
+
+            completedSource?.TrySetResult(true);
 
             // Several internal states share one global state, for example AppOnline and MicOff.
             // Moving between them raises no event.
@@ -309,9 +317,12 @@ namespace RentaZo.Controls.Dictation
             setExpectedMessage(HeyRentaZoMessageTypes.RentaZoHelloAck);
             // An existing source is reused so that earlier waiters are released together with this
             // attempt.
-            if (connectingTaskCompletionSource == null)
+            lock (syncObjectStatus)
             {
-                connectingTaskCompletionSource = new TaskCompletionSource<bool>();
+                if (connectingTaskCompletionSource == null)
+                {
+                    connectingTaskCompletionSource = new TaskCompletionSource<bool>();
+                }
             }
             setCurrentStatus(HeyRenraTormunicationStatus.WebSocketConnecting, null);
             await webSocketConnection.SendMessageAsync(new HeyRentaZoMessage(HeyRentaZoMessageTypes.RentaZoHello, param));
@@ -341,9 +352,14 @@ namespace RentaZo.Controls.Dictation
         /// </summary>
         private async Task getConnectionTaskCompletionSource()
         {
-            if (connectingTaskCompletionSource != null && currentStatus == HeyRenraTormunicationStatus.WebSocketConnecting)
+            TaskCompletionSource<bool> source;
+            lock (syncObjectStatus)
             {
-                await connectingTaskCompletionSource.Task;
+                source = currentStatus == HeyRenraTormunicationStatus.WebSocketConnecting ? connectingTaskCompletionSource : null;
+            }
+            if (source != null)
+            {
+                await source.Task;
             }
         }
 
