@@ -187,7 +187,8 @@ namespace RentaZo.Controls.Dictation
 
                 if (!string.IsNullOrEmpty(result))
                 {
-                    dictationTarget?.AsyncInvoke(() => dictationTarget.InsertText(result));
+                    var target = dictationTarget;
+                    target?.AsyncInvoke(() => target.InsertText(result));
                 }
             }
         }
