@@ -74,9 +74,9 @@ namespace RentaZo.Controls.Dictation
 
         if (Array.IndexOf(quots, pc) >= 0)
         {
-          // A lone quote as the only preceding character is treated as an opening quote, so no
-          // space is added.
-          if (pre.Length < 2)
+          // A quote at the start of the text or after white space is treated as an opening
+          // quote, so no space is added.
+          if (pre.Length < 2 || char.IsWhiteSpace(pre[pre.Length - 2]))
             break;
 
           isAddSpaceBefore = true;
