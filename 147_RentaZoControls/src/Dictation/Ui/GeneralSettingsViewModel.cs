@@ -186,6 +186,10 @@ namespace RentaZo.Controls.Dictation.Ui
                 QrCode = QrCodeGenerator.Generate(service.GetIdentString());
                 await service.ConnectAsync();
             }
+            catch
+            {
+                MessageBox.Show(RentaZoResourceManager.Instance.GetString("HeyRentaZo.DictationSettings.CommunicationError.Text"), RentaZoResourceManager.Instance.GetString("HeyRentaZo.DictationSettings.CommunicationError.Caption"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            }
             finally
             {
                 IsConnectIndicatorVisible = false;
@@ -210,6 +214,7 @@ namespace RentaZo.Controls.Dictation.Ui
             // Set only on the enable path, so the error box appears only when a connection was
             // attempted.
             bool isConnectig = false;
+            bool connectFailed = false;
             try
             {
                 if (IsDictationEnabled)
@@ -229,6 +234,11 @@ namespace RentaZo.Controls.Dictation.Ui
             {
                 IsConnectedToProxy = false;
                 IsDictationEnabled = false;
+                if (isConnectig)
+                {
+                    connectFailed = true;
+                    service.Disable();
+                }
             }
             finally
             {
@@ -236,7 +246,7 @@ namespace RentaZo.Controls.Dictation.Ui
                 IsUiEnabled = true;
                 // ConnectAsync may return without throwing yet still leave the state NotConnected,
                 // so the state is checked here as well.
-                if (isConnectig && service.DictationState == HeyRentaZoDictationStates.NotConnected)
+                if (isConnectig && (connectFailed || service.DictationState == HeyRentaZoDictationStates.NotConnected))
                     MessageBox.Show(RentaZoResourceManager.Instance.GetString("HeyRentaZo.DictationSettings.CommunicationError.Text"), RentaZoResourceManager.Instance.GetString("HeyRentaZo.DictationSettings.CommunicationError.Caption"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
             }
         }
@@ -276,6 +286,7 @@ namespace RentaZo.Controls.Dictation.Ui
                     break;
                 case HeyRentaZoDictationStates.NotConnected:
                     IsDictationEnabled = IsConnectedToProxy = false;
+                    IsDeviceConnected = false;
                     break;
                 default:
                     IsDeviceConnected = false;
