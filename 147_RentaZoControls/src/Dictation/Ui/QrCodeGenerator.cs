@@ -21,7 +21,10 @@ namespace RentaZo.Controls.Dictation.Ui
                     using (QRCode qrCode = new QRCode(qrCodeData))
                     {
                         // 8 pixels per module, black on white, with the quiet zone border drawn.
-                        return convertToBitmapSource(qrCode.GetGraphic(8, Color.Black, Color.White, true));
+                        using (Bitmap bitmap = qrCode.GetGraphic(8, Color.Black, Color.White, true))
+                        {
+                            return convertToBitmapSource(bitmap);
+                        }
                     }
                 }
             }
