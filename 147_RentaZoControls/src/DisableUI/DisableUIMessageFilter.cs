@@ -67,7 +67,6 @@ namespace RentaZo.Controls.DisableUI
 				// dragged or closed by the user.
 				case WM_NCLBUTTONDOWN:
 				case WM_SYSCOMMAND:
-				case SC_CLOSE:
 					return true;
 			}
 			return false;
