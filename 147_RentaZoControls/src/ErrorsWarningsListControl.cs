@@ -465,9 +465,10 @@ namespace RentaZo.Controls
         /// <param name="index">The index.</param>
         public void SetStatusResolved(int index)
         {
-            // Only the Simple mode is excluded here. The index must also be below the grid's row
+            // The Simple modes are excluded here. The index must also be below the grid's row
             // count.
             if (this.mode != ErrorsWarningListMode.Simple
+                && this.mode != ErrorsWarningListMode.SimpleWithoutIgnore
                 && index < this.dgwListOfSegmentInfos.Rows.Count)
             {
                 (this.dgwListOfSegmentInfos.Rows[index].Cells["statusDataGridViewImageColumn"] as DataGridViewImageCell).Value =
@@ -691,6 +692,12 @@ namespace RentaZo.Controls
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                this.timer.Stop();
+                this.timer.Dispose();
+            }
+
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
