@@ -31,8 +31,11 @@ namespace RentaZo.Controls.FindReplace.Converters
             }
             var scope = scopeNullable.Value;
 
-            // Throws if the second value is not a bool.
-            bool isAdvanced = (bool)values[1];
+            // A second value that is not a bool also gives the default.
+            if (!(values[1] is bool isAdvanced))
+            {
+                return defaultTooltip;
+            }
             
             // Find all is disabled for TM and LiveDocs scopes, so these get the disabled tooltip
             // whatever the view.
