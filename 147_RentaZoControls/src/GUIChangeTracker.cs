@@ -72,10 +72,10 @@ namespace RentaZo.Controls
                 return;
             }
 
-            // Listeners are called synchronously in registration order; a handler that adds or
-            // removes a listener for this same category changes the list mid-loop and makes the
-            // enumerator throw.
-            foreach (UpdatableOnEvent control in listenerControls[(int)cat])
+            // Listeners are called synchronously in registration order; the loop runs over a
+            // snapshot, so a handler that adds or removes a listener for this same category
+            // takes effect from the next event.
+            foreach (UpdatableOnEvent control in listenerControls[(int)cat].ToList())
             {
                 control.HandleUpdateGUIEvent(cat, param, eventArg);
             }
