@@ -613,8 +613,8 @@ namespace RentaZo.Controls
 					activeRow = (this as AlignmentGrid).GetNextRowIndex(0, 1);
 
 				if (activeRow2 == 0 &&
-					((this as AlignmentGrid).Segments2[activeRow] == null ||
-					(this as AlignmentGrid).Segments2[activeRow].Tags.Count == 0))
+					((this as AlignmentGrid).Segments2[activeRow2] == null ||
+					(this as AlignmentGrid).Segments2[activeRow2].Tags.Count == 0))
 					activeRow2 = (this as AlignmentGrid).GetNextRowIndex(0, 2);
 			}
 
