@@ -238,7 +238,7 @@ namespace RentaZo.Controls
 			if (IsDisposed)
 				return;
 			Point p = PointToClient(e.Location);
-			if (Bounds.Contains(p))
+			if (ClientRectangle.Contains(p))
 			{
 				int ix = ItemBelowIX(p);
 				if (ix != -1)
@@ -579,7 +579,7 @@ namespace RentaZo.Controls
 			else if (row.Top < 0 || row.Bottom > Height) {
 				// MiddleV switches to edge anchoring here, while MiddleH stays centred.
 				if (AnchorMode != AnchorModes.MiddleH)
-					AnchorMode = (row.Top < this.Top) ? AnchorModes.Top : AnchorModes.Bottom;
+					AnchorMode = (row.Top < 0) ? AnchorModes.Top : AnchorModes.Bottom;
 				_anchorIX = ix;
 				_RecalcLayout();
 			}
@@ -728,10 +728,10 @@ namespace RentaZo.Controls
 			// Recycle children edit boxes
 			foreach (FieldInfo fieldInfo in item.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
-				// Any field whose type IEditBox is assignable from has its edit box recycled
+				// Any field whose type is assignable to IEditBox has its edit box recycled
 				// before the row goes back to the cache.
-				if (fieldInfo.FieldType.IsAssignableFrom(typeof(IEditBox)))
-					(fieldInfo.GetValue(item) as IEditBox)?.Recycle(); // an object field (Mono's Control has some) may hold no edit box
+				if (typeof(IEditBox).IsAssignableFrom(fieldInfo.FieldType))
+					(fieldInfo.GetValue(item) as IEditBox)?.Recycle(); // the field may hold no edit box yet
 			}
 			_itemsCache.Add(item);
 		}
