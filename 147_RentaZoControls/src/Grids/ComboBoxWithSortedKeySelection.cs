@@ -102,9 +102,10 @@ namespace RentaZo.Controls.Grids
                         // KeyValue is cast to a char and upper-cased so that typed letters match
                         // the upper-cased first letters of item texts.
                         char ch = Char.ToUpper((char)e.KeyValue);
+                        bool isLetterOrDigitKey = (e.KeyCode >= Keys.A && e.KeyCode <= Keys.Z) || (e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9);
                         // Alt combinations are left alone so that menu mnemonics still reach the
                         // form.
-                        if (Char.IsLetterOrDigit(ch) && ((e.Modifiers & Keys.Alt) != Keys.Alt))
+                        if (isLetterOrDigitKey && Char.IsLetterOrDigit(ch) && ((e.Modifiers & Keys.Alt) != Keys.Alt))
                         {
                             processingKeyDown = true;
                             setHandled(e);
@@ -140,6 +141,10 @@ namespace RentaZo.Controls.Grids
                             {
                                 selectLastWithStartingLetter(ch);
                             }
+                        }
+                        else
+                        {
+                            base.OnKeyDown(e);
                         }
                         return;
                 }
@@ -213,7 +218,7 @@ namespace RentaZo.Controls.Grids
                     // Int32.MaxValue, which is greater than any index.
                     int nextGroupIdx = itemGroupStartIndexes.First(i => i > currIdx);
                     return selectFirstWithStartingLetter(
-                        ch: keySelectionSource[currIdx].Text[0],
+                        ch: Char.ToUpper(keySelectionSource[currIdx].Text[0]),
                         from: nextGroupIdx == int.MaxValue ? 0 : nextGroupIdx);
                 }
             }
@@ -238,7 +243,7 @@ namespace RentaZo.Controls.Grids
                     // group.
                     int prevGroupStart = itemGroupStartIndexes.Last(i => i <= currIdx);
                     return selectLastWithStartingLetter(
-                        ch: keySelectionSource[currIdx].Text[0],
+                        ch: Char.ToUpper(keySelectionSource[currIdx].Text[0]),
                         from: prevGroupStart == 0 ? keySelectionSource.Count - 1 : prevGroupStart - 1);
                 }
             }
