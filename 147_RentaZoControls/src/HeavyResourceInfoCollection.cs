@@ -85,12 +85,12 @@ namespace RentaZo.Controls
                     this.RemoveAt(i);
                     if(direction == true)
                     {
-                        this.Insert(i - 1, info);
+                        this.Insert(Math.Max(i - 1, 0), info);
                         break;
                     }
                     else
                     {
-                        this.Insert(i + 1, info);
+                        this.Insert(Math.Min(i + 1, this.Count), info);
                         break;
                     }
                 }
