@@ -700,6 +700,7 @@ namespace RentaZo.Controls
 
     protected override void OnLoad(EventArgs e)
     {
+      base.OnLoad(e);
       this.doLayout();
     }
 
