@@ -109,10 +109,13 @@ namespace RentaZo.Controls
 						link.Measure( new Size( maxwidth, double.PositiveInfinity ) );
 						if( link.DesiredSize.Height > ActualHeight )
 						{
+							link.Measure( new Size( double.PositiveInfinity, double.PositiveInfinity ) );
+							double singleLineWidth = link.DesiredSize.Width;
+							link.Measure( new Size( maxwidth, double.PositiveInfinity ) );
 							int incrementKey = 0;
 							// The trial width grows by 1, then 2, then 3 over the last desired
 							// width until the link is shorter than the control.
-							while( link.DesiredSize.Height >= ActualHeight )
+							while( link.DesiredSize.Height >= ActualHeight && link.DesiredSize.Width < singleLineWidth )
 							{
 								incrementKey++;
 								link.Measure( new Size( link.DesiredSize.Width + incrementKey, ActualHeight ) );
@@ -155,7 +158,7 @@ namespace RentaZo.Controls
 
 						// Links with no measured size get no share of the free space and stay at
 						// width 0.
-						finalwidth = sizes[i] == 0 ? 0 : sizes[i] + avgFreeSpace; //final width is the desired size plus the free space part
+						finalwidth = sizes[i] == 0 ? 0 : Math.Max( sizes[i] + avgFreeSpace, 0 ); //final width is the desired size plus the free space part
 						link.HorizontalContentAlignment = HorizontalAlignment.Center;
 						list.Width += finalwidth;
 
