@@ -149,11 +149,11 @@ namespace RentaZo.Controls.Job
 			try
 			{
 
-				// A finished job raises only the finished delegate when it has subscribers;
-				// otherwise changed subscribers get the final status instead.
+				// A finished job raises the finished delegate when it has subscribers;
+				// changed subscribers always get the status, including the final one.
 				if (jobInfo.IsExecutionFinished && jobFinishedDelegate != null)
 					jobFinishedDelegate(jobInfo);
-				else if (jobChangedDelegate != null)
+				if (jobChangedDelegate != null)
 					jobChangedDelegate(jobInfo);
 
 			}
