@@ -310,6 +310,7 @@ namespace RentaZo.Controls.Job
             }
             catch
             {
+                throw;
             }
             finally
             {
