@@ -127,7 +127,7 @@ namespace RentaZo.Controls.LanguageTerminal.Cache
       // server; for example user + "+" + server address.
       if (!Defines.IsMyComputerUrl(serverAddress))
       {
-        sanitizedUserName += "+" + serverAddress;
+        sanitizedUserName += Bridarix.Utils.TextTools.RemoveInvalidChars("+" + serverAddress);
       }
 
       return Path.Combine(
