@@ -49,7 +49,7 @@ namespace RentaZo.Controls.LanguageTerminal.Preferences
     {
       // Compares against the cached userData, so Load must have run first or userData is null
       // here.
-      bool credentialsChanged = (userData.UserName != newUserData.UserFullName) || (userData.Password != newUserData.Password);
+      bool credentialsChanged = (userData.UserName != newUserData.UserName) || (userData.Password != newUserData.Password);
 
       // Carries over unknown XML elements read from disk so that saving does not drop data this
       // build does not understand.
