@@ -1,4 +1,5 @@
 using System;
+using System.ServiceModel;
 using RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3;
 
 namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
@@ -21,14 +22,32 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
         }
 
         /// <summary>
-        /// Dispose goes through IDisposable on the generated client; a faulted channel may throw
-        /// here rather than closing quietly.
+        /// Dispose closes the generated client; a faulted channel, or one that fails to close,
+        /// is aborted instead.
         /// </summary>
         public void Dispose()
         {
             if (proxyForLTService != null)
             {
-                ((IDisposable)proxyForLTService).Dispose();
+                if (proxyForLTService.State == CommunicationState.Faulted)
+                {
+                    proxyForLTService.Abort();
+                }
+                else
+                {
+                    try
+                    {
+                        proxyForLTService.Close();
+                    }
+                    catch (CommunicationException)
+                    {
+                        proxyForLTService.Abort();
+                    }
+                    catch (TimeoutException)
+                    {
+                        proxyForLTService.Abort();
+                    }
+                }
             }
         }
 
