@@ -144,10 +144,9 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
                 }
                 var documents = new documentItem[project.Documents.Count];
                 long totalCount = 0;
-                // new Guid throws on a null or badly formed PricingStrategyUUID, so a project
-                // created without a strategy id fails here before the flat-fee branch can be
-                // reached.
-                var priceStrategy = this.testData.PricingStrategies.FirstOrDefault((p) => { return (p.Id == new Guid(project.PricingStrategyUUID)); });
+                // new Guid throws on a badly formed PricingStrategyUUID; a project without a
+                // strategy id finds no strategy and goes on to the flat-fee branch.
+                var priceStrategy = this.testData.PricingStrategies.FirstOrDefault((p) => { return (project.PricingStrategyUUID != null && p.Id == new Guid(project.PricingStrategyUUID)); });
                 if (priceStrategy != null)
                 {
                     // Any unit other than Word is priced by character.
@@ -209,10 +208,10 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
                             docName = project.Documents[i].Name
                         };
                     }
-                    // A fee that is present but has a null Price throws a NullReferenceException
-                    // here, because only the fee itself is checked for null.
+                    // A fee that is present but has a null Price is quoted as zero, the same as
+                    // no fee at all.
                     return this.buildQuoteFlatFee(project.Activity, "EUR", project.Documents.Count > 0 ? documents : null,
-                        project.FlatFee == null ? 0M : project.FlatFee.Price.Amount);
+                        project.FlatFee == null || project.FlatFee.Price == null ? 0M : project.FlatFee.Price.Amount);
                 }
             }
         }
