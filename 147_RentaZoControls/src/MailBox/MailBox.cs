@@ -135,9 +135,14 @@ namespace RentaZo.Controls.MailBox
 			}
 			if (mailBoxForm != null && mailBoxForm.Visible)
 			{
-				mailBoxForm.UpdateHeight();
-				setFormLocation(null);
-				mailBoxForm.ResetTimer();
+				MethodInvoker update = delegate
+				{
+					mailBoxForm.UpdateHeight();
+					setFormLocation(null);
+					mailBoxForm.ResetTimer();
+				};
+				if (mailBoxForm.InvokeRequired) mailBoxForm.BeginInvoke(update);
+				else update();
 			}
 		}
 
@@ -170,6 +175,8 @@ namespace RentaZo.Controls.MailBox
 			mailBoxForm.Owner = mainWindow;
 			mailBoxForm.UpdateHeight();
 			setFormLocation(mainWindow);
+			mainWindow.Resize -= mainWindow_Resize;
+			mainWindow.LocationChanged -= mainWindow_LocationChanged;
 			mainWindow.Resize += mainWindow_Resize;
 			mainWindow.LocationChanged += mainWindow_LocationChanged;
 			mailBoxForm.Show(mainWindow);
@@ -193,13 +200,19 @@ namespace RentaZo.Controls.MailBox
 			popupForm.TopLevel = true;
 
 			popupForm.Owner = mainWindow;
+			mainWindow.Resize -= mainWindow_Resize;
+			mainWindow.LocationChanged -= mainWindow_LocationChanged;
 			mainWindow.Resize += mainWindow_Resize;
 			mainWindow.LocationChanged += mainWindow_LocationChanged;
 
 			// One message shows its own text. More messages use the localized format with the
 			// count, e.g. 3 messages fill in 3.
-			string message = messages.Count == 1 ? messages[0].Text : String.Format(
-				RentaZoResourceManager.Instance.GetString("RentaZo.Controls.MailBox.NewMessages"), messages.Count);
+			string message;
+			lock (syncObject)
+			{
+				message = messages.Count == 1 ? messages[0].Text : String.Format(
+					RentaZoResourceManager.Instance.GetString("RentaZo.Controls.MailBox.NewMessages"), messages.Count);
+			}
 			popupForm.ShowPopUp(mainWindow, message);
 		}
 
@@ -242,7 +255,9 @@ namespace RentaZo.Controls.MailBox
 					mainWindow = mailBoxForm.Owner;
 				// Scale factor against 96 DPI. At 144 DPI it is 1.5, so a 25 px strip becomes 37
 				// px and the 7 px gap becomes 10 px. The popup position below is not scaled.
-				double resolutionDivider = mailBoxForm.CreateGraphics().DpiX / 96;
+				double resolutionDivider;
+				using (Graphics graphics = mailBoxForm.CreateGraphics())
+					resolutionDivider = graphics.DpiX / 96;
 
 				mailBoxForm.Location = new Point(mainWindow.Left + 10, mainWindow.Bottom - (int)(statusStripHeight * resolutionDivider) -
 					mailBoxForm.Height - (int)(7 * resolutionDivider));
