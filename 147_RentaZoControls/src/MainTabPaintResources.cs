@@ -45,8 +45,10 @@ namespace RentaZo.Controls
             ImgMainTab3 = ImageProvider.GetImageFromFile("FancyControls", "MainTab-mainTab3.bmp");
             // The close images are copied into new Bitmaps, so these fields hold their own
             // objects, separate from what ImageProvider returned.
-            ImgMainTabClose = new Bitmap(ImageProvider.GetImageFromFile("FancyControls", "MainTab-mainTab-close-base.png"));            
-            ImgMainTabCloseActive = new Bitmap(ImageProvider.GetImageFromFile("FancyControls", "MainTab-mainTab-close-active.png"));
+            using (var closeBase = ImageProvider.GetImageFromFile("FancyControls", "MainTab-mainTab-close-base.png"))
+                ImgMainTabClose = new Bitmap(closeBase);
+            using (var closeActive = ImageProvider.GetImageFromFile("FancyControls", "MainTab-mainTab-close-active.png"))
+                ImgMainTabCloseActive = new Bitmap(closeActive);
             ImgDocTabRight = ImageProvider.GetImageFromFile("FancyControls", "MainTab-docTabRight.bmp");
             ImgDocTabRightXHover = ImageProvider.GetImageFromFile("FancyControls", "MainTab-docTabRightHover.bmp");
             ImgDocTabRightNoClose = ImageProvider.GetImageFromFile("FancyControls", "MainTab-docTabRightNoClose.bmp");
