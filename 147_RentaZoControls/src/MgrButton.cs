@@ -22,7 +22,7 @@ namespace RentaZo.Controls
 
 		protected ToolTip toolTip;
 		/// <summary>
-		/// Pens are created per instance and are not disposed in Dispose.
+		/// Pens are created per instance and are disposed in Dispose.
 		/// </summary>
 		Pen penBorder = new Pen(Color.FromArgb(255, 102, 0));
 		Pen penFocus = new Pen(Color.FromArgb(93, 121, 147));
@@ -80,7 +80,9 @@ namespace RentaZo.Controls
 				base.Text = value;
 				// Text is measured inside the current control size; the height is then reset from
 				// imgBase, so any earlier text growth is not kept.
-				ts = GetTextSize(this.CreateGraphics(), Text, this.Font, this.Size);
+				using (Graphics g = this.CreateGraphics()) {
+					ts = GetTextSize(g, Text, this.Font, this.Size);
+				}
 				int offset = 60;
 				this.Size = new System.Drawing.Size(this.Size.Width, imgBase.Size.Height + 7);
 				// A caption taller than 20 pixels (two or more lines) grows the control by half
@@ -140,6 +142,13 @@ namespace RentaZo.Controls
 		{
 			if (disposing && components != null)
 				components.Dispose();
+			if (disposing) {
+				penBorder.Dispose();
+				penFocus.Dispose();
+				if (textBrush != null) textBrush.Dispose();
+				if (sf != null) sf.Dispose();
+				if (toolTip != null) toolTip.Dispose();
+			}
 
 			base.Dispose(disposing);
 		}
@@ -289,6 +298,8 @@ namespace RentaZo.Controls
 			// including wrapped lines within size.
 			regions = graphics.MeasureCharacterRanges(text, font, rect, sf);
 			Rectangle bounds = Rectangle.Round(regions[0].GetBounds(graphics));
+			foreach (Region r in regions) r.Dispose();
+			sf.Dispose();
 			return new Size(bounds.Width, bounds.Height);
 		}
 
