@@ -26,7 +26,7 @@ namespace RentaZo.Controls.NotificationBar
             set { base.ForeColor = value; }
         }
 
-        [System.ComponentModel.DefaultValue(typeof(Color), "White")]
+        [System.ComponentModel.DefaultValue(typeof(Color), "Yellow")]
         public override Color BackColor
         {
             get { return base.BackColor; }
