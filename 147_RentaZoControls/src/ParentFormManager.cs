@@ -112,6 +112,16 @@ namespace RentaZo.Controls
         {
             closingAllWindows = true;
 
+            // Entries without a form are removed here, since no form would unregister them.
+            foreach (KeyValuePair<Guid, IParentForm> entry in openedForms)
+            {
+                if (entry.Value == null)
+                {
+                    IParentForm removed;
+                    openedForms.TryRemove(entry.Key, out removed);
+                }
+            }
+
             // Copied to a list so that entries removed by UnregisterForm while the forms close do
             // not disturb the loop.
             List<IParentForm> forms = new List<IParentForm>(openedForms.Values);
