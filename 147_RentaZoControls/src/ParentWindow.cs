@@ -21,7 +21,8 @@ namespace RentaZo.Controls
     {
         private Window wrappedWindow;
         private Guid id;
-        readonly object syncRoot = new object();
+        static readonly object syncRoot = new object();
+        static volatile bool cursorTablesReady = false;
         static Dictionary<Cursor, System.Windows.Forms.Cursor> WPFToFormsCursors;
         static Dictionary<System.Windows.Forms.Cursor, Cursor> FormsToWPFCursors;
         /// <summary>
@@ -307,7 +308,7 @@ namespace RentaZo.Controls
         /// </summary>
         void InitCursorConverter()
         {
-            if (WPFToFormsCursors == null)
+            if (!cursorTablesReady)
             {
                 lock (syncRoot)
                 {
@@ -371,6 +372,7 @@ namespace RentaZo.Controls
                         FormsToWPFCursors.Add(System.Windows.Forms.Cursors.UpArrow, Cursors.UpArrow);
                         FormsToWPFCursors.Add(System.Windows.Forms.Cursors.VSplit, Cursors.Arrow);
                         FormsToWPFCursors.Add(System.Windows.Forms.Cursors.WaitCursor, Cursors.Wait);
+                        cursorTablesReady = true;
                     }
                 }
             }
