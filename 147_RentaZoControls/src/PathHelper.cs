@@ -25,11 +25,12 @@ namespace RentaZo.Controls
                         {
                             // CommonApplicationData is shared by all users, while UserDataDir uses
                             // the roaming per-user ApplicationData.
-                            programDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), AppDefines.ClientAppDirName);
-                            if (!Directory.Exists(programDataPath))
+                            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), AppDefines.ClientAppDirName);
+                            if (!Directory.Exists(path))
                             {
-                                Directory.CreateDirectory(programDataPath);
+                                Directory.CreateDirectory(path);
                             }
+                            programDataPath = path;
                         }
                     }
                 }
@@ -54,11 +55,12 @@ namespace RentaZo.Controls
                     {
                         if (userProgramDataPath == null)
                         {
-                            userProgramDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), AppDefines.ClientAppDirName);
-                            if (!Directory.Exists(userProgramDataPath))
+                            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), AppDefines.ClientAppDirName);
+                            if (!Directory.Exists(path))
                             {
-                                Directory.CreateDirectory(userProgramDataPath);
+                                Directory.CreateDirectory(path);
                             }
+                            userProgramDataPath = path;
                         }
                     }
                 }
