@@ -25,11 +25,12 @@ namespace RentaZo.Controls
                 {
                     if (dirField == null)
                     {
-                        // The field is set before the directory is created, so if CreateDirectory
-                        // throws, later calls return the path without retrying creation.
-                        dirField = getDirFunc();
-                        if (createDirIfDoesNotExist && !Directory.Exists(dirField))
-                            Directory.CreateDirectory(dirField);
+                        // The field is set only after the directory is created, so if CreateDirectory
+                        // throws, later calls retry creation.
+                        string dir = getDirFunc();
+                        if (createDirIfDoesNotExist && !Directory.Exists(dir))
+                            Directory.CreateDirectory(dir);
+                        dirField = dir;
                     }
                 }
             }
