@@ -29,6 +29,9 @@ namespace RentaZo.Controls
             if (spaceIsEnough(@"...\" + fileName, availableWidth, measureTextWidth))
                 return getTrimmedPath(directoryWithSep, "", @"...\" + fileName, availableWidth, measureTextWidth);
 
+            if (fileName.Length == 0)
+                return "...";
+
             var trimmedFileName = getTrimmedPath(fileName, @"...\", "...", availableWidth, measureTextWidth);
             // A result of exactly "...\..." means no character of the name fit, so bare "..." is
             // used.
