@@ -57,6 +57,8 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview
             {
                 previewToolProcess.Kill();
             }
+
+            previewToolProcess.Dispose();
         }
 
         private void onPreviewToolProcessExited(object sender, EventArgs e)
