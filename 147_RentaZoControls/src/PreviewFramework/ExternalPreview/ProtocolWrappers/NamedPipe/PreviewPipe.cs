@@ -32,7 +32,7 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
     public PreviewPipe(string pipeName) 
     {
       var pipeSecurity = new PipeSecurity();
-      pipeSecurity.AddAccessRule(new PipeAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), PipeAccessRights.FullControl, AccessControlType.Allow));
+      pipeSecurity.AddAccessRule(new PipeAccessRule(WindowsIdentity.GetCurrent().User, PipeAccessRights.FullControl, AccessControlType.Allow));
       pipeSecurity.AddAccessRule(new PipeAccessRule(new SecurityIdentifier(WellKnownSidType.NetworkSid, null), PipeAccessRights.FullControl, AccessControlType.Deny));
 
       this.pipe = new System.IO.Pipes.NamedPipeServerStream(
@@ -130,20 +130,36 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
     {
       Task.Factory.StartNew(() =>
       {
+        var pipe = this.pipe;
+        if (pipe == null)
+        {
+          return;
+        }
         byte[] buffer = new byte[PreviewPipe.BufferSize];
         var stringBuilder = new StringBuilder();
-        do
+        var decoder = Encoding.UTF8.GetDecoder();
+        char[] chars = new char[Encoding.UTF8.GetMaxCharCount(PreviewPipe.BufferSize)];
+        try
         {
-          int bytesRead = this.pipe.Read(buffer, 0, PreviewPipe.BufferSize);
-          if (bytesRead == 0)
+          do
           {
-            this.PipeClosed?.Invoke(this, EventArgs.Empty);
-            return;
+            int bytesRead = pipe.Read(buffer, 0, PreviewPipe.BufferSize);
+            if (bytesRead == 0)
+            {
+              this.PipeClosed?.Invoke(this, EventArgs.Empty);
+              return;
+            }
+            int charCount = decoder.GetChars(buffer, 0, bytesRead, chars, 0);
+            stringBuilder.Append(chars, 0, charCount);
+            buffer = new byte[PreviewPipe.BufferSize];
           }
-          stringBuilder.Append(Encoding.UTF8.GetString(buffer));
-          buffer = new byte[PreviewPipe.BufferSize];
+          while (!pipe.IsMessageComplete);
         }
-        while (!this.pipe.IsMessageComplete);
+        catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
+        {
+          this.PipeClosed?.Invoke(this, EventArgs.Empty);
+          return;
+        }
 
         PipeCommand pipeCommand = null;
         try
