@@ -45,24 +45,30 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
         return;
       }
 
-      this.running = false;
-      foreach (var previewPipe in this.previewPipes)
+      lock (this.syncRoot)
       {
-        previewPipe.RegistrationRequestReceived -= this.onRegistrationRequestReceived;
-        previewPipe.ConnectionRequestReceived -= this.onConnectionRequestReceived;
-        previewPipe.ChangeContentRuntimeSettingsRequestReceived -= this.onChangeRuntimeSettingsRequestReceived;
-        previewPipe.ContentUpdateRequestReceived -= this.onContentUpdateRequestReceived;
-        previewPipe.ChangeHighlightRequestReceived -= this.onChangeHighlightRequestReceived;
-        previewPipe.PreviewPartIdUpdateRequestReceived -= this.onPreviewPartIdUpdateRequestReceived;
-        previewPipe.PipeClosed -= this.onPipeClosed;
-        previewPipe.Close();
+        this.running = false;
+        foreach (var previewPipe in this.previewPipes)
+        {
+          previewPipe.RegistrationRequestReceived -= this.onRegistrationRequestReceived;
+          previewPipe.ConnectionRequestReceived -= this.onConnectionRequestReceived;
+          previewPipe.ChangeContentRuntimeSettingsRequestReceived -= this.onChangeRuntimeSettingsRequestReceived;
+          previewPipe.ContentUpdateRequestReceived -= this.onContentUpdateRequestReceived;
+          previewPipe.ChangeHighlightRequestReceived -= this.onChangeHighlightRequestReceived;
+          previewPipe.PreviewPartIdUpdateRequestReceived -= this.onPreviewPartIdUpdateRequestReceived;
+          previewPipe.PipeClosed -= this.onPipeClosed;
+          previewPipe.Close();
+        }
       }
 
       // wait until the main loop stops and set the AutoResetEvent
       this.terminate.WaitOne();
 
-      this.previewPipes.Clear();
-      this.previewToolIdPreviewPipeMapping.Clear();
+      lock (this.syncRoot)
+      {
+        this.previewPipes.Clear();
+        this.previewToolIdPreviewPipeMapping.Clear();
+      }
     }
 
     public void OnConnectionEstablished(Guid previewToolId, bool newRegistration)
@@ -121,8 +127,31 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
         pipe.ChangeHighlightRequestReceived += this.onChangeHighlightRequestReceived;
         pipe.PreviewPartIdUpdateRequestReceived += this.onPreviewPartIdUpdateRequestReceived;
         pipe.PipeClosed += this.onPipeClosed;
-        this.previewPipes.Add(pipe);
-        pipe.WaitForConnection();
+        lock (this.syncRoot)
+        {
+          if (!this.running)
+          {
+            this.detachPipe(pipe);
+            return;
+          }
+
+          this.previewPipes.Add(pipe);
+        }
+
+        try
+        {
+          pipe.WaitForConnection();
+        }
+        catch
+        {
+          lock (this.syncRoot)
+          {
+            this.previewPipes.Remove(pipe);
+          }
+
+          this.detachPipe(pipe);
+          throw;
+        }
 
         var readerThread = new Thread(pipe.ProcessClientThread);
         readerThread.Start();
@@ -136,6 +165,18 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
       catch
       {
       }
+    }
+
+    private void detachPipe(PreviewPipe pipe)
+    {
+      pipe.RegistrationRequestReceived -= this.onRegistrationRequestReceived;
+      pipe.ConnectionRequestReceived -= this.onConnectionRequestReceived;
+      pipe.ChangeContentRuntimeSettingsRequestReceived -= this.onChangeRuntimeSettingsRequestReceived;
+      pipe.ContentUpdateRequestReceived -= this.onContentUpdateRequestReceived;
+      pipe.ChangeHighlightRequestReceived -= this.onChangeHighlightRequestReceived;
+      pipe.PreviewPartIdUpdateRequestReceived -= this.onPreviewPartIdUpdateRequestReceived;
+      pipe.PipeClosed -= this.onPipeClosed;
+      pipe.Close();
     }
 
     private void onPipeClosed(object sender, EventArgs e)
@@ -236,32 +277,32 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
     private void onChangeRuntimeSettingsRequestReceived(object sender, ChangeRuntimeSettingsRequestParameters changeRuntimeSettingsRequest)
     {
       var pipe = (PreviewPipe)sender;
-      if (!this.previewToolIdPreviewPipeMapping.ContainsKey(changeRuntimeSettingsRequest.PreviewToolId))
+      lock (this.syncRoot)
       {
-        try
+        if (!this.previewToolIdPreviewPipeMapping.ContainsKey(changeRuntimeSettingsRequest.PreviewToolId))
         {
-          if (this.previewToolManager.Connect(changeRuntimeSettingsRequest.PreviewToolId, ProtocolWrapperTypes.NamedPipe))
+          try
           {
-            this.previewToolIdPreviewPipeMapping.Add(
-              changeRuntimeSettingsRequest.PreviewToolId,
-              pipe
-            );
+            if (this.previewToolManager.Connect(changeRuntimeSettingsRequest.PreviewToolId, ProtocolWrapperTypes.NamedPipe))
+            {
+              this.previewToolIdPreviewPipeMapping.Add(
+                changeRuntimeSettingsRequest.PreviewToolId,
+                pipe
+              );
+            }
+            else
+            {
+              pipe.OnConnectionRefused("change-runtime-settings-request", "no-enabled-preview-tool-with-this-id", "There is no enabled preview tool with this id in rentaZo.");
+              return;
+            }
           }
-          else
+          catch (PreviewToolAlreadyConnectedException)
           {
-            pipe.OnConnectionRefused("change-runtime-settings-request", "no-enabled-preview-tool-with-this-id", "There is no enabled preview tool with this id in rentaZo.");
+            pipe.OnConnectionRefused("change-runtime-settings-request", "preview-tool-already-connected-with-this-id", "Preview tool with the same id has already been connected.");
             return;
           }
         }
-        catch (PreviewToolAlreadyConnectedException)
-        {
-          pipe.OnConnectionRefused("change-runtime-settings-request", "preview-tool-already-connected-with-this-id", "Preview tool with the same id has already been connected.");
-          return;
-        }
-      }
 
-      lock (this.syncRoot)
-      {
         try
         {
           this.previewToolManager.ChangeRuntimeSettings(
@@ -283,32 +324,32 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
     private void onContentUpdateRequestReceived(object sender, ContentUpdateRequestFromPreviewToolParameters contentUpdateRequest)
     {
       var pipe = (PreviewPipe)sender;
-      if (!this.previewToolIdPreviewPipeMapping.ContainsKey(contentUpdateRequest.PreviewToolId))
+      lock (this.syncRoot)
       {
-        try
+        if (!this.previewToolIdPreviewPipeMapping.ContainsKey(contentUpdateRequest.PreviewToolId))
         {
-          if (this.previewToolManager.Connect(contentUpdateRequest.PreviewToolId, ProtocolWrapperTypes.NamedPipe))
+          try
           {
-            this.previewToolIdPreviewPipeMapping.Add(
-              contentUpdateRequest.PreviewToolId,
-              pipe
-            );
+            if (this.previewToolManager.Connect(contentUpdateRequest.PreviewToolId, ProtocolWrapperTypes.NamedPipe))
+            {
+              this.previewToolIdPreviewPipeMapping.Add(
+                contentUpdateRequest.PreviewToolId,
+                pipe
+              );
+            }
+            else
+            {
+              pipe.OnConnectionRefused("content-update-request-from-preview-tool", "no-enabled-preview-tool-with-this-id", "There is no enabled preview tool with this id in rentaZo.");
+              return;
+            }
           }
-          else
+          catch (PreviewToolAlreadyConnectedException)
           {
-            pipe.OnConnectionRefused("content-update-request-from-preview-tool", "no-enabled-preview-tool-with-this-id", "There is no enabled preview tool with this id in rentaZo.");
+            pipe.OnConnectionRefused("content-update-request-from-preview-tool", "preview-tool-already-connected-with-this-id", "Preview tool with the same id has already been connected.");
             return;
           }
         }
-        catch (PreviewToolAlreadyConnectedException)
-        {
-          pipe.OnConnectionRefused("content-update-request-from-preview-tool", "preview-tool-already-connected-with-this-id", "Preview tool with the same id has already been connected.");
-          return;
-        }
-      }
 
-      lock (this.syncRoot)
-      {
         try
         {
           this.previewToolManager.RequestContentUpdate(
@@ -328,33 +369,32 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
     private void onChangeHighlightRequestReceived(object sender, ChangeHighlightRequestFromPreviewToolParameters changeHighlightRequest)
     {
       var pipe = (PreviewPipe)sender;
-
-      if (!this.previewToolIdPreviewPipeMapping.ContainsKey(changeHighlightRequest.PreviewToolId))
+      lock (this.syncRoot)
       {
-        try
+        if (!this.previewToolIdPreviewPipeMapping.ContainsKey(changeHighlightRequest.PreviewToolId))
         {
-          if (this.previewToolManager.Connect(changeHighlightRequest.PreviewToolId, ProtocolWrapperTypes.NamedPipe))
+          try
           {
-            this.previewToolIdPreviewPipeMapping.Add(
-              changeHighlightRequest.PreviewToolId,
-              pipe
-            );
+            if (this.previewToolManager.Connect(changeHighlightRequest.PreviewToolId, ProtocolWrapperTypes.NamedPipe))
+            {
+              this.previewToolIdPreviewPipeMapping.Add(
+                changeHighlightRequest.PreviewToolId,
+                pipe
+              );
+            }
+            else
+            {
+              pipe.OnConnectionRefused("change-highlight-request-from-preview-tool", "no-enabled-preview-tool-with-this-id", "There is no enabled preview tool with this id in rentaZo.");
+              return;
+            }
           }
-          else
+          catch (PreviewToolAlreadyConnectedException)
           {
-            pipe.OnConnectionRefused("change-highlight-request-from-preview-tool", "no-enabled-preview-tool-with-this-id", "There is no enabled preview tool with this id in rentaZo.");
+            pipe.OnConnectionRefused("change-highlight-request-from-preview-tool", "preview-tool-already-connected-with-this-id", "Preview tool with the same id has already been connected.");
             return;
           }
         }
-        catch (PreviewToolAlreadyConnectedException)
-        {
-          pipe.OnConnectionRefused("change-highlight-request-from-preview-tool", "preview-tool-already-connected-with-this-id", "Preview tool with the same id has already been connected.");
-          return;
-        }
-      }
 
-      lock (this.syncRoot)
-      {
         try
         {
           this.previewToolManager.ChangeHighlightInRentaZo(
@@ -387,32 +427,32 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
     private void onPreviewPartIdUpdateRequestReceived(object sender, PreviewPartIdUpdateRequestFromPreviewToolParameters previewPartIdUpdateRequest)
     {
       var pipe = (PreviewPipe)sender;
-      if (!this.previewToolIdPreviewPipeMapping.ContainsKey(previewPartIdUpdateRequest.PreviewToolId))
+      lock (this.syncRoot)
       {
-        try
+        if (!this.previewToolIdPreviewPipeMapping.ContainsKey(previewPartIdUpdateRequest.PreviewToolId))
         {
-          if (this.previewToolManager.Connect(previewPartIdUpdateRequest.PreviewToolId, ProtocolWrapperTypes.NamedPipe))
+          try
           {
-            this.previewToolIdPreviewPipeMapping.Add(
-              previewPartIdUpdateRequest.PreviewToolId,
-              pipe
-            );
+            if (this.previewToolManager.Connect(previewPartIdUpdateRequest.PreviewToolId, ProtocolWrapperTypes.NamedPipe))
+            {
+              this.previewToolIdPreviewPipeMapping.Add(
+                previewPartIdUpdateRequest.PreviewToolId,
+                pipe
+              );
+            }
+            else
+            {
+              pipe.OnConnectionRefused("preview-part-id-update-request-from-preview-tool", "no-enabled-preview-tool-with-this-id", "There is no enabled preview tool with this id in rentaZo.");
+              return;
+            }
           }
-          else
+          catch (PreviewToolAlreadyConnectedException)
           {
-            pipe.OnConnectionRefused("preview-part-id-update-request-from-preview-tool", "no-enabled-preview-tool-with-this-id", "There is no enabled preview tool with this id in rentaZo.");
+            pipe.OnConnectionRefused("preview-part-id-update-request-from-preview-tool", "preview-tool-already-connected-with-this-id", "Preview tool with the same id has already been connected.");
             return;
           }
         }
-        catch (PreviewToolAlreadyConnectedException)
-        {
-          pipe.OnConnectionRefused("preview-part-id-update-request-from-preview-tool", "preview-tool-already-connected-with-this-id", "Preview tool with the same id has already been connected.");
-          return;
-        }
-      }
 
-      lock (this.syncRoot)
-      {
         try
         {
           this.previewToolManager.RequestPreviewPartIdUpdate(pipe.PreviewToolId);
