@@ -94,7 +94,7 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
             {
                 if (SourceFocusedRange.StartIndex < 0 || SourceFocusedRange.Length < 0
                     || SourceContent == null
-                    || (SourceFocusedRange.StartIndex + SourceFocusedRange.Length) > SourceContent.Length)
+                    || SourceFocusedRange.Length > SourceContent.Length - SourceFocusedRange.StartIndex)
                 {
                     validationError = "The source focused range is not valid.";
                     return false;
@@ -105,7 +105,7 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
             {
                 if (TargetFocusedRange.StartIndex < 0 || TargetFocusedRange.Length < 0
                     || TargetContent == null
-                    || (TargetFocusedRange.StartIndex + TargetFocusedRange.Length) > TargetContent.Length)
+                    || TargetFocusedRange.Length > TargetContent.Length - TargetFocusedRange.StartIndex)
                 {
                     validationError = "The target focused range is not valid.";
                     return false;
