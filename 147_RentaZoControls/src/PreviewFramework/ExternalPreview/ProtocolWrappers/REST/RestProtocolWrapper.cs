@@ -89,7 +89,10 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.RES
             deleteProcessStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             // Blocks the caller until netsh exits. Starting the process elevated may show a
             // consent prompt first.
-            Process.Start(deleteProcessStartInfo).WaitForExit();
+            using (Process deleteProcess = Process.Start(deleteProcessStartInfo))
+            {
+                deleteProcess.WaitForExit();
+            }
 
             XDocument document = XDocument.Load(SettingsFilePath);
             document.Element(Tag_Root).Element(Tag_BaseAddress).Value = newBaseAddress;
@@ -103,7 +106,10 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.RES
             processStartInfo.UseShellExecute = true;
             processStartInfo.Verb = "runas"; // run as administrator
             processStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-            Process.Start(processStartInfo).WaitForExit();
+            using (Process addProcess = Process.Start(processStartInfo))
+            {
+                addProcess.WaitForExit();
+            }
         }
 
         /// <summary>
