@@ -67,18 +67,20 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Rig
 
         private static string getRigiViewerExecutionPath()
         {
-            var registryKey = openRigiViewerFromRegistry();
-            if (registryKey != null)
+            using (var registryKey = openRigiViewerFromRegistry())
             {
-                var path = registryKey.GetValue("FilePath");
-                if (path != null)
+                if (registryKey != null)
                 {
-                    return (string)path;
-                }
+                    var path = registryKey.GetValue("FilePath");
+                    if (path != null)
+                    {
+                        return (string)path;
+                    }
 
-                // A present key without FilePath is an error rather than a reason to fall back to
-                // the dev config path.
-                throw new Exception("FilePath registry key of RigiViewer is not found.");
+                    // A present key without FilePath is an error rather than a reason to fall back to
+                    // the dev config path.
+                    throw new Exception("FilePath registry key of RigiViewer is not found.");
+                }
             }
 
             // The dev config path is only tried when the registry key is missing entirely.
@@ -92,7 +94,10 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Rig
 
         private static bool isRigiViewerInstalled()
         {
-            return openRigiViewerFromRegistry() != null;
+            using (var registryKey = openRigiViewerFromRegistry())
+            {
+                return registryKey != null;
+            }
         }
 
         private static RegistryKey openRigiViewerFromRegistry()
