@@ -33,7 +33,15 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Rig
             // The proxy must exist before Subscribe, and Subscribe must succeed before callbacks
             // can arrive.
             this.rigiPreviewService = createRigiProxy(this);
-            this.rigiPreviewService.Subscribe();
+            try
+            {
+                this.rigiPreviewService.Subscribe();
+            }
+            catch
+            {
+                this.channelFactory.Abort();
+                throw;
+            }
         }
 
         private IRigiViewerService createRigiProxy(IRigiViewerServiceCallback callback)
@@ -125,14 +133,13 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Rig
             Console.WriteLine("\t{0}", string.Join("\n\t", signatures.Select(s => string.Format("Signature: {0}", s))));
             Console.WriteLine("=============================================================");
 
-            // Without a selected project the signatures are dropped, so a later publish is needed
-            // to fill currentSignatures.
+            // Without a selected project the signatures are kept, but no content update can be
+            // requested yet.
+            this.currentSignatures = new HashSet<string>(signatures);
             if (string.IsNullOrEmpty(this.selectedProjectId))
             {
                 return;
             }
-
-            this.currentSignatures = new HashSet<string>(signatures);
 
             var partIds = this.currentSignatures.Select(s => getPreviewPartId(this.selectedProjectId, s)).ToList();
             this.previewToolManager.RequestContentUpdate(RigiHelper.RigiPreviewToolId, partIds.ToArray(), null);
