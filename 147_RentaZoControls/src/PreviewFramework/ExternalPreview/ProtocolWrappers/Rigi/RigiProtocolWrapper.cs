@@ -18,10 +18,12 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Rig
 
         /// <summary>
         /// async void: errors thrown inside the task, such as a failed Subscribe, are not seen by
-        /// the caller.
+        /// the caller, so they are logged here.
         /// </summary>
         private async void waitForRigiToStart()
         {
+            try
+            {
             await System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 // https://msdn.microsoft.com/en-US/library/vstudio/system.threading.eventwaithandle.aspx
@@ -51,6 +53,11 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Rig
                     this.onViewerProcessStarted();
                 }
             });
+            }
+            catch (Exception ex)
+            {
+                Bridarix.Utils.Log.WriteError("Waiting for the Rigi viewer failed.", ex);
+            }
         }
 
         private void onViewerProcessStarted()
