@@ -104,9 +104,9 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview {
         }
 
         private void onWebBrowserDocumentCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e) {
-            // An error-page address means the service was unreachable; the flag releases the
-            // constructor wait so it can throw.
-            if (browser.WebView2Browser.Source.AbsoluteUri.StartsWith("res://ieframe.dll")) {
+            // A failed navigation or an error-page address means the service was unreachable; the
+            // flag releases the constructor wait so it can throw.
+            if (!e.IsSuccess || browser.WebView2Browser.Source.AbsoluteUri.StartsWith("res://ieframe.dll")) {
                 noConnection = true;
                 slimViewReady.Set();
                 return;
