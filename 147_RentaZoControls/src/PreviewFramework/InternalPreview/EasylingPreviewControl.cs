@@ -67,6 +67,10 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
         {
             if (disposing)
             {
+                // Only a control that started a sign-in has subscribed; the check keeps Dispose from
+                // creating the token manager, whose construction calls the service.
+                if (this.authorizationBrowser != null)
+                    EasylingTokenManager.Instance.AuthorizationFinished -= onTokenManagerAuthorizationFinished;
                 if (this.components != null)
                 {
                     this.components.Dispose();
@@ -169,6 +173,10 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
                 {
                     ELTransUnitDescriptorWithIdAndTargetLang elTransUnitDescriptor
                         = this.previewDescriptor.GetEasylingTransUnitDescriptor(structuralLabel);
+                    if (elTransUnitDescriptor != null)
+                    {
+                        handledSegments.UnionWith(elTransUnitDescriptor.StructuralLabels);
+                    }
 
                     // Only pages that already have a manager are updated. A page without one gets
                     // all its current content when createPageManager builds it.
@@ -179,8 +187,8 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
                             buPageUrlToTransUnits.Add(elTransUnitDescriptor.PageUrl, new Dictionary<ELTransUnitId, string>());
                         }
 
-                        // Add throws ArgumentException if two labels resolve to the same
-                        // EasylingId on one page.
+                        // Each EasylingId is added once, because all labels of its unit are
+                        // marked as handled above.
                         buPageUrlToTransUnits[elTransUnitDescriptor.PageUrl].Add(elTransUnitDescriptor.EasylingId, this.getTransUnitContent(elTransUnitDescriptor));
                     }
                 }
