@@ -41,8 +41,11 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
             try
             {
                 WebRequest request = WebRequest.Create(ConfigurationManager.AppSettings["Easyling.OAuthRootUrl"]);
-                StreamReader reader = new StreamReader(request.GetResponse().GetResponseStream());
-                urls = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(reader.ReadToEnd());
+                using (WebResponse response = request.GetResponse())
+                using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                {
+                    urls = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(reader.ReadToEnd());
+                }
 
                 tokens = new List<EasylingToken>();
                 tokensPerProject = new Dictionary<string, EasylingToken>();
@@ -109,6 +112,7 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
 
             guiContext.SyncInvoke(() =>
             {
+                webViewWrapper.WebView2Browser.NavigationStarting -= onBrowserNavigated;
                 webViewWrapper.WebView2Browser.NavigationStarting += onBrowserNavigated;
 
                 webViewWrapper.WebView2Browser.Tag = new Tuple<string, Guid>(projectId, authOperationId);
@@ -124,7 +128,7 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
             Uri uri = new Uri(e.Uri);
             WebView2 browser = (sender as WebView2);
 
-            if (!uri.AbsolutePath.StartsWith("http://localhost/elauthfinished")
+            if (!e.Uri.StartsWith("http://localhost/elauthfinished")
                 && (browser.Source != null)
                 && (browser.Source.ToString().StartsWith("res://ieframe.dll")))
             {
@@ -190,8 +194,12 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
 
                                 var endpointRequest = WebRequest.Create(urls["projects_endpoint"]);
                                 endpointRequest.Headers.Add("Authorization", string.Format("{0} {1}", json["token_type"], json["access_token"]));
-                                StreamReader endpointReader = new StreamReader(endpointRequest.GetResponse().GetResponseStream());
-                                Dictionary<string, dynamic> endpointResult = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(endpointReader.ReadToEnd());
+                                Dictionary<string, dynamic> endpointResult;
+                                using (WebResponse endpointResponse = endpointRequest.GetResponse())
+                                using (StreamReader endpointReader = new StreamReader(endpointResponse.GetResponseStream()))
+                                {
+                                    endpointResult = JsonConvert.DeserializeObject<Dictionary<string, dynamic>>(endpointReader.ReadToEnd());
+                                }
 
                                 lock (tokens)
                                 {
