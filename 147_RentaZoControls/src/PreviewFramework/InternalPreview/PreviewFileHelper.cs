@@ -98,7 +98,10 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
                                 if (tag.Type != RentaZoXmlITagType.EndTag)
                                     sw.Write(xmlReader.FullValue);
                                 else
-                                    sw.Write("<head>");
+                                {
+                                    sw.Write(xmlReader.FullValue);
+                                    continue;
+                                }
                                 // A self-closing head tag has no inside, so no base element is
                                 // added for it.
                                 if (tag.Type == RentaZoXmlITagType.StartMonoTag) continue;
