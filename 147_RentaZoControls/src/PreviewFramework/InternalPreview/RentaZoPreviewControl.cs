@@ -479,7 +479,8 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
                     // accepts the new active row.
                     if (segmentId != -1 && this.guiContext.SetPreviewRowActive(segmentId))
                     {
-                        this.UpdateHighlight(this.dataProvider.GetRowForPreview(segmentId));
+                        TranslationRowForPreview clickedRow = this.dataProvider.GetRowForPreview(segmentId);
+                        Task.Run(() => this.UpdateHighlight(clickedRow));
                     }
                     break;
             }
