@@ -46,6 +46,9 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
         [System.Runtime.InteropServices.DllImport("wininet", EntryPoint = "DeleteUrlCacheEntryA", CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
         public static extern bool DeleteUrlCacheEntry(IntPtr lpszUrlName);
 
+        [System.Runtime.InteropServices.DllImport("wininet", EntryPoint = "FindCloseUrlCache", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+        private static extern bool FindCloseUrlCache(IntPtr hEnumHandle);
+
         /// <summary>
         /// Delete the cookie cache storage for the supplied URL
         /// </summary>
@@ -77,6 +80,8 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
 
                 cacheEntryInfoBufferSize = cacheEntryInfoBufferSizeInitial;
                 cacheEntryInfoBuffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(cacheEntryInfoBufferSize);
+                try
+                {
 
                 // The enumeration restarts with a buffer of the reported size, so the handle from
                 // the sizing call is replaced rather than reused.
@@ -102,8 +107,8 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
 
                     returnValue = FindNextUrlCacheEntry(enumHandle, cacheEntryInfoBuffer, ref cacheEntryInfoBufferSizeInitial);
 
-                    // The loop ends only on the no-more-items code; any other failure falls
-                    // through to the resize branch and then loops again.
+                    // The loop ends on the no-more-items code; any other failure goes to the
+                    // resize branch, which also ends the loop when no larger size is reported.
                     if (!returnValue && 259 == System.Runtime.InteropServices.Marshal.GetLastWin32Error())
                     {
                         break;
@@ -119,11 +124,23 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
                             cacheEntryInfoBuffer = System.Runtime.InteropServices.Marshal.ReAllocHGlobal(cacheEntryInfoBuffer, (IntPtr)cacheEntryInfoBufferSize);
                             returnValue = FindNextUrlCacheEntry(enumHandle, cacheEntryInfoBuffer, ref cacheEntryInfoBufferSizeInitial);
                         }
+                        else
+                        {
+                            break;
+                        }
                     }
                 }
-                // The buffer is freed only on the normal exit path; an exception inside the loop
-                // reaches the empty catch instead.
+                }
+                finally
+                {
+                // The buffer is freed and the enumeration handle closed on every exit path,
+                // including an exception inside the loop.
+                if (enumHandle != IntPtr.Zero)
+                {
+                    FindCloseUrlCache(enumHandle);
+                }
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(cacheEntryInfoBuffer);
+                }
             }
             catch
             {
