@@ -23,6 +23,8 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
         private CoreWebView2Environment environment;
         public bool AllowNavigation;
         public bool HasToNavigateAfterInitialized;
+        private bool coreInitialized;
+        private bool ownNavigationPending;
         private bool initializedAndNotDisposed => !isDisposed &&
                                 WebView2Browser != null &&
                                 WebView2Browser.Source != null &&
@@ -66,8 +68,8 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
 
 
         /// <summary>
-        /// Async void: an exception rethrown here cannot reach GetWebView2Wrapper's catch, which
-        /// only sees failures before the first await.
+        /// Async void: an exception here cannot reach GetWebView2Wrapper's catch, which
+        /// only sees failures before the first await, so it is logged here.
         /// </summary>
         async private void InitializeAsync()
         {
@@ -88,7 +90,6 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
             catch (Exception e)
             {
                 Log.WriteError($"{nameof(WebView2Wrapper)}.{nameof(this.InitializeAsync)} error: {e}");
-                throw;
             }
         }
 
@@ -97,10 +98,11 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
         {
             Log.WriteVerbose($"WebView2Wrapper.WebView initialization completed with success: {e.IsSuccess}");
 
-            // On failure only a log entry is written; the following lines still read CoreWebView2.
+            // On failure only a log entry is written and the rest is skipped.
             if (!e.IsSuccess)
             {
                 Log.WriteError($"WebView2Wrapper.WebView initialization exception: {e.InitializationException}");
+                return;
             }
 
             this.WebView2Browser.CoreWebView2.Settings.AreDevToolsEnabled = false;
@@ -167,6 +169,7 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
             // Disposal can happen during the awaited script registration, so the state is
             // rechecked before navigating.
             if (!this.initializedAndNotDisposed) return;
+            this.coreInitialized = true;
 
             // Text set before the first navigation only wrote the file; the deferred navigation
             // happens here.
@@ -194,23 +197,28 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
             // content.
             System.IO.File.WriteAllText(this.prevHtmlFilePath, text, new UTF8Encoding(true)); // UTF8 with BOM inserted
             
-            // Until a navigation has completed the browser may not be ready, so navigation is
-            // deferred to initialisation.
-            if (!this.FirstNavigationCompleted)
+            // Until initialisation has finished the browser is not ready, so navigation is
+            // deferred to it.
+            if (!this.FirstNavigationCompleted && !this.coreInitialized)
             {
                 this.HasToNavigateAfterInitialized = true;
                 return;
             }
 
             if (this.initializedAndNotDisposed)
+            {
+                this.ownNavigationPending = true;
                 this.WebView2Browser.CoreWebView2.Navigate(this.prevHtmlFilePath);
+            }
         }
 
         private void WebView_NavigationStarting(object sender, CoreWebView2NavigationStartingEventArgs e)
         {
-            // After the first page has loaded, any navigation, such as a clicked link, is stopped
-            // unless AllowNavigation is set.
-            if (!this.AllowNavigation && this.FirstNavigationCompleted && this.initializedAndNotDisposed) this.WebView2Browser.CoreWebView2.Stop();
+            // After the first page has loaded, any navigation other than the wrapper's own, such as
+            // a clicked link, is stopped unless AllowNavigation is set.
+            var isOwnNavigation = this.ownNavigationPending;
+            this.ownNavigationPending = false;
+            if (!this.AllowNavigation && !isOwnNavigation && this.FirstNavigationCompleted && this.initializedAndNotDisposed) this.WebView2Browser.CoreWebView2.Stop();
         }
 
         private void WebView_NavigationCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e)
