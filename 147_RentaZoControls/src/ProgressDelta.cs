@@ -175,14 +175,14 @@ namespace RentaZo.Controls.Legacy
 			// TextLength.
 			wasAtEnd = (oldSelectionStart == rtb.TextLength);
 
-			JobProgressLogLine[] linesWithPrefixOnly =
-				JobProgressFormLinePrefixTransformer.ToPrefixedLines(this.lines, 0);
-
-			JobProgressLogLine[] newLinesWithPrefixOnly =
-				JobProgressFormLinePrefixTransformer.ToPrefixedLines(this.linesToInsertBeforeLast, 0);
-
 			lock (syncRoot)
 			{
+				JobProgressLogLine[] linesWithPrefixOnly =
+					JobProgressFormLinePrefixTransformer.ToPrefixedLines(this.lines, 0);
+
+				JobProgressLogLine[] newLinesWithPrefixOnly =
+					JobProgressFormLinePrefixTransformer.ToPrefixedLines(this.linesToInsertBeforeLast, 0);
+
 				if (resetContent)
 				{
 					rtb.Clear();
@@ -203,7 +203,7 @@ namespace RentaZo.Controls.Legacy
 						changed = true;
 					}
 				}
-				else if (changeLastLineInRtb)
+				if (changeLastLineInRtb)
 				{
 					// The length runs past the end of the text, which selects everything from the
 					// status line start to the end.
@@ -272,9 +272,9 @@ namespace RentaZo.Controls.Legacy
 			}
 			else if (changed)
 			{
-				// Reapplies the current selection and scrolls it into view when the user was not
+				// Restores the saved selection and scrolls it into view when the user was not
 				// at the end.
-				rtb.Select(rtb.SelectionStart, rtb.SelectionLength);
+				rtb.Select(oldSelectionStart, oldSelectionLength);
 				rtb.ScrollToCaret();
 			}
 		}
