@@ -1419,7 +1419,7 @@ namespace RentaZo.ApplicationFramework
 							{
 								if (symbol.AssignedShortcutKey.CombinedKeys == Keys.None)
 								{
-									target.SymbolShortcuts.Resources.Remove(symbol);
+									target.SymbolShortcuts.Resources.Remove(targetItem);
 								}
 							}
 						}
