@@ -463,6 +463,7 @@ namespace RentaZo.ApplicationFramework
 
 				if( ei != -1 && si != -1 )
 				{
+					int firstEi = ei;
 					while( si >= 0 && ei < targetTags.Count )
 					{
 						sPos--;
@@ -476,7 +477,7 @@ namespace RentaZo.ApplicationFramework
 					}
 					ei--;
 					si++;
-					if( ei > si )
+					if( ei >= firstEi && ei > si )
 					{
 						startSel = targetTags[si].Pos;
 						endSel = targetTags[ei].Pos + 1;
@@ -882,8 +883,7 @@ namespace RentaZo.ApplicationFramework
 			if( editable != null )
 			{
 				IEditBox eb = editable.ActiveEditBox;
-				if( eb != null )
-					updateFormatMenuStatesEx( eb );
+				updateFormatMenuStatesEx( eb );
 			}
 		}
 
