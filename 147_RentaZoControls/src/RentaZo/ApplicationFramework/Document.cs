@@ -416,7 +416,12 @@ namespace RentaZo.ApplicationFramework
                     IOHelper.DeleteFileRetry(file);
                 }
             }
-            string todelDirPath = workingDirectory + @"\" + "todel - " + this.Name + ".preview";
+            string todelDirPath = workingDirectory + @"\" + "todel - " + this.Name;
+            if (Directory.Exists(todelDirPath))
+            {
+                IOHelper.DeleteDirectoryRetry(todelDirPath, true);
+            }
+            todelDirPath = workingDirectory + @"\" + "todel - " + this.Name + ".preview";
             if (Directory.Exists(todelDirPath))
             {
                 IOHelper.DeleteDirectoryRetry(todelDirPath, true);
@@ -452,7 +457,7 @@ namespace RentaZo.ApplicationFramework
             string[] dirs = Directory.GetDirectories(workingDirectory);
             foreach (string dir in dirs)
             {
-                if (dir.IndexOf(todelPathPrefix) == 0)
+                if (dir == todelPathPrefix || dir == todelPathPrefix + ".preview" || dir == todelPathPrefix + ".version")
                 {
                     string backDir = dir.Replace(todelPathPrefix, workingDirectory + @"\" + this.Name);
                     if (Directory.Exists(backDir))
