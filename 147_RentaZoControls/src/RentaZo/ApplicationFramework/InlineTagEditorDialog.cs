@@ -99,7 +99,7 @@ namespace RentaZo.ApplicationFramework {
             bool enableSaveOrAdd = !this.tagReadOnly && cmbInlineTagName.Text.Length > 0;
             btnSave.Enabled = btnAdd.Enabled = enableSaveOrAdd;
 
-            btnRemove.Enabled = (lvAttributes.SelectedIndices != null && lvAttributes.SelectedIndices.Count > 0);
+            btnRemove.Enabled = !tagReadOnly && (lvAttributes.SelectedIndices != null && lvAttributes.SelectedIndices.Count > 0);
 
             //Check if the attribute name is unique:
             bool isValidNewName = true;
