@@ -370,7 +370,7 @@ namespace RentaZo.ApplicationFramework
                     }
                 }
             }
-            return isModalWindowOpened && foundOwnedModal;
+            return foundOwnedModal;
         }
         
         public void ActivateWindow()
@@ -656,7 +656,7 @@ namespace RentaZo.ApplicationFramework
                 if (documentNameToLastIndexDictionary.TryGetValue(document.Name ?? string.Empty, out newIndex))
                 {
                     document.SameNameIndex = newIndex + 1;
-                    documentNameToLastIndexDictionary[document.Name] = newIndex + 1;
+                    documentNameToLastIndexDictionary[document.Name ?? string.Empty] = newIndex + 1;
                 }
                 else
                 {
@@ -734,14 +734,12 @@ namespace RentaZo.ApplicationFramework
             if (doc == null)
                 return;
 
-            // documents[0] is taken to be the home document, whose tab title is fixed. This relies
-            // on home documents always being inserted at index 0.
-            if (documents[0] == doc)
+            // Tab 0 is the fixed main tab that holds the home document, whose tab title is fixed.
+            // The tab index is taken from the tab control itself, so it stays right even when no
+            // home document is open.
+            int index = mainTabCtrl.GetTabIndex(doc.DocumentControl);
+            if (index == 0)
                 return; // Home screen document
-
-            // The index in documents is used as the tab index, so the documents order must match
-            // the tab order: home at 0 and the rest in the order they were added.
-            int index = documents.IndexOf(doc);
 
             mainTabCtrl.SetTabTitle(index, doc.DisplayName);
         }
@@ -1073,7 +1071,10 @@ namespace RentaZo.ApplicationFramework
             // Returns false when the loader holds no document, after the limit check has already
             // passed.
             if (documentLoader.Document == null)
+            {
+                ctrl.Dispose();
                 return false;
+            }
 
             return finishOpenTab(documentLoader.Document, activate, ctrl);
         }
