@@ -137,7 +137,7 @@ namespace RentaZo.ApplicationFramework {
             // title.
             if ( dropDownElements.Any() && dropdownLowerTooltip != String.Format( "{0}.DropDown.LowerTooltip", resourceString ) ) {
                 barItem.DropDownSuperTip = new SuperToolTip();
-                stt.AllowHtmlText = DefaultBoolean.False;
+                barItem.DropDownSuperTip.AllowHtmlText = DefaultBoolean.False;
                 barItem.DropDownSuperTip.Items.AddTitle( caption );
 
                 barItem.DropDownSuperTip.Items.Add( dropdownLowerTooltip );
