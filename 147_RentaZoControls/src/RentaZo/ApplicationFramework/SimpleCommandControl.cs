@@ -20,6 +20,8 @@ namespace RentaZo.ApplicationFramework
             InitializeComponent();
         }
 
+        private Form _hookedForm;
+
         #region Base class overrides
 
         protected override void OnParentChanged(EventArgs e)
@@ -33,11 +35,19 @@ namespace RentaZo.ApplicationFramework
                 return;
             }
 
-            // Each parent change adds another pair of handlers and none are removed, so
-            // reparenting the control means the manager is notified more than once per focus
-            // change.
-            ParentForm.Activated += ParentForm_Activated;
-            ParentForm.Deactivate += ParentForm_Deactivate;
+            // Handlers on the previously hooked form are removed before the current form is
+            // hooked, so the manager is notified once per focus change.
+            if (_hookedForm != null)
+            {
+                _hookedForm.Activated -= ParentForm_Activated;
+                _hookedForm.Deactivate -= ParentForm_Deactivate;
+            }
+            _hookedForm = ParentForm;
+            if (_hookedForm != null)
+            {
+                _hookedForm.Activated += ParentForm_Activated;
+                _hookedForm.Deactivate += ParentForm_Deactivate;
+            }
         }
 
         private void ParentForm_Activated(object sender, EventArgs e)
