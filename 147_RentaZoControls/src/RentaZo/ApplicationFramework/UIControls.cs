@@ -67,14 +67,7 @@ namespace RentaZo.ApplicationFramework
         {
             InitializeComponent();
             this.initReusedLabels();
-        }
-
-        /// <summary>
-        /// Runs on the finalizer thread and touches WinForms labels outside the UI thread.
-        /// </summary>
-        ~UndoRedoDropDown()
-        {
-            this.cleanUpReusedLabels();
+            this.Disposed += (s, e) => this.cleanUpReusedLabels();
         }
 
         /// <summary>
@@ -102,9 +95,11 @@ namespace RentaZo.ApplicationFramework
             for (int i = 0; i < MaxShownLabelCount; i++)
             {
                 Label lbl = reusedLabelItems[i];
+                Font font = lbl.Font;
                 lbl.MouseMove -= lbl_MouseMove;
                 lbl.Click -= lbl_Click;
                 lbl.Dispose();
+                font.Dispose();
                 reusedLabelItems[i] = null;
             }
         }
