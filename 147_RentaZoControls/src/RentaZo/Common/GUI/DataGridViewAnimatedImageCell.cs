@@ -24,6 +24,7 @@ namespace RentaZo.Common.GUI
         /// </summary>
 
         private Image animatedImage;
+        private DataGridView hookedGrid;
         /// <summary>
         /// Copied in Clone, since the grid builds its cells by cloning the column's template.
         /// </summary>
@@ -47,16 +48,22 @@ namespace RentaZo.Common.GUI
             // Normal layout on every format call, overriding any layout set on the cell or column.
             this.ImageLayout = DataGridViewImageCellLayout.Normal;
             Image image = (Image)value;
-            // Only the first animated image seen is registered; later animated values reuse that
-            // registration and are not registered again.
+            // A new animated value replaces the previous registration; the same value is not
+            // registered again.
             if (ImageAnimator.CanAnimate(image))
             {
-                if (animatedImage == null)
+                if (animatedImage != image)
                 {
+                    if (animatedImage != null)
+                        ImageProvider.UnregisterImageAnimation(animatedImage, ImageProvider_SyncImageAnimate);
+                    else
+                    {
+                        // Unregisters when the grid is disposed, so ImageProvider no longer calls back
+                        // into a dead cell.
+                        hookedGrid = this.DataGridView;
+                        hookedGrid.Disposed += DataGridView_Disposed;
+                    }
                     animatedImage = image;
-                    // Unregisters when the grid is disposed, so ImageProvider no longer calls back
-                    // into a dead cell.
-                    this.DataGridView.Disposed += DataGridView_Disposed;
                     ImageProvider.RegisterImageAnimation(animatedImage, ImageProvider_SyncImageAnimate);
                 }
             }
@@ -66,10 +73,23 @@ namespace RentaZo.Common.GUI
                 // invalidation runs for a static image.
                 ImageProvider.UnregisterImageAnimation(animatedImage, ImageProvider_SyncImageAnimate);
                 this.DataGridView.Disposed -= DataGridView_Disposed;
+                hookedGrid = null;
                 animatedImage = null;
             }
             return base.GetFormattedValue(image, rowIndex, ref cellStyle, valueTypeConverter,
                         formattedValueTypeConverter, context);
+        }
+
+        protected override void OnDataGridViewChanged()
+        {
+            base.OnDataGridViewChanged();
+            if (this.DataGridView == null && animatedImage != null)
+            {
+                ImageProvider.UnregisterImageAnimation(animatedImage, ImageProvider_SyncImageAnimate);
+                if (hookedGrid != null) hookedGrid.Disposed -= DataGridView_Disposed;
+                hookedGrid = null;
+                animatedImage = null;
+            }
         }
 
         private void DataGridView_Disposed(object sender, EventArgs e)
