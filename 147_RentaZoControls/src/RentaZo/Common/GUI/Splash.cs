@@ -357,7 +357,7 @@ namespace RentaZo.Common.GUI
 			using ( var graphics = CreateGraphics() )
 			{
 				dpiX = graphics.DpiX;
-				dpiY = graphics.DpiX;
+				dpiY = graphics.DpiY;
 			}
 
 
@@ -409,11 +409,11 @@ namespace RentaZo.Common.GUI
 				LoadingTextPosX = (int)( LOADING_POSITION_X * DpiX / 96  );
 				// Positions scale from the 96 DPI layout, e.g. at 144 DPI 268 becomes 402.
 				LoadingTextPosY =  (int)( LOADING_POSITION_Y * DpiY / 96 );
-				LoadingTextWidth = SplashWidth;
 
 				SplashHeight =  (int)( 300 * DpiY / 96  );
 				// At 144 DPI the form becomes 600 x 450, at 96 DPI 400 x 300.
 				SplashWidth = (int)( 400 * DpiX / 96  );
+				LoadingTextWidth = SplashWidth;
 			}
 
 		}
