@@ -216,6 +216,8 @@ namespace RentaZo
                 if (tsUndo != null)
                     tsUndo.HideDropDown();
                 undoRibbonDropDown.HidePopup();
+                if (ctrl == null)
+                    return;
                 // The freeze is released in finally, so an exception part way through does not
                 // leave the UI frozen.
                 ctrl.SetUndoUIFreeze(true);
@@ -236,6 +238,8 @@ namespace RentaZo
                 if (tsRedo != null)
                     tsRedo.HideDropDown();
                 redoRibbonDropDown.HidePopup();
+                if (ctrl == null)
+                    return;
                 ctrl.SetUndoUIFreeze(true);
                 try
                 {
