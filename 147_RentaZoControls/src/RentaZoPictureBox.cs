@@ -67,6 +67,16 @@ namespace RentaZo.Controls
             base.OnMouseDoubleClick(e);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                timer.Dispose();
+            }
+
+            base.Dispose(disposing);
+        }
+
        
     }
 }
