@@ -222,6 +222,8 @@ namespace RentaZo.Controls
 				}
 			} else if (!containsTags) {
 				newFont = RichTextAdapter.Fonts[0];
+			} else if (this.Font.FontFamily.Name == "Microsoft Sans Serif" && this.Font.Size == RichTextAdapter.Fonts[0].Size) {
+				newFont = this.Font;
 			} else {
 				newFont = new Font("Microsoft Sans Serif", RichTextAdapter.Fonts[0].Size);
 			}
@@ -523,6 +525,7 @@ namespace RentaZo.Controls
 											++this.SelectionStart;
 											if (this.SelectionStart == ss)
 												callSBase = true;
+											this.SelectionStart = ss;
 										} else if (this.SelectionStart + this.SelectionLength == this.Text.Length)
 											callSBase = true;
 
@@ -1524,6 +1527,7 @@ namespace RentaZo.Controls
 
 			if (m.Msg == WM_MOUSEWHEEL) {
 				base.WndProc(ref m);
+				return;
 			}
 			if (m.Msg == WM_PAINT) {
 				// Painting is skipped while layout is blocked, while a key is being processed, or
@@ -1592,7 +1596,7 @@ namespace RentaZo.Controls
 		}
 
 		public int GetLineLength(int lineNumber) {
-			return (int)SendMessage(Handle, EM_LINELENGTH, lineNumber, 0);
+			return (int)SendMessage(Handle, EM_LINELENGTH, GetFirstCharIndexFromLine(lineNumber), 0);
 		}
 
 		/// <summary>
@@ -1757,6 +1761,7 @@ namespace RentaZo.Controls
 					grid.SendRichTextBoxRightClk(this, index, p);
 				}
 			}
+			base.OnMouseUp(e);
 		}
 
 		private ISegmentPairSourceControlEx getParentSegmentPairSourceControl() {
