@@ -515,6 +515,7 @@ namespace RentaZo.Controls.ResFx
 		private void handleDelete()
 		{
 			List<ResourceInfoGui> itemsToDelete = new List<ResourceInfoGui>(SelectedItems);
+			List<ResourceInfoGui> blockedItems = new List<ResourceInfoGui>();
 			Dictionary<string, string> resourceNamesByLocation = new Dictionary<string, string>();
 
 			foreach (ResourceInfoGui item in itemsToDelete)
@@ -532,6 +533,7 @@ namespace RentaZo.Controls.ResFx
 					if (services.Length != 0)
 					{
 						HandleTemplateUsedByServicesExceptionForDelete(services, location);
+						blockedItems.Add(item);
 						continue;
 					}
 				}
@@ -564,10 +566,14 @@ namespace RentaZo.Controls.ResFx
 				return;
 			}
 
-			// Deletion walks itemsToDelete, not the confirmed subset. After each item the list is
+			// Deletion walks itemsToDelete, skipping the blocked templates. After each item the list is
 			// reloaded and a change notice is sent for that item's location.
 			foreach (ResourceInfoGui item in itemsToDelete)
 			{
+				if (blockedItems.Contains(item))
+				{
+					continue;
+				}
 				string location = item.IsLocal() ? RentaZoResourceManager.Instance.GetResFxString("Location.ThisComputer") : item.PathURL;
 				try
 				{
@@ -1153,6 +1159,7 @@ namespace RentaZo.Controls.ResFx
 			catch (TemplateUsedByServicesException ex)
 			{
 				HandleTemplateUsedByServicesExceptionForUnpublish(ex.Services, resourceInfoGui);
+				return;
 			}
 
 			resourceInfoGui.ResourceInfo.IsPublished = false;
@@ -2378,7 +2385,7 @@ namespace RentaZo.Controls.ResFx
 				this.nameLangFilterControl.RestrictToProjectLanguages(projectSourceLanguage, projectTargetLanguages);
 
 			if (languageMode == LanguageMode.Single)
-				nameLangFilterControl.Language = new Language(CurrentTargetLanguageCode) ?? projectSourceLanguage;
+				nameLangFilterControl.Language = CurrentTargetLanguageCode != null ? new Language(CurrentTargetLanguageCode) : projectSourceLanguage;
 			else if (languageMode == LanguageMode.LanguagePair)
 			{
 				nameLangFilterControl.SourceLanguage = projectSourceLanguage;
