@@ -75,7 +75,7 @@ namespace RentaZo.Controls.ResFx
 			
 			ResourceTypeInfo typeInfo = ResourceManager.Instance.GetResourceType(resourceTypeName);
 			// Going through the property, not the field, runs the resize and label logic. The
-			// field starts as Bilingual, so a Bilingual type returns early and changes nothing
+			// field starts as Bilingual, so a Bilingual type applies its labels without a resize
 			// here.
 			LanguageMode = typeInfo.LanguageMode;
 			
@@ -172,7 +172,7 @@ namespace RentaZo.Controls.ResFx
 
 			set
 			{
-				if (this.languageMode == value)
+				if (this.languageMode == value && value == LanguageMode.None)
 				{
 					return;
 				}
