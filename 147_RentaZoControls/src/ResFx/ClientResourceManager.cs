@@ -306,11 +306,11 @@ namespace RentaZo.Controls.ResFx
 
 			using (OpenResourceSafely(urlOfServer, resourceTypeName, resourceInfo.Guid))
 			{
-				IDataWithTimestamp defaultEmptyData = GetData(urlOfServer, "TMSettings", resourceInfo.Guid);
+				IDataWithTimestamp defaultEmptyData = GetData(urlOfServer, resourceTypeName, resourceInfo.Guid);
 				// The initial data takes the timestamp of the server's empty data, so the save
 				// passes the concurrency check.
 				initialData.Timestamp = defaultEmptyData.Timestamp;
-				SaveData(urlOfServer, "TMSettings", resourceInfo.Guid, initialData);
+				SaveData(urlOfServer, resourceTypeName, resourceInfo.Guid, initialData);
 			}
 		}
 
@@ -654,10 +654,15 @@ namespace RentaZo.Controls.ResFx
 						{
 							namesChanged.Add(info);
 						}
+						// The server's info gets the cached entry's remote settings and file location, so
+						// the rename check sees whether local data exists and renames that file.
+						serverInfo.RemoteInfo = new RemoteResourceInfo(urlOfServer);
+						serverInfo.Directory = info.Directory;
+						serverInfo.FileName = info.FileName;
+						handleResourceRenameIfNeeded(urlOfServer, resourceTypeName, serverInfo, info, ref handler);
 						serverInfo.CopyUpdatablePropsTo(info);
 						info.IsPublished = serverInfo.IsPublished;
 						info.TimeStamp = serverInfo.TimeStamp;
-						handleResourceRenameIfNeeded(urlOfServer, resourceTypeName, serverInfo, info, ref handler);
 						changed = true;
 					}
 				}
@@ -1367,8 +1372,11 @@ namespace RentaZo.Controls.ResFx
 				finally
 				{
 					// Each job lowers the counter when it ends, even on cancel or error, so
-					// Execute can start again. It is changed here without syncRoot.
-					jobCount--;
+					// Execute can start again. It is changed here under syncRoot.
+					lock (syncRoot)
+					{
+						jobCount--;
+					}
 				}
 			}
 
@@ -1656,9 +1664,9 @@ namespace RentaZo.Controls.ResFx
 
                                 // The server version decides which serialization format the bytes
                                 // are in; it must match what that server wrote.
-                                bool wasInBinaryFormat = ClientSessionManager.Instance.IsServerVersionMinimum(ServerMinVersions.EliminateBinaryFormatterPart11_5, urlOfServer);
+                                bool useProtobuf = ClientSessionManager.Instance.IsServerVersionMinimum(ServerMinVersions.EliminateBinaryFormatterPart11_5, urlOfServer);
                                 IResourceHandler handler = ResourceManager.Instance.GetHandler(resourceTypeName);
-                                return (IDataWithTimestamp)handler.Deserialize(memoryStream.ToArray(), wasInBinaryFormat);
+                                return (IDataWithTimestamp)handler.Deserialize(memoryStream.ToArray(), useProtobuf);
                             }
 							finally
 							{
