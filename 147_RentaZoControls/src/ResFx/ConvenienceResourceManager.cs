@@ -164,8 +164,13 @@ namespace RentaZo.Controls.ResFx
           {
             string resurceFilePathName = Path.Combine(resourceTypeFolder, resourceSetElement.FileName);
             ResourceInfo resourceInfo = null;
-            // Reads only the file header, to get the Guid and name without importing. Opening a
-            // missing file throws here, before the File.Exists check below.
+            if (!File.Exists(resurceFilePathName))
+            {
+              Log.WriteInfo(string.Format("Resource file {0} does not exist", resurceFilePathName));
+              continue;
+            }
+
+            // Reads only the file header, to get the Guid and name without importing.
             using (Stream fileStream = new FileStream(resurceFilePathName, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
               resourceInfo = ResourceManager.Instance.GetImportFileHeader(resourceType, fileStream, true);
