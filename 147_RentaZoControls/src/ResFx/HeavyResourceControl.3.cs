@@ -268,9 +268,6 @@ namespace RentaZo.Controls.ResFx
                 // Local Muse resources are never unregistered from this panel; the method returns
                 // false before any confirmation is shown.
                 if ((HeavyResourceTypeHelper.IsMuse(myResourceType)) && SelectedItem.Type == ResourceType.Local) return false;
-				// The next row is made active before the confirmation dialog, so this happens even
-				// when the user answers No.
-				MakeNextItemActiveAfterOperation();
 
                 string resType = "TM";
                 if (HeavyResourceTypeHelper.IsTB(myResourceType)) resType = "TB";
@@ -300,6 +297,8 @@ namespace RentaZo.Controls.ResFx
                 // runs.
                 if ((!askForConfirmation) || res == DialogResult.Yes)
                 {
+                    // The next row is made active only once the operation is confirmed.
+                    MakeNextItemActiveAfterOperation();
                     try
                     {
                         switch (SelectedItem.Type)
@@ -726,17 +725,29 @@ namespace RentaZo.Controls.ResFx
             set;
         }
 
+        private int expandedDescriptionHeight;
+
         public bool ResourceDetailsBoxVisible
         {
             get
             {
-                // The getter reports true when the description box is collapsed. The setter always
-                // collapses it, whatever value is assigned.
-                return rtbDescription.Height == 0;
+                // The getter reports true when the description box is not collapsed. The setter
+                // collapses it or restores the height it had before collapsing.
+                return rtbDescription.Height != 0;
             }
             set
             {
-                rtbDescription.Height = 0;
+                if (value)
+                {
+                    if (rtbDescription.Height == 0)
+                        rtbDescription.Height = expandedDescriptionHeight;
+                }
+                else
+                {
+                    if (rtbDescription.Height != 0)
+                        expandedDescriptionHeight = rtbDescription.Height;
+                    rtbDescription.Height = 0;
+                }
             }
         }
         public void SetHeaderText(string text)
