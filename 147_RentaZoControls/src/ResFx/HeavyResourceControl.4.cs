@@ -639,12 +639,11 @@ namespace RentaZo.Controls.ResFx
 				return;
 
 			// While hidden, only the request is remembered and the reload flag is kept for when
-			// the control is shown again. A later hidden call overwrites the flag, so only the
-			// last request's value survives.
+			// the control is shown again. A server reload asked for by any hidden call is kept.
 			if (!Visible)
 			{
+				this.reloadServerItemsAfterShow = (this.anyPendingRefreshDuringInvisibility && this.reloadServerItemsAfterShow) || reloadServerItems;
 				this.anyPendingRefreshDuringInvisibility = true;
-				this.reloadServerItemsAfterShow = reloadServerItems;
 				return;
 			}
 
@@ -653,13 +652,13 @@ namespace RentaZo.Controls.ResFx
 			if (this.listRefreshSuspended)
 				return;
 
-			// The first visible refresh after hiding replaces the caller's reload flag with the
+			// The first visible refresh after hiding combines the caller's reload flag with the
 			// stored one, so a pending server reload is not lost when a local-only refresh shows
 			// up first.
 			if (this.anyPendingRefreshDuringInvisibility)
 			{
 				this.anyPendingRefreshDuringInvisibility = false;
-				reloadServerItems = this.reloadServerItemsAfterShow;
+				reloadServerItems = reloadServerItems || this.reloadServerItemsAfterShow;
 			}
 
 			// The server URL is never null from this point on, so later comparisons against it and
