@@ -208,6 +208,11 @@ namespace RentaZo.Controls.ResFx
 				}
 			}
 
+			if (!hasRight)
+			{
+				return false;
+			}
+
 			string resourceUnusable = null;
 			// Only the first matching reason is shown: already open wins over used by another
 			// process, which wins over removed.
