@@ -191,13 +191,13 @@ internal sealed class ChangeLogStore
     }
 
     /// <summary>
-    /// An empty or unparsable value gives DateTime.MinValue rather than throwing. Unspecified and
-    /// Local results are converted to UTC.
+    /// An empty or unparsable value gives DateTime.MinValue rather than throwing. Values without a
+    /// zone are taken as UTC; values with 'Z' or an offset are adjusted to UTC.
     /// </summary>
     private static DateTime ParseUtc(string s)
     {
         if (string.IsNullOrEmpty(s)) return DateTime.MinValue;
-        if (DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var dt))
+        if (DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var dt))
         {
             return dt.Kind == DateTimeKind.Utc ? dt : dt.ToUniversalTime();
         }

@@ -1218,8 +1218,8 @@ internal sealed class EntryStore
         // Local or Unspecified kinds are converted with ToUniversalTime, which treats Unspecified
         // as local time.
         var utc = dt.Kind == DateTimeKind.Utc ? dt : dt.ToUniversalTime();
-        // The round-trip "o" format keeps ticks and the Z suffix, so ParseUtc's RoundtripKind
-        // restores a Utc DateTime.
+        // The round-trip "o" format keeps ticks and the Z suffix, so ParseUtc restores a Utc
+        // DateTime.
         return utc.ToString("o", CultureInfo.InvariantCulture); // ISO-8601
     }
 
@@ -1229,10 +1229,10 @@ internal sealed class EntryStore
         // GetMaxModifiedUtc uses the same value for an empty table.
         if (string.IsNullOrEmpty(s)) return DateTime.MinValue;
         if (DateTime.TryParse(s, CultureInfo.InvariantCulture,
-                DateTimeStyles.RoundtripKind, out var dt))
+                DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var dt))
         {
-            // Values without a zone come back as Unspecified and are converted as if they were
-            // local time.
+            // Values without a zone are taken as UTC; values with 'Z' or an offset are adjusted
+            // to UTC.
             return dt.Kind == DateTimeKind.Utc ? dt : dt.ToUniversalTime();
         }
         return DateTime.MinValue;
