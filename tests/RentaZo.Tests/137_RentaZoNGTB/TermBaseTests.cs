@@ -49,6 +49,28 @@ namespace RentaZo.Tests
             }
         }
 
+        // Rollback leaves the session open; a later edit and Commit must be stored and searchable.
+        [Fact]
+        public void EditAfterRollbackIsFoundOnceCommitted()
+        {
+            var sentence = Segment.Of("Unplug the power supply first.");
+            using (var tb = TermBase.Create(_dir, TermBaseInfo.Create("demo", "eng", "ger")))
+            {
+                using (var read = tb.ReadSession())
+                    Assert.Empty(read.LookupSegment(sentence, "eng", "ger"));
+                using (var edit = tb.InteractiveEditSession())
+                {
+                    edit.AddEntry(NewEntry("battery", "Akku"));
+                    edit.Rollback();
+                    edit.AddEntry(NewEntry("power supply", "Netzteil"));
+                    edit.Commit();
+                }
+                using (var read = tb.ReadSession())
+                    Assert.Equal("Netzteil", Assert.Single(read.LookupSegment(sentence, "eng", "ger")).TargetTerms.Single());
+                Assert.Equal(1, tb.EntryCount);
+            }
+        }
+
         [Fact]
         public void ReadOnlyFlagRefusesWritesUntilCleared()
         {

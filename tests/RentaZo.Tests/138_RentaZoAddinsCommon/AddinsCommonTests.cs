@@ -30,6 +30,37 @@ namespace RentaZo.Tests
 		}
 
 		[Fact]
+		public void OverlappingTagPairsKeepTheirOrderThroughXml()
+		{
+			var b = new SegmentBuilder();
+			b.AppendInlineTag(tag(InlineTagTypes.Open, "a"));
+			b.AppendString("x");
+			b.AppendInlineTag(tag(InlineTagTypes.Open, "b"));
+			b.AppendString("y");
+			b.AppendInlineTag(tag(InlineTagTypes.Close, "a"));
+			b.AppendString("z");
+			b.AppendInlineTag(tag(InlineTagTypes.Close, "b"));
+			Segment seg = b.ToSegment();
+
+			Segment back = SegmentXMLConverter.ConvertXML2Segment(SegmentXMLConverter.ConvertSegment2Xml(seg, true), seg.ITags);
+			Assert.True(Segment.Equals(seg, back));
+		}
+
+		[Fact]
+		public void SpacesBetweenTagAndJapaneseTextAreDroppedForJapaneseTarget()
+		{
+			var src = new SegmentBuilder();
+			src.AppendInlineTag(tag(InlineTagTypes.Empty, "x"));
+			src.AppendString("Hello");
+			var trg = new SegmentBuilder();
+			trg.AppendInlineTag(tag(InlineTagTypes.Empty, "x"));
+			trg.AppendString("  日本");
+
+			Segment result = TagWhitespaceNormalizer.NormalizeWhitespaceAroundTags(src.ToSegment(), trg.ToSegment(), "eng", "jpn");
+			Assert.Equal("◆日本", Segment.TextWithTags(result));
+		}
+
+		[Fact]
 		public void PairlessOpenTagIsWrittenAsEmpty()
 		{
 			var b = new SegmentBuilder();
