@@ -136,6 +136,7 @@ namespace RentaZo.TexTraMT
                     {
                         // しなかった場合は設定を戻す
                         _settings.Reload();
+                        ServerAccessor._que_api_connect[_settings] = new System.Collections.Concurrent.BlockingCollection<int>(_settings.API_conection_number);
                         err_mes = mes_0307;
                         if (res_bean is object)
                         {
@@ -337,7 +338,11 @@ namespace RentaZo.TexTraMT
         {
             // もしFormが破棄されていたら終了
             if (this.IsDisposed)
+            {
+                if (result)
+                    _settings.Save();
                 return;
+            }
             ButtonSave.Enabled = true;
             PanelSettings.Enabled = true;
             pictureBoxWait.Image = null;
