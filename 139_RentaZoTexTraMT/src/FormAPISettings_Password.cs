@@ -321,7 +321,7 @@ namespace RentaZo.TexTraMT
 
 		private void ButtonReset_Click(object sender, EventArgs e)
 		{
-			if (MsgBoxResult.Ok != Interaction.MsgBox(Properties.Resources.mes_2006, MsgBoxStyle.Critical | MsgBoxStyle.Question | MsgBoxStyle.OkCancel))
+			if (MsgBoxResult.Ok != Interaction.MsgBox(Properties.Resources.mes_2006, MsgBoxStyle.Question | MsgBoxStyle.OkCancel))
 			{
 				return;
 			}
