@@ -79,7 +79,7 @@ namespace RentaZo.DocConverters.IDML
             {
                 // Pushes any pending combo-box edit into the bound item first, so a choice still
                 // open in the grid is included in the returned settings.
-                dgvSplChars.CommitEdit(0);
+                dgvSplChars.CommitEdit(DataGridViewDataErrorContexts.Commit);
                 //find the corresponding element in the defaults?
                 List<CharAction> defaults = SpecialCharList.GetDefaultCharActions();
                 for (int i = 0; i < defaults.Count; i++)

@@ -75,7 +75,7 @@ namespace RentaZo.DocConverters.INX
             {
                 // Commits a pending combo-box edit first, so a choice the user has not yet left
                 // the cell for is still read into dataSource.
-                dgvSplChars.CommitEdit(0);
+                dgvSplChars.CommitEdit(System.Windows.Forms.DataGridViewDataErrorContexts.Commit);
                 List<CharAction> enumcharacters = SpecialCharList.GetDefaultCharActions();
                 for (int i = 0; i < enumcharacters.Count; i++)
                 {
