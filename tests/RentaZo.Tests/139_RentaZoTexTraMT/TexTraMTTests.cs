@@ -30,5 +30,21 @@ namespace RentaZo.Tests
                 Assert.All(run.Errors, e => Assert.Contains("401", e));
             }
         }
+
+        // A proxy given with its port in the address and the port box left empty (the settings screen accepts an empty port):
+        // the requests go through that address, here the stand-in server itself.
+        [Fact]
+        public void TranslatesThroughAProxyWhosePortIsLeftEmpty()
+        {
+            using (var server = new TexTraServer.StandInServer("key-1", "secret-1"))
+            {
+                string secure = Secure(server.HostAndPort, "secret-1").Replace("</TexTraSecureSettings>",
+                    "<proxy>http://" + server.HostAndPort + "</proxy><proxy_port></proxy_port></TexTraSecureSettings>");
+                var run = new MTPluginRun { PluginId = "TexTraMT", Source = "eng", Target = "jpn", GeneralSettings = General, SecureSettings = secure,
+                    Segments = new[] { "Hello" } }.Run();
+                Assert.Empty(run.Errors);
+                Assert.Equal(new[] { "[ja] Hello" }, run.Translations);
+            }
+        }
     }
 }

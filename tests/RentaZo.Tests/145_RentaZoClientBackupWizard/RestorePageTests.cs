@@ -63,5 +63,30 @@ namespace RentaZo.Tests
             Assert.Contains("Preferences-BackupWizard.xml", info.RentaZoOptions.Select(o => o.FileName));
             Assert.True(restore.CanExecute(true));
         }
+
+        // The backup page tells its "back up" button to look again when "browse" sets the package path and when the
+        // options choice changes, either of which can make backing up possible.
+        [Fact]
+        public void The_backup_button_looks_again_at_a_new_path_and_options_choice()
+        {
+            ProgramStart.InNewProgram(backupButton);
+        }
+
+        private static void backupButton()
+        {
+            ProgramStart.Resources();
+            var asm = typeof(SettingsStore).Assembly;
+            const BindingFlags any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+            asm.GetType("RentaZo.ClientBackup.Wizard.Program").GetMethod("Initialize", any).Invoke(null, null);
+            var page = System.Activator.CreateInstance(asm.GetType("RentaZo.ClientBackup.Wizard.Backup.BackupScopeViewModel"), new object[] { null, null });
+            var backUp = (GalaSoft.MvvmLight.Command.RelayCommand)page.GetType().GetProperty("BackUpCommand").GetValue(page);
+            int raised = 0;
+            backUp.CanExecuteChanged += (s, e) => raised++;
+
+            page.GetType().GetProperty("BackupFilePath").SetValue(page, Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mqbk"));
+            Assert.Equal(1, raised);
+            page.GetType().GetProperty("BackUpRentaZoOptions").SetValue(page, false); // on by default
+            Assert.Equal(2, raised);
+        }
     }
 }
