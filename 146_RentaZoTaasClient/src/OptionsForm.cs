@@ -303,10 +303,10 @@ namespace RentaZo.TaasClient
     public class Settings
     {
         /// <summary>
-        /// No member is ever null here. This instance is used when the config file is missing or
-        /// cannot be read.
+        /// A new instance on each read, so edits to one never reach the next. No member is ever
+        /// null here. It is used when the config file is missing or cannot be read.
         /// </summary>
-        public static Settings Empty = new Settings
+        public static Settings Empty => new Settings
         {
             AccessKey = String.Empty,
             SupportedLanguages = new List<Language>(),
