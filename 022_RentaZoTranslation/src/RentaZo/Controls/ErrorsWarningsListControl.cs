@@ -370,11 +370,11 @@ namespace RentaZo.Controls
         }
 
         /// <summary>
-        /// Also requires a status column; in SimpleWithoutIgnore the named cell lookup would fail.
+        /// Requires a status column, so both Simple modes are left alone.
         /// </summary>
         public void SetStatusResolved(int index)
         {
-            if (this.mode != ErrorsWarningListMode.Simple && index < this.dgwListOfSegmentInfos.Rows.Count)
+            if (this.mode != ErrorsWarningListMode.Simple && this.mode != ErrorsWarningListMode.SimpleWithoutIgnore && index < this.dgwListOfSegmentInfos.Rows.Count)
             {
                 DataGridViewImageCell trowe = (DataGridViewImageCell)this.dgwListOfSegmentInfos.Rows[index].Cells["statusDataGridViewImageColumn"];
                 trowe.Value = this.images.Images["resolved"];
