@@ -25,5 +25,24 @@ namespace RentaZo.Tests
             tracker.FireGUIChangedEvent(GUIRefreshCategories.All);
             Assert.Equal(new List<GUIRefreshCategories> { GUIRefreshCategories.Preferences, GUIRefreshCategories.TranslationGrid }, listener.Heard);
         }
+
+        private class ClosingListener : UpdatableOnEvent
+        {
+            public int Heard;
+            public override void OnHandleUpdateGUIEvent(GUIRefreshCategories cat, object eventArg) { Heard++; Dispose(); }
+        }
+
+        // A view that closes on a refresh leaves the tracker in its Dispose; the listeners after it still hear that refresh.
+        [Fact]
+        public void ListenerClosingOnRefreshDoesNotStopTheOthers()
+        {
+            var first = new ClosingListener();
+            var second = new ClosingListener();
+            GUIChangeTracker.Instance.AddListener(GUIRefreshCategories.TranslationMemory, first);
+            GUIChangeTracker.Instance.AddListener(GUIRefreshCategories.TranslationMemory, second);
+            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.TranslationMemory);
+            Assert.Equal(1, first.Heard);
+            Assert.Equal(1, second.Heard);
+        }
     }
 }
