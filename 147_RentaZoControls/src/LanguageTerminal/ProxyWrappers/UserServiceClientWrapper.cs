@@ -1,5 +1,6 @@
 using RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3;
 using System;
+using System.ServiceModel;
 
 namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
 {
@@ -24,14 +25,32 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
         }
 
         /// <summary>
-        /// Disposing the generated client can throw if its channel is faulted; that exception
-        /// reaches the caller's using block.
+        /// Dispose closes the generated client; a faulted channel, or one that fails to close,
+        /// is aborted instead.
         /// </summary>
         public void Dispose()
         {
             if (this.proxyForLTService != null)
             {
-                ((IDisposable)this.proxyForLTService).Dispose();
+                if (this.proxyForLTService.State == CommunicationState.Faulted)
+                {
+                    this.proxyForLTService.Abort();
+                }
+                else
+                {
+                    try
+                    {
+                        this.proxyForLTService.Close();
+                    }
+                    catch (CommunicationException)
+                    {
+                        this.proxyForLTService.Abort();
+                    }
+                    catch (TimeoutException)
+                    {
+                        this.proxyForLTService.Abort();
+                    }
+                }
             }
         }
 
