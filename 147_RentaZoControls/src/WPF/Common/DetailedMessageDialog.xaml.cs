@@ -30,6 +30,7 @@ namespace RentaZo.Controls.WPF.Common
             // property descriptor.
             DependencyPropertyDescriptor dependencyPropertyDescriptor = DependencyPropertyDescriptor.FromProperty(TextBlock.TextProperty, typeof(TextBlock));
             dependencyPropertyDescriptor.AddValueChanged(txtMessage, this.txtMessage_TextChanged);
+            this.Closed += (s, args) => dependencyPropertyDescriptor.RemoveValueChanged(txtMessage, this.txtMessage_TextChanged);
         }
 
         public DetailedMessageDialog(DetailedMessageDialogViewModel vm)
