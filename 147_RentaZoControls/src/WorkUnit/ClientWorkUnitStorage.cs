@@ -147,8 +147,8 @@ namespace RentaZo.Controls.WorkUnit
 		public IEnumerable<PersistentWorkUnitInfo> ListAndFilterWorkUnits(IListWorkUnitsFilter filter)
 		{
 			var ret = new List<PersistentWorkUnitInfo>();
-			// Only a ListWorkUnitsSimpleFilter is applied. Any other filter type, or null, returns
-			// every entry that has ObjectData.
+			// A ListWorkUnitsSimpleFilter is pre-checked field by field; any other filter is asked
+			// through IsMatch alone, and null returns every entry that has ObjectData.
 			var simpleFilter = (filter != null && (filter is ListWorkUnitsSimpleFilter))
 				? (filter as ListWorkUnitsSimpleFilter)
 				: null;
@@ -186,7 +186,7 @@ namespace RentaZo.Controls.WorkUnit
 							ret.Add(wu.ObjectData);
 						}
 					}
-					else
+					else if (filter == null || filter.IsMatch(wu.ObjectData))
 					{
 						ret.Add(wu.ObjectData);
 					}
