@@ -59,7 +59,8 @@ namespace RentaZo.Common.GUI
 			ProgressForm.HeaderText = headerText;
 			// The owner is disabled while the form is up and enabled again only in the Closed
 			// handler.
-			ProgressForm.Owner.Enabled = false;
+			if (ProgressForm.Owner != null)
+				ProgressForm.Owner.Enabled = false;
 		}
 
 		/// <summary>
@@ -113,7 +114,8 @@ namespace RentaZo.Common.GUI
 
 		private void progressForm_Closed(object sender, EventArgs e)
 		{
-			ProgressForm.Owner.Enabled = true;
+			if (ProgressForm.Owner != null)
+				ProgressForm.Owner.Enabled = true;
 		}
 
 		public void StopDelayedShowing()
