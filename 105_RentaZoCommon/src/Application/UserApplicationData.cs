@@ -464,7 +464,10 @@ namespace RentaZo.Common.Application
                     uData.ExtendedAppearanceOptions40.SaveData = new ExtendedAppearanceOptions40.SaveDataDelegate(uData.saveUserAppData);
                     uData.ResultsPanelAppearance.SaveData = new ResultsPanelAppearance.SaveDataDelegate(uData.saveUserAppData);
 
-                    // Cut the excess number of recent projects and servers
+                    // Cut the excess number of recent projects and servers; a file without
+                    // these elements leaves them null, so they start empty then.
+                    if (uData.recentProjects == null) uData.recentProjects = new StringRecentList();
+                    if (uData.recentServers == null) uData.recentServers = new StringRecentList();
                     uData.recentProjects.MaxItems = PROJECTS_RECENT_LIST_LENGTH;
                     uData.recentServers.MaxItems = SERVERS_RECENT_LIST_LENGTH;
 
