@@ -27,54 +27,25 @@ namespace RentaZo.NGTB.Indexing
             _store = store;
         }
 
-        public IWordIndex GetWordIndex(DbConnection conn, string lang)
+        public IWordIndex GetWordIndex(DbConnection conn, string lang) => Loaded(conn, lang, _wordIndexes);
+
+        public IAffixLookup GetPrefixLookup(DbConnection conn, string lang) => Loaded(conn, lang, _prefixTries);
+
+        public AffixTrie GetSuffixTrie(DbConnection conn, string lang) => Loaded(conn, lang, _suffixTries);
+
+        public IFuzzyCandidateProvider GetFuzzyCandidateProvider(DbConnection conn, string lang) => Loaded(conn, lang, _trigramIndexes);
+
+        internal TermInfoCache GetTermInfoCache(DbConnection conn, string lang) => Loaded(conn, lang, _termInfoCaches);
+
+        // Loads the language's caches if needed and reads one of them, both under the lock, so an
+        // Invalidate cannot remove the key between load and read.
+        private T Loaded<T>(DbConnection conn, string lang, Dictionary<string, T> caches)
         {
             string mainLang = IndexBuilder.GetMainLang(lang);
             lock (_lock)
             {
                 EnsureLoaded(conn, mainLang);
-                // Read under the lock so an Invalidate cannot remove the key between load and read.
-                return _wordIndexes[mainLang];
-            }
-        }
-
-        public IAffixLookup GetPrefixLookup(DbConnection conn, string lang)
-        {
-            string mainLang = IndexBuilder.GetMainLang(lang);
-            lock (_lock)
-            {
-                EnsureLoaded(conn, mainLang);
-                return _prefixTries[mainLang];
-            }
-        }
-
-        public AffixTrie GetSuffixTrie(DbConnection conn, string lang)
-        {
-            string mainLang = IndexBuilder.GetMainLang(lang);
-            lock (_lock)
-            {
-                EnsureLoaded(conn, mainLang);
-                return _suffixTries[mainLang];
-            }
-        }
-
-        public IFuzzyCandidateProvider GetFuzzyCandidateProvider(DbConnection conn, string lang)
-        {
-            string mainLang = IndexBuilder.GetMainLang(lang);
-            lock (_lock)
-            {
-                EnsureLoaded(conn, mainLang);
-                return _trigramIndexes[mainLang];
-            }
-        }
-
-        internal TermInfoCache GetTermInfoCache(DbConnection conn, string lang)
-        {
-            var mainLang = IndexBuilder.GetMainLang(lang);
-            lock (_lock)
-            {
-                EnsureLoaded(conn, mainLang);
-                return _termInfoCaches[mainLang];
+                return caches[mainLang];
             }
         }
 
@@ -87,13 +58,7 @@ namespace RentaZo.NGTB.Indexing
             foreach (var lang in languages)
             {
                 if (string.IsNullOrEmpty(lang)) continue;
-                var mainLang = IndexBuilder.GetMainLang(lang);
-                TermInfoCache cache;
-                lock (_lock)
-                {
-                    EnsureLoaded(conn, mainLang);
-                    cache = _termInfoCaches[mainLang];
-                }
+                var cache = GetTermInfoCache(conn, lang);
                 foreach (var kv in cache.GetMaxTermCountsByLanguage())
                 {
                     // Keeps the largest count per language when several selected languages report
@@ -143,13 +108,7 @@ namespace RentaZo.NGTB.Indexing
             foreach (var lang in languages)
             {
                 if (string.IsNullOrEmpty(lang)) continue;
-                var mainLang = IndexBuilder.GetMainLang(lang);
-                TermInfoCache cache;
-                lock (_lock)
-                {
-                    EnsureLoaded(conn, mainLang);
-                    cache = _termInfoCaches[mainLang];
-                }
+                var cache = GetTermInfoCache(conn, lang);
                 // Materialize the lazy sort-key index now so the
                 // first search doesn't pay the full-corpus sort cost.
                 cache.GetSortKeysByEntry();

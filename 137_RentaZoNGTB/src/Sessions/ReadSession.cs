@@ -1189,7 +1189,7 @@ internal sealed class ReadSession : IReadSession, IDisposable
                     Text: r.GetStringOrEmpty(3),
                     Lang: r.GetStringOrEmpty(1),
                     Forbidden: r.GetInt32(4) != 0,
-                    EntryLastModifiedUtc: ParseUtc(r.GetStringOrEmpty(5)),
+                    EntryLastModifiedUtc: EntryStore.ParseUtc(r.GetStringOrEmpty(5)),
                     TranslationTexts: ImmutableArray<string>.Empty));
             }
         }
@@ -1480,22 +1480,6 @@ internal sealed class ReadSession : IReadSession, IDisposable
         // Only the part before the first dash is kept, lowercased. For example, "PT-br" becomes
         // "pt"; a leading dash keeps the whole string.
         return (dash > 0 ? lang[..dash] : lang).ToLowerInvariant();
-    }
-
-    // Parses a stored timestamp as UTC; empty or unparsable values give DateTime.MinValue.
-    private static DateTime ParseUtc(string s)
-    {
-        if (string.IsNullOrEmpty(s))
-        {
-            return DateTime.MinValue;
-        }
-        if (DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var parsed))
-        {
-            // Values without zone info are taken as UTC; strings carrying 'Z' or an offset are
-            // adjusted to UTC.
-            return parsed.Kind != DateTimeKind.Utc ? parsed.ToUniversalTime() : parsed;
-        }
-        return DateTime.MinValue;
     }
 
     // The lowercased part after the first dash; empty when there is none.

@@ -143,7 +143,7 @@ internal sealed class ChangeLogStore
         while (reader.Read())
         {
             long seq = reader.GetInt64(0);
-            DateTime timeUtc = ParseUtc(reader.GetStringOrEmpty(1));
+            DateTime timeUtc = EntryStore.ParseUtc(reader.GetStringOrEmpty(1));
             string modifier = reader.GetStringOrEmpty(2);
             var action = (ChangeAction)(int)reader.GetInt64(3);
             int tgt = (int)reader.GetInt64(4);
@@ -188,19 +188,5 @@ internal sealed class ChangeLogStore
             return new MetaValue.Text(string.Empty, termText);
         }
         return metaValue;
-    }
-
-    /// <summary>
-    /// An empty or unparsable value gives DateTime.MinValue rather than throwing. Values without a
-    /// zone are taken as UTC; values with 'Z' or an offset are adjusted to UTC.
-    /// </summary>
-    private static DateTime ParseUtc(string s)
-    {
-        if (string.IsNullOrEmpty(s)) return DateTime.MinValue;
-        if (DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var dt))
-        {
-            return dt.Kind == DateTimeKind.Utc ? dt : dt.ToUniversalTime();
-        }
-        return DateTime.MinValue;
     }
 }

@@ -1223,18 +1223,18 @@ internal sealed class EntryStore
         return utc.ToString("o", CultureInfo.InvariantCulture); // ISO-8601
     }
 
-    private static DateTime ParseUtc(string s)
+    /// <summary>
+    /// Parses a stored timestamp as UTC, for every store and session that reads one.
+    /// </summary>
+    internal static DateTime ParseUtc(string s)
     {
         // An empty or unparsable value maps to DateTime.MinValue rather than throwing.
         // GetMaxModifiedUtc uses the same value for an empty table.
         if (string.IsNullOrEmpty(s)) return DateTime.MinValue;
-        if (DateTime.TryParse(s, CultureInfo.InvariantCulture,
-                DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var dt))
-        {
-            // Values without a zone are taken as UTC; values with 'Z' or an offset are adjusted
-            // to UTC.
-            return dt.Kind == DateTimeKind.Utc ? dt : dt.ToUniversalTime();
-        }
-        return DateTime.MinValue;
+        // Values without a zone are taken as UTC; values with 'Z' or an offset are adjusted to
+        // UTC, so a parsed value is always of kind Utc.
+        return DateTime.TryParse(s, CultureInfo.InvariantCulture,
+                DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var dt)
+            ? dt : DateTime.MinValue;
     }
 }
