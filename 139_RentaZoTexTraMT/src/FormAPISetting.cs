@@ -336,19 +336,16 @@ namespace RentaZo.TexTraMT
         // ロックを解除する。処理が成功の場合は保存して、失敗の場合は戻す。
         private void unlock_保存後(bool result)
         {
+            if (result)
+                _settings.Save();
             // もしFormが破棄されていたら終了
             if (this.IsDisposed)
-            {
-                if (result)
-                    _settings.Save();
                 return;
-            }
             ButtonSave.Enabled = true;
             PanelSettings.Enabled = true;
             pictureBoxWait.Image = null;
             if (result)
             {
-                _settings.Save();
                 keep_proxy_parameters();
                 Interaction.MsgBox(ModuleUtils.get_message(309), MsgBoxStyle.Information, ModuleUtils.get_message(2300));
                 is_saved = true;

@@ -325,22 +325,21 @@ namespace RentaZo.TexTraMT
 
         void unlock_after_saving(bool result)
         {
+            // Save again so the values that passed the check are stored, also when the form has
+            // been closed meanwhile.
+            if (result)
+                _settings.Save();
             // The await in check_and_save_api_settings can finish after the form has been closed,
             // and touching disposed controls would throw.
             if (IsDisposed)
-            {
-                if (result)
-                    _settings.Save();
                 return;
-            }
             ButtonSave.Enabled = true;
             PanelSettings.Enabled = true;
             pictureBoxWait.Image = null;
             if (result)
             {
-                // Save again so the values that passed the check are stored. Refreshing the proxy
-                // snapshot stops FormClosing from treating them as unsaved changes.
-                _settings.Save();
+                // Refreshing the proxy snapshot stops FormClosing from treating the saved values as
+                // unsaved changes.
                 keep_proxy_parameters();
                 Interaction.MsgBox(Msg.get_message(309), MsgBoxStyle.Information, Msg.get_message(2300));
                 is_saved = true;
