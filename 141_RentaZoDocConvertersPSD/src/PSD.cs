@@ -80,13 +80,10 @@ namespace RentaZo.DocConverters.PSD
                 layerPixelDataSection = new SimplePSDSection(reader.Position,
                     (int)(lay_info_stt_position - reader.Position));
 
-                reader.BaseStream.Position = lay_info_stt_position;
-
             }
-            catch (Exception)
+            finally
             {
                 reader.BaseStream.Position = lay_info_stt_position;
-                throw;
             }
 
         }
