@@ -1,5 +1,4 @@
 using System;
-using System.ServiceModel;
 using RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3;
 
 namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
@@ -29,25 +28,7 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
         {
             if (proxyForLTService != null)
             {
-                if (proxyForLTService.State == CommunicationState.Faulted)
-                {
-                    proxyForLTService.Abort();
-                }
-                else
-                {
-                    try
-                    {
-                        proxyForLTService.Close();
-                    }
-                    catch (CommunicationException)
-                    {
-                        proxyForLTService.Abort();
-                    }
-                    catch (TimeoutException)
-                    {
-                        proxyForLTService.Abort();
-                    }
-                }
+                ClientChannel.CloseOrAbort(proxyForLTService);
             }
         }
 

@@ -1,6 +1,5 @@
 using RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3;
 using System;
-using System.ServiceModel;
 
 namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
 {
@@ -32,25 +31,7 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
         {
             if (this.proxyForLTService != null)
             {
-                if (this.proxyForLTService.State == CommunicationState.Faulted)
-                {
-                    this.proxyForLTService.Abort();
-                }
-                else
-                {
-                    try
-                    {
-                        this.proxyForLTService.Close();
-                    }
-                    catch (CommunicationException)
-                    {
-                        this.proxyForLTService.Abort();
-                    }
-                    catch (TimeoutException)
-                    {
-                        this.proxyForLTService.Abort();
-                    }
-                }
+                ClientChannel.CloseOrAbort(this.proxyForLTService);
             }
         }
 
