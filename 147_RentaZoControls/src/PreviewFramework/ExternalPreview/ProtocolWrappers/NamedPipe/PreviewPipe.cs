@@ -151,7 +151,6 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
             }
             int charCount = decoder.GetChars(buffer, 0, bytesRead, chars, 0);
             stringBuilder.Append(chars, 0, charCount);
-            buffer = new byte[PreviewPipe.BufferSize];
           }
           while (!pipe.IsMessageComplete);
         }

@@ -50,14 +50,7 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
         this.running = false;
         foreach (var previewPipe in this.previewPipes)
         {
-          previewPipe.RegistrationRequestReceived -= this.onRegistrationRequestReceived;
-          previewPipe.ConnectionRequestReceived -= this.onConnectionRequestReceived;
-          previewPipe.ChangeContentRuntimeSettingsRequestReceived -= this.onChangeRuntimeSettingsRequestReceived;
-          previewPipe.ContentUpdateRequestReceived -= this.onContentUpdateRequestReceived;
-          previewPipe.ChangeHighlightRequestReceived -= this.onChangeHighlightRequestReceived;
-          previewPipe.PreviewPartIdUpdateRequestReceived -= this.onPreviewPartIdUpdateRequestReceived;
-          previewPipe.PipeClosed -= this.onPipeClosed;
-          previewPipe.Close();
+          this.detachPipe(previewPipe);
         }
       }
 
@@ -184,14 +177,7 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
       lock (this.syncRoot)
       {
         var pipe = (PreviewPipe)sender;
-        pipe.RegistrationRequestReceived -= this.onRegistrationRequestReceived;
-        pipe.ConnectionRequestReceived -= this.onConnectionRequestReceived;
-        pipe.ChangeContentRuntimeSettingsRequestReceived -= this.onChangeRuntimeSettingsRequestReceived;
-        pipe.ContentUpdateRequestReceived -= this.onContentUpdateRequestReceived;
-        pipe.ChangeHighlightRequestReceived -= this.onChangeHighlightRequestReceived;
-        pipe.PreviewPartIdUpdateRequestReceived -= this.onPreviewPartIdUpdateRequestReceived;
-        pipe.PipeClosed -= this.onPipeClosed;
-        pipe.Close();
+        this.detachPipe(pipe);
         this.previewPipes.Remove(pipe);
         this.previewToolIdPreviewPipeMapping.Remove(pipe.PreviewToolId);
 
