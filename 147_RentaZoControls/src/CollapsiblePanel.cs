@@ -145,11 +145,6 @@ namespace RentaZo.Controls
 			base.OnLoad(e);
 		}
 
-		protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
-		{
-			base.ScaleControl(factor, specified);
-		}
-
 		private void onSizeChanged(object sender, EventArgs e)
 		{
 			placeContentPanel();

@@ -105,7 +105,7 @@ namespace RentaZo.Controls.Grids
                         bool isLetterOrDigitKey = (e.KeyCode >= Keys.A && e.KeyCode <= Keys.Z) || (e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9);
                         // Alt combinations are left alone so that menu mnemonics still reach the
                         // form.
-                        if (isLetterOrDigitKey && Char.IsLetterOrDigit(ch) && ((e.Modifiers & Keys.Alt) != Keys.Alt))
+                        if (isLetterOrDigitKey && ((e.Modifiers & Keys.Alt) != Keys.Alt))
                         {
                             processingKeyDown = true;
                             setHandled(e);

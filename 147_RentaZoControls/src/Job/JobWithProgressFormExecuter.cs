@@ -308,10 +308,6 @@ namespace RentaZo.Controls.Job
                 }
                 while (!ClientJobManager.Instance.GetIsJobFinished(this.JobInfo.JobId));
             }
-            catch
-            {
-                throw;
-            }
             finally
             {
                 // A cancelled job is cancelled in the manager instead of ended, and null is

@@ -39,8 +39,9 @@ namespace RentaZo.Controls.ProjectTemplate {
             ControlLocalizer.Instance.SetAllWPFTexts(Assembly.GetExecutingAssembly(), this);
             // Selects the first row whenever ItemsSource changes, so the "current" copy buttons
             // have an item without the user clicking first.
-            System.ComponentModel.DependencyPropertyDescriptor.FromProperty(System.Windows.Controls.ItemsControl.ItemsSourceProperty, typeof(System.Windows.Controls.ListView)).AddValueChanged(lvPaths, onPathsChanged);
-            this.Closed += (s, args) => System.ComponentModel.DependencyPropertyDescriptor.FromProperty(System.Windows.Controls.ItemsControl.ItemsSourceProperty, typeof(System.Windows.Controls.ListView)).RemoveValueChanged(lvPaths, onPathsChanged);
+            var itemsSourceDescriptor = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(System.Windows.Controls.ItemsControl.ItemsSourceProperty, typeof(System.Windows.Controls.ListView));
+            itemsSourceDescriptor.AddValueChanged(lvPaths, onPathsChanged);
+            this.Closed += (s, args) => itemsSourceDescriptor.RemoveValueChanged(lvPaths, onPathsChanged);
         }
 
         public Action<List<Guid>> GoToDocuments { get; set; }

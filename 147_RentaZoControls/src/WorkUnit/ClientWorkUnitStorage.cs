@@ -179,14 +179,10 @@ namespace RentaZo.Controls.WorkUnit
 						{
 							continue;
 						}
-
-						// IsMatch runs only after the cheaper field checks have passed.
-						if (filter.IsMatch(wu.ObjectData))
-						{
-							ret.Add(wu.ObjectData);
-						}
 					}
-					else if (filter == null || filter.IsMatch(wu.ObjectData))
+
+					// IsMatch runs only after the cheaper field checks have passed.
+					if (filter == null || filter.IsMatch(wu.ObjectData))
 					{
 						ret.Add(wu.ObjectData);
 					}

@@ -52,7 +52,7 @@ namespace RentaZo.Common.GUI
                     char ch = char.ToUpper((char)e.KeyValue);
                     bool isLetterOrDigitKey = (e.KeyCode >= Keys.A && e.KeyCode <= Keys.Z) || (e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9);
                     // Alt combinations are left alone so menu mnemonics still work.
-                    if (isLetterOrDigitKey && char.IsLetterOrDigit(ch) && (e.Modifiers & Keys.Alt) != Keys.Alt) {
+                    if (isLetterOrDigitKey && (e.Modifiers & Keys.Alt) != Keys.Alt) {
                         
                         // Handled before any match is found, so a letter with no matching item
                         // does nothing rather than falling back to the built-in search.

@@ -405,9 +405,8 @@ namespace RentaZo.Controls.Application.UserSettings
 
         /// <summary>
         /// Resets every setting that has a reset here and then saves once. It reuses the lookup and
-        /// segment status helpers, which follow the current colour scheme. The tracked-change
-        /// colours are assigned directly here with the normal-scheme values. The insertion and
-        /// deletion background colours are left unchanged.
+        /// segment status helpers, which follow the current colour scheme, and resets the tracked
+        /// changes with the normal-scheme values.
         /// </summary>
         public void ResetDefaults()
         {
@@ -415,35 +414,7 @@ namespace RentaZo.Controls.Application.UserSettings
             // moment this runs.
             ResetLookupResultsSettings();
 
-            insertionColor40 = Color.Blue.ToArgb();
-            insertionColorLite40 = SystemColors.Window.ToArgb();
-            changeColor40 = Color.Red.ToArgb();
-            changeColorLite40 = SystemColors.Window.ToArgb();
-            caseDiffColor40 = Color.FromArgb(185, 12, 209).ToArgb();
-            caseDiffColorLite40 = SystemColors.Window.ToArgb();
-            insertionStyle40 = MarkupStyles40.None;
-            changeStyle40 = MarkupStyles40.None;
-            caseDiffStyle40 = MarkupStyles40.None;
-
-            var opts = new EditBoxOptions();
-            insertionText1 = opts.GetColor(EditBoxColors.TrackedInsertionText1).ToArgb();
-            insertionText2 = opts.GetColor(EditBoxColors.TrackedInsertionText2).ToArgb();
-            insertionText3 = opts.GetColor(EditBoxColors.TrackedInsertionText3).ToArgb();
-            insertionText4 = opts.GetColor(EditBoxColors.TrackedInsertionText4).ToArgb();
-            insertionText5 = opts.GetColor(EditBoxColors.TrackedInsertionText5).ToArgb();
-            insertionText6 = opts.GetColor(EditBoxColors.TrackedInsertionText6).ToArgb();
-            insertionText7 = opts.GetColor(EditBoxColors.TrackedInsertionText7).ToArgb();
-
-            deletionText1 = opts.GetColor(EditBoxColors.TrackedDeletionText1).ToArgb();
-            deletionText2 = opts.GetColor(EditBoxColors.TrackedDeletionText2).ToArgb();
-            deletionText3 = opts.GetColor(EditBoxColors.TrackedDeletionText3).ToArgb();
-            deletionText4 = opts.GetColor(EditBoxColors.TrackedDeletionText4).ToArgb();
-            deletionText5 = opts.GetColor(EditBoxColors.TrackedDeletionText5).ToArgb();
-            deletionText6 = opts.GetColor(EditBoxColors.TrackedDeletionText6).ToArgb();
-            deletionText7 = opts.GetColor(EditBoxColors.TrackedDeletionText7).ToArgb();
-
-            underlineInsertions = true;
-            strikeoutDeletions = true;
+            ResetTrackedChangesSettingsDefaultScheme();
 
             // The grid settings are reset here in the same way as ResetGridSettings, but the
             // screen check and Save() are inlined so that saving happens once, at the end.

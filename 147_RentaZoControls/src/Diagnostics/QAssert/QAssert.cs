@@ -303,11 +303,12 @@ namespace RentaZo.Controls.Diagnostics.QAssert
 
 			System.Reflection.MethodBase hotMeth = HotFrame.GetMethod();
 			ClassName = "::";
+			FullClassName = "";
 			if (hotMeth.DeclaringType != null)
 			{
 				ClassName = (string) hotMeth.DeclaringType.Name;
+				FullClassName = (string) hotMeth.DeclaringType.FullName;
 			}
-			FullClassName = (hotMeth.DeclaringType != null) ? (string) hotMeth.DeclaringType.FullName : "";
 			MethodName = ClassName + "." + hotMeth.Name;
 
 			FullFileName = HotFrame.GetFileName();

@@ -188,7 +188,7 @@ namespace RentaZo.Controls.Dictation.Ui
             }
             catch
             {
-                MessageBox.Show(RentaZoResourceManager.Instance.GetString("HeyRentaZo.DictationSettings.CommunicationError.Text"), RentaZoResourceManager.Instance.GetString("HeyRentaZo.DictationSettings.CommunicationError.Caption"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                showCommunicationError();
             }
             finally
             {
@@ -247,9 +247,14 @@ namespace RentaZo.Controls.Dictation.Ui
                 // ConnectAsync may return without throwing yet still leave the state NotConnected,
                 // so the state is checked here as well.
                 if (isConnectig && (connectFailed || service.DictationState == HeyRentaZoDictationStates.NotConnected))
-                    MessageBox.Show(RentaZoResourceManager.Instance.GetString("HeyRentaZo.DictationSettings.CommunicationError.Text"), RentaZoResourceManager.Instance.GetString("HeyRentaZo.DictationSettings.CommunicationError.Caption"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                    showCommunicationError();
             }
         }
+        private static void showCommunicationError()
+        {
+            MessageBox.Show(RentaZoResourceManager.Instance.GetString("HeyRentaZo.DictationSettings.CommunicationError.Text"), RentaZoResourceManager.Instance.GetString("HeyRentaZo.DictationSettings.CommunicationError.Caption"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
+        }
+
         private bool canSendFeedbackInEmailCommandExecute()
         {
             return true;

@@ -173,14 +173,13 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
                 {
                     ELTransUnitDescriptorWithIdAndTargetLang elTransUnitDescriptor
                         = this.previewDescriptor.GetEasylingTransUnitDescriptor(structuralLabel);
-                    if (elTransUnitDescriptor != null)
-                    {
-                        handledSegments.UnionWith(elTransUnitDescriptor.StructuralLabels);
-                    }
+                    if (elTransUnitDescriptor == null)
+                        continue;
+                    handledSegments.UnionWith(elTransUnitDescriptor.StructuralLabels);
 
                     // Only pages that already have a manager are updated. A page without one gets
                     // all its current content when createPageManager builds it.
-                    if (elTransUnitDescriptor != null && this.pageManagerCache.ContainsKey(elTransUnitDescriptor.PageUrl))
+                    if (this.pageManagerCache.ContainsKey(elTransUnitDescriptor.PageUrl))
                     {
                         if (!buPageUrlToTransUnits.ContainsKey(elTransUnitDescriptor.PageUrl))
                         {
