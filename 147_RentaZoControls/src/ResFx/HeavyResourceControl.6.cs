@@ -476,6 +476,7 @@ namespace RentaZo.Controls.ResFx
                 if (this.dataGridView1.Columns.Count <= DisplayedRecordBase.PinnedColumnIdx || this.dataGridView1.Columns.Count <= this.lastSortingCol)
                 {
                     this.lastSortingCol = 0;
+                    this.bs.RaiseListChangedEvents = true;
                     return;
                 }
                 pinnedColumn = this.dataGridView1.Columns[DisplayedRecordBase.PinnedColumnIdx];
@@ -511,10 +512,10 @@ namespace RentaZo.Controls.ResFx
             DateFromTo lastUsed = getDateFromToFromLastModifiedOrUsed(this.cbFilterLastUsed.SelectedIndex, datePickerViewModelLastUsed);
 
             UsedInProjects usedInProject = UsedInProjects.None;
-            // Index 0 means no usage filter; the other two indices map to NotUsed and Used.
+            // Index 0 means no usage filter; the other two indices map to Used and NotUsed.
             if (cbFilterUsedInProject.SelectedIndex != 0)
             {
-                usedInProject = cbFilterUsedInProject.SelectedIndex == 1 ? UsedInProjects.NotUsed : UsedInProjects.Used;
+                usedInProject = cbFilterUsedInProject.SelectedIndex == 1 ? UsedInProjects.Used : UsedInProjects.NotUsed;
             }
 
             HeavyResourceGUIFilter guiFilter = new HeavyResourceGUIFilter(
