@@ -228,7 +228,7 @@ namespace RentaZo.Controls.ResFx
 			ProjectLangResourceEntryList p = new ProjectLangResourceEntryList();
 			p.LanguageCode = lang;
 			p.Resources = new List<ResourceEntry>();
-			p.Resources.Add(new ResourceEntry(g, t, 1));
+			p.Resources.Add(new ResourceEntry(g, t, rank == -1 ? 1 : rank));
 			LangResourceList.Add(p);
 		}
 		public bool ContainsResource(string lang, GlobalInfo g)
