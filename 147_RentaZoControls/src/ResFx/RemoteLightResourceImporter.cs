@@ -82,7 +82,7 @@ namespace RentaZo.Controls.ResFx
         ResourceManager.Instance.ThrowResourceAlreadyExists(this.resourceTypeName, this.resourceInfo);
       }
 
-      this.JobInfo.MaxGlobalProgress = 3;
+      this.JobInfo.MaxGlobalProgress = 4;
       this.JobInfo.CurrentGlobalProgress = 0;
 
       this.JobInfo.StatusNewPhaseLocalized(ExceptionMessageSources.Unknown, "JobManagement.Phase.LocalProcessingBeforeRemoteImport");
