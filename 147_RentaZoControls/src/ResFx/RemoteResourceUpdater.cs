@@ -162,7 +162,14 @@ namespace RentaZo.Controls.ResFx
 				if (gotThis != null)
 				{
 				
-					ExceptionHandler.Instance.ProcessException(gotThis, true);
+					if (noErrorMessage)
+					{
+						Log.WriteError("Remote resource update failed.", gotThis);
+					}
+					else
+					{
+						ExceptionHandler.Instance.ProcessException(gotThis, true);
+					}
 
 				}
 			}
