@@ -76,7 +76,7 @@ namespace RentaZo.Controls.ResFx {
             try {
                 try {
                     // Stage 1 -- Remove from server
-                    if (this.JobPhase < 1 || this.localFilePath != null && !File.Exists( this.localFilePath)) {
+                    if (this.JobPhase < 1 || this.JobPhase < 4 && this.localFilePath != null && !File.Exists( this.localFilePath)) {
                         beginRemoveFromServer();
                         if (jobIdOnServer == Guid.Empty) {
                             throw new InvalidOperationException("The remove on the server should have been started by now.");
