@@ -141,8 +141,8 @@ namespace RentaZo.Controls.ResFx
 
 		/// <summary>
 		/// Order matters: content validation first, then the extra validation only when there are
-		/// changes and it was enabled, then save. The save result is not checked, so the dialog
-		/// closes with OK even if the commit returned false.
+		/// changes and it was enabled, then save. If the commit returns false the dialog stays
+		/// open.
 		/// </summary>
 		private void btnOK_Click(object sender, EventArgs e)
 		{
@@ -154,7 +154,8 @@ namespace RentaZo.Controls.ResFx
 				if (this.enableExtraValidationOnEdit && !this.customValidationOK())
 					return;
 
-				this.saveData();
+				if (!this.saveData())
+					return;
 			}
 
 			this.DialogResult = DialogResult.OK;
