@@ -116,16 +116,14 @@ namespace RentaZo.Controls
 						}
 					}
 
-					// A resource that never loaded is also closed here, so a removed resource
+					// A resource that never loaded is also removed here, so a removed resource
 					// leaves no error entry behind.
 					for( int i = 0; i < resourceErrors.Count; ++i )
 					{
 						if( resourceErrors[i].ResourceRef.Url == changedResource.Url &&
 							resourceErrors[i].ResourceRef.Guid == changedResource.Guid )
 						{
-							// Close this resource and remove from list
-							GlobalServiceManager.Instance.BaseServices.ClientResourceManager.CloseResource(
-								resourceErrors[i].ResourceRef.Url, resourceErrors[i].ResourceRef.Guid );
+							// Remove from list (a failed open has already closed this resource)
 							resourceErrors.RemoveAt( i );
 							break;
 						}
@@ -221,8 +219,8 @@ namespace RentaZo.Controls
 							// Check what error could be caught
 							ResourceErrorInfo errorInfo;
 							// If the exception is not a known resource error, it propagates out
-							// with the resource already closed and the callback already fired, but
-							// the entry still in resources.
+							// with the resource already closed, the callback already fired and
+							// the entry removed from resources.
 							if (handleExceptionOnOpenGet(ex, resources[i].ResourceRef, resources[i].ObjectId, out errorInfo))
 							{
 								resourceErrors.Add(errorInfo);
@@ -230,6 +228,7 @@ namespace RentaZo.Controls
 							else
 							{						
 								// Unknown error, rethrow it
+								resources.RemoveAt( i );
 								throw;
 							}
 
@@ -332,14 +331,14 @@ namespace RentaZo.Controls
 					{
 						string m = ResourceUI.GetMessageRT( ResourceUI.Msgs.s2970_OpeningResource, "AllResources" );
 						m = String.Format( m, this.ResourceTypeString );
-						var text = ex.Message;
+						var text = m + Environment.NewLine + ex.Message;
 						GlobalServiceManager.Instance.BaseServices.MailBox.AddNewMessage( text );
 					}
 					else
 					{
 						string m = ResourceUI.GetMessageRT( ResourceUI.Msgs.s2969_OpeningNamedResource, "AllResources" );
 						m = String.Format( m, resourceRef.Name, this.ResourceTypeString );
-						var text = ex.Message;
+						var text = m + Environment.NewLine + ex.Message;
 						GlobalServiceManager.Instance.BaseServices.MailBox.AddNewMessage( text );
 					}
 				}
