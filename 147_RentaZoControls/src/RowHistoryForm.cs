@@ -391,7 +391,7 @@ namespace RentaZo.Controls
 			this.btnHelp = new Button();
 			this.imgList = new ImageList(this.components);
 			this.btnRestoreVersion = new Button();
-			this.rightClickMenuStrip = new ContextMenuStrip();
+			this.rightClickMenuStrip = new ContextMenuStrip(this.components);
 			((ISupportInitialize)this.dataGridView1).BeginInit();
 			this.SuspendLayout();
 			// 
