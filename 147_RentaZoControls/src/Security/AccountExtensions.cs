@@ -96,11 +96,11 @@ namespace RentaZo.Controls.Security
                 }
             }
 
-            // OriginType.Client has no case here, so a non-sub-vendor account with Client origin
-            // throws.
+            // OriginType.Client shares the local account images, as in GetAccountOriginDisplayString.
             switch (au.OriginType)
             {
                 case OriginType.Local:
+                case OriginType.Client:
                     return ImageProviderProxy.GetImage(au.Deactivated ? ImageName.AccountClientDeleted : au.Disabled ? ImageName.AccountClientDisabled : ImageName.AccountClientEnabled);
                 case OriginType.WindowsUser:
                     return ImageProviderProxy.GetImage(au.Deactivated ? ImageName.AccountWinUserDeleted : au.Disabled ? ImageName.AccountWinUserDisabled : ImageName.AccountWinUserEnabled);
@@ -162,9 +162,8 @@ namespace RentaZo.Controls.Security
             using (var g = Graphics.FromImage(combinedImage))
             {
                 g.DrawImage(imageLeft, 0, 0);
-                // The right image starts one pixel past the gap, at 25 for a 16 px left image, so
-                // its last column is clipped off the canvas.
-                g.DrawImage(imageRight, imageLeft.Width + separatorPixels + 1, 0);
+                // The right image starts right after the gap, at 24 for a 16 px left image.
+                g.DrawImage(imageRight, imageLeft.Width + separatorPixels, 0);
             }
 
             return combinedImage;
