@@ -252,19 +252,19 @@ namespace RentaZo.Controls.Security
         {
             List<ProjectMemberInfo> groups = new List<ProjectMemberInfo>();
             UpdateProjectMembersWithCurrentList(filteredSortedDataList);
-            foreach (AddMemberDisplayedRecord m in projectMemberRecords.Where(m => !m.IsSubvendor()))
+            foreach (AddMemberDisplayedRecord m in projectMemberRecords.Where(m => !m.IsSubvendor() && m.Member))
             {
                 // Role IDs 1000, 2000 and 3000 select the Translator, Reviewer1 and Reviewer2
-                // flags, and any other ID yields an empty list. Users are read from
+                // flags, and any other ID yields an empty list. Users are read from the checked
                 // projectMemberRecords, so filtered-out members are included, while subvendor
-                // groups are read from the displayed list.
+                // groups are read from both the checked stored records and the displayed list.
                 if ((m.Translator && roleID == 1000) || (m.Reviewer1 && roleID == 2000) || (m.Reviewer2 && roleID == 3000))
                 {
                     var memberInfo = new ProjectMemberInfo(m.GetInfo().Sid.Guid, m.GetInfo().Name, false);
                     groups.Add(memberInfo);
                 }
             }
-            foreach (AddMemberDisplayedRecord m in filteredSortedDataList.Where(m => m.IsSubvendor()))
+            foreach (AddMemberDisplayedRecord m in projectMemberRecords.Where(m => m.Member).Union(filteredSortedDataList).Where(m => m.IsSubvendor()))
             {
                 if ((m.Translator && roleID == 1000) || (m.Reviewer1 && roleID == 2000) || (m.Reviewer2 && roleID == 3000))
                 {
@@ -284,8 +284,10 @@ namespace RentaZo.Controls.Security
                 if (m.Member)
                 {
                     // The set holds the user and subvendor group GUIDs present at InitMembers. A
-                    // checked record whose GUID is outside it counts as added.
-                    if (!serverMembersInProjAtInit.Contains(m.GetInfo().Sid.Guid))
+                    // checked record whose GUID is outside it counts as added; local users are
+                    // matched by name instead.
+                    Guid guid = m.GetInfo().Sid.Guid;
+                    if (guid == Guid.Empty ? !desktopMembersInProjAtInit.Contains(m.GetInfo().Name) : !serverMembersInProjAtInit.Contains(guid))
                     {
                         usersToAdd.Add(m.GetInfo());
                     }
@@ -297,8 +299,8 @@ namespace RentaZo.Controls.Security
         public UserAndGroupBaseInfoCollection GetRemovedUsers()
         {
             UserAndGroupBaseInfoCollection usersToRemove = new UserAndGroupBaseInfoCollection();
-            // Only records currently in the displayed list are examined here.
-            foreach (var m in filteredSortedDataList)
+            // Stored project-member records and the displayed list are both examined here.
+            foreach (var m in projectMemberRecords.Union(filteredSortedDataList))
             {
                 if (!m.Member)
                 {
@@ -336,6 +338,7 @@ namespace RentaZo.Controls.Security
             serverSubvendorsAtInit = serverSubvendors;
             this.icrUserIds = icrUserIds;
             filteredSortedDataList.Clear();
+            projectMemberRecords.Clear();
             serverMembersInProjAtInit = new HashSet<Guid>();
             desktopMembersInProjAtInit = new HashSet<string>();
 
@@ -580,7 +583,7 @@ namespace RentaZo.Controls.Security
                 {
                     var uByIId = new AddMemberDisplayedRecord(userToAdd, false, icrUserIds.Contains(userToAdd.Sid.Guid), false);
                     // add it if it matches the filter or it is to be added to the control
-                    if (uByIId.Matches(filter) || (idToAdd.HasValue && userToAdd.Sid.Guid == idToAdd.Value))
+                    if ((uByIId.Matches(filter) && userToAdd.Status == UserStatus.Active) || (idToAdd.HasValue && userToAdd.Sid.Guid == idToAdd.Value))
                     {
                         filteredSortedDataList.Add(uByIId);
                     }
@@ -632,8 +635,9 @@ namespace RentaZo.Controls.Security
             // Runs only outside role-setting mode, so in that mode projectMemberRecords keeps
             // exactly what InitMembers stored. Otherwise, displayed records that are checked are
             // kept, and so is every local user (empty GUID) whether checked or not. Unchecked
-            // server users and groups are dropped. Records hidden by the filter are not touched,
-            // which is what preserves their state across filtering.
+            // server users and groups are dropped unless they were members at InitMembers, so
+            // their removal is still reported. Records hidden by the filter are not touched, which
+            // is what preserves their state across filtering.
             if (!isInRoleSettingMode)
             {
                 foreach (var displayedRecord in currentlyDisplayedList)
@@ -649,7 +653,7 @@ namespace RentaZo.Controls.Security
                         }
                     }
                     // Not selected server user, remove it from projectMemberRecords
-                    if (!displayedRecord.Member && key != Guid.Empty && projectMemberRecords.Contains(displayedRecord))
+                    if (!displayedRecord.Member && key != Guid.Empty && !serverMembersInProjAtInit.Contains(key) && projectMemberRecords.Contains(displayedRecord))
                     {
                         projectMemberRecords.Remove(displayedRecord);
                     }
