@@ -281,6 +281,7 @@ namespace RentaZo.Controls.Security
             this.rb_GroupSourcing.TabStop = true;
             this.rb_GroupSourcing.Text = "GroupSourcing";
             this.rb_GroupSourcing.UseVisualStyleBackColor = true;
+            this.rb_GroupSourcing.CheckedChanged += new EventHandler(this.workFlowSelectionChanged);
 
             this.AutoScaleDimensions = new SizeF(6f, 13f);
             this.AutoScaleMode = AutoScaleMode.Font;
