@@ -69,7 +69,7 @@ namespace RentaZo.Controls.Security
                     if ((!(RentaZo.Security.Client.Login.LoginHelper.IsSSO(lastSettings.SelectedAuthenticationType))
                             && fixedUser == null)
                         || (fixedUser != null
-                            && fixedUser.Username == userName))
+                            && fixedUser.Username == lastSettings.UserName))
                     {
                         originalPassword = lastSettings.Password;
                         passwordIsHashed = lastSettings.PasswordIsHashed;
@@ -305,12 +305,12 @@ namespace RentaZo.Controls.Security
             // Listeners first get None while the query runs, then the modes the server reported.
             LoginModesChanged?.Invoke(this, LoginMode.None);
             await getAuthenticationOptionsAsync(serverUrl);
+            if (!lastServerUrl.Equals(serverUrl, StringComparison.OrdinalIgnoreCase))
+                return;
             LoginModesChanged?.Invoke(this, authOptions);
             oidcEnabled = RentaZo.Security.Client.Login.LoginHelper.HasAnyLoginMode(authOptions, LoginMode.Oidc);
             // The control may have been closed while the server was being queried.
             if (this.IsDisposed)
-                return;
-            if (!lastServerUrl.Equals(serverUrl, StringComparison.OrdinalIgnoreCase))
                 return;
 
             timerConnecting.Stop();
@@ -382,7 +382,9 @@ namespace RentaZo.Controls.Security
             // Restarts the 300 ms delay; the spinner shows only if the lookup is still running
             // when the timer fires, so quick answers never flash it.
             timerConnecting.Start();
-            authOptions = await RentaZo.Security.Client.Login.LoginHelper.GetSupportedLoginOptionsAsync(serverUrl);
+            var options = await RentaZo.Security.Client.Login.LoginHelper.GetSupportedLoginOptionsAsync(serverUrl);
+            if (lastServerUrl.Equals(serverUrl, StringComparison.OrdinalIgnoreCase))
+                authOptions = options;
         }
 
         /// <summary>
