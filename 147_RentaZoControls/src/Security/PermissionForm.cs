@@ -575,8 +575,11 @@ namespace RentaZo.Controls.Security
                 }
             }
         
+            updateDisplayedPermissions();
+            prepareForCommit();
             removeFromStoredPermissions( sids );
             calculateDisplayedPermissionDetails();
+            prepareForDisplay();
             refreshData();
 		}
 
@@ -590,9 +593,12 @@ namespace RentaZo.Controls.Security
                 if ( result != DialogResult.OK )
                     return;
 
+                updateDisplayedPermissions();
+                prepareForCommit();
                 addToStoredPermissions( userAndGroupSelectionForm.SelectedUserAndGroupBases, userAndGroupSelectionForm.PermissionId, userAndGroupSelectionForm.ExpirationDate );
 
                 calculateDisplayedPermissionDetails();
+                prepareForDisplay();
                 refreshData();
 			}
 		}
