@@ -34,8 +34,8 @@ namespace RentaZo.Controls.Security
             {
                 case "Name": return multiplier * x.Name.CompareTo(y.Name);
                 case "Description": return multiplier * x.Description.CompareTo(y.Description);
-                // Unknown column names return -2 for every pair, so the sort order is undefined.
-                default: return -2;
+                // Unknown column names compare every pair as equal.
+                default: return 0;
             }
         }
     }
