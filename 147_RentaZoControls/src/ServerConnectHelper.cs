@@ -152,7 +152,7 @@ namespace RentaZo.Controls
 				{
 					this.serverAddress = MY_COMPUTER_STR_LOCALIZED;
 				}
-				else if (this.showMyComputer && newAddress.Equals("local client"))
+				else if (this.showMyComputer && string.Equals(newAddress, "local client"))
 				{
 					// Storing the localized name lets the getter return "local client" again.
 					this.serverAddress = MY_COMPUTER_STR_LOCALIZED;
