@@ -214,11 +214,12 @@ namespace RentaZo.Controls.ServerSelector
                 return;
             }
 
+            var serverKey = WCFPolicy.GetServerKey(serverUrl);
             foreach (var kvp in controlDictionary)
             {
-                // Values hold server keys, so this matches only when the passed URL equals its own
-                // key, ignoring case.
-                if (kvp.Value.Equals(serverUrl, StringComparison.InvariantCultureIgnoreCase))
+                // Values hold server keys, so the passed URL is normalized to its key and compared
+                // ignoring case.
+                if (kvp.Value.Equals(serverKey, StringComparison.InvariantCultureIgnoreCase))
                 {
                     ReleaseServer(control, kvp.Key);
                 }
