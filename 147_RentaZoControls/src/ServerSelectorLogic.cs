@@ -123,7 +123,14 @@ namespace RentaZo.Controls
             }
             set
             {
+                ServerSelectorConfig oldConfiguration = configuration;
                 configuration = value;
+                if (oldConfiguration != null)
+                {
+                    oldConfiguration.ConfigurationChanged -= config_ConfigurationChanged;
+                    configuration.ConfigurationChanged += config_ConfigurationChanged;
+                    updateOnControlThread(false);
+                }
             }
         }
 
