@@ -77,8 +77,9 @@ namespace RentaZo.Controls
 			{
 				bool isApiServer = false;
 				Task<bool> checkTask = Task.Run(() => desktopApiConnector.Value.TryAddServer(urlOfServer, true));
-				// If the wait times out, reading Result blocks until the task ends anyway.
-				checkTask.Wait(desktopApiConfigurable.Value.RentaZoApiClientTimeout);
+				// If the wait times out, the server is treated as not being an API server.
+				if (!checkTask.Wait(desktopApiConfigurable.Value.RentaZoApiClientTimeout))
+					return false;
 				isApiServer = checkTask.Result;
 				return isApiServer;
 			}
@@ -126,8 +127,8 @@ namespace RentaZo.Controls
 			// shown in the error color.
 			serverSelector.ServerAddress = url;
 
-            // Validation uses the raw text, while the events receive the normalized url.
-            if (!(Defines.IsMyComputerUrl(ServerText)) && !ValidateHostAddress(ServerText))
+            // Validation and the events both use the normalized url.
+            if (!(Defines.IsMyComputerUrl(url)) && !ValidateHostAddress(url))
             {
                 serverSelector.TextColor = Colors.Error;
                 if (InvalidServerSelected != null)
