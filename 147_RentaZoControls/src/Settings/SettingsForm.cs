@@ -367,7 +367,12 @@ namespace RentaZo.Controls.Settings
 				for(int i = 0; i < tabControl.TabPages.Count; i++) {
 					IConfigPage c = this.GetInterfaceToContainedControl(tabControl.TabPages[i]);
 					if(c != null && c.Initialized && !c.IsValid) {
-						listBoxSettings.SelectedIndex = i;
+						foreach(KeyValuePair<string, TabPage> kv in configTabPages) {
+							if(kv.Value == tabControl.TabPages[i]) {
+								selectListBoxItem(kv.Key);
+								break;
+							}
+						}
 						string msg = RentaZoResourceManager.Instance.GetString("Project.InvalidConfigPageData.Text");
 						string caption = RentaZoResourceManager.Instance.GetString("Project.InvalidConfigPageData.Caption");
 						return;
