@@ -77,7 +77,10 @@ namespace RentaZo.Controls
 				ProgressForm.Show();
 				// The owner stays disabled while the form is shown; progressForm_Closed enables it
 				// again.
-				ProgressForm.Owner.Enabled = false;
+				if (ProgressForm.Owner != null)
+				{
+					ProgressForm.Owner.Enabled = false;
+				}
 			}
 		}
 
@@ -132,7 +135,10 @@ namespace RentaZo.Controls
 
 		private void progressForm_Closed(object sender, EventArgs e)
 		{
-			ProgressForm.Owner.Enabled = true;
+			if (ProgressForm.Owner != null)
+			{
+				ProgressForm.Owner.Enabled = true;
+			}
 			if (delayedShowTimer != null)
 			{
 				delayedShowTimer.Tick -= showTimer_Tick;
