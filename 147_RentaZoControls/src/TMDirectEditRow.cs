@@ -268,11 +268,12 @@ namespace RentaZo.Controls
                 this.TargetSegment = null;
             }
 
-            // If either segment is missing, the boxes keep their old text and blockLayout stays
-            // true.
+            // If either segment is missing, the boxes keep their old text and blockLayout is
+            // released.
             if ((object)this.sourceSegment == null ||
                 (object)this.targetSegment == null)
             {
+                this.blockLayout = false;
                 return;
             }
 
