@@ -531,8 +531,7 @@ namespace RentaZo.Controls
 		public void UpdateInfoMT(MachineTranslatableHit mtHit)
 		{
 			// Machine translation hits clear all text and set anyInfo to false, so only the bottom
-			// rows, which are empty, and the logo remain. mtHit is dereferenced, so it must not be
-			// null.
+			// rows, which are empty, and the logo remain. A null mtHit hides the logo.
 			metaMatchRate = "";
 			metaModifDate = "";
 			metaUser = "";
@@ -545,7 +544,7 @@ namespace RentaZo.Controls
 			displayedHit = mtHit;
 
 			// The logo and the "powered by" label appear only for the plugin ID "GoogleMT".
-			lblGooglePoweredBy.Visible = pbGoogleLogo.Visible = (mtHit.PluginID == "GoogleMT");
+			lblGooglePoweredBy.Visible = pbGoogleLogo.Visible = (mtHit != null && mtHit.PluginID == "GoogleMT");
 
 			Refresh();
 		}
