@@ -107,7 +107,8 @@ namespace RentaZo.Controls
 			memRichTextBox.Font = new Font(srcFontFamily, srcFontSize);
 			richTextTarget.Font = new Font(trgFontFamily, trgFontSize);
 
-			// The handler is added on every call, so repeated calls subscribe it repeatedly.
+			// The handler is removed before it is added, so repeated calls subscribe it once.
+			RichTextAdapter.TranslationResultsFontSizeChangedEvent -= UpdateFontSizes;
 			RichTextAdapter.TranslationResultsFontSizeChangedEvent += UpdateFontSizes;
 
 			currRichTextBox.RightToLeft = this.isSourceRTL ? System.Windows.Forms.RightToLeft.Yes : System.Windows.Forms.RightToLeft.No;
@@ -167,6 +168,7 @@ namespace RentaZo.Controls
 		{
 			if( disposing )
 			{
+				RichTextAdapter.TranslationResultsFontSizeChangedEvent -= UpdateFontSizes;
 				if (components != null) 
 				{
 					components.Dispose();
@@ -425,8 +427,10 @@ namespace RentaZo.Controls
 			// Builds the regular-weight fonts used to reset the whole box before highlighting.
 			// srcFontFamily and trgFontFamily must already have been set by InitLangPair, or by
 			// UpdateFontSizes through getFontParameters.
-			Font srcFont = new Font(new FontFamily(srcFontFamily), srcFontSize, FontStyle.Regular);
-			Font trgFont = new Font(new FontFamily(trgFontFamily), trgFontSize, FontStyle.Regular);
+			FontFamily srcFamily = new FontFamily(srcFontFamily);
+			FontFamily trgFamily = new FontFamily(trgFontFamily);
+			Font srcFont = new Font(srcFamily, srcFontSize, FontStyle.Regular);
+			Font trgFont = new Font(trgFamily, trgFontSize, FontStyle.Regular);
 
 			if (!currRichTextBox.IsDisposed)
 			{
@@ -456,6 +460,11 @@ namespace RentaZo.Controls
 				richTextTarget.SelectionBackColor = richTextTarget.BackColor;
 				richTextTarget.SelectionFont = trgFont;
 			}
+
+			srcFont.Dispose();
+			trgFont.Dispose();
+			srcFamily.Dispose();
+			trgFamily.Dispose();
 		}
 
 		private void printLSCHilites(Segment ls, LSCHit lscHit)
@@ -761,8 +770,8 @@ namespace RentaZo.Controls
 		}
 
 		/// <summary>
-		/// The finalizer and Dispose both call SaveData, except for TMDirectEditRow. An override
-		/// can therefore run more than once, and on the finalizer thread.
+		/// The finalizer and Dispose both call SaveData, except for TMDirectEditRow; Dispose does
+		/// so only when disposing. An override can therefore run on the finalizer thread.
 		/// </summary>
 		~Row()
 		{
@@ -797,7 +806,7 @@ namespace RentaZo.Controls
 
 		protected override void Dispose(bool disposing)
 		{
-			if (!(this is TMDirectEditRow))
+			if (disposing && !(this is TMDirectEditRow))
 				SaveData();
 			base.Dispose(disposing);
 		}
