@@ -81,7 +81,10 @@ namespace RentaZo.Controls
 				ExtractIconEx("shell32.dll", 23, array, null, 1);
 				// The icon is copied into a Bitmap so the native handle can be destroyed in
 				// finally while the image stays usable.
-				largeIconBmp = new Bitmap(Icon.FromHandle(array[0]).ToBitmap());
+				using (Bitmap bitmap = Icon.FromHandle(array[0]).ToBitmap())
+				{
+					largeIconBmp = new Bitmap(bitmap);
+				}
 			}
 			finally
 			{
@@ -253,6 +256,10 @@ namespace RentaZo.Controls
 				components.Dispose();
 			}
 			base.Dispose(disposing);
+			if (disposing && largeIconBmp != null)
+			{
+				largeIconBmp.Dispose();
+			}
 		}
 
 		private void InitializeComponent()
