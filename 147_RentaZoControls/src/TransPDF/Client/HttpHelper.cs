@@ -147,7 +147,13 @@ namespace RentaZo.Controls.TransPDF.Client
                     var buffer = new byte[response.ContentLength];
                     while (offset < response.ContentLength)
                     {
-                        offset += responseStream.Read(buffer, offset, buffer.Length - offset);
+                        var read = responseStream.Read(buffer, offset, buffer.Length - offset);
+                        if (read == 0)
+                        {
+                            throw new EndOfStreamException();
+                        }
+
+                        offset += read;
                         Thread.Sleep(100);
                     }
 
@@ -170,7 +176,13 @@ namespace RentaZo.Controls.TransPDF.Client
                     var buffer = new byte[response.ContentLength];
                     while (offset < response.ContentLength)
                     {
-                        offset += await responseStream.ReadAsync(buffer, offset, buffer.Length - offset);
+                        var read = await responseStream.ReadAsync(buffer, offset, buffer.Length - offset);
+                        if (read == 0)
+                        {
+                            throw new EndOfStreamException();
+                        }
+
+                        offset += read;
                     }
 
                     return buffer;
