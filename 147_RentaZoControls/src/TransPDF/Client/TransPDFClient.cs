@@ -380,12 +380,12 @@ namespace RentaZo.Controls.TransPDF.Client
         }
 
         /// <summary>
-        /// Replaces anything outside A-Z, a-z, 0-9, '_' and '-' with '_'. The dot goes too, so "my
-        /// file.pdf" becomes "my_file_pdf". The whitespace pass then has nothing left to match.
+        /// Replaces anything outside A-Z, a-z, 0-9, '_', '-' and '.' with '_'. The dot stays, so "my
+        /// file.pdf" becomes "my_file.pdf". The whitespace pass then has nothing left to match.
         /// </summary>
         private string sanitizeFilename(string filename)
         {
-            const string IllegalFilenameAlteredPattern = @"[^A-Za-z0-9_\-]";
+            const string IllegalFilenameAlteredPattern = @"[^A-Za-z0-9_\-.]";
             const string IllegalFilenameAlteredReplacement = @"_";
 
             var regex = new Regex(IllegalFilenameAlteredPattern);
