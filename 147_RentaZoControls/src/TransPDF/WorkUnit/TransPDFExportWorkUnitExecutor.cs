@@ -42,6 +42,8 @@ namespace RentaZo.Controls.TransPDF.WorkUnit
                 if (DateTime.UtcNow > workUnitInfo.Deadline)
                 {
                     setStatus(TransPDFExportWorkUnitStatus.S10_TimeOut, ref hasChanged);
+                    workUnitInfo.Status = RentaZo.Common.AsyncWorkUnit.PersistentWorkUnitMeta.Statuses.Finished;
+                    workUnitInfo.Finished = DateTime.Now.ToUniversalTime();
                 }
                 else
                 {
