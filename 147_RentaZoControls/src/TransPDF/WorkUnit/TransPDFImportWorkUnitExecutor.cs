@@ -40,6 +40,8 @@ namespace RentaZo.Controls.TransPDF.WorkUnit
                 if (DateTime.UtcNow > workUnitInfo.Deadline)
                 {
                     setStatus(TransPDFImportWorkUnitStatus.S13_TimeOut, ref hasChanged);
+                    workUnitInfo.Status = RentaZo.Common.AsyncWorkUnit.PersistentWorkUnitMeta.Statuses.Finished;
+                    workUnitInfo.Finished = DateTime.Now.ToUniversalTime();
                 }
                 else
                 {
