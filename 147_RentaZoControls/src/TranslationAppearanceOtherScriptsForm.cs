@@ -15,6 +15,7 @@ namespace RentaZo.Controls
 	{
     private Application.UserSettings.EditboxOptions eo;
     private bool hasChanges;
+    private bool okClicked;
 
 		private System.Windows.Forms.GroupBox groupBox1;
 		private System.Windows.Forms.Button btnOK;
@@ -83,6 +84,7 @@ namespace RentaZo.Controls
         otherFonts.Rows[rowIdx].Cells[0].Value = otherFont.Key;
         fillCmbWithFontnames(otherFonts.Rows[rowIdx].Cells[1] as DataGridViewComboBoxCell, otherFont.Value.FFamily, otherFont.Value.DefaultFFamily);
       }
+      hasChanges = false;
     }
 
     public Dictionary<string, string> ActualFonts
@@ -111,7 +113,15 @@ namespace RentaZo.Controls
     /// </summary>
     private void btnOK_Click(object sender, EventArgs e)
     {
+      okClicked = true;
       this.Close();
+    }
+
+    protected override void OnFormClosed(FormClosedEventArgs e)
+    {
+      if (!okClicked)
+        hasChanges = false;
+      base.OnFormClosed(e);
     }
 
     private void btnCancel_Click(object sender, EventArgs e)
