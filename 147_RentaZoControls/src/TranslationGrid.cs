@@ -710,12 +710,17 @@ namespace RentaZo.Controls
 		{
 			get
 			{
-				if (this.GetActiveRow() != null)
+				if (!UserApplicationData.Instance.ShowHorizontalEditingControl)
 				{
-					return ((TranslationRow)this.GetActiveRow()).TargetCharacterPosition;
-				}
+					if (this.GetActiveRow() != null)
+					{
+						return ((TranslationRow)this.GetActiveRow()).TargetCharacterPosition;
+					}
 
-				return 0;
+					return 0;
+				}
+				else
+					return horizontalEditingControl.TargetCharacterPosition;
 			}
 		}
 
@@ -1330,7 +1335,7 @@ namespace RentaZo.Controls
 		/// <param name="e">The mouse event arguments.</param>
 		public override void OnMouseWheelEvent(System.Windows.Forms.MouseEventArgs e)
 		{
-			if (e.Delta < 0x8000)
+			if (e.Delta >= 0)
 			{//scroll up
 				vScrollBar_Scroll(this, new System.Windows.Forms.ScrollEventArgs(System.Windows.Forms.ScrollEventType.SmallDecrement, 0));
 			}
