@@ -61,7 +61,7 @@ namespace RentaZo.Controls
 			this.txtText1.FocusedControl = this.txtFocus;
 			this.txtText2.FocusedControl = this.txtFocus;
 
-			// This is a static event, so the row stays referenced by it. The handler is not
+			// This is a static event, so the row stays referenced by it. The handler is
 			// removed in Dispose.
 			RichTextAdapter.TranslationResultsFontSizeChangedEvent += new RichTextAdapter.TranslationResultsFontSizeChanged(UpdateFontSizes);
 
@@ -97,8 +97,11 @@ namespace RentaZo.Controls
 		override protected void Dispose(bool disposing)
 		{
 			if (disposing)
+			{
+				RichTextAdapter.TranslationResultsFontSizeChangedEvent -= new RichTextAdapter.TranslationResultsFontSizeChanged(UpdateFontSizes);
 				if (components != null)
 					components.Dispose();
+			}
 
 			base.Dispose(disposing);
 		}
@@ -274,8 +277,8 @@ namespace RentaZo.Controls
 				return;
 
 			// This holds layout off while Source and both texts are replaced, so each Text
-			// assignment doesn't trigger a full relayout. The early returns below leave
-			// blockLayout true until the next successful update.
+			// assignment doesn't trigger a full relayout. Without a source, it is released
+			// before returning.
 			this.blockLayout = true;
 
 			if (this.Parent != null)
@@ -283,7 +286,10 @@ namespace RentaZo.Controls
 					this.Source = ((TranslationHitsControl)this.Parent).Source[sourceIndex];
 
 			if (this.source == null)
+			{
+				this.blockLayout = false;
 				return;
+			}
 
 			this.updateToolTips();
 
@@ -415,8 +421,16 @@ namespace RentaZo.Controls
 			}
 
 			float fontSize = RentaZo.Common.Application.UserApplicationData.Instance.TranslationResultsFontSize;
-			this.txtText1.Font = new Font(appearanceOptions.ListFontFamily, fontSize);
-			this.txtText2.Font = new Font(appearanceOptions.ListFontFamily, fontSize);
+			Font oldFont1 = this.txtText1.Font;
+			Font oldFont2 = this.txtText2.Font;
+			Font newFont1 = new Font(appearanceOptions.ListFontFamily, fontSize);
+			Font newFont2 = new Font(appearanceOptions.ListFontFamily, fontSize);
+			this.txtText1.Font = newFont1;
+			this.txtText2.Font = newFont2;
+			// A box keeps its current font when the new one equals it, so the font it does not
+			// hold is the one disposed.
+			(this.txtText1.Font == newFont1 ? oldFont1 : newFont1).Dispose();
+			(this.txtText2.Font == newFont2 ? oldFont2 : newFont2).Dispose();
 			// UpdateFontSettings runs after Font is replaced, so that line heights measured below
 			// use the new size.
 			this.txtText1.UpdateFontSettings(this.txtText1.Font);
@@ -454,10 +468,11 @@ namespace RentaZo.Controls
 			// abbreviate text to 2 lines
 			if (this.txtText1.GetLineCount() > 2)
 			{
-				// The second GetLineLength call is passed the first line's length as its argument,
-				// not a line index. The loop then shortens the text one character at a time,
-				// ending with "...", until it fits on two lines. If lineLength falls below 4, the
-				// text is cleared. An empty text has at most one line, so that ends the loop.
+				// GetLineLength takes a character index, so the first line's length, which is the
+				// index of the second line's first character, gives the second line's length. The
+				// loop then shortens the text one character at a time, ending with "...", until it
+				// fits on two lines. If lineLength falls below 4, the text is cleared. An empty
+				// text has at most one line, so that ends the loop.
 				int lineLength = this.txtText1.GetLineLength(0) + this.txtText1.GetLineLength(this.txtText1.GetLineLength(0));
 				string tmpText;
 
