@@ -605,10 +605,14 @@ namespace RentaZo.Controls
 			if(Parent != null && TranslationGrid.StatusCollection != null)
 				Status = TranslationGrid.StatusCollection[sourceIndex];
 
-			// With either segment missing, the method returns while blockLayout and
-			// txtTarget.blockLayout are still set.
+			// With either segment missing, the method clears blockLayout and
+			// txtTarget.blockLayout and returns.
 			if( sourceSegment == null || targetSegment == null)
+			{
+				txtTarget.blockLayout = false;
+				blockLayout = false;
 				return;
+			}
 
 			// ReadOnly is written only when it changes, to avoid needless updates to the text box.
 			if( status != null )
@@ -871,8 +875,8 @@ namespace RentaZo.Controls
 					foreach(Control c in this.Parent.Controls)
 					{
 						if((c is TranslationRow)
-							&& ((TranslationRow)c).SourceIndex < vivsibleFirstAbsoluteRowIndex
-							&& ((TranslationRow)c).SourceIndex > visibleLastAbsoluteRowIndex
+							&& (((TranslationRow)c).SourceIndex < vivsibleFirstAbsoluteRowIndex
+							|| ((TranslationRow)c).SourceIndex > visibleLastAbsoluteRowIndex)
 							&& c.Top != 1000)
 						{
 							c.Top = 1000;
