@@ -236,6 +236,7 @@ namespace RentaZo.Controls
 				this.lblMatchRate.Text = "0%";
 				picConfirmed.Image = pictures.Images[1];
 				picErrors.Image = null;
+				picRepetition.Image = null;
 				picNotes.Image = null;
 				picWarnings.Image = null;
 			}
@@ -301,7 +302,15 @@ namespace RentaZo.Controls
 		{
 			int w = this.pictures.Images[0].Width;
 			int h = this.pictures.Images[0].Height;
-			this.lblMatchRate.Font = new Font("MS Sans Serif", 8.25f);
+			Font matchRateFont = new Font("MS Sans Serif", 8.25f);
+			if (matchRateFont.Equals(this.lblMatchRate.Font))
+			{
+				matchRateFont.Dispose();
+			}
+			else
+			{
+				this.lblMatchRate.Font = matchRateFont;
+			}
 			string originalText = this.lblMatchRate.Text;
 			this.lblMatchRate.Text = "100%";
 			// The label text is set to "100%" for a moment so that its preferred width is that of
@@ -650,6 +659,7 @@ namespace RentaZo.Controls
 				// The collection returned by the dialog replaces the segment's errors, and the
 				// segment is flagged dirty even if nothing was changed.
 				this.dataSource.Errors = errorForm.DataSource;
+				errorForm.Dispose();
                 this.dataSource.dirty = true;
 				this.UpdateShownValues();
 				if (this.Status_ErrorWarningChanged != null)
@@ -687,6 +697,7 @@ namespace RentaZo.Controls
 				warningForm.DataSource = warnings;
 				warningForm.ShowDialog(RentaZo.Framework.GlobalServiceManager.Instance.BaseServices.MainForm);
 				this.dataSource.Warnings = warningForm.DataSource;
+				warningForm.Dispose();
                 this.dataSource.dirty = true;
 				this.UpdateShownValues();
 				if (this.Status_ErrorWarningChanged != null)
