@@ -13,6 +13,9 @@ namespace RentaZo.Controls.WPF.CategorySelector
         /// <param name="disposing">Ha a registry értéke true, akkor az minden felhasznált erõforrást felszabadítja.</param>
         protected override void Dispose(bool disposing)
         {
+            // The WPF child leaves its host before the child controls are disposed.
+            if (disposing)
+                disposeElementHost();
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -78,6 +78,12 @@ namespace RentaZo.Controls.WPF.CategorySelector
         /// </remarks>
         public void Dispose()
         {
+            disposeElementHost();
+            base.Dispose();
+        }
+
+        private void disposeElementHost()
+        {
             try
             {
                 ElementHostHelper.DisposeElementHost(this.ehCategorySelector);                
