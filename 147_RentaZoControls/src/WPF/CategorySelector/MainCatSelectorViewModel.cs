@@ -103,10 +103,10 @@ namespace RentaZo.Controls.WPF.CategorySelector
             {
                 catToHide.IsSelected = false;
                 MainCatsItemViewModel catToActivate = null;
-                // Translations is preferred as the fallback unless it is the one being hidden or
-                // is absent from this list.
+                // Translations is preferred as the fallback unless it is the one being hidden, is
+                // hidden already, or is absent from this list.
                 if (!catToHide.Category.Equals(MainCatSelectorCategories.Translations))
-                    catToActivate = Categories.SingleOrDefault(c => c.Category.Equals(MainCatSelectorCategories.Translations));
+                    catToActivate = Categories.SingleOrDefault(c => c.Category.Equals(MainCatSelectorCategories.Translations) && c.IsVisible);
                 // Otherwise the first visible item is taken; if every item is hidden, First
                 // throws.
                 if (catToActivate == null)
