@@ -37,6 +37,8 @@ namespace RentaZo.Controls.WPF.Common
             Object resource = TryFindResource("ImgProgress");
             var bitmapImage = resource as BitmapImage;
             var bitmap = BitmapImage2Bitmap(bitmapImage);
+            if (_bitmap != null)
+                _bitmap.Dispose();
             _bitmap = bitmap;
             _bitmapSource = GetBitmapSource();
             this.Source = _bitmapSource;
@@ -50,10 +52,12 @@ namespace RentaZo.Controls.WPF.Common
                 BitmapEncoder enc = new BmpBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(bitmapImage));
                 enc.Save(outStream);
-                Bitmap bitmap = new Bitmap(outStream);
-                // A Bitmap built from a stream needs that stream for its whole life; copying it
-                // detaches the pixels before the using block closes the stream.
-                return new Bitmap(bitmap);
+                using (Bitmap bitmap = new Bitmap(outStream))
+                {
+                    // A Bitmap built from a stream needs that stream for its whole life; copying it
+                    // detaches the pixels before the using block closes the stream.
+                    return new Bitmap(bitmap);
+                }
             }
         }
         #endregion
