@@ -112,7 +112,7 @@ namespace RentaZo.Controls.WPF.Common
         }
         public static void SetIsBusy(DependencyObject element, string value)
         {
-            element.SetValue(IsBusyProperty, value);
+            element.SetValue(IsBusyProperty, bool.Parse(value));
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace RentaZo.Controls.WPF.Common
         }
         public static void SetIsVivid(DependencyObject element, string value)
         {
-            element.SetValue(IsVividProperty, value);
+            element.SetValue(IsVividProperty, bool.Parse(value));
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace RentaZo.Controls.WPF.Common
         }
         public static void SetIsError(DependencyObject element, string value)
         {
-            element.SetValue(IsErrorProperty, value);
+            element.SetValue(IsErrorProperty, bool.Parse(value));
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace RentaZo.Controls.WPF.Common
         }
         public static void SetIsWarning(DependencyObject element, string value)
         {
-            element.SetValue(IsWarningProperty, value);
+            element.SetValue(IsWarningProperty, bool.Parse(value));
         }
 
         /// <summary>
