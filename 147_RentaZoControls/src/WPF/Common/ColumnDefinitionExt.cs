@@ -64,9 +64,10 @@ namespace RentaZo.Controls.WPF.Common
                 // before the coercion below, which collapses it to zero.
                 col.originalWidth = col.ActualWidth;
             }
-            // Width is re-coerced so onCoerceWidth sees the new IsVisible value and returns zero
-            // or the normal width.
+            // Width and MinWidth are re-coerced so onCoerceWidth sees the new IsVisible value and
+            // returns zero or the normal value.
             dependencyObject.CoerceValue(ColumnDefinition.WidthProperty);
+            dependencyObject.CoerceValue(ColumnDefinition.MinWidthProperty);
         }
 
         /// <summary>
@@ -114,7 +115,7 @@ namespace RentaZo.Controls.WPF.Common
             }
             if (!column.IsVisible)
             {
-                return new GridLength(0);
+                return baseValue is double ? (object)0.0 : new GridLength(0);
             }
             // Only MinWidth carries a double here; Width carries a GridLength, so this is null for
             // Width and it returns unchanged.
