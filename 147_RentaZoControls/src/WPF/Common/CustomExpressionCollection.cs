@@ -31,23 +31,24 @@ namespace RentaZo.Controls.WPF.Common.Legacy
             MemberExpression memberProperty = Expression.MakeMemberAccess(null, property);
             // The week and month ranges are fixed constants taken when the keywords are built, so
             // they do not move if the collection outlives the day it was built on.
-            DateTime now = DateTime.Now;
+            DateTime now = DateTime.Now.Date;
 
             MethodInfo addDays = typeof(DateTime).GetMethod("AddDays");
             OperatorExpression op2exp = new OperatorExpression(op2, "Nextweek", typeof(DateTime));
-            // DayOfWeek runs from Sunday=0 to Saturday=6, so 8 minus it lands on the coming
-            // Monday; on a Wednesday (3) that is 5 days ahead, and the range ends 6 days later on
-            // Sunday.
-            int days = 8 - (int)DateTime.Now.DayOfWeek;
+            // The shifted DayOfWeek runs from Monday=0 to Sunday=6, so 7 minus it lands on the
+            // coming Monday; on a Wednesday (2) that is 5 days ahead, on a Sunday (6) 1 day, and
+            // the range ends 6 days later on Sunday.
+            int days = 7 - ((int)DateTime.Now.DayOfWeek + 6) % 7;
             op2exp.Arguments.Add(new FullExpression(Expression.Constant(DateTime.Now.Date.AddDays(days))));
             op2exp.Arguments.Add(new FullExpression(Expression.Constant(DateTime.Now.Date.AddDays(days + 6))));
             AddOperatorExpression(op2exp);
 
             // last week
             op2exp = new OperatorExpression(op2, "Lastweek", typeof(DateTime));
-            // Going back DayOfWeek days reaches the most recent Sunday, and 6 more days back
-            // reaches the Monday before it; on a Wednesday (3) the range is -9 to -3 days.
-            days = (int)DateTime.Now.DayOfWeek;
+            // Going back the day's number in the week (Monday=1 to Sunday=7) reaches the most
+            // recent Sunday before today, and 6 more days back reaches the Monday before it; on a
+            // Wednesday (3) the range is -9 to -3 days, on a Sunday (7) -13 to -7.
+            days = ((int)DateTime.Now.DayOfWeek + 6) % 7 + 1;
 
             op2exp.Arguments.Add(new FullExpression(Expression.Constant(DateTime.Now.Date.AddDays(-days - 6))));
             op2exp.Arguments.Add(new FullExpression(Expression.Constant(DateTime.Now.Date.AddDays(-days))));
