@@ -38,7 +38,7 @@ namespace RentaZo.Controls.WPF.Common
             String str = num.ToString();
 
             // Whole numbers have no separator, so "100" keeps its zeros.
-            if (str.All(Char.IsDigit))
+            if (!str.Contains(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator))
                 return str; //There is no zeroend element
 
             int zeroCount = 0;
