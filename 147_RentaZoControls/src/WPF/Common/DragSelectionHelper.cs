@@ -118,8 +118,30 @@ namespace RentaZo.Controls.WPF.Common
 				listBox.PreviewKeyUp += new KeyEventHandler(onPreviewKeyUp);
 				listBox.PreviewMouseLeftButtonDown += new MouseButtonEventHandler(onPreviewMouseLeftButtonDown);
 				listBox.PreviewMouseRightButtonDown += new MouseButtonEventHandler(onPreviewMouseRightButtonDown);
+				listBox.Loaded -= new RoutedEventHandler(onLoaded);
+				listBox.Loaded += new RoutedEventHandler(onLoaded);
+				listBox.Unloaded -= new RoutedEventHandler(onUnloaded);
+				listBox.Unloaded += new RoutedEventHandler(onUnloaded);
 			}
 			else
+			{
+				RemoveAttached(listBox);
+			}
+		}
+
+		private static void onLoaded(object sender, RoutedEventArgs e)
+		{
+			ListBox listBox = sender as ListBox;
+			if (listBox != null && GetIsDragSelectionEnabled(listBox) && !dragSettings.ContainsKey(listBox))
+			{
+				IsDragSelectionEnabledPropertyChanged(listBox, default(DependencyPropertyChangedEventArgs));
+			}
+		}
+
+		private static void onUnloaded(object sender, RoutedEventArgs e)
+		{
+			ListBox listBox = sender as ListBox;
+			if (listBox != null)
 			{
 				RemoveAttached(listBox);
 			}
