@@ -15,8 +15,8 @@ namespace RentaZo.Controls.WPF.Common
         /// </summary>
         public static bool OnKeyDown(KeyEventArgs e)
         {
-            bool isCtrl = e.DeadCharProcessedKey == Key.LeftCtrl || e.DeadCharProcessedKey == Key.RightCtrl;
-            bool isShift = e.DeadCharProcessedKey == Key.LeftShift || e.DeadCharProcessedKey == Key.RightShift;
+            bool isCtrl = (Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control;
+            bool isShift = (Keyboard.Modifiers & ModifierKeys.Shift) == ModifierKeys.Shift;
 
             if ((isCtrl && e.Key == Key.V) || (isShift && e.Key == Key.Insert)) // Cntrl + V or SHIFT + INSERT
             {
