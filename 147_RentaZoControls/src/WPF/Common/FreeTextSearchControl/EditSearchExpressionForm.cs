@@ -103,6 +103,9 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                     this.dgvFilterCriteria[1, index] = cell;
                     cell.ReadOnly = true;
                     cell.Value = opKeywords[0].DefaultTranslation;
+
+                    dgvFilterCriteria[2, index] = new DataGridViewTextBoxCell();
+                    dgvFilterCriteria[2, index].Value = "";
                 }
                 else
                 {
@@ -313,6 +316,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                     // A new menu is made for each right-click; the row index is kept in a field
                     // for the click handler.
                     contextMenu.ItemClicked += new ToolStripItemClickedEventHandler(contextMenu_ItemClicked);
+                    contextMenu.Closed += (s, args) => this.BeginInvoke(new Action(contextMenu.Dispose));
                 }
             }
         }
