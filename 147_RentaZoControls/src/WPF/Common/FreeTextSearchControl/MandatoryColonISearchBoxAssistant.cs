@@ -184,7 +184,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
             else
             {
                 //if the last word is quoted, we don't make suggestions for it
-                if (words.Count >= 2 && words[words.Count - 2].IsQuoted)
+                if (lastWord.IsQuoted)
                 {
                     return new List<Suggestion>();
                 }
