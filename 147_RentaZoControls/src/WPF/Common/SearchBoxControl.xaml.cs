@@ -79,7 +79,8 @@ namespace RentaZo.Controls.WPF.Common.Legacy
 
 		/// <summary>
 		/// Debounce: every text change restarts the timer, so the search starts 700 ms after the
-		/// last keystroke. The Tick handler stops the timer, so each restart gives only one search.
+		/// last keystroke; emptied text only stops it. The Tick handler stops the timer, so each
+		/// restart gives only one search.
 		/// </summary>
 		private readonly DispatcherTimer timer = new DispatcherTimer {Interval = TimeSpan.FromMilliseconds(700)};
 

@@ -171,11 +171,10 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                 foreach (Inline inline in parSearch.Inlines)
                 {
                     var run = inline as Run;
-                    incre += run.Text.Length;
-                    if (incre >= value)
+                    if (incre + run.Text.Length >= value)
                     {
-                        TextPointer temp = rtbSearch.CaretPosition;
-                        while ((temp = temp.GetNextContextPosition(LogicalDirection.Forward)) != null)
+                        TextPointer temp = run.ContentStart;
+                        do
                         {
                             int x = temp.GetTextRunLength(LogicalDirection.Backward);
                             if (x + incre == value)
@@ -183,9 +182,10 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                                 rtbSearch.CaretPosition = temp;
                                 return;
                             }
-                        }
+                        } while ((temp = temp.GetNextInsertionPosition(LogicalDirection.Forward)) != null);
                         return;
                     }
+                    incre += run.Text.Length;
                 }
             }
         }
@@ -1130,7 +1130,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
             rtbSearch.CaretPosition = rtbSearch.Document.ContentEnd;
 
             //run the search
-            raiseStartToSearch(oldText);
+            raiseStartToSearch(text);
         }
 
         public Brush SearchBoxBorderBrush
