@@ -11,6 +11,8 @@ namespace RentaZo.Controls.WPF.Common
     {
         public static readonly DependencyProperty ClickCommandProperty = DependencyProperty.Register("ClickCommand", typeof(ICommand), typeof(ImageWithClickCommand), new PropertyMetadata(null, onClickCommandPropertyChanged));
 
+        private Microsoft.Xaml.Behaviors.EventTrigger clickTrigger;
+
         public ICommand ClickCommand
         {
             get { return (ICommand)GetValue(ClickCommandProperty); }
@@ -24,12 +26,17 @@ namespace RentaZo.Controls.WPF.Common
             {
                 // MouseDown fires for any mouse button. The event args are passed to the command
                 // so it can tell which button was pressed.
+                if (imageWithClickCommand.clickTrigger != null)
+                {
+                    Interaction.GetTriggers(imageWithClickCommand).Remove(imageWithClickCommand.clickTrigger);
+                }
                 Microsoft.Xaml.Behaviors.EventTrigger trigger = new Microsoft.Xaml.Behaviors.EventTrigger("MouseDown");
                 EventToCommand command = new EventToCommand();
                 command.Command = imageWithClickCommand.ClickCommand;
                 command.PassEventArgsToCommand = true;
                 trigger.Actions.Add(command);
                 Interaction.GetTriggers(imageWithClickCommand).Add(trigger);
+                imageWithClickCommand.clickTrigger = trigger;
             }
         }
     }
