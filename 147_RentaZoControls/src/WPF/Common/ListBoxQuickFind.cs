@@ -28,7 +28,7 @@ namespace RentaZo.Controls.WPF.Common
         private static Dictionary<ListBox, ListBoxQuickFindLogic> quickFinders = new Dictionary<ListBox, ListBoxQuickFindLogic>();
 
         public static readonly DependencyProperty IsEnabledProperty =
-            DependencyProperty.RegisterAttached("ListBoxQuickFind", typeof(bool), typeof(ListBoxQuickFind),
+            DependencyProperty.RegisterAttached("IsEnabled", typeof(bool), typeof(ListBoxQuickFind),
             new FrameworkPropertyMetadata(false, onIsEnabledChanged));
 
         public static bool GetIsEnabled(DependencyObject depObj)
