@@ -117,7 +117,7 @@ namespace RentaZo.Controls.WPF.Common
 		private List<object> searchForItemsWithName(string name)
 		{
 			// Searches the default view so matches follow its sort and filter order.
-			ICollectionView defaultView = CollectionViewSource.GetDefaultView(listBox.ItemsSource);
+			ICollectionView defaultView = CollectionViewSource.GetDefaultView(listBox.ItemsSource) ?? listBox.Items;
 
 			IEnumerable<object> matchingItems = from item in defaultView.Cast<object>()
 												select new
