@@ -126,16 +126,15 @@ namespace RentaZo.Controls.WPF.Common
         /// </summary>
         public static void ClearAttached(ContextMenu parentContextMenu)
         {
-            var elementsToGroupName = contextMenuGroups[parentContextMenu];
-            if (elementsToGroupName == null)
+            Dictionary<MenuItem, string> elementsToGroupName;
+            if (!contextMenuGroups.TryGetValue(parentContextMenu, out elementsToGroupName) || elementsToGroupName == null)
                 return;
-            // Setting GroupName to empty fires onGroupNameChanged, which removes the entry. The
-            // loop ends only because of that removal, so the callback and this loop must stay in
-            // step.
+            // Each entry is removed here before GroupName is set to empty, so the loop ends even
+            // when onGroupNameChanged no longer sees the menu as the item's parent.
             while (elementsToGroupName.Count > 0)
             {
                 var item = elementsToGroupName.First().Key;
-                item.Checked -= onMenuItemChecked;
+                removeCheckboxFromGroup(elementsToGroupName, item);
                 item.SetValue(GroupNameProperty, string.Empty);
             }
             contextMenuGroups.Remove(parentContextMenu);
