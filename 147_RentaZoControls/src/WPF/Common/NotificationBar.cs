@@ -74,8 +74,8 @@ namespace RentaZo.Controls.WPF.Common
         {
             InitializeComponent();
             // Bindings inside this control with no explicit source resolve against its own
-            // properties, because the inherited data context is replaced here.
-            DataContext = this;
+            // properties, because the data context of its content root is set here.
+            ((FrameworkElement)Content).DataContext = this;
         }
 
         private void btnHide_Click(object sender, RoutedEventArgs e)
