@@ -194,13 +194,12 @@ namespace RentaZo.Controls.WPF.Common
             this.CommandBindings.Add(new CommandBinding(updateValueStringCommand, (a, b) => { UpdateValue(); }));
             this.CommandBindings.Add(new CommandBinding(cancelChangesCommand, (a, b) => { CancelChanges(); }));
 
-            // Class input bindings apply to every TextBox in the application and are registered
-            // again by each instance's constructor. Each key maps to this instance's command,
-            // which executes only where a matching CommandBinding lies on the route.
-            CommandManager.RegisterClassInputBinding(typeof(TextBox), new KeyBinding(increaseValueCommand, new KeyGesture(Key.Up)));
-            CommandManager.RegisterClassInputBinding(typeof(TextBox), new KeyBinding(decreaseValueCommand, new KeyGesture(Key.Down)));
-            CommandManager.RegisterClassInputBinding(typeof(TextBox), new KeyBinding(updateValueStringCommand, new KeyGesture(Key.Return)));
-            CommandManager.RegisterClassInputBinding(typeof(TextBox), new KeyBinding(cancelChangesCommand, new KeyGesture(Key.Escape)));
+            // Input bindings are added to this instance's TextBox only. Each key maps to this
+            // instance's command, which executes through the CommandBinding on this control.
+            numberTextBox.InputBindings.Add(new KeyBinding(increaseValueCommand, new KeyGesture(Key.Up)));
+            numberTextBox.InputBindings.Add(new KeyBinding(decreaseValueCommand, new KeyGesture(Key.Down)));
+            numberTextBox.InputBindings.Add(new KeyBinding(updateValueStringCommand, new KeyGesture(Key.Return)));
+            numberTextBox.InputBindings.Add(new KeyBinding(cancelChangesCommand, new KeyGesture(Key.Escape)));
         }
 
         private void numberTextBox_TextChanged(object sender, TextChangedEventArgs e)
