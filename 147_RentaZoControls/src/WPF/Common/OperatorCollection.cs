@@ -315,7 +315,7 @@ namespace RentaZo.Controls.WPF.Common.Legacy
 			AddOrSetOperator(new Operator(
 				"Dayequals",
 				3,
-				3,
+				2,
 				true,
 				false,
 				a =>
@@ -380,7 +380,7 @@ namespace RentaZo.Controls.WPF.Common.Legacy
 							var f = a[1] as UnaryExpression;
 							if (f.NodeType == ExpressionType.Convert)
 							{
-								return Expression.NotEqual(a[0], f.Operand);
+								return Expression.Equal(a[0], f.Operand);
 							}
 						}
 
