@@ -145,10 +145,15 @@ namespace RentaZo.Controls.WPF.Common
 
             // Add a ScrollChanged event handler to the ListView.
             // This will get fired if the ListView starts or stops having a scrolled overflow.
+            if (this.scrollViewer != null)
+            {
+                this.scrollViewer.ScrollChanged -= ScrollViewer_ScrollChanged;
+            }
             this.scrollViewer = this.listView.FindVisualChild<ScrollViewer>();
             // Without a ScrollViewer no later resize is followed.
             if (this.scrollViewer != null)
             {
+                this.scrollViewer.ScrollChanged -= ScrollViewer_ScrollChanged;
                 this.scrollViewer.ScrollChanged += ScrollViewer_ScrollChanged;
             }
 
@@ -167,15 +172,8 @@ namespace RentaZo.Controls.WPF.Common
             // Watch for changes to the column sizes
             foreach (var column in this.columns)
             {
-                ((System.ComponentModel.INotifyPropertyChanged)column).PropertyChanged += (object s, System.ComponentModel.PropertyChangedEventArgs ea) =>
-                {
-                    if (ea.PropertyName == nameof(GridViewColumn.ActualWidth))
-                    {
-                        // Setting Width here raises ActualWidth again, but the repeat settles once
-                        // the column is at or above its minimum.
-                        GridViewColumn_SizeChanged(column);
-                    }
-                };
+                ((System.ComponentModel.INotifyPropertyChanged)column).PropertyChanged -= Column_PropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)column).PropertyChanged += Column_PropertyChanged;
             }
 
             // Designate the primary column
@@ -278,6 +276,16 @@ namespace RentaZo.Controls.WPF.Common
         {
             // Check to make sure the column's ActualWidth isn't too low, but is high enough to fit the MinWidth property we've assigned it
             column.Width = Math.Max(column.ActualWidth, GetMinWidth(column));
+        }
+
+        private void Column_PropertyChanged(object s, System.ComponentModel.PropertyChangedEventArgs ea)
+        {
+            if (ea.PropertyName == nameof(GridViewColumn.ActualWidth) && s is GridViewColumn column)
+            {
+                // Setting Width here raises ActualWidth again, but the repeat settles once
+                // the column is at or above its minimum.
+                GridViewColumn_SizeChanged(column);
+            }
         }
     }
 }
