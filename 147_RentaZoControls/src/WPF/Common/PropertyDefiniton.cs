@@ -131,6 +131,7 @@ namespace RentaZo.Controls.WPF.Common.Legacy
                             if (retv.Arguments.Count == (op.ArgumentCount - 1) || retv.OperatorExpression != null)
                             {
                                 OperatorFound = true;
+                                break;
                             }
                             else
                             {
