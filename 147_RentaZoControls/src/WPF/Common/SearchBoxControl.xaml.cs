@@ -243,7 +243,8 @@ namespace RentaZo.Controls.WPF.Common.Legacy
 		private void startSearchTimerIfNeccessary(string text)
 		{
 			timer.Stop();
-			timer.Start();
+			if (!string.IsNullOrEmpty(text))
+				timer.Start();
 		}
 
 		private void updateWatermark(bool showWatermark)
@@ -396,18 +397,18 @@ namespace RentaZo.Controls.WPF.Common.Legacy
 				int charCount = 0;
 				foreach (Inline inline in parSearch.Inlines) {
 					var run = inline as Run;
-					charCount += run.Text.Length;
-					if (charCount >= value) {
-						TextPointer pointer = rtbSearch.CaretPosition;
-						while ((pointer = pointer.GetNextContextPosition(LogicalDirection.Forward)) != null) {
+					if (charCount + run.Text.Length >= value) {
+						TextPointer pointer = run.ContentStart;
+						do {
 							int runCharCount = pointer.GetTextRunLength(LogicalDirection.Backward);
 							if (runCharCount + charCount == value) {
 								rtbSearch.CaretPosition = pointer;
 								break;
 							}
-						}
+						} while ((pointer = pointer.GetNextInsertionPosition(LogicalDirection.Forward)) != null);
 						break;
 					}
+					charCount += run.Text.Length;
 				}
 			}
 		}
