@@ -518,7 +518,9 @@ namespace RentaZo.Controls.WPF.Common.Legacy
                     {
                         // Plain text with no keyword meaning becomes a free-text search over all
                         // free-searchable properties.
-                        tokenList.Add(PrepareSearchToken(paramExpression, tmpWord));
+                        Token searchToken = PrepareSearchToken(paramExpression, tmpWord);
+                        if (searchToken.OpExpression != null)
+                            tokenList.Add(searchToken);
                     }
                 }
             }
@@ -801,7 +803,7 @@ namespace RentaZo.Controls.WPF.Common.Legacy
                         IEnumerable<OperatorReference> operSuggestions = lastProperty.ElementDefinitions.GetOperatorReferences();
                         return operSuggestions.Select(r => r.Keyword).FilterKeywordsStartingWith2(lastWord.Text).Alphabetize();
                     }
-                    else if (pos == 1)
+                    else if (pos == 2)
                     {
                         IEnumerable<OperatorExpressionReference> operExpSuggestions = lastProperty.ElementDefinitions.GetOperatorExpressionReferences(ReferenceContext.SearchBox);
                         return operExpSuggestions.Select(r => r.Keyword).FilterKeywordsStartingWith(lastWord.Text);
