@@ -105,7 +105,7 @@ namespace RentaZo.Controls.WPF.Common.Legacy
                 return Convert.ToInt64(str);
 
             if (type == typeof(float))
-                return Convert.ToDouble(str);
+                return Convert.ToSingle(str);
 
             if (type == typeof(sbyte))
                 return Convert.ToSByte(str);
@@ -161,7 +161,19 @@ namespace RentaZo.Controls.WPF.Common.Legacy
 
             // Passing the double check does not make this conversion succeed: "2.5" for an int
             // property or "300" for a byte throws from Convert.
-            object num = ConvertType(words[pos].Text, propExp.PropertyDefiniton.Type); 
+            object num;
+            try
+            {
+                num = ConvertType(words[pos].Text, propExp.PropertyDefiniton.Type);
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
+            catch (OverflowException)
+            {
+                return false;
+            }
 
             propExp.Arguments.Add(new DataExpression(num));
             
