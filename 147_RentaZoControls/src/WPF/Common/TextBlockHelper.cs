@@ -49,6 +49,7 @@ namespace RentaZo.Controls.WPF.Common
 
             if (!String.IsNullOrWhiteSpace(eventArgs.NewValue as string))
             {
+                disableCachedAutoToolTip(textBlock);
                 enableCachedAutoToolTip(textBlock);
             }
             else
@@ -88,9 +89,11 @@ namespace RentaZo.Controls.WPF.Common
 
             if (eventArgs.NewValue.Equals(true))
             {
+                // A non-blank CachedStaticToolTip may have hooked the handlers already.
+                disableCachedAutoToolTip(textBlock);
                 enableCachedAutoToolTip(textBlock);
             }
-            else
+            else if (String.IsNullOrWhiteSpace(GetCachedStaticToolTip(textBlock)))
             {
                 disableCachedAutoToolTip(textBlock);
             }
