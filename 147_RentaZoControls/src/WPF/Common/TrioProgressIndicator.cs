@@ -52,6 +52,7 @@ namespace RentaZo.Controls.WPF.Common
         private static void onProgressValuesPropertyChanged(DependencyObject depObj, DependencyPropertyChangedEventArgs eventArgs)
         {
             TrioProgressIndicator pi = (TrioProgressIndicator)depObj;
+            if (pi.ProgressValues == null) return;
             normalizeProgressValues(pi.ProgressValues);
 
             // This guards against calls before CreateLayout has run, such as in design mode.
