@@ -120,7 +120,10 @@ namespace RentaZo.Controls.WPF.Common
                 else
                 {
                     // A fade-in needs no second pass, so the flag is only reset.
-                    updateAnimationStartedFlag(frameworkElement);
+                    if (isHookedElement(frameworkElement))
+                    {
+                        hookedElements[frameworkElement] = false;
+                    }
                 }
             };
 
