@@ -157,7 +157,7 @@ namespace RentaZo.Controls.WPF.Discussion
                     {
                         TopicsResult = new TopicsResult
                         {
-                            Total = filteredTopics.Count,
+                            Total = result.Topics.Count(),
                             Topics = filteredTopics
                         },
                         Notes = visibleNotes
@@ -183,8 +183,8 @@ namespace RentaZo.Controls.WPF.Discussion
                             else
                                 TopicViewModels.Add(new TopicViewModel(topic, discussionContext, users, discussionManager, this.OnTopicModified, this.DeleteTopic, telemetryLogger, null));
                         }
-                        // Compared after filtering, so a full server page that loses topics to the
-                        // relation check is still read as the last page.
+                        // Compared before filtering, so a full server page that loses topics to the
+                        // relation check is not read as the last page.
                         if (t.Result.TopicsResult.Total < filter.PageSize)
                         {
                             allItemsDownloaded = true;
