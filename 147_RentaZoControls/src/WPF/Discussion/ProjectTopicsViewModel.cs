@@ -153,7 +153,7 @@ namespace RentaZo.Controls.WPF.Discussion
                     {
                         TopicsResult = new TopicsResult
                         {
-                            Total = filteredTopics.Count,
+                            Total = result.Topics.Count(),
                             Topics = filteredTopics
                         },
                         Notes = visibleNotes
@@ -179,8 +179,7 @@ namespace RentaZo.Controls.WPF.Discussion
                             else
                                 TopicViewModels.Add(new TopicViewModel(topic, discussionContext, users, discussionManager, this.OnTopicModified, this.DeleteTopic, telemetryLogger, null));
                         }
-                        // Counted after filtering, so a full server page that drops topics ends
-                        // paging early.
+                        // Counted before filtering, so only a short server page ends paging.
                         if (t.Result.TopicsResult.Total < filter.PageSize)
                         {
                             allItemsDownloaded = true;
