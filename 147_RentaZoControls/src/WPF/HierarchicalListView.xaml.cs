@@ -236,9 +236,9 @@ namespace RentaZo.Controls.WPF
             if (currentHListView != null)
             {
                 GridView gridView = currentHListView.View as GridView;
-                // The name column is expected at index 1, where the constructor adds it after the
-                // row column. The view must be a GridView.
-                HierarchicalListViewColumn nameColumn = gridView.Columns[1] as HierarchicalListViewColumn;
+                // The name column is looked up by its id, since reordering can move it away from
+                // index 1, where the constructor adds it. The view must be a GridView.
+                HierarchicalListViewColumn nameColumn = gridView.Columns.OfType<HierarchicalListViewColumn>().First(c => c.ColumnId == "Name");
                 nameColumn.FixedWidth = (int)e.NewValue;
             }
         }
@@ -265,7 +265,7 @@ namespace RentaZo.Controls.WPF
                 GridView gridView = currentHListView.View as GridView;
                 // The column flag and the header's Visibility are both set so that hiding the
                 // header collapses it.
-                HierarchicalListViewColumn nameColumn = gridView.Columns[1] as HierarchicalListViewColumn;
+                HierarchicalListViewColumn nameColumn = gridView.Columns.OfType<HierarchicalListViewColumn>().First(c => c.ColumnId == "Name");
                 nameColumn.IsHeaderVisible = (bool)e.NewValue;
                 GridViewColumnHeader nameHeader = nameColumn.Header as GridViewColumnHeader;
                 nameHeader.Visibility = (bool)e.NewValue ? Visibility.Visible : Visibility.Collapsed;
@@ -401,6 +401,10 @@ namespace RentaZo.Controls.WPF
             GridView gridView = this.View as GridView;
             // Only added columns are handled. Each is appended to the grid view after the Row and
             // Name columns and gets a checkable menu item that shows or hides it.
+            if (e.NewItems == null)
+            {
+                return;
+            }
             foreach (HierarchicalListViewColumn column in e.NewItems)
             {
                 gridView.Columns.Add(column);
@@ -429,7 +433,7 @@ namespace RentaZo.Controls.WPF
                 // keeps those two last and lists column items in the order they were added.
                 headerContextMenu.Items.Insert(headerContextMenu.Items.Count - 2, menuItem);
 
-                if (ShowHeaderContextMenu)
+                if (ShowHeaderContextMenu && column.Header is GridViewColumnHeader)
                 {
                     (column.Header as GridViewColumnHeader).ContextMenu = headerContextMenu;
                 }
@@ -1134,7 +1138,7 @@ namespace RentaZo.Controls.WPF
 
         protected override void OnLostKeyboardFocus(KeyboardFocusChangedEventArgs e)
         {
-            base.OnPreviewLostKeyboardFocus(e);
+            base.OnLostKeyboardFocus(e);
 
             bool tabWasPressedOnly = e.KeyboardDevice.IsKeyDown(Key.Tab) && (e.KeyboardDevice.Modifiers == ModifierKeys.None);
             // focusing if needed, i.e. lost focus because of a TAB key press (not because of clicking into another element)
@@ -1575,6 +1579,12 @@ namespace RentaZo.Controls.WPF
         private MouseButton getChangedMouseButton(MouseEventArgs e)
         {
             MouseButton mouseButton = MouseButton.Left;
+
+            MouseButtonEventArgs buttonEventArgs = e as MouseButtonEventArgs;
+            if (buttonEventArgs != null)
+            {
+                return buttonEventArgs.ChangedButton;
+            }
 
             if (checkIfMouseButtonHasChanged(e.RightButton))
             {
