@@ -42,7 +42,7 @@ namespace RentaZo.Controls.WPF
             {
                 if (column.IsUsedInCurrentView && column.IsVisible)
                 {
-                    if (column.Header != null)
+                    if (column.Header is GridViewColumnHeader)
                     {
                         ((GridViewColumnHeader) column.Header).IsEnabled = true;
 
@@ -70,7 +70,7 @@ namespace RentaZo.Controls.WPF
                     if (double.IsNaN((double) baseValue)) return baseValue;
                     return (double)baseValue < column.MinWidth ? column.MinWidth : column.MaxWidth;
                 }
-                if (column.Header != null)
+                if (column.Header is GridViewColumnHeader)
                 {
                     ((GridViewColumnHeader) column.Header).IsEnabled = false;
                     ((GridViewColumnHeader) column.Header).Visibility = Visibility.Collapsed;
