@@ -30,12 +30,12 @@ namespace RentaZo.Controls.WPF
         }
 
         /// <summary>
-        /// The hash is built from the exact-case text while Equals ignores case, so two equal
-        /// identifiers that differ only in case can hash differently.
+        /// The hash is built ignoring case, as Equals does, so two equal
+        /// identifiers that differ only in case hash the same.
         /// </summary>
         public override int GetHashCode()
         {
-            return string.Format("{0}-{1}", Path, ParentLanguageCode).GetHashCode();
+            return System.StringComparer.InvariantCultureIgnoreCase.GetHashCode(string.Format("{0}-{1}", Path, ParentLanguageCode));
         }
     }
 }
