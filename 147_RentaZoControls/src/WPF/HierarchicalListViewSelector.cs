@@ -343,10 +343,16 @@ namespace RentaZo.Controls.WPF
 
             this.hierarchicalListView.MouseMove -= this.OnMouseMove;
 
+            this.hierarchicalListView.PreviewKeyDown -= this.OnPreviewKeyDown;
+
             // Also unhooked here in case the view never loaded and registration never ran.
             this.hierarchicalListView.Loaded -= this.OnHierarchicalListViewLoaded;
 
-            this.autoScroller.UnRegister();
+            if (this.autoScroller != null)
+            {
+                this.scrollContent.AdornerLayer.Remove(this.selectionRect);
+                this.autoScroller.UnRegister();
+            }
         }
 
         private void OnPreviewKeyDown(object sender, KeyEventArgs e)
@@ -546,7 +552,11 @@ namespace RentaZo.Controls.WPF
             {
                 // A press on a selected item starts a drag instead of a new rectangle, so the
                 // current selection is kept for the drag-and-drop.
-                OnDragStarted(hierarchicalListView, e);
+                var dragStarted = OnDragStarted;
+                if (dragStarted != null)
+                {
+                    dragStarted(hierarchicalListView, e);
+                }
                 return;
             }
 
@@ -627,6 +637,11 @@ namespace RentaZo.Controls.WPF
         private void StopSelection()
         {
             // Hide the selection rectangle and stop the autoScroll (the 2 visual things)
+            if (this.selectionRect == null || this.autoScroller == null)
+            {
+                return;
+            }
+
             this.selectionRect.IsEnabled = false;
             this.autoScroller.IsEnabled = false;
         }
