@@ -187,6 +187,7 @@ namespace RentaZo.Controls.WPF.KeyboardShortcuts
             // the cloned resources keep their own Visible values.
             newShortCutContextViewModel.Filter = this.Filter;
             newShortCutContextViewModel.Collapsed = this.Collapsed;
+            newShortCutContextViewModel.originalStateOfCollapsed = this.originalStateOfCollapsed;
             
             foreach (ShortcutViewModel resource in this.Resources)
             {
