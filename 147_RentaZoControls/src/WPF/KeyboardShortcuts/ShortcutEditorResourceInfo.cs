@@ -41,9 +41,9 @@ namespace RentaZo.Controls.WPF.KeyboardShortcuts
         {
             this.ShortcutItem = symbolItem;
             int codePoint = symbolItem.SymbolId;
-            // Convert.ToChar throws for code points above 0xFFFF, so symbols outside the BMP
-            // cannot be shown this way.
-            this.CommandName = string.Format(RentaZoResourceManager.Instance.GetTrickyString("Commands.InsertSpecialChar.CodePoint", null), Convert.ToChar(codePoint), description);
+            // Code points above 0xFFFF are shown as a surrogate pair, since they do not fit in a
+            // single char.
+            this.CommandName = string.Format(RentaZoResourceManager.Instance.GetTrickyString("Commands.InsertSpecialChar.CodePoint", null), codePoint > 0xFFFF ? (object)char.ConvertFromUtf32(codePoint) : Convert.ToChar(codePoint), description);
             this.Context = ShortcutContext.FrequentSymbols;
         }
 
