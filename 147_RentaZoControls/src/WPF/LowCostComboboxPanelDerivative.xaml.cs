@@ -60,27 +60,37 @@ namespace RentaZo.Controls.WPF
                     // ToString branch.
                     if (sourceObject.DisplayMemberPath != null && sourceObject._selectedItemCache.GetType().GetProperty(sourceObject.DisplayMemberPath) != null)
                     {
-                        sourceObject._lowCostComboTextCache = (string)sourceObject._selectedItemCache.GetType().GetProperty(sourceObject.DisplayMemberPath).GetValue(sourceObject._selectedItemCache, null);
-                        sourceObject.textBlock.Text = sourceObject._lowCostComboTextCache;
+                        sourceObject._lowCostComboTextCache = sourceObject._selectedItemCache.GetType().GetProperty(sourceObject.DisplayMemberPath).GetValue(sourceObject._selectedItemCache, null)?.ToString();
+                        if (!BindingOperations.IsDataBound(sourceObject.textBlock, TextBlock.TextProperty))
+                            sourceObject.textBlock.Text = sourceObject._lowCostComboTextCache;
                     }
                     else if (sourceObject._selectedItemCache is string)
                     {
                         sourceObject.lowCostComboTextCache = (string)sourceObject._selectedItemCache;
-                        sourceObject.textBlock.Text = sourceObject._lowCostComboTextCache;
+                        if (!BindingOperations.IsDataBound(sourceObject.textBlock, TextBlock.TextProperty))
+                            sourceObject.textBlock.Text = sourceObject._lowCostComboTextCache;
                     }
                     else
                     {
                         sourceObject.lowCostComboTextCache = sourceObject._selectedItemCache.ToString();
-                        sourceObject.textBlock.Text = sourceObject._lowCostComboTextCache;
+                        if (!BindingOperations.IsDataBound(sourceObject.textBlock, TextBlock.TextProperty))
+                            sourceObject.textBlock.Text = sourceObject._lowCostComboTextCache;
                     }
                 }
                 else
                 {
-                    // With no selection but a live combo, the combo's text becomes the selection.
+                    // With no selection but a live editable combo, the combo's text becomes the selection.
                     // A non-null text re-enters this method through the SelectedItem callback and
                     // is then shown as a string.
-                    if (sourceObject.comboBox != null)
-                        sourceObject.SelectedItem = sourceObject.comboBox.Text;
+                    if (sourceObject.comboBox != null && sourceObject.Mode == LowCostComboboxModesEnum.EditableComboboxMode)
+                        sourceObject.SetCurrentValue(SelectedItemProperty, sourceObject.comboBox.Text);
+                    // A drop-down combo left without a selection shows no text.
+                    else if (sourceObject.comboBox != null)
+                    {
+                        sourceObject.lowCostComboTextCache = string.Empty;
+                        if (!BindingOperations.IsDataBound(sourceObject.textBlock, TextBlock.TextProperty))
+                            sourceObject.textBlock.Text = sourceObject._lowCostComboTextCache;
+                    }
                 }
             }
         }
