@@ -135,11 +135,11 @@ namespace RentaZo.Controls.WPF
 		private static void OnDeadlineStatePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			LowCostDatePickerPanelDerivative thisLowCost = (LowCostDatePickerPanelDerivative)d;
-			// A null state is swapped for a transparent one; that SetValue re-enters this
+			// A null state is swapped for a transparent one; that SetCurrentValue re-enters this
 			// callback, and the rest then reads a non-null pack.
 			if (thisLowCost.DeadlineState == null)
 			{
-				thisLowCost.SetValue(DeadlineStateProperty, new DeadlineStatePack() { DeadlineStateBrush = Brushes.Transparent, DeadlineToolTip = null });
+				thisLowCost.SetCurrentValue(DeadlineStateProperty, new DeadlineStatePack() { DeadlineStateBrush = Brushes.Transparent, DeadlineToolTip = null });
 			}
 
 			// The fake border is made in the constructor, so it is always present; the real one
@@ -201,7 +201,7 @@ namespace RentaZo.Controls.WPF
 				// null here.
 				if (DeadlineState == null)
 				{
-					SetValue(DeadlineStateProperty, new DeadlineStatePack() { DeadlineStateBrush = Brushes.Transparent, DeadlineToolTip = null });
+					SetCurrentValue(DeadlineStateProperty, new DeadlineStatePack() { DeadlineStateBrush = Brushes.Transparent, DeadlineToolTip = null });
 				}
 
 				realDateTimePickerBorder = new Border()
