@@ -126,6 +126,24 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
         /// </summary>
         public event EventHandler MouseLeave;
 
+        protected override void OnMouseEnter(System.Windows.Input.MouseEventArgs e)
+        {
+            base.OnMouseEnter(e);
+            if (MouseEnter != null)
+            {
+                MouseEnter(this, e);
+            }
+        }
+
+        protected override void OnMouseLeave(System.Windows.Input.MouseEventArgs e)
+        {
+            base.OnMouseLeave(e);
+            if (MouseLeave != null)
+            {
+                MouseLeave(this, e);
+            }
+        }
+
         /// <summary>
         /// Updates the content.
         /// </summary>
