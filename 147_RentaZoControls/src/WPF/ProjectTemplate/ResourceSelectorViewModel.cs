@@ -69,8 +69,8 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
 			get
 			{
 				// Columns can be zero or negative for narrow widths, and dividing by it below
-				// would fail, so an empty list is returned instead.
-				if (this.Columns <= 0) return new System.Collections.ObjectModel.ObservableCollection<ViewModelBase>();
+				// would fail, so at least one column is used instead.
+				int columnCount = Math.Max(1, this.Columns);
 
 				var result = new List<ViewModelBase>();
 				foreach (var resourceLang in this.LanguageResources)
@@ -80,7 +80,7 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
 					{
 						// Rounds up so every resource gets a row, e.g. 7 resources in 3 columns
 						// give 3 rows.
-						int rowCount = (int)Math.Ceiling(resourceLang.ResourceCount / (decimal)this.Columns);
+						int rowCount = (int)Math.Ceiling(resourceLang.ResourceCount / (decimal)columnCount);
 						for (int rowIdx = 0; rowIdx < rowCount; rowIdx++)
 						{
 							// Resources are dealt out column by column: with 7 resources and 3
