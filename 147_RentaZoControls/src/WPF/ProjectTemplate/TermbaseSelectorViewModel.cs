@@ -53,6 +53,7 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
 				: "TermbaseSelectorViewModel.TermBasesInProjectLabel.AddMissingLangFeatureNotAvailable.Text");
 
 			this.Termbases.CollectionChanged += (s, e) => RaisePropertyChanged("FilteredTermbases");
+			this.ProjectTermbases.CollectionChanged += (s, e) => RaisePropertyChanged("ProjectTBCount");
 			this.PropertyChanged += TermbaseSelectorViewModel_PropertyChanged;
 		}
 
