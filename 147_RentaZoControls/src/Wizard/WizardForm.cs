@@ -160,9 +160,14 @@ namespace RentaZo.Controls.Wizard
             // Runs before the index moves, so a page inserted right after the current one becomes
             // the next page shown.
             updatePages();
+            // A rule may have removed the following pages, leaving the current page as the last one.
+            if (idxCurrentPage >= pages.Count - 1)
+            {
+                setButtonStates();
+                return;
+            }
 
             CurrentPage.CleanupPage();
-            // No upper bound check here, because Next is disabled on the last page.
             idxCurrentPage++;
             displayPage();
         }
