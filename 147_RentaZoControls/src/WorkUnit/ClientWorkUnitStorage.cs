@@ -251,7 +251,7 @@ namespace RentaZo.Controls.WorkUnit
 					// The wrapper fields saved in the file are copied onto ObjectData so the two
 					// agree after loading.
 					storageContainer = SerializationHelper.DeserializeXMLFallbackToNullOnError<XmlSerializableWorkUnits>(
-						workUnitStorageFilePath);
+						workUnitStorageFilePath) ?? new XmlSerializableWorkUnits();
 
 					foreach (var wu in storageContainer.WorkUnits)
 					{
