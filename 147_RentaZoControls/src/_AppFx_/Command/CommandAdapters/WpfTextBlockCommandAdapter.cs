@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using DevExpress.Utils;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using ApplicationCommand = RentaZo.ApplicationFramework.Command;
@@ -74,8 +73,6 @@ internal class WpfTextBlockCommandAdapter : CommandAdapter
             }
         }
 
-        SuperToolTip superToolTip = new SuperToolTip();
-        superToolTip.Items.Add(text);
-        textBlock.ToolTip = (object)superToolTip;
+        textBlock.ToolTip = text;
     }
 }
