@@ -128,7 +128,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 				{
 					var editedConfigValueString = editedConfigValue == null ? "null" : editedConfigValue.ToString();
 
-					changedElements.Add($"{key}.{propertyInfo.Name}", simpleType || editedConfigValue == null ? editedConfigValueString : "True");
+					changedElements[$"{key}.{propertyInfo.Name}"] = simpleType || editedConfigValue == null ? editedConfigValueString : "True";
 				}
 			}
 
