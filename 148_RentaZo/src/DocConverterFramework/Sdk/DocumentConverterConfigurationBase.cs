@@ -429,6 +429,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 			reader.Read();
 			DateTime stamp = reader.ReadElementContentAsDateTime("Timestamp", reader.NamespaceURI);
 			String data = reader.ReadElementContentAsString("Data", reader.NamespaceURI);
+			reader.ReadEndElement();
 
 			byte[] dataBytes = System.Text.Encoding.UTF8.GetBytes(data);
 			using (MemoryStream stream = new MemoryStream(dataBytes))
@@ -620,6 +621,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 								{
 									wr.WriteAttributes(re, true);
 								}
+								re.MoveToElement();
 								if (re.IsEmptyElement)
 									wr.WriteEndElement();
 							}
