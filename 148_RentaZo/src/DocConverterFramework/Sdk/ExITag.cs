@@ -60,7 +60,7 @@ namespace RentaZo.DocConverterFramework.Sdk
         }
 
         /// <summary>
-        /// Deep-copies the attributes but not NotEditable, which stays false on the clone. Throws
+        /// Deep-copies the attributes and keeps the NotEditable flag on the clone. Throws
         /// if any attribute entry is null.
         /// </summary>
         public ExITag Clone()
@@ -70,6 +70,7 @@ namespace RentaZo.DocConverterFramework.Sdk
             result.Type = this.Type;
             result.Position = this.Position;
             result.PlaceHolder = this.PlaceHolder;
+            result.NotEditable = this.NotEditable;
             result.Name = this.Name;
 
             if (this.Attributes != null)
