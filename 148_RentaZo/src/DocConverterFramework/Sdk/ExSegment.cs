@@ -361,10 +361,8 @@ namespace RentaZo.DocConverterFramework.Sdk {
 						// this is an empty (non tag) spaces in any case we should remove it from the Tags list 
 						// also it could be in the ending white spaces too, so we should remove it from their too 
                         tags.Remove(tags[i]);
-                        // After a removal the index is raised by one, so with the loop's decrement
-                        // the scan continues at the same i. That is now the element that followed
-                        // the removed tag.
-                        i++; // we have to increse this because from this point forward the counting is wrong 
+                        // After a removal the loop's decrement moves the scan to the tag that
+                        // preceded the removed one.
                     }
                     else
                     {
@@ -521,6 +519,7 @@ namespace RentaZo.DocConverterFramework.Sdk {
 		/// <param name="segPartTag">The ExSegmentPart tag that has to be inserted.</param>
 		public void InsertSegmentPartTag(int index, ExSegmentPart segPartTag) {
 			this.tags.Insert(index, segPartTag);
+			ClearTagBuffers();
 
             // The segment part is inserted before the tracked tags are rebuilt, so
             // tagsChangeTracked[index] is the new part, with its tracked position.
