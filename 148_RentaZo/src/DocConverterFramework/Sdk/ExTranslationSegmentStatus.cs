@@ -94,9 +94,9 @@ namespace RentaZo.DocConverterFramework.Sdk
                 // In the range
                 else if (comment.Start < end)
                 {
-                    // Only comments extending past end survive, re-anchored at start. Other
+                    // Only comments reaching end or beyond survive, re-anchored at start. Other
                     // comments inside the range are dropped.
-                    if (comment.Start + comment.Length - 1 > end)
+                    if (comment.Start + comment.Length - 1 >= end)
                         commentsNew.Add(new ExRowComment(comment.Comment, new CharIndex(start), comment.Length - (end - comment.Start.Value)));
                 }
                 // After the range
