@@ -258,6 +258,7 @@ namespace RentaZo.DocConverterFramework.Sdk
                 // Reading TempWorkingDirFolder here is safe for creation because the folder is
                 // already known to exist.
                 IOHelper.DeleteDirectoryRetry(this.TempWorkingDirFolder, true);
+                this.tempWorkingDirInitialized = false;
             }
             if (resetCommonStorage && CommonStorageFolder != null)
             {
