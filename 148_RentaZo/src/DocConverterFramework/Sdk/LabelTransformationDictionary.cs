@@ -80,17 +80,18 @@ namespace RentaZo.DocConverterFramework.Sdk
 
 		public void MapOldLabel(int newLab, int oldLab, bool supressSanityCheck = false)
 		{
+			// One old label may belong to only one new label; mapping it again to the same new
+			// label does nothing.
+			if (oldLabelToNewLabel.TryGetValue(oldLab, out int mappedNewLab) && mappedNewLab != newLab)
+				throw new InvalidOperationException("Old label is already mapped to a different new label.");
+
 			this.AddNewLabel(newLab, supressSanityCheck);
 
 			if (!NewLabelToOldLabels[newLab].Contains(oldLab))
 				NewLabelToOldLabels[newLab].Add(oldLab);
 
-			// One old label may belong to only one new label; mapping it again to the same new
-			// label does nothing.
 			if (!oldLabelToNewLabel.ContainsKey(oldLab))
 				oldLabelToNewLabel.Add(oldLab, newLab);
-			else if (oldLabelToNewLabel[oldLab] != newLab)
-				throw new InvalidOperationException("Old label is already mapped to a different new label.");
 		}
 		public void MapOldLabels(int newLab, IEnumerable<int> oldLabs)
 		{
