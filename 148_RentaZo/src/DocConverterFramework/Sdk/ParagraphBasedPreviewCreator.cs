@@ -125,8 +125,9 @@ namespace RentaZo.DocConverterFramework.Sdk
 			{
 				if (workingSectionChar.IsStructuralTag)
 				{ // Check existing dummy section text and save ( #starter #num# ) in the end of line.
-					// The collected text is never cleared, so after the first text is seen every
-					// later structural tag adds a placeholder.
+					// The collected text is never cleared: once text was seen, every later structural
+					// tag adds a placeholder, so an empty part between two tags still takes its own
+					// part label (a section has one label per part, structural tags plus one).
 					if (dummySectionTargetText.Chars.Any())
 						updateDummySectionText(metaList, dummySectionText, ref metaIndex, ref partLabelIndex);
 						
@@ -177,29 +178,28 @@ namespace RentaZo.DocConverterFramework.Sdk
 
 		internal void TranslatePreviewFile(string inputHTMLFile, string outputHTMLFile, List<string> iTagKeys, out List<ITagPreviewInfo> iTagPreviewInfoList)
 		{
-			FileSystemStream inputStream = fileSystem.File.OpenRead(inputHTMLFile);
-			StreamReader reader = new StreamReader(inputStream);
-
-			FileSystemStream outputStream = fileSystem.File.Create(outputHTMLFile);
-			StreamWriter writer = new StreamWriter(outputStream);
-
-			var state = new ITagCollectorState();
 			var iTagPreviewMap = new Dictionary<string, string>();
-			// The first line is read and dropped before the loop, and the loop ends as soon as the
-			// stream is at its end, so the line read last is not written.
-			string line = reader.ReadLine();
-			while (!reader.EndOfStream)
+			using (FileSystemStream inputStream = fileSystem.File.OpenRead(inputHTMLFile))
+			using (StreamReader reader = new StreamReader(inputStream))
+			using (FileSystemStream outputStream = fileSystem.File.Create(outputHTMLFile))
+			using (StreamWriter writer = new StreamWriter(outputStream))
 			{
-				line = reader.ReadLine() + Environment.NewLine;
-				line = this.CollectAndRemoveITags(line, iTagKeys, iTagPreviewMap, state);
-				line = this.ReplaceDummyKeywords(line);
-				writer.Write(line);
-			}
+				var state = new ITagCollectorState();
+				// Every line is read, processed and written until the end of the stream.
+				string line;
+				while ((line = reader.ReadLine()) != null)
+				{
+					line = line + Environment.NewLine;
+					line = this.CollectAndRemoveITags(line, iTagKeys, iTagPreviewMap, state);
+					line = this.ReplaceDummyKeywords(line);
+					writer.Write(line);
+				}
 
-			reader.Close();
-			inputStream.Close();
-			writer.Close();
-			outputStream.Close();
+				reader.Close();
+				inputStream.Close();
+				writer.Close();
+				outputStream.Close();
+			}
 
 			iTagPreviewInfoList = new List<ITagPreviewInfo>();
 			foreach (var pair in iTagPreviewMap)
@@ -300,10 +300,15 @@ namespace RentaZo.DocConverterFramework.Sdk
 					// add the part before the keyword
 					sb.Append(input.Substring(startPos, foundPos - startPos));
 				}
+				int starterPos = foundPos;
 				startPos = foundPos + config.DummyKeywordStarter.Length;
 				foundPos = input.IndexOf(config.NumberEndChar, startPos);
-				// If the end character is missing, foundPos is -1 and scanning restarts at index
-				// 0.
+				// If the end character is missing, the rest of the line is kept as it is.
+				if (foundPos < 0)
+				{
+					startPos = starterPos;
+					break;
+				}
 				if (foundPos > startPos)
 				{
 					int key = int.Parse(input.Substring(startPos, foundPos - startPos));
