@@ -66,7 +66,7 @@ namespace RentaZo.DocConverterFramework.Sdk
                 // The divisor is MaxProgress + 1, so the mapped value never reaches max and a
                 // MaxProgress of 0 cannot divide by zero. For example, a range of 20..60 with
                 // MaxProgress 99 and progress 50 gives 20 + 40*50/100 = 40.
-                fullContext.CurrentProgress = minPartialProgress + (int)((double)((maxPartialProgress - minPartialProgress) * CurrentProgress) / (double)(1 + MaxProgress));
+                fullContext.CurrentProgress = minPartialProgress + (int)(((double)(maxPartialProgress - minPartialProgress) * CurrentProgress) / (double)(1 + MaxProgress));
             }
         }
 
