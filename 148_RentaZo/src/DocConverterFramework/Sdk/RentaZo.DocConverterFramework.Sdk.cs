@@ -349,14 +349,14 @@ namespace RentaZo.DocConverterFramework.Sdk
 		}
 
 		/// <summary>
-		/// The string is turned into bytes with Encoding.Default before parsing; unlike
+		/// The string is turned into bytes with Encoding.UTF8 before parsing; unlike
 		/// TryLoadMetaData, parse errors propagate to the caller.
 		/// </summary>
 		public static void LoadMetaDataFromString(string metadataString, bool loadConfig, out ImportMetaData importMetaData, out string filterConfigXml)
 		{
 			filterConfigXml = null;
 			importMetaData = new ImportMetaData(MetaDataType.Default);
-			using MemoryStream fs = new MemoryStream(Encoding.Default.GetBytes(metadataString));
+			using MemoryStream fs = new MemoryStream(Encoding.UTF8.GetBytes(metadataString));
 			filterConfigXml = ReadMetaDataFromStream(loadConfig, importMetaData, filterConfigXml, fs);
 		}
 
