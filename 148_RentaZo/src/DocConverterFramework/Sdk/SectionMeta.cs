@@ -809,7 +809,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 			meta.InsertedMatchSet = this.InsertedMatchSet;
 			meta.lastModified = this.lastModified;
 			meta.createdTime = this.createdTime;
-			meta.partLabels = this.partLabels;
+			meta.partLabels = new List<int>(this.partLabels);
 			// Source highlights are rebuilt as new objects. Target highlights, comments and LQA
 			// errors are not copied, so the clone starts with empty lists for them.
 			foreach (var highlight in this.sourceHighlights)
