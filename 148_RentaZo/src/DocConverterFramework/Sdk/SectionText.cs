@@ -104,13 +104,13 @@ namespace RentaZo.DocConverterFramework.Sdk
 			// becomes 3.
 			int correction = startsWithStructuralTag ? 1 : 0;
 
-			// Only the start of a range is tested, so a range that starts inside the substring but
-			// runs past endPos keeps its full length.
+			// Only the start of a range is tested; a range that starts inside the substring but
+			// runs past endPos is cut at endPos.
 			foreach (var ins in Insertions.ToList().FindAll(ins => ins.Start.Value >= startPos && ins.Start.Value < endPos))
 			{
 				newInsertions.Add(new ChangeTrackSection(
 												ins.Start - startPos - correction,
-												ins.Length,
+												ins.Start.Value + ins.Length > endPos ? endPos - ins.Start.Value : ins.Length,
 												ins.Author,
 												ins.TimeStamp));
 			}
@@ -119,7 +119,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 			{
 				newDeletions.Add(new ChangeTrackSection(
 											 del.Start - startPos - correction,
-											 del.Length,
+											 del.Start.Value + del.Length > endPos ? endPos - del.Start.Value : del.Length,
 											 del.Author,
 											 del.TimeStamp));
 			}
@@ -812,8 +812,11 @@ namespace RentaZo.DocConverterFramework.Sdk
 				hashString.Append(chr.GetHashCode());
 			}
 
-			if (HasChangeTrackInfo)
-				hashString.Append(changeTrackData.GetHashCode());
+			foreach (ChangeTrackSection ins in Insertions)
+				hashString.Append(ins.GetHashCode());
+
+			foreach (ChangeTrackSection del in Deletions)
+				hashString.Append(del.GetHashCode());
 
 			return hashString.ToString().GetHashCode();
 		}
@@ -971,7 +974,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 						return false;
 					}
 
-					if (chr.ITag.Name != secondChr.ITag.Name)
+					if (chr.ITag.Name != secondChr.ITag.Name || chr.ITag.TagType != secondChr.ITag.TagType)
 					{
 						return false;
 					}
@@ -1001,6 +1004,11 @@ namespace RentaZo.DocConverterFramework.Sdk
 				{
 					return false;
 				}
+			}
+
+			if (!ObjectArrayEquals(Insertions, other.Insertions) || !ObjectArrayEquals(Deletions, other.Deletions))
+			{
+				return false;
 			}
 
 			return true;
