@@ -107,6 +107,7 @@ namespace RentaZo.DocConverterFramework.Sdk
             if (this == orig)
                 return;
             rangesAreSorted = orig.rangesAreSorted;
+            maxAddedLabel = orig.maxAddedLabel;
             ranges.Clear();
             foreach (var item in orig.ranges)
             {
