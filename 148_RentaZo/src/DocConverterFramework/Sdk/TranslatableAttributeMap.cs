@@ -158,8 +158,9 @@ namespace RentaZo.DocConverterFramework.Sdk
 		public TranslatableAttributeMap Clone()
 		{
 			// The clone gets new attribute objects, so reference lookups against the old
-			// attributes miss. Self-contained attributes are not copied.
+			// attributes miss. Self-contained attributes are copied by reference.
 			var ret = new TranslatableAttributeMap();
+			ret.selfContainedTranslatableAttributes.AddRange(selfContainedTranslatableAttributes);
 			foreach (var itm in items)
 			{
 				var itmClone = new Item() { TextHolderIdx = itm.TextHolderIdx };
