@@ -275,8 +275,8 @@ namespace RentaZo.DocConverterFramework.Sdk
                         result = tmp.Clone();
                         removedRanges.Add(deletion.Range);
 
-                        // Every kept entry is shifted, including those that lie before the cut.
-                        newInsertions = creaetNewListsWithModifiedStartPosition(newInsertions, deletion.Length);
+                        // Only kept entries that lie after the cut are shifted.
+                        newInsertions = newInsertions.Where(item => item.Start.Value < start + length).Concat(creaetNewListsWithModifiedStartPosition(newInsertions.Where(item => item.Start.Value >= start + length).ToList(), deletion.Length)).ToList();
                         newDeletions = creaetNewListsWithModifiedStartPosition(newDeletions, deletion.Length);
                     }
                     else
@@ -327,7 +327,7 @@ namespace RentaZo.DocConverterFramework.Sdk
                         removedRanges.Add(insertion.Range);
 
                         newInsertions = creaetNewListsWithModifiedStartPosition(newInsertions, insertion.Length);
-                        newDeletions = creaetNewListsWithModifiedStartPosition(newDeletions, insertion.Length);
+                        newDeletions = newDeletions.Where(item => item.Start.Value < start + length).Concat(creaetNewListsWithModifiedStartPosition(newDeletions.Where(item => item.Start.Value >= start + length).ToList(), insertion.Length)).ToList();
                     }
                     else
                     {
@@ -470,12 +470,12 @@ namespace RentaZo.DocConverterFramework.Sdk
         }
 
         /// <summary>
-        /// The original end-point list is taken over as is and changed in place, not copied. Each
+        /// The original end-point list is copied and only the copy is changed. Each
         /// end point that lies after a removed range's start drops by that range's length.
         /// </summary>
         private void calculateTargetSegEndPointsAfterRemovedRanges(List<int> origTargetSegEndPoints, List<CharRange> removedRanges)
         {
-            this.targetSegEndPoints = origTargetSegEndPoints;
+            this.targetSegEndPoints = new List<int>(origTargetSegEndPoints);
             foreach (var removedRange in removedRanges)
             {
                 for (int i = 0; i < this.targetSegEndPoints.Count; ++i)
@@ -507,7 +507,7 @@ namespace RentaZo.DocConverterFramework.Sdk
         {
             // Starts with an empty target and an empty MetaList. Target end points stay empty
             // until they are recalculated after the edit.
-            TranslatableSection newSection = new TranslatableSection(this.source.Clone(), new SectionText(), this.segmentationMode, this.splitJoinMode);
+            TranslatableSection newSection = new TranslatableSection(this.source.Clone(), new SectionText(), this.segmentationMode, this.splitJoinMode, this.trimLeadingTrailingSpaces);
             newSection.sourceSegEndPoints.AddRange(this.sourceSegEndPoints);
             newSection.TransAttrMap = this.TransAttrMap.Clone();
             return newSection;
@@ -623,6 +623,11 @@ namespace RentaZo.DocConverterFramework.Sdk
             if (!orig.ReadToFollowing(Tag_MetaList))
             {
                 throw new ApplicationException("Tag MetaList expected!");
+            }
+            // A self-closing MetaList element has no end tag, so the reader stays on it.
+            if (orig.IsEmptyElement)
+            {
+                return trSec;
             }
             // Steps past the MetaList start tag. An empty MetaList element leaves the loop
             // condition false straight away only if the reader then sits on its end tag.
