@@ -37,7 +37,13 @@ namespace RentaZo.DocConverterFramework.Sdk
                                     continue;
                                 // An empty entry cannot be parsed as XML, so it is listed as one
                                 // whole-file document.
-                                if (XmlHelper.IsEmptyFile(fileZip.GetInputStream(entry)))
+                                bool isEmptyEntry;
+                                using (var entryStream = fileZip.GetInputStream(entry))
+                                {
+                                    isEmptyEntry = XmlHelper.IsEmptyFile(entryStream);
+                                }
+
+                                if (isEmptyEntry)
                                 {
                                     fileInformations.Add(new WorldServerFileInformation(Path.GetFileName(entry.Name), Path.GetFileName(entry.Name), fileExaminer.IsSDLXLIFF));
                                     continue;
