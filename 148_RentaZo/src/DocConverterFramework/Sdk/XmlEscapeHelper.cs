@@ -39,12 +39,12 @@ namespace RentaZo.DocConverterFramework.Sdk
                 return true;
             else if (c > 0xD7FF && c < 0xE000)
             {
-                // A high surrogate (D800 to DBFF) counts as valid only when nextc is also a
+                // A high surrogate (D800 to DBFF) counts as valid only when nextc is a low
                 // surrogate. A null nextc fails the comparison, so the character is reported as
                 // invalid.
                 if (c > 0xD7FF && c < 0xDC00)
                 {
-                    if (nextc > 0xD7FF && nextc < 0xE000)
+                    if (nextc > 0xDBFF && nextc < 0xE000)
                     {
                         isSurrogatePair = true;
                         return false;
@@ -262,8 +262,8 @@ namespace RentaZo.DocConverterFramework.Sdk.XmlUtils.EntityGroups
     public static class ISOAMSBBinaryOperators
     {
         /// <summary>
-        /// Same lookup as in the other entity groups. Hex values above 7FFF throw OverflowException
-        /// in Int16.Parse.
+        /// Same lookup as in the other entity groups, but parsed with Int32.Parse so that hex
+        /// values above 7FFF keep their code.
         /// </summary>
         public static int getEntity(String name)
         {
@@ -271,7 +271,7 @@ namespace RentaZo.DocConverterFramework.Sdk.XmlUtils.EntityGroups
             {
                 if (names[cnt] == name)
                 {
-                    return Int16.Parse(values[cnt], System.Globalization.NumberStyles.HexNumber);
+                    return Int32.Parse(values[cnt], System.Globalization.NumberStyles.HexNumber);
                 }
             }
             return -1;
