@@ -40,6 +40,8 @@ namespace RentaZo.DocConverters.OpenXML.Common
 
 		private string namespaceURI;
 
+		private bool noSeparatorRemoved;
+
 		/// <summary>
 		/// Gets the namespace URI of this attribute.
 		/// </summary>
@@ -247,6 +249,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
 		internal void RemoveNamespaceSeparator()
 		{
 			int i = name.IndexOf(":");
+			noSeparatorRemoved = i < 0;
 			if (i >= 0)
 			{
 				name = name.Remove(i, 1);
@@ -259,7 +262,8 @@ namespace RentaZo.DocConverters.OpenXML.Common
 		/// </summary>
 		internal void RestoreNamespaceSeparator()
 		{
-			int i = name.IndexOf("_");
+			int i = noSeparatorRemoved ? -1 : name.IndexOf("_");
+			noSeparatorRemoved = false;
 			if (i >= 0)
 			{
 				name = name.Remove(i, 1);
