@@ -142,7 +142,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
 		/// <returns><see param="this.value"/>.</returns>
 		public string GetXmlValue()
 		{
-			return value.Replace("&", "&amp;").Replace("<", "&lt;").Replace("&", "&amp;");
+			return value.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
 		}
 
 		/// <summary>
@@ -358,7 +358,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
 		/// <returns>The xml fragment containing this item.</returns>
 		public override string ToString()
 		{
-			string result = value.Replace("&", "&amp;").Replace("<", "&lt;").Replace("&", "&amp;");
+			string result = value.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
 
 			return result;
 		}
