@@ -291,8 +291,8 @@ namespace RentaZo.DocConverters.XML
 
                                     // An enumerated type such as "(0|1)" is skipped by counting
                                     // brackets, so nested groups are balanced; the extra Read
-                                    // after the closing ')' drops one character, normally the
-                                    // whitespace after it.
+                                    // after the closing ')' loads the character after it,
+                                    // normally whitespace.
                                     if (readchar == '(')
                                     {
                                         int depth = 1;
@@ -312,11 +312,9 @@ namespace RentaZo.DocConverters.XML
                                         {
                                             successfulProcess = false;
                                         }
-                                        // The return value is dropped, so readchar still holds
-                                        // ')'; the whitespace skip below then stops at once and
-                                        // the default value check sees ')' rather than the next
-                                        // token.
-                                        dtdReader.Read();
+                                        // The character after ')' goes into readchar, so the
+                                        // whitespace skip below reaches the default value.
+                                        readchar = (char)dtdReader.Read();
                                     }
                                     else //NOTATION( )
                                     {
@@ -351,7 +349,7 @@ namespace RentaZo.DocConverters.XML
                                                     depth--;
                                                 }
                                             }
-                                            dtdReader.Read();
+                                            readchar = (char)dtdReader.Read();
                                         }
                                         else
                                         {
@@ -400,6 +398,16 @@ namespace RentaZo.DocConverters.XML
                                             }
                                             while (!dtdReader.EndOfStream && char.IsWhiteSpace(readchar))
                                             {
+                                                readchar = (char)dtdReader.Read();
+                                            }
+                                            if (readchar == '"' || readchar == '\'')
+                                            {
+                                                char quote = readchar;
+                                                do
+                                                {
+                                                    readchar = (char)dtdReader.Read();
+                                                }
+                                                while (!dtdReader.EndOfStream && readchar != quote);
                                                 readchar = (char)dtdReader.Read();
                                             }
                                             while (!dtdReader.EndOfStream && !char.IsWhiteSpace(readchar) && readchar != '>')
