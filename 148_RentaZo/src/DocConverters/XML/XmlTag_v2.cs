@@ -889,8 +889,9 @@ namespace RentaZo.DocConverters.XML
         if (att.NonTransType != AttributeNontranslatebleTypeForTag.None)
         {
           // An attribute missing from the tag still takes part unless its handling treats the
-          // missing value as not part of the list.
-          if (attributeIsPresentInTag || att.AttributeMissingTranslatabilityHandling != AttributeMissingTranslatabilityHandling.TreatMissingValueAsNotPartOfList)
+          // missing value as not part of the list, except for the inverted list, where it always takes part.
+          if (attributeIsPresentInTag || att.AttributeMissingTranslatabilityHandling != AttributeMissingTranslatabilityHandling.TreatMissingValueAsNotPartOfList
+            || att.NonTransType == AttributeNontranslatebleTypeForTag.NonTransIfNotSpecified)
           {
             attributeIsSpecified = true;
 
