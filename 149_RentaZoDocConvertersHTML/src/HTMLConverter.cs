@@ -407,6 +407,8 @@ namespace RentaZo.DocConverters.HTML
                     }
                 }
                 tagClosingWS = "";
+                commentPos = 1;
+                comment = "";
                 inputStream.Close();
                 if (foundEncoding)
                 {
@@ -535,6 +537,7 @@ namespace RentaZo.DocConverters.HTML
                     else
                     {
                         int pos = tagstruct.CurrentPos;
+                        bool nbspAsTag = false;
                         ch = tagstruct.FullTag[pos++];
                         // Entities inside an attribute value are resolved only when terminated by
                         // ';' before the end of the value; otherwise the '&' is emitted as a plain
@@ -549,12 +552,13 @@ namespace RentaZo.DocConverters.HTML
                                 {
                                     ch = (char)tmp;
                                     // With ImportNbspAsTag set, a resolved U+00A0 becomes an
-                                    // "&nbsp;" object and '\xE020' is returned through the text
-                                    // path rather than as an escaped control char.
+                                    // "&nbsp;" object and '\xE020' is returned as an escaped
+                                    // control char.
                                     if (ch == 160 && config.ImportNbspAsTag)
                                     {
                                         pushObject("&nbsp;");
                                         ch = '\xE020';
+                                        nbspAsTag = true;
                                     }
                                     else
                                     {
@@ -590,7 +594,14 @@ namespace RentaZo.DocConverters.HTML
                             tagstruct.BeginPoss.RemoveAt(0);
                             tagstruct.EndPoss.RemoveAt(0);
                         }
-                        AppendTextCharToGetNextCharBuffer(ch);
+                        if (nbspAsTag)
+                        {
+                            AppendControlCharToGetNextCharBuffer(ch);
+                        }
+                        else
+                        {
+                            AppendTextCharToGetNextCharBuffer(ch);
+                        }
                     }
                 }
                 else
@@ -638,7 +649,7 @@ namespace RentaZo.DocConverters.HTML
                         {
                             if (isPre)
                             {
-                                AppendTextCharToGetNextCharBuffer(startPreformattedText(false));
+                                GetNextCharReturnBuffer.Insert(0, startPreformattedText(false));
                             }
                             else
                             {
@@ -654,7 +665,7 @@ namespace RentaZo.DocConverters.HTML
                             // another tag past the one already held.
                             if (isPre && (tagLeadingWS.Length > 0))
                             {
-                                AppendTextCharToGetNextCharBuffer(startPreformattedText(true));
+                                GetNextCharReturnBuffer.Insert(0, startPreformattedText(true));
                             }
                             else if (curTag == "")
                             {
@@ -773,6 +784,7 @@ namespace RentaZo.DocConverters.HTML
                                         if (curTagIsClosing)
                                         {
                                             tagClosingWS = " ";
+                                            delayedChar = '\0';
                                             AppendControlCharToGetNextCharBuffer(ch);
                                         }
                                         else
@@ -790,6 +802,7 @@ namespace RentaZo.DocConverters.HTML
                                         if (curTagIsClosing)
                                         {
                                             tagClosingWS = tagLeadingWS + tagClosingWS;
+                                            delayedChar = '\0';
                                             AppendControlCharToGetNextCharBuffer(ch);
                                         }
                                         else
@@ -1354,6 +1367,7 @@ namespace RentaZo.DocConverters.HTML
 
                 if (AppDefines.RunningInNonInteractiveEnvironment)
                 {
+                    this.ResetFilter();
                     return;
                 }
 
