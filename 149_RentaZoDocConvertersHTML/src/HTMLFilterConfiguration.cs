@@ -693,6 +693,7 @@ namespace RentaZo.DocConverters.HTML
 
                         /*Excluded Tagnames*/
                         r.ReadToFollowing(Tag_ExcludedTagNames);
+                        excludedTagnames.Clear();
                         if (r.Name == Tag_ExcludedTagNames && !r.IsEmptyElement)
                         {
                             // Entries go through AddExcludedTagname, so names are lowercased and
@@ -834,6 +835,7 @@ namespace RentaZo.DocConverters.HTML
             ignoreDropDownListLegacy = hconfig.ignoreDropDownListLegacy;
             importAccessKeys = hconfig.importAccessKeys;
             importCodepageKeyIfNotSpecified = hconfig.importCodepageKeyIfNotSpecified;
+            usedImportCodePage = hconfig.usedImportCodePage;
             enforceSelectedImportCodepage = hconfig.enforceSelectedImportCodepage;
             importHTMLEntitiesAsCharacters = hconfig.importHTMLEntitiesAsCharacters;
             importNbspAsTag = hconfig.importNbspAsTag;
