@@ -99,7 +99,8 @@ namespace RentaZo.DocConverters.HTML
                 // the scan reaches the word itself.
                 return checkIfArrayWasFound(index, '[', bracketType.Square);
             }
-            else if (index + 4 < scriptText.Length && scriptText.Substring(index, 5).ToLower(CultureInfo.InvariantCulture).Equals("array"))
+            else if (index + 4 < scriptText.Length && scriptText.Substring(index, 5).ToLower(CultureInfo.InvariantCulture).Equals("array")
+                && (index == 0 || !(char.IsLetterOrDigit(scriptText[index - 1]) || scriptText[index - 1] == '_')))
             {
                 // The keyword match ignores case, so "Array" and "ARRAY" are accepted; whitespace
                 // may sit between the word and the bracket.
