@@ -99,7 +99,11 @@ namespace RentaZo.DocConverters.HTML
 				else if (script[currentIndex] == ']')
 					betweenBrackets--;
 				else if (script[currentIndex] == '(')
+				{
+					if (functionFound)
+						functionNr++;
 					betweenRoundBrackets++;
+				}
 				else if (script[currentIndex] == ')')
 				{
 					if (functionFound)
@@ -161,7 +165,6 @@ namespace RentaZo.DocConverters.HTML
 			if (nr != -1)
 			{
 				functionFound = true;
-				functionNr++;
 				phpCode.Append(script.Substring(indexCurrentPos, addNoOfCharactersToIndex + this.importedPhpFunctions[nr].Length));
 				jumpedOverFunctionName = true;
 				// Returns one less than consumed because the caller's loop still adds one.
@@ -181,11 +184,11 @@ namespace RentaZo.DocConverters.HTML
 				int functionLength = importedPhpFunctions[i].Length;
 				if (index + functionLength - 1 < text.Length && text.Substring(index, functionLength).ToLower(CultureInfo.InvariantCulture).Equals(importedPhpFunctions[i]))
 				{
-					index += functionLength;
-					while (index < text.Length && Regex.Match(text[index].ToString(), @"\s").Success)
-						index++;
+					int nextIndex = index + functionLength;
+					while (nextIndex < text.Length && Regex.Match(text[nextIndex].ToString(), @"\s").Success)
+						nextIndex++;
 
-					if (index < text.Length && text[index] == '(')
+					if (nextIndex < text.Length && text[nextIndex] == '(')
 						return i;
 				}
 			}
@@ -512,6 +515,13 @@ namespace RentaZo.DocConverters.HTML
 				phpCode.Append(commentRow);
 				commentString = commentString.Remove(0, commentRow.Length);
 				commentRow = commentString.Remove(commentString.IndexOf('\n') + 1);
+				if (commentRow.Length == 0)
+				{
+					if (!commentString.Contains("*/"))
+						throw new Exception(" /* comment not closed! ( */ missing)");
+
+					commentRow = commentString;
+				}
 			}
 
 			phpCode.Append(commentRow.Remove(commentRow.IndexOf("*/")));
