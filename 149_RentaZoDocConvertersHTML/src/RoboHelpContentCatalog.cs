@@ -156,7 +156,7 @@ namespace RentaZo.DocConverters.HTML
 						throw new ArgumentOutOfRangeException();
 				}
 			}
-			return true;
+			return isInnerScript;
 		}
 
 		public static bool IsRobohelpInteresting(string pi)
@@ -232,11 +232,7 @@ namespace RentaZo.DocConverters.HTML
 					}
 					if (sb.Length > 0)
 					{
-						while (!existingReader.EndOfStream)
-						{
-							string line = existingReader.ReadLine();
-							sb.Append(line);
-						}
+						sb.Append(existingReader.ReadToEnd());
 						MemoryStream streamIn = new MemoryStream();
 						StreamWriter writerInput = new StreamWriter(streamIn, System.Text.Encoding.Unicode);
 						writerInput.Write(sb.ToString());
@@ -276,6 +272,7 @@ namespace RentaZo.DocConverters.HTML
 			}
 			catch (Exception)
 			{
+				IOHelper.DeleteFileRetry(tempFile);
 				throw;
 			}
 			if (processedMrdFile != tempFile)
