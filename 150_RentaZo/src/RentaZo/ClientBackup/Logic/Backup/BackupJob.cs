@@ -323,7 +323,7 @@ namespace RentaZo.ClientBackup.Logic.Backup
             currentProgress += fileSize;
 
             // Percent of collected bytes done: 250 of 1000 bytes gives 25.
-            ProgressChanged?.Invoke((double) currentProgress / (double) maxProgress * 100);
+            ProgressChanged?.Invoke(maxProgress > 0 ? (double) currentProgress / (double) maxProgress * 100 : 100);
         }
 
         public void ArchiverOnArchiveProcessingStarted(object sender, ArchiveProcessingStartedEventArgs args)
