@@ -30,6 +30,8 @@ namespace RentaZo.ClientBackup.Logic.Common
         /// </summary>
         private readonly LinkedList<Progress> progresses = new LinkedList<Progress>();
 
+        private readonly object syncRoot = new object();
+
         private ProgressObserver(IProgressObservable progressObservable, NotifyProgressCallback notifyProgressCallback)
         {
             this.progressObservable = progressObservable ?? throw new ArgumentNullException(nameof(progressObservable));
@@ -95,54 +97,60 @@ namespace RentaZo.ClientBackup.Logic.Common
 
         private void NotifyProgress(bool forceNotify = false)
         {
-            if (progresses.Count == 0)
+            lock (this.syncRoot)
             {
-                return;
-            }
+                if (progresses.Count == 0)
+                {
+                    return;
+                }
 
-            var firstProgress = this.progresses.First.Value;
-            var lastProgress = this.progresses.Last.Value;
+                var firstProgress = this.progresses.First.Value;
+                var lastProgress = this.progresses.Last.Value;
 
-            var elapsedTime = new DateTime(firstProgress.TimeFrame) - new DateTime(lastProgress.TimeFrame);
-            var totalProgressPercentInTimeObservation = firstProgress.Value - lastProgress.Value;
+                var elapsedTime = new DateTime(firstProgress.TimeFrame) - new DateTime(lastProgress.TimeFrame);
+                var totalProgressPercentInTimeObservation = firstProgress.Value - lastProgress.Value;
 
-            TimeSpan? estimatedTimeRemaining = null;
-            // No estimate is given until the window spans at least 2 seconds and progress has
-            // moved. This avoids dividing by zero and wild guesses at the start.
-            if (elapsedTime >= TimeSpan.FromSeconds(2) && totalProgressPercentInTimeObservation != 0)
-            {
-                var totalProgressPercentRemaining = 100 - firstProgress.Value;
-                // Example: 30% at the oldest frame and 40% at the newest, 4 s apart, gives 2.5%
-                // per second. The remaining 60% then takes 24 s.
-                estimatedTimeRemaining = TimeSpan.FromSeconds(totalProgressPercentRemaining / (totalProgressPercentInTimeObservation / elapsedTime.TotalSeconds));
-            }
+                TimeSpan? estimatedTimeRemaining = null;
+                // No estimate is given until the window spans at least 2 seconds and progress has
+                // moved. This avoids dividing by zero and wild guesses at the start.
+                if (elapsedTime >= TimeSpan.FromSeconds(2) && totalProgressPercentInTimeObservation != 0)
+                {
+                    var totalProgressPercentRemaining = 100 - firstProgress.Value;
+                    // Example: 30% at the oldest frame and 40% at the newest, 4 s apart, gives 2.5%
+                    // per second. The remaining 60% then takes 24 s.
+                    estimatedTimeRemaining = TimeSpan.FromSeconds(totalProgressPercentRemaining / (totalProgressPercentInTimeObservation / elapsedTime.TotalSeconds));
+                }
 
-            if (!cancellationTokenSource.IsCancellationRequested || forceNotify)
-            {
-                this.notifyProgressCallback(firstProgress.Value, estimatedTimeRemaining);
+                if (!cancellationTokenSource.IsCancellationRequested || forceNotify)
+                {
+                    this.notifyProgressCallback(firstProgress.Value, estimatedTimeRemaining);
+                }
             }
         }
 
         private void ProgressChanged(double progressPercent)
         {
-            var currentMillis = (DateTime.Now.Ticks / notificationInterval.Ticks) * notificationInterval.Ticks;
-            var currentProgress = this.progresses.First.Value;
+            lock (this.syncRoot)
+            {
+                var currentMillis = (DateTime.Now.Ticks / notificationInterval.Ticks) * notificationInterval.Ticks;
+                var currentProgress = this.progresses.First.Value;
 
-            // An update in the same half second overwrites that frame instead of adding a new one.
-            if (currentProgress.TimeFrame == currentMillis)
-            {
-                currentProgress.Value = progressPercent;
-            }
-            else
-            {
-                this.progresses.AddFirst(new Progress(currentMillis, progressPercent));
-            }
+                // An update in the same half second overwrites that frame instead of adding a new one.
+                if (currentProgress.TimeFrame == currentMillis)
+                {
+                    currentProgress.Value = progressPercent;
+                }
+                else
+                {
+                    this.progresses.AddFirst(new Progress(currentMillis, progressPercent));
+                }
 
-            // Drops the oldest frames beyond 10, so the estimate follows only the last few seconds
-            // of speed.
-            while (this.progresses.Count > this.observedTimeInterval.Ticks / notificationInterval.Ticks)
-            {
-                this.progresses.RemoveLast();
+                // Drops the oldest frames beyond 10, so the estimate follows only the last few seconds
+                // of speed.
+                while (this.progresses.Count > this.observedTimeInterval.Ticks / notificationInterval.Ticks)
+                {
+                    this.progresses.RemoveLast();
+                }
             }
         }
 
