@@ -619,14 +619,14 @@ namespace RentaZo.ClientBackup.Logic.Restore
 
                     termBase.Directory = destinationFolderPath;
 
-                    // The TB is added to the map before registration. If RegisterTermBase throws,
-                    // the map still holds it, so projects restored later will still link to it.
+                    termBaseRegistry.RegisterTermBase(termBase);
+
+                    // The TB is added to the map only after registration succeeds, so projects
+                    // restored later link only to a registered TB.
                     if (!restoredTBs.ContainsKey(tbGuid))
                     {
                         restoredTBs.Add(tbGuid, termBase);
                     }
-
-                    termBaseRegistry.RegisterTermBase(termBase);
                 }
                 catch
                 {
@@ -750,16 +750,17 @@ namespace RentaZo.ClientBackup.Logic.Restore
 
                         corpus.FullPath = destinationFolderPath;
 
-                        // As with term bases, the corpus is added to the map before registration,
-                        // so a failed registration still leaves an entry for project relinking.
-                        if (!restoredCorpora.ContainsKey(corpusGuid))
-                        {
-                            restoredCorpora.Add(corpusGuid, corpus);
-                        }
-
                         if (!corpusRegistry.RegisterCorpus(corpus))
                         {
                             throw new Exception("Failed to register restored corpus.");
+                        }
+
+                        // As with term bases, the corpus is added to the map only after
+                        // registration succeeds, so projects restored later link only to a
+                        // registered corpus.
+                        if (!restoredCorpora.ContainsKey(corpusGuid))
+                        {
+                            restoredCorpora.Add(corpusGuid, corpus);
                         }
                     }
                     catch
@@ -870,9 +871,10 @@ namespace RentaZo.ClientBackup.Logic.Restore
                             museRegistry.UnregisterMuse(conflictingMuse.Guid);
                         }
 
-                        // Serialising and reading the muse back produces a fresh MuseInfo bound to
-                        // the destination folder. It is used only on the non-legacy path.
-                        muse = new MuseInfo(new ByteBuffer(ByteBuffer.CompactSaveAndGetBytes(muse)), destinationFolderPath);
+                        // Serialising and reading back a new conversion of museInfo, which carries
+                        // any non-conflicting name, produces a fresh MuseInfo bound to the
+                        // destination folder. It is used only on the non-legacy path.
+                        muse = new MuseInfo(new ByteBuffer(ByteBuffer.CompactSaveAndGetBytes(museInfo.ToMuseInfo())), destinationFolderPath);
 
                         if (isLegacyBackup)
                         {
