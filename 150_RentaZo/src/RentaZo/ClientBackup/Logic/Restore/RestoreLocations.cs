@@ -19,6 +19,8 @@ namespace RentaZo.ClientBackup.Logic.Restore
 
         private readonly string archivedProjectsCustomPath;
 
+        private readonly string localResourcePath;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="RestoreLocations"/> class.
         /// </summary>
@@ -39,6 +41,7 @@ namespace RentaZo.ClientBackup.Logic.Restore
             this.TermBases = AppPreferences.Instance.TBPath;
             this.Corpora = AppPreferences.Instance.CorpusPath;
             this.Muses = AppPreferences.Instance.MusePath;
+            localResourcePath = LightResourcePath.Instance.LocalResourcePath;
             // Falls back to the default folder when no local resource path is set, so this value
             // is filled even for a user who never chose one.
             this.LightResources = LightResourcePath.Instance.GetLocalResourcePathOrDefault();
@@ -96,7 +99,7 @@ namespace RentaZo.ClientBackup.Logic.Restore
             AppPreferences.Save();
 
             LightResourcePath.Reload();
-            LightResourcePath.Instance.LocalResourcePath = LightResources;
+            LightResourcePath.Instance.LocalResourcePath = localResourcePath;
             LightResourcePath.Save();
 
             UserApplicationData.Reload();
