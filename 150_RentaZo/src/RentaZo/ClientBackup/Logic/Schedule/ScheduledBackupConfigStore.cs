@@ -282,8 +282,8 @@ namespace RentaZo.ClientBackup.Logic.Schedule
 
         /// <summary>
         /// Moves the first trigger of each task that is due within three minutes one day later, and
-        /// records the skipped run as cancelled. A task with no trigger ends the whole loop, so the
-        /// tasks after it are left unchanged.
+        /// records the skipped run as cancelled. A task with no trigger is skipped, and the tasks
+        /// after it are still handled.
         /// </summary>
         public void PostponeTasksRunningIn3Minutes()
         {
@@ -295,12 +295,12 @@ namespace RentaZo.ClientBackup.Logic.Schedule
                 var trigger = task.Definition.Triggers.FirstOrDefault();
                 if (trigger == null)
                 {
-                    return;
+                    continue;
                 }
 
                 // Only the first trigger moves. For monthly plans with two triggers, the other
                 // trigger keeps its boundary.
-                var newStartBoundary = trigger.StartBoundary.AddDays(1);
+                var newStartBoundary = task.NextRunTime.Date.Add(trigger.StartBoundary.TimeOfDay).AddDays(1);
                 trigger.StartBoundary = newStartBoundary;
                 task.RegisterChanges();
                 if (Guid.TryParse(task.Definition.Data, out Guid guid))
