@@ -15,7 +15,7 @@ public static class RegistryHelper
     /// </summary>
     public static void SetAutoStartOnWindowsStartup(bool isEnabled)
     {
-        var rkWinStart = Registry.CurrentUser.OpenSubKey(autoStartupRegistryPath, true);
+        using var rkWinStart = Registry.CurrentUser.OpenSubKey(autoStartupRegistryPath, true);
 
         if (isEnabled)
         {
@@ -29,7 +29,7 @@ public static class RegistryHelper
 
     public static bool IsAutoStartOnWindowsStartupEnabled()
     {
-        var rkWinStart = Registry.CurrentUser.OpenSubKey(autoStartupRegistryPath, false);
+        using var rkWinStart = Registry.CurrentUser.OpenSubKey(autoStartupRegistryPath, false);
 
         return !string.IsNullOrEmpty(rkWinStart.GetValue(BackupWizardAppHelper.AppName) as string);
     }
@@ -49,7 +49,7 @@ public static class RegistryHelper
     /// </summary>
     public static string GetBackupWizardInstallPath()
     {
-        return Registry.LocalMachine.OpenSubKey(@"Software\WOW6432Node\Bridarix")
-            ?.GetValue("BackupWizardInstallPath") as string;
+        using var key = Registry.LocalMachine.OpenSubKey(@"Software\WOW6432Node\Bridarix");
+        return key?.GetValue("BackupWizardInstallPath") as string;
     }
 }
