@@ -19,6 +19,7 @@ namespace RentaZo.DocConverters.StarTransit.UI
     public partial class TransitConfigControl : ParagraphBasedConfigControlBase
     {
         private TransitConverterConfig innerConfig;
+        private bool isUpdating;
 
         /// <summary>
         /// The passed configuration is kept by reference and is written to by onChanged, so the
@@ -119,9 +120,8 @@ namespace RentaZo.DocConverters.StarTransit.UI
                 // the same object.
                 innerConfig.CopyData(value as TransitConverterConfig);
 
-                // Setting the controls can raise onChanged through the wired events, which writes
-                // the same values back and notifies listeners; the following ResetChanged clears
-                // that state.
+                // Setting the controls can raise onChanged through the wired events, which does
+                // nothing while update runs; the following ResetChanged clears any changed state.
                 update();
 
                 ResetChanged();
@@ -133,6 +133,8 @@ namespace RentaZo.DocConverters.StarTransit.UI
         /// </summary>
         private void onChanged(object sender = null, EventArgs e = null)
         {
+            if (isUpdating)
+                return;
             innerConfig.ExportContextAs100Match = cbTrDocExp_ExportContextAs100.Checked;
             // An index outside 0 to 2, such as -1 when nothing is selected, matches no branch and
             // leaves the config field unchanged; the same holds for each dropdown below.
@@ -180,6 +182,7 @@ namespace RentaZo.DocConverters.StarTransit.UI
         /// </summary>
         private void update()
         {
+            isUpdating = true;
             cbTrDocExp_ExportContextAs100.Checked = innerConfig.ExportContextAs100Match;
             // A status that matches none of the branches leaves the dropdown on its previous
             // selection; the same holds for each dropdown below.
@@ -215,9 +218,9 @@ namespace RentaZo.DocConverters.StarTransit.UI
                 ddTrDocImp_Checked2As.SelectedIndex = 2;
             cbTrDocImp_ImportCommentFromSourceLangFiles.Checked = innerConfig.ImportCommentsFromSourceLangFiles;
             cbTrDocImp_TreatMarkupAsXML.Checked = innerConfig.ImportTreatMarkupAsXML;
+            isUpdating = false;
 
-            // Setting the controls above can mark the control as changed through onChanged;
-            // loading values is not a user edit.
+            // Loading values is not a user edit, so any changed state is cleared.
             ResetChanged();
         }
 
