@@ -236,7 +236,8 @@ namespace RentaZo.DocConverters.RegexText
                     case "V1":
                         {
                             while (!XR.Name.Equals(Tag_GeneralSettings))
-                                XR.Read();
+                                if (!XR.Read())
+                                    throw new InvalidDataException("Filter configuration resource data file is corrupt or does not match filter.");
                             if (XR.MoveToAttribute(Att_HasBom))
                             {
                                 this.GeneralSettings.HasBom = XR.Value == Val_Yes;
