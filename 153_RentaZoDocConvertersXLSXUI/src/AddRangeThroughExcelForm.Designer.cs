@@ -19,6 +19,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 		private RentaZo.Utils.Gui.CommonControls.LinkLabelEx lnkShowHideExplanation;
 		private System.Windows.Forms.Label lblExplanation;
 		private System.ComponentModel.Container components = null;
+		private bool selectionFinishedRaised;
 
 		public AddRangeThroughExcelForm()
 		{
@@ -147,8 +148,26 @@ namespace RentaZo.DocConverters.XLSX.UI
 			{
 				this.ConfirmSelectionFinished.Invoke();
 			}
+			this.selectionFinishedRaised = true;
 			this.Close();
 			AddRangeThroughExcelForm.activeInstance = null;
+		}
+
+		protected override void OnFormClosed(FormClosedEventArgs e)
+		{
+			if (!this.selectionFinishedRaised)
+			{
+				this.selectionFinishedRaised = true;
+				if (this.ConfirmSelectionFinished != null)
+				{
+					this.ConfirmSelectionFinished.Invoke();
+				}
+			}
+			if (AddRangeThroughExcelForm.activeInstance == this)
+			{
+				AddRangeThroughExcelForm.activeInstance = null;
+			}
+			base.OnFormClosed(e);
 		}
 
 		private void btnAddRanges_Click(object sender, System.EventArgs e)
