@@ -207,6 +207,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 					catch
 					{
 						MessageBox.Show(this.ParentForm, RentaZoResourceManager.Instance.GetString("DocConverters.OfficeError"), AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+						CloseExcel();
 						return false;
 					}
 
@@ -224,6 +225,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 			}
 			catch
 			{
+				CloseExcel();
 				MessageBox.Show(RentaZoResourceManager.Instance.GetString("XLSXConfigControl.UnableToOpenFile"),
 					"", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return false;
@@ -774,6 +776,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 			if (!evt.Cancel)
 			{
 				config.DefaultCommentRangeRule.RelativeColumn = (sender as TextBox).Text;
+				OnChanged(sender, e);
 			}
 		}
 
@@ -784,6 +787,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 			if (!evt.Cancel)
 			{
 				config.DefaultCommentRangeRule.RelativeRow = (sender as TextBox).Text;
+				OnChanged(sender, e);
 			}
 		}
 
@@ -794,6 +798,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 			if (!evt.Cancel)
 			{
 				config.DefaultContextRangeRule.RelativeColumn = (sender as TextBox).Text;
+				OnChanged(sender, e);
 			}
 		}
 
@@ -804,6 +809,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 			if (!evt.Cancel)
 			{
 				config.DefaultContextRangeRule.RelativeRow = (sender as TextBox).Text;
+				OnChanged(sender, e);
 			}
 		}
 
