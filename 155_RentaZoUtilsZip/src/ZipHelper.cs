@@ -45,8 +45,7 @@ namespace RentaZo.Utils.Zip
         {
             // Trim length is the parent path plus one separator, so entry names start with the
             // input folder's own name.
-            int chars = FileSystem.Directory.GetParent(inputFolderPath).ToString().Length;
-            chars++;
+            int chars = inputFolderPath.Length - FileSystem.Path.GetFileName(inputFolderPath).Length;
             ZipFolderContent(inputFolderPath, outputFilePath, chars);
         }
 
