@@ -257,10 +257,12 @@ namespace RentaZo.Utils.Zip
             long totalLength =
                 zip.Cast<ZipEntry>().Where(zipEntry => zipEntry.IsFile).Select(zipEntry => zipEntry.Size).Sum();
 
-            // The cast overflows above int.MaxValue (about 2 GB), so progress values go wrong for
-            // larger archives.
-            progressContext.MaxProgress = (int)totalLength;
+            // Progress values are scaled down so they stay within int for archives above
+            // int.MaxValue (about 2 GB).
+            long progressDivisor = totalLength / int.MaxValue + 1;
+            progressContext.MaxProgress = (int)(totalLength / progressDivisor);
             progressContext.CurrentProgress = 0;
+            long extractedLength = 0;
             Bridarix.Utils.IOHelper.EnsureDirExists(destinationFolderPath);
             var data = new byte[65536];
 
@@ -283,7 +285,8 @@ namespace RentaZo.Utils.Zip
                         ExtractOneEntryFromZipWithProgress(stream, fileName, data);
                     }
 
-                    progressContext.CurrentProgress += (int)zipEntry.Size;
+                    extractedLength += zipEntry.Size;
+                    progressContext.CurrentProgress = (int)(extractedLength / progressDivisor);
                 }
             }
         }
