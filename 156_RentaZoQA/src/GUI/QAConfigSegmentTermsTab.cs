@@ -317,24 +317,24 @@ namespace RentaZo.QA.GUI
 		{
 			this.dataChanged();
 
-			this.numAvgRatioChars.Enabled = this.rbCheckLengthByChars.Checked;
-			this.numCharsMax.Enabled = this.rbCheckLengthByChars.Checked;
-			this.numCharsMin.Enabled = this.rbCheckLengthByChars.Checked;
-			this.numAvgRatioWords.Enabled = this.rbCheckLengthByWords.Checked;
-			this.numWordsMax.Enabled = this.rbCheckLengthByWords.Checked;
-			this.numWordsMin.Enabled = this.rbCheckLengthByWords.Checked;
+			this.numAvgRatioChars.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByChars.Checked;
+			this.numCharsMax.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByChars.Checked;
+			this.numCharsMin.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByChars.Checked;
+			this.numAvgRatioWords.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByWords.Checked;
+			this.numWordsMax.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByWords.Checked;
+			this.numWordsMin.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByWords.Checked;
 		}
 	
 		private void rbCheckLengthByWords_CheckedChanged(object sender, System.EventArgs e)
 		{
 			this.dataChanged();
 
-			this.numAvgRatioWords.Enabled = this.rbCheckLengthByWords.Checked;
-			this.numWordsMax.Enabled = this.rbCheckLengthByWords.Checked;
-			this.numWordsMin.Enabled = this.rbCheckLengthByWords.Checked;
-			this.numAvgRatioChars.Enabled = this.rbCheckLengthByChars.Checked;
-			this.numCharsMax.Enabled = this.rbCheckLengthByChars.Checked;
-			this.numCharsMin.Enabled = this.rbCheckLengthByChars.Checked;
+			this.numAvgRatioWords.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByWords.Checked;
+			this.numWordsMax.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByWords.Checked;
+			this.numWordsMin.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByWords.Checked;
+			this.numAvgRatioChars.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByChars.Checked;
+			this.numCharsMax.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByChars.Checked;
+			this.numCharsMin.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByChars.Checked;
 		}
 
 		private void rbCheckLengthByCharsWords_CheckedChanged(object sender, System.EventArgs e)
@@ -345,12 +345,12 @@ namespace RentaZo.QA.GUI
 			// handler sets the final state.
 			if (rbCheckLengthByCharsWords.Checked)
 			{
-				this.numAvgRatioChars.Enabled = this.rbCheckLengthByCharsWords.Checked;
-				this.numCharsMax.Enabled = this.rbCheckLengthByCharsWords.Checked;
-				this.numCharsMin.Enabled = this.rbCheckLengthByCharsWords.Checked;
-				this.numAvgRatioWords.Enabled = this.rbCheckLengthByCharsWords.Checked;
-				this.numWordsMax.Enabled = this.rbCheckLengthByCharsWords.Checked;
-				this.numWordsMin.Enabled = this.rbCheckLengthByCharsWords.Checked;
+				this.numAvgRatioChars.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByCharsWords.Checked;
+				this.numCharsMax.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByCharsWords.Checked;
+				this.numCharsMin.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByCharsWords.Checked;
+				this.numAvgRatioWords.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByCharsWords.Checked;
+				this.numWordsMax.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByCharsWords.Checked;
+				this.numWordsMin.Enabled = this.cbCheckTargetLenght.Checked && this.rbCheckLengthByCharsWords.Checked;
 			}
 		}
 
