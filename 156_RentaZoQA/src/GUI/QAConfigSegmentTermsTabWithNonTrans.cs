@@ -424,23 +424,23 @@ namespace RentaZo.QA.GUI
 			// handler sets both unit groups from the current radio states, so the result does not
 			// depend on the firing order.
 			dataChanged();
-			numAvgRatioChars.Enabled = rbCheckLengthByChars.Checked;
-			numCharsMax.Enabled = rbCheckLengthByChars.Checked;
-			numCharsMin.Enabled = rbCheckLengthByChars.Checked;
-			numAvgRatioWords.Enabled = rbCheckLengthByWords.Checked;
-			numWordsMax.Enabled = rbCheckLengthByWords.Checked;
-			numWordsMin.Enabled = rbCheckLengthByWords.Checked;
+			numAvgRatioChars.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByChars.Checked;
+			numCharsMax.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByChars.Checked;
+			numCharsMin.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByChars.Checked;
+			numAvgRatioWords.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByWords.Checked;
+			numWordsMax.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByWords.Checked;
+			numWordsMin.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByWords.Checked;
 		}
 
 		private void rbCheckLengthByWords_CheckedChanged(object sender, EventArgs e)
 		{
 			dataChanged();
-			numAvgRatioWords.Enabled = rbCheckLengthByWords.Checked;
-			numWordsMax.Enabled = rbCheckLengthByWords.Checked;
-			numWordsMin.Enabled = rbCheckLengthByWords.Checked;
-			numAvgRatioChars.Enabled = rbCheckLengthByChars.Checked;
-			numCharsMax.Enabled = rbCheckLengthByChars.Checked;
-			numCharsMin.Enabled = rbCheckLengthByChars.Checked;
+			numAvgRatioWords.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByWords.Checked;
+			numWordsMax.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByWords.Checked;
+			numWordsMin.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByWords.Checked;
+			numAvgRatioChars.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByChars.Checked;
+			numCharsMax.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByChars.Checked;
+			numCharsMin.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByChars.Checked;
 		}
 
 		private void rbCheckLengthByCharsWords_CheckedChanged(object sender, EventArgs e)
@@ -450,12 +450,12 @@ namespace RentaZo.QA.GUI
 			// nothing is done here in that case.
 			if (rbCheckLengthByCharsWords.Checked)
 			{
-				numAvgRatioChars.Enabled = rbCheckLengthByCharsWords.Checked;
-				numCharsMax.Enabled = rbCheckLengthByCharsWords.Checked;
-				numCharsMin.Enabled = rbCheckLengthByCharsWords.Checked;
-				numAvgRatioWords.Enabled = rbCheckLengthByCharsWords.Checked;
-				numWordsMax.Enabled = rbCheckLengthByCharsWords.Checked;
-				numWordsMin.Enabled = rbCheckLengthByCharsWords.Checked;
+				numAvgRatioChars.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByCharsWords.Checked;
+				numCharsMax.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByCharsWords.Checked;
+				numCharsMin.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByCharsWords.Checked;
+				numAvgRatioWords.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByCharsWords.Checked;
+				numWordsMax.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByCharsWords.Checked;
+				numWordsMin.Enabled = cbCheckTargetLenght.Checked && rbCheckLengthByCharsWords.Checked;
 			}
 		}
 
