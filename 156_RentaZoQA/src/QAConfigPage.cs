@@ -462,16 +462,20 @@ namespace RentaZo.QA
             return sb.ToString();
         }
 
+        private bool spaceAroundTagsHelpShown;
+
         private void pbSpaceAroundTagsHelp_Click(object sender, EventArgs e)
         {
             // The help icon toggles the tooltip. The tooltip is placed just below the icon.
-            if (this.toolTip.Active)
+            if (this.spaceAroundTagsHelpShown)
             {
                 this.toolTip.Hide(pbSpaceAroundTagsHelp);
+                this.spaceAroundTagsHelpShown = false;
             }
             else
             {
                 this.toolTip.Show(RentaZoResourceManager.Instance.GetString("QAInlineTags.SpaceAroundTags.Tooltip"), pbSpaceAroundTagsHelp, pbSpaceAroundTagsHelp.Location.X, pbSpaceAroundTagsHelp.Location.Y + pbSpaceAroundTagsHelp.Height);
+                this.spaceAroundTagsHelpShown = true;
             }
         }
 
@@ -773,11 +777,11 @@ namespace RentaZo.QA
             // Zero, empty input and invalid input all clear the character box.
             if (unicodeValue > 0)
             {
-                Char codeChar = (Char)unicodeValue;
-                // A code for a character that cannot be shown clears both boxes.
-                if (Char.IsLetter(codeChar) || Char.IsNumber(codeChar) || Char.IsPunctuation(codeChar) || Char.IsSymbol(codeChar) || Char.IsWhiteSpace(codeChar))
+                string codeText = unicodeValue <= 0xFFFF ? ((Char)unicodeValue).ToString() : (unicodeValue <= 0x10FFFF ? Char.ConvertFromUtf32(unicodeValue) : "");
+                // A code for a character that cannot be shown, or beyond the last code point, clears both boxes.
+                if (codeText.Length > 0 && (Char.IsLetter(codeText, 0) || Char.IsNumber(codeText, 0) || Char.IsPunctuation(codeText, 0) || Char.IsSymbol(codeText, 0) || Char.IsWhiteSpace(codeText, 0)))
                 {
-                    textCharacter.Text = ((Char)unicodeValue).ToString();
+                    textCharacter.Text = codeText;
                 }
                 else
                 {
@@ -866,15 +870,16 @@ namespace RentaZo.QA
                 // The code box keeps the notation the user chose: 'A' gives "x41" if the box
                 // started with 'x', and "65" otherwise.
                 bool hexFormat = textUnicode.Text.Trim().Length > 0 && (textUnicode.Text.ToUpper(CultureInfo.InvariantCulture).Trim()[0] == 'X');
+                int charCode = Char.IsSurrogatePair(textCharacter.Text, 0) ? Char.ConvertToUtf32(textCharacter.Text, 0) : (int)textCharacter.Text[0];
                 if (hexFormat)
                 {
                     // Writing the code box raises its TextChanged event, which restarts the timer.
                     // The character is then derived again from the code.
-                    textUnicode.Text = "x" + ToHex(textCharacter.Text[0]);
+                    textUnicode.Text = "x" + ToHex(charCode);
                 }
                 else
                 {
-                    textUnicode.Text = ((int)textCharacter.Text[0]).ToString();
+                    textUnicode.Text = charCode.ToString();
                 }
             }
             else
