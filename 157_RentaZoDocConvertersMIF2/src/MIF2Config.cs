@@ -301,7 +301,8 @@ namespace RentaZo.DocConverters.MIF2
         {
             // Disposing the reader ends reading. The caller still owns the stream and is
             // responsible for its position and lifetime.
-            using ( XmlTextReader reader = new XmlTextReader( stream ) )
+            using ( NonClosingStream nonClosingStream = new NonClosingStream( stream ) ) // XmlTextReader closes stream by default unless it's wrapped by NonClosingStream
+            using ( XmlTextReader reader = new XmlTextReader( nonClosingStream ) )
             {
                 // Only significant whitespace is reported while the reader moves to the
                 // configuration element.
