@@ -552,7 +552,9 @@ namespace RentaZo.DocConverters.MIF2
                             break;
 
                         case "sl":
+                            buffer.Remove(0, buffer.Length);
                             buffer.Append(secChar.ITag.Attributes.Find(x => x.Name == "val").Value);
+                            mifNodes.AddRange(buffer.GenerateElements());
                             break;
 
                         case "sf-beg":
@@ -616,9 +618,9 @@ namespace RentaZo.DocConverters.MIF2
                             break;
                         }
 
-                        // Any text appended by the tag itself (the "sl" case) was not flushed
-                        // above, so it is dropped here along with the rest of the buffer. Text
-                        // before the tag was already emitted at the top of this block.
+                        // Any text appended by the tag itself (the "sl" case) was emitted in that
+                        // case, so the buffer is cleared here. Text before the tag was already
+                        // emitted at the top of this block.
                         buffer.Remove(0, buffer.Length);
                     }
                 }
@@ -984,6 +986,9 @@ namespace RentaZo.DocConverters.MIF2
 
             MifFont mifFont = null;
             fontColletion.TryGetValue(fontId, out mifFont);
+
+            if (mifFont != null)
+                mifFont = (MifFont)mifFont.Clone();
 
             if (mifFont != null)
                 inlineTagFont = (MifFont)mifFont.Clone();
