@@ -769,13 +769,13 @@ namespace RentaZo.DocConverters.MIF2
                                 detectedEncodingCodePage = "932";
                                 return;
                             } else if (firstLine.Contains("Japanese (EUC)")) {
-                                detectedEncodingCodePage = "954";
+                                detectedEncodingCodePage = "51932";
                                 return;
                             } else if (firstLine.Contains("Traditional Chinese (Big5)")) {
                                 detectedEncodingCodePage = "950";
                                 return;
                             } else if (firstLine.Contains("Traditional Chinese (CNS)")) {
-                                detectedEncodingCodePage = "963";
+                                detectedEncodingCodePage = "20000";
                                 return;
                             } else if (firstLine.Contains("Simplified Chinese")) {
                                 detectedEncodingCodePage = "936";
