@@ -160,9 +160,8 @@ namespace RentaZo.DocConverters.MIF2
         {
             this.FTag = fTag;
             this.FontId = fontId;
-            // This sets IsEmpty, not IsEmptyFont, so the isEmptyFont argument does not reach the
-            // IsEmptyFont property.
-            this.IsEmpty = isEmptyFont;
+            // The isEmptyFont argument sets the IsEmptyFont property.
+            this.IsEmptyFont = isEmptyFont;
             this.Bold = bold;
             this.Italic = italic;
             this.setUnderline(underline, notInterpretedUnderline);
@@ -274,10 +273,6 @@ namespace RentaZo.DocConverters.MIF2
             //False=and not Attribute prefer if tag defined. Attribute can be again added, if needed, when writing element
             ret.DeleteFormatElements();
 
-            // This must run after DeleteFormatElements; otherwise the removed format children
-            // would still count against the single-child limit.
-            ret.IsEmptyFont = ret.HoldsImportableFormatValue();
-
             if (ret.GetChildsValueWhenExists("mmqSerializationFontId", "val", "mmqDummyValue").First() != "mmqDummyValue")
             {
                 int fontIdVal = -1;
@@ -298,6 +293,10 @@ namespace RentaZo.DocConverters.MIF2
             // take part in EqualFont comparisons.
             ret.Children.RemoveAll(x => x.Name == "mmqSerializationFontId");
             ret.Children.RemoveAll(x => x.Name == "mmqSerializationNotInterpretedUnderline");
+
+            // This must run after DeleteFormatElements; otherwise the removed format children
+            // would still count against the single-child limit.
+            ret.IsEmptyFont = ret.HoldsImportableFormatValue();
 
             return ret;
         }
@@ -422,6 +421,7 @@ namespace RentaZo.DocConverters.MIF2
                                 || (format.Underline && inlineTagFont.Underline == FontFormatValue.False)
                                 || (!format.Underline && inlineTagFont.Underline == FontFormatValue.True))))
                 {
+                    Children.RemoveAll(x => x.Name == "FUnderlining");
                     if (format.Underline)
                     {
                         Children.Add(new MifElement("FUnderlining", "FSingle"));
@@ -465,8 +465,7 @@ namespace RentaZo.DocConverters.MIF2
         public new IMifNode Clone()
         {
             // The constructor routes underline through setUnderline, so cloning a consistent font
-            // cannot throw. IsEmptyFont is not carried over, because the constructor writes
-            // IsEmpty instead.
+            // cannot throw. IsEmptyFont is carried over through the constructor.
             MifFont ret = new MifFont(FTag, FontId, IsEmptyFont, Bold, Italic, Underline, Subscript, Superscript, NotInterpretedUnderline);
             ret.Name = this.Name;
             ret.IsEmpty = this.IsEmpty;
