@@ -136,6 +136,7 @@ namespace RentaZo.DocConverters.MIF2
                                 continue;
                             }
                             secTextlist[secTextlist.Count - 1].Chars.Add(sChar); // Add tag at the end of the last sectiontext item
+                            continue;
                         }
                         SectionText newSecText = new SectionText();
                         foreach (var sChr in currentSecText.Chars)
@@ -155,6 +156,9 @@ namespace RentaZo.DocConverters.MIF2
                 // empty.
                 secTextlist.Add(currentSecText);
                 //add to translatable section list
+                List<SectionChar> carriedTags = new List<SectionChar>();
+                SectionOrigin lastAddedOrigin = null;
+                List<SectionChar> lastAddedTags = null;
                 for (int i = 0; i < secTextlist.Count; ++i)
                 {
                     SectionText tempSecText = secTextlist[i];
@@ -162,16 +166,18 @@ namespace RentaZo.DocConverters.MIF2
                     // Section numbers are 1-based and equal the section's position in
                     // result.Sections once it is added.
                     newSectionOrigin.SectionNumber = result.Sections.Count + 1;
+                    List<SectionChar> beforeTags = new List<SectionChar>(carriedTags);
                     if (i == 0) //first part of segmentation
                     {
                         // Only the first piece gets every opening tag, and later pieces only
                         // reopen font tags. Non-font opening tags therefore appear once.
-                        newSectionOrigin.SetInLineTagsBeforeSection(sourceGuid.GetInlineTagsBeforeSection());
+                        beforeTags.AddRange(sourceGuid.GetInlineTagsBeforeSection());
                     }
                     else
                     {
-                        newSectionOrigin.SetInLineTagsBeforeSection(sourceGuid.GetFontInlineTagsBeforeSection());
+                        beforeTags.AddRange(sourceGuid.GetFontInlineTagsBeforeSection());
                     }
+                    newSectionOrigin.SetInLineTagsBeforeSection(beforeTags);
 
                     List<SectionChar> tags = new List<SectionChar>();
                     // Trailing hard returns move out of the translatable text into the after-tags,
@@ -208,7 +214,22 @@ namespace RentaZo.DocConverters.MIF2
                         result.Sections.Add(result_translatableSection);
 
                         mifElementStore.AddSectionOrigin(newSectionOrigin);
+                        carriedTags.Clear();
+                        lastAddedOrigin = newSectionOrigin;
+                        lastAddedTags = tags;
                     }
+                    else
+                    {
+                        // The tags of a piece without a section move to the next section, or to
+                        // the last added one when no section follows.
+                        carriedTags = beforeTags;
+                        carriedTags.AddRange(tags);
+                    }
+                }
+                if (lastAddedOrigin != null && carriedTags.Count > 0)
+                {
+                    lastAddedTags.AddRange(carriedTags);
+                    lastAddedOrigin.SetInlineTagsAfterSection(lastAddedTags);
                 }
             }
             else
