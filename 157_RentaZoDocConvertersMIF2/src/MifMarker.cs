@@ -200,7 +200,8 @@ namespace RentaZo.DocConverters.MIF2
 
                         // Grows across the loop, so each entry is keyed by its full path. With
                         // "A:B" the keys are "A" and then "A:B". A ';' does not reset the path, so
-                        // later entries are keyed under earlier ones as well.
+                        // later entries are keyed under earlier ones as well; the keys stored with
+                        // the package and the ones the export builds follow the same rule.
                         string parentIndexEntriesWithHierarchy = string.Empty;
 
                         foreach (var splitIndexEntry in splitIndexEntries)
@@ -369,9 +370,8 @@ namespace RentaZo.DocConverters.MIF2
                 if (!prevCharIsBackslash(i) && mText[i] == ':' || 
                     !prevCharIsBackslash(i) && mText[i] == ';')
                 {
-                    // Because && binds tighter than ||, a ';' is collected even inside brackets;
-                    // only ':' is skipped there.
-                    if (!letterInsideBrackets && mText[i] == ':' || mText[i] == ';')
+                    // Both ':' and ';' are skipped inside brackets.
+                    if (!letterInsideBrackets && (mText[i] == ':' || mText[i] == ';'))
                     {
                         separatorList.Add(mText[i]);
                     }
