@@ -244,7 +244,7 @@ namespace RentaZo.DocConverters.MIF2
                     }
                 }
 
-                mathFullForm = mathFullForm.Replace(translatableStringPlaceholder + currentlyHandledString.ToString(), currentTranslatedContent.ToString());
+                mathFullForm = mathFullForm.Replace(translatableStringPlaceholder + currentlyHandledString.ToString() + stringEndPattern, currentTranslatedContent.ToString() + stringEndPattern);
                 currentlyHandledString++;
             }
 
