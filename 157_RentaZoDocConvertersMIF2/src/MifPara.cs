@@ -175,7 +175,10 @@ namespace RentaZo.DocConverters.MIF2
 			{
 				foreach (string ch in ((MifElement)para.Children.Find(x => x.Name == ("mmqSerializationInConditionsList"))).GetChildsValueWhenExists("String", "val", ""))
 				{
-					para.InConditions.Add(ch);
+					if (!string.IsNullOrEmpty(ch))
+					{
+						para.InConditions.Add(ch);
+					}
 				}
 			}
 
