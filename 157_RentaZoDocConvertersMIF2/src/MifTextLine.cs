@@ -65,27 +65,31 @@ namespace RentaZo.DocConverters.MIF2
 			};
 
 
-			// These String children are expected to carry the format attributes Bold, Italic,
-			// underline, subscript and superscript. If one is missing, Find returns null and
-			// accessing its Value throws. bool.Parse also throws on any value other than true or
-			// false. Only notinterpretedunderline is optional here.
+			// These String children may carry the format attributes Bold, Italic, underline,
+			// subscript and superscript; a missing one means false. bool.Parse throws on any
+			// value other than true or false. A String with no val attribute is skipped.
 			foreach (IMifNode ch in tl.Children)
 			{
 				if (ch.Name == "String")
 				{
+					MifAttribute val = ((MifElement)ch).Attributes.Find(x => x.Name == ("val"));
+					if (val == null)
+					{
+						continue;
+					}
 					FontFormat ff = new FontFormat();
-					ff.Bold = bool.Parse(((MifElement)ch).Attributes.Find(x => x.Name == ("Bold")).Value);
-					ff.Italic = bool.Parse(((MifElement)ch).Attributes.Find(x => x.Name == ("Italic")).Value);
-					ff.Underline = bool.Parse(((MifElement)ch).Attributes.Find(x => x.Name == ("underline")).Value);
+					ff.Bold = parseOptionalBool((MifElement)ch, "Bold");
+					ff.Italic = parseOptionalBool((MifElement)ch, "Italic");
+					ff.Underline = parseOptionalBool((MifElement)ch, "underline");
 					if (((MifElement)ch).Attributes.Any(x => x.Name == ("notinterpretedunderline")))
 					{
 						ff.NotInterpretedUnderline = bool.Parse(((MifElement)ch).Attributes.Find(x => x.Name == ("notinterpretedunderline")).Value);
 					}
-					ff.Subscript = bool.Parse(((MifElement)ch).Attributes.Find(x => x.Name == ("subscript")).Value);
-					ff.Superscript = bool.Parse(((MifElement)ch).Attributes.Find(x => x.Name == ("superscript")).Value);
+					ff.Subscript = parseOptionalBool((MifElement)ch, "subscript");
+					ff.Superscript = parseOptionalBool((MifElement)ch, "superscript");
 					tl.stringsInTextLine.Add(new StringWithFormat()
 					{
-						Text = ((MifElement)ch).Attributes.Find(x => x.Name == ("val")).Value,
+						Text = val.Value,
 						Format = ff
 					});
 				}
@@ -116,6 +120,13 @@ namespace RentaZo.DocConverters.MIF2
 				x.Name == ("mmqSerializationOrderInDocument"));
 
 			return tl;
+		}
+
+
+		private static bool parseOptionalBool(MifElement element, string name)
+		{
+			MifAttribute attr = element.Attributes.Find(x => x.Name == name);
+			return (attr != null) && bool.Parse(attr.Value);
 		}
 
 
@@ -196,8 +207,7 @@ namespace RentaZo.DocConverters.MIF2
 					MifAttribute subscript = ((MifElement)ch).Attributes.Find(x => x.Name == "subscript");
 					MifAttribute superscript = ((MifElement)ch).Attributes.Find(x => x.Name == "superscript");
 
-					// Here a missing format attribute means false, unlike in ReadElement, where a
-					// missing attribute throws.
+					// Here a missing format attribute means false, as in ReadElement.
 					ff.Bold = (bold != null) && bool.Parse(bold.Value);
 					ff.Italic = (italic != null) && bool.Parse(italic.Value);
 					ff.Underline = (underline != null) && bool.Parse(underline.Value);
