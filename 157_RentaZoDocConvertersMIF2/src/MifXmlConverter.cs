@@ -174,7 +174,7 @@ namespace RentaZo.DocConverters.MIF2
 
                         string tagValue = "";
                         // A backquoted string value runs up to the closing quote. Its remaining
-                        // chars up to '>' are thrown away, and the char after '>' is dropped too.
+                        // chars up to '>' are thrown away, and a whitespace char after '>' is dropped too.
                         if (c == '`')
                         {
                             while (c != '\'')
@@ -187,7 +187,7 @@ namespace RentaZo.DocConverters.MIF2
                             while (c != '>') c = readNextChar(orig);
                             // Drops one char after the '>'. In a CRLF file this is only the '\r',
                             // and the '\n' is later skipped as whitespace.
-                            orig.Read(); //get rid of \n , or \r ?
+                            if (char.IsWhiteSpace((char)orig.Peek())) orig.Read(); //get rid of \n , or \r ?
                         }
                         else
                         {
@@ -233,7 +233,8 @@ namespace RentaZo.DocConverters.MIF2
                     // Comment state
                     case states.scomment:
                         // A comment that ends straight after '#' writes an empty comment.
-                        // Otherwise the rest of the line is read, including the char just taken.
+                        // Otherwise the rest of the line after the char just taken is read; that
+                        // char is the space of "# end of ...", which the export writes back.
                         if (c == '\n')
                         {
                             writer.WriteComment("");
