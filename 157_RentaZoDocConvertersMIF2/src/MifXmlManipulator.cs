@@ -350,11 +350,15 @@ namespace RentaZo.DocConverters.MIF2
 										{
 											if (xr.Name == MifConstStrings.BoolCond)
 											{
-												tempBoolCond = MifBoolCond.ReadElement(xr);
+												MifBoolCond readBoolCond = MifBoolCond.ReadElement(xr);
+												if (tempBoolCond == null || !tempBoolCond.Active)
+												{
+													tempBoolCond = readBoolCond;
+												}
 											}
 										}
 
-										// Only the last BoolCond in the catalog is considered. If
+										// The first active BoolCond in the catalog is considered. If
 										// it is active but could not be parsed, a warning is
 										// logged and the previous expression is kept.
 										if (tempBoolCond != null && tempBoolCond.Active)
