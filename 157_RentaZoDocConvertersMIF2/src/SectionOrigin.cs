@@ -60,13 +60,13 @@ namespace RentaZo.DocConverters.MIF2
 
 
         /// <summary>
-        /// Filters on the lower-case tag name "font". Only the first attribute is carried over, and
+        /// Filters on the tag name "font", ignoring case. Only the first attribute is carried over, and
         /// any second attribute is left off.
         /// </summary>
         public List<SectionChar> GetFontInlineTagsBeforeSection()
         {
             List<SectionChar> tags = new List<SectionChar>();
-            foreach (TagRepresentation rep in inlineTagsBeforeSection.Where(x => x.TagName == "font"))
+            foreach (TagRepresentation rep in inlineTagsBeforeSection.Where(x => String.Equals(x.TagName, "font", StringComparison.OrdinalIgnoreCase)))
             {
                 SectionTag tag = new SectionTag(rep.TagType, rep.TagName);
                 tag.Attributes.Add(new SectionAttribute(rep.AttributeName, rep.AttributeValue));
@@ -174,13 +174,12 @@ namespace RentaZo.DocConverters.MIF2
         }
 
         /// <summary>
-        /// Here the filter uses the capitalised name "Font", unlike the lookup before the section.
-        /// A tag matches only one of the two spellings.
+        /// Filters on the tag name "font", ignoring case, as the lookup before the section does.
         /// </summary>
         public List<SectionChar> GetFontInlineTagsAfterSection()
         {
             List<SectionChar> tags = new List<SectionChar>();
-            foreach (TagRepresentation rep in this.inlineTagsAfterSection.Where(x => x.TagName == "Font"))
+            foreach (TagRepresentation rep in this.inlineTagsAfterSection.Where(x => String.Equals(x.TagName, "font", StringComparison.OrdinalIgnoreCase)))
             {
                 SectionTag tag = new SectionTag(rep.TagType, rep.TagName);
                 tag.Attributes.Add(new SectionAttribute(rep.AttributeName, rep.AttributeValue));                
