@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace RentaZo.DocConverters.MIF2
 {
@@ -102,7 +103,7 @@ namespace RentaZo.DocConverters.MIF2
 				if (ch == @"\"[0])
 				{
 					if (blockRecognizer == BlockRecognizerState.BlockName &&
-						i > 1 && ret[i - 1] == @"\"[0])
+						i > 1 && ret[i - 1] == @"\"[0] && !escapedBackSlashIndices.Contains(i - 1))
 						escapedBackSlashIndices.Add(i);
 					continue;
 				}
@@ -150,9 +151,9 @@ namespace RentaZo.DocConverters.MIF2
 			}
 			for (int i = escapedBackSlashIndices.Count - 1; i >= 0; i--)
 				ret = ret.Remove(escapedBackSlashIndices[i], 1);
-			// Collapses the escaped backslash in front of the "\x" codes from ToString, so "\\x09
-			// " becomes "\x09 ".
-			ret = ret.Replace(@"\\x", @"\x");
+			// A "\xNN" code left raw by the import (one CharacterMapping does not map) gets its
+			// doubled backslash back to one; other text after a doubled backslash stays as it is.
+			ret = Regex.Replace(ret, @"\\\\(x[0-9a-fA-F]{2})", @"\$1");
 			return ret;
 		}
 
