@@ -416,6 +416,8 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 
 			var lookupSessions = new List<LookupSession>();
 			List<string> deletedCorpora;
+			try
+			{
 			foreach (var corpusInfo in ProjectCorpusManager.FilterCorpusInfosForLookup(this.CorpusInfoList, options, out deletedCorpora))
 			{
 				if (corpusFilter == null || corpusFilter.Any(filter => filter.MatchesFilter(corpusInfo.Guid, options.TrgLangCode)))
@@ -425,6 +427,15 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 					// in EndBatchLookupBest.
 					lookupSessions.Add(((CorpusFunctions.ClientCorpusProxy)CorpusFunctions.GetCorpus(corpusInfo)).CorpusObject.GetLookupSession(cls));
 				}
+			}
+			}
+			catch
+			{
+				foreach (LookupSession session in lookupSessions)
+				{
+					session.Dispose();
+				}
+				throw;
 			}
 
 			this.activeBatchLookupSessions = lookupSessions.ToArray();
