@@ -152,7 +152,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager {
 
          refreshHandlerTable();
 
-         ProjectInfoListChanged(this, null);
+         ProjectInfoListChanged?.Invoke(this, null);
 
          return true;
       }
@@ -195,7 +195,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager {
 
          refreshHandlerTable();
 
-         ProjectInfoListChanged(this, null);
+         ProjectInfoListChanged?.Invoke(this, null);
          return true;
       }
 
@@ -215,7 +215,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager {
          projectCorpusInfoList.Remove(ci);
          refreshHandlerTable();
 
-         ProjectInfoListChanged(this, null);
+         ProjectInfoListChanged?.Invoke(this, null);
 
          corpusSettingsManager.OnCorpusRemovedFromProject(ci.Guid);
 
@@ -240,7 +240,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager {
 
          refreshHandlerTable();
 
-         ProjectInfoListChanged(this, null);
+         ProjectInfoListChanged?.Invoke(this, null);
 
          corpusSettingsManager.OnCorpusesRemovedFromProject(removedCorpusInfos.Select(ci => ci.Guid).ToArray());
       }
