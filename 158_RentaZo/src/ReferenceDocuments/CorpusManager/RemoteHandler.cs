@@ -139,7 +139,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 						lscHitList.CopyTo(lookupResult.LSCHits);
 					}
 					// Let's create the lookup exceptions to be handled separately.
-					if (lookupResults.Exceptions != null)
+					if (lookupResults != null && lookupResults.Exceptions != null)
 					{
 						foreach (Exception exc in lookupResults.Exceptions)
 						{
