@@ -273,7 +273,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			{
 				// First activation with no active row: the selection goes to the row of source
 				// segment 0.
-				saveAR = Document.GridRowFromSource[0];
+				saveAR = Document.GridRowFromSource.Count == 0 ? 0 : Document.GridRowFromSource[0];
 				saveSA = saveSB = saveSI = 0;
 				saveTA = saveTB = saveTI = 0;
 				restoreGridState();
@@ -361,10 +361,12 @@ namespace RentaZo.ReferenceDocuments.GUI
 			{
 				if (components != null)
 				{
-					statusStripItemInsOvr.Click -= onStatusStripItemInsOvrClick;
+					if (statusStripItemInsOvr != null)
+						statusStripItemInsOvr.Click -= onStatusStripItemInsOvrClick;
 					CreatedOnTabPage -= onCreatedOnTabPage;
 
-					SBH.RemoveControlFromSB(grid);
+					if (_SBH != null)
+						_SBH.RemoveControlFromSB(grid);
 					grid.RowEnter -= OnRowEnter;
 					grid.GridNavigationKey -= onGridNavigationKey;
 					grid.PosFormatChanged -= onPosFormatChanged;
@@ -377,7 +379,8 @@ namespace RentaZo.ReferenceDocuments.GUI
 
 					if (grid != null)
 						grid.Dispose();
-					((AlignmentDocument)this.document).UndoRedoChanged -= new AlignmentDocument.UndoRedoChangedHandler(this.onUndoRedoChanged);
+					if (this.document != null)
+						((AlignmentDocument)this.document).UndoRedoChanged -= new AlignmentDocument.UndoRedoChangedHandler(this.onUndoRedoChanged);
 
 					document = null;
 					dataBinder = null;
@@ -896,7 +899,6 @@ namespace RentaZo.ReferenceDocuments.GUI
 				MainWindowManager.Instance.OnCloseDocument(Document, false);
 				return true;
 			}
-			dataBinder.ForceSaveData();
 
 			return true;
 		}
@@ -1632,7 +1634,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 								else
 								{
 									topTIx = ((AlignmentGUIRowData)dataBinder[grid.ActiveTIX]).TIx;
-									int row = grid.ActiveSIX;
+									int row = grid.ActiveTIX;
 									while (row < grid.RowCount && ((AlignmentGUIRowData)dataBinder[row]).SIx == -1)
 									{
 										row++;
