@@ -361,7 +361,7 @@ namespace RentaZo.DocConverterFramework.Legacy
 		/// <summary>
 		/// Removes every span from "&lt;script" through the '&gt;' that ends the following
 		/// "&lt;/script", keeping the text around it; "a&lt;script&gt;x&lt;/script&gt;b" gives
-		/// "ab". Matching is case-sensitive, so "&lt;SCRIPT" is left in place.
+		/// "ab". Matching ignores case, so "&lt;SCRIPT" is removed too.
 		/// </summary>
 		protected static string RemoveScripts(string s)
 		{
@@ -369,10 +369,10 @@ namespace RentaZo.DocConverterFramework.Legacy
 			string end = "</script";
 			int i=0;
 			string retval=""; 
-			for (; (i=s.IndexOf(start, i))>=0;i=0)
+			for (; (i=s.IndexOf(start, i, StringComparison.OrdinalIgnoreCase))>=0;i=0)
 			{
 				int j = s.IndexOf('>', i);
-				int k = j < 0 ? -1 : s.IndexOf(end, j);
+				int k = j < 0 ? -1 : s.IndexOf(end, j, StringComparison.OrdinalIgnoreCase);
 
 				retval = retval + s.Substring(0, i);
 				if (k >= 0)

@@ -461,10 +461,10 @@ namespace RentaZo.DocConverterFramework.Sdk
 
 			int p   = 0;
 			string r = "";
-			while ((p = s.IndexOf(elementStart, p)) >= 0)
+			while ((p = s.IndexOf(elementStart, p, StringComparison.OrdinalIgnoreCase)) >= 0)
 			{
 				int tagEnd = s.IndexOf('>', p);
-				int scriptEnd = tagEnd < 0 ? -1 : s.IndexOf(elementEnd, tagEnd);
+				int scriptEnd = tagEnd < 0 ? -1 : s.IndexOf(elementEnd, tagEnd, StringComparison.OrdinalIgnoreCase);
 				r += s.Substring(0, p);
 				if (scriptEnd >= 0)
 					scriptEnd = s.IndexOf('>', scriptEnd);
