@@ -521,6 +521,7 @@ namespace RentaZo.DocConverterFramework.Legacy
             reader.Read();
             DateTime ts = reader.ReadElementContentAsDateTime("Timestamp", reader.NamespaceURI);
             string data = reader.ReadElementContentAsString("Data", reader.NamespaceURI);
+            reader.ReadEndElement();
             byte[] buffer = System.Text.Encoding.UTF8.GetBytes(data);
             using (MemoryStream ms = new MemoryStream(buffer))
             {
@@ -683,6 +684,7 @@ namespace RentaZo.DocConverterFramework.Legacy
                                     {
                                         xwriter.WriteAttributes(xrdr, true);
                                     }
+                                    xrdr.MoveToElement();
                                     // An empty element produces no EndElement node, so it is
                                     // closed here right after its start tag.
                                     if (xrdr.IsEmptyElement)
