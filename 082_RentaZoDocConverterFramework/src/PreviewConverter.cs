@@ -770,6 +770,7 @@ namespace RentaZo.DocConverterFramework
                         if (!fullValue.Substring(idx).StartsWith(labelPostfix))
                         {
                             stack.TryAddPptxLabelPart(fullValue.Substring(0, idx));
+                            labNumber.Length = 0;
                             return idx;
                         }
                         else

@@ -742,6 +742,7 @@ namespace RentaZo.DocConverterFramework.Sdk
                 if (!fullValue.Substring(idx).StartsWith(labelPostfix))
                 {
                     stack.TryAddPptxLabelPart(fullValue.Substring(0, idx));
+                    labNumber.Length = 0;
                     return idx;
                 }
                 idx += labelPostfix.Length;
