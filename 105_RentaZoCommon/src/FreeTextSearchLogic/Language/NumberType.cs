@@ -43,9 +43,9 @@ namespace RentaZo.Common.FreeTextSearchLogic.Language
         return (object) Convert.ToInt32(ParseNumber(str));
       if (type == typeof (long))
         return (object) Convert.ToInt64(ParseNumber(str));
-      // A float property gets a double value here, not a float.
+      // Read as a double, as IsMyType does; a value beyond float's range becomes infinity.
       if (type == typeof (float))
-        return (object) Convert.ToDouble(str);
+        return (object) (float) Convert.ToDouble(str);
       if (type == typeof (sbyte))
         return (object) Convert.ToSByte(ParseNumber(str));
       if (type == typeof (byte))
@@ -75,7 +75,20 @@ namespace RentaZo.Common.FreeTextSearchLogic.Language
       // In the ArgumentTest phase only a yes or no is wanted, so nothing is converted or stored.
       if (parseState.Phase == ParsePhase.ArgumentTest)
         return true;
-      DataExpressionBuilder argument = new DataExpressionBuilder(this.ConvertType(words[pos].Text, parseState.Property.Type));
+      // A number the property's type cannot hold, e.g. 300 for a byte, is not a value of it.
+      DataExpressionBuilder argument;
+      try
+      {
+        argument = new DataExpressionBuilder(this.ConvertType(words[pos].Text, parseState.Property.Type));
+      }
+      catch (FormatException)
+      {
+        return false;
+      }
+      catch (OverflowException)
+      {
+        return false;
+      }
       parseState.SetActualArgument(argument);
       return true;
     }
