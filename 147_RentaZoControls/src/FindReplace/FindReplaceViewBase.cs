@@ -54,13 +54,12 @@ namespace RentaZo.Controls.FindReplace
                     continue;
 
                 var position = textBox.SelectionStart;
-                // SymbolId is taken as a UTF-16 code unit; a value above 0xFFFF makes
-                // Convert.ToChar throw.
-                var symbolcharacter = Convert.ToChar(shortcutItem.SymbolId).ToString();
+                // A code point above 0xFFFF becomes a surrogate pair of two UTF-16 units.
+                var symbolcharacter = shortcutItem.SymbolId > 0xFFFF ? char.ConvertFromUtf32(shortcutItem.SymbolId) : Convert.ToChar(shortcutItem.SymbolId).ToString();
                 // Replaces the current selection with the symbol; for "ab|cd" with "c" selected
                 // and symbol "§" the text becomes "ab§d".
                 textBox.Text = $"{textBox.Text.Substring(0, position)}{symbolcharacter}{textBox.Text.Substring(position + textBox.SelectionLength)}";
-                textBox.Select(position + 1, 0);
+                textBox.Select(position + symbolcharacter.Length, 0);
                 // Marks the key handled so the key itself is not also typed after the symbol.
                 e.Handled = true;
                 break;

@@ -470,7 +470,7 @@ namespace RentaZo.ApplicationFramework
 				string caption =
 					String.Format(
 							RentaZoResourceManager.Instance.GetTrickyString("Commands.InsertSpecialChar.CodePoint"),
-							Convert.ToChar(symbol.SymbolId),
+							symbol.SymbolId > 0xFFFF ? (object)char.ConvertFromUtf32(symbol.SymbolId) : Convert.ToChar(symbol.SymbolId),
 							descr);
 				var btn = new BarButtonItem();
 				btn.Caption = caption;
