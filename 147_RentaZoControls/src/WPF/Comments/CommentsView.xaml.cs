@@ -19,6 +19,8 @@ namespace RentaZo.Controls.WPF.Comments
         public event EventHandler MouseEnter;
         public event EventHandler MouseLeave;
 
+        private bool enterLeaveAdded;
+
         public CommentsView(List<CommentViewModel> comments)
         {
             InitializeComponent();
@@ -39,6 +41,11 @@ namespace RentaZo.Controls.WPF.Comments
             // handled.
             lvComments.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(OnMouseWheel));
             lvComments.AddHandler(MouseWheelEvent, new RoutedEventHandler(OnMouseWheel), handledEventsToo: true);
+            // Loaded comes again each time the view is shown again; the enter and leave handlers
+            // stay from the first load.
+            if (enterLeaveAdded)
+                return;
+            enterLeaveAdded = true;
             lvComments.AddHandler(MouseEnterEvent, new RoutedEventHandler((s, a) => { if (MouseEnter != null) MouseEnter(s, System.EventArgs.Empty); }), handledEventsToo: true);
             lvComments.AddHandler(MouseLeaveEvent, new RoutedEventHandler((s, a) => { if (MouseLeave != null) MouseLeave(s, System.EventArgs.Empty); }), handledEventsToo: true);
         }

@@ -29,6 +29,8 @@ namespace RentaZo.Controls.WPF.KeyboardShortcuts
         public event EventHandler SearchTextBoxGotFocus;
 	    public event EventHandler SearchTextBoxLostFocus;
 
+        private bool enterLeaveAdded;
+
         
         public static readonly DependencyProperty HeaderColorProperty = DependencyProperty.Register("HeaderColor", typeof(Brush), typeof(ShortcutEditorControl), new UIPropertyMetadata(new SolidColorBrush(Color.FromRgb(47, 132, 183))));
         public Brush HeaderColor
@@ -100,6 +102,12 @@ namespace RentaZo.Controls.WPF.KeyboardShortcuts
         {
             icShortcutResources.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(OnMouseWheel));
             icShortcutResources.AddHandler(MouseWheelEvent, new RoutedEventHandler(OnMouseWheel), true);
+
+            // Loaded comes again each time the view is shown again; the enter and leave handlers
+            // stay from the first load.
+            if (enterLeaveAdded)
+                return;
+            enterLeaveAdded = true;
 
             icShortcutResources.AddHandler(MouseEnterEvent, new RoutedEventHandler((s, a) =>
             {

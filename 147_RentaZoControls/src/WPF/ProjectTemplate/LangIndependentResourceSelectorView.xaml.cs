@@ -11,6 +11,8 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
     public partial class LangIndependentResourceSelectorView : UserControl
     {
         private LangIndependentResourceSelectorViewModel model;
+        private bool resourcesEnterLeaveAdded;
+        private bool projectResourcesEnterLeaveAdded;
 
         public event EventHandler MouseEnter;
         public event EventHandler MouseLeave;
@@ -37,6 +39,12 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
             this.lvResources.RemoveHandler(Control.MouseWheelEvent, new System.Windows.RoutedEventHandler(this.OnResourcesMouseWheel));
             this.lvResources.AddHandler(Control.MouseWheelEvent, new System.Windows.RoutedEventHandler(this.OnResourcesMouseWheel), true);
 
+            // Loaded comes again each time the view is shown again; the enter and leave handlers
+            // below stay from the first load.
+            if (this.resourcesEnterLeaveAdded)
+                return;
+            this.resourcesEnterLeaveAdded = true;
+
             // Re-raises mouse enter and leave as this control's own events, also for events
             // already handled inside the list.
             this.lvResources.AddHandler(ListView.MouseEnterEvent, new System.Windows.RoutedEventHandler((s, a) =>
@@ -56,6 +64,10 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
         {
             this.lvProjectResources.RemoveHandler(Control.MouseWheelEvent, new System.Windows.RoutedEventHandler(this.OnProjectResourcesMouseWheel));
             this.lvProjectResources.AddHandler(Control.MouseWheelEvent, new System.Windows.RoutedEventHandler(this.OnProjectResourcesMouseWheel), true);
+
+            if (this.projectResourcesEnterLeaveAdded)
+                return;
+            this.projectResourcesEnterLeaveAdded = true;
 
             this.lvProjectResources.AddHandler(ListView.MouseEnterEvent, new System.Windows.RoutedEventHandler((s, a) =>
             {

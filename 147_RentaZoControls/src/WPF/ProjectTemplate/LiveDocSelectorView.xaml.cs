@@ -16,6 +16,8 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
         /// </summary>
         private LiveDocSelectorViewModel model;
 
+        private bool enterLeaveAdded;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="LiveDocSelectorView"/> class.
         /// </summary>
@@ -51,6 +53,11 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
             // after the ListView has marked the event handled.
             lvLiveDocs.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(this.OnLiveDocsMouseWheel));
             lvLiveDocs.AddHandler(MouseWheelEvent, new RoutedEventHandler(this.OnLiveDocsMouseWheel), true);
+            // Loaded comes again each time the view is shown again; the enter and leave handlers
+            // stay from the first load.
+            if (enterLeaveAdded)
+                return;
+            enterLeaveAdded = true;
             // These re-raise the routed enter and leave events through the plain EventHandler
             // events, which hide the UIElement events of the same name.
             lvLiveDocs.AddHandler(MouseEnterEvent, new RoutedEventHandler((object s, RoutedEventArgs a) => 
