@@ -313,19 +313,19 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
 			DateTime now2 = DateTime.Now;
 			MethodInfo method = typeof(DateTime).GetMethod("AddDays");
 			int num = 8;
-			// Example: Wednesday (DayOfWeek 3) gives offset 5, so the range runs from next Monday
-			// (+5) through next Sunday (+11). On a Sunday (0), offset 8 starts the range on the
-			// Monday after tomorrow.
-			int offset = num - (int)DateTime.Now.DayOfWeek;
+			// The day's number in the week runs from Monday=1 to Sunday=7. Example: Wednesday (3)
+			// gives offset 5, so the range runs from next Monday (+5) through next Sunday (+11);
+			// on a Sunday (7), offset 1 starts the range tomorrow.
+			int offset = num - (((int)DateTime.Now.DayOfWeek + 6) % 7 + 1);
 			repo.AddElement(new FilterExpressionBuilder(op2, "Nextweek", new List<ExpressionBuilder>
 			{
 				new DataExpressionBuilder(DateTime.Now.Date.AddDays((double)offset)),
 				new DataExpressionBuilder(DateTime.Now.Date.AddDays((double)(offset + 6)))
 			}, 20));
 			// Example: Wednesday (3) gives today-9 through today-3, which is the previous Monday
-			// through Sunday. The lambda reads DateTime.Now when it runs, but offset was captured
-			// at configuration time.
-			offset = (int)DateTime.Now.DayOfWeek;
+			// through Sunday; Sunday (7) gives today-13 through today-7. The lambda reads
+			// DateTime.Now when it runs, but offset was captured at configuration time.
+			offset = ((int)DateTime.Now.DayOfWeek + 6) % 7 + 1;
 			Expression<Func<DateTime, bool>> predicate = (DateTime d) => d.Date >= DateTime.Now.Date.AddDays((double)(-(double)offset - 6.0)) && d.Date <= DateTime.Now.Date.AddDays((double)(-(double)offset));
 			repo.AddElement(new FilterExpressionBuilder(predicate, "Lastweek", 20));
 			repo.AddElement(new DataExpressionBuilder(Expression.Call(now, method, new Expression[]
