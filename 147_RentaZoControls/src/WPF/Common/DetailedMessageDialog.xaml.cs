@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.ComponentModel;
+using System.Windows.Threading;
 using RentaZo.Utils.Gui;
 
 namespace RentaZo.Controls.WPF.Common
@@ -61,7 +62,9 @@ namespace RentaZo.Controls.WPF.Common
 
         private void txtMessage_TextChanged(object sender, EventArgs e)
         {
-            this.setDesiredPlusHeight(this.originalHeight + this.txtMessage.ActualHeight);
+            // The value changes before layout, so ActualHeight is read once the new text is laid out.
+            this.Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(() =>
+                this.setDesiredPlusHeight(this.originalHeight + this.txtMessage.ActualHeight)));
         }
 
         private Size measureString(TextBox tbStyleReference, String candidate)
