@@ -37,10 +37,10 @@ namespace RentaZo.Controls
 			get { return new POINT(left, top); }
 			set
 			{
-				// Shifts right by the same amount as left, so the width is kept: left 10, right
-				// 50, new x 30 gives right 70.
+				// Shifts right and bottom by the same amounts as left and top, so the size is kept:
+				// left 10, right 50, new x 30 gives right 70.
 				right -= left - value.x;
-				bottom -= bottom - value.y;
+				bottom -= top - value.y;
 				left = value.x;
 				top = value.y;
 			}
