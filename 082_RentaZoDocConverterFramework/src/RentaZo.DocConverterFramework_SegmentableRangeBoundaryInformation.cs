@@ -187,9 +187,10 @@ namespace RentaZo.DocConverterFramework.Legacy.Older
         return;
       }
 
-      // The sorted flag is copied along with the ranges, so the copy does not sort again, but
-      // maxAddedLabel keeps its own value.
+      // The sorted flag and maxAddedLabel are copied along with the ranges, so the copy does not
+      // sort again.
       this.rangesAreSorted = orig.rangesAreSorted;
+      this.maxAddedLabel = orig.maxAddedLabel;
 
       this.ranges.Clear();
       foreach (RangeInformation ri in orig.ranges)
