@@ -57,8 +57,12 @@ namespace RentaZo.Project.LogicAndData.WorldserverPackage {
                         this.ContainsXlf = true;
                         // Empty files are skipped before the language check below, since the
                         // language scan needs a loaded document.
-                        if (RentaZo.Common.Utils.XmlHelper.IsEmptyFile(zippedPackage.GetInputStream(entry))) continue;
-                        docFromPackage = XDocument.Load(zippedPackage.GetInputStream(entry));
+                        using (Stream entryStream = zippedPackage.GetInputStream(entry)) {
+                            if (RentaZo.Common.Utils.XmlHelper.IsEmptyFile(entryStream)) continue;
+                        }
+                        using (Stream entryStream = zippedPackage.GetInputStream(entry)) {
+                            docFromPackage = XDocument.Load(entryStream);
+                        }
 
                         XNamespace packageXmlns = "http://www.idiominc.com/ws/asset";
                         XElement infoElemWithProjectName = docFromPackage.Descendants(packageXmlns + "dwb-project-info").FirstOrDefault();
@@ -72,8 +76,12 @@ namespace RentaZo.Project.LogicAndData.WorldserverPackage {
                         }
                     } else if (Path.GetExtension(entryName).Equals(".sdlxliff", StringComparison.InvariantCultureIgnoreCase)) {
                         this.ContainsSdlxliff = true;
-                        if (RentaZo.Common.Utils.XmlHelper.IsEmptyFile(zippedPackage.GetInputStream(entry))) continue;
-                        docFromPackage = XDocument.Load(zippedPackage.GetInputStream(entry));
+                        using (Stream entryStream = zippedPackage.GetInputStream(entry)) {
+                            if (RentaZo.Common.Utils.XmlHelper.IsEmptyFile(entryStream)) continue;
+                        }
+                        using (Stream entryStream = zippedPackage.GetInputStream(entry)) {
+                            docFromPackage = XDocument.Load(entryStream);
+                        }
 
                         XNamespace sdlPackageXmlns = "http://sdl.com/FileTypes/SdlXliff/1.0";
                         XElement infoElemWithProjectName = docFromPackage.Descendants(sdlPackageXmlns + "file-info").FirstOrDefault();
