@@ -226,7 +226,7 @@ namespace RentaZo.DocConverters.OpenXML.Common.Legacy
                     {
                         rentazo_trans.WriteStartElement(plainName);
                         rentazo_trans.WriteAttributeString(Att_Val, val);
-                        if (isSimpleToken)
+                        if (isSimpleToken && !isempty)
                         {
                             return;
                         }

@@ -203,9 +203,9 @@ namespace RentaZo.DocConverters.OpenXML.Common
                 {
                     rentazo_trans.WriteStartElement(newName);
                     rentazo_trans.WriteAttributeString(Att_Val, val);
-                    // A simple token that is not a close stays open in the writer, so later
-                    // content nests inside it until a matching close token calls WriteEndElement.
-                    if (!isSimpleToken)
+                    // A simple token that is neither a close nor empty stays open in the writer, so
+                    // later content nests inside it until a matching close token calls WriteEndElement.
+                    if (!isSimpleToken || isempty)
                     {
                         rentazo_trans.WriteEndElement();
                     }
@@ -389,14 +389,10 @@ namespace RentaZo.DocConverters.OpenXML.Common
                         if (!warning)
                         {
                             //Check if the o fldtype fld element is followed by a c fldtype fld element.
-                            if (counter < list.Count - 2
-                                && (list[counter + 2] is TransUnitElement)
-                                && (list[counter + 2] as TransUnitElement).LocalName == "fld"
+                            if (counter >= list.Count - 2
+                                || !(list[counter + 2] is TransUnitElement)
+                                || (list[counter + 2] as TransUnitElement).LocalName != "fld"
                                 )
-                            {
-                                warning = false;
-                            }
-                            else if (counter >= list.Count - 2)
                             {
                                 warning = true;
                             }
