@@ -9,6 +9,7 @@ namespace RentaZo.DocConverters.OpenXML.Common.Legacy
         {
         private string name, value;
         private string namespaceURI;
+        private bool noSeparatorRemoved;
 
         public string Name
             {
@@ -138,6 +139,7 @@ namespace RentaZo.DocConverters.OpenXML.Common.Legacy
             internal void RemoveNamespaceSeparator()
                 {
             int colonIndex = name.IndexOf(":");
+            noSeparatorRemoved = colonIndex < 0;
             if(colonIndex >= 0)
                 {
                 name = name.Remove(colonIndex, 1);
@@ -148,9 +150,11 @@ namespace RentaZo.DocConverters.OpenXML.Common.Legacy
 
             internal void RestoreNamespaceSeparator()
                 {
-                // Turns the first underscore back into a colon, which is only a true reverse when
-                // the name had no underscore before RemoveNamespaceSeparator ran.
-                int underscoreIndex = name.IndexOf("_");
+                // Turns the first underscore back into a colon, unless RemoveNamespaceSeparator
+                // found no colon to replace; a name with an underscore before its colon does not
+                // round-trip.
+                int underscoreIndex = noSeparatorRemoved ? -1 : name.IndexOf("_");
+                noSeparatorRemoved = false;
                 if (underscoreIndex >= 0)
                 {
                     name = name.Remove(underscoreIndex, 1);
