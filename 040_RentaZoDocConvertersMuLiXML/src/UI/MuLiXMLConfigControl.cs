@@ -1349,18 +1349,19 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 		{
 			if (textCharacter.Text.Length > 0)
 			{
+				int charCode = char.IsSurrogatePair(textCharacter.Text, 0) ? char.ConvertToUtf32(textCharacter.Text, 0) : textCharacter.Text[0];
 				// Keeps the notation the user chose: if the code box holds hex, the new code is
 				// written as hex.
 				if (textUnicode.Text.Trim().Length > 0 && textUnicode.Text.ToUpper(CultureInfo.InvariantCulture).Trim()[0] == 'X')
 				{
 					// Setting textUnicode raises textUnicode_TextChanged, which writes the
 					// character back. Both boxes end up consistent.
-					textUnicode.Text = "x" + ToHex((int)textCharacter.Text[0]);
+					textUnicode.Text = "x" + ToHex(charCode);
 				}
 				else
 				{
 					// Decimal form. For example, 'A' gives "65".
-					textUnicode.Text = Convert.ToInt32(textCharacter.Text[0]).ToString();
+					textUnicode.Text = charCode.ToString();
 				}
 			}
 			else
