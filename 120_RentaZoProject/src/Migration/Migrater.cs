@@ -915,8 +915,7 @@ namespace RentaZo.Project.Migration
 			// Entry names are made relative to the parent folder, keeping the input folder's own
 			// name as the top level in the archive; for "C:\a\b" the trim is 5 characters, giving
 			// "b\...".
-			int TrimLength = (Directory.GetParent(inputFolderPath)).ToString().Length;
-			TrimLength += 1; //remove '\'
+			int TrimLength = inputFolderPath.Length - Path.GetFileName(inputFolderPath).Length;
 
 			//Actual Zipping
 			ZipEntry curZipEntry;
