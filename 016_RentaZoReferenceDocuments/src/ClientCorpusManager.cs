@@ -514,8 +514,7 @@ namespace RentaZo.ReferenceDocuments
 			}
 
 			refreshHandlerTable();
-            // The event is raised without a null check, so it throws if nobody subscribed.
-            ProjectInfoListChanged(this, null);
+            ProjectInfoListChanged?.Invoke(this, null);
 			
 			return true;
 		}
@@ -531,7 +530,7 @@ namespace RentaZo.ReferenceDocuments
 			projectCorpusInfoList.Remove(ci);
 
 			refreshHandlerTable();
-            ProjectInfoListChanged(this, null);
+            ProjectInfoListChanged?.Invoke(this, null);
 
 			// Settings cleanup runs after the handlers are rebuilt. It requires a settings
 			// manager, which ProjectDisconnected sets to null.

@@ -273,11 +273,19 @@ namespace RentaZo.ReferenceDocuments.Legacy
 			base.BeginBatchLookupBest(options);
 		
 			List<Corpus.LookupSession> list = new List<Corpus.LookupSession>();
+			try
+			{
 			foreach (CorpusInfo corpus in ClientCorpusManager.FilterCorpusInfosForLookup(CorpusInfoList, options))
 			{
 				CorpusLookupSettings lookupOptions = CorpusLookupSettings.CreateForBatchLookup(options, 
 					ClientCorpusManager.Instance.CorpusSettingsManager.GetCorpusSettingsForCorpusOrDefault(corpus.Guid));
 				list.Add(RentaZo.ReferenceDocuments.CorpusManager.CorpusFunctions.GetCorpusObject(corpus).GetLookupSession(lookupOptions));
+			}
+			}
+			catch
+			{
+				foreach (Corpus.LookupSession session in list) session.Dispose();
+				throw;
 			}
 			// The sessions stay open until EndBatchLookupBest. Each one is created with options
 			// specific to its corpus.
