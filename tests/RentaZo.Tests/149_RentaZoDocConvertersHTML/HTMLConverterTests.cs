@@ -85,5 +85,30 @@ namespace RentaZo.Tests
         public void RefusesPhpStringWithoutEndQuote() => ProgramStart.InNewProgram(() =>
             Assert.Equal("End quote missing from text!", ImportJob.Refused(
                 H3Filters.Write("page.php", "<html><body><p>Hello <?php echo \"world; ?></p></body></html>"), ImportPhp).Message));
+
+        // A string argument of an imported PHP function (printf) that follows a nested call is text of the row: the nested
+        // call's ")" does not end the imported call.
+        [Fact]
+        public void ImportsPhpStringAfterNestedCallInImportedFunction() => ProgramStart.InNewProgram(() =>
+        {
+            using (ImportJob.Run(H3Filters.Write("page.php", "<html><body>\n<p>Hello <?php $a = 1; printf(sprintf($x), \"world\"); ?></p>\n</body></html>\n"),
+                out List<TranslationRowImpl> rows, ImportPhp))
+                Assert.Equal("Hello world", Assert.Single(H3Filters.Sources(rows)));
+        });
+
+        // A PHP multi-line comment that closes on the block's last line, code following it there, is kept as code and the
+        // import goes on to the string after it.
+        [Fact]
+        public void ImportsPhpWithCommentClosingOnTheLastLine() => ProgramStart.InNewProgram(() =>
+        {
+            string src = H3Filters.Write("page.php", "<html><body>\n<p>Hello <?php /* note\n */ echo \"world\"; ?></p>\n</body></html>\n");
+            var import = System.Threading.Tasks.Task.Run(() =>
+            {
+                using (ImportJob.Run(src, out List<TranslationRowImpl> rows, ImportPhp))
+                    return H3Filters.Sources(rows);
+            });
+            Assert.True(import.Wait(60000), "The import did not finish.");
+            Assert.Equal("Hello world", Assert.Single(import.Result));
+        });
     }
 }

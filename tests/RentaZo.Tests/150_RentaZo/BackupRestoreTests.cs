@@ -122,5 +122,21 @@ namespace RentaZo.Tests
                 Assert.NotNull(history.History.Single(h => h.FilePath == file).Error);
             }
         }));
+
+        // A backup with nothing chosen collects no bytes: the progress it reports while it packs its content list is
+        // complete, not a division by zero.
+        [Fact]
+        public void A_backup_of_nothing_reports_complete_progress() => ProgramStart.InNewProgram(() => start(() =>
+        {
+            var job = new BackupJob(new BackupSettings(Path.Combine(dir, "Daily.mqbk")) { ScheduledBackupId = Guid.NewGuid() },
+                new ActivationHandler(), new ProjectRegistry(), new TranslationMemoryRegistry(), new TermBaseRegistry(), new CorpusRegistry(),
+                new LightResourceRegistry(), new MuseRegistry(), new RentaZoOptionRegistry(), history, telemetry);
+            var progress = new List<double>();
+            job.ProgressChanged += progress.Add;
+            var result = job.Execute(new CancellationTokenSource().Token);
+            Assert.False(result.HasError, result.ErrorException?.ToString());
+            Assert.NotEmpty(progress);
+            Assert.All(progress, p => Assert.Equal(100d, p));
+        }));
     }
 }

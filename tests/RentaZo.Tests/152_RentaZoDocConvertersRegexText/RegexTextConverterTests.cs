@@ -47,5 +47,16 @@ namespace RentaZo.Tests
                 Assert.Single(ImportJob.Rows(task));
             Assert.Equal(new[] { RentaZoResourceManager.Instance.GetString("RegexTextFilter.ParagraphTooLongWarning.Text") }, log.Warnings);
         });
+
+        // A saved configuration cut short after its header, its general settings missing, is refused as invalid data
+        // rather than read on past its end.
+        [Fact]
+        public void RefusesConfigurationWithoutGeneralSettings()
+        {
+            var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<RentaZoFilterConfiguration filtername=\"Regex Text Filter\" Version=\"V1\"/>"));
+            var load = System.Threading.Tasks.Task.Run(() => Assert.Throws<InvalidDataException>(
+                () => new RentaZo.DocConverters.RegexText.RegexTextFilterConfiguration().LoadDataContent(stream)));
+            Assert.True(load.Wait(10000));
+        }
     }
 }

@@ -75,5 +75,16 @@ namespace RentaZo.Tests
             Assert.Contains("old", cfg.GetTagNames());
             Assert.DoesNotContain("doc", cfg.GetTagNames());
         }
+
+        // A sample DTD's attribute list reads on past an enumerated type with its default and a #FIXED value holding a space.
+        [Fact]
+        public void ReadsAttributesAfterEnumeratedTypeAndFixedValue()
+        {
+            var cfg = NewConfiguration();
+            cfg.SampleDTDPath = Write("doc.dtd", "<!ELEMENT entry EMPTY>\n"
+                + "<!ATTLIST entry rotate (0|1) '0' note CDATA #FIXED \"a b\" size CDATA #IMPLIED>\n<!ELEMENT other EMPTY>\n");
+            Populate(cfg);
+            Assert.Equal(new[] { "rotate", "note", "size" }, cfg.GetTag("entry").GetAttributeNames());
+        }
     }
 }
