@@ -117,9 +117,9 @@ namespace RentaZo.Common.ResFx.Legacy {
             try {
                 try {
                     // The remove is restarted when it never began, or when a temp file from an
-                    // earlier run has disappeared. In that case the download must begin again at
+                    // unfinished earlier run has disappeared. In that case the download must begin again at
                     // offset 0.
-                    if (this.JobPhase < 1 || (this.localFilePath != null && !File.Exists(this.localFilePath))) {
+                    if (this.JobPhase < 1 || (this.JobPhase < 4 && this.localFilePath != null && !File.Exists(this.localFilePath))) {
                         this.beginRemoveFromServer();
 
                         if (this.jobIdOnServer == Guid.Empty)
