@@ -94,12 +94,10 @@ namespace RentaZo.Common.ResFx
 					// Remove resource from error list as well:
 					for(int i = 0; i < resourceErrors.Count; i++)
 					{
-						// A resource in the error list was already closed when it failed, yet
-						// CloseResource is called on it again here.
+						// A resource in the error list was already closed when it failed, so it is
+						// only removed from the list here.
 						if(resourceErrors[i].ResourceRef.Url == changedResource.Url && resourceErrors[i].ResourceRef.Guid == changedResource.Guid)
 						{
-							// Remove resource from mailbox and local list, and update UI:
-							GlobalServiceManager.Instance.BaseServices.ClientResourceManager.CloseResource(resourceErrors[i].ResourceRef.Url, resourceErrors[i].ResourceRef.Guid);
 							resourceErrors.RemoveAt(i);
 							
 							// (An index can be removed only once, because if it would occur multiple
