@@ -84,7 +84,7 @@ namespace RentaZo.ApplicationFramework
 					// yellow edition, means can not work on server so use local client
 					cmbAppMenuMRUList.Text = MY_COMPUTER_STR;
 				}
-				else if (value.Equals("local client"))
+				else if (string.Equals(value, "local client"))
 				{
 					cmbAppMenuMRUList.Text = MY_COMPUTER_STR;
 				}
