@@ -38,9 +38,8 @@ namespace RentaZo.Controls.Security
 				case "Name": return multiplier * x.Name.CompareTo(y.Name);
 				case "Description": return multiplier * x.Description.CompareTo(y.Description);
 				case "LanguagePairs": return multiplier * x.LanguagePairs.CompareTo(y.LanguagePairs);
-				// An unknown column name gives -2 for every pair, which does not form a consistent
-				// ordering.
-				default: return -2;
+				// An unknown column name compares every pair as equal.
+				default: return 0;
 			}
 		}
 	}
