@@ -194,11 +194,6 @@ namespace RentaZo.DocConverterFramework.Sdk
 					line = this.ReplaceDummyKeywords(line);
 					writer.Write(line);
 				}
-
-				reader.Close();
-				inputStream.Close();
-				writer.Close();
-				outputStream.Close();
 			}
 
 			iTagPreviewInfoList = new List<ITagPreviewInfo>();
