@@ -4,7 +4,7 @@ using RentaZo.Termbase.Common;
 namespace RentaZo.Termbase
 {
 	/// <summary>
-	/// Written for CSVImporter's Init (issue 35): 044's TBImportSettingsForm previews the file through 209's current
+	/// Written for CSVImporter's Init: 044's TBImportSettingsForm previews the file through 209's current
 	/// importer (DetectDelimiter, Preview), so the dialog gets one on the same file and termbase.
 	/// </summary>
 	public partial class CSVImporter

@@ -51,7 +51,7 @@ namespace RentaZo.ClientService.Implementation
 			o.Acceptance = PreTranslateAcceptance.AnyMatch; // the older FuzzyAndBetter
 			o.AutoSplitJoin = false;
 
-			// (issue 35) the older StateToConfirmAndLock/ExpectedFinalTranslationState values are pointed at the ones the built
+			// the older StateToConfirmAndLock/ExpectedFinalTranslationState values are pointed at the ones the built
 			// PreTranslateAndStatisticsController gives the same service conditions and bits (Confirmed: ExactMatchWithContext,
 			// Locked: ExactMatch; the final state of bit 4: Preedited): the current model locks through LockPretranslated.
 			// ConfirmLockCondition 0 leaves pre-translated rows untouched and skips all further

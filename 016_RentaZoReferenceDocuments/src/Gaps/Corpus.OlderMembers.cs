@@ -3,7 +3,7 @@ using RentaZo.ReferenceDocuments.Common;
 namespace RentaZo.ReferenceDocuments
 {
 	/// <summary>
-	/// Gap (issue 35): the older form of the properties update that CorpusManagerBase.ModifyLocal
+	/// The older form of the properties update that CorpusManagerBase.ModifyLocal
 	/// calls with the registry's CorpusInfo (the older Corpus.Properties was settable). It hands on to
 	/// UpdateProperties(CorpusProperties), which keeps the guid, data version, engine and languages.
 	/// </summary>
@@ -17,7 +17,7 @@ namespace RentaZo.ReferenceDocuments
 		}
 
 		/// <summary>
-		/// Gap (issue 36), written from 237's ServerCorpusManager.RemoveDocuments (it asks before removing):
+		/// Written from 237's ServerCorpusManager.RemoveDocuments (it asks before removing):
 		/// whether any of the documents is open in edit mode, the test RemoveDocuments(RefDocInfo[]) makes itself.
 		/// </summary>
 		public bool IsAnyOpenForEditing(RefDocInfo[] rdis)

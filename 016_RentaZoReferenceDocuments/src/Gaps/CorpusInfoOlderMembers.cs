@@ -4,7 +4,7 @@ using RentaZo.ReferenceDocuments.Common;
 namespace RentaZo.ReferenceDocuments.CorpusManager
 {
 	/// <summary>
-	/// Gap (issue 35): the older CorpusInfo members that the older corpus managers
+	/// The older CorpusInfo members that the older corpus managers
 	/// (CorpusManagerBase, 237's ServerCorpusManager) call, where a CorpusInfo served as the list filter
 	/// and as the source of the editable properties. Written from those calls, on the current
 	/// CorpusListFilter and CorpusInfo.

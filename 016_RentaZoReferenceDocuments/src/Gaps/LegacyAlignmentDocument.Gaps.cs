@@ -9,7 +9,7 @@ using RowTagLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType;
 namespace RentaZo.ReferenceDocuments.Legacy
 {
 	/// <summary>
-	/// Gap (issue 3x), built in 113 by path with 016's older reference AlignmentDocument (this part's
+	/// Built in 113 by path with 016's older reference AlignmentDocument (this part's
 	/// csproj leaves it out): what that document calls and no part holds, written from its calls.
 	/// Its links are 105's older link model, which the aligner it runs (225's Aligner) reads and writes, stored in
 	/// the rows' AlignmentRowTag, whose Type is 196's kind: an aligner's link, a link the user made or confirmed,

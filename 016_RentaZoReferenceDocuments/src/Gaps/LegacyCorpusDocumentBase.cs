@@ -5,7 +5,7 @@ using RentaZo.ReferenceDocuments.Common;
 namespace RentaZo.ReferenceDocuments.Legacy
 {
 	/// <summary>
-	/// Gap (issue 3x): the older CorpusDocumentBase, a tab Document, that 016's older
+	/// The older CorpusDocumentBase, a tab Document, that 016's older
 	/// BiLingDocument, MonoLingDocument and AlignmentDocument (built in 113 by path in this namespace)
 	/// derive from; written from their calls. 016's current RentaZo.ReferenceDocuments.CorpusDocumentBase
 	/// is the base of the document cores (no Document, its DocInfo given once), so it cannot be theirs.

@@ -6,7 +6,7 @@ using RentaZo.ReferenceDocuments.Common;
 namespace RentaZo.ReferenceDocuments.CorpusManager
 {
 	/// <summary>
-	/// Gap (issue 35): the local corpus proxy that the older CorpusProxy.CreateLocal gave
+	/// The local corpus proxy that the older CorpusProxy.CreateLocal gave
 	/// (CorpusProxy is an interface now). CorpusManagerBase.GetLocalCorpus returns it, for the older
 	/// managers (ClientCorpusManager, 237's ServerCorpusManager); 158's CorpusFunctions.ClientCorpusProxy
 	/// is the client's current one, which this part cannot reach. Every call goes straight to the opened

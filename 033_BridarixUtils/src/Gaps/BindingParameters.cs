@@ -4,7 +4,7 @@ using System.Xml;
 namespace Bridarix.Utils.WCF
 {
     /// <summary>
-    /// Gap: the timeouts and reader quotas that 028's older client BindingManager
+    /// The timeouts and reader quotas that 028's older client BindingManager
     /// (Bridarix.Utils.WCF.Client.Legacy) gives its bindings. Written from its calls; the buffered
     /// timeouts are the ones the built client BindingManager takes from here (open 45 s, close 8 s,
     /// receive 5 min, send 2 min with a reliable session and 1 min without), the reader quotas are

@@ -4,7 +4,7 @@ using System.ServiceModel.Channels;
 namespace Bridarix.Utils.WCF.Server
 {
     /// <summary>
-    /// Gap: the server bindings of 028's older ServiceHostHelper (Bridarix.Utils.WCF.Server.Legacy),
+    /// The server bindings of 028's older ServiceHostHelper (Bridarix.Utils.WCF.Server.Legacy),
     /// written from its calls. Each takes the binding the built ServiceHostHelper makes for the same endpoint and
     /// applies the arguments the older helper passes: the transfer mode and the reliable session. A streamed HTTP
     /// endpoint gets a BasicHttpBinding, the binding the older client (028's BindingManager) streams HTTP with,

@@ -9,7 +9,7 @@ using RentaZo.TranslationMemory.GUI;
 
 namespace RentaZo.Project.Legacy
 {
-	// Written (issue 3x) from the calls of the older Migrater (src/Migrater.cs, a partial class whose
+	// Written from the calls of the older Migrater (src/Migrater.cs, a partial class whose
 	// other half is in no part): asyncConvertStart runs convert in the background and reads success and cancelled after.
 	// Each TM and TB it was given gets one of its log entries; those its entry leaves at none (older local ones) are
 	// converted through the built engines' converters, as the newer Migration.TMMigrater/TBMigrater do.
@@ -70,7 +70,7 @@ namespace RentaZo.Project.Legacy
 		}
 	}
 
-	// Written (issue 3x) from the older Migrater's project check: the older project record's alignment list, which the
+	// Written from the older Migrater's project check: the older project record's alignment list, which the
 	// current one no longer carries (ProjectDocument keeps AlignmentInfos in memory): none queued.
 	internal static class LegacyProjectRecord
 	{
@@ -83,7 +83,7 @@ namespace RentaZo.Project.Legacy
 
 namespace RentaZo.Project
 {
-	// Written (issue 3x) from the older Migrater's project check: the current document record carries no format version,
+	// Written from the older Migrater's project check: the current document record carries no format version,
 	// so it is taken as the current one and the older check queues no document (the newer Migration.Migrater converts
 	// none either).
 	public partial class ProjectTranslationDocumentInfo

@@ -5,7 +5,7 @@ using System.Linq.Expressions;
 
 namespace RentaZo.Controls.WPF.Common.Legacy
 {
-    // The older search language's types that no part holds (issue 34/35), written from the calls of
+    // The older search language's types that no part holds, written from the calls of
     // src/WPF/Common's SearchParser, ReferenceCollection, PropertyDefiniton, PropertyExpression, Keyword,
     // OperatorReference, QualifierCollection, TermFinderExpressions, EditSearchExpressionForm and of 120's
     // Local/ServerTranslationDocumentsSearchParser and 136's TMSearchParser; only the called members.

@@ -42,8 +42,8 @@ using Segment = RentaZo.CoreStructures.Segment;
 namespace RentaZo.Networking.BLL.ReferenceDocuments
 {
     /// <summary>Implementation of IServerCorpusManager. This class is a singleton.</summary>
-    // issue 35: the older corpus permissions are pointed at the current CorpusPCR ones: Use at Lookup, Read at View, Add and Update at Edit, Delete at Admin.
-    public class ServerCorpusManager : CorpusManagerBase, ITrackingHandler // IServerCorpusManager dropped (issue 35): it answers another version of 016's contract (the current one takes byte[] parameters and has 19 members this one lacks); the server host that would publish it is not in the first commit
+    // the older corpus permissions are pointed at the current CorpusPCR ones: Use at Lookup, Read at View, Add and Update at Edit, Delete at Admin.
+    public class ServerCorpusManager : CorpusManagerBase, ITrackingHandler // IServerCorpusManager dropped: it answers another version of 016's contract (the current one takes byte[] parameters and has 19 members this one lacks); the server host that would publish it is not in the first commit
     {
         private const string sourceForLog = "ServerCorpusManager";
         private Dictionary<Guid, NamedSystemLock> namedSystemLocks = new Dictionary<Guid, NamedSystemLock>();
@@ -214,7 +214,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             Log.WriteVerbose(string.Format("CreateCorpus called to create corpus '{0}'.", prototype.Name), sourceForLog, Session.CurrentUserNameForLog);
 
             //Check permissions
-            RolePermissionValidator.AssertAnyRole(Role.Admin, Role.ProjectManager); // issue 36: the older TMAdministrator dropped, 014's roles hold no TM administrator
+            RolePermissionValidator.AssertAnyRole(Role.Admin, Role.ProjectManager); // the older TMAdministrator dropped, 014's roles hold no TM administrator
 
             //Configure new internal ID
             prototype.ServerURL = null;
@@ -268,7 +268,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
 
             //Check permissions
             if (published)
-                RolePermissionValidator.AssertAnyRole(Role.Admin, Role.ProjectManager); // issue 36: the older TMAdministrator dropped, 014's roles hold no TM administrator
+                RolePermissionValidator.AssertAnyRole(Role.Admin, Role.ProjectManager); // the older TMAdministrator dropped, 014's roles hold no TM administrator
             else
                 AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Admin);
 
@@ -498,7 +498,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
         {
             assertIsRegisteredCorpus(corpusGuid);
 
-            RolePermissionValidator.AssertAnyRole(Role.Admin, Role.ProjectManager); // issue 36: the older TMAdministrator dropped, 014's roles hold no TM administrator
+            RolePermissionValidator.AssertAnyRole(Role.Admin, Role.ProjectManager); // the older TMAdministrator dropped, 014's roles hold no TM administrator
 
             //This read-lock is needed so that the we can assure
             //that the corpus is not deleted concurrently by another user 
@@ -511,7 +511,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             {
                 GetCorpusExclusive(info);
                 CorpusBinaryImporterFromZip importer = new CorpusBinaryImporterFromZip(
-                    info.Guid, info.FullPath, // issue 36: the current constructor takes the corpus's guid and folder (and no master job)
+                    info.Guid, info.FullPath, // the current constructor takes the corpus's guid and folder (and no master job)
                     Path.Combine(ServerJobManager.JobStoragePath, uploadedFileGuid.ToString()), null
                     );
                 //return the guid of the started job
@@ -540,7 +540,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             {
                 GetCorpusExclusive(info);
                 CorpusBinaryExporterToZip exporter = new CorpusBinaryExporterToZip(
-                    info.Guid, info.FullPath, // issue 36: the current constructor takes the corpus's guid and folder
+                    info.Guid, info.FullPath, // the current constructor takes the corpus's guid and folder
                     ServerJobManager.JobStoragePath,
                     null
                     );
@@ -1209,7 +1209,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
         /// Exports into a private temp folder, then zips every file there into job storage under
         /// the job id, so the client can download it by that id.
         /// </summary>
-        internal class ExportRefDocJob : ExportReferenceDocsJobBase<INoGuiContext> // issue 36: the older non-GUI ExportReferenceDocsJob is the current base (its export folder and file name are given to its constructor)
+        internal class ExportRefDocJob : ExportReferenceDocsJobBase<INoGuiContext> // the older non-GUI ExportReferenceDocsJob is the current base (its export folder and file name are given to its constructor)
         {
             public ExportRefDocJob(CorpusInfo corpusInfo, List<RefDocInfo> documents, RentaZo.Common.Application.UserApplicationData.CompressionOptions compressionOptions)
                 : base(documents, corpusInfo, compressionOptions == RentaZo.Common.Application.UserApplicationData.CompressionOptions.CompressInSingleFile ? XliffExportCompressOptions.CompressInSingleFile : XliffExportCompressOptions.ExportIndividually,
@@ -1281,7 +1281,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             }
         }
 
-        private class ImportRefDocJob : ImportReferenceDocsJobBase<INoGuiContext> // issue 36: the older non-GUI ImportReferenceDocsJob is the current base
+        private class ImportRefDocJob : ImportReferenceDocsJobBase<INoGuiContext> // the older non-GUI ImportReferenceDocsJob is the current base
         {
             private string uploadedDataFile;
             private string exportDirectory;
@@ -1586,7 +1586,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                         using (new ReadLockScope(CorpusRegisty.AssertExistsGetLockAndInfo(corpusGuid, out CorpusInfo info)))
                         using (Corpus.DocumentAdder adder = ServerCorpusManager.Instance.GetCorpusObject(info).GetDocumentAdder())
                         {
-                            if (importer.DocInfo.DocType == RefDocType.Monolingual) // issue 36: the older MonoLing/BiLing and documents are the current RefDocType values and 016's *DocumentCore classes
+                            if (importer.DocInfo.DocType == RefDocType.Monolingual) // the older MonoLing/BiLing and documents are the current RefDocType values and 016's *DocumentCore classes
                                 adder.AddDocument(
                                     (MonoLingDocumentCore)importer.Document,
                                     tempPath,

@@ -56,7 +56,7 @@ namespace RentaZo.Tests
             }
         }
 
-        // Issue 10, job 4: an online project listed from the server and checked out as a local copy, as the program's
+        // An online project listed from the server and checked out as a local copy, as the program's
         // checkout does it: the user's projects listed, the chosen one's import data fetched, and (as
         // RentaZoApp.doCheckoutServerProject does) imported into a new project document.
         [Fact]

@@ -10,7 +10,7 @@ using RentaZo.DocConverterFramework.Sdk;
 namespace RentaZo.Tests
 {
     /// <summary>
-    /// Issue 31's filter tests (the YAML, SRT, PO, ... filters): a source file of the test's own, the rows' sources, and the
+    /// The filter tests (the YAML, SRT, PO, ... filters): a source file of the test's own, the rows' sources, and the
     /// export step with the rows' targets set (ImportJob.Run is the import step).
     /// </summary>
     internal static class H3Filters
