@@ -1,4 +1,4 @@
-// The program's start that Main (MainWindow.2.cs) calls but no first-commit file holds: mainCore, the
+// The program's start that Main (MainWindow.Program.cs) calls but no first-commit file holds: mainCore, the
 // command-line help, console output and the main window's construction.
 using System;
 using System.Collections.Generic;

@@ -38,7 +38,7 @@ namespace RentaZo.CoreStructures
         // 120's ProjectDocument.RoleForConfirm: confirm status 5000 is the manager's (own value); an invalid status is no role.
         Manager = 9,
         Nobody = None,
-        // Roles the resumable TMX exporter (169's TMXExporterBase.2.cs) writes as mq-role.
+        // Roles the resumable TMX exporter (169's TMXExporterBase.Resumable.cs) writes as mq-role.
         Retired = 10,
         Locked = 11,
         Reference = 12,

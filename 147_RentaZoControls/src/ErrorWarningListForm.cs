@@ -1,4 +1,4 @@
-// The older errors/warnings dialog of the old grid's status box (TranslationStatusCtrl_v1.0.3527.19936.cs): in no part,
+// The older errors/warnings dialog of the old grid's status box (TranslationStatusCtrl.cs): in no part,
 // written from its caller (Text, DataSource as a SegmentInfoCollection, ShowDialog). It lists the notices and lets the
 // user set their Ignore flags. Internal: 022 builds the newer RentaZo.Controls.ErrorWarningListForm (SegmentCheckInfo lists).
 using System.Windows.Forms;

@@ -292,7 +292,7 @@ namespace RentaZo.Server.Api.Desktop.Model
             model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.XTranslateActionInfo), false);
         }
 
-        // ProtoBufExtensions.18.cs calls Add(type, allowInherit: false): protobuf-net's Add(type, applyDefaultBehaviour).
+        // ProtoBufExtensions.ConvertersAndLightResources.cs calls Add(type, allowInherit: false): protobuf-net's Add(type, applyDefaultBehaviour).
         private static MetaType Add(this RuntimeTypeModel model, Type type, bool allowInherit) => model.Add(type, allowInherit);
     }
 }

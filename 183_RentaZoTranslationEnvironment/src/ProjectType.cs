@@ -14,7 +14,7 @@ namespace RentaZo.TranslationEnvironment
         Unknown,
         // A project listed from the server (not a local one).
         ServerProject,
-        // Names the main chain's files (120 ProjectDocument.2/.6/.7, RentaZoApp) and 150 test a project's type against:
+        // Names the main chain's files (120's ProjectDocument parts, RentaZoApp) and 150 test a project's type against:
         // own values for a translation (Translation, OfflineTranslation, Managed) or online (OnlineLSP) project, a try-out
         // project and a local copy of a handoff package; the newer names of the kinds above are aliases (a local project
         // is a master project, an imported one came in a handoff package).

@@ -211,7 +211,7 @@ namespace RentaZo.Project
 
 		#endregion
 
-		// Called by AnalysisInfoByTM.Clone (AnalysisInfo.2.cs): copies every band (percents reset, as the entries' Clone does).
+		// Called by AnalysisInfoByTM.Clone (AnalysisInfoByTM.cs): copies every band (percents reset, as the entries' Clone does).
 		public AnalysisInfo Clone()
 		{
 			AnalysisInfo res = new AnalysisInfo();

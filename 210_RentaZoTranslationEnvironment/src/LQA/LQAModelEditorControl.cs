@@ -14,7 +14,7 @@ using Bridarix.Utils.GUI;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
 using RentaZo.Controls;
-using RentaZo.Common.Data; // SortableBindingList (105), as LQAModelEditorControl.2.cs
+using RentaZo.Common.Data; // SortableBindingList (105), as LQAModelEditorControl.Current.cs
 using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
 
 namespace RentaZo.TranslationEnvironment.LQA.Legacy

@@ -8,7 +8,7 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoInDesignSe
   using System.Xml.Serialization;
 
   // The request, reply and fault messages and data types of AuthenticatedRentazoInDesignService
-  // (AuthenticatedRentazoInDesignService.2.cs) that AuthenticatedRentazoInDesignService.cs does not hold (the other
+  // (AuthenticatedRentazoInDesignService.ServiceContract.cs) that AuthenticatedRentazoInDesignService.cs does not hold (the other
   // half of this service reference, in no part), in the form of getTaskStatuses beside them: members as
   // AuthenticatedRentazoInDesignServiceClient sets and reads them.
 

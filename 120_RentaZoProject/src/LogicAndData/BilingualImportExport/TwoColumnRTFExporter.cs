@@ -7,7 +7,7 @@ using RentaZo.Common.Utils;
 using RentaZo.Translation;
 using RentaZo.Activator.Common;
 using RentaZo.DocConverters.MSWord;
-using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record (as the two-column RTF importer, TwoColumnRtfImporterUpdater, names it): the older record's open Document; its documentLanguagePair in src/Gaps
+using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record (as the two-column RTF importer, TwoColumnRtfImporterUpdater, names it): the older record's open Document; its documentLanguagePair written from its calls
 using IOHelper = Bridarix.Utils.IOHelper;
 using RentaZoStringBuilder = Bridarix.Utils.BridarixStringBuilder;
 using CodePageDetector = Bridarix.Utils.CodePageDetector;

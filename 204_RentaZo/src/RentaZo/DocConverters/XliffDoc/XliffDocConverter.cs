@@ -1,5 +1,5 @@
 // Written from its callers (the class is in no part): DocConverterNames.XliffDoc (148) names it; 193's XLIFF filter
-// (XLIFFConverter.4.cs ExamineFile) hands a file that XliffDocCheck recognises as XLIFF:doc to it through the filter
+// (XLIFFConverter.TagsAndExamine.cs ExamineFile) hands a file that XliffDocCheck recognises as XLIFF:doc to it through the filter
 // factory; 222's QA add-in imports an XLIFF:doc answer with it; 064 and 091 show its settings (XliffDocConverterConfig).
 // The XLIFF 1.2 based XLIFF:doc file: each trans-unit is one segment (its source, its target where present, the target's
 // state mapped through the configuration's import mapping; a translate="no" unit imported locked or left out, as the

@@ -15,7 +15,7 @@ namespace RentaZo.ReferenceDocuments.Legacy
 	/// the rows' AlignmentRowTag, whose Type is 196's kind: an aligner's link, a link the user made or confirmed,
 	/// and a crossing (or inserted) link of the user, each way (storageData's RowTag, BuildFromStorageData).
 	/// </summary>
-	public static class LegacyAlignmentDocumentGaps
+	public static class LegacyAlignmentDocumentExtensions
 	{
 		public static OlderLinkType ToOlderLinkType(this RowTagLinkType type)
 		{

@@ -15,7 +15,7 @@ namespace RentaZo.TranslationMemory
     using TranslationMemory = RentaZo.TMEngineWrapper.TranslationMemory;
 
     /// <summary>
-    /// The members of the current ITMEngine (ITMEngine.2.cs) that HybridTMEngine.cs, written on the
+    /// The members of the current ITMEngine (ITMEngine.Current.cs) that HybridTMEngine.cs, written on the
     /// older interface, lacks. They follow the hybrid's own rule: changes go to both engines, reads,
     /// browsing and sessions come from the old engine, lookups ask the new engine first.
     /// </summary>

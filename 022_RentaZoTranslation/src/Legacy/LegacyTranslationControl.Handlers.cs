@@ -16,7 +16,7 @@ namespace RentaZo.Translation.Legacy
 {
 	/// <summary>
 	/// Event and command handlers of 177's older TranslationControl that stand in none of its files, written from the
-	/// subscriptions and bindings in its files (TranslationControl.cs, .2.cs) on the helpers its files hold
+	/// subscriptions and bindings in its files (TranslationControl.cs, TranslationControl.Lifecycle.cs) on the helpers its files hold
 	/// (doScanIfAuto, updateStatusBars, updateStatusBarEditorFields, UpdateCommandUI, onUndoRedoListChanged ...).
 	/// </summary>
 	public partial class TranslationControl
@@ -749,7 +749,7 @@ namespace RentaZo.Translation.Legacy
 	}
 
 	/// <summary>
-	/// 147's SegmentConverter with the older converter's position mapping, which 177's older TranslationControl.6.cs
+	/// 147's SegmentConverter with the older converter's position mapping, which 177's older TranslationControl.SpellingAndDocking.cs
 	/// calls (its alias SegmentConverter): the older edit box showed a tag over several characters, so a segment
 	/// position had to be mapped to a selection position; the current edit box keeps a tag as one character
 	/// (130's EditBoxControl.SegmentPos is the identity), so the positions are the same.

@@ -324,6 +324,6 @@ namespace RentaZo.DocConverters.DOCX
                 }
             }
         }
-        // (The fields repeated here from DOCXConverter.cs and DOCXConverter.17.cs are declared there.)
+        // (The fields repeated here from DOCXConverter.cs and DOCXConverter.DocumentExamination.cs are declared there.)
     }
 }

@@ -104,7 +104,7 @@ namespace RentaZo.Translation.Legacy
       }
     }
 
-#if HITINSERTMODES_REPEATS // the older form of the enum TranslationControl.6.cs holds (Append, Overwrite), which is built
+#if HITINSERTMODES_REPEATS // the older form of the enum TranslationControl.SpellingAndDocking.cs holds (Append, Overwrite), which is built
     private enum HitInsertModes
     {
       Append,

@@ -1,5 +1,5 @@
 // The QA settings page's missing half (its designer half and its load/save members are in no part of the
-// first commit): written from the calls of QAConfigPage.cs, QAConfigPage.2.cs, QAConfigurationEditForm and
+// first commit): written from the calls of QAConfigPage.cs, QAConfigPage.ForbiddenCharsAndRegex.cs, QAConfigurationEditForm and
 // QAModule. It shows the tag-spacing, forbidden-character, regex-rule, pixel-length, punctuation and
 // number-format settings of a QAConfigurations and writes them back on Apply.
 using System;

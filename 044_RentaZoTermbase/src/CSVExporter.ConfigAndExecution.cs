@@ -8,7 +8,7 @@ namespace RentaZo.Termbase
 {
     /// <summary>
     /// What 044's older TBExporter (and its TBExporterJobState) asks of the CSV exporter beyond the built one's members
-    /// (209's CSVExporter on 044's CSVExporter&lt;,&gt;; the older non-generic one of CSVExporter.2.cs is out as its repeat):
+    /// (209's CSVExporter on 044's CSVExporter&lt;,&gt;; the older non-generic one of OlderCSVExporter.cs is out as its repeat):
     /// the owner form, setting the export configuration after the settings dialog, and running it in the background
     /// (listed in the jobs list, resumable) or under a progress form. Written from those calls.
     /// </summary>
