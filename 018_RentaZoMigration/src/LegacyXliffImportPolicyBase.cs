@@ -258,7 +258,7 @@ namespace RentaZo.Migration
 
 			// Now we have the unzipped configuration
 
-			BinaryFormatter formatter = new BinaryFormatter();
+			BinaryFormatter formatter = new BinaryFormatter { Binder = Bridarix.Utils.Serialization.KnownTypesSerializationBinder.Instance };
 			return (DocumentConverterConfigurationBase)formatter.Deserialize(unzipedData);
 		}
 

@@ -16,7 +16,7 @@ namespace Bridarix.Utils
     public static object DeserializeBinary(Type type, string filePath, SerializationBinder binder)
     {
       var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-      formatter.Binder = binder;
+      formatter.Binder = new KnownTypesSerializationBinder(binder);
       using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
       {
         object o = formatter.Deserialize(stream);
@@ -183,8 +183,7 @@ namespace Bridarix.Utils
     public static object DeserializeFromStream(Stream stream, SerializationBinder binder = null, IFormatter formatter = null)
     {
       formatter = formatter ?? new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-      if (binder != null)
-        formatter.Binder = binder;
+      formatter.Binder = new KnownTypesSerializationBinder(binder ?? formatter.Binder);
       return formatter.Deserialize(stream);
     }
 

@@ -223,7 +223,7 @@ namespace RentaZo.Termbase.Legacy
                 ICSharpCode.SharpZipLib.Zip.ZipInputStream zip =
                     new ICSharpCode.SharpZipLib.Zip.ZipInputStream(ms);
                 zip.GetNextEntry();
-                BinaryFormatter formatter = new BinaryFormatter();
+                BinaryFormatter formatter = new BinaryFormatter { Binder = Bridarix.Utils.Serialization.KnownTypesSerializationBinder.Instance };
                 return (KeyValuePair<int, ItemDescriptor>[])formatter.Deserialize(zip);
             }
         }

@@ -281,6 +281,7 @@ namespace RentaZo.DocConverterFramework
             foreach (var optionAspect in optionAspects)
             {
                 var binaryFormatter = MSDependencyContainer.Instance.ServiceProvider.GetBinaryFormatter();
+                binaryFormatter.Binder = new Bridarix.Utils.Serialization.KnownTypesSerializationBinder(binaryFormatter.Binder);
                 var aspectData = new MemoryStream(optionAspect.Value);
 
                 var objectAspect = binaryFormatter.Deserialize(aspectData);

@@ -92,12 +92,18 @@ namespace RentaZo.Security.Sspi
 					var op = _server ? "AcceptSecurityContext" : "InitializeSecurityContext";
 					throw new InvalidOperationException(op + " failed: 0x" + status.ToString("X8"));
 				}
+				IsComplete = status == SEC_E_OK || status == SEC_I_COMPLETE_NEEDED;
 
 				// With ALLOCATE_MEMORY the package owns the output bytes, so they are copied and
 				// freed by FreeContextBuffer, not FreeHGlobal.
 				return outBuf.ReadOutputAndFree();
 			}
 		}
+
+		/// <summary>
+		/// True once the last step finished this side's security context.
+		/// </summary>
+		public bool IsComplete { get; private set; }
 
 		/// <summary>
 		/// Returns the authenticated WindowsIdentity after AcceptSecurityContext reports completion.

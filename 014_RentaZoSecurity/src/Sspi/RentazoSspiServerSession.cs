@@ -65,7 +65,9 @@ namespace RentaZo.Security.Sspi
 
 					return new MemoryStream(SspiFraming.EncodeToken(StatusContinueNeeded, outBytes));
 				case StatusEstablished:
-					// Client finished; server can now expose identity
+					// Client finished; server can now expose identity once its own context has finished too
+					if (!_context.IsComplete)
+						throw new InvalidOperationException("The client reported the SSPI session established before the server's negotiation finished.");
 					IsEstablished = true;
 					return null;
 				default:

@@ -164,7 +164,7 @@ namespace RentaZo.ReferenceDocuments.Transport.Legacy
 					{
 						string fileName = theEntry.Name;
 
-						string destPath = Path.Combine(tempFolderName, fileName);
+						string destPath = RentaZo.Utils.Zip.ZipIOHelper.CombineWithoutParentTraversal(tempFolderName, fileName);
 						Directory.CreateDirectory(Path.GetDirectoryName(destPath));
 						// create file     
 						Stream streamWriter = File.OpenWrite(destPath);

@@ -25,7 +25,7 @@ namespace RentaZo.DocConverterFramework.Import
         public static T DeserializeBase64String<T>(string base64String)
         {
             var bFormat = MSDependencyContainer.Instance.ServiceProvider.GetBinaryFormatter();
-            bFormat.Binder = new DocConverterFrameworkImportWorkerSerializationBinder();
+            bFormat.Binder = new Bridarix.Utils.Serialization.KnownTypesSerializationBinder(new DocConverterFrameworkImportWorkerSerializationBinder());
 
             byte[] serializedData = Convert.FromBase64String(base64String);
             using (MemoryStream memoryStream = new MemoryStream(serializedData))

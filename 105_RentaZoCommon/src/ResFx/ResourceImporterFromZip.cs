@@ -166,7 +166,7 @@ namespace RentaZo.Common.ResFx
             if (!compactSerialize)
             {
                 IFormatter bf = new BinaryFormatter();
-                bf.Binder = RentaZo.Security.Model.WCF.CompatibilitySerializationBinder.Instance;
+                bf.Binder = new Bridarix.Utils.Serialization.KnownTypesSerializationBinder(RentaZo.Security.Model.WCF.CompatibilitySerializationBinder.Instance);
                 currentZipEntryUnzippedStream.Seek(0, SeekOrigin.Begin);
                 return (List<T>)bf.Deserialize(currentZipEntryUnzippedStream);
             }

@@ -376,7 +376,7 @@ namespace RentaZo.Project.ServerProject
 					}
 					else
 					{
-						System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+						System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = Bridarix.Utils.Serialization.KnownTypesSerializationBinder.Instance };
 						Result = (ServerProjectTranslationDocInfoCollection2)formatter.Deserialize(str);
 					}
 				}

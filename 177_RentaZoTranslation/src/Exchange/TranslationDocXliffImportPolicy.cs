@@ -457,7 +457,7 @@ namespace RentaZo.Translation.Exchange
                         }
                     }
                     ms.Position = 0;
-                    BinaryFormatter bf = new BinaryFormatter();
+                    BinaryFormatter bf = new BinaryFormatter { Binder = Bridarix.Utils.Serialization.KnownTypesSerializationBinder.Instance };
                     filterConfig = (DocumentConverterConfigurationBase)bf.Deserialize(ms);
                 }
             }

@@ -281,7 +281,7 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 			}
 			unzipped.Position = 0;
 
-			BinaryFormatter formatter = new BinaryFormatter();
+			BinaryFormatter formatter = new BinaryFormatter { Binder = Bridarix.Utils.Serialization.KnownTypesSerializationBinder.Instance };
 			return (RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase)formatter.Deserialize(unzipped);
 		}
 

@@ -314,6 +314,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			string exportDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
 												  Path.Combine("qTerm\\Temp\\TBXExport", tbGuid.ToString()));
 			AssertRegistered(tbGuid);
+			AuthorizationManager.AssertRight(tbGuid, Permissions.Register);
 
 			ExportTBToTBXJob job = null;
 			this.rwLock.AcquireReaderLock(waitTimeout, "STBM BeginExportToTBX");
@@ -2532,6 +2533,7 @@ namespace RentaZo.Networking.BLL.Termbase
 		public Guid BeginChunkCSVExport(Guid TBguid)
 		{
 			this.AssertRegistered(TBguid);
+			AuthorizationManager.AssertRight(TBguid, Permissions.Register);
 
 			GeneralTBSessionInfoContainer sessionInfoContainer = new GeneralTBSessionInfoContainer();
 
@@ -2579,6 +2581,7 @@ namespace RentaZo.Networking.BLL.Termbase
 		{
 			xdt = xdl = null;
 			this.AssertRegistered(TBguid);
+			AuthorizationManager.AssertRight(TBguid, Permissions.Register);
 
 			GeneralTBSessionInfoContainer sessionInfoContainer = new GeneralTBSessionInfoContainer();
 
@@ -2684,6 +2687,7 @@ namespace RentaZo.Networking.BLL.Termbase
 		public Guid BeginChunkCSVImport(Guid TBguid)
 		{
 			this.AssertRegistered(TBguid);
+			AuthorizationManager.AssertRight(TBguid, Permissions.Register);
 
 			GeneralTBSessionInfoContainer sessionInfoContainer = new GeneralTBSessionInfoContainer();
 

@@ -781,7 +781,7 @@ namespace RentaZo.Translation
         public void CompactLoadHeader(byte[] buf, int idx)
         {
             MemoryStream ms = new MemoryStream(buf, idx, buf.Length - idx);
-            IFormatter formatter = new BinaryFormatter();
+            IFormatter formatter = new BinaryFormatter { Binder = Bridarix.Utils.Serialization.KnownTypesSerializationBinder.Instance };
 
             byte marker = (byte)ms.ReadByte();
             if ((marker & 128) > 0)

@@ -41,7 +41,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard
 
                 Edition editionFull = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 				var version = "" + major + minor;
-                string url = "http://helpfiles.example/app/" + version + "/AppHelp" + version;
+                string url = "https://helpfiles.example/app/" + version + "/AppHelp" + version;
                 if (UserApplicationData.Instance.CurrentUILanguage == "de")
                 {
                     url += "_ger";

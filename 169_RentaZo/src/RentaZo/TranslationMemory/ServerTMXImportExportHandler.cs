@@ -411,7 +411,7 @@ namespace RentaZo.TranslationMemory
                     unzippedStream.Close();
 
 
-                    IFormatter serializerFormatter = new BinaryFormatter();
+                    IFormatter serializerFormatter = new BinaryFormatter { Binder = Bridarix.Utils.Serialization.KnownTypesSerializationBinder.Instance };
                     memoryStream.Seek(0, SeekOrigin.Begin);
                     IList<TMEntry> tmEntryList = (IList<TMEntry>)serializerFormatter.Deserialize(memoryStream);
                     foreach (TMEntry tmEntry in tmEntryList)
