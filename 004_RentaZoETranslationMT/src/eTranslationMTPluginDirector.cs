@@ -330,12 +330,17 @@ namespace RentaZo.ETranslationMT
                     loginState = Task.Run(() => webDriver.Login(secureSettings.UserName, secureSettings.Password, false)).Result;
                 }
 
-                // Language lists are read from the page only after a successful login. The "GEN"
-                // domain is selected first because the lists are read per domain.
+                // Language lists are read from the page only after a successful login; otherwise
+                // no language is offered. The "GEN" domain is selected first because the lists are
+                // read per domain.
                 if (loginState == LoginState.Succeeded)
                 {
                     webDriver.SelectADomain("GEN");
                     languages = webDriver.GetSupportedLangsByDomain(selectName);
+                }
+                else
+                {
+                    languages = new List<string>();
                 }
 
                 // The result is stored even when the query was skipped, so the cache reflects this

@@ -282,10 +282,10 @@ namespace RentaZo.ReferenceDocuments.Legacy
 					{
 						CorpusLookupServerInfo si;
 						si.Guid = corpusInfo.Guid;
-						// Note the pairing: batchLookup true takes CreateForLookup and false takes
+						// A plain lookup takes CreateForLookup and a batch session takes
 						// CreateForBatchLookup. A corpus without its own settings falls back to
 						// the project defaults.
-						if (batchLookup)
+						if (!batchLookup)
 							si.Options = CorpusLookupSettings.CreateForLookup(options, ClientCorpusManager.Instance.CorpusSettingsManager[corpusInfo.Guid] ?? ClientCorpusManager.Instance.CorpusSettingsManager.ProjectCorpusDefaultSettings);
 						else
 							si.Options = CorpusLookupSettings.CreateForBatchLookup(options, ClientCorpusManager.Instance.CorpusSettingsManager[corpusInfo.Guid] ?? ClientCorpusManager.Instance.CorpusSettingsManager.ProjectCorpusDefaultSettings);

@@ -745,9 +745,10 @@ namespace RentaZo.Termbase.Common {
                 return new TBDateTimeMetaDefinition(fieldName, TBFilterContext.AsMetaScope<Context>(),
                     builtIn: false, readOnly: false, description: "", unique: false, required: false, defaultValue: null);
             }
-            // Only "Text", "Modifier" and "LastModified" get a pseudo definition; "IsStarred"
-            // passes validateFieldName and is offered by GetPossibleSubjects for entries, yet
-            // reaching this line throws for it.
+            if (fieldName == "IsStarred") {
+                return new TBBooleanMetaDefinition(fieldName, TBFilterContext.AsMetaScope<Context>(),
+                    builtIn: false, readOnly: false, description: "", unique: false, required: false, defaultValue: null);
+            }
             throw new InvalidOperationException(String.Format("Field name \"{0}\" should not be present at all.", fieldName));
 		}
 

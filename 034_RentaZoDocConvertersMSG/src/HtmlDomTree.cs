@@ -231,15 +231,20 @@ namespace RentaZo.DocConverters.MSG
 
                     currentNode.DescendantNodes.Add(tag);
                     index += mxr.FullValue.Length;
-                    // The reader has already moved past the opening tag here, so the check below
-                    // looks at the token that follows it, not at the tag just added.
+                    // The type is taken before reading on, since the reader's tag then belongs to
+                    // the token that follows.
+                    RentaZoXmlITagType tagType = mxr.Tag.Type;
                     mxr.Read();
 
                     // Self-closing tags and base have no matching closing tag to wait for, so
-                    // recursing into them would swallow the rest of the document.
-                    if (mxr.Tag.Type != RentaZoXmlITagType.OpenClose && mxr.Tag.Name.ToLowerInvariant() != "base")
+                    // recursing into them would swallow the rest of the document; they end here.
+                    if (tagType != RentaZoXmlITagType.OpenClose && tag.Name.ToLowerInvariant() != "base")
                     {
                         buildDomTree(mxr, tag as IEmailDomNode);
+                    }
+                    else
+                    {
+                        tag.EndingIndex = index - 1;
                     }
 
                     continue;

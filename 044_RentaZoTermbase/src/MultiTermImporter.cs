@@ -363,6 +363,12 @@ namespace RentaZo.Termbase
                 {
                     xmlPath = sourceFileOrFolder;
                     xdtPath = null;
+                    // A plain data file brings no definition file, which only an existing
+                    // termbase can do without.
+                    if (importType != MTImportType.UseExistingTB)
+                    {
+                        throw new MultiTermImportException(MultiTermImportErrorCode.XdtFileMissing);
+                    }
                     // Next to a plain xml file, media is looked for in a sibling folder "media_"
                     // plus the file name, for example "glossary.xml" uses "media_glossary".
                     string mediaDirName = Path.Combine(Path.GetDirectoryName(sourceFileOrFolder), "media_" + Path.GetFileNameWithoutExtension(sourceFileOrFolder));
@@ -386,13 +392,13 @@ namespace RentaZo.Termbase
             {
                 string[] xdtPaths = Directory.GetFiles(sourceFileOrFolder, "*.xdt");
 
-                // Only a new termbase needs the definition file; other modes go on without one and
-                // leave xdtPath as it was.
+                // A new or truncated termbase takes its languages and fields from the definition
+                // file; an existing termbase goes on without one and leaves xdtPath as it was.
                 if (xdtPaths.Length == 1)
                 {
                     xdtPath = xdtPaths[0];
                 }
-                else if (importType == MTImportType.CreateNewTB)
+                else if (importType != MTImportType.UseExistingTB)
                 {
                     throw new MultiTermImportException(MultiTermImportErrorCode.XdtFileMissing);
                 }

@@ -116,13 +116,11 @@ internal class ExportToTermbaseJob : JobBaseWithExecutionContext<IGuiContextProg
 					.FirstOrDefault(ls => ls.languageID == texData.Data.ExtractionOptions.ExtractionSourceLanguagePair.Source.LangCode);
 
 				// A source term containing '*' or '|' forces custom partial matching (the marks set it),
-				// creating default settings for the language if the termbase has none.
+				// on a copy of the termbase's default settings for the language (or new settings if
+				// it has none), so the termbase's own defaults stay unchanged.
 				if (candidate.SourceTerms.Any(x => x.Words.Any(z => z.IndexOfAny(['*', '|']) != -1)))
 				{
-					lngSettings ??= new LanguageSettings { languageID = texData.Data.ExtractionOptions.ExtractionSourceLanguagePair.Source.LangCode };
-					// This modifies the settings object found in LanguageNewDefaultOptions itself
-					// when one exists, not a copy.
-					lngSettings.PrefixMatching = TBPartialMatch.Custom;
+					lngSettings = new LanguageSettings(texData.Data.ExtractionOptions.ExtractionSourceLanguagePair.Source.LangCode, lngSettings?.CaseSensitivity ?? default, TBPartialMatch.Custom);
 				}
 
 				tbEntry.Languages.Add(createTBItemEx(texData.Data.ExtractionOptions.ExtractionSourceLanguagePair.Source.LangCode, candidate.SourceTerms
@@ -139,8 +137,7 @@ internal class ExportToTermbaseJob : JobBaseWithExecutionContext<IGuiContextProg
 
 					if (candidate.GetTarget(lang).Any(x => x.Words.Any(z => z.IndexOfAny(['*', '|']) != -1)))
 					{
-						lngSettings ??= new LanguageSettings { languageID = lang };
-						lngSettings.PrefixMatching = TBPartialMatch.Custom;
+						lngSettings = new LanguageSettings(lang, lngSettings?.CaseSensitivity ?? default, TBPartialMatch.Custom);
 					}
 
 					tbEntry.Languages.Add(createTBItemEx(lang, candidate.GetTarget(lang), lngSettings, candidate.GetTargetExampleString(lang)));

@@ -36,12 +36,10 @@ namespace RentaZo.DocConverters.MuLiDelimited
 					List<CellInfo> colList = new List<CellInfo>(rowCount);
 					colList.AddRange(Enumerable.Repeat((CellInfo)null, rowCount));
 					this.columns.Add(cell.Column, colList);
-					// MaxUsedTextContainingColumn is only checked when a column is first seen, so
-					// a column whose first cell is empty never counts even if later cells in it
-					// hold text.
-					if (!cell.Text.IsEmpty && MaxUsedTextContainingColumn < cell.ColumnIndex)
-						MaxUsedTextContainingColumn = cell.ColumnIndex;
 				}
+				// Every cell is checked, so a column counts once any of its cells holds text.
+				if (!cell.Text.IsEmpty && MaxUsedTextContainingColumn < cell.ColumnIndex)
+					MaxUsedTextContainingColumn = cell.ColumnIndex;
 				if (!this.real2memoryRowIdxMapping.ContainsKey(cell.Row))
 				{
 					// A new real row gets the next memory index, and every existing column grows

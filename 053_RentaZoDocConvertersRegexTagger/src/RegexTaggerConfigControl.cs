@@ -61,7 +61,6 @@ namespace RentaZo.DocConverters.RegexTagger
 			this.converter = converter;
 			if (this.converter.Configuration != null)
 				this.loadOptionsFromConfiguration();
-			this.selectedRegex = null;
 			this.exmpleText = null;
 			this.initializing = false;
 			this.txtRegex.LocationKey = this.txtTagName.LocationKey = "RegexSupportedField.RegexTagger";

@@ -94,6 +94,9 @@ namespace RentaZo.DocConverters.RegexTagger
                     AddDisplayTextAttributeToAttributeList(rule.DisplayedText, adjustedMatchDescription.AdjustedGroupDescriptionList, attributeList);
                     AddValAttributeToAttributeList(storedText, adjustedMatchDescription, attributeList);
 
+                    // Text between the previous match and this one is copied before the tag.
+                    appendContentToSegmentBuilder(sb, text, lastProcessedPosition + 1, new CharIndex(adjustedMatchDescription.MatchIndex));
+
                     if (adjustedMatchDescription.HasRegexExtensionAtTheBeginnigOfMatch)
                     {
                         // When the adjusted match carries an extra leading character that was
@@ -109,9 +112,6 @@ namespace RentaZo.DocConverters.RegexTagger
                     this.addExtraAttributesOfTheInlineTag(text, attributeList, firstPositionOfMatch, adjustedMatchDescription.MatchLength);
 
                     InlineTag inlineTag = new InlineTag(rule.TagType, (rule.Required ? "mq:rxt-req" : "mq:rxt"), attributeList.ToArray());
-
-                    // Text between the previous match and this one is copied before the tag.
-                    appendContentToSegmentBuilder(sb, text, lastProcessedPosition + 1, new CharIndex(adjustedMatchDescription.MatchIndex));
 
                     SegmentBuilder.ChangeTrackInfo changeTrackInfo = text.GetChangeTrackInfoAtPosition(firstPositionOfMatch);
                     // The tag takes the formatting and tracking of the first matched character.

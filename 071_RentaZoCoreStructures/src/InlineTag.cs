@@ -157,16 +157,11 @@ public class InlineTag : ICompactSerializable, ISerializable
 	}
 
 	/// <summary>
-	/// Skips attributes that the tag definition marks as not content-specific. This method shares
-	/// the hash and hashCalculated fields with GetHashCode, so whichever of the two runs first
-	/// fixes the value both return afterwards.
+	/// Skips attributes that the tag definition marks as not content-specific. Recomputed on every
+	/// call, so it never overwrites the cached hash of GetHashCode.
 	/// </summary>
 	public int GetHashCodeForMonolingualReview(TagDefinition tagDef)
 	{
-		if (hashCalculated)
-		{
-			return hash;
-		}
 		int num = (int)tagType;
 		num = num * 31 + StringHasher.GetHash(name);
 		HashSet<string> hashSet = new HashSet<string>();
@@ -188,8 +183,6 @@ public class InlineTag : ICompactSerializable, ISerializable
 				num = num * 31 + attrValPair.GetHashCode();
 			}
 		}
-		hash = num;
-		hashCalculated = true;
 		return num;
 	}
 

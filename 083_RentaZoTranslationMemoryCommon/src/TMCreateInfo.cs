@@ -102,9 +102,9 @@ namespace RentaZo.TranslationMemory.Common
       if (UseContext && AllowMultipleTranslations)
       {
         AllowMultipleTranslations = false;
+        if(tmGlobalInfo != null)
+          tmGlobalInfo.AllowMultipleTranslations = false;
       }
-      if(tmGlobalInfo != null)
-        tmGlobalInfo.AllowMultipleTranslations = false;
         
       Log.WriteWarning("TM " + Name + ": NGTM/TM+ does not support 'Context' and 'Multiple translations' simultaneously. Disabling 'Multiple translations'.");
     }

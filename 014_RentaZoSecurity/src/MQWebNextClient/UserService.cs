@@ -17,7 +17,7 @@ namespace RentaZo.Security.MQWebNextClient
         {
             if (WebUser.Value != null)
             {
-                throw new InvalidOperationException($"The current user has already been set.");
+                return;
             }
             WebUser.Value = user;
         }

@@ -80,11 +80,11 @@ namespace RentaZo.ReferenceDocuments.Alignment
         {
             //Resets the inline and structural tags.
             SegmentBuilder sb = new SegmentBuilder();
-            // Markers are dropped, and structural tags are rewritten without their flags, so the
-            // unit keeps only plain text, inline tags and bare structural tags.
+            // Inline tags are dropped, and structural tags are rewritten without their flags, so the
+            // unit keeps only plain text and bare structural tags.
             foreach (FormattedChar fc in this.Segment.FinalText)
             {
-                if (!fc.IsMarker)
+                if (!fc.IsInlineTag)
                 {
                     if (fc.IsStructuralTag)
                         sb.AppendStructuralTag(); //without flags

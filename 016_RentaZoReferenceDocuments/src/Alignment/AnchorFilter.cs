@@ -239,9 +239,9 @@ namespace RentaZo.ReferenceDocuments.Alignment
 			// Bin count is 1+floor(ln n); for example 20 anchors give 1+2 = 3 bins.
 			int NrOfBins = 1+(int)(Math.Log(n));
 			double binWidth = (maxDistance-minDistance)/NrOfBins;
-			// When all distances are (nearly) equal this returns an empty list, not the input.
+			// When all distances are (nearly) equal every anchor falls in the first bin, so all are kept.
 			if(binWidth <= 0.000001)
-				return filteredAnchors;
+				return anchors;
 
 			//putting the anchors into the correct bins
 			ArrayList[] bins = new ArrayList[NrOfBins+1];

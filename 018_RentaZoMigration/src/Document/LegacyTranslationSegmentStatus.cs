@@ -207,16 +207,26 @@ namespace RentaZo.Migration.Document
 				flags = (ushort)(flags + 2048);
 			if (this.UploadNeeded)
 				flags = (ushort)(flags + 4096);
-			// The error and warning lists (bits 64 and 128) are flagged but never written here,
-			// yet CompactLoad reads them back when those bits are set.
 			buf.Write2ByteUint ((int) flags);
 
-			// The order of the StringID and Note fields must match the bit order that CompactLoad
-			// reads.
+			// The order of the StringID, Note, error and warning fields must match the bit order
+			// that CompactLoad reads.
 			if (this.StringID != null)
 				buf.WriteString (this.StringID);
 			if (this.Note != null)
 				buf.WriteString (this.Note);
+			if (this.serErrorInfosEx != null)
+			{
+				buf.Write2ByteUint (this.serErrorInfosEx.Count);
+				foreach (LegacySegmentInfo i in this.serErrorInfosEx)
+					i.CompactSave (buf);
+			}
+			if (this.serWarningInfosEx != null)
+			{
+				buf.Write2ByteUint (this.serWarningInfosEx.Count);
+				foreach (LegacySegmentInfo i in this.serWarningInfosEx)
+					i.CompactSave (buf);
+			}
 
 			// Fields inside this region can be skipped by readers that do not know them. New
 			// fields must be appended only at the end.

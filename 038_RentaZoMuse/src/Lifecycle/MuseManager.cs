@@ -293,8 +293,9 @@ namespace RentaZo.Muse.Lifecycle
         }
 
         /// <summary>
-        /// Each muse is moved into newPath under its own name, and the registry is then rebuilt
-        /// from disk.
+        /// The muses' folders have been moved into newPath: each muse records its directory there
+        /// under its own name, and new muses and the registry then use newPath, the registry
+        /// rebuilt from it.
         /// </summary>
         public void ChangeDirectory(string newPath)
         {
@@ -305,6 +306,8 @@ namespace RentaZo.Muse.Lifecycle
                 Muse.ChangeDirectory(newMuseDir);
             }
 
+            ChangeBaseDirectory(newPath);
+            registry.ChangeBaseDirectory(newPath);
             registry.Refresh();
         }
 
@@ -320,6 +323,11 @@ namespace RentaZo.Muse.Lifecycle
             public MuseRegistry(string resourceBaseDir)
                 : base(resourceBaseDir)
             {
+            }
+
+            public void ChangeBaseDirectory(string resourceBaseDir)
+            {
+                ResourceBaseDir = resourceBaseDir;
             }
 
             public void Refresh()

@@ -124,9 +124,6 @@ namespace RentaZo.TEX.Stopwords
                 // cells are fetched on demand.
                 dataGridView.RowCount = dataList.Count;
                 dataList.CustomSort(new StopwordComparer());
-                // Assigning a new list removes every MightHaveChanges subscriber, so handlers must
-                // be attached after this property is set.
-                MightHaveChanges = null;
             }
         }
         #endregion

@@ -34,6 +34,7 @@ namespace RentaZo.Networking.Common.ServerProject;
 [XmlInclude(typeof(ArchDocumentXTranslationHistoryDetails))]
 [XmlInclude(typeof(ArchDocumentEditDistanceStatHistoryDetails))]
 [XmlInclude(typeof(ArchDocumentReviewerEditDistanceStatHistoryDetails))]
+[XmlInclude(typeof(ArchDocumentReviewerChangeReportHistoryDetails))]
 [XmlInclude(typeof(ArchDocumentCopySourceToTargetHistoryDetails))]
 [XmlInclude(typeof(ArchDocumentRowsLockedHistoryDetails))]
 [XmlInclude(typeof(ArchDocumentSnapshotCreatedHistoryDetails))]

@@ -72,8 +72,7 @@ namespace RentaZo.Networking.Common.ServerProject
         }
 
         /// <summary>
-        /// maxHistoryItemCount is never written by CompactSave. After a compact round trip it is 0,
-        /// whatever value was sent.
+        /// Saved after the filter in the skip region; a payload without it reads back as 0.
         /// </summary>
         [OptionalField]
         private readonly long maxHistoryItemCount;
@@ -88,8 +87,8 @@ namespace RentaZo.Networking.Common.ServerProject
 
         public void CompactSave(ByteBuffer buf)
         {
-            // Flag 1 marks a present name cache. The skip region holds the filter, so readers
-            // without a skip region fall back to an empty filter.
+            // Flag 1 marks a present name cache. The skip region holds the filter and the maximum
+            // item count, so readers without a skip region fall back to an empty filter.
             CompactSerializationHelper sh = new CompactSerializationHelper(buf, /*createSkipBytesFlag*/true, /*initializeCorruptedObjectDetector*/false);
             if (nameCache != null)
             {
@@ -119,6 +118,7 @@ namespace RentaZo.Networking.Common.ServerProject
 
             sh.StartSkipBytesRegion();
             filter.CompactSave(buf);
+            buf.WriteLong(maxHistoryItemCount);
             sh.EndSkipBytesRegion();
         }
 
@@ -168,6 +168,10 @@ namespace RentaZo.Networking.Common.ServerProject
             if (sh.GetSkipBytes())
             {
                 filter = new DocumentHistoryItemFilter(buf);
+                if (sh.HasMoreBeforeEndOfSkipBytes())
+                {
+                    maxHistoryItemCount = buf.ReadLong();
+                }
                 sh.SkipToEndOfSkipRegion();
             }
             else

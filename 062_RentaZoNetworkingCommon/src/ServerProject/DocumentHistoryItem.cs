@@ -581,13 +581,9 @@ public class DocumentReviewerChangeReportHistoryDetails : DocumentHistoryDetails
 
     }
 
-    /// <summary>
-    /// Converts to the edit-distance persistable type, so converting back yields a different
-    /// history type from this one.
-    /// </summary>
     public override ArchPersistableDocumentHistoryDetailsBase ConvertToPersistable()
     {
-        return new ArchDocumentEditDistanceStatHistoryDetails();
+        return new ArchDocumentReviewerChangeReportHistoryDetails();
     }
 }
 

@@ -1630,6 +1630,8 @@ namespace RentaZo.Networking.BLL.ServerProject
 
         public void ChangeWorkflowStatus(Guid serverProjectGuid, Guid documentGuid, byte workflowStatus, byte newWorkflowStatus)
         {
+            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Admin);
+
             // --if it throws, transaction is the responsibility of the caller
             new WorkflowStatusChanged(documentGuid, newWorkflowStatus).Start();
             

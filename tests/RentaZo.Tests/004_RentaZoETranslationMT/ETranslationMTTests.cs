@@ -27,5 +27,19 @@ namespace RentaZo.Tests
                 Assert.Equal(new[] { "Hello", "Good bye" }, server.Translated);
             }
         }
+
+        // The plug-in's language check as the MT manager asks it, in a new program whose first login the page refuses (a
+        // mistyped password): the pair is reported as not supported.
+        [Fact]
+        public void LanguageCheckAfterARefusedLoginReportsThePairUnsupported() => ProgramStart.InNewProgram(() =>
+        {
+            using (var server = new ETranslationService.StandInServer("translator", "secret", "EN", "DE"))
+            {
+                var plugin = (RentaZo.MTInterfaces.PluginDirectorBase)System.Activator.CreateInstance(
+                    MTPluginRun.PluginType("RentaZo.ETranslationMT", "RentaZo.ETranslationMT.ETranslationMTPluginDirector"), true);
+                Assert.False(plugin.IsLanguagePairSupported(new RentaZo.MTInterfaces.LanguagePairSupportedParams("eng", "ger",
+                    new RentaZo.MTInterfaces.PluginSettings(General(server.Url), Secure("secrte")))));
+            }
+        });
     }
 }

@@ -30,5 +30,30 @@ namespace RentaZo.Tests
             Assert.Equal(new[] { "0-0", "1-1", "2-2" }, pairs);
             Assert.Equal(new[] { "Das Haus ist rot.", "Es ist alt.Es hat 3 Fenster und eine Tür.", "Wir mögen es." }, t);
         }
+
+        // Resetting the tags of a unit drops its inline tags and keeps its structural tags.
+        [Fact]
+        public void ResetTagsKeepsStructuralTags()
+        {
+            var sb = new SegmentBuilder();
+            sb.AppendString("a"); sb.AppendInlineTag(new InlineTag(InlineTagTypes.Empty, "br")); sb.AppendStructuralTag(); sb.AppendString("b");
+            var u = new AlignerUnit(sb.ToSegment(), new RowMeta(Guid.NewGuid(), "", "", FormattedString.Empty, FormattedString.Empty),
+                Guid.NewGuid(), false, new List<int>(), new List<SubSegmentLookupInfo>());
+            u.ResetTags();
+            Assert.Equal("a\uFFFCb", u.Segment.FinalText.StoredText);
+        }
+
+        // Anchors of two parallel documents all lie on the fitted line, so the filter keeps every one.
+        [Fact]
+        public void AnchorsOnTheRegressionLineAreKept()
+        {
+            List<TextUnit> Units() => Enumerable.Range(0, 5).Select(i => new TextUnit { Index = i, Length = 10,
+                AnchorCandidatePoints = { new AnchorCandidatePoint { Text = "n" + i, Position = 0 } } }).ToList();
+            var s = Units(); var t = Units();
+            var aligner = new Aligner(Enumerable.Empty<AlignerUnit>().GetEnumerator(), Enumerable.Empty<AlignerUnit>().GetEnumerator(),
+                new AlignmentLinkCollection(new List<AlignmentLink>()), new AlignmentOptions(), false, false, false);
+            new AnchorFilter(aligner).SetAnchors(s, t);
+            Assert.All(s, u => Assert.Single(u.Anchors));
+        }
     }
 }

@@ -89,5 +89,23 @@ namespace RentaZo.Tests
                 if (Directory.Exists(dir)) Directory.Delete(dir, true);
             }
         }
+
+        // A segment status with an error is saved in the compact format and read back whole.
+        [Fact]
+        public void SegmentStatusWithErrorSavesAndLoadsBack()
+        {
+            var status = new LegacyTranslationSegmentStatus { WordCount = 3 };
+            status.Errors.Add(new LegacySegmentInfo(1, 2, "Missing tag", true, Guid.NewGuid(), "doc", Guid.Empty));
+            var buf = new LegacyByteBuffer(16);
+            status.CompactSave(buf);
+            buf.Reset();
+
+            var loaded = new LegacyTranslationSegmentStatus();
+            loaded.CompactLoad(buf);
+
+            Assert.Single(loaded.Errors);
+            Assert.Equal("Missing tag", loaded.Errors[0].DisplayText);
+            Assert.Equal(3, loaded.WordCount);
+        }
     }
 }

@@ -67,6 +67,25 @@ namespace RentaZo.Tests
             }
         });
 
+        // An HTML body whose head holds a base tag, which has no closing tag: the tag ends where it stands, and the body's
+        // paragraphs become rows.
+        [Fact]
+        public void ImportsHtmlMessageWithBaseTag() => ProgramStart.InNewProgram(() =>
+        {
+            string src = H3Filters.Write("mail.msg", "");
+            File.Delete(src);
+            using (var email = new MsgKit.Email(new MsgKit.Sender("ann@localhost", "Ann"), "Greetings"))
+            {
+                email.Recipients.AddTo("bob@localhost", "Bob");
+                email.BodyText = "Hello world.\r\n\r\nGoodbye.\r\n";
+                email.BodyHtml = "<html><head><base href=\"http://localhost/\"></head><body><p>Hello world.</p><p>Goodbye.</p></body></html>";
+                email.Save(src);
+            }
+            RentaZo.DocConverterFramework.DocConverterFrameworkSDKInitializer.Initialize();
+            using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows))
+                Assert.Equal(new[] { "Greetings", "Hello world.", "Goodbye." }, H3Filters.Sources(rows));
+        });
+
         // Settings saved without the nested HTML and plain-text settings load with those settings at their defaults, and
         // the inline tag definitions that come from the HTML settings can be read.
         [Fact]

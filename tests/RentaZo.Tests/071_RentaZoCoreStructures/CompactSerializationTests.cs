@@ -97,5 +97,20 @@ namespace RentaZo.Tests
             Assert.False(ByteBuffer.IsCompactNumber(value));
             Assert.ThrowsAny<Exception>(() => new ByteBuffer(4).WriteCompactNumber(value));
         }
+
+        // The monolingual review hash leaves out attributes that are not content-specific, whatever hash was asked
+        // before, and asking it leaves the tag's own hash and equality as they were.
+        [Fact]
+        public void MonolingualReviewHashAndTagHashStayApart()
+        {
+            var tagDef = new TagDefinition(new List<TagDefinitionElement> { new TagDefinitionElement("b", TagDefinitionElement.RequiredType.Normal,
+                new List<TagDefinitionAttribute> { new TagDefinitionAttribute("id", false, false, false, false) }) }, true, false, false);
+            var reviewed = new InlineTag(InlineTagTypes.Open, "b", new AttrValPair("id", "1"));
+            var hashed = new InlineTag(InlineTagTypes.Open, "b", new AttrValPair("id", "2"));
+            hashed.GetHashCode();
+
+            Assert.Equal(reviewed.GetHashCodeForMonolingualReview(tagDef), hashed.GetHashCodeForMonolingualReview(tagDef));
+            Assert.Equal(new InlineTag(InlineTagTypes.Open, "b", new AttrValPair("id", "1")), reviewed);
+        }
     }
 }

@@ -37,6 +37,20 @@ namespace RentaZo.Tests
             Assert.Throws<ArgumentNullException>(() => Make("Main", null));
         }
 
+        // A memory with no context but with multiple translations, made from its shared info and upgraded to NGTM.
+        [Fact]
+        public void UpgradeToNgtm_WithoutContext_KeepsMultipleTranslationsInBothCopies()
+        {
+            var global = new TMGlobalInfo { Name = "Main", Directory = "/tmp/tms/Main", LangCodePair = new LangCodePair("eng", "ger"),
+                UseContext = false, AllowMultipleTranslations = true };
+            var info = new TMCreateInfo(global);
+
+            info.UpgradeToNgtm();
+
+            Assert.True(info.AllowMultipleTranslations);
+            Assert.True(global.AllowMultipleTranslations);
+        }
+
         // A TM penalty and a user penalty with no name, each followed by a named one in the same buffer.
         [Fact]
         public void Penalties_WithNoName_SurviveCompactForm()

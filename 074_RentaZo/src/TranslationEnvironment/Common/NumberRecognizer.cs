@@ -346,7 +346,8 @@ namespace RentaZo.TranslationEnvironment.Common
                 }
 
                 nextChar = AppendTagsIfAny(newsb, source, nextChar);
-                if (nextChar < source.FinalText.Length && char.ToUpper(source.FinalText[nextChar].CharValue) == 'X')
+                bool xFollows = nextChar < source.FinalText.Length && char.ToUpper(source.FinalText[nextChar].CharValue) == 'X';
+                if (xFollows)
                 {
                     newsb.AppendFormattedChar(source.FinalText[nextChar]);
                     ++nextChar;
@@ -368,7 +369,7 @@ namespace RentaZo.TranslationEnvironment.Common
                 {
                     return h.StartPosInSegment == nextChar;
                 });
-                if ((i == workinghits.Count - 1 || nexthit == null))
+                if ((i == workinghits.Count - 1 || nexthit == null || !xFollows))
                 {
                     nextChar = currhit.StartPosInSegment.Value + currhit.LengthInSegment;
                     nextChar = AppendTagsIfAny(newsb, source, nextChar, false, true);
@@ -555,7 +556,7 @@ namespace RentaZo.TranslationEnvironment.Common
                         if (!isRightFormatInSource(m.Value, type, this.sourceNumberSettings.DecimalSymbol, this.sourceNumberSettings.GroupingChar)) foundType = NumberHit.NumberType.Other;
 
                     if (type == NumberHit.NumberType.MixedAnything)
-                        if (m.Value.EndsWith(".") && (m.Index + m.Value.Length == sourceSegment.FinalView.PlainText.Length)) foundType = NumberHit.NumberType.VeryLowPriorityMixed;
+                        if (m.Value.EndsWith(".") && (m.Index + m.Value.Length == ntr.RangeText.Length)) foundType = NumberHit.NumberType.VeryLowPriorityMixed;
 
                     //ami a számhoz közvetlonül hozzákapcsolódhat:
                     if (m.Index != 0 && !CharType.IsWhiteSpace(ntr.RangeText[m.Index - 1].CharValue) && !prePunct.Contains(ntr.RangeText[m.Index - 1].CharValue)) beginCorrectly = false;

@@ -2,7 +2,7 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
 {
     /// <summary>
     /// May change the detected type based on the matched text, the source settings, and whether the
-    /// match ends at the segment end.
+    /// match ends at the end of its tag-free range.
     /// </summary>
     public interface INumberTypeCorrector
     {

@@ -59,8 +59,7 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
 				return new INumberHit[0];
 			}
 
-			// This compares against the length of the whole segment, not the length of the range.
-			var noTagRangeMatchesEndAtRangeEnd = match.Index + match.Length == sourceSegment.Length;
+			var noTagRangeMatchesEndAtRangeEnd = match.Index + match.Length == ntr.RangeText.Length;
 			var correctType = this.typeCorrector.CorrectType(type, match.Value, sourceNumberSettings, noTagRangeMatchesEndAtRangeEnd);
 			var numberHit = this.hitMaker.MakeNumberHitFromMatch(sourceSegment, match, correctType, ntr, sourceNumberSettings.DecimalSymbol , targetNumberSettings);
 

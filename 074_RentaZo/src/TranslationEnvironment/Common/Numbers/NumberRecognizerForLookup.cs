@@ -241,7 +241,8 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
 
                 nextChar = AppendTagsIfAny(xNumberSb, source, nextChar);
 
-                if (nextChar < source.FinalText.Length && Char.ToUpper(source.FinalText[nextChar].CharValue) == 'X')
+                bool xFollows = nextChar < source.FinalText.Length && Char.ToUpper(source.FinalText[nextChar].CharValue) == 'X';
+                if (xFollows)
                 {
                     xNumberSb.AppendFormattedChar(source.FinalText[nextChar]);
                     nextChar++;
@@ -271,7 +272,7 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
                 // The chain goes on only if some hit begins right after the "x" and the whitespace
                 // and tags that follow it.
                 NumberHit xNumberHit = numberHits.Find(h => h.StartPosInSegment == nextChar);
-                if (i == numberHits.Count - 1 || xNumberHit == null)
+                if (i == numberHits.Count - 1 || xNumberHit == null || !xFollows)
                 {
                     // Closing: the text goes back to the end of the last number, and the trailing
                     // tags are counted for the source length but not added to the target.

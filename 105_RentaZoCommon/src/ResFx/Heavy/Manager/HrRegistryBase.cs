@@ -25,7 +25,7 @@ namespace RentaZo.Common.ResFx.Heavy.Manager
 
         #region // members //
         protected readonly InfoCollection<HrInfoWithValidity<TInfoType>> InfoCollection = new InfoCollection<HrInfoWithValidity<TInfoType>>();
-        public string ResourceBaseDir { get; private set; }
+        public string ResourceBaseDir { get; protected set; }
 
         /// <summary>
         /// Lock acquisition timeout in milliseconds: 15 * 1000 = 15000.
