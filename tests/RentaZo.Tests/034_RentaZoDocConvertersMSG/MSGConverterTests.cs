@@ -8,7 +8,8 @@ namespace RentaZo.Tests
 {
     public class MSGConverterTests
     {
-        // An Outlook message with a subject and an HTML body of two paragraphs: the MSG filter picked by the factory makes the
+        // An Outlook message with a subject and an HTML body of two paragraphs (its head a base tag, which has no closing
+        // tag and ends where it stands): the MSG filter picked by the factory makes the
         // subject and each paragraph a row; the export writes a message with the translations, its plain-text body the text
         // of the translated HTML body.
         [Fact]
@@ -20,7 +21,7 @@ namespace RentaZo.Tests
             {
                 email.Recipients.AddTo("bob@localhost", "Bob");
                 email.BodyText = "Hello world.\r\n\r\nGoodbye.\r\n";
-                email.BodyHtml = "<html><body><p>Hello world.</p><p>Goodbye.</p></body></html>";
+                email.BodyHtml = "<html><head><base href=\"http://localhost/\"></head><body><p>Hello world.</p><p>Goodbye.</p></body></html>";
                 email.Save(src);
             }
             // The framework's helpers as the program's start (RentaZoApp) sets them; the MSG filter imports its body through them.
@@ -65,25 +66,6 @@ namespace RentaZo.Tests
                 using (var back = new MsgReader.Outlook.Storage.Message(outPath))
                     Assert.Equal("Hallo Welt.\r\n\r\nTschüss.", back.BodyText.TrimEnd(), ignoreLineEndingDifferences: true);
             }
-        });
-
-        // An HTML body whose head holds a base tag, which has no closing tag: the tag ends where it stands, and the body's
-        // paragraphs become rows.
-        [Fact]
-        public void ImportsHtmlMessageWithBaseTag() => ProgramStart.InNewProgram(() =>
-        {
-            string src = H3Filters.Write("mail.msg", "");
-            File.Delete(src);
-            using (var email = new MsgKit.Email(new MsgKit.Sender("ann@localhost", "Ann"), "Greetings"))
-            {
-                email.Recipients.AddTo("bob@localhost", "Bob");
-                email.BodyText = "Hello world.\r\n\r\nGoodbye.\r\n";
-                email.BodyHtml = "<html><head><base href=\"http://localhost/\"></head><body><p>Hello world.</p><p>Goodbye.</p></body></html>";
-                email.Save(src);
-            }
-            RentaZo.DocConverterFramework.DocConverterFrameworkSDKInitializer.Initialize();
-            using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows))
-                Assert.Equal(new[] { "Greetings", "Hello world.", "Goodbye." }, H3Filters.Sources(rows));
         });
 
         // Settings saved without the nested HTML and plain-text settings load with those settings at their defaults, and
