@@ -43,13 +43,13 @@ namespace RentaZo.TranslationMemory.Common
                         }
                     }
                 }
+            }
 
-                // A 101 hit appearing later in the array does not rescue exact hits already
-                // dropped, because the test runs per item.
-                if ((existsAmbiguousExactHit && !existsNearExactHit) || existsAmbiguousExactAndNearExactHit)
-                {
-                    hits = new TMHit[0];
-                }
+            // The test runs once every hit is seen, so a 101 hit later in the array still keeps
+            // ambiguous exact hits before it.
+            if ((existsAmbiguousExactHit && !existsNearExactHit) || existsAmbiguousExactAndNearExactHit)
+            {
+                hits = new TMHit[0];
             }
 
             return hits;

@@ -588,10 +588,9 @@ namespace RentaZo.DocConverters.DOCX.UI
             {
                 configuration.ImportComments = true;
                 configuration.CommentImportType = DOCXCommentImportType.RenraTorment;
-                // When switching to rentaZo comments, the category shown in the combo is stored
-                // as well. Before the first load, while the index is still -1, this casts -1 to
-                // the enum.
-                configuration.CommentCategory = (RentaZo.CoreStructures.CommentCategory)cmbCommentLevel.SelectedIndex;
+                // When switching to rentaZo comments, the stored category is shown in the combo,
+                // whose handler writes the same value back.
+                cmbCommentLevel.SelectedIndex = (int)configuration.CommentCategory;
                 cmbCommentLevel.Enabled = true;
             }
 

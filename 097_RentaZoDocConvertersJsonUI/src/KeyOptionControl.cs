@@ -59,6 +59,13 @@ namespace RentaZo.DocConverters.Json.UI
                 // new node's condition.
                 this.EnableDisableOptionControls(node is not null);
 
+                // With no node the disabled controls keep what they show.
+                if (this.keyOption is null)
+                {
+                    this.nodeChangeLock = null;
+                    return;
+                }
+
                 // Not translatable wins whatever the strength is. Any case not matched by the
                 // first two branches shows as strongly translatable.
                 if (this.keyOption.Translatable == false)

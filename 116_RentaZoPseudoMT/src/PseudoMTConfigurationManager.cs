@@ -724,12 +724,14 @@ namespace RentaZo.PseudoMT
                             else
                             {
                                 // Only the first enabled rule whose min–max range holds the word
-                                // length applies; every branch breaks. If no rule matches, nothing
-                                // is appended for this word or for the gap before it.
+                                // length applies; every branch breaks. If no rule matches, the word
+                                // and the gap before it are kept as they are.
+                                bool validConfig = false;
                                 foreach (WordLengthChangerConfig expConfig in config.WordLengthChangerConfigs)
                                 {
                                     if (expConfig.MinNrOfChars <= w.Length && w.Length <= expConfig.MaxNrOfChars && expConfig.IsEnabled)
                                     {
+                                        validConfig = true;
                                         // The extra letters equal the word length times the ratio,
                                         // rounded half away from zero, minus the length. Example:
                                         // ratio 1.3 and 5 letters gives round(6.5) = 7, so 2 extra
@@ -782,6 +784,10 @@ namespace RentaZo.PseudoMT
                                             break;
                                         }
                                     }
+                                }
+                                if (!validConfig)
+                                {
+                                    builder.AppendSubsegment(plainS, j, (i.Value - j.Value) + w.Length);
                                 }
                                 i = i + w.Length;
                                 j = i;

@@ -417,19 +417,19 @@ namespace RentaZo.Project
 				hasTrAssigned |= (projectTranslationDocumentInfo.IsTranslatorAssigned || (projectTranslationDocumentInfo.AssignedDivisions != null && projectTranslationDocumentInfo.AssignedDivisions.Any((DocDivisionInfo div) => div.BasicWorkflowInfo.IsTranslatorAssigned)));
 				hasR1Assigned |= (projectTranslationDocumentInfo.IsReviewer1Assigned || (projectTranslationDocumentInfo.AssignedDivisions != null && projectTranslationDocumentInfo.AssignedDivisions.Any((DocDivisionInfo div) => div.BasicWorkflowInfo.IsReviewer1Assigned)));
 				hasR2Assigned |= (projectTranslationDocumentInfo.IsReviewer2Assigned || (projectTranslationDocumentInfo.AssignedDivisions != null && projectTranslationDocumentInfo.AssignedDivisions.Any((DocDivisionInfo div) => div.BasicWorkflowInfo.IsReviewer2Assigned)));
-				// The counts of embedded items are added in, but their assignment flags are not.
-				foreach (object obj in this.Items) {
-					bool flag;
-					bool flag2;
-					bool flag3;
-					(obj as LocalGroupedTranslationDocViewModel).GetProgressValues(out num, out num2, out num3, out num4, out num5, out num6, out flag, out flag2, out flag3);
-					trCompletedItems += num;
-					trTotalItems += num2;
-					r1CompletedItems += num3;
-					r1TotalItems += num4;
-					r2CompletedItems += num5;
-					r2TotalItems += num6;
-				}
+			}
+			// The counts of embedded items are added in once, but their assignment flags are not.
+			foreach (object obj in this.Items) {
+				bool flag;
+				bool flag2;
+				bool flag3;
+				(obj as LocalGroupedTranslationDocViewModel).GetProgressValues(out num, out num2, out num3, out num4, out num5, out num6, out flag, out flag2, out flag3);
+				trCompletedItems += num;
+				trTotalItems += num2;
+				r1CompletedItems += num3;
+				r1TotalItems += num4;
+				r2CompletedItems += num5;
+				r2TotalItems += num6;
 			}
 		}
 

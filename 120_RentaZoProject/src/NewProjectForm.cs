@@ -166,12 +166,12 @@ namespace RentaZo.Project.Legacy
             tabControl.Controls.Add(this.tpAddTranslationMemory);
             tabControl.Controls.Add(this.tpTermbases);
 
-            // Each call moves the page to index 0, so the final order is the reverse of the call
-            // order: translation memory, termbases, translation document, project data.
+            // Each call puts the page at its position: project data, translation document,
+            // translation memory, termbases, the order the page indexes below rest on.
             tabControl.Controls.SetChildIndex(this.tpProjectData, 0);
-            tabControl.Controls.SetChildIndex(this.tpAddTranslationDocument, 0);
-            tabControl.Controls.SetChildIndex(this.tpTermbases, 0);
-            tabControl.Controls.SetChildIndex(this.tpAddTranslationMemory, 0);
+            tabControl.Controls.SetChildIndex(this.tpAddTranslationDocument, 1);
+            tabControl.Controls.SetChildIndex(this.tpTermbases, 3);
+            tabControl.Controls.SetChildIndex(this.tpAddTranslationMemory, 2);
             
             tabControl.ResumeLayout();
             this.ResumeLayout();

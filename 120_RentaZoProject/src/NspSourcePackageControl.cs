@@ -37,14 +37,18 @@ namespace RentaZo.Project
 
         public void SetAndCheckFilePath(string filePath = null)
         {
-            lblProblem.Visible = false;
-            // Reset before each check. When the result is invalid and has no PackageInfo, no
-            // message is shown and the path box keeps its previous text.
-            packageOk = true;
             // With no path the package comes from HandoffPackageImportOnServerController. With a
             // path, that file is read directly.
-            packageCheckResult = string.IsNullOrEmpty(filePath) ? HandoffPackageImportOnServerController.TryGetHandoffPackageInfo(this.ParentForm, false)
+            HandoffPackageCheckResult checkResult = string.IsNullOrEmpty(filePath) ? HandoffPackageImportOnServerController.TryGetHandoffPackageInfo(this.ParentForm, false)
                 : HandoffPackageReaderWithDelayedProgressForm.ReadPackageContent(this.ParentForm, filePath, new FileSystem(), new HandoffPackageSourceFactory());
+            // A cancelled choice, or an invalid result without PackageInfo, keeps the package,
+            // path box, message and state from before.
+            if (!checkResult.IsValid && checkResult.PackageInfo == null)
+                return;
+            lblProblem.Visible = false;
+            // Reset before each check of a new result.
+            packageOk = true;
+            packageCheckResult = checkResult;
             if (packageCheckResult.IsValid)
             {
                 // An update package passes the check but is refused here. Its path is still shown.
@@ -64,7 +68,7 @@ namespace RentaZo.Project
                 packageOk = false;
             }
 
-            // Raised after every attempt, including failed ones, so the host re-reads
+            // Raised after every new result, including failed ones, so the host re-reads
             // ConfigurationOK.
             if (OptionsChanged != null)
                 OptionsChanged(this, EventArgs.Empty);

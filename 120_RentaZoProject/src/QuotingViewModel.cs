@@ -809,7 +809,7 @@ namespace RentaZo.Project
 			// analysisDetail.type exactly, or its row never appears.
 			List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>()
 			{
-				new KeyValuePair<string, string>("xTransalted",     RentaZoResourceManager.Instance.GetTrickyString("QuotingView.Statistics.XTranslated")),
+				new KeyValuePair<string, string>("xTranslated",     RentaZoResourceManager.Instance.GetTrickyString("QuotingView.Statistics.XTranslated")),
 				new KeyValuePair<string, string>("contextMatchOr101", RentaZoResourceManager.Instance.GetTrickyString("QuotingView.Statistics.ContextMatch")),
 				new KeyValuePair<string, string>("repetitions",     RentaZoResourceManager.Instance.GetTrickyString("QuotingView.Statistics.Repetition")),
 				new KeyValuePair<string, string>("exactMatch",      RentaZoResourceManager.Instance.GetTrickyString("QuotingView.Statistics.ExactMatch")),

@@ -1004,11 +1004,11 @@ namespace RentaZo.Project
             if (ActivationChecker.NeedsActivation(100))
                 return;
 
-            // param must be an object array holding the text, a bool for the source side, and a
-            // LanguagePair, in that order.
+            // param must be an object array holding the text, a bool for the target side (the
+            // callers pass whether the target column is active), and a LanguagePair, in that order.
             object[] paramArray = param as object[];
             string sText = paramArray[0] as string;
-            bool isSourceLang = (bool)paramArray[1];
+            bool isSourceLang = !(bool)paramArray[1];
             LanguagePair lp = paramArray[2] as LanguagePair;
 
             IParentForm parentForm = RentaZo.Controls.ThreadParentFormHelper.ApplicationMainForm;
@@ -1033,12 +1033,12 @@ namespace RentaZo.Project
                 if (languageToCheck.Equals(ClientApplication.Instance.CurrentProjectDocument.CurrentLanguagePair.Source))
                 {
                     lp = new LanguagePair(languageToCheck, ClientApplication.Instance.CurrentProjectDocument.CurrentLanguagePair.Target);
-                    isSourceLang = false;
+                    isSourceLang = true;
                 }
                 else if (languageToCheck.Equals(ClientApplication.Instance.CurrentProjectDocument.CurrentLanguagePair.Target))
                 {
                     lp = new LanguagePair(ClientApplication.Instance.CurrentProjectDocument.CurrentLanguagePair.Source, languageToCheck);
-                    isSourceLang = true;
+                    isSourceLang = false;
                 }
             }
             try

@@ -429,16 +429,8 @@ namespace RentaZo.Common.ResFx
 		
 		~ResourceInProjectManager()
 		{
-			// Throwing from a finalizer ends the process on .NET Framework 4.5, so every instance
-			// must have Dispose called on it.
-			if(!disposed)
-				// We need to make sure, that the caller is ResponsibleTM, so that the TMIndexer
-				// object can be actually disposed (otherwise, a resource leak can occur in the
-				// client mailbox when opening / closing task selections.)
-				throw new ApplicationException("This instance must be explicitely disposed in order to close the used resources.");
-				
 			// Passing false skips CloseAllResources, because managed objects must not be touched
-			// during finalization.
+			// during finalization; the resources are closed only by an explicit Dispose.
 			Dispose(false);
 		}
 

@@ -98,7 +98,13 @@ namespace RentaZo.Project.Dialogs
 
 		private void chkEnabled_CheckedChanged(object sender, EventArgs e)
 		{
-			if (this.chkEnabled.Checked) this.enablePlugin();
+			// A plugin that is not configured or not activated cannot be enabled yet: its options
+			// form opens first, and the box is unchecked again if the setup fails.
+			if (this.chkEnabled.Checked)
+			{
+				if (!((IModuleEx)this.mtInfo.Director).PluginConfigured || !((IModule)this.mtInfo.Director).IsActivated) this.configurePlugin();
+				else this.enablePlugin();
+			}
 			else if (!this.chkEnabled.Checked) this.disablePlugin();
 		}
 

@@ -419,7 +419,7 @@ namespace RentaZo.Project.ManageProjects {
                 return path;
             string oldPath = ProjectDocument.GetOldProjectFilePath(rec.GetInfo().ProjectFolderFullPath, rec.Name);
             if (File.Exists(oldPath))
-                return path;
+                return oldPath;
             string msg = RentaZoResourceManager.Instance.GetString("ProjectManager.AutoRemoveFromList.Text");
             if (MessageBox.Show(this.ParentForm, msg, rec.Name, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) {
                 RemoveProjectFromList(rec);

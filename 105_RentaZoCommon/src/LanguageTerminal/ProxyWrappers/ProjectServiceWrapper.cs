@@ -7,7 +7,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     /// <summary>
     /// Each call opens its own app-level proxy in a using block, so the channel is disposed after
-    /// that call. No connection is kept between calls.
+    /// that call. No connection is kept between calls, except inside a ProxyConstructionTransaction:
+    /// there the calls share the factory's proxy, which the transaction disposes at its end.
     /// </summary>
     public static class ProjectServiceWrapper
     {
@@ -28,7 +29,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 
         public static Guid CreateProject( LTProjectCreateInfo projectCreateInfo )
         {
-            using ( var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel ) )
+            var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel );
+            using ( ProxyFactoryProvider.ProjectService.UseSingleProxyInstance ? null : proxy )
             {
                 global::RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3.projectCreateInfo createInfoForServer = new global::RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3.projectCreateInfo
                 {
@@ -52,7 +54,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 
         public static void Delete(Guid connectedProjectId)
         {
-            using (var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod(CasSessionType.AppLevel))
+            var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod(CasSessionType.AppLevel);
+            using (ProxyFactoryProvider.ProjectService.UseSingleProxyInstance ? null : proxy)
             {
                 proxy.delete(connectedProjectId.ToString());
             }
@@ -60,7 +63,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 
         public static void Disconnect( Guid connectedProjectId )
         {
-            using ( var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel ) )
+            var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel );
+            using ( ProxyFactoryProvider.ProjectService.UseSingleProxyInstance ? null : proxy )
             {
                 proxy.disconnect( connectedProjectId.ToString() );
             }
@@ -68,7 +72,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 
         public static LTQuote DownloadQuote( Guid connectedProjectId )
         {
-            using ( var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel ) )
+            var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel );
+            using ( ProxyFactoryProvider.ProjectService.UseSingleProxyInstance ? null : proxy )
             {
                 // A null quote from the service is passed back as null rather than treated as an
                 // error.
@@ -87,7 +92,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 
         public static LTProjectStatus DownloadStatus( Guid connectedProjectId )
         {
-            using ( var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel ) )
+            var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel );
+            using ( ProxyFactoryProvider.ProjectService.UseSingleProxyInstance ? null : proxy )
             {
                 // Any status value without a case below comes back as NotStarted.
                 return convertProjectStatusToLocalFormat( proxy.getProjectStatus( connectedProjectId.ToString() ) );
@@ -96,7 +102,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 
         public static void Rename(Guid connectedProjectId, string newName)
         {
-            using ( var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel ) )
+            var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel );
+            using ( ProxyFactoryProvider.ProjectService.UseSingleProxyInstance ? null : proxy )
             {
                 proxy.renameProject( connectedProjectId.ToString(), newName );
             }
@@ -104,7 +111,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 
         public static void UploadActivity( Guid connectedProjectId, LTProjectActivities activity )
         {
-            using ( var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel ) )
+            var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel );
+            using ( ProxyFactoryProvider.ProjectService.UseSingleProxyInstance ? null : proxy )
             {
                 proxy.setActivity( connectedProjectId.ToString(), convertActivityFromLocalFormat( activity ) );
             }
@@ -112,7 +120,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 
         public static void UploadPricing( Guid connectedProjectId, Guid? pricingStrategyId, LTFlatFee flatFee )
         {
-            using ( var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel ) )
+            var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel );
+            using ( ProxyFactoryProvider.ProjectService.UseSingleProxyInstance ? null : proxy )
             {
                 // A null flat fee or a null pricing strategy is sent as null.
                 var ltFlatFee = ConvertFlatFeeFromLocalFormat( flatFee );

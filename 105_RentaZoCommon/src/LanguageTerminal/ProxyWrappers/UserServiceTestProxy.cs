@@ -33,7 +33,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
         public void Dispose()
         {
             // Disposing commits the test data, so each using block in UserServiceWrapper saves any
-            // adds it made.
+            // adds it made; inside a ProxyConstructionTransaction they are saved when it ends.
             this.testDataManager.Commit();
         }
 

@@ -21,8 +21,11 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
         public static List<LTClient> DownloadClients()
         {
             // Each call gets its own proxy for an app-level session, and the using block disposes
-            // it when the call ends. For the test proxy, Dispose also commits the test data.
-            using (IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel))
+            // it when the call ends. Inside a ProxyConstructionTransaction the calls share the
+            // factory's proxy, which the transaction disposes at its end. For the test proxy,
+            // Dispose also commits the test data.
+            IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel);
+            using (ProxyFactoryProvider.UserService.UseSingleProxyInstance ? null : userServiceProxy)
             {
                 client[] ltClients = userServiceProxy.getClients();
                 // A null array from the service comes back as null, not as an empty list, so
@@ -45,7 +48,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
         /// <returns>The language pairs know to Language Terminal.</returns>
         public static List<LTLanguagePair> DownloadLanguagePairs()
         {
-            using (IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel))
+            IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel);
+            using (ProxyFactoryProvider.UserService.UseSingleProxyInstance ? null : userServiceProxy)
             {
                 languagePair[] ltLanguagePairs = userServiceProxy.getLanguagePairs();
                 if (ltLanguagePairs == null)
@@ -66,7 +70,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
         /// <returns>The pricing strategies know to Language Terminal.</returns>
         public static List<LTPricingStrategy> DownloadPricingStrategies()
         {
-            using (IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel))
+            IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel);
+            using (ProxyFactoryProvider.UserService.UseSingleProxyInstance ? null : userServiceProxy)
             {
                 pricingStrategy[] ltStrategies = userServiceProxy.getPricingStrategies();
                 if (ltStrategies == null)
@@ -85,7 +90,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
         /// <returns>The role of the current user.</returns>
         public static RentaZo.Common.LanguageTerminal.Data.LTUserRoles DownloadRole()
         {
-            using (IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel))
+            IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel);
+            using (ProxyFactoryProvider.UserService.UseSingleProxyInstance ? null : userServiceProxy)
             {
                 RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.role ltRole = userServiceProxy.getRole();
                 // Any role outside the mapped set comes back as Viewer.
@@ -99,7 +105,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
         /// <returns>The subjects know to Language Terminal.</returns>
         public static List<LTSubject> DownloadSubjects()
         {
-            using (IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel))
+            IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel);
+            using (ProxyFactoryProvider.UserService.UseSingleProxyInstance ? null : userServiceProxy)
             {
                 subject[] ltSubjects = userServiceProxy.getSubjects();
                 if (ltSubjects == null)
@@ -119,7 +126,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
         /// <returns>The specified pricing strategy.</returns>
         public static LTPricingStrategy DownloadPricingStrategy(Guid id)
         {
-            using (IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel))
+            IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel);
+            using (ProxyFactoryProvider.UserService.UseSingleProxyInstance ? null : userServiceProxy)
             {
                 // Guid.ToString gives the hyphenated lowercase form. The test proxy compares uuids
                 // as exact strings, so a stored uppercase uuid will not match.
@@ -149,7 +157,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
                 uuid = client.Id == Guid.Empty ? (string)null : client.Id.ToString()
             };
 
-            using (IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel))
+            IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel);
+            using (ProxyFactoryProvider.UserService.UseSingleProxyInstance ? null : userServiceProxy)
             {
                 string ltClientId = userServiceProxy.addClient(ltClient);
 
@@ -178,7 +187,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
                 uuid = languagePair.Id == Guid.Empty ? (string)null : languagePair.Id.ToString()
             };
 
-            using (IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel))
+            IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel);
+            using (ProxyFactoryProvider.UserService.UseSingleProxyInstance ? null : userServiceProxy)
             {
                 string ltLanguagePairId = userServiceProxy.addLanguagePair(ltLanguagePair);
 
@@ -204,7 +214,8 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
                 value = subject.Value
             };
 
-            using (IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel))
+            IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel);
+            using (ProxyFactoryProvider.UserService.UseSingleProxyInstance ? null : userServiceProxy)
             {
                 string ltSubjectId = userServiceProxy.addSubject(ltSubject);
 

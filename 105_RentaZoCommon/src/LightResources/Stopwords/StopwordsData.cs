@@ -89,17 +89,19 @@ namespace RentaZo.Common.LightResources.Stopwords
 
 			if (checkChangeSetToo)
 			{
+				// A pending delete hides the stored word; a pending add, such as the edited copy
+				// that Change puts in, shows it again.
+				foreach (StopwordsDataItem item in changeSet.DeleteList)
+					if (string.Equals(item.Word, word, caseSensitive ? System.StringComparison.InvariantCulture : System.StringComparison.InvariantCultureIgnoreCase))
+					{
+						contained = false;
+						break;
+					}
 				foreach (StopwordsDataItem item in changeSet.NewList)
 					if (string.Equals(item.Word, word, caseSensitive ? System.StringComparison.InvariantCulture : System.StringComparison.InvariantCultureIgnoreCase))
 					{
 						stopWord = item;
 						contained = true;
-						break;
-					}
-				foreach (StopwordsDataItem item in changeSet.DeleteList)
-					if (string.Equals(item.Word, word, caseSensitive ? System.StringComparison.InvariantCulture : System.StringComparison.InvariantCultureIgnoreCase))
-					{
-						contained = false;
 						break;
 					}
 			}

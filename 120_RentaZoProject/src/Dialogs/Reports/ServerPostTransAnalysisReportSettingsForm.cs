@@ -199,10 +199,10 @@ namespace RentaZo.Project.Dialogs.Reports
 				return;
 			}
 
-			// With one file per user, the path must contain the username placeholder or every
-			// user's report would resolve to the same path. Cancelling the close keeps the dialog
-			// open, so FormClosed never writes the settings while this check fails.
-			if (chxSeparateFilePerUser.Checked && !tpcExportPathRule.NamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.User)))
+			// With one file per user, the path must contain the translator username placeholder or
+			// every user's report would resolve to the same path. Cancelling the close keeps the
+			// dialog open, so FormClosed never writes the settings while this check fails.
+			if (chxSeparateFilePerUser.Checked && !tpcExportPathRule.NamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.TranslatorUsername)))
 			{
 				string message = RentaZoResourceManager.Instance.GetString("ServerPostTransAnalysisReportSettingsForm.MustContainTranslatorPlaceholder.Message");
 				MessageBox.Show(message, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);

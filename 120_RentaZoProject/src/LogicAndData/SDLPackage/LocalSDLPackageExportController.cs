@@ -180,9 +180,14 @@ namespace RentaZo.Project.LogicAndData.SDLPackage
 					return;
 				}
 
-				// Any existing return package is unpacked into the temp folder first. The new
-				// exports then overwrite files at the same relative paths.
+				// Any existing return package is unpacked into the temp folder first. Its copies of
+				// the documents being exported are removed, so that only the new exports fill
+				// those paths.
 				this.extraxtExistingReturnPackage(tempFolder, targetPath);
+				foreach (var exportedDoc in exportedDocs.Where(File.Exists))
+				{
+					File.Delete(exportedDoc);
+				}
 
 				if (JobInfo.IsCancelled)
 				{

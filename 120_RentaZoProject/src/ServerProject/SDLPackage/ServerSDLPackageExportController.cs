@@ -162,6 +162,13 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 					return;
 				}
 
+				// The unpacked package's copies of the documents being exported are removed, so
+				// that only the new exports fill those paths.
+				foreach (var exportedDoc in exportedDocs.Where(File.Exists))
+				{
+					File.Delete(exportedDoc);
+				}
+
 				exportController.SetGuiContext(GuiContext);
 
 				JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("SdlPackageExport.JobInfo.DownloadingDocuments"));

@@ -490,7 +490,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard
 					}
 					return;
 				}
-				if (!ClientApplication.Instance.openProject(path))
+				if (!ClientApplication.Instance.openProject(File.Exists(path) ? path : ProjectDocument.GetOldProjectFilePath(info.ProjectFolderFullPath, info.CoreInfo.Name)))
 				{
 					return;
 				}

@@ -533,7 +533,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
                 // Convert LT language pairs to offer language pairs object
                 foreach (var ltLanguagePair in languagePairs)
                 {
-                    var offerLp = new LanguagePairDisplayed(ltLanguagePair.Id, languagePair.SourceLanguage, languagePair.TargetLanguage);
+                    var offerLp = new LanguagePairDisplayed(ltLanguagePair.Id, new Bridarix.Utils.Language(ltLanguagePair.SourceLanguage), new Bridarix.Utils.Language(ltLanguagePair.TargetLanguage));
                     if (languagePair != null
                         && languagePair.SourceLanguage != null
                         && !string.IsNullOrEmpty(languagePair.SourceLanguage.LangCode)
