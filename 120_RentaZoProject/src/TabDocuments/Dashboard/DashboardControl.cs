@@ -481,7 +481,8 @@ namespace RentaZo.Project.TabDocuments.Dashboard
 			else
 			{
 				string path = ProjectDocument.GetProjectFilePath(info.ProjectFolderFullPath);
-				if (!File.Exists(path) && !File.Exists(ProjectDocument.GetOldProjectFilePath(info.ProjectFolderFullPath, info.CoreInfo.Name)))
+				string oldPath = ProjectDocument.GetOldProjectFilePath(info.ProjectFolderFullPath, info.CoreInfo.Name);
+				if (!File.Exists(path) && !File.Exists(oldPath))
 				{
 					if (MessageBox.Show(FindForm(), RentaZoResourceManager.Instance.GetString("ProjectManager.AutoRemoveFromList.Text"), info.CoreInfo.Name, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 					{
@@ -490,7 +491,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard
 					}
 					return;
 				}
-				if (!ClientApplication.Instance.openProject(File.Exists(path) ? path : ProjectDocument.GetOldProjectFilePath(info.ProjectFolderFullPath, info.CoreInfo.Name)))
+				if (!ClientApplication.Instance.openProject(File.Exists(path) ? path : oldPath))
 				{
 					return;
 				}
