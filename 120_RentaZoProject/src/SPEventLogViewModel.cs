@@ -379,13 +379,12 @@ namespace RentaZo.Project
         }
 
         /// <summary>
-        /// The command is enabled only for entries that are neither automation document events nor
-        /// automation TM events.
+        /// The command is enabled only for automation document events, the only entries that name
+        /// documents.
         /// </summary>
         private bool goToDocumentsCanExecute()
         {
-            return (entry.EntryType != EventLogEntryType.AutomationDocumentDetails &&
-                    entry.EntryType != EventLogEntryType.AutomationTMDetails);
+            return entry.EntryType == EventLogEntryType.AutomationDocumentDetails;
         }
 
         /// <summary>

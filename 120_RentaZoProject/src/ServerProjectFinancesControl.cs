@@ -53,14 +53,14 @@ namespace RentaZo.Project
         }
 
         /// <summary>
-        /// Before the document is set, ViewModel is null, so a sales data event at that point would
-        /// throw.
+        /// Before the document is set, ViewModel is null, so a sales data event at that point
+        /// refreshes nothing.
         /// </summary>
         public override void OnHandleUpdateGUIEvent(GUIRefreshCategories cat, object eventArg)
         {
             if (cat == GUIRefreshCategories.ProjectDocument_Finances)
             {
-                ViewModel.Refresh();
+                ViewModel?.Refresh();
             }
         }
 

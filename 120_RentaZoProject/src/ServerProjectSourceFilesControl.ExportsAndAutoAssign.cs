@@ -62,8 +62,8 @@ namespace RentaZo.Project
 
                 // Package documents keep the path the user chose in the dialog, so that later
                 // stored-path exports reuse it. This runs only when preparation succeeded, whether
-                // or not the job finished. ExportResults may then be null, and the join would
-                // throw on it.
+                // or not the job finished. ExportResults then holds only the documents the job
+                // reached.
                 if (selDocModels.Any(tdi => tdi.IsIdiomWorldserverPackageDocument || tdi.IsSdlWorldserverPackageDocument))
                 {
                     this.storeResultingExportPathAsExportPath(

@@ -182,11 +182,11 @@ namespace RentaZo.Project
 
 			tabControl.Controls.Add(tpAddTranslationMemory);				// 2
 
-			// Each call moves a page to index 0, so the last one set ends up first in the child
-			// list.
+			// Each call puts the page at its position: project data, converter, memory, the order
+			// the page indexes below rest on.
 			tabControl.Controls.SetChildIndex(tpProjectData, 0);
-			tabControl.Controls.SetChildIndex(tpTranslationDocuments, 0);
-			tabControl.Controls.SetChildIndex(tpAddTranslationMemory, 0);
+			tabControl.Controls.SetChildIndex(tpTranslationDocuments, 1);
+			tabControl.Controls.SetChildIndex(tpAddTranslationMemory, 2);
 
 			tabControl.ResumeLayout();
 			this.ResumeLayout();

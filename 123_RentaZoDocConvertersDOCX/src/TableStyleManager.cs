@@ -99,8 +99,10 @@ namespace RentaZo.DocConverters.DOCX
                     xmlResponse = XmlResponse.FormatData;
                     return true;
                 }
-                else if (state == States.InsideTrPr && tag.TagName == "trPr")
+                else if (state == States.InsideTr && tag.TagName == "tr" && !orig.IsEmptyElement)
                 {
+                    // Each row pushes its slot, filled only if its trPr has a cnfStyle, so that
+                    // the row's end tag pops its own slot.
                     trPrCnfStyles.Add(null);
 
                     xmlResponse = XmlResponse.StartSubGroup;
@@ -115,7 +117,7 @@ namespace RentaZo.DocConverters.DOCX
                     xmlResponse = XmlResponse.FormatData;
                     return true;
                 }
-                else if (state == States.InsideTcPr && tag.TagName == "tcPr")
+                else if (state == States.InsideTc && tag.TagName == "tc" && !orig.IsEmptyElement)
                 {
                     tcPrCnfStyles.Add(null);
 
@@ -150,8 +152,8 @@ namespace RentaZo.DocConverters.DOCX
                 }
                 if (trPrCnfStyles.Count > 0)
                 {
-                    // Rows push on trPr but pop on the tr end tag. A row without trPr pushes
-                    // nothing and still pops, so it can remove an outer row's entry.
+                    // Rows push on the tr start tag and pop on its end tag, so a nested table's
+                    // rows never remove an outer row's entry.
                     if (orig.LocalName == "tr")
                     {
                         trPrCnfStyles.RemoveAt(trPrCnfStyles.Count - 1);

@@ -56,6 +56,9 @@ namespace RentaZo.Muse.GUI
             this.JobInfo.LogInfoLocalized(RentaZo.Common.ExceptionMessageSources.ClientCore, "Muse.RemoteMuseBinaryImporterFromZip.Upload");
             RentaZo.Controls.Utils.ClientUploaderDownloader.UploadFile(this.serverUrl, uploadedFileId, this.filePathToImportFrom, this.JobInfo, false);
 
+            // A cancelled upload stops part-way, so the server import is not started on it.
+            if (this.JobInfo.IsCancelled) return;
+
             this.JobInfo.CurrentGlobalProgress++;
             this.JobInfo.CurrentProgress = 0;
 

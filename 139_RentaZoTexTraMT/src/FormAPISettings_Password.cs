@@ -307,9 +307,9 @@ namespace RentaZo.TexTraMT
 						return;
 					}
 				}
-				_settings.Save();
 				// A blank entry is stored as an empty string rather than as a hash.
 				_settings.API_form_password = (string.IsNullOrWhiteSpace(text) ? "" : ModuleText.get_hash(text, 10));
+				_settings.Save();
 			}
 			Close();
 		}

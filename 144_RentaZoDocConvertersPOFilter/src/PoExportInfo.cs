@@ -103,12 +103,12 @@ namespace RentaZo.DocConverters.POFilter
             else
                             if (encoding.BodyName == System.Text.Encoding.BigEndianUnicode.BodyName)
             {
-                this.fileEncoding = new UnicodeEncoding(false, false);
+                this.fileEncoding = new UnicodeEncoding(true, false);
             }
             else
                                 if (encoding.BodyName == System.Text.Encoding.Unicode.BodyName)
             {
-                this.fileEncoding = new UnicodeEncoding(true, false);
+                this.fileEncoding = new UnicodeEncoding(false, false);
             }
             else
             {

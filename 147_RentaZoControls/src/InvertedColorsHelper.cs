@@ -6,8 +6,8 @@ namespace RentaZo.Controls
 {
   /// <summary>
   /// Converts between the normal colour and a lower-contrast inverted colour used when the colour
-  /// scheme is not Light. ToNormalColor applies n = 0.9 - 0.8 * c to each channel, scaled to the
-  /// range 0 to 1, and ToInvertedColor solves that same formula for c.
+  /// scheme is not Light. ToInvertedColor applies n = 0.9 - 0.8 * c to each channel, scaled to the
+  /// range 0 to 1, and ToNormalColor solves that same formula for c.
   /// </summary>
   public static class InvertedColorsHelper
   {
@@ -36,14 +36,13 @@ namespace RentaZo.Controls
 
       // Invert the color while adapting the contrast
       (double r, double g, double b) = GetComponents(color);
-      // This is the inverse of the mapping in ToNormalColor. For example, an R of 128 gives r of
-      // about 0.502, and (0.502 - 0.9) / -0.8 is about 0.4975, which becomes 126 after scaling.
-      var invR = (r - addFactor) / invFactor;
-      var invG = (g - addFactor) / invFactor;
-      var invB = (b - addFactor) / invFactor;
-      // Input channels above 0.9 or below 0.1 fall outside 0 to 1 here, and the clamp is what
-      // keeps them valid. White gives -0.125 and is clamped to 0; black gives 1.125 and is clamped
-      // to 255. The int cast truncates, so round trips can lose one step.
+      // For example, white becomes 0.1, which scales to 25, and black becomes 0.9, which scales to
+      // 229, so distinct light or dark shades stay distinct.
+      var invR = (r * invFactor) + addFactor;
+      var invG = (g * invFactor) + addFactor;
+      var invB = (b * invFactor) + addFactor;
+      // For channel inputs from 0 to 1, the results stay between 0.1 and 0.9, so this clamp does
+      // not change them.
       int ir = Math.Max(0, Math.Min(255, (int)(invR * 255)));
       int gg = Math.Max(0, Math.Min(255, (int)(invG * 255)));
       int ib = Math.Max(0, Math.Min(255, (int)(invB * 255)));
@@ -53,8 +52,8 @@ namespace RentaZo.Controls
     }
 
     /// <summary>
-    /// Maps an inverted colour back into the normal range; it is the forward form of the formula
-    /// that ToInvertedColor reverses.
+    /// Maps an inverted colour back into the normal range; it reverses the formula that
+    /// ToInvertedColor applies.
     /// </summary>
     public static Color ToNormalColor(Color invertedColor)
     {
@@ -67,13 +66,13 @@ namespace RentaZo.Controls
       // Invert the color back to normal UI, adapting the contrast.
 
       (double r, double g, double b) = GetComponents(invertedColor);
-      // For example, white becomes 0.1, which scales to 25, and black becomes 0.9, which scales to
-      // 229.
-      double normR = (r * invFactor) + addFactor;
-      double normG = (g * invFactor) + addFactor;
-      double normB = (b * invFactor) + addFactor;
-      // For channel inputs from 0 to 1, the results stay between 0.1 and 0.9, so this clamp does
-      // not change them.
+      // This is the inverse of the mapping in ToInvertedColor. For example, an R of 128 gives r of
+      // about 0.502, and (0.502 - 0.9) / -0.8 is about 0.4975, which becomes 126 after scaling.
+      double normR = (r - addFactor) / invFactor;
+      double normG = (g - addFactor) / invFactor;
+      double normB = (b - addFactor) / invFactor;
+      // Input channels above 0.9 or below 0.1 fall outside 0 to 1 here, and the clamp is what
+      // keeps them valid. The int cast truncates, so round trips can lose one step.
       int nr = Math.Max(0, Math.Min(255, (int)(normR * 255)));
       int ng = Math.Max(0, Math.Min(255, (int)(normG * 255)));
       int nb = Math.Max(0, Math.Min(255, (int)(normB * 255)));

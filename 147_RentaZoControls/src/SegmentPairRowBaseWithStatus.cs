@@ -84,8 +84,8 @@ namespace RentaZo.Controls
 		#region User action methods
 		#region Event handling: incoming, outgoing
 		/// <summary>
-		/// Wired in InitializeComponent rather than the constructor, and subscribed twice there, so
-		/// each confirmation change raises Row_ConfirmationChanged twice.
+		/// Wired in InitializeComponent rather than the constructor; each confirmation change
+		/// raises Row_ConfirmationChanged once.
 		/// </summary>
 		private void statusControl_Status_ConfirmationChanged(object sender, System.EventArgs e)
 		{
@@ -199,7 +199,6 @@ namespace RentaZo.Controls
 			// statusControl
 			// 
 			this.statusControl = new RentaZo.Controls.TranslationStatusCtrl();
-			this.statusControl.Status_ConfirmationChanged += new RentaZo.Controls.Status_ConfirmationChangedEventHandler(statusControl_Status_ConfirmationChanged);
 			this.statusControl.BackColor = System.Drawing.Color.Silver;
 			this.statusControl.DataSource = null;
 			this.statusControl.Location = new System.Drawing.Point(389, 0);

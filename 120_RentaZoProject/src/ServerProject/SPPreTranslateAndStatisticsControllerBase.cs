@@ -128,6 +128,9 @@ namespace RentaZo.Project.ServerProject {
           return QueuedServerCallJobFactory.Create(this.serverProjectDocument.ServerURLForServerProject, serverProjectManager.BeginPretranslationAndStatistics, this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectInfo.Guid, this.getDocumentDivisionGuidsForOldServer(), this.pretransOptions, this.createStatisticsOptionsDto(this.statisticsOptions), RentaZoResourceManager.Instance.GetString("Project.PreTranslation"));
         }
       }
+      else if (this.isPreTranslationRunning && this.isStatisticsRunning) {
+        throw new System.NotSupportedException();
+      }
       else if (this.isPreTranslationRunning) {
         if (ClientSessionManager.Instance.IsServerVersionMinimum(ServerMinVersions.ServerPMMultiTasking, this.serverProjectDocument.ServerURLForServerProject)) {
           return QueuedServerCallJobFactory.Create(this.serverProjectDocument.ServerURLForServerProject, serverProjectManager.BeginPretranslation, this.getProjectScope(), this.pretransOptions, RentaZoResourceManager.Instance.GetString("Project.PreTranslation"));

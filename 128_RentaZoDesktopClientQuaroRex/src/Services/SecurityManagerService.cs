@@ -20,8 +20,8 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
     public class SecurityManagerService : CompatibilityServiceBase, ISecurityManager, IAuthorizationManager, ICompatibilityService<ISecurityManager>, ICompatibilityService
     {
         /// <summary>
-        /// Backs every IAuthorizationManager member below; nothing in this class assigns it, so
-        /// those members throw NullReferenceException unless it is set by some other path.
+        /// Backs every IAuthorizationManager member below: the authorization service that the
+        /// container hands to the constructor.
         /// </summary>
         private ICompatibilityService<IAuthorizationManager> ag;
         

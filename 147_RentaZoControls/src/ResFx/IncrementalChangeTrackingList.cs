@@ -31,7 +31,11 @@ namespace RentaZo.Controls.ResFx {
             }
         }
 
-        public void Add(T itemToAdd)
+        /// <summary>
+        /// Hooks the binding-list insertion path, so Add, Insert and binding-driven additions are
+        /// all tracked.
+        /// </summary>
+        protected override void InsertItem(int index, T itemToAdd)
         {
             bool inserted = false;
             for (int i = 0; i < deleteItems.Count; i++)
@@ -49,7 +53,7 @@ namespace RentaZo.Controls.ResFx {
                 newItems.Add(itemToAdd);
             // The item is always added to the visible list, whether or not a pending delete was
             // cancelled.
-            base.Add(itemToAdd);
+            base.InsertItem(index, itemToAdd);
         }
 
         /// <summary>
@@ -84,7 +88,8 @@ namespace RentaZo.Controls.ResFx {
         }
 
         /// <summary>
-        /// Records a change directly, without the cancel-out check that Add and RemoveItem perform.
+        /// Records a change directly, without the cancel-out check that InsertItem and RemoveItem
+        /// perform.
         /// </summary>
         public void AddNewDeleted(T item) {
             deleteItems.Add(item);

@@ -79,7 +79,7 @@ namespace RentaZo.Controls.TransPDF.Client
 
                     HttpResponseMessage response = await client.PostAsync(url, form);
                     // Non-success status throws HttpRequestException, which TransPDFClient turns
-                    // into TransPDFQuotaExceededException.
+                    // into TransPDFQuotaExceededException when the status is 402 Payment Required.
                     response.EnsureSuccessStatusCode();
 
                     var result = await response.Content.ReadAsStringAsync();

@@ -3,6 +3,7 @@ namespace RentaZo.Controls.TransPDF.Client
     #region - Using -
 
     using System.IO;
+    using System.Net;
     using System.Net.Http;
     using System.Text.RegularExpressions;
     using System.Threading.Tasks;
@@ -371,10 +372,10 @@ namespace RentaZo.Controls.TransPDF.Client
                 var response = await HttpHelper.UploadAsync(url, filePath, parameters, filename);
                 return response;
             }
-            catch (HttpRequestException exception)
+            catch (HttpRequestException exception) when (exception.Message.Contains(((int)HttpStatusCode.PaymentRequired).ToString()))
             {
-                // Every HTTP failure during upload is reported as a quota error, with the original
-                // kept as inner exception.
+                // Only a 402 Payment Required reply is reported as a quota error, with the original
+                // kept as inner exception; any other failure reaches the caller as it is.
                 throw new TransPDFQuotaExceededException("Quota is exceeded.", exception);
             }
         }

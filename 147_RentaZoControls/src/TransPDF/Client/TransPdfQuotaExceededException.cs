@@ -8,8 +8,8 @@ namespace RentaZo.Controls.TransPDF.Client
     #endregion
 
     /// <summary>
-    /// Thrown by TransPDFClient when a file upload fails with an HttpRequestException. Any such
-    /// HTTP failure becomes this exception, not only a quota error.
+    /// Thrown by TransPDFClient when a file upload is refused with 402 Payment Required. Other
+    /// HTTP failures reach the caller as HttpRequestException.
     /// </summary>
     [Serializable]
     public class TransPDFQuotaExceededException : Exception

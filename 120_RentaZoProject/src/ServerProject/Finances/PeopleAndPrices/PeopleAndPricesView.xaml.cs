@@ -80,9 +80,9 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
 			element.SetValue(RoleProperty, value);
 		}
 
-		public bool Role
+		public string Role
 		{
-			get { return (bool)GetValue(RoleProperty); }
+			get { return (string)GetValue(RoleProperty); }
 			set { SetValue(RoleProperty, value); }
 		}
 

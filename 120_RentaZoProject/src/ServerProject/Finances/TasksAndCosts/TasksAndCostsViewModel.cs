@@ -1032,11 +1032,10 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
                     {
                         reportInfo = new TasksAndCostsReportInfo(rawEntry.ReportInfo.Id, rawEntry.ReportInfo.IsPTA);
                         allReports.Add(reportInfo.Id, reportInfo);
+                        res.Add(reportInfo);
                     }
 
                     reportInfo.DocumentInfoList.Add(rawEntry.DocumentGuid, rawEntry.Document);
-
-                    res.Add(reportInfo);
                 }
             }
 

@@ -31,13 +31,6 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.RES
 
             if (requestParameter != null)
             {
-                using (var streamWriter = new StreamWriter(request.GetRequestStream()))
-                {
-                    streamWriter.Write(requestParameter.Parameter);
-                    streamWriter.Flush();
-                    streamWriter.Close();
-                }
-
                 request.Headers.Add(string.Format("{0}:{1}", MessageCorrelationIdHttpHeaderName,
                     requestParameter.MessageCorrelationId));
                 request.Headers.Add(string.Format("{0}:{1}", NumberOfMessagePartsHttpHeaderName,
@@ -45,6 +38,13 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.RES
                 // The last-part flag tells the receiver when every numbered part sharing this
                 // correlation id has arrived.
                 request.Headers.Add(string.Format("{0}:{1}", LastMessageHttpHeaderName, requestParameter.LastMessagePart));
+
+                using (var streamWriter = new StreamWriter(request.GetRequestStream()))
+                {
+                    streamWriter.Write(requestParameter.Parameter);
+                    streamWriter.Flush();
+                    streamWriter.Close();
+                }
             }
             else
             {
