@@ -26,7 +26,11 @@ namespace RentaZo.Tests
             // The user's Muse folder (the program's options): a folder of the test's own.
             string dir = Path.Combine(Path.GetTempPath(), "muse" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
+            Directory.CreateDirectory(Path.Combine(dir, "TMs"));
+            RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TMPath = Path.Combine(dir, "TMs");
             RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.MusePath = Path.Combine(dir, "Muses");
+            // Stored, as the options store them: on a first start the program reloads the preferences file it has just written.
+            RentaZo.Controls.Application.GlobalSettings.AppPreferences.Save();
             using (var mainWindow = ProgramStart.Program())
             {
                 ProgramStart.TMsAndProjectsIn(dir);   // with the lookups' change-tracked executer the program's start sets up
