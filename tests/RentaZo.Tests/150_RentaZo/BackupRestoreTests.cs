@@ -88,10 +88,12 @@ namespace RentaZo.Tests
         public void Keeping_rentaZos_options_restores_none_of_them() => ProgramStart.InNewProgram(() => start(() =>
         {
             var file = Path.Combine(dir, "Daily.mqbk");
-            Assert.False(backup(file).HasError);
+            var result = backup(file);
+            Assert.False(result.HasError, result.ErrorException?.ToString());
             File.WriteAllText(option, "<RegexLibrary>changed</RegexLibrary>");
 
-            Assert.False(restore(file, ConflictResolution.RentaZo).HasError);
+            result = restore(file, ConflictResolution.RentaZo);
+            Assert.False(result.HasError, result.ErrorException?.ToString());
             Assert.Equal("<RegexLibrary>changed</RegexLibrary>", File.ReadAllText(option));
         }));
 
